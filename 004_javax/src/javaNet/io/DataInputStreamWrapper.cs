@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+
+namespace javaNet.io
+{
+	/// <summary>
+	/// Reads binary values with BinaryReader, which uses little-endian order and a length-prefixed
+	/// string format.
+	/// </summary>
+	public class DataInputStreamWrapper:InputStreamWrapper
+	{
+		private BinaryReader _reader;
+		public DataInputStreamWrapper(Stream stream):base(stream)
+		{
+			_reader = new BinaryReader(stream);
+		}
+		/// <summary>
+		/// Only InputStreamWrapper instances are accepted, because the reader needs the underlying
+		/// .NET stream.
+		/// </summary>
+		public DataInputStreamWrapper(InputStream stream):base(stream as InputStreamWrapper)
+		{
+			InputStreamWrapper stream1=stream as InputStreamWrapper;
+			if(stream1 == null)
+			{
+				throw new NotSupportedException("DataInputStream stream not InputStreamWrapper");
+			}
+			_reader = new BinaryReader(stream1.NetStream);
+		}
+		public void readFully(byte[] b)
+		{
+			// A single Read may return fewer bytes than requested, and the count is discarded, so
+			// the buffer may be only partly filled.
+			_reader.Read(b,0,b.Length);
+		}
+
+		public void readFully(byte[] b,int off,int len)
+		{
+			_reader.Read(b,off,len);
+		}
+		public int readInt()
+		{
+			return _reader.ReadInt32();
+		}
+		public long readLong()
+		{
+			return _reader.ReadInt64();
+		}
+		public short readShort()
+		{
+			return _reader.ReadInt16();
+		}
+		public bool readBoolean()
+		{
+			return _reader.ReadBoolean();
+		}
+		public double readDouble()
+		{
+			return _reader.ReadDouble();
+		}
+		public byte readByte()
+		{
+			return _reader.ReadByte();
+		}
+		public string readUTF()
+		{
+			return _reader.ReadString();
+		}
+		/// <summary>
+		/// Closing the reader also closes the underlying stream.
+		/// </summary>
+		public override void close()
+		{
+			if (_reader != null)
+			{
+				_reader.Close();
+				_reader = null;
+			}
+		}
+	}
+}

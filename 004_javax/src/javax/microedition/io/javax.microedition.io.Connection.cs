@@ -1,0 +1,10 @@
+namespace javax.microedition.io
+{
+    public interface Connection
+    {
+        /// <summary>
+        /// Releases the connection.
+        /// </summary>
+        void close();
+    }
+}

@@ -1,0 +1,10 @@
+namespace javax.microedition.io
+{
+    public interface StreamConnectionNotifier: Connection
+    {
+		/// <summary>
+		/// Returns a stream connection for each incoming client.
+		/// </summary>
+		StreamConnection acceptAndOpen();
+	}
+}

@@ -1,0 +1,10 @@
+namespace javax.wireless.messaging
+{
+    public interface MessageListener
+    {
+        /// <summary>
+        /// Called when a message arrives on conn.
+        /// </summary>
+        void notifyIncomingMessage(MessageConnection conn);
+    }
+}

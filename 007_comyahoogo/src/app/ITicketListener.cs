@@ -1,0 +1,13 @@
+using System;
+using java.util;
+
+namespace com.yahoo.go.app
+{
+    public interface ITicketListener
+    {
+        /// <summary>
+        /// Called once a request finishes; errorCode carries the result of that ticket.
+        /// </summary>
+        void ticketReturned(Ticket ticket, int errorCode, String string_Renamed);
+    }
+}

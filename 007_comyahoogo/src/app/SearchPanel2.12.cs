@@ -1,0 +1,1129 @@
+using System;
+using javaNet.util;
+using javax.microedition.lcdui;
+using com.yahoo.go.skinui;
+using com.yahoo.go.util;
+using com.yahoo.go.pim;
+
+namespace com.yahoo.go.app
+{
+    
+	public partial class SearchPanel2 : PanelController, IKeyListener, ITicketListener, ILineEditControlObserver
+    {
+        /// <summary>
+        /// The fixed component is checked first. Then the walk goes backwards from the last index
+        /// down to 1, because the loop reads the next element only after checking the current one.
+        /// Index 0 is never checked.
+        /// </summary>
+        private UID needContactFetch(Layout l)
+        {
+            if (l == null || l.size() == 0)
+            {
+                return null;
+            }
+            int num = l.size();
+            Component component = l.getFixedComponent();
+            while (--num >= 0)
+            {
+                if (component is VirtualListRendererComponent)
+                {
+                    VirtualListRendererComponent virtualListRendererComponent = (VirtualListRendererComponent)component;
+                    if (virtualListRendererComponent.needsContactFetch())
+                    {
+                        // The first match found returns its attribute as a UID, and the cast fails
+                        // if that attribute is another type.
+                        return (UID)virtualListRendererComponent.getAttribute();
+                    }
+                }
+                component = l.elementAt(num);
+            }
+            return null;
+        }
+
+        private void updateGridViewLayout()
+        {
+            Layout layout = RallaLin.s_navContent.getContent() as Layout;
+            if (layout == null)
+            {
+                return;
+            }
+            object[] array = (object[])smGetStateData();
+            string text = (string)array[5];
+            Vector vector = (Vector)array[6];
+            long num = ((javaNet.lang.Long)array[7]).longValue();
+            long num2 = ((javaNet.lang.Long)array[8]).longValue();
+            // Results are read through an offline ticket, so only data the manager already holds
+            // is used. An empty result refreshes the content and leaves the layout untouched.
+            this.m_currentPage = this.m_manager.getCategorizedSearchResults(Ticket.createOfflineTicket(), this.smCurrentCategory(), this.smCurrentSubCategory(), vector, text, num2, false);
+            if (this.m_currentPage == null || this.m_currentPage.size() == 0)
+            {
+                RallaLin.s_rallalin.updateContent();
+                return;
+            }
+            object[] array2 = (object[])this.m_currentPage.elementAt(0);
+            object[] array3 = (object[])array2[5];
+            object[] array4 = (object[])array2[4];
+            string cat = (string)array2[0];
+            javaNet.lang.Long num3 = (javaNet.lang.Long)array2[2];
+            if (num3 != null)
+            {
+                array[7] = num3;
+                num = num3.longValue();
+            }
+            int num4 = (array3 == null) ? 0 : array3.Length;
+            string text2 = null;
+            if (array4 != null)
+            {
+                text2 = (string)array4[1];
+            }
+            if (text2 == null)
+            {
+                text2 = this.m_manager.getCategoryStringByType(cat, 2);
+            }
+            this.m_titleBase = text2;
+            // The pagination title shows the range first to first+count-1 out of the total. For
+            // example, a first index of 11 with 10 grid items gives 11 to 20. A total returned by
+            // the fresh result replaces the stored one in slot 7 first.
+            this.m_titlePagination = Util.buildTitleString(null, SearchManager2.formatResultCount(num), num2, num2 + (long)num4 - 1L, 1L, num, true);
+            this.m_currentTrackingData = SearchPanel2.createTrackingData(this.m_manager.getCurrentSearchTrackingID(), (string)array2[8], null, null, null);
+            this.renderClusterAsGrid(layout, array2, 0, true);
+            layout.enableScrolling(false);
+            layout.setLayoutListener(this);
+            layout.setCommandListener(this);
+            layout.setStyle(2);
+            Command[] cmds = new Command[]
+			{
+				PanelController.s_cmdGoToPreviousInPage, 
+				PanelController.s_cmdGoToNextInPage, 
+				PanelController.s_cmdGoToTopOfPage, 
+				PanelController.s_cmdGoToEndOfPage, 
+				RallaLin.s_cmdBack
+			};
+            bool flag = false;
+            bool value = true;
+            // In USI mode 1 neither a new search nor refine is offered. Otherwise, refine is added
+            // as an extra command on the '0' shortcut, and its presence turns the one-search menu
+            // item's second flag off.
+            if (PanelController.smGetUSIModeId(PanelController.smGetUSI()) != 1)
+            {
+                if (this.m_manager.contextSupportsNewSearch())
+                {
+                    flag = true;
+                }
+                if (this.m_manager.contextSupportsRefineSearch())
+                {
+                    CommandEx commandEx = new CommandEx(Str.t[805], 4, 0, -1);
+                    commandEx.setShortCut('0');
+                    value = false;
+                    cmds = PanelController.addCmdToArr(cmds, commandEx);
+                }
+            }
+            this.setStateFlagsForOneSearchMenuItem(flag, value);
+            layout.setCommands(cmds);
+            SkinManager.inst().invalidateCommands();
+            IconManager.requestQueuedIcons(true);
+        }
+
+        /// <summary>
+        /// The search goes from the end of the page, so if several clusters share the same category
+        /// pair, the last one wins.
+        /// </summary>
+        private object[] findCluster()
+        {
+            if (this.m_currentPage != null)
+            {
+                string a = this.smCurrentCategory();
+                string b = this.smCurrentSubCategory();
+                int num = this.m_currentPage.size();
+                while (num-- > 0)
+                {
+                    object[] array = (object[])this.m_currentPage.elementAt(num);
+                    if (Util.isEqual(a, array[0]) && Util.isEqual(b, array[1]))
+                    {
+                        return array;
+                    }
+                }
+            }
+            return null;
+        }
+
+        public override Component getStateContent(object[] usi, object data)
+        {
+            // Everything tied to the previous page is cleared before a layout is built. This stops
+            // a builder from reusing stale forms, titles or tracking data.
+            PanelController.stopLoadingScreenAnim(PanelController.currentLoadingScreen, this);
+            this.m_currentTrackingData = null;
+            this.m_titleBase = null;
+            this.m_titlePagination = null;
+            this.m_submitLink = null;
+            this.m_currentForm = null;
+            this.m_currentFormFields = null;
+            this.m_currentPage = null;
+            this.m_pageId = null;
+            this.m_switcherObjects = null;
+            this.m_currentAnchorElements = null;
+            this.m_widgetIsYahoo = false;
+            this.m_widgetSpaceID = null;
+            this.m_widgetProp = null;
+            this.m_backCmd = null;
+            this.m_suppressCommands = 0;
+            int usistateId = PanelController.smGetUSIStateId(usi);
+            Layout layout = null;
+            // For states 1 to 3 a missing search parameter set forces the error layout. For states
+            // 1 to 5 the manager is reinitialised from the stored parameters whenever it holds a
+            // different search, so the layout builders below see matching data.
+            if (usistateId == 1 || usistateId == 2 || usistateId == 3)
+            {
+                object[] array = this.smCurrentSearchParams();
+                if (array == null)
+                {
+                    layout = this.createLayoutError();
+                }
+                else if (!this.m_manager.isCurrentSearch(this.smCurrentSearchParams()))
+                {
+                    this.m_manager.reinitializeSearch(array);
+                }
+            }
+            else if (usistateId == 4 || usistateId == 5)
+            {
+                object[] array2 = this.smCurrentSearchParams();
+                if (!this.m_manager.isCurrentSearch(this.smCurrentSearchParams()))
+                {
+                    this.m_manager.reinitializeSearch(array2);
+                }
+            }
+            if (layout == null)
+            {
+                switch (this.m_currentState)
+                {
+                case 0:
+                    if (PanelController.smGetStateData() == null)
+                    {
+                        layout = this.createLayoutWidgetCenter();
+                        DropDownControl2 dropDownControl = this.m_dropEdit.get() as DropDownControl2;
+                        if (dropDownControl != null)
+                        {
+                            dropDownControl.loadDics();
+                        }
+                    }else {
+						layout = this.createLayoutWidgetCenterYMDL();
+					}
+                    break;
+                case 1:
+                    layout = this.createLayoutOverview();
+                    break;
+                case 2:
+                    layout = this.createLayoutCluster();
+                    break;
+                case 3:
+                    layout = this.createLayoutItem();
+                    break;
+                case 4:
+                case 5:
+                case 9:
+                    layout = this.createLayoutContentPage();
+                    break;
+                case 6:
+                    layout = this.createLayoutSearchCustomization(false);
+                    break;
+                case 7:
+                    layout = this.createLayoutSearchSafeSearch();
+                    break;
+                case 8:
+                    layout = this.createLayoutRating();
+                    break;
+                case 10:
+                case 11:
+                    layout = this.createLayoutTopSearches();
+                    break;
+                case 12:
+                    layout = this.createLayoutAddressBook();
+                    break;
+                case 251:
+                    layout = this.createLayoutSearchCustomization(true);
+                    break;
+                default:
+                    layout = this.createLayoutError();
+                    break;
+                }
+            }
+            DataTracking.newPage(this.getDataTrackingProperty(), this.m_currentState, this.m_currentTrackingData);
+            SkinManager.inst().setKeyListener(this);
+            RallaLin.setStatusBarTitle(null);
+            this.m_centerReference = new RallaLinWeakReference(layout);
+            return layout;
+        }
+
+        public override void enteringState(object[] currentUsi, object data, object[] previousUsi, int returnValue, object returnData, int stateAction, int flags, bool visible)
+        {
+            this.m_manager.freeResources(8);
+            int usistateId = PanelController.smGetUSIStateId(currentUsi);
+            if (usistateId == 250 && RallaLin.s_statusBar != null)
+            {
+                RallaLin.s_statusBar.setTitleImageIcon(null);
+            }
+            // A non-frontpage widget entered at state 0 without data is redirected. It goes to the
+            // first entry point whose flag value has bit 2 set, or else to the first entry point.
+            // With no entry points it pops back instead.
+            if (!Util.isEqual(this.m_widgetID, "rallalin-frontpage") && usistateId == 0 && data == null)
+            {
+                WidgetDescriptor widgetDescriptor = WidgetManager.getInstance().getWidgetDescriptor(this.m_widgetID);
+                object[] entryPoints = widgetDescriptor.getEntryPoints();
+                object[] array = null;
+                if (!Util.isEmpty(entryPoints))
+                {
+                    for (int i = 0; i < entryPoints.Length; i++)
+                    {
+                        object[] array2 = (object[])entryPoints[i];
+                        if (array2 != null && array2.Length > 0)
+                        {
+                            javaNet.lang.Integer num = (javaNet.lang.Integer)array2[1];
+                            if (num != null && (num.intValue() & 2) == 2)
+                            {
+                                array = array2;
+                                break;
+                            }
+                        }
+                    }
+                    if (array == null)
+                    {
+                        array = (object[])entryPoints[0];
+                    }
+                }
+                if (array != null)
+                {
+                    object[] array3 = (object[])array[2];
+                    object data2 = array[3];
+                    PanelController.smReplaceState(array3, -1, data2, 0);
+                }
+                else
+                {
+                    PanelController.smPopState();
+                }
+            }
+            // External calls are handled only in mode 4 or when arriving from another panel.
+            // Returning within the same panel skips them.
+            if (PanelController.smGetUSIModeId(currentUsi) == 4 || !Util.isEqual(PanelController.smGetUSIPanelId(previousUsi), this.m_widgetID))
+            {
+                if (stateAction == 0 || stateAction == 2)
+                {
+                    if (PanelController.smGetUSIModeId(currentUsi) == 2)
+                    {
+                        return;
+                    }
+                    if (usistateId == 1)
+                    {
+                        this.smExternalCallToOverview(data);
+                        return;
+                    }
+                    if (usistateId == 2)
+                    {
+                        this.smExternalCallToCluster(data);
+                        return;
+                    }
+                    if (usistateId == 4)
+                    {
+                        this.smExternalCallToLandingPage(data);
+                        return;
+                    }
+                    if (usistateId == 5)
+                    {
+                        this.smExternalCallToItemPage(data);
+                        return;
+                    }
+                    if (usistateId == 10)
+                    {
+                        string feedURLTopSearches = this.m_manager.getFeedURLTopSearches();
+                        if (feedURLTopSearches != null && feedURLTopSearches.Length != 0)
+                        {
+                            PanelController.smReplaceState(NewsPanel2.EXT_USI_FEED_VIEW, -1, new object[]
+							{
+								feedURLTopSearches, 
+								Str.t[802], 
+								new javaNet.lang.Integer(0), 
+								null, 
+								null, 
+								this, 
+								null
+							});
+                        }
+                    }
+                }
+                else
+                {
+                    if (stateAction == 1)
+                    {
+                        // Return value 2 carries a location. Overview and cluster states apply it
+                        // to the search. Other states store it in the per-key table when both the
+                        // table and the key are present, and otherwise set it as the global search
+                        // location.
+                        if (returnValue == 2)
+                        {
+                            object[] array = (object[])returnData;
+                            if (Util.isLocationValid(array, true))
+                            {
+                                if (PanelController.smGetUSIStateId(currentUsi) == 1 || PanelController.smGetUSIStateId(currentUsi) == 2)
+                                {
+                                    object[] locations = this.m_manager.getLocations();
+                                    Vector item = null;
+                                    if (locations != null)
+                                    {
+                                        item = (Vector)locations[3];
+                                    }
+                                    this.actionChooseLocation(array, item);
+                                    return;
+                                }
+                                object[] array2 = (object[])PanelController.smGetStateData();
+                                Hashtable hashtable = (Hashtable)array2[3];
+                                string text = (string)array2[4];
+                                if (hashtable != null && text != null)
+                                {
+                                    hashtable.put(text, array);
+                                    return;
+                                }
+                                LocalManager.setSearchLocation(array);
+                                return;
+                            }
+                        }
+                        else if (returnValue == 3)
+                        {
+                            object[] array3 = (object[])returnData;
+                            ColumnCtrl columnCtrl = (ColumnCtrl)array3[1];
+                            if (columnCtrl != null)
+                            {
+                                this.componentAction(null, columnCtrl);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Search parameters, category and sub-category are read from slots 0 to 2 of the state
+        /// data. These helpers return null when the state data is not an array.
+        /// </summary>
+        private object[] smCurrentSearchParams()
+        {
+            object obj = PanelController.smGetStateData();
+            if (obj is object[])
+            {
+                return (object[])((object[])obj)[0];
+            }
+            return null;
+        }
+
+        private string smCurrentCategory()
+        {
+            object obj = PanelController.smGetStateData();
+            if (obj is object[])
+            {
+                return (string)((object[])obj)[1];
+            }
+            return null;
+        }
+
+        private string smCurrentSubCategory()
+        {
+            object obj = PanelController.smGetStateData();
+            if (obj is object[])
+            {
+                return (string)((object[])obj)[2];
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// States 0 and 9 always count as reached via the frontpage. State 4 reads this from slot
+        /// 8, and every other state gives null.
+        /// </summary>
+        private javaNet.lang.Boolean smCurrentViaFrontpage()
+        {
+            if (this.m_currentState == 0 || this.m_currentState == 9)
+            {
+                return javaNet.lang.Boolean.TRUE;
+            }
+            if (this.m_currentState == 4)
+            {
+                return (javaNet.lang.Boolean)((object[])PanelController.smGetStateData())[8];
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Only state 4 can override the widget id, through slot 11. Null falls back to this
+        /// panel's id.
+        /// </summary>
+        private string smCurrentWidgetID()
+        {
+            string text = null;
+            if (this.m_currentState == 4)
+            {
+                text = (string)((object[])PanelController.smGetStateData())[11];
+            }
+            if (text == null)
+            {
+                text = this.m_widgetID;
+            }
+            return text;
+        }
+
+        private object[] smCurrentAdData()
+        {
+            if (this.m_currentState == 5)
+            {
+                return (object[])((object[])PanelController.smGetStateData())[7];
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A hand-over to the overview must be an 8-slot array whose query in slot 0 is a string.
+        /// The other checked slots may be null or of the listed types. Any other input pops the
+        /// state.
+        /// </summary>
+        private void smExternalCallToOverview(object data)
+        {
+            if (data is object[])
+            {
+                object[] array = (object[])data;
+                if (array.Length == 8)
+                {
+                    bool flag = true;
+                    object obj = array[0];
+                    object obj2 = array[1];
+                    object obj3 = array[2];
+                    object obj4 = array[3];
+                    object obj5 = array[5];
+                    if (!(obj is string))
+                    {
+                        flag = false;
+                    }
+                    else if (obj2 != null && !(obj2 is string))
+                    {
+                        flag = false;
+                    }
+                    else if (obj3 != null && !(obj3 is Vector))
+                    {
+                        flag = false;
+                    }
+                    else if (obj4 != null && !(obj4 is object[]))
+                    {
+                        flag = false;
+                    }
+                    else if (obj5 != null && !(obj5 is javaNet.lang.Boolean))
+                    {
+                        flag = false;
+                    }
+                    if (flag)
+                    {
+                        // The query is trimmed in place, so the manager receives the trimmed text.
+                        // A non-empty query joins the drop-down dictionaries unless slot 5 is
+                        // explicitly FALSE.
+                        obj = ((string)obj).Trim();
+                        array[0] = obj;
+                        if (!Util.isEmpty((string)obj) && !javaNet.lang.Boolean.FALSE.Equals(obj5))
+                        {
+                            DropDownControl2.addStringToDicts((string)obj, 1);
+                            DropDownControl2 dropDownControl = this.m_dropEdit.get() as DropDownControl2;
+                            if (dropDownControl != null)
+                            {
+                                dropDownControl.setText("");
+                            }
+                        }
+                        this.m_manager.initializeSearch(array);
+                        PanelController.smReplaceState(PanelController.smCreateUSI(this.m_widgetID, 1, 0), -1, new object[]
+						{
+							this.m_manager.getCurrentSearchParameters(false), 
+							null, 
+							null, 
+							null, 
+							null
+						}, 0);
+                        return;
+                    }
+                }
+            }
+            PanelController.smPopState();
+        }
+
+        private void smExternalCallToCluster(object data)
+        {
+            if (data is object[])
+            {
+                object[] array = (object[])data;
+                if (array.Length == 6)
+                {
+                    bool flag = true;
+                    object obj = array[0];
+                    object obj2 = array[1];
+                    object obj3 = array[2];
+                    object obj4 = array[3];
+                    object obj5 = array[4];
+                    object obj6 = array[5];
+                    if (!(obj is string))
+                    {
+                        flag = false;
+                    }
+                    else if (obj2 != null && !(obj2 is string))
+                    {
+                        flag = false;
+                    }
+                    else if (obj3 != null && !(obj3 is Vector))
+                    {
+                        flag = false;
+                    }
+                    else if (obj4 != null && !(obj4 is string))
+                    {
+                        flag = false;
+                    }
+                    else if (obj5 != null && !(obj5 is javaNet.lang.Long))
+                    {
+                        flag = false;
+                    }
+                    else if (obj6 != null && !(obj6 is javaNet.lang.Long))
+                    {
+                        flag = false;
+                    }
+                    if (flag)
+                    {
+                        // The cluster state data is reordered into the 9-slot cluster layout. A
+                        // missing total defaults to -1 and a missing start index defaults to 1.
+                        PanelController.smReplaceState(PanelController.smCreateUSI(this.m_widgetID, 2, 1), -1, new object[]
+						{
+							this.m_manager.getCurrentSearchParameters(false), 
+							obj, 
+							obj2, 
+							null, 
+							null, 
+							obj4, 
+							obj3, 
+							(obj6 != null) ? obj6 : new javaNet.lang.Long(-1L), 
+							(obj5 != null) ? obj5 : new javaNet.lang.Long(1L)
+						}, 0);
+                        return;
+                    }
+                }
+            }
+            PanelController.smPopState();
+        }
+
+        private void smExternalCallToLandingPage(object data)
+        {
+            if (data is object[])
+            {
+                object[] array = (object[])data;
+                // The landing-page checks are independent, so every slot is checked. All four
+                // slots may be null.
+                if (array.Length == 4)
+                {
+                    bool flag = true;
+                    object obj = array[0];
+                    object obj2 = array[1];
+                    object obj3 = array[2];
+                    object obj4 = array[3];
+                    if (obj != null && !(obj is Vector))
+                    {
+                        flag = false;
+                    }
+                    if (obj2 != null && !(obj2 is javaNet.lang.Boolean))
+                    {
+                        flag = false;
+                    }
+                    if (obj3 != null && !(obj3 is string))
+                    {
+                        flag = false;
+                    }
+                    if (obj4 != null && !(obj4 is javaNet.lang.Boolean))
+                    {
+                        flag = false;
+                    }
+                    if (flag)
+                    {
+                        PanelController.smReplaceState(PanelController.smCreateUSI(this.m_widgetID, 4, 0), -1, new object[]
+						{
+							null, 
+							"", 
+							"", 
+							null, 
+							null, 
+							obj, 
+							obj2, 
+							obj3, 
+							obj4, 
+							null, 
+							null, 
+							null
+						}, 0);
+                        return;
+                    }
+                }
+            }
+            PanelController.smPopState();
+        }
+
+        private void smExternalCallToItemPage(object data)
+        {
+            if (data is object[])
+            {
+                object[] array = (object[])data;
+                if (array.Length == 5)
+                {
+                    bool flag = true;
+                    object obj = array[0];
+                    object obj2 = array[1];
+                    object obj3 = array[2];
+                    object obj4 = array[3];
+                    object obj5 = array[4];
+                    // For the item page, the Vector in slot 0 and the string in slot 2 are
+                    // required. The remaining slots are optional.
+                    if (!(obj is Vector))
+                    {
+                        flag = false;
+                    }
+                    else if (!(obj3 is string))
+                    {
+                        flag = false;
+                    }
+                    else if (obj4 != null && !(obj4 is string))
+                    {
+                        flag = false;
+                    }
+                    else if (obj2 != null && !(obj2 is Vector))
+                    {
+                        flag = false;
+                    }
+                    else if (obj5 != null && !(obj5 is object[]))
+                    {
+                        flag = false;
+                    }
+                    if (flag)
+                    {
+                        PanelController.smReplaceState(PanelController.smCreateUSI(this.m_widgetID, 5, 0), -1, new object[]
+						{
+							this.m_manager.getCurrentSearchParameters(false), 
+							obj3, 
+							obj4, 
+							null, 
+							null, 
+							obj, 
+							obj2, 
+							obj5
+						}, 0);
+                        return;
+                    }
+                }
+            }
+            PanelController.smPopState();
+        }
+
+        public override void leavingState(object[] currentUsi, object data, int stateAction, int flags)
+        {
+        }
+
+        /// <summary>
+        /// Restoring rebuilds the stack beneath the saved state. When the saved flag is FALSE, the
+        /// earlier search screens are pushed first so that Back passes through them. The final push
+        /// adds flag 8 for cluster, item and landing states.
+        /// </summary>
+        public override bool restoreState(object[] usi, object data, bool noUpdate)
+        {
+            if (PanelController.smGetUSIStateId(usi) == 0)
+            {
+                if (Util.isEqual(this.m_widgetID, "rallalin-frontpage"))
+                {
+                    PanelController.smPushState(usi, -1, data, noUpdate ? 0 : 1);
+                    return true;
+                }
+            }
+            else
+            {
+                if (PanelController.smGetUSIStateId(usi) == 1)
+                {
+                    object[] array = (object[])data;
+                    object[] array2 = (object[])array[0];
+                    this.m_manager.restoreCachedData((object[])array2[0], (object[])array[1], null, null, null, null, -1L);
+                    // Only an explicit FALSE triggers the extra push. Null or TRUE restores the
+                    // single state.
+                    if (javaNet.lang.Boolean.FALSE.Equals(array[2]))
+                    {
+                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 0, 0), -1, null, 0);
+                    }
+                    PanelController.smPushState(usi, -1, array2, noUpdate ? 0 : 1);
+                    return true;
+                }
+                if (PanelController.smGetUSIStateId(usi) == 2)
+                {
+                    object[] array3 = (object[])data;
+                    object[] array4 = (object[])array3[0];
+                    object[] array5 = new object[]
+					{
+						array4[0], 
+						null, 
+						null, 
+						null, 
+						null
+					};
+                    this.m_manager.restoreCachedData((object[])array4[0], (object[])array3[1], (string)array4[1], (string)array4[2], (string)array4[5], (Vector)array4[6], ((javaNet.lang.Long)array4[8]).longValue());
+                    if (javaNet.lang.Boolean.FALSE.Equals(array3[2]))
+                    {
+                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 0, 0), -1, null, 0);
+                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 1, 0), -1, array5, 0);
+                    }
+                    PanelController.smPushState(usi, -1, array4, (noUpdate ? 0 : 1) | 8);
+                    return true;
+                }
+                if (PanelController.smGetUSIStateId(usi) == 3)
+                {
+                    object[] array6 = (object[])data;
+                    object[] array7 = (object[])array6[0];
+                    object[] array8 = new object[]
+					{
+						array7[0], 
+						null, 
+						null, 
+						null, 
+						null
+					};
+                    // Cluster data for the item's parent is rebuilt from the item's own slots. The
+                    // two ranges share the same slot meanings for 0 to 2 and 5 to 8.
+                    object[] array9 = new object[]
+					{
+						array7[0], 
+						array7[1], 
+						array7[2], 
+						null, 
+						null, 
+						array7[5], 
+						array7[6], 
+						array7[7], 
+						array7[8]
+					};
+                    this.m_manager.restoreCachedData((object[])array8[0], (object[])array6[1], (string)array9[1], (string)array9[2], (string)array9[5], (Vector)array9[6], ((javaNet.lang.Long)array9[8]).longValue());
+                    if (javaNet.lang.Boolean.FALSE.Equals(array6[2]))
+                    {
+                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 0, 0), -1, null, 0);
+                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 1, 0), -1, array8, 0);
+                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 2, 0), -1, array9, 0);
+                    }
+                    PanelController.smPushState(usi, -1, array7, (noUpdate ? 0 : 1) | 8);
+                    return true;
+                }
+                if (PanelController.smGetUSIStateId(usi) == 4)
+                {
+                    object[] array10 = (object[])data;
+                    object[] array11 = (object[])array10[1];
+                    object[] data2 = (object[])array10[2];
+                    // TRUE means the landing page was saved from the frontpage itself. In that
+                    // case the cached search is restored and state 0 goes underneath.
+                    if (javaNet.lang.Boolean.TRUE.Equals(array10[0]))
+                    {
+                        this.m_manager.restoreCachedDataLP((object[])array11[0], data2);
+                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 0, 0), -1, null, 0);
+                        PanelController.smPushState(usi, -1, array11, (noUpdate ? 0 : 1) | 8);
+                    }
+                    else
+                    {
+                        this.m_manager.restoreCachedDataLP(null, data2);
+                        PanelController.smPushState(usi, -1, array11, (noUpdate ? 0 : 1) | 8);
+                    }
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public override void updatePersistedStateAfterImageLoad()
+        {
+            this.persistState();
+        }
+
+        /// <summary>
+        /// Persistence runs only for the frontpage widget and only when the first stacked panel is
+        /// a stock widget. The id tests use reference equality, so an equal but separately built
+        /// string does not match and the method returns without saving.
+        /// </summary>
+        private void persistState()
+        {
+            if (!object.ReferenceEquals(this.m_widgetID, "rallalin-frontpage"))
+            {
+                return;
+            }
+            WidgetManager instance = WidgetManager.getInstance();
+            string usipanelId = PanelController.smGetUSIPanelId(PanelController.smGetFirstStateUSI());
+            if (!instance.isStockWidget(usipanelId))
+            {
+                return;
+            }
+            string text = PanelController.smGetUSIPanelId(PanelController.smGetPreviousStackedUSI());
+            object[] array = (object[])PanelController.smGetStateData();
+            if (this.m_currentState == 0)
+            {
+                instance.setPersistentState("rallalin-frontpage", PanelController.smGetUSI(), null, null);
+                return;
+            }
+            if (this.m_currentState == 4)
+            {
+                Vector vector = (Vector)array[5];
+                object[] array2 = this.m_manager.createCachedDataStructureLP(this.smCurrentCategory(), this.smCurrentSubCategory(), vector);
+                if (Util.isEmpty(array2) || Util.isEmpty(this.m_titleBase))
+                {
+                    return;
+                }
+                object[] bubbleDataFromPageData = this.getBubbleDataFromPageData(array2);
+                object[] array3 = new object[3];
+                array3[2] = array2;
+                // A landing page reached from another panel is saved into that panel's state with
+                // slots 5 to 7 and FALSE. One reached directly from the frontpage saves its full
+                // data with TRUE.
+                if (!object.ReferenceEquals(text, "rallalin-frontpage"))
+                {
+                    object[] data = new object[]
+					{
+						array[5], 
+						array[6], 
+						array[7], 
+						null
+					};
+                    array3[0] = javaNet.lang.Boolean.FALSE;
+                    array3[1] = data;
+                    instance.extendPersistentState(text, PanelController.smGetUSI(), array3, bubbleDataFromPageData);
+                    return;
+                }
+                if (object.ReferenceEquals(usipanelId, "rallalin-frontpage"))
+                {
+                    array3[0] = javaNet.lang.Boolean.TRUE;
+                    array3[1] = array;
+                    instance.setPersistentState("rallalin-frontpage", PanelController.smGetUSI(), array3, bubbleDataFromPageData);
+                    return;
+                }
+            }
+            else
+            {
+                object[] array5 = null;
+                string cat = null;
+                bool flag = false;
+                if (this.m_currentState == 1)
+                {
+                    flag = true;
+                }
+                else if (this.m_currentState == 2)
+                {
+                    flag = true;
+                }
+                else if (this.m_currentState == 3)
+                {
+                    object[] array6 = this.findCluster();
+                    if (array6 != null)
+                    {
+                        object[] array4 = (object[])array6[5];
+                        int num = ((javaNet.lang.Integer)array[9]).intValue();
+                        // A stored item index of -1 selects the first item, and a larger index is
+                        // clamped to the cluster's last item. For example, index 7 with 5 items
+                        // gives 4. A cluster with no items gives -1 here, and the array access
+                        // after it fails.
+                        num = ((num == -1) ? 0 : Math.Min(num, array4.Length - 1));
+                        array5 = (object[])array4[num];
+                        cat = this.smCurrentCategory();
+                    }
+                }
+                object[] array7 = null;
+                // Overview and cluster previews use the first item of the first non-advertisement
+                // category that has items.
+                if (flag && !Util.isEmpty(this.m_currentPage))
+                {
+                    for (int i = 0; i < this.m_currentPage.size(); i++)
+                    {
+                        object[] array8 = (object[])this.m_currentPage.elementAt(i);
+                        cat = (string)array8[0];
+                        if (!this.m_manager.getCategoryIsAdvertisement(cat))
+                        {
+                            object[] array9 = (object[])array8[5];
+                            if (!Util.isEmpty(array9))
+                            {
+                                array5 = (object[])array9[0];
+                                break;
+                            }
+                        }
+                    }
+                }
+                if (array5 != null)
+                {
+                    object[] array10 = (object[])array5[4];
+                    if (array10 != null)
+                    {
+                        string text2 = (string)array10[0];
+                        string text3 = (string)array10[4];
+                        // For special categories the item's own category supplies the fallback
+                        // title and icon size.
+                        if (this.m_manager.getCategoryIsSpecial(cat))
+                        {
+                            cat = (string)array5[0];
+                        }
+                        if (Util.isEmpty(text2))
+                        {
+                            text2 = this.m_manager.getCategoryStringByType(cat, 2);
+                        }
+                        int categoryIconWidth = this.m_manager.getCategoryIconWidth(cat);
+                        int categoryIconHeight = this.m_manager.getCategoryIconHeight(cat);
+                        object[] array11 = (object[])array10[6];
+                        byte[] data2 = null;
+                        if (array11 != null)
+                        {
+                            object obj = array11[4];
+                            string key = (string)array11[13];
+                            // Icon data may already be bytes. Otherwise it is looked up in the
+                            // image cache, and a miss leaves the preview without an icon.
+                            if (obj is byte[])
+                            {
+                                data2 = (byte[])obj;
+                            }
+                            else
+                            {
+                                obj = IconManager.checkForCachedImageData((string)obj, key, true, null, categoryIconWidth, categoryIconHeight, false);
+                                if (obj is byte[])
+                                {
+                                    data2 = (byte[])obj;
+                                }
+                            }
+                        }
+                        // Preview layout depends on whether there is summary text. Without it, a
+                        // 6-slot array holds the icon at 1 and the title at 4. With it, an 8-slot
+                        // array holds the icon at 2, the title at 3 and the text at 7.
+                        // getBubbleDataFromPageData builds the same two shapes.
+                        if (Util.isEmpty(text3))
+                        {
+                            array7 = new object[6];
+                            array7[1] = data2;
+                            array7[4] = text2;
+                        }
+                        else
+                        {
+                            array7 = new object[8];
+                            array7[2] = data2;
+                            array7[3] = text2;
+                            array7[7] = text3;
+                        }
+                    }
+                }
+                if (array7 != null)
+                {
+                    if (object.ReferenceEquals(usipanelId, "rallalin-frontpage"))
+                    {
+                        object[] data3 = new object[]
+						{
+							array, 
+							this.m_manager.createCachedDataStructure(this.m_currentPage), 
+							javaNet.lang.Boolean.FALSE
+						};
+                        instance.setPersistentState("rallalin-frontpage", PanelController.smGetUSI(), data3, array7);
+                        return;
+                    }
+                    if (!object.ReferenceEquals(text, "rallalin-frontpage"))
+                    {
+                        object[] data4 = new object[]
+						{
+							array, 
+							this.m_manager.createCachedDataStructure(this.m_currentPage), 
+							javaNet.lang.Boolean.TRUE
+						};
+                        // When the previous panel is not the frontpage, the save goes under that
+                        // panel with mode 2.
+                        instance.extendPersistentState(text, PanelController.smSetModeId(PanelController.smGetUSI(), 2), data4, array7);
+                        return;
+                    }
+                }
+            }
+        }
+
+        private object[] getBubbleDataFromPageData(object[] pageData)
+        {
+            string text = this.m_manager.findFirstText(pageData, this.m_titleBase);
+            byte[] array = this.m_manager.findFirstIcon(pageData);
+            object[] array2 = null;
+            if (!Util.isEmpty(text))
+            {
+                // Bubble text is cut to its first 100 characters and then trimmed, so the stored
+                // preview may be shorter than 100.
+                if (text.Length > 100)
+                {
+                    text = text.Substring(0, 100).Trim();
+                }
+                array2 = new object[8];
+                array2[2] = array;
+                array2[3] = this.m_titleBase;
+                array2[7] = text;
+            }
+            else
+            {
+                array2 = new object[6];
+                array2[1] = array;
+                array2[4] = this.m_titleBase;
+            }
+            return array2;
+        }
+
+        private void actionOpenRecentItem(object[] item)
+        {
+            // Only a 4-slot recent item is opened. Its slot 3 becomes the reference parameter of a
+            // frontpage landing page.
+            if (item == null || item.Length != 4)
+            {
+                return;
+            }
+            Vector vector = new Vector(1, 1);
+            vector.addElement(new string[]
+			{
+				"x_reference", 
+				(string)item[3]
+			});
+            object[] data = new object[]
+			{
+				null, 
+				"", 
+				"", 
+				null, 
+				null, 
+				vector, 
+				javaNet.lang.Boolean.TRUE, 
+				null, 
+				null, 
+				null, 
+				null, 
+				null
+			};
+            PanelController.smPushState(PanelController.smCreateUSI("rallalin-frontpage", 4, 0), -1, data);
+        }
+
+        private void actionStartAddressBookSearch()
+        {
+            Layout layout = (Layout)RallaLin.s_navContent.getContent();
+            if (layout != null)
+            {
+                // Every non-empty drop-down on the page starts its own address-book search.
+                for (int i = 0; i < layout.size(); i++)
+                {
+                    Component component = layout.elementAt(i);
+                    if (component is DropDownControl2)
+                    {
+                        string text = component.getText();
+                        if (!Util.isEmpty(text))
+                        {
+                            this.actionStartSearch(new object[]
+							{
+								text, 
+								"addressbook", 
+								null, 
+								null, 
+								null, 
+								null, 
+								null, 
+								null
+							}, true);
+                        }
+                    }
+                }
+            }
+        }
+    }
+}
