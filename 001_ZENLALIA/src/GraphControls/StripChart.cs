@@ -348,6 +348,8 @@ namespace ZENLALIA.GraphControls
 			totalSeconds = 10*m_values.Count;
 			if (totalSeconds <= 0)
 				totalSeconds = (int) this.currentXMax;
+			if (totalSeconds < this.xMax)
+				totalSeconds = (int) this.xMax;
 			
 			System.TimeSpan timeSpan = new TimeSpan(0, 0, totalSeconds);
 
@@ -401,6 +403,8 @@ namespace ZENLALIA.GraphControls
 			// currentYMax is kept as it was.
 			if (maxVal > 0)
 			{
+				if (maxVal < this.yMax)
+					maxVal = this.yMax;
 				basicUnitY = getBasicUnit(maxVal);
 				float normalMaxVal = maxVal / basicUnitY;
 				this.currentYMax = basicUnitY * 

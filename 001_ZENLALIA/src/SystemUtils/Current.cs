@@ -16,6 +16,7 @@ namespace ZENLALIA.SystemUtils
 		/// must match the native structure layout, or every later field is read from the wrong
 		/// offset.
 		/// </summary>
+		[StructLayout(LayoutKind.Sequential)]
 		public class SYSTEM_POWER_STATUS_EX2
 		{
 			public byte ACLineStatus;
@@ -31,7 +32,7 @@ namespace ZENLALIA.SystemUtils
 			public uint BackupBatteryLifeTime;
 			public uint BackupBatteryFullLifeTime;
 			public uint BatteryVoltage;
-			public uint BatteryCurrent; //negative means discharge
+			public int BatteryCurrent; //negative means discharge
 			public uint BatteryAverageCurrent;
 			public uint BatteryAverageInterval;
 			public uint BatterymAHourConsumed;
@@ -56,7 +57,7 @@ namespace ZENLALIA.SystemUtils
 		/// <summary>
 		/// This reads a fresh status on every call. The value comes straight from BatteryCurrent.
 		/// </summary>
-		public static uint getCurrentBatteryUsage()
+		public static int getCurrentBatteryUsage()
 		{
 			return GetPowerStatus2().BatteryCurrent; 
 		}
