@@ -2,7 +2,6 @@ using System;
 using javaNet.lang;
 using System.Windows.Forms;
 using javax.microedition.lcdui;
-using com.yahoo.zi;
 using System.Drawing;
 
 /// <summary>

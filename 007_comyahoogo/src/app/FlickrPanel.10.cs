@@ -1,11 +1,7 @@
 using System;
 using com.yahoo.go.app;
-using com.yahoo.go.comms;
-using com.yahoo.go.data;
 using com.yahoo.go.skinui;
 using com.yahoo.go.util;
-using com.yahoo.go.log;
-using com.yahoo.go.log.player;
 
 namespace com.yahoo.go.app
 {

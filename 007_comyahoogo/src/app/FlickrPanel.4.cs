@@ -11,7 +11,6 @@ using javax.microedition.io;
 
 using com.yahoo.go;
 using com.yahoo.go.app.protocol;
-using com.yahoo.go.auth;
 using com.yahoo.go.skinui;
 using com.yahoo.go.util;
 

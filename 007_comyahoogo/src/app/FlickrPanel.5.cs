@@ -1,8 +1,6 @@
 using System;
 using com.yahoo.go.skinui;
 using com.yahoo.go.util;
-using com.yahoo.go.protocols;
-using com.yahoo.go.config;
 using com.yahoo.go.app.protocol;
 
 namespace com.yahoo.go.app

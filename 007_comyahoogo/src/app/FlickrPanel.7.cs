@@ -2,14 +2,10 @@ using System;
 
 using javaNet.io;
 using javaNet.lang;
-using javaNet.security;
 using javaNet.util;
 
 using javax.microedition.lcdui;
 
-using com.yahoo.go.connector.oauth;
-using com.yahoo.go.platform;
-using com.yahoo.go.ui;
 using com.yahoo.go.util;
 
 using Object = System.Object;

@@ -1,22 +1,12 @@
 using System;
-using java;
 using javaNet;
 using javaNet.lang;
-using Yamma;
-using com.yahoo.go.yac4j;
-using com.yahoo.go.yac4j.impl;
 using com.yahoo.go.skinui;
-using javaNet.nameSpace;
 using javaNet.util;
 using System.Windows.Forms;
 using System.Web;
 using com.yahoo.go.util;
-using com.yahoo.go.flickr.metadata;
-using com.yahoo.go.modules;
-using com.yahoo.go.search;
 using javax.microedition.lcdui;
-using middle.impl;
-using com.yahoo.go.util.swing;
 
 namespace com.yahoo.go.app
 {

@@ -5,13 +5,8 @@ using javax.microedition.lcdui;
 using com.yahoo.go.browser;
 using com.yahoo.go.browser.client;
 using com.yahoo.go.net;
-using com.yahoo.go.app.util;
 using com.yahoo.go.util;
-using com.yahoo.go.api;
 using com.yahoo.go.skinui;
-using com.yahoo.go.app.location;
-using com.yahoo.go.app.weather;
-using com.yahoo.go.app.onesearch;
 
 
 namespace com.yahoo.go.app

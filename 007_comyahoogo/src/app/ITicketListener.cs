@@ -1,5 +1,4 @@
 using System;
-using java.util;
 
 namespace com.yahoo.go.app
 {

@@ -1,5 +1,4 @@
 using com.yahoo.go.app.protocol;
-using com.yahoo.go.bridge;
 using com.yahoo.go.j2me.wbxml;
 using com.yahoo.go.net;
 using com.yahoo.go.pim;

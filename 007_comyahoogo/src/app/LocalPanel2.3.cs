@@ -2,14 +2,12 @@ namespace com.yahoo.go.app
 {
 	using System;
 	using javaNet.util;
-	using org.xml.sax;
-	using com.yahoo.go.system;
 	using com.yahoo.go.skinui;
 	using com.yahoo.go.util;
-	using com.yahoo.go.jxe;
 	using com.yahoo.maps;
 	using com.yahoo.go.app.protocol;
 	using javaNet.lang;
+	using System = global::System;
 	public partial class LocalPanel2 : PanelController, com.yahoo.go.skinui.ILayoutListener, com.yahoo.go.app.ITicketListener, com.yahoo.go.skinui.IKeyListener, com.yahoo.go.skinui.IIdleTimeListener
 	{
 		virtual public void  fetchRoutePoints(int zoomLevel, System.Object gm2, int currentScreen)

@@ -1,11 +1,9 @@
 using System;
 using javax.microedition.lcdui;
 using com.yahoo.go.skinui;
-using com.yahoo.go.skinui.CSK;
 using com.yahoo.go.util;
 using javaNet.lang;
 using javaNet.util;
-using com.yahoo.go.util.share;
 using com.yahoo.maps;
 using com.yahoo.go.app.protocol;
 

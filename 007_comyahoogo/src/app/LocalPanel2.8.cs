@@ -12,7 +12,7 @@ using Double = javaNet.lang.Double;
 
 namespace com.yahoo.go.app
 {
-    public class LocalPanel2 : PanelController, ILayoutListener, ITicketListener, IKeyListener, IIdleTimeListener
+    public partial class LocalPanel2 : PanelController, ILayoutListener, ITicketListener, IKeyListener, IIdleTimeListener
     {
         public static new void releaseInstance()
         {
@@ -966,44 +966,5 @@ namespace com.yahoo.go.app
                 SkinManager.inst().setKeyListener(null);
             }
         }
-
-        public const String WIDGET_ID = "rallalin-local"; //$NON-NLS-1$
-
-        /// <summary>
-        /// Passed to startGPS as the timeout for one-time GPS fixes.
-        /// </summary>
-        private const int AUTOMATIC_GPS_TIMEOUT = 600;
-
-        /// <summary>
-        /// Storage key for the one-time flag showing that the GPS menu hint was displayed.
-        /// </summary>
-        private static readonly String RMS_LOCAL_SHOWN_GPS_CAN_BE_ENABLED_IN_MENU = "Local.gps.can.be.enabled.Menu";
-        private String[] m_searchPOIicons = null;
-        private SearchManager2 m_searchManager = null;
-        private Integer m_searchMapTileType = null;
-        private Integer m_searchMapZoom = null;
-        private double[] m_searchMapCenter = null;
-        private Layout m_layoutCurrent = null;
-        public LocalManager m_Manager = null;
-        private bool m_isCalledExternally = false;
-        private Ticket m_activeTicket = null;
-        private Object[] m_relatedLocations = null;
-        private Object[] m_POIdataResult = null;
-        private const int POPUP_AQUIERING_ADDRESS = 60;
-        private Component m_3rdPatryDialog;
-        private int m_traffic_current_page = TrafficManager.MODE_ALL;
-        private String m_inputAddLocCity_Text = "";
-        private YMapComponent m_map = null;
-
-        /// <summary>
-        /// These fields hold the open GPS dialogs so that processInitialGPSFlow can match layout
-        /// events to them. Each one is null when its dialog is not open.
-        /// </summary>
-        private Component m_dialogBoxShouldStartGPS = null;
-        private Component m_dialogBoxShouldSwitchGPSAutoOFF = null;
-        private Component m_dialogBoxShouldSwitchGPSAutoOFFFailed = null;
-        private Component m_dialogBoxGPSConfirm = null;
-
-        private bool m_shouldPersistState = true;
     }
 }

@@ -1,16 +1,10 @@
 using System;
 using System.Text;
 using com.yahoo.go.app;
-using com.yahoo.go.app.wp;
 using com.yahoo.go.app.protocol;
-using com.yahoo.go.app.status;
 using com.yahoo.go.skinui;
 using com.yahoo.go.util;
-using com.yahoo.go.util.tracking;
-using com.yahoo.go.eventscalendar;
-using com.yahoo.go.phonespecific;
 using javax.microedition.lcdui;
-using com.yahoo.go.hack;
 
 namespace com.yahoo.go.app {
     /// Panel showing results of searchs pertaining to the area in which the user is located

@@ -5,7 +5,6 @@ using javaNet.util;
 using com.yahoo.go.util;
 using javaNet.lang;
 using com.yahoo.go.app.protocol;
-using com.yahoo.go.app.layout;
 using javax.microedition.io;
 namespace com.yahoo.go.app
 {

@@ -706,19 +706,19 @@ namespace com.yahoo.go.app
 				{
 					// Example: period 15 means a check once m_lastUpdate is more than 900000 ms
 					// old.
-					if ((m_lastUpdate + period * 60L * 1000L) < System.currentTimeMillis())
+					if ((m_lastUpdate + period * 60L * 1000L) < javaNet.lang.System.currentTimeMillis())
 					{
 						needToCheckMailChanges = true;
 					}
 				}
 			}
-			if (needToCheckMailChanges || RallaLin.s_rallalin.m_newMailArrived || RallaLin.s_rallalin.m_mailChanged || m_lastUpdate + 86400000L < System.currentTimeMillis())
+			if (needToCheckMailChanges || RallaLin.s_rallalin.m_newMailArrived || RallaLin.s_rallalin.m_mailChanged || m_lastUpdate + 86400000L < javaNet.lang.System.currentTimeMillis())
 			{
 				// check if some changes (labeling, mark as read/sent, delete etc.) were done while there was no connection
 				Ticket ticket = Ticket.getUserTicket(13, this);
 				checkForPendingCommands(ticket);
 
-				m_lastUpdate = System.currentTimeMillis();
+				m_lastUpdate = javaNet.lang.System.currentTimeMillis();
 				m_mailMan.storeDelayed("mail.updatets", new Long(m_lastUpdate), 1);
 				// All three flags are cleared together so one pass handles any mix of them.
 				RallaLin.s_rallalin.m_newMailArrived = RallaLin.s_rallalin.m_mailChanged = RallaLin.s_rallalin.m_needToCheckForNewMail = false;

@@ -10,6 +10,18 @@ namespace com.yahoo.go.app
 
     public partial class MailPanel : PanelController, ILayoutListener, ITicketListener, IKeyListener, IIdleTimeListener
     {
+        // The state names of this piece, on the states of MailPanel.cs. As a mode,
+        // STATE_EMAIL_COMPOSER_WITH_STORED_DATA is MODE_CONTINUE (7).
+        private const int STATE_OVERVIEW = STATE_WIDGET_CENTER;
+        private const int STATE_OVERVIEW_ON_MAIL = STATE_EMAIL_DETAIL;
+        private const int STATE_IMAGE_ATTACHMENT = STATE_EMAIL_ATTACHMENT;
+        private const int STATE_CAPTCHA = STATE_CAPTCHA_REQUEST;
+        private const int STATE_EMAIL_COMPOSER_WITH_STORED_DATA = EXT_STATE_EMAIL_COMPOSER;
+        private const int STATE_EMAIL_SETTINGS = STATE_WIDGET_SETTINGS;
+        private const int STATE_EMAIL_ALERTS_SETTINGS = STATE_MAIL_ALERT_SETTINGS;
+        private const int STATE_EMAIL_PUSHEMAIL_SETTINGS = STATE_MAIL_PUSH_EMAIL_SETTINGS;
+        private const int STATE_EMAIL_ASK_FOR_CONFIRMATION_SETTINGS = STATE_MAIL_ASK_FOR_CONFIRMATION_SETTINGS;
+
         /// <summary>
         /// The detail and composer screen ids are built once with mode 0, the form restoreState
         /// compares against.
@@ -245,13 +257,6 @@ namespace com.yahoo.go.app
             ContactsManager.ContactItem1 pickedupContact = null;
             ContactsManager cm = null;
             Enumeration enumPickupContacts = null;
-
-            // Nothing is done for the auth state, and m_shouldPersistState stays as it was, so
-            // leavingState does not persist that screen.
-            if (m_currentState == STATE_AUTH)
-            {
-                return;
-            }
 
             // This flag makes leavingState persist the widget summary once per visit; leavingState
             // clears it again.
@@ -502,7 +507,7 @@ namespace com.yahoo.go.app
             
             switch (m_currentState)
             {
-                case PanelController.STATE_OVERVIEW_ON_MAIL:
+                case STATE_OVERVIEW_ON_MAIL:
                 case 6:
                 {
                     object[] arrMailData = null;
@@ -701,7 +706,6 @@ namespace com.yahoo.go.app
                     break;
                 }
                 
-                case STATE_AUTH:
                 case STATE_IMAGE_ATTACHMENT:
                 case STATE_CAPTCHA:
                 case STATE_EMAIL_SETTINGS:

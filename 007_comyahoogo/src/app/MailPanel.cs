@@ -10,7 +10,7 @@ using Command = javax.microedition.lcdui.Command;
 /// slot meanings depend on the state, and a mode refines the state. All component actions and
 /// dialog results arrive in componentAction and are told apart by the current state and mode.
 /// </summary>
-public class MailPanel : PanelController, ILayoutListener, ITicketListener, IKeyListener,
+public partial class MailPanel : PanelController, ILayoutListener, ITicketListener, IKeyListener,
     IIdleTimeListener {
     internal const int MBOOSTER_MAX_INSTANCES = 1;
 

@@ -1,5 +1,6 @@
 using System;
 using javax.microedition.lcdui;
+using Command = javax.microedition.lcdui.Command;
 using com.yahoo.go.util;
 using com.yahoo.go.pim;
 using com.yahoo.go.app.protocol;

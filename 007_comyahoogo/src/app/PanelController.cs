@@ -121,6 +121,22 @@ namespace com.yahoo.go.app
 		public const int MAX_USER_STATE = 249;
 		public const int STATE_LEAVING = 250;
 		public const int STATE_NOSTATE = 254;
+
+		/// <summary>
+		/// Slots of MailPanel's composer and mail detail state data, under the names its screens use.
+		/// </summary>
+		public enum options
+		{
+			originatingFroms = MailPanel.STATEDATA_EMAIL_COMPOSER_RECIPIENTS,
+			tos = MailPanel.STATEDATA_EMAIL_COMPOSER_CCS,
+			carbonCopies = MailPanel.STATEDATA_EMAIL_COMPOSER_BCCS,
+			Forwarding = MailPanel.STATEDATA_EMAIL_COMPOSER_SHOW_CCS,
+			subject = MailPanel.STATEDATA_EMAIL_COMPOSER_SUBJECT,
+			message = MailPanel.STATEDATA_EMAIL_COMPOSER_BODY,
+			QuotedForwardedMessageID = MailPanel.STATEDATA_EMAIL_COMPOSER_FWDFID,
+			QuotedForwardedFolderID = MailPanel.STATEDATA_EMAIL_COMPOSER_REPLYFID,
+			restoredState = MailPanel.STATEDATA_EMAIL_DETAIL_HEADER
+		}
 		
 		protected internal const int STATEOBJECT_USI = 0;
 		protected internal const int STATEOBJECT_DATA = 1;

@@ -2,8 +2,10 @@ namespace com.yahoo.go.app
 {
     using System;
     using javaNet.lang;
+    using System = global::System;
     using javaNet.util;
     using javax.microedition.lcdui;
+    using Command = javax.microedition.lcdui.Command;
     using com.yahoo.go.net;
     using com.yahoo.go.pim;
     using com.yahoo.go.skinui;

@@ -284,7 +284,7 @@ namespace com.yahoo.go.app
             s_jadUniqueID = getRallaLinAppProperty("jadUniqueID");
             s_deviceID = getRallaLinAppProperty("deviceID");
             m_bRMS_sendDTUsageInfo = "true".Equals(getRallaLinAppProperty("enableRMSTracking"));
-            s_mainThread = javaNet.lang.SupportClass.ThreadClass.Current();
+            s_mainThread = SupportClass.ThreadClass.Current();
         }
 
         private static void loadFTUStrings(string locale_string)

@@ -1,5 +1,6 @@
 using System;
 using javaNet.lang;
+using String = System.String;
 
 namespace com.yahoo.go.app {
 

@@ -5,6 +5,7 @@ using com.yahoo.go.net;
 using com.yahoo.go.skinui;
 using com.yahoo.go.util;
 using javaNet.lang;
+using String = System.String;
 using javaNet.util;
 using Boolean = javaNet.lang.Boolean;
 using Double = javaNet.lang.Double;

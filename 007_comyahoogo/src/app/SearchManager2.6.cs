@@ -4,7 +4,6 @@ using javaNet.util;
 
 using com.yahoo.go.j2me.wbxml;
 using com.yahoo.go.util;
-using com.yahoo.go.appif;
 using com.yahoo.go.app.protocol;
 using com.yahoo.go.skinui;
 

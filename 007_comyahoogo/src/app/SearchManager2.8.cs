@@ -1,16 +1,12 @@
 using System;
-using com.yahoo.go.app.resources;
 using com.yahoo.go.app.protocol;
-using com.yahoo.go.app.uiproxy.ad;
 using com.yahoo.go.skinui;
 using com.yahoo.go.util;
 using com.yahoo.go.j2me.wbxml;
-using com.yahoo.go.app.location;
-using com.yahoo.go.app.main;
 
 using javaNet.io;
 using javaNet.lang;
-using javaNet.lang.reflect;
+using String = System.String;
 using javaNet.util;
 
 #if MIDP20

@@ -1,15 +1,11 @@
 using com.yahoo.go.app;
 using com.yahoo.go.app.protocol;
 using com.yahoo.go.browser.client;
-using com.yahoo.go.domainservices;
-using com.yahoo.go.l10n.context;
-using com.yahoo.go.l10n.tokeninfo;
 using com.yahoo.go.net;
 using com.yahoo.go.skinui;
 using com.yahoo.go.util;
 using javaNet.lang;
 using javaNet.util;
-using javaNet.util.mapping;
 
 
 namespace com.yahoo.go.app
@@ -202,7 +198,7 @@ namespace com.yahoo.go.app
 				}
 				if (subscribeMsg != null)
 				{
-					DialogBox expPopup = new DialogBox(this, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DIALOG_TITLE_WIDGET_SUBSCRIBE], subscribeMsg, new javax.microedition.lcdui.Command[]{com.yahoo.go.skinui.DialogBox.COMMAND_OK_CENTER}, 0);
+					DialogBox expPopup = new DialogBox(this, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DIALOG_TITLE_WIDGET_SUBSCRIBE], subscribeMsg, new javax.microedition.lcdui.Command[]{com.yahoo.go.app.DialogBox.COMMAND_OK_CENTER}, 0);
 					m_popup = new com.yahoo.go.util.RallaLinWeakReference(expPopup);
 					m_popup_handle = com.yahoo.go.app.RallaLin.s_rallalin.pushComponent(expPopup, com.yahoo.go.app.RallaLinMIDlet.FLAG_LAYOUT_CENTER);
 				}
@@ -235,7 +231,7 @@ namespace com.yahoo.go.app
 				}
 				if (unsubscribeMsg != null)
 				{
-					DialogBox expPopup = new DialogBox(this, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DIALOG_TITLE_WIDGET_UNSUBSCRIBE], unsubscribeMsg, new javax.microedition.lcdui.Command[]{com.yahoo.go.skinui.DialogBox.COMMAND_OK_CENTER}, 0);
+					DialogBox expPopup = new DialogBox(this, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DIALOG_TITLE_WIDGET_UNSUBSCRIBE], unsubscribeMsg, new javax.microedition.lcdui.Command[]{com.yahoo.go.app.DialogBox.COMMAND_OK_CENTER}, 0);
 					m_popup = new com.yahoo.go.util.RallaLinWeakReference(expPopup);
 					m_popup_handle = com.yahoo.go.app.RallaLin.s_rallalin.pushComponent(expPopup, com.yahoo.go.app.RallaLinMIDlet.FLAG_LAYOUT_CENTER);
 				}

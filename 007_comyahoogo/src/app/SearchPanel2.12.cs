@@ -1,6 +1,7 @@
 using System;
 using javaNet.util;
 using javax.microedition.lcdui;
+using Command = javax.microedition.lcdui.Command;
 using com.yahoo.go.skinui;
 using com.yahoo.go.util;
 using com.yahoo.go.pim;

@@ -1,10 +1,5 @@
-using com.yahoo.go.afd;
-using com.yahoo.go.localization;
-using com.yahoo.go.platform;
 using com.yahoo.go.skinui;
-using com.yahoo.go.skinui.ext.wui;
 using com.yahoo.go.util;
-using com.yahoo.go.weather;
 using javaNet.io;
 using javaNet.lang;
 using javaNet.util;

@@ -9,6 +9,7 @@ using javaNet.lang;
 using javaNet.util;
 
 using javax.microedition.lcdui;
+using Command = javax.microedition.lcdui.Command;
 
 namespace com.yahoo.go.app
 {

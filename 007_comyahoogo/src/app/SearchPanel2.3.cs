@@ -3,12 +3,8 @@ using javaNet.util;
 using javax.microedition.lcdui;
 using com.yahoo.go.app.protocol;
 using com.yahoo.go.browser.client;
-using com.yahoo.go.data;
 using com.yahoo.go.skinui;
-using com.yahoo.go.tracking.data;
 using com.yahoo.go.util;
-using com.yahoo.go.config;
-using com.yahoo.go.yahooapps;
 
 namespace com.yahoo.go.app {
 	public partial class SearchPanel2 : PanelController, IKeyListener, ITicketListener, ILineEditControlObserver {

@@ -6,6 +6,7 @@ using javaNet.io;
 using javaNet.lang;
 using javaNet.util;
 using javax.microedition.lcdui;
+using Command = javax.microedition.lcdui.Command;
 using com.yahoo.go.skinui;
 using com.yahoo.go.util;
 using com.yahoo.go.pim;

@@ -4,7 +4,6 @@ namespace com.yahoo.go.app
 {
 	
 	using AbstractManager = com.yahoo.go.app.protocol.AbstractManager;
-	using Ticket = com.yahoo.go.app.protocol.Ticket;
 	using WbxmlParser = com.yahoo.go.j2me.wbxml.WbxmlParser;
 	using WbxmlSerializer = com.yahoo.go.j2me.wbxml.WbxmlSerializer;
 	using YHttp = com.yahoo.go.net.YHttp;

@@ -3,7 +3,6 @@ using com.yahoo.go.j2me.wbxml;
 using com.yahoo.go.net;
 using com.yahoo.go.skinui;
 using com.yahoo.go.util;
-using com.yahoo.go.widget;
 using javaNet.io;
 using javaNet.lang;
 using javaNet.util;

@@ -10,7 +10,6 @@ using com.yahoo.go.util;
 using com.yahoo.go.net;
 using com.yahoo.go.j2me.wbxml;
 using com.yahoo.go.skinui;
-using com.yahoo.go.j2me.app;
 
 using Boolean = javaNet.lang.Boolean;
 using Exception = System.Exception;

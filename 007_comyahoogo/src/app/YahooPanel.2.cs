@@ -7,7 +7,7 @@ namespace com.yahoo.go.app
 	using com.yahoo.go.util;
 	using javax.microedition.lcdui;
 	
-	public partial class YahooPanel : PanelController, ILayoutListener, ILineEditControlObserver, com.yahoo.go.app.ITicketListener, IKeyListener, com.yahoo.go.app.IThreadRunnable
+	public partial class YahooPanel : PanelController, ILayoutListener, ILineEditControlObserver, com.yahoo.go.app.ITicketListener, IKeyListener, IThreadRunnable
 	{
 		/// <summary>
 		/// The action is handled by the base controller first. Only unhandled ids reach the action

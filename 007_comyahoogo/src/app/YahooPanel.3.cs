@@ -1,6 +1,5 @@
 namespace com.yahoo.go.app
 {
-    using com.yahoo.go.middleware.ext;
     using com.yahoo.go.skinui;
     using com.yahoo.go.util;
     using javaNet.util;

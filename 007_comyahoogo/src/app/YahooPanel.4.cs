@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using javaNet.lang;
+using String = System.String;
 using javaNet.util;
 using javax.microedition.lcdui;
 using com.yahoo.go.skinui;

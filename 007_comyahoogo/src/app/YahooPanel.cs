@@ -4,7 +4,6 @@ namespace com.yahoo.go.app {
     using com.yahoo.go.skinui;
     using com.yahoo.go.util;
     using javax.microedition.lcdui;
-    using java.io;
 
     /**
      * The YahooPanel is a central panel in RallaLin. Responsibilities:

@@ -3,7 +3,6 @@ using com.yahoo.go.util;
 using System;
 using javaNet.io;
 using javax.microedition.pim;
-using com.yahoo.go.swing;
 
 namespace com.yahoo.go.pim
 {

@@ -2,25 +2,13 @@ using System.IO;
   
   using javax;
   using javax.microedition;
-  using j2me.lang;
   using javax.microedition.lcdui.game;
   using javax.microedition.rms;
   using javax.microedition.lcdui;
-  using java;
   using javax.microedition.midlet;
-  using javax.xml.parsers;
-  using j2me.util;
-  using com.yahoo.go.trackwheel;
-  using com.yahoo.go.javaadapter;
   using com.yahoo.go.util;
   using com.yahoo.go.app;
-  using com.yahoo.go.componentAPI;
-  using com.yahoo.go.xmldata;
-  using com.yahoo.ymag.network;
-  using com.yahoo.ymag.application;
   using com.yahoo.go.skinui;
-  using com.yahoo.go.wm;
-  using com.yahoo.go.yesevent;
 
 
 namespace com.yahoo.go.rentador{

@@ -1,7 +1,6 @@
 using System;
 using javax.microedition.lcdui;
 using javax.microedition.io;
-using j2me.lang;
  
 using com.yahoo.go.app;
 using com.yahoo.go.util;
@@ -432,9 +431,9 @@ public int m_height;
             // Tells the window manager whether a text edit control now has focus and, if so,
             // passes its current text.
             bool bEditMode = (s_currentFocus is LineEditControl);
-            com.yahoo.go.util.WMUtils.SetCurrentFocusEdit(bEditMode);
+            WMUtils.SetCurrentFocusEdit(bEditMode);
             if(bEditMode)
-            	com.yahoo.go.util.WMUtils.SetCurrentEditText(s_currentFocus.getText());
+            	WMUtils.SetCurrentEditText(s_currentFocus.getText());
 			// Command focus follows input focus so menu commands match the focused component.
 			SkinManager.inst().setCommandFocus(this);
             focused(source);

@@ -3,7 +3,6 @@ namespace com.yahoo.go.skinui
 	//IMPORT
 	using System;
 	using System.Threading;
-	using skin;
 	using app;
 	using app.protocol;
 	using Image = javax.microedition.lcdui.Image;

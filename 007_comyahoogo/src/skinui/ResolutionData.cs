@@ -5,6 +5,7 @@ using com.yahoo.go.app;
 using com.yahoo.go.util;
 using javaNet.io;
 using javaNet.lang;
+using String = System.String;
 using javaNet.util;
 
 namespace com.yahoo.go.skinui

@@ -4,7 +4,6 @@ using com.yahoo.go.app;
 using com.yahoo.go.net;
 using com.yahoo.go.util;
 
-using SupportClass=com.yahoo.go.util.SupportClass;
 
 using javaNet.io;
 using javaNet.util;
@@ -226,7 +225,7 @@ namespace com.yahoo.go.skinui
 			}
 			
 			if (input == null)
-				input = com.yahoo.go.skinui.ResourceReader.getResourceAsStream("/" + s_skinName + "/" + id + ".off");
+				input = ResourceReader.getResourceAsStream("/" + s_skinName + "/" + id + ".off");
 			
 			System.String s = null;
 			
@@ -3007,7 +3006,7 @@ namespace com.yahoo.go.skinui
 							Enclosing_Instance.Enclosing_Instance.pauseAllAnimations(false);
 						}
 						Enclosing_Instance.Enclosing_Instance.repaint();
-						RallaLin.logThreadActivity(com.yahoo.go.util.SupportClass.ThreadClass.Current(), false);
+						RallaLin.logThreadActivity(SupportClass.ThreadClass.Current(), false);
 					}
 				}
 			}

@@ -2,6 +2,7 @@ namespace com.yahoo.go.util
 {
 	using System;
 	using javaNet.lang;
+	using System = global::System;
 	using javaNet.util;
 
 	abstract public class RMSDecorator

@@ -2,6 +2,7 @@ namespace com.yahoo.go.app.protocol
 {
     using System;
     using javaNet.lang;
+    using System = global::System;
     /// <summary>
     /// Code tables for the general envelope, shared by every service. Its tag and attribute offsets
     /// are both 0, so each code equals its index (T_ALL_ENVELOPE is 0 + 9 = 9). New entries must

@@ -2,6 +2,7 @@ namespace com.yahoo.go.app.protocol
 {
     using System;
     using javaNet.lang;
+    using System = global::System;
     /// <summary>
     /// Code tables for the contacts namespace (9). Tag codes are (45 &lt;&lt; 8) + index, and
     /// attribute name and value codes are (9 &lt;&lt; 8) + index.

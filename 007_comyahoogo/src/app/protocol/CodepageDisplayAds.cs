@@ -2,6 +2,7 @@ namespace com.yahoo.go.app.protocol
 {
     using System;
     using javaNet.lang;
+    using System = global::System;
     /// <summary>
     /// Code tables for the display ads namespace (14). Tag codes are (70 &lt;&lt; 8) + index, and
     /// attribute codes are (14 &lt;&lt; 8) + index.

@@ -2,6 +2,7 @@ namespace com.yahoo.go.app.protocol
 {
     using System;
     using javaNet.lang;
+    using System = global::System;
     /// <summary>
     /// Code tables for the finance namespace (5). Tag codes are (25 &lt;&lt; 8) + index, and
     /// attribute codes are (5 &lt;&lt; 8) + index.

@@ -2,6 +2,7 @@ namespace com.yahoo.go.app.protocol
 {
     using System;
     using javaNet.lang;
+    using System = global::System;
     /// <summary>
     /// Code tables for the photo sharing namespace (2). Tag codes are (10 &lt;&lt; 8) + index, and
     /// attribute codes are (2 &lt;&lt; 8) + index. This is the largest table: tag indices reach 54

@@ -2,6 +2,7 @@ namespace com.yahoo.go.app.protocol
 {
     using System;
     using javaNet.lang;
+    using System = global::System;
     /// <summary>
     /// Code tables for the widget gallery namespace (18). Tag codes are (90 &lt;&lt; 8) + index,
     /// and attribute codes are (18 &lt;&lt; 8) + index.

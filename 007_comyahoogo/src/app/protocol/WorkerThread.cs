@@ -323,10 +323,10 @@ namespace com.yahoo.go.app.protocol
 		{
 			try
 			{
-				com.yahoo.go.app.mail.MailManager manager = null;
-				if (com.yahoo.go.app.mail.MailManager.hasInstance())
+				MailManager manager = null;
+				if (MailManager.hasInstance())
 				{
-					manager = com.yahoo.go.app.mail.MailManager.getInstance();
+					manager = MailManager.getInstance();
 				}
 				if (manager != null)
 				{
@@ -1044,7 +1044,7 @@ namespace com.yahoo.go.app.protocol
 		{
 			if (SERVICE_TYPE_UTIL.Equals(type))
 			{
-				return com.yahoo.go.app.util.IconManager.getInstance();
+				return IconManager.getInstance();
 			}
 			
 			return null;
@@ -2111,14 +2111,14 @@ namespace com.yahoo.go.app.protocol
 						{
 							try
 							{
-								if (com.yahoo.go.skinui.SplashScreen.s_splashScreenIsActive)
+								if (com.yahoo.go.app.SplashScreen.s_splashScreenIsActive)
 								{
-									com.yahoo.go.skinui.SplashScreen.inst().startMode(6);
+									com.yahoo.go.app.SplashScreen.inst().startMode(6);
 								}
 								else
 								{
-									com.yahoo.go.skinui.PanelController.smFreeAllStates(0);
-									com.yahoo.go.skinui.PanelController.smPushState(com.yahoo.go.skinui.PanelController.smCreateUSI("rallalin-yahoo", 151, 0), - 1);
+									com.yahoo.go.app.PanelController.smFreeAllStates(0);
+									com.yahoo.go.app.PanelController.smPushState(com.yahoo.go.app.PanelController.smCreateUSI("rallalin-yahoo", 151, 0), - 1);
 								}
 							}
 							catch (System.Exception t)
@@ -2153,7 +2153,7 @@ namespace com.yahoo.go.app.protocol
 							// regardless of its real status.
 							if (WorkerThread.s_stopWorkerThreads)
 							{
-								ticket.flags |= com.yahoo.go.app.protocol.Ticket.HAS_BEEN_SYSTEM_CANCELED;
+								ticket.flags |= com.yahoo.go.app.Ticket.HAS_BEEN_SYSTEM_CANCELED;
 								ticket.resultStatus = Ticket.CANCELED;
 							}
 							

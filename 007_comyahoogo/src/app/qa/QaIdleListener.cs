@@ -58,7 +58,7 @@ namespace com.yahoo.go.app.qa{
 			 
 			try {
 				for (int i = 0; i < wait; i++) {
-					com.yahoo.go.app.WMUtils.Sleep(1500);
+					WMUtils.Sleep(1500);
 				}
 			}
 			catch (System.Exception e) {
@@ -70,14 +70,14 @@ namespace com.yahoo.go.app.qa{
 			try {
 				if (doInitialSleep)
 				{
-					com.yahoo.go.app.WMUtils.Sleep(350);
+					WMUtils.Sleep(350);
 				}
 				bool bReallyWaited = false;
 	
 				// Polls once a second while the worker queue is busy or a screen is loading.
 				while (com.yahoo.go.app.protocol.WorkerThread.hasWorkOrIsWorking() || QaIdleListener.getInstance(false).loadingScreen) {
 					bReallyWaited = true;
-					com.yahoo.go.app.WMUtils.Sleep(1000);
+					WMUtils.Sleep(1000);
 				}
 				 
                 // If it had to wait, check once more without the initial sleep, since work may
@@ -571,7 +571,7 @@ namespace com.yahoo.go.app.qa{
 								case 19:
 									//recorded wait
 									if (!QaAutoManager.getInstance()._ignoreRecordedWaits) {
-										com.yahoo.go.app.WMUtils.Sleep(Long.parseLong(text));
+										WMUtils.Sleep(Long.parseLong(text));
 									}
 									break;
 								case 24: {
@@ -736,7 +736,7 @@ namespace com.yahoo.go.app.qa{
 									break;
 								}
 								case 45:
-									com.yahoo.go.app.WMUtils.Sleep(Long.parseLong(text));
+									WMUtils.Sleep(Long.parseLong(text));
 									break;
 								default:
 									if (!listener.sendDefKeys(text, serializer, keyStr, continueOnFailure) && continueOnFailure == 0) {

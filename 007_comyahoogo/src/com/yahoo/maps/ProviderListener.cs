@@ -1,5 +1,4 @@
 using System;
-using com.yahoo.go.app.util;
 
 
 namespace com.yahoo.maps
