@@ -81,7 +81,7 @@ namespace SlideSound {
 						slideInApp = TextBox1.Text;
 						break;
 				}
-				TextBox1.Text = OpenFileDialog1.FileName;
+				Button2.Enabled = false;
 			}
 		}
 
