@@ -32,7 +32,7 @@ namespace OtO
 		/// CodeBase is the folder holding the executable. Images and OtO.config are looked up
 		/// beside it.
 		/// </summary>
-		static private string AppPath { get { return Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase); } }
+		static private string AppPath { get { return Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath); } }
 
 		static Font fontRegular;
 		static Font fontBold;

@@ -237,7 +237,7 @@ namespace OtO.Classes.Composite
 				int count=e.Y-this.indexY;
 				foreach(Base.DynListItem dli in this.ListItems)
 				{
-					if((count>=tHeight)&&(count<=tHeight+dli.Height)&&(e.Y >= 30))
+					if((count>=tHeight)&&(count<tHeight+dli.Height)&&(e.Y >= 30))
 					{
 						dli.OnMouseUp(e);
 					}
