@@ -132,8 +132,7 @@ namespace HBSetup
             {
                 apps.Clear();
                 System.Text.StringBuilder sbPath = new System.Text.StringBuilder(256, 256);
-                SHGetSpecialFolderPath(IntPtr.Zero, sbPath, CSIDL_PROGRAMS, 0);
-                if (sbPath != null)
+                if (SHGetSpecialFolderPath(IntPtr.Zero, sbPath, CSIDL_PROGRAMS, 0))
                 {                   
                     makelist(sbPath.ToString() + "\\..", "");
                 }
@@ -322,8 +321,7 @@ namespace HBSetup
 						RegistryKey rk = Registry.LocalMachine.CreateSubKey("Software\\Microsoft\\Shell\\Keys\\" + id);
 						String prog_file="\\windows\\start menu\\Programs";
 						System.Text.StringBuilder sbPath = new System.Text.StringBuilder(256, 256);
-						SHGetSpecialFolderPath(IntPtr.Zero, sbPath, CSIDL_PROGRAMS, 0);
-						if (sbPath != null)
+						if (SHGetSpecialFolderPath(IntPtr.Zero, sbPath, CSIDL_PROGRAMS, 0))
 							prog_file=sbPath.ToString();
 						// e.g. ...\Programs\HButton\HButton3.lnk for btn 3, quoted below since the
 						// path may contain spaces.
