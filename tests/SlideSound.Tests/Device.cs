@@ -25,8 +25,10 @@ namespace SlideSound.Tests
 
 		static Device()
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "slidesound-tests-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
+			// Mono writes the registry out lazily, even after the run ends: one folder, emptied at start.
+			string dir = Path.Combine(Path.GetTempPath(), "slidesound-tests-registry");
+			if (Directory.Exists(dir))
+				Directory.Delete(dir, true);
 			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(dir, "registry"));
 			Environment.SetEnvironmentVariable("HOME", dir);
 		}

@@ -199,7 +199,7 @@ namespace SlideSound.Tests
 			using (Device d = new Device())
 				d.Run(() => {
 					Registry.SetValue(Form1.regKey, "Running", true);
-					string app = Path.Combine(d.Dir, "app.exe");
+					string app = Path.Combine(d.Windows, "app.exe");
 					File.Copy(Path.Combine(d.Windows, "SlideSoundService.exe"), app);
 					Form1 f = d.Start();
 					f.ComboBox1.SelectedIndex = 3;
