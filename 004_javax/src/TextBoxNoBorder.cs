@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using Microsoft.WindowsCE.Forms;
 using System.Runtime.InteropServices;
 using javax.microedition.lcdui;
+using Font = System.Drawing.Font;
+using Graphics = System.Drawing.Graphics;
 
 /// <summary>
 /// A borderless text entry control. It hosts an inner CustomTextBox and, to the right, either an

@@ -330,11 +330,9 @@ public class WMUtils
         public static void PulseAll(Object o)
         {
             HoareMonitor hm = retrieveMonitor(o);
-            // PulseAll signals a fixed three times, so at most three waiters are released per
-            // call.
-            hm.Signal();
-            hm.Signal();
-            hm.Signal();
+            // Signals until no waiter is left to wake.
+            while (hm.Signal())
+                ;
         }
 
         public static void Wait(Object o)

@@ -34,6 +34,22 @@ public class Win32Interop
     public const int DT_NOPREFIX = 2048;
 
     /// <summary>
+    /// Pen style for CreatePen, ShowWindow command, message code and window/edit styles for
+    /// CreateWindowEx.
+    /// </summary>
+    public const int PS_SOLID = 0;
+    public const int SW_HIDE = 0;
+    public const int WM_CLOSE = 0x10;
+    public const int WS_CHILD = 0x40000000;
+    public const int WS_VISIBLE = 0x10000000;
+    public const int WS_HSCROLL = 0x100000;
+    public const int WS_VSCROLL = 0x200000;
+    public const int ES_MULTILINE = 4;
+    public const int ES_WANTRETURN = 0x1000;
+    public const int ES_AUTOHSCROLL = 0x80;
+    public const int ES_AUTOVSCROLL = 0x40;
+
+    /// <summary>
     /// This equals IME.IME_ESC_SET_MODE. The other private escape codes in IME are offsets from it:
     /// GET_MODE is +1 and SKIP_AMBIG_MODE is +7.
     /// </summary>

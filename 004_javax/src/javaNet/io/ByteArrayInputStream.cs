@@ -16,11 +16,11 @@ namespace javaNet.io
 		}
 
 		/// <summary>
-		/// Returns the total length, not the bytes left after the current position.
+		/// Returns the bytes left after the current position.
 		/// </summary>
 		public override int available()
 		{
-			return (int)((MemoryStream)_stream).Length;
+			return (int)(((MemoryStream)_stream).Length - _stream.Position);
 		}
 	}
 }

@@ -3,14 +3,14 @@ namespace javaNet.lang
 {
 	public class Double
 	{
-		public const double MAX_VALUE = System.Double.MaxValue;
+		public const double MAX_VALUE = global::System.Double.MaxValue;
 		/// <summary>
 		/// The most negative finite double, not the smallest positive value.
 		/// </summary>
-		public const double MIN_VALUE = System.Double.MinValue;
-		public const double NaN = System.Double.NaN;
-		public const double NEGATIVE_INFINITY = System.Double.NegativeInfinity;
-		public const double POSITIVE_INFINITY = System.Double.PositiveInfinity;
+		public const double MIN_VALUE = global::System.Double.MinValue;
+		public const double NaN = global::System.Double.NaN;
+		public const double NEGATIVE_INFINITY = global::System.Double.NegativeInfinity;
+		public const double POSITIVE_INFINITY = global::System.Double.PositiveInfinity;
 
 		
 		readonly double _val;
@@ -30,7 +30,7 @@ namespace javaNet.lang
 		{
 			if (object.ReferenceEquals(a,b))
 				return true;
-			if (System.Object.ReferenceEquals(a,null) || System.Object.ReferenceEquals(b, null))
+			if (global::System.Object.ReferenceEquals(a,null) || global::System.Object.ReferenceEquals(b, null))
 				return false;
 			// NaN never equals NaN, so two separate Double instances holding NaN compare unequal.
 			// The same instance compared with itself is equal.
@@ -83,22 +83,22 @@ namespace javaNet.lang
 		
 		public bool isInfinite()
 		{
-			return System.Double.IsInfinity(_val);
+			return global::System.Double.IsInfinity(_val);
 		}
 
 		public static bool isInfinite(double v)
 		{
-			return System.Double.IsInfinity(v);
+			return global::System.Double.IsInfinity(v);
 		}
 
 		public bool isNaN()
 		{
-			return System.Double.IsNaN(_val);
+			return global::System.Double.IsNaN(_val);
 		}
 
 		public static bool isNaN(double v)
 		{
-			return System.Double.IsNaN(v);
+			return global::System.Double.IsNaN(v);
 		}
 
 		public long longValue()
@@ -112,7 +112,7 @@ namespace javaNet.lang
 				throw new FormatException("string is null");
 			// Uses the same format provider as ToString, so the text ToString produces is read
 			// back with the same separators.
-			return System.Double.Parse(s,ParseUtils.NFI_DotDecSeparator);
+			return global::System.Double.Parse(s,ParseUtils.NFI_DotDecSeparator);
 		}
 
 		public short shortValue()

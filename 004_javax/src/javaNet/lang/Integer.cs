@@ -25,6 +25,10 @@ namespace javaNet.lang
 		{
 			return new Integer(parseInt(s,radix));
 		}
+		public static Integer valueOf(int i)
+		{
+			return new Integer(i);
+		}
 		
 		/// <summary>
 		/// The text is parsed with int.Parse, which uses the current culture. A null never matches
@@ -58,9 +62,9 @@ namespace javaNet.lang
 			// The leading '-' is removed and the result negated afterwards, so parseInt("-ff",16)
 			// gives -255. Unsigned digits in base 16 are read as two's complement, so "ffffffff"
 			// gives -1.
-			if ((s.Length>0) && (s[0]=='-'))
-				return -System.Convert.ToInt32(s.Substring(1),radix);
-			return System.Convert.ToInt32(s,radix);
+			if ((s.Length>0) && (s.charAt(0)=='-'))
+				return -global::System.Convert.ToInt32(s.substring(1),radix);
+			return global::System.Convert.ToInt32(s,radix);
 		}
 
 		public static implicit operator Integer(int  a)
@@ -108,7 +112,7 @@ namespace javaNet.lang
 			// are equal, and exactly one null is unequal.
 			if (object.ReferenceEquals(a,b))
 				return true;
-			if (System.Object.ReferenceEquals(a,null) || System.Object.ReferenceEquals(b, null))
+			if (global::System.Object.ReferenceEquals(a,null) || global::System.Object.ReferenceEquals(b, null))
 				return false;
 			return a._val==b._val;
 		}
@@ -119,7 +123,7 @@ namespace javaNet.lang
 			return !(a==b);
 		}
 		
-		public override String ToString()
+		public override string ToString()
 		{
 			return _val.ToString();
 		}
@@ -133,17 +137,17 @@ namespace javaNet.lang
 		{
 			// For radix other than 10, negative numbers come out as two's complement without a
 			// sign. For example, ToString(-1,16) gives "ffffffff".
-			return System.Convert.ToString(i,radix);
+			return global::System.Convert.ToString(i,radix);
 		}
 		
 		public static String toBinaryString (int flags)
 		{
-			return System.Convert.ToString(flags,2);
+			return global::System.Convert.ToString(flags,2);
 		}
 		
 		public static String toHexString(int i)
 		{
-			return System.Convert.ToString(i,16);
+			return global::System.Convert.ToString(i,16);
 		}
 		
 		/// <summary>
@@ -205,12 +209,12 @@ namespace javaNet.lang
 				throw new FormatException("string is null");
 			
 			bool neg= false;
-			if ((s.Length>0)&&(s[0]=='-'))
+			if ((s.Length>0)&&(s.charAt(0)=='-'))
 			{
 				neg=true;
-				s=s.Substring(1);
+				s=s.substring(1);
 			}
-			long res=System.Convert.ToInt64(s,radix);
+			long res=global::System.Convert.ToInt64(s,radix);
 			if ( !neg )
 				return res;
 			return -res;
@@ -237,7 +241,7 @@ namespace javaNet.lang
 		{
 			if (object.ReferenceEquals(a,b))
 				return true;
-			if (System.Object.ReferenceEquals(a,null) || System.Object.ReferenceEquals(b, null))
+			if (global::System.Object.ReferenceEquals(a,null) || global::System.Object.ReferenceEquals(b, null))
 				return false;
 			return a._val==b._val;
 		}
@@ -248,7 +252,7 @@ namespace javaNet.lang
 			return !(a==b);
 		}
 		
-		public override String ToString()
+		public override string ToString()
 		{
 			return _val.ToString();
 		}
@@ -261,7 +265,7 @@ namespace javaNet.lang
 		
 		public static String ToString(long i,int radix)
 		{
-			return System.Convert.ToString(i,radix);
+			return global::System.Convert.ToString(i,radix);
 		}
 	
 		public override int GetHashCode()
@@ -316,7 +320,7 @@ namespace javaNet.lang
 		{
 			if (object.ReferenceEquals(a,b))
 				return true;
-			if (System.Object.ReferenceEquals(a,null) || System.Object.ReferenceEquals(b, null))
+			if (global::System.Object.ReferenceEquals(a,null) || global::System.Object.ReferenceEquals(b, null))
 				return false;
 			return a._val==b._val;
 		}
@@ -329,7 +333,7 @@ namespace javaNet.lang
 		/// <summary>
 		/// bool.ToString gives "True" or "False" with capital letters.
 		/// </summary>
-		public override String ToString()
+		public override string ToString()
 		{
 			return _val.ToString();
 		}

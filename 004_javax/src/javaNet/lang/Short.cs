@@ -7,8 +7,8 @@ namespace javaNet.lang
 		/// Declared as double, so MAX_VALUE is 32767.0 and needs a cast before it is used as a
 		/// short.
 		/// </summary>
-		public const double MAX_VALUE = System.Int16.MaxValue;
-		public const double MIN_VALUE = System.Int16.MinValue;
+		public const double MAX_VALUE = global::System.Int16.MaxValue;
+		public const double MIN_VALUE = global::System.Int16.MinValue;
 
 		
 		readonly short _val;
@@ -28,7 +28,7 @@ namespace javaNet.lang
 		{
 			if (object.ReferenceEquals(a,b))
 				return true;
-			if (System.Object.ReferenceEquals(a,null) || System.Object.ReferenceEquals(b, null))
+			if (global::System.Object.ReferenceEquals(a,null) || global::System.Object.ReferenceEquals(b, null))
 				return false;
 			return a._val==b._val;
 		}
@@ -71,7 +71,7 @@ namespace javaNet.lang
 			if (s == null)
 				throw new FormatException("string is null");
 			// Throws OverflowException for values outside -32768 to 32767.
-			return System.Int16.Parse(s);
+			return global::System.Int16.Parse(s);
 		}
 		
 		public short shortValue()

@@ -145,6 +145,7 @@ namespace javaNet.lang
 
 		public String( StringBuffer buffer )
 		{
+			_str = buffer.ToString();
 		}
 		#endregion
 
@@ -173,7 +174,7 @@ namespace javaNet.lang
 		// equals( Object anObject )
 		public bool equals( object anObject )
 		{
-			return _str.Equals( anObject );
+			return Equals( anObject ) || _str.Equals( anObject );
 		}
 		
 		public bool equalsIgnoreCase( String anotherString )

@@ -610,9 +610,8 @@ namespace javaNet.util
 
                         case HOUR:
                             val = value.Hour;
-                            // Values run 0 to 12: midnight gives 0, noon gives 12 and 13:00 gives
-                            // 1.
-                            if (val <= 12)
+                            // Values run 0 to 11: midnight and noon give 0, 13:00 gives 1.
+                            if (val < 12)
                                 return val;
                             else
                                 return val - 12;
@@ -620,7 +619,7 @@ namespace javaNet.util
                         case MILLISECOND:
                             return value.Millisecond;
                         case MINUTE:
-                            return ((CalendarProperties)this[calendar]).dateTime.Minute;
+                            return value.Minute;
                         case MONTH:
                             // Converts the 1-based DateTime month to the 0-based Java MONTH.
                             return value.Month - 1;

@@ -13,7 +13,7 @@ namespace javaNet.util
         /// <summary>
         /// Maps each WinTimerEx to the task it runs.
         /// </summary>
-        private Hashtable m_timerToTask = Hashtable.Synchronized(new Hashtable());
+        private System.Collections.Hashtable m_timerToTask = System.Collections.Hashtable.Synchronized(new System.Collections.Hashtable());
         /// <summary>
         /// One-shot timers waiting over two minutes, checked by ValidateTimers for missed firings.
         /// </summary>

@@ -29,21 +29,19 @@ namespace javax.microedition.io
             return open(name, mode, false);
         }
         /// <summary>
-        /// Prefixes are checked in the order sms, file, datagram, so the first match wins. Each
-        /// check takes a Substring of the prefix length, so a name shorter than that prefix throws
-        /// ArgumentOutOfRangeException before the later checks run. bTimeouts is accepted but not
-        /// used here.
+        /// Prefixes are checked in the order sms, file, datagram, so the first match wins.
+        /// bTimeouts is accepted but not used here.
         /// </summary>
         public static Connection open(String name, int mode, bool bTimeouts)
         {
             String sFilePrefix = "file:///";
             String sDatagramPrefix = "datagram://";
             String sSmsPrex = "sms://";
-            if (name.Substring(0, sSmsPrex.Length).Equals(sSmsPrex))
+            if (name.StartsWith(sSmsPrex))
                 return new MessageConnectionImpl();
-            if (name.Substring(0, sFilePrefix.Length).Equals(sFilePrefix))
+            if (name.StartsWith(sFilePrefix))
                 return new FileConnectionImpl(name.Substring(sFilePrefix.Length), mode);
-            if (name.Substring(0, sDatagramPrefix.Length).Equals(sDatagramPrefix))
+            if (name.StartsWith(sDatagramPrefix))
                 return new UDPDatagramConnectionImpl(name.Substring(sDatagramPrefix.Length));
             try
             {
@@ -61,8 +59,8 @@ namespace javax.microedition.io
         }
 
         /// <summary>
-        /// Opens in READ mode and closes the connection in the finally block once the stream is
-        /// obtained, so the caller only ever holds the returned stream.
+        /// Opens in READ mode; the caller only ever holds the returned stream, and closing it
+        /// releases the connection.
         /// </summary>
         public static DataInputStream openDataInputStream(String name)
         {
@@ -78,19 +76,11 @@ namespace javax.microedition.io
             {
                 throw new IOException(e.Message);
             }
-            try
-            {
-                return ic.openDataInputStream();
-            }
-            finally
-            {
-                ic.close();
-            }
+            return ic.openDataInputStream();
         }
 
         /// <summary>
-        /// Mirror of openDataInputStream for writing: WRITE mode, cast to OutputConnection, and the
-        /// connection is closed before the stream is returned.
+        /// Mirror of openDataInputStream for writing: WRITE mode, cast to OutputConnection.
         /// </summary>
         public static DataOutputStream openDataOutputStream(String name)
         {
@@ -103,14 +93,7 @@ namespace javax.microedition.io
             {
                 throw new IOException(e.Message);
             }
-            try
-            {
-                return oc.openDataOutputStream();
-            }
-            finally
-            {
-                oc.close();
-            }
+            return oc.openDataOutputStream();
         }
 
         public static InputStream openInputStream(String name)
@@ -165,7 +148,14 @@ namespace javax.microedition.io
 
         private void ParseHeaders(string headers)
         {
-
+            // "Key: value" lines separated by CRLF, as the request headers are sent.
+            _nativeHeaders.Clear();
+            foreach (string line in headers.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                int colon = line.IndexOf(':');
+                if (colon > 0)
+                    _nativeHeaders.Add(line.Substring(0, colon).Trim(), line.Substring(colon + 1).Trim());
+            }
         }
 
         /// <summary>
@@ -465,12 +455,12 @@ namespace javax.microedition.io
 
         public override DataOutputStream openDataOutputStream()
         {
-            throw new NotSupportedException("HTTPConnectionImpl::openDataOutputStream");
+            return new DataOutputStream(openOutputStream());
         }
 
         public override DataInputStream openDataInputStream()
         {
-            throw new NotSupportedException("HTTPConnectionImpl::openDataInputStream");
+            return new DataInputStream(openInputStream());
         }
 
         public override String getType()

@@ -219,8 +219,8 @@ namespace javax.microedition.lcdui
 			{
 				if ( _sizeBackBuffer.Width != w || _sizeBackBuffer.Height != h )
 				{
-					Win32Interop.DeleteObject(_hdcBackBuffer);
-					Win32Interop.DeleteDC(_bmpBackBuffer);
+					Win32Interop.DeleteObject(_bmpBackBuffer);
+					Win32Interop.DeleteDC(_hdcBackBuffer);
 					_hdcBackBuffer = IntPtr.Zero;
 					_bmpBackBuffer = IntPtr.Zero;
 				}

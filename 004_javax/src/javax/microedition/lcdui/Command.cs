@@ -14,6 +14,7 @@ namespace javax.microedition.lcdui
 		public const int OK = 5;
 		public const int SCREEN = 6;
 		public const int STOP = 7;
+		public const int CENTER_OK = 8;
         private string _label;
         private int _commandType = -1;
         private int _priority = -1;

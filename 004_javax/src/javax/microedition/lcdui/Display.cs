@@ -17,7 +17,7 @@ namespace javax.microedition.lcdui
 	/// Main screen window. One instance is shared through getDisplay; UI work started on other
 	/// threads is posted to MsgWindow so that it runs on FormThread.
 	/// </summary>
-	public class Display : Form
+	public class Display : System.Windows.Forms.Form
 	{
 		/// <summary>
 		/// Hidden message window that receives the WM_USER_* messages posted here and by the native

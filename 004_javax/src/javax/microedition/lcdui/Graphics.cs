@@ -563,13 +563,13 @@ namespace javax.microedition.lcdui
 		}
 
 		/// <summary>
-		/// Only TOP|LEFT is accepted. Tab characters and the two-character text backslash-t become
+		/// Only TOP|LEFT (or 0, which means the same) is accepted. Tab characters and the two-character text backslash-t become
 		/// spaces; a backslash followed by anything else is left unchanged.
 		/// </summary>
 		public void drawString(string str, int x, int y, int anchor)
 		{
 			Profiler.Start("drawString");
-			if (anchor != (TOP | LEFT))
+			if (anchor != 0 && anchor != (TOP | LEFT))
 				throw new NotSupportedException();
 			
 			_translateXY(ref x, ref y);

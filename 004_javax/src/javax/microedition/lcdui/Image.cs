@@ -122,14 +122,14 @@ namespace javax.microedition.lcdui
 			if (stream == null)
 				throw new IOException();
             
-			InputStreamWrapper isw = stream as InputStreamWrapper;
-			System.IO.Stream s = (System.IO.Stream)isw;
-
-			// The buffer is sized from the stream's Length, so the stream has to report a length.
-			byte[] buffer = new byte[s.Length];
-			s.Read(buffer,0,buffer.Length);
+			// The stream is read to its end, however short each read is.
+			System.IO.MemoryStream s = new System.IO.MemoryStream();
+			byte[] buffer = new byte[4096];
+			int n;
+			while ((n = stream.read(buffer, 0, buffer.Length)) > 0)
+				s.Write(buffer, 0, n);
             
-			return new ImmutableImage(buffer);
+			return new ImmutableImage(s.ToArray());
 		}
 
 		/// <summary>

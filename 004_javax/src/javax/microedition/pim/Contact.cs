@@ -39,6 +39,7 @@ namespace javax.microedition.pim
 		public const int ATTR_PREFERRED = 0x0080;
 		public const int ATTR_SMS       = 0x0100;
 		public const int ATTR_WORK      = 0x0200;
+		public const int ATTR_PREF      = ATTR_PREFERRED;
 
 		/// <summary>
 		/// Element positions inside the string array stored in ADDR.

@@ -1,6 +1,7 @@
 using System;
 using Microsoft.WindowsMobile.PocketOutlook;
 using javaNet.lang;
+using String = System.String;
 
 namespace javax.microedition.pim.implementation
 {

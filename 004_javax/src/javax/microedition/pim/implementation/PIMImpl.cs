@@ -26,7 +26,7 @@ namespace javax.microedition.pim.implementation
         {
             if (PIM.CONTACT_LIST != pimListType)
             {
-                throw new ConvertUtils.NotEmplementedException();
+                throw new JavaXNet10.ConvertUtils.NotEmplementedException();
             }
 
             // Without a name, the list named "Contacts" is opened.
@@ -46,22 +46,22 @@ namespace javax.microedition.pim.implementation
                 return new ContactListImpl(pimListType, name, mode);
             }
 
-            throw new ConvertUtils.NotEmplementedException();
+            throw new JavaXNet10.ConvertUtils.NotEmplementedException();
         }
 
         public override string[] listPIMLists(int pimListType)
         {
-            throw new ConvertUtils.NotEmplementedException();
+            throw new JavaXNet10.ConvertUtils.NotEmplementedException();
         }
 
         public override PIMItem[] fromSerialFormat(javaNet.io.InputStream istream, string enc)
         {
-            throw new ConvertUtils.NotEmplementedException();
+            throw new JavaXNet10.ConvertUtils.NotEmplementedException();
         }
 
         public override void toSerialFormat(PIMItem item, OutputStream os, string enc, string dataFormat)
         {
-            throw new ConvertUtils.NotEmplementedException();
+            throw new JavaXNet10.ConvertUtils.NotEmplementedException();
         }
 
         public override string[] supportedSerialFormats(int pimListType)

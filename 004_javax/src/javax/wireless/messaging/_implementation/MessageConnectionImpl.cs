@@ -29,12 +29,12 @@ namespace javax.wireless.messaging._implementation
 
         public override int numberOfSegments(Message msg)
         {
-            throw new ConvertUtils.NotEmplementedException();
+            throw new JavaXNet10.ConvertUtils.NotEmplementedException();
         }
 
         public override Message receive()
         {
-            throw new ConvertUtils.NotEmplementedException();
+            throw new JavaXNet10.ConvertUtils.NotEmplementedException();
         }
 
         public override void send(Message msg)
@@ -57,7 +57,7 @@ namespace javax.wireless.messaging._implementation
 
         public override void setMessageListener(MessageListener l)
         {
-            throw new ConvertUtils.NotEmplementedException();
+            throw new JavaXNet10.ConvertUtils.NotEmplementedException();
         }
 
         public override void close()

@@ -1,0 +1,11 @@
+using System;
+
+namespace javax.microedition.location._win32apiWrappers
+{
+    /// <summary>
+    /// Carries the new state of a GPS device state change.
+    /// </summary>
+    public class DeviceStateChangedEventArgs : EventArgs
+    {
+    }
+}

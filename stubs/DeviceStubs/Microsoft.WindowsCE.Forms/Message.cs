@@ -1,0 +1,31 @@
+// Stands in for Microsoft.WindowsCE.Forms.Message (.NET Compact Framework): a window message
+// as MessageWindow posts and receives it.
+using System;
+
+namespace Microsoft.WindowsCE.Forms
+{
+    public struct Message
+    {
+        private IntPtr _hWnd;
+        private int _msg;
+        private IntPtr _wParam;
+        private IntPtr _lParam;
+        private IntPtr _result;
+
+        public IntPtr HWnd { get { return _hWnd; } set { _hWnd = value; } }
+        public int Msg { get { return _msg; } set { _msg = value; } }
+        public IntPtr WParam { get { return _wParam; } set { _wParam = value; } }
+        public IntPtr LParam { get { return _lParam; } set { _lParam = value; } }
+        public IntPtr Result { get { return _result; } set { _result = value; } }
+
+        public static Message Create(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
+        {
+            Message m = new Message();
+            m._hWnd = hWnd;
+            m._msg = msg;
+            m._wParam = wParam;
+            m._lParam = lParam;
+            return m;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using Xunit;
+using JString = javaNet.lang.String;
+using javaNet.lang;
+
+namespace JavaXNet10.Tests
+{
+	public class LangTests
+	{
+		[Fact]
+		public void StringsCompareAndBuildAsInJava()
+		{
+			JString s = new JString(new StringBuffer("abc"));
+			Assert.Equal("abc", (string)s);
+			Assert.True(s.equals(new JString("abc")));
+			Assert.True(s.equals("abc"));
+			Assert.False(s.equals(new JString("abd")));
+		}
+
+		[Fact]
+		public void NumbersParseWithSignAndRadix()
+		{
+			Assert.Equal(-255, Integer.parseInt("-ff", 16));
+			Assert.Equal(-2L, Long.parseLong("-10", 2));
+			Assert.Equal("42", Integer.valueOf(42).ToString());
+			Assert.Equal(double.MaxValue, javaNet.lang.Double.MAX_VALUE);
+			Assert.Throws<FormatException>(() => Integer.parseInt(null, 10));
+		}
+	}
+}

@@ -1,0 +1,63 @@
+using System;
+using Xunit;
+using javaNet.util;
+
+namespace JavaXNet10.Tests
+{
+	public class UtilTests
+	{
+		[Fact]
+		public void VectorEnumerationFollowsTheLiveListAndEndsWithNoSuchElement()
+		{
+			Vector v = new Vector();
+			v.addElement("a");
+			Enumeration e = v.elements();
+			v.addElement("b");
+			Assert.Equal("a", e.nextElement());
+			Assert.Equal("b", e.nextElement());
+			Assert.False(e.hasMoreElements());
+			Assert.Throws<NoSuchElementException>(() => e.nextElement());
+		}
+
+		[Fact]
+		public void HashtableKeysSurviveChangesToTheTable()
+		{
+			Hashtable h = new Hashtable();
+			h.put("a", 1);
+			h.put("b", 2);
+			Enumeration keys = h.keys();
+			int n = 0;
+			while (keys.hasMoreElements())
+			{
+				h.remove(keys.nextElement());
+				n++;
+			}
+			Assert.Equal(2, n);
+			Assert.True(h.isEmpty());
+		}
+
+		[Fact]
+		public void CalendarFieldsAreLocalTimeOfTheDate()
+		{
+			DateTime local = new DateTime(2007, 4, 12, 12, 34, 56, DateTimeKind.Local);
+			long ms = (long)(local.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+			Calendar c = Calendar.getInstance();
+			c.setTime(new Date(ms));
+			Assert.Equal(2007, c.get(Calendar.YEAR));
+			Assert.Equal(Calendar.APRIL, c.get(Calendar.MONTH));
+			Assert.Equal(12, c.get(Calendar.DAY_OF_MONTH));
+			Assert.Equal(12, c.get(Calendar.HOUR_OF_DAY));
+			Assert.Equal(0, c.get(Calendar.HOUR));
+			Assert.Equal(Calendar.PM, c.get(Calendar.AM_PM));
+			Assert.Equal(34, c.get(Calendar.MINUTE));
+			Assert.Equal(ms, c.getTime().getTime());
+		}
+
+		[Fact]
+		public void CurrentTimeIsMillisecondsSinceTheEpoch()
+		{
+			long expected = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+			Assert.InRange(javaNet.lang.System.currentTimeMillis() - expected, -1000, 1000);
+		}
+	}
+}
