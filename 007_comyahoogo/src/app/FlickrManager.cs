@@ -1768,7 +1768,7 @@ namespace com.yahoo.go.app {
 				case IDX_PC_CHANNELS_RECENTCOMMENTSACTIVITY:
 					if (m_cachePCChannelData != null && m_cachePCChannelData[aChannelId] != null && ((object[]) m_cachePCChannelData[aChannelId])[0] != null && ((object[]) ((object[]) m_cachePCChannelData[aChannelId])[0]).Length > 0 && ((object[]) ((object[]) m_cachePCChannelData[aChannelId])[0])[0] != null && ((object[]) ((object[]) ((object[]) m_cachePCChannelData[aChannelId])[0])[0])[IDX_ACTIVITY_THUMB] != null)
 					{
-						checksum = ((object[]) m_cachePCChannelData[aChannelId])[ACTIVITIES_CHECKSUM];
+						checksum = ((object[]) m_cachePCChannelData[aChannelId])[IDX_ACTIVITIES_CHECKSUM];
 					}
 					break;
 			}

@@ -14,6 +14,58 @@ namespace com.yahoo.go.app
 		/// of up to MAX_PICS_ON_GRID photos starting at the 1-based m_statedata_gridViewStartIdx.
 		/// With updateOnly set, the fetch runs without the startPage/endPage bracket.
 		/// </summary>
+		/// <summary>
+		/// Adds the photo grid of one page: a thumbnail per photo with its name and action
+		/// ACTION_PHOTO_SELECTED, and footers to the next (ACTION_NEXT_PHOTOS) and previous (46)
+		/// page. A cell's attribute is its photo record (pid at 11, owner at 4); on the phone
+		/// photos screen it is the file name, and an upload row (action 28) follows the grid at
+		/// position 2, as the selection handling there replaces it. In the multi-delete state every
+		/// photo starts with the 'mark for delete' command. The layout keeps the screen title as its
+		/// attribute.
+		/// </summary>
+		private Layout addGridViewComponentsToLayout(Layout layout, object[] bins, string[] pids, int totalcount, bool bListview, bool updateOnly)
+		{
+			int count = bins.Length;
+			ImageHolder[] images = new ImageHolder[count];
+			string[] names = new string[count];
+			int[] actions = new int[count];
+			object[] attributes = new object[count];
+			object[] imageCommands = (m_currentState == STATE_DELETE_MULTIPLE) ? new object[count] : null;
+			for (int i = 0; i < count; i++) {
+				images[i] = getImageHolderFromPhotoObj((object[]) bins[i]);
+				names[i] = (string) ((object[]) bins[i])[IDX_PHOTO_NAME];
+				actions[i] = ACTION_PHOTO_SELECTED;
+				if (m_currentState == 3) {
+					attributes[i] = (pids != null && i < pids.Length) ? pids[i] : null;
+				} else {
+					attributes[i] = bins[i];
+				}
+				if (imageCommands != null) {
+					imageCommands[i] = COMMANDS_MARK;
+				}
+			}
+			bool hasNext = m_statedata_gridViewStartIdx + count - 1 < totalcount;
+			bool hasPrev = m_statedata_gridViewStartIdx > 1;
+			int rows = Math.Max(1, (count + RallaLin.s_thumbsInRow - 1) / RallaLin.s_thumbsInRow);
+			ImageWidget grid = new ImageWidget(RallaLin.s_thumbsInRow, rows, images, names, actions, attributes,
+					hasNext ? Str.t[ 799 ] : null, ACTION_NEXT_PHOTOS, null, hasPrev ? Str.t[ 800 ] : null, ACTION_PREVIOUS_PHOTOS,
+					-1, imageCommands, Util.getCSKStringID(), -1, 0);
+			grid.setActionId(ACTION_PHOTO_SELECTED);
+			grid.setCommandListener(this);
+			grid.setPreselectIndex(m_statedata_gridViewSelectedIdx);
+			layout.addChild(grid);
+			if (m_currentState == 3) {
+				layout.addChild(new SpacerControl(3).setVisibility(false));
+				ImageHolder iconUpload = IconManager.getImageHolder("yicon://action/upload_coloured", ResolutionSkinData.Icon_Width_1_Line, ResolutionSkinData.Icon_Height_1_Line);
+				FTIControl upload = new FTIControl(buildItemMarkup(8, true, Str.t[TICKET_ENABLE_ACCOUNT_FIND_USER], null, null), new object[] { iconUpload }, 0, -1, STATEFLAG_HIDE_ONESEARCH);
+				upload.setActionId(28);
+				upload.setVerticalAlignment(3);
+				layout.addChild(upload);
+			}
+			layout.setAttribute(m_resultPassionTitle);
+			return layout;
+		}
+
 		private Layout createScreenGridView(object currentStateData, int plusIcon , bool refresh, bool updateOnly)
 		{
 			// The plus icon only takes a grid slot on the first page. Later pages fetch a full

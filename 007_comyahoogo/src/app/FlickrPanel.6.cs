@@ -9,6 +9,50 @@ namespace com.yahoo.go.app {
     using com.yahoo.go.skinui;
     using com.yahoo.go.util;
 public partial class FlickrPanel : PanelController, ILayoutListener, ITicketListener, IKeyListener, IIdleTimeListener {
+	// This command handler came from another version of the panel. Its names are pointed at this
+	// version's commands (label ids, as the screens of this version set them), states and
+	// state-data slots.
+	private const int CMD_FOR_BACKBUTTON = CID_BACK;
+	private const int CMD_FOR_CANCELBUTTON = 13;               // cancel on the upload, delete and edit screens
+	private const int CMD_BUILTIN_REFRESH = 734;               // offered on every photo screen
+	private const int CMD_FLICKR_PREV_PHOTO = 630;             // photo detail and full screen, shortcut 1
+	private const int CMD_FLICKR_NEXT_PHOTO = 627;             // photo detail and full screen, shortcut 3
+	private const int CMD_SELECT_IMAGE = 1153;                 // full screen: back to the detail view
+	private const int CMD_FLICKR_DELETE_PHOTO = 797;           // photo detail of the user's own photos
+	private const int CMD_FLICKR_COMMENT_DELETE_COMMENT = 797;
+	private const int CMD_VIEW_OWNER_STREAM = 767;             // photo detail of other members' photos
+	private const int CMD_FLICKR_COMMENT_NEXT_DETAIL_PAGE = 768;
+	private const int CMD_FLICKR_COMMENT_PREV_DETAIL_PAGE = 769;
+	private const int MYPHOTOS_ADD_COMMENT = 765;
+	private const int CMD_FLICKR_I_HEARD_ABOUT_FLICKR = 29;    // search
+	private const int CMD_FOR_EDITBUTTON = 798;                // the user's photos: delete several
+	private const int CMD_FOR_DESELECT = 976;                  // delete the marked photos
+	private const int CMD_UPLOAD = 620;                        // phone photos: upload the marked ones
+	private const int CMD_NO = 616;                            // photo permission notice: go on
+	private const int CMD_SEND = 595;                          // invitation
+	private const int CMD_FLICKR_REMOVE_FROM_LIST = 606;       // invitation recipient
+	private const int CMD_CHOOSE = 701;                        // invitation contact type
+	private const int CMD_SIGNUP_ENABLE_FLICKR_ACC = 66154;    // sign-up screen
+	private const int CMD_FLICKR_SELECT_TAB_LEFT = CID_OKSELECT;
+	private const int CMD_FLICKR_SELECT_TAB_RIGHT = CID_OKSELECT;
+	private const int CMD_FLICKR_SIGNUP = ACTION_SIGN_UP;      // the centre offers these as channels
+	private const int CMD_VIEW_MY_PHOTOS = ACTION_MYPHOTOS;
+	private const int CMD_UPLOADPHOTO = ACTION_PHONEPHOTOS;
+	private const int CMD_VIEW_PUBLIC_PHOTOS = ACTION_CONTACTS_NEWEST;
+	private const int CMD_FOR_PUBLIC_PHOTOS = ACTION_CONTACTS_NEWEST;
+	private const int ACTION_NEXT_PAGE = 799;                  // grid paging commands
+	private const int ACTION_PREV_PAGE = 800;
+	private const int STATE_TOP = STATE_WIDGET_CENTER;
+	private const int STATE_DELETE = STATE_DELETE_MULTIPLE;
+	private const int WAITSCREEN_NO = WAITING_SCREEN_NONE;
+	private const int UPLOAD_ARRAY_PRIVACY_INDEX = IDX_PHOTO_PRIV;
+	private const int STATE_STATEDATA_USERPHOTOTYPE = IDX_STATE_DATA_AID;
+	private const int STATE_STATEDATA_USERNAME = IDX_STATE_DATA_ONAME;
+	private const int STATE_STATEDATA_PID = IDX_STATE_DATA_PID;
+	private const int STATE_STATEDATA_CURPAGE = IDX_STATE_DATA_GRIDVIEWSTARTIDX;
+	private const int STATE_STATEDATA_GRIDVIEW_SELECTED_IDX = IDX_STATE_DATA_GRIDVIEWSELECTEDIDX;
+	private const int STATE_STATEDATA_NEEDREFRESH = IDX_STATE_DATA_REFRESH;
+
 	public override void commandAction(Command cmd, Displayable disp) {
 		base.commandAction(cmd, disp);
 		// Error dialog answers are fully handled by the base call, so none of them reaches the
@@ -461,7 +505,7 @@ public partial class FlickrPanel : PanelController, ILayoutListener, ITicketList
 				default:
 					// Cancelling outside a text or privacy edit screen asks for confirmation
 					// before the upload flow is dropped.
-					DialogBox.Show(this, Str.t[156], CMD_FOR_BACKBUTTON);
+					DialogBox.Show(this, Str.t[156], 12);
 					break;
 				}				
 			}
@@ -494,7 +538,7 @@ public partial class FlickrPanel : PanelController, ILayoutListener, ITicketList
 			if (isCmd(cmd, CMD_FOR_CANCELBUTTON)) {
 				smPushFlickrState(STATE_INVITE_CANCEL, -1, 0, getCurrentStateData());
 				RallaLin.s_display.setCurrent(SkinManager.inst());
-				DialogBox.Wait(this, Str.t[137], CMD_FOR_BACKBUTTON);
+				DialogBox.Wait(this, Str.t[137], 12);
 			} else if (isCmd(cmd, CMD_SEND)) {
 				RallaLin.s_display.setCurrent(SkinManager.inst());
 				smResetFlickrState(STATE_TOP);
@@ -507,7 +551,7 @@ public partial class FlickrPanel : PanelController, ILayoutListener, ITicketList
 				Layout layout = (Layout)RallaLin.s_navContent.getContent();
 				Component ctrl = layout.getSelectedItem();
 				if (ctrl != null) {
-					DialogBox.Show(this, Str.t[564], CMD_FOR_BACKBUTTON);
+					DialogBox.Show(this, Str.t[564], 12);
 					// The recipient index is stored before the push, so the pushed state data
 					// holds it for the remove dialog.
 					m_statedata_inviteRecipientIdx = ((Integer)ctrl.getAttribute()).intValue();
@@ -702,9 +746,9 @@ public partial class FlickrPanel : PanelController, ILayoutListener, ITicketList
 		// forward prompt carries ACTION_NEXT_PHOTOS as its action.
 		if (m_upload_num_selected_images > 0) {
 			if (bPrevSelected) {
-				DialogBox.Show(this, Str.t[157], CMD_FOR_BACKBUTTON);
+				DialogBox.Show(this, Str.t[157], 12);
 			} else {
-				DialogBox.Show(this, Str.t[157], CMD_FOR_BACKBUTTON).setActionId(ACTION_NEXT_PHOTOS);
+				DialogBox.Show(this, Str.t[157], 12).setActionId(ACTION_NEXT_PHOTOS);
 			}
 			return;
 		}

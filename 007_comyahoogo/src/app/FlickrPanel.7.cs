@@ -657,7 +657,7 @@ public partial class FlickrPanel : PanelController, com.yahoo.go.skinui.ILayoutL
 					com.yahoo.go.skinui.ImageWidget icg = (com.yahoo.go.skinui.ImageWidget)item;
 					int idx = icg.getSelectedSubItemIndex();
                     // Update UI
-					icg.toggleStateCheck(idx);
+					icg.setImageState(idx, (byte)(icg.getImageState(idx) ^ com.yahoo.go.skinui.ImageWidget.IMAGE_CHECKED));
                     // In mode 1 a single photo is picked and returned to the caller: index 0 holds
                     // the image, 1 the display name, 2 the size and 3 the file name.
                     if (PanelController.smGetUSIModeId(PanelController.smGetUSI()) == 1) {

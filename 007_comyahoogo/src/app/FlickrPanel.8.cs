@@ -187,7 +187,7 @@ namespace com.yahoo.go.app
 
           // The check bit is toggled first and then read back. Bit 1 of the image state is the
           // delete mark, so the command for each cell always matches its new state.
-          imgGrid.toggleStateCheck(index);
+          imgGrid.setImageState(index, (byte)(imgGrid.getImageState(index) ^ ImageWidget.IMAGE_CHECKED));
           if ((imgGrid.getImageState(index) & 1) == 0) {
             // show 'mark for delete' command
             imgGrid.setImageCommand(index, COMMANDS_MARK);
@@ -295,7 +295,7 @@ namespace com.yahoo.go.app
     public override bool hasUnsavedChanges() {
       if (m_currentState != STATE_SETTINGS &&
           m_currentState != EXT_STATE_SETTINGS &&
-          m_currentState != STATE_UPLOAD_PERMISSION) {
+          m_currentState != 251) {
         return false;
       }
       // This scan relies on the settings layout order. Buttons before the item with the "contact"
@@ -310,7 +310,7 @@ namespace com.yahoo.go.app
           ButtonControl button = (ButtonControl)layout.elementAt(ii);
           // The activity radio only counts as a change when it is checked and its attribute
           // differs from the stored interval.
-          if (button.getActionId() == SETTINGS_ACTIVITY_RADIOBUTTON) {
+          if (button.getActionId() == ACTION_SET_ACTIVITY_INTERVAL) {
             if (button.getCheck() &&
               !myFlickrManager.getActivityInterval().Equals(
                   button.getAttribute().ToString())) {
@@ -439,7 +439,7 @@ namespace com.yahoo.go.app
           if (!PanelController.smGetUSIPanelId(PanelController.smGetPreviousStackedUSI()).Equals(WIDGET_ID)) {
             smReplaceFlickrState(7);
           } else if (PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI()) == 7) {
-            PanelController.smPopState(getCurrentStateData(), PanelController.STATEMODE_WITH_RETURNDATA);
+            PanelController.smPopState(getCurrentStateData(), STATEMODE_WITH_RETURNDATA);
           } else {
             smReplaceFlickrState(7);
           }

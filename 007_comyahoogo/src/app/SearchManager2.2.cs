@@ -739,7 +739,9 @@ namespace com.yahoo.go.app
 				{
 					"",
 					"",
-					currentPageId
+					currentPageId,
+					null,
+					null
 				};
 				ticket.flags |= 256;
 				ticket.flags &= -1025;

@@ -224,7 +224,7 @@ namespace com.yahoo.go.app
 				keyParts[1] = subCategory;
 				keyParts[2] = Long.ToString(baseOffset);
 				keyParts[3] = clusterTerm;
-				keyParts[4] = this.referenceToString(clusterReference);
+				keyParts[4] = referenceToString(clusterReference);
 				string key = Util.buildString(CACHE_KEY_LIST, keyParts);
 				Vector cached = (Vector)this.m_categorizedSearchResults.get(key);
 				// Merging happens only when the key holds exactly one list. Otherwise the head
@@ -287,7 +287,7 @@ namespace com.yahoo.go.app
 			keyParts[1] = subCategory;
 			keyParts[2] = Long.ToString(baseOffset);
 			keyParts[3] = clusterTerm;
-			keyParts[4] = this.referenceToString(clusterReference);
+			keyParts[4] = referenceToString(clusterReference);
 			string key = Util.buildString(format, keyParts);
 			this.m_categorizedSearchResults.put(key, cachedLists);
 		}

@@ -11,6 +11,29 @@ namespace com.yahoo.go.app
 {
 public sealed partial class SearchManager2 : protocol.AbstractManager
 {
+    // The job ids of this piece, on the METHOD_* jobs of SearchManager2.cs.
+    private const int SEARCH_OVERVIEW = METHOD_PERFORM_CLUSTERED_SEARCH;
+    private const int SEARCH_CATEGORY = METHOD_PERFORM_CATEGORIZED_SEARCH;
+    private const int SEARCH_GET_CONTENT_V2 = METHOD_GET_CONTENT_SEARCH;
+    private const int SEARCH_GET_CONTENT_DELETE_V2 = METHOD_GET_CONTENT_FRONTPAGE;
+    private const int SEARCH_STORE_BY_REFERENCE = METHOD_SET_CONTENT;
+    private const int SEARCH_FRONTPAGE_V2 = METHOD_GET_FRONTPAGE;
+    private const int SEARCH_GET_PREFERENCES = METHOD_GET_PREFERENCES;
+    private const int SEARCH_SET_PREFERENCES = METHOD_SET_PREFERENCES;
+    // Its view types and free flags, on TYPE_* and SEARCH_FREE_* (bit by bit, in the order
+    // freeResources tests them).
+    private const int VIEW_ITEMS_BIG = TYPE_LIST;
+    private const int VIEW_ITEMS_CLUS2 = TYPE_GRID;
+    private const int FLAG_CLUSTER_RESULTS = SEARCH_FREE_CACHE_1;
+    private const int FLAG_INACTVE_PAGED_DATA = SEARCH_FREE_CACHE_2;
+    private const int FLAG_CURRENT_PAGED_DATA = SEARCH_FREE_CACHED_CONTENT;
+    private const int FLAG_NON_FAVORITE_CATEGORY = SEARCH_FREE_CACHED_CONTENT_NO_CACHE;
+    private const int FLAG_INClUDE_RECENT_CATEGORIES = SEARCH_FREE_ALL;
+    // The no-cache bit of a cached page's flags (parseFrontpageOrGetContentOrGetPreferences).
+    private const int CF_LEFT_FAVORITES = 1;
+    // Query ids are plain numbers here, as startQuery writes them.
+    private const String TAG_LABEL_ID = "";
+
 /* Interface ============================================================== */
 
     public override byte[] addServiceRequest(Ticket job) 
@@ -205,7 +228,7 @@ try { // Caller's responsibility to count parse calls.
         // Sent as a shallow copy so the error-message flag can be cleared without changing the
         // ticket that was already returned early. The copy is sent even when the earlier one was.
         Ticket copy = (Ticket)job.getShallowCopy();
-        copy.flags &= ~ Ticket.TF_NO_ERRORMSG;                 /* #10230 */
+        copy.flags &= ~ Ticket.NETWORK;                 /* #10230 */
         returnTicket(copy, parseStatus, null);
     }
 
@@ -341,7 +364,7 @@ try { // Caller's responsibility to count parse calls.
         // listener refreshes the overview instead of a single category.
         if (getCategoryViewType(categoryId) == VIEW_ITEMS_CLUS2) 
         {
-            Ticket t = Ticket.getTicket(Ticket.SEARCH_OVERVIEW);       // Re-use
+            Ticket t = Ticket.getTicket(SearchPanel2.STATE_SHOW_OVERVIEW);       // Re-use
             t.listener = job.listener;
             returnTicket(t, resultStatus, null);
             return;
@@ -819,7 +842,7 @@ public override void freeResources(int flags)
                 while (n-- > 0) {
                     Object[] entry = (Object[])m_cachedContentParts.elementAt(n);
                     int value = ((javaNet.lang.Integer)entry[ESEL.r_flags]).intValue();
-                    // Only entries whose flags mark them as left favorites are removed.
+                    // Only entries whose flags carry CF_LEFT_FAVORITES (no-cache) are removed.
                     if ((value & CF_LEFT_FAVORITES) != 0) {
                         m_cachedContentParts.removeElementAt(n);
                     }
@@ -982,7 +1005,7 @@ public override void freeResources(int flags)
             if (data != null) {
                 String size = (String)data[19];
                 if (size != null) {
-                    int[] wh = AbstractManager.getImageSizeFromString(size,
+                    int[] wh = getImageSizeFromString(size,
                         -1, -1);
                     // An explicit size in field 19 wins. A style of 100 or more falls back to
                     // mini-thumb width, and anything else uses the default width.
@@ -1006,7 +1029,7 @@ public override void freeResources(int flags)
             if (data != null) {
                 String size = (String)data[19];
                 if (size != null) {
-                    int[] wh = AbstractManager.getImageSizeFromString(size,
+                    int[] wh = getImageSizeFromString(size,
                         -1, -1);
                     // Same order as for the width, applied to the height.
                     if (wh[ImageSizeComponent.HEIGHT] != -1) {
@@ -1131,9 +1154,9 @@ public override void freeResources(int flags)
     public int getCategoryActionOpenItem(String category)
     {
         if (m_categoryLink != null && m_categoryLink.Equals(category)) {
-            return AbstractManager.ACTION_URL_INTERNAL;
+            return ACTION_OPEN_LINK;
         } else if (getCategoryIsNavigation(category)) {
-            return AbstractManager.ACTION_CATEGORY_RSID;
+            return ACTION_OPEN_SEARCH;
         } else if (getCategoryIsReadOnly(category)) {
             return 0;
         } else if (getCategoryIsWatchlist(category)) {
@@ -1147,14 +1170,14 @@ public override void freeResources(int flags)
                     // is not supported.
                     if (3 == view.intValue() &&
                         !isExternalViewSupported((String)data[ESEL.r_external_view])) {
-                        return AbstractManager.ACTION_ITEM_INFO;
+                        return ACTION_OPEN_ITEM;
                     } else {
                         return view.intValue();
                     }
                 }
             }
         }
-        return AbstractManager.ACTION_ITEM_INFO;
+        return ACTION_OPEN_ITEM;
     }
 } 
 } 

@@ -78,7 +78,7 @@ namespace com.yahoo.go.app
 			if (m_categorizedSearchResults != null)
 			{
 				writeDebugLog("Categorized: %1 entries", new object[]{new javaNet.lang.Integer(m_categorizedSearchResults.size())});
-				System.String[] keyList = m_categorizedSearchResults.getKeys();
+				object[] keyList = m_categorizedSearchResults.getKeys();
 				for (int ii = 0; ii < keyList.Length; ii++)
 				{
 					javaNet.util.Vector subList = (javaNet.util.Vector) m_categorizedSearchResults.get(keyList[ii]);

@@ -110,7 +110,7 @@ namespace com.yahoo.go.app
 		private void storeSearchResults(Vector lists, Vector reference)
 		{
 			// Split over-view from existing result vectors.
-			SearchManager2.splitOverview(lists, reference);
+			splitOverview(lists, reference);
 
 			m_clusteredSearchResults = lists;
 			m_currentSearchParams[7] = reference;

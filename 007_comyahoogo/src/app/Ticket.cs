@@ -27,6 +27,28 @@ namespace com.yahoo.go.app
         public const int RALLALIN_INITIALIZED = 1 << 13;
         public const int RTC_LOGIN_STATUS_CHANGED = 1 << 14;
 		public const int USE_SECURE_CONNECTION = 1 << 11;
+		// WorkerThread's names for the flags above, and its own flags
+		public const int LEGACY_PROCESS = USE_LEGACY_API;
+		public const int DONT_ADD_PERIODIC_REQUESTS = NO_PIGGY_BACK;
+		public const int GROUP_OWN_CHILDREN = JOB_TYPE_GROUP_SEQUENCE;
+		public const int IS_CANCELED = HAS_BEEN_CANCELED;
+		public const int CALLED = HAS_BEEN_RETURNED;
+		public const int SENT = 1 << 15;
+		public const int RESET_QUEUE_AND_CANCEL = 1 << 16;
+		// result status (resultStatus) as the AbstractManager.TICKET_RC_* codes; 7 sends the user
+		// to the login (WorkerThread.TicketReturn)
+		public const int DONE = AbstractManager.TICKET_RC_SUCCESS;
+		public const int CANCELED = AbstractManager.TICKET_RC_CANCELED;
+		public const int SERVER_FAILURE = AbstractManager.TICKET_RC_SERVER_ERROR;
+		public const int CERTIFICATE_ERROR = 5;
+		public const int SERVER_FAILURE_NEED_LOGIN = 7;
+		public const int NETWORK_FAILURE = AbstractManager.TICKET_RC_NETWORK_PROBLEM;
+		public const int SERVER_BUSY = AbstractManager.TICKET_RC_SERVER_ERROR_TEMPORARY;
+		public const int USAGE_ERROR = AbstractManager.TICKET_RC_SERVER_ERROR_USAGE;
+		public const int SERVICE_UNDER_EMERGENCY = AbstractManager.TICKET_RC_SERVER_ERROR_SERVICE_DISABLED;
+		public const int ANTIPHISHING_FAIL = 22;
+		public const int ANTIPHISHING_OFF = 23;
+		public const int MULTIPLE_LOG_IN = 24;
 		internal const int MBOOSTER_MAX_INSTANCES = 10;
 		private static int s_guid = 0;
 

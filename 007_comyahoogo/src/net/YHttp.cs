@@ -42,6 +42,18 @@ namespace com.yahoo.go.net
 		private const string LOGIN_SERVER = "mobile.login.portal.example";
 		public const string PARTNER_NAME = "ygodgw";
 
+		// codes of the envelope's meta entries (EnvelopeTags.metaEntry), the AV_ALL_* values
+		public const int META_TYPE_COOKIE = com.yahoo.go.app.protocol.CodepageAll.AV_ALL_COOKIES;
+		public const int META_TYPE_CRUMB = com.yahoo.go.app.protocol.CodepageAll.AV_ALL_CRUMB;
+		public const int META_TYPE_STATE = com.yahoo.go.app.protocol.CodepageAll.AV_ALL_PARTNERSRC;
+		public const int META_TYPE_IMEI = com.yahoo.go.app.protocol.CodepageAll.AV_ALL_GOID;
+		public const int META_TYPE_DEVICE_INTL = com.yahoo.go.app.protocol.CodepageAll.AV_ALL_REGION;
+		public const int META_TYPE_DEVICE_LANG = com.yahoo.go.app.protocol.CodepageAll.AV_ALL_LANGUAGE;
+		public const int META_TYPE_APPLICATION = com.yahoo.go.app.protocol.CodepageAll.AV_ALL_CLIENTTYPE;
+		public const int META_TYPE_VERSION = com.yahoo.go.app.protocol.CodepageAll.AV_ALL_CLIENTVERSION;
+		public const int META_TYPE_DETECT_ID = com.yahoo.go.app.protocol.CodepageAll.AV_ALL_DETECTID;
+		public const int META_TYPE_DEPLOY_ID = com.yahoo.go.app.protocol.CodepageAll.AV_ALL_DEPLOYID;
+
 		protected internal const string CANCEL_MSG = "transfer canceled";
 
 		public const int PROVTYPE_PROVISION = 0;

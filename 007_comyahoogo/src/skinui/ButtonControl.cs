@@ -43,6 +43,12 @@ namespace com.yahoo.go.skinui {
         
         public const int ID_LOADING_APPLICATION = 12345;
         
+        public const int GRID_LOADING_ANIMATION = ID_LOADING_ANIMATION;
+        
+        public const int BUTTON_STANDARD = FLAG_SIMPLE;
+        
+        public const int CHECKBOX = FLAG_CHECKBOX;
+        
         internal int m_step = 0;
         
         internal int m_maxSteps = 5;

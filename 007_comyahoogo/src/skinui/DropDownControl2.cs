@@ -193,7 +193,7 @@ namespace com.yahoo.go.skinui
 		}
 		public virtual void  initDropDown()
 		{
-			m_frameBorderWidth = SkinManager.getFrameBorderWidth(SkinConstants.JSR_CONTROL_DROPDOWN_HEADER);
+			m_frameBorderWidth = SkinManager.getFrameBorderWidth(SkinManager.FRM_DROPDOWN_INACTIVE);
 			m_dropDownItemList = new Vector();
 			m_dropDownListLayout = new Layout();
 			initDropDownLayout(m_dropDownListLayout);
@@ -220,7 +220,7 @@ namespace com.yahoo.go.skinui
 		{
 			if (m_frameStyle != FRAME_STYLE_PLAIN)
 			{
-				SkinManager.drawBoxEx(g, 0, 0, m_width, m_widgetHeight, SkinConstants.JSR_CONTROL_DROPDOWN_HEADER);
+				SkinManager.drawBoxEx(g, 0, 0, m_width, m_widgetHeight, SkinManager.FRM_DROPDOWN_INACTIVE);
 				g.translate(m_frameBorderWidth, m_frameBorderWidth);
 			}
 			m_dropDownHeader.paint(g);
@@ -535,9 +535,9 @@ namespace com.yahoo.go.skinui
 		{
 			if (isExpanded())
 			{
-				// Key 21 is used in place of UP when the list opens upward. In both orientations,
-				// that move sends focus from the header into the list.
-				if (gameAction == Canvas_Fields.UP && m_menuOrientationNormal || gameAction == 21 && !m_menuOrientationNormal)
+				// DOWN (1) enters a list below the header, UP (21) a list that opens upward. In both
+				// orientations, that move sends focus from the header into the list.
+				if (gameAction == Canvas.DOWN && m_menuOrientationNormal || gameAction == 21 && !m_menuOrientationNormal)
 				{
 					m_dropDownListLayout.setFocus(m_dropDownHeader);
 					return true;
@@ -776,12 +776,12 @@ namespace com.yahoo.go.skinui
 			if (m_y > ResolutionSkinData.Display_Height / 2)
 			{
 				m_menuOrientationNormal = false;
-				m_dropDownListLayoutID = RallaLin.s_navContent.stackComponent(m_dropDownListLayout, m_dropDownHeader, NavigationPaneController.STACK_FROM_TOP, isButtonControl());
+				m_dropDownListLayoutID = RallaLin.s_navContent.stackComponent(m_dropDownListLayout, m_dropDownHeader, NavContentArea.ANCHOR_BOTTOM, isButtonControl());
 			}
 			else
 			{
 				m_menuOrientationNormal = true;
-				m_dropDownListLayoutID = RallaLin.s_navContent.stackComponent(m_dropDownListLayout, m_dropDownHeader, NavigationPaneController.STACK_FROM_BOTTOM, isButtonControl());
+				m_dropDownListLayoutID = RallaLin.s_navContent.stackComponent(m_dropDownListLayout, m_dropDownHeader, NavContentArea.ANCHOR_NARROWED, isButtonControl());
 			}
 			
 			if (getCurrentSelectedIndex() >= 0)

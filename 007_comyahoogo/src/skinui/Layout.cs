@@ -2666,10 +2666,10 @@ namespace com.yahoo.go.skinui
 				{
 					if (component.getNumSubItems() > 0)
 					{
-						int[][] selectableSubItems = component.getSelectableSubItems();
+						object[] selectableSubItems = component.getSelectableSubItems();
 						for (int j = 0; j < selectableSubItems.Length; j++)
 						{
-							int[] subItem = selectableSubItems[j];
+							int[] subItem = (int[]) selectableSubItems[j];
 							// The child's sub-item rows are filled in place with the child index
 							// and their own table position. Column 6 always equals the entry's
 							// index in m_siTable, and reloaded_getNSI and reloaded_getPSI depend

@@ -65,6 +65,15 @@ namespace com.yahoo.go.skinui
 
 		public static int INPUT_STANDARD = 1 << 1 | 1 << 2 | 1 << 3;
 		public static int INPUT_SECRET = 1 << 0 | 1 << 1 | 1 << 2 | 1 << 3;
+		// Read by no edit mode here; the drop-down header passes it with its input modes.
+		public const int COMMANDS_ON_ACTIVATE = 1 << 6;
+		// Maximal text length of the one-line edit in a drop-down header.
+		public const int HORIZONTAL = 256;
+		// Alignments as FTIControl takes them.
+		public const int ALIGN_LEFT = 1;
+		public const int ALIGN_TOP = 1;
+		public const int ALIGN_RIGHT = 2;
+		public const int ALIGN_MIDDLE = 3;
 
 		private static int MAX_NUM_CHARSETS = 12;
 		private static readonly long s_switchToNumberDelay = com.yahoo.go.util.PhoneConstants.SwitchToNumberDelay;

@@ -1577,6 +1577,38 @@ namespace com.yahoo.go.skinui {
         private const int STRING_COUNT_DEVICESPECIFIC = 0;
         private const int CRC32_NORMAL_IDX = 0;
         private const int STRING_COUNT_TOTAL = 1458;
+        // Names some callers use, pointed at the strings of that meaning
+        public const int OK = CMD_OK;
+        public const int CANCEL = CMD_CANCEL;
+        public const int BACK = CMD_BACK;
+        public const int YES = CMD_YES;
+        public const int NO = CMD_NO;
+        public const int GENERAL_ERROR = RALLALIN_ERROR_OCCURRED;
+        public const int LOADING = INTERSTITIAL_BUTTON_LOADING;
+        public const int SEARCH_UPDATING_RESULTS = INTERSTITIAL_BUTTON_UPLOADING;
+        public const int LOADING_TEXT = SEARCH_LOADING;
+        public const int SEARCH_LOADING_RESULTS = SEARCH_LOADING;
+        public const int WIDGET_LOADING_MESSAGE = INTERSTITIAL_BUTTON_LOADING;
+        public const int map_copyright = YAHOO_MAP_COPYRIGHT;
+        public const int ARTICLE_LOADING_TEXT = NEWS_LOADING_ARTICLE;
+        public const int TODAY_CATEGORIES_LOADING = NEWS_TEXT_LOADING_CATALOG;
+        public const int CITYGUIDE_CATEGORIES_LOADING = LOCAL_LOADING;
+        public const int FLICKR_STREAM_LOADING_TEXT = PHOTO_LOADING_PHOTOS_HEADER;
+        public const int COMMENTS_LOADING_TEXT = FLICKR_LOADING_COMMENTS;
+        public const int IMAGE_LOADING_TEXT = PHOTO_LOADING_PHOTO_HEADER;
+        public const int MAIL_LOADING_TEXT = EMAIL_LOADING_EMAILS_FOR;
+        public const int EMAIL_ATTACHMENT_LOADING_TEXT = EMAIL_LOADING_ATTACHMENT;
+        public const int EMAIL_FOLDER_LOADING_TEXT = EMAIL_UPDATING_INBOX;
+        public const int NEWS_FEED_LOADING_TEXT = NEWS_UPDATING_FEEDS;
+        public const int NEWS_EDIT_LOADING_TEXT = NEWS_TITLE_UPDATING_SOURCES;
+        public const int DETECTING_LOCATION = LOCAL_UPDATING_GPS;
+        public const int WEATHER_LOADING_TEXT = WEATHER_UPDATING_DATA;
+        // Markers around the data items of a loading text (emphasised in an FTIControl), and the
+        // mark of a shortened item.
+        public const string sm = "{M}";
+        public const string ms = "{m}";
+        public const string truncateSymbol = Fonts.ELLIPSIS;
+
         public static string[] t;
 
         /* Safe switch variable which is set to true only after commonily used

@@ -26,6 +26,10 @@ namespace com.yahoo.go.j2me.wbxml
 		public const int TYPE_ATTRIBUTE = 2;
 		public const int TYPE_TEXT = 4;
 		public const int TYPE_ALL = 7;
+		// the names the widget code uses for the same types
+		public const int NODE = TYPE_ELEMENT;
+		public const int ELEMENT_DATA = TYPE_ATTRIBUTE;
+		public const int PCDATA = TYPE_TEXT;
 
 		/// <summary> Node factory with optional insertion into an existing DOM
 		/// 
