@@ -11,6 +11,7 @@ namespace JavaXNet10.Tests
 		{
 			object sync = new object();
 			int woken = 0;
+			int waiting = 0;
 			Thread[] waiters = new Thread[5];
 			for (int i = 0; i < waiters.Length; i++)
 			{
@@ -18,6 +19,7 @@ namespace JavaXNet10.Tests
 				{
 					lock (sync)
 					{
+						waiting++;
 						WMUtils.MonitorHelper.Wait(sync, 10000);
 						woken++;
 					}
@@ -25,14 +27,9 @@ namespace JavaXNet10.Tests
 				waiters[i].IsBackground = true;
 				waiters[i].Start();
 			}
-			// Each waiter gives the lock back while it waits, so this lock is taken in turn.
-			while (true)
-			{
+			// A waiter counts itself under the lock and gives the lock back only by waiting.
+			for (int n = 0; n < 250 && waiting < waiters.Length; n++)
 				Thread.Sleep(20);
-				lock (sync)
-					if (Array.TrueForAll(waiters, t => t.ThreadState == ThreadState.WaitSleepJoin))
-						break;
-			}
 			lock (sync)
 				WMUtils.MonitorHelper.Pulse(sync);
 			Thread.Sleep(300);
