@@ -100,9 +100,10 @@ public class SupportClass
 			get { return threadField; }
 		}
 
+		/// <summary>As in Java, never null: an unnamed thread is "Thread-" and its number.</summary>
 		public string Name
 		{
-			get { return threadField.Name; }
+			get { return threadField.Name != null ? threadField.Name : "Thread-" + threadField.ManagedThreadId; }
 			set
 			{
 				if (threadField.Name == null)

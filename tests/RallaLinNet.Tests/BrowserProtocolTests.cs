@@ -67,6 +67,17 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void AddressValuesAreEncoded()
+        {
+            // letters, digits and -_.~ stay; every other UTF-8 byte is %XX
+            Assert.Equal("a-b_c.d~e%20%2F%3F%26%3D%C3%A4", BrowserPanel.encodeURIParam("a-b_c.d~e /?&=ä"));
+            Assert.Equal("", BrowserPanel.encodeURIParam(null));
+            var sb = new javaNet.lang.StringBuffer();
+            BrowserPanel.appendHexNum(sb, '\n');
+            Assert.Equal("0A", sb.ToString());
+        }
+
+        [Fact]
         public void ItemRules()
         {
             // text in pieces is joined; bad numbers are "not set"; classes by name or number

@@ -9,7 +9,7 @@ namespace RallaLinNet.Tests
     // The record stores are files in JAVAX_RMS_DIR; StorageManager is static, so these tests run
     // one after another on one folder.
     [Collection("RallaLin storage")]
-    public class StorageTests
+    public class StorageTests : IDisposable
     {
         static readonly string Dir = Path.Combine(Path.GetTempPath(), "rallalin-rms-" + Guid.NewGuid().ToString("N"));
 
@@ -18,6 +18,12 @@ namespace RallaLinNet.Tests
             Environment.SetEnvironmentVariable("JAVAX_RMS_DIR", Dir);
             StorageManager.setInitValues(100000, 3, 0, 4, 512 * 1024, false, false, false, false, false);
             StorageManager.reset(true, true, false);
+        }
+
+        public void Dispose()
+        {
+            StorageManager.close();
+            Directory.Delete(Dir, true);
         }
 
         [Fact]
@@ -29,7 +35,8 @@ namespace RallaLinNet.Tests
             list.addElement("a");
             list.addElement(new object[] { new javaNet.lang.Long(5L), new byte[] { 1, 2 } });
 
-            StorageManager.storeProtectedObject_NE(StorageManager.YID_KEY, "someone");
+            // RmsManager is the application's way in (it counts each access per thread name)
+            RmsManager.storeProtectedObject(RmsManager.PN_YID, "someone");
             StorageManager.storeDataObject_NE("cfg", new object[] { "x", javaNet.lang.Boolean.TRUE, table }, 0);
             StorageManager.storeDataObject_NE("list", list, StorageManager.STORE_NOW);
             StorageManager.storeCacheObject_NE("icon", new byte[] { 9, 8, 7 }, 2);
@@ -38,6 +45,7 @@ namespace RallaLinNet.Tests
 
             Assert.True(File.Exists(Path.Combine(Dir, "RallaLinData.rms")));
             Assert.Equal("someone", StorageManager.getProtectedObject_NE(StorageManager.YID_KEY));
+            Assert.Equal("someone", RmsManager.getProtectedObject(RmsManager.PN_YID));
             var cfg = (object[])StorageManager.getDataObject_NE("cfg");
             Assert.Equal("x", cfg[0]);
             Assert.True(((javaNet.lang.Boolean)cfg[1]).booleanValue());
@@ -119,21 +127,31 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
-        public void DeviceParametersAreReadFromTheStoredText()
+        public void DeviceParametersComeFromTheJarFileThroughTheStore()
         {
-            StorageManager.storeDataObject_NE("y.go.cfg.devparam",
-                "Softkey_1=-21\nHasPointerDevice=1\n# comment\nSupportsGPS=true\nUserAgentString=UA x\nPIM_Changable_Fields=1, 2\nSwitchToNumberDelay=x\n", 20);
+            // AppCfgMgr.copyPhoneParamJarDataToRMS: /DeviceParams.dat (the resource name
+            // ResourceReader makes of it for RallaLin.Main's "RallaLinNet.res"), one field a line
+            var text = new System.Text.StringBuilder();
+            var file = new StreamReader(typeof(StorageManager).Assembly.GetManifestResourceStream("RallaLinNet.res.DeviceParams.dat"));
+            for (string line; (line = file.ReadLine()) != null; )
+                text.Append(line).Append(com.yahoo.go.app.ConfigDataParserConstants.OUTPUT_FIELD_SEPARATOR);
+            com.yahoo.go.app.AppCfgMgr.checkValuesAnInitRMS(text.ToString());
+            com.yahoo.go.app.AppCfgMgr.saveInitialData(com.yahoo.go.app.AppCfgMgr.T_APPCFG_DEVICEPARAM, "", text.ToString());
+
+            // the record store settings RallaLin.setStorageInitValues parses
+            Assert.Equal("3", com.yahoo.go.app.AppCfgMgr.getInitialDataValue(15));
+            Assert.Equal("1048576", com.yahoo.go.app.AppCfgMgr.getInitialDataValue(20));
+            Assert.Equal("1", com.yahoo.go.app.AppCfgMgr.getInitialDataValue(24));
+            Assert.Equal(-6, PhoneConstants.Softkey_1);
+            Assert.True(PhoneConstants.HasPointerDevice);
+            Assert.Equal("null", PhoneConstants.OverrideJPGWildcard);
+
+            // a new text is read again; comments, unknown names and bad numbers are passed over
+            StorageManager.storeDataObject_NE("y.go.cfg.devparam", "# c\nSoftkey_1=-21\nSupportsGPS=true\nNoSuchName=1\nTimeCorrection=x\nPIM_Changable_Fields=1, 2\n", 20);
             Assert.True(PhoneConstants.dataIsAvailable());
             Assert.Equal(-21, PhoneConstants.Softkey_1);
-            Assert.True(PhoneConstants.HasPointerDevice);
             Assert.False(PhoneConstants.SupportsGPS);
-            Assert.Equal("UA x", PhoneConstants.UserAgentString);
             Assert.Equal(new[] { 1, 2 }, PhoneConstants.PIM_Changable_Fields);
-
-            // a new text is read again
-            StorageManager.storeDataObject_NE("y.go.cfg.devparam", "Softkey_1=-6\n", 20);
-            Assert.True(PhoneConstants.dataIsAvailable());
-            Assert.Equal(-6, PhoneConstants.Softkey_1);
         }
 
         [Fact]

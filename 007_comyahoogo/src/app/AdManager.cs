@@ -110,6 +110,10 @@ namespace com.yahoo.go.app
         private const int DEBUG_FLAG_ADS = 524288;
         private const int AD_EVENT_DISPLAYED = 3592;
         private const int AD_EVENT_CODEPAGE_BASE = 3592;
+        // the ad events (CodepageDisplayAds.AV_DISPLAYADS_EVENT_*) under their callers' names
+        public const int EVENT_TYPE_AD_CLICK = CodepageDisplayAds.AV_DISPLAYADS_EVENT_LANDING_PAGE_VIEW;
+        public const int TI_ADEVT_CSP_SEMAIL = CodepageDisplayAds.AV_DISPLAYADS_EVENT_EMAIL_CLICK_THROUGH;
+        public const int TI_ADEVT_CSP_SMS = CodepageDisplayAds.AV_DISPLAYADS_EVENT_SMS_CLICK_THROUGH;
         private const int ICON_MASK_DEFAULT_AND_FOCUSED = 32776;
         private const int CMD_SMALLAD_TAP = 65558;
         private const int TICKET_FLAG_QUEUED_USER_RUNNABLE = 0;
@@ -256,6 +260,33 @@ namespace com.yahoo.go.app
             }
             if (null == m_pendingSubmissionUrls) m_pendingSubmissionUrls = new Vector();
 
+        }
+
+        /// <summary>
+        /// Counts an event of an ad for the next report: per transaction id (the ad's impression
+        /// string) one count per event type, index = event code - AD_EVENT_CODEPAGE_BASE (0 =
+        /// displayed). The table is kept in local storage.
+        /// </summary>
+        public virtual void trackAdEvent(object[] ad, int eventCode)
+        {
+            string transactionId = ad == null ? null : (string)ad[INDEX_AD_IMPRESSION_STR];
+            int index = eventCode - AD_EVENT_CODEPAGE_BASE;
+            if (transactionId == null || index < 0 || index >= AD_EVENT_TYPES_NUM)
+            {
+                return;
+            }
+            lock (this)
+            {
+                if (null == m_trackingData) m_trackingData = new Hashtable();
+                byte[] counts = (byte[])m_trackingData.get(transactionId);
+                if (null == counts)
+                {
+                    counts = new byte[AD_EVENT_TYPES_NUM];
+                    m_trackingData.put(transactionId, counts);
+                }
+                if (counts[index] < 127) counts[index]++;
+                StorageManager.storeDataObject_NE(RMS_AD_TRACKING, m_trackingData, STORAGE_OPTION_OVERWRITE);
+            }
         }
 
         /// <summary>

@@ -2144,7 +2144,7 @@ namespace com.yahoo.go.app {
 		private object getCommonSetting(int settingID)
 		{
 			
-			byte[] panelData = getPersistConfigData(STORE_APP_NAMES[STORE_APPCFG_COMMON_TS]);
+			byte[] panelData = getPersistConfigData(STORE_APP_NAMES[STORE_APPCFG_J2ME_COMMON_TS]);
 			if (panelData == null || panelData.Length == 0)
 			{
 				// No data found

@@ -527,7 +527,7 @@ namespace com.yahoo.go.app
 			// that user has time to read it.
 			if ((sText != null) && (sText.Length > 40))
 			{
-				msec_for_display = Component.RESIZE_YOURSELF;
+				msec_for_display = Layout.RESIZE_YOURSELF;
 			}
 			
 			DialogBox feedback = new DialogBox(parent, sText, null, 0, (int)msec_for_display);

@@ -25,7 +25,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 			smFreeAllStates(0);
 			m_statedata_manualRefresh = true;
 			smPushFlickrState(0,-1,getCurrentStateData());
-			showMessage(Message.STATE_SUCCESS ,displayText,new int[]{0});
+			showMessage(TYPE_NOTIFY ,displayText,new int[]{0});
         }
 
 		//////////////////////////////
@@ -67,10 +67,10 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 			switch (state) {
 				case 29:
 				{
-					smPushFlickrState(STATE_PHOTODETAIL, -1, 0, getCurrentStateData());
+					smPushFlickrState(STATE_PHOTO_DETAIL, -1, 0, getCurrentStateData());
 				}break;
 				
-				case PanelController.STATE_RETRY:
+				case STATE_ERROR:
 				{
 					if (m_currentState != 0) // if not widget.center
 					{
@@ -100,7 +100,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
             }
 			} catch (System.Exception t) {
 				#if DEBUG
-				YWrapper.printStackTrace(t);
+				myFlickrManager.writeDebugLog(t);
 				#endif
 			}
         }
@@ -123,8 +123,8 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 							Command[] cmds = layout.getCommands();
 							if (cmds != null)
 							{
-								Command cmdTag = PanelController.id2cmd(PanelController.CID_ADD_TAG);
-								Command cmdDesc = PanelController.id2cmd(PanelController.CID_PHOTODETAILS);
+								Command cmdTag = PanelController.id2cmd(CMD_FLICKR_COMMENT_NEXT_DETAIL_PAGE);
+								Command cmdDesc = PanelController.id2cmd(CMD_FLICKR_COMMENT_PREV_DETAIL_PAGE);
 								for (int i = 0; i < cmds.Length; i++)
 								{
 									if ((cmds[i] == cmdTag) || (cmds[i] == cmdDesc))
@@ -134,12 +134,12 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 								}
 							}
 							
-							if (item != null && item.getAttribute() != null && item.getActionId() == WidgetMappings.WID_CA_ADD_COMMENT)
+							if (item != null && item.getAttribute() != null && item.getActionId() == ACTION_COMMENTS_CONTACTS)
 							{
 								bool bCanDelete = false;
 								object[] item_data = (object[])item.getAttribute();
                                 string myId = myFlickrManager.getUserId();
-                                if (myId != null && myFlickrManager.getUserLoginStatus(Ticket.createOfflineTicket(), false) == FlickrManager.ACCOUNT_STATE_ENABLED)
+                                if (myId != null && myFlickrManager.getUserLoginStatus(Ticket.createOfflineTicket(), false) == FlickrManager.USER_STATUS_LOGGED_IN_YAHOO_FLICKR)
                                 {
                                     if (myFlickrManager.isMyOwnerId(m_statedata_pOid))
                                     {
@@ -151,17 +151,17 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 
                                     if (bICanDelete)
                                     {
-                                        v.addElement(PanelController.id2cmd(PanelController.CID_DELETE_IMAGE));
+                                        v.addElement(PanelController.id2cmd(CMD_FLICKR_DELETE_PHOTO));
                                     }
 
                                     if (bCanDelete)
                                     {
-                                        v.addElement(PanelController.id2cmd(PanelController.CID_DELETE_COMMENT));
+                                        v.addElement(PanelController.id2cmd(CMD_FLICKR_COMMENT_DELETE_COMMENT));
                                     }
                                 }
 								m_statedata_commentId = (string)((object[])item.getAttribute())[0]; 
 							}
-							v.addElement(PanelController.id2cmd(PanelController.CID_PHOTOINFO));
+							v.addElement(PanelController.id2cmd(MYPHOTOS_ADD_COMMENT));
 							v.addElement(PanelController.id2cmd(PanelController.CID_BACK));
 							cmds = new Command[v.size()];
 							v.CopyTo(cmds);
@@ -170,7 +170,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
                     }catch (System.Exception t)
                     {
 						#if DEBUG
-						YWrapper.printStackTrace(t);
+						myFlickrManager.writeDebugLog(t);
 						#endif
                     }
                     #endif
@@ -229,7 +229,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
                 return ;
             }
             askManagerToUploadData();
-            smPushFlickrState(STATE_UPLOAD, -1, 0, getCurrentStateData());
+            smPushFlickrState(STATE_UPLOAD_METADATA_LIST, -1, 0, getCurrentStateData());
             if (isActivePanel())
             {
                 RallaLin.s_rallalin.updateContent();
@@ -261,7 +261,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 									string file_name = (string)imageHolder.getAttribute(i);
 									// keep the items in the same order as they are in the grid
 									items.addElement(new object[]{ imageHolder.getImageHolder(i).getImage(), getDisplayName(file_name),
-                                                        null, file_name, null, new Integer(BaseFlickrHelper.DEFAULT_QUERY_PERMISSIONS), null});
+                                                        null, file_name, null, new Integer(1), null});
                                     Ticket ut = Ticket.getUserTicket(STATE_UPLOAD_DONE);
                                     ut.flags |= STATEFLAG_SHOW_ONESEARCH_WITHOUT_SHORTCUT;
 									myFlickrManager.uploadPhoto(ut, file_name, "image/jpeg; charset=utf-8");
@@ -269,7 +269,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 								catch (System.Exception t)
 								{
 									#if DEBUG
-									YWrapper.printStackTrace(t);
+									myFlickrManager.writeDebugLog(t);
 									#endif
 									m_upload_num_of_items--;
 								}
@@ -294,20 +294,20 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
                     if (ticketStateId == STATE_UPLOAD_DONE)       /* file upload */
                     {
                         m_upload_num_processed++;
-                        if (errorCode == Ticket.HTTP_SUCCESS_CODE)
+                        if (errorCode == com.yahoo.go.app.protocol.AbstractManager.TICKET_RC_SUCCESS)
                         {
                             m_upload_num_completed++;
                         }
                         if (m_upload_num_processed == m_upload_num_of_items)
                         {
                             /* all items uploaded */
-                            if (m_currentState == FlickrPanel.STATE_UPLOAD_PROGRESS || m_currentState == FlickrPanel.STATE_UPLOAD)
+                            if (m_currentState == FlickrPanel.STATE_UPLOAD_PROGRESS || m_currentState == FlickrPanel.STATE_UPLOAD_METADATA_LIST)
                             {
                                 setUploadStatusBar();
                             }
                             if (m_upload_metadataDoneClicked)
                             {
-                                if (m_currentState == FlickrPanel.STATE_UPLOAD_PROGRESS || m_currentState == FlickrPanel.STATE_UPLOAD)
+                                if (m_currentState == FlickrPanel.STATE_UPLOAD_PROGRESS || m_currentState == FlickrPanel.STATE_UPLOAD_METADATA_LIST)
                                 {
                                     RallaLin.setStatusBarTitle(Str.t[Str.UPLOAD_DONE]);
                                 }
@@ -326,7 +326,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
                             {
                                 RallaLin.setStatusBarTitle(Str.t[Str.UPLOAD_DONE]);
                             }
-                            else if (m_currentState == FlickrPanel.STATE_UPLOAD)
+                            else if (m_currentState == FlickrPanel.STATE_UPLOAD_METADATA_LIST)
                             {
                                 RallaLin.setStatusBarTitle(m_sWaitMessage);
                             }
@@ -340,11 +340,11 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
                     else if (ticketStateId == STATE_UPLOAD_METADATA_DONE)     /* last step */
                     {
                         m_upload_meta_num_processed++;
-                        if (errorCode == Ticket.HTTP_SUCCESS_CODE)
+                        if (errorCode == com.yahoo.go.app.protocol.AbstractManager.TICKET_RC_SUCCESS)
                         {
                             m_upload_meta_num_completed++;
                         }
-                        else if (errorCode == FlickrManager.HTTP_USER_ERROR_OVER_QUOTA)
+                        else if (errorCode == com.yahoo.go.app.protocol.AbstractManager.TICKET_RC_SERVER_ERROR_USAGE)
                         {
                             m_upload_meta_quotaError = true;
                         }
@@ -355,12 +355,12 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
                             {
                                 int failedCount = (m_upload_meta_num_processed - m_upload_meta_num_completed);
                                 string msg = Util.buildString((m_upload_meta_quotaError ? Str.t[Str.FAILED_TO_ADD_DETAILS_OVER_QUOTA] : Str.t[Str.FAILED_TO_ADD_DETAILS]), new object[] {Integer.ToString(failedCount)});
-                                showMessage(Message.STATE_SUCCESS, msg, new int[] {Message.DISP_AUTO_DISMISS});
+                                showMessage(TYPE_NOTIFY, msg, new int[] {STATE_WIDGET_CENTER});
                             }
                             else
                             {
                                 myFlickrManager.setForceCheckForPCChanges(true);
-                                showMessage(Message.STATE_SUCCESS, Str.t[Str.FLICKR_PHOTOS_UPLOADED], new int[] {Message.DISP_AUTO_DISMISS});
+                                showMessage(TYPE_NOTIFY, Str.t[Str.FLICKR_PHOTOS_UPLOADED], new int[] {STATE_WIDGET_CENTER});
                             }
                             resetUploadCounts(true, true, true);
                             m_upload_InProgress = false;
@@ -427,8 +427,8 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 		/// </summary>
 		private void setLoadingTitleForOutgoingTicket(Ticket ticket, string title)
 		{
-            if ((ticket.flags & Ticket.TF_CREATE_LOADING_SCREEN) ==
-                Ticket.TF_CREATE_LOADING_SCREEN)
+            if ((ticket.flags & 2) ==
+                2)
             {
                 m_loadingTitle = title;
                 if (isActivePanel())
@@ -457,7 +457,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 					(searchStateData != null) && 
 					(searchStateData is object[]) &&
 					(((object[])searchStateData).Length == 
-					FlickrManager.FLICKR_SEARCH_DATA_LENGTH)) 
+					8)) 
 			{
             do
             {
@@ -481,16 +481,16 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 				  if (source.isSpecialSearchNeighborhoodGuide() || source.isSpecialSearchTodayInTheCity())
 				  {
 					object[] locationData = source.getCurrentSearchLocation();			  
-					if ((locationData != null) && (locationData[Weather.ID_NAME] != null))
+					if ((locationData != null) && (locationData[Util.LOC_CITY] != null))
 					{
 						
-					  string searchContentText = (string)locationData[Weather.ID_NAME];
+					  string searchContentText = (string)locationData[Util.LOC_CITY];
 					  // Add the region (if present)
-					  if (locationData[Weather.ID_REGION] != null)
+					  if (locationData[Util.LOC_STATE] != null)
 					  {
 						  StringBuffer searchContentTextBuffer = new StringBuffer((javaNet.lang.String)searchContentText);
 						  searchContentTextBuffer.append(", ");
-						  searchContentTextBuffer.append(locationData[Weather.ID_REGION]);
+						  searchContentTextBuffer.append(locationData[Util.LOC_STATE]);
 						  searchContentText = searchContentTextBuffer.ToString();
 					  }
 					  m_statedata_searchText = searchContentText;
@@ -531,9 +531,9 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
                 ExtraParameters.addElement(new string[]{SEARCH_USERNAME, aUsername});
             }
 
-            searchData[OneSearchFormatter.ONESEARCH_CONTEXT_ID] = aContext;
-            searchData[OneSearchFormatter.ONESEARCH_ADDITIONAL_PARAMS_ID] = ExtraParameters;
-            searchData[OneSearchFormatter.ONESEARCH_QUERY_STRING_ID] = aSearchTerm;
+            searchData[1] = aContext;
+            searchData[2] = ExtraParameters;
+            searchData[0] = aSearchTerm;
 
             searchData[5] = aAddToLRU ? Boolean.TRUE : Boolean.FALSE;
 
@@ -569,7 +569,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
             switch (m_currentState)
             {
                 case EXT_STATE_MY_PHOTOS:
-                case STATE_GRID_VIEW:
+                case STATE_MY_PHOTOS:
                 {
                     Layout contentLayout = (Layout)RallaLin.s_navContent.getContent();
                     if (contentLayout.elementAt(0) is ImageWidget)
@@ -580,11 +580,11 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
                             break;
                         }
                         int imageWidgetActionId = imageWidget.getActionId();
-                        if (imageWidgetActionId == FlickrManager.ACTION_GRID_VIEW_NEXT_PAGE_PREFETCHED || imageWidgetActionId == ACTION_NEXT_PHOTOS)
+                        if (imageWidgetActionId == ACTION_PREVIOUS_PHOTOS || imageWidgetActionId == ACTION_NEXT_PHOTOS)
                         {
                             return;
                         }
-                        string itemActionParams = (string)((object[])imageWidget.getAttribute())[FlickrManager.FID_PARAMS];
+                        string itemActionParams = (string)((object[])imageWidget.getAttribute())[FlickrManager.IDX_PHOTO_PID];
                         if (("-1").Equals(itemActionParams))
                         {
                             return;
@@ -594,7 +594,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
                     }
                     break;
                 }
-                case STATE_PHOTODETAIL:
+                case STATE_PHOTO_DETAIL:
                 {
                     if (m_statedata_pOid == null || !m_statedata_pOid.Equals(myFlickrManager.getUserId()))
                     {
@@ -603,7 +603,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
                     onDeletePhoto(false);
                     break;
                 }
-                case STATE_PHOTOACTIVITY:
+                case STATE_DELETE_MULTIPLE:
                 {
                     Layout layout = (Layout)RallaLin.s_navContent.getContent();
                     if (layout.elementAt(0) == null)
@@ -618,7 +618,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
                     Layout contentLayout = (Layout)RallaLin.s_navContent.getContent();
                     Component curSelection = contentLayout.getSelectedItem();
                     if (curSelection != null && curSelection.getAttribute() != null 
-					    && curSelection.getActionId() == WidgetMappings.WID_CA_ADD_COMMENT)
+					    && curSelection.getActionId() == ACTION_COMMENTS_CONTACTS)
 					{
                         object[] item_data = (object[])curSelection.getAttribute();
                         if (myFlickrManager.canDeleteComment(m_statedata_pOid, item_data))
@@ -657,8 +657,8 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
         {
             switch (m_currentState)
             {
-                case STATE_PHOTODETAIL: 
-                case FlickrPanel.STATE_UPLOAD: 
+                case STATE_PHOTO_DETAIL: 
+                case FlickrPanel.STATE_UPLOAD_METADATA_LIST: 
                 case FlickrPanel.STATE_UPLOAD_PROGRESS: 
                 case 72: 
                 case EXT_STATE_FLICKR_SIGNUP: 
@@ -667,7 +667,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
                 default: 
                     if (currentLoadingScreen != null)
                         return null;
-                    return OneSearchFormatter.CONTEXT_FLICKR;
+                    return SearchManager2.SEARCH_CONTEXT_FLICKR;
             }
         }
 
@@ -696,7 +696,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 
         private bool checkSupportLocalPhoto() 
         {
-            if (RallaLin.s_rallalin.checkForFileAccess() != RallaLin.FOR_FILE_SYSTEM_ACCESS_OK) 
+            if (RallaLin.s_rallalin.checkForFileAccess() != RallaLin.PIM_OR_FILE_ALLOWED) 
             {
                 return true;
             }
@@ -708,11 +708,11 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
             /* Update the cached data as well so the changes are reflected */
             if (myFlickrManager.m_cachePCChannelStates != null)
             {
-                if (notifType == BaseOfflineServer.USER_NOTIFICATION_FLAG_FRIENDS)
+                if (notifType == FlickrManager.IDX_PC_CHANNELS_RECENTACTIVITY)
                 {
                     myFlickrManager.m_cachePCChannelStates[4] = true;
                 }
-                else if (notifType == BaseOfflineServer.USER_NOTIFICATION_FLAG_NEWEST)
+                else if (notifType == FlickrManager.IDX_PC_CHANNELS_CONTACTSPHOTOS)
                 {
                     myFlickrManager.m_cachePCChannelStates[1] = true; // new
                 }
@@ -757,7 +757,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 
         private object[] verifyStateData(object incomingData)
         {
-            if (incomingData != null && incomingData is object[] && ((object[])incomingData).Length == FlickrManager.FLICKR_PHOTOPAGE_DATA_LENGTH)
+            if (incomingData != null && incomingData is object[] && ((object[])incomingData).Length == STATE_DATA_ARRAY_SIZE)
             {
                 return (object[])incomingData;
             }
@@ -768,10 +768,10 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
         {
             object[] navigationLocation = verifyStateData(data);
 
-            bool isReEntering = ((Boolean)navigationLocation[FlickrManager.STATE_DATA_manualRefresh]).booleanValue();
+            bool isReEntering = ((Boolean)navigationLocation[IDX_STATE_DATA_REFRESH]).booleanValue();
 
             object[] stateData = (object[])navigationLocation;
-            navigationLocation[FlickrManager.STATE_DATA_manualRefresh] = Boolean.FALSE;
+            navigationLocation[IDX_STATE_DATA_REFRESH] = Boolean.FALSE;
 
             restoreSavedStateData(stateData);
             PanelController.stopLoadingScreenAnim(currentLoadingScreen, this);
@@ -779,11 +779,11 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 
             if (m_waitingScreenId == 1)
             {
-                return PanelController.createAnimLoadingScreen(SkinManager.LOADING_AND_TEXT, new string[] {m_sWaitMessage}, false, this, this);
+                return PanelController.createAnimLoadingScreen(4, new string[] {m_sWaitMessage}, false, this, this);
             }
             if (m_waitingScreenId == 2)
             {
-                return PanelController.createAnimLoadingScreen(SkinManager.LOADING_AND_UPLOADING, null, false, this, this);
+                return PanelController.createAnimLoadingScreen(PanelController.TYPE_FLICKR_UPLOAD, null, false, this, this);
             }
 
             switch (m_currentState)
@@ -983,12 +983,12 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
             int mode = smGetUSIModeId(currentUsi);
             if (next_state == FlickrPanel.STATE_INVITE)
             {
-                if (stateAction == PanelController.EFLAG_DIRTY_EXIT && returnData != null)
+                if (stateAction == PanelController.STATEACTION_POPPED && returnData != null)
                 {
                     addInviteRecipients(returnData);
                 }
             }
-            else if (next_state == FlickrPanel.STATE_SAVE_PREVIEW_IMAGE)
+            else if (next_state == FlickrPanel.STATE_UPDATE_LOCAL_GRID)
             {
                 m_upload_items = null;
                 m_upload_num_selected_images = 0;
@@ -998,16 +998,16 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
             }
             else if (next_state == EXT_STATE_SEARCH_RESULTS)     /* cluster search call */
             {
-                if (stateAction == PanelController.EFLAG_ENTER_FRESH)
+                if (stateAction == PanelController.STATEACTION_PUSHED)
                 {
                     this.onClusteredSearchCall(data, false);
                 }
             }
             else if (next_state == EXT_STATE_FULL_SCREEN)
             {
-                if (PanelController.smGetUSIModeId(currentUsi) == PanelController.MODE_INTERPANEL_WITH_STATEDATA)
+                if (PanelController.smGetUSIModeId(currentUsi) == EXT_STATEMODE_FULL_SCREEN_FROM_SEARCH)
                 {
-                    if (stateAction == PanelController.EFLAG_ENTER_FRESH)
+                    if (stateAction == PanelController.STATEACTION_PUSHED)
                     {
                         this.onClusteredSearchCall(data, true);
                     }
@@ -1021,12 +1021,12 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
             }
             else if (next_state == EXT_STATE_CONTACTS_ALBUM_SEL)     /* called from cp images*/
             {
-                if (stateAction == PanelController.EFLAG_ENTER_FRESH)
+                if (stateAction == PanelController.STATEACTION_PUSHED)
                 {
                     PanelController.smSetStateData(convertAlienStateData(data));
                 }
             }
-            else if (next_state == STATE_PHOTODETAIL)
+            else if (next_state == STATE_PHOTO_DETAIL)
             {
                 if (flags == STATEMODE_WITH_RETURNDATA)
                 {
@@ -1038,9 +1038,9 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
             }
             else if (next_state == EXT_STATE_MY_PHOTOS)     /* called from side menu (my photos) */
             {
-                if (stateAction == PanelController.EFLAG_ENTER_FRESH || stateAction == PanelController.EFLAG_ENTER_CLEAR)
+                if (stateAction == PanelController.STATEACTION_PUSHED || stateAction == PanelController.STATEACTION_REPLACED)
                 {
-                    string defaultOwner = FlickrManager.OID_ME;
+                    string defaultOwner = FlickrManager.DYNAMIC_ALBUM_PHOTOSTREAM_ID;
                     object[] recentState = getDefaultStateData();
                     recentState[0] = defaultOwner;
                     recentState[4] = Str.t[Str.FLICKR_MY_PHOTOS];
@@ -1051,7 +1051,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
             {
                 PanelController.smSetStateData(getDefaultStateData());
             }
-            else if (next_state == EXT_STATE_SETTINGS || next_state == PanelController.STATE_SETTINGS)
+            else if (next_state == EXT_STATE_SETTINGS || next_state == STATE_SETTINGS)
             {
                 PanelController.smSetStateData(getDefaultStateData());
             }

@@ -125,7 +125,7 @@ namespace com.yahoo.go.app {
                         // Only in state 19 opened under MODE_SET_LOCATION_ON_API does cancelling
                         // move on to local state 1 and refresh the route origin.
                         if (PanelController.smGetUSIStateId(PanelController.smGetUSI()) == 19 &&
-                            PanelController.smGetUSIModeId(PanelController.smGetUSI()) == RallaLinPanel.MODE_SET_LOCATION_ON_API) {
+                            PanelController.smGetUSIModeId(PanelController.smGetUSI()) == MODE_SET_LOCATION_ON_API) {
                             pushLocalState(1);
                             updateRouteOrigin(false);
                             RallaLin.s_rallalin.updateContent();
@@ -162,7 +162,7 @@ namespace com.yahoo.go.app {
                         if (isCmd(cmd, CID_SET_LOCATION)) {
                             doSetLocation(m_locationInputField.getText());
                         }
-                        else if (isCmd(cmd, RallaLinPanel.CID_SAVE_LOCATION)) {
+                        else if (isCmd(cmd, CID_SAVE_LOCATION)) {
                             Component loc = m_layoutCurrent.getSelectedItem();
                             m_tmpSaveLocation = (object[])loc.getAttribute();
                             createPopup_SaveLocation("");
@@ -195,7 +195,7 @@ namespace com.yahoo.go.app {
                                     object[] locData = (object[])m_setCellGetPosButton.getAttribute();
 
                                     // "Follow" tags the location as a cell location and ORs
-                                    // LocalManager.USE_AUTO into the flags in slot 9, keeping any
+                                    // Util.LOC_FLAG_IS_FOLLOW_MODE into the flags in slot 9, keeping any
                                     // bits already set. A null slot becomes just USE_AUTO. The
                                     // one-shot button only changes the type label.
                                     if (m_layoutCurrent.getSelectedItem() == m_setCellFollowButton)
@@ -204,7 +204,7 @@ namespace com.yahoo.go.app {
                                         // so the button keeps the changed type and flags
                                         // afterwards.
                                         locData[5] = Str.t[Str.LOCATION_TYPE_CELL];
-                                        locData[9] = locData[9] != null ? new Integer(((Integer)locData[9]).intValue() | LocalManager.USE_AUTO) : new Integer(LocalManager.USE_AUTO);
+                                        locData[9] = locData[9] != null ? new Integer(((Integer)locData[9]).intValue() | Util.LOC_FLAG_IS_FOLLOW_MODE) : new Integer(Util.LOC_FLAG_IS_FOLLOW_MODE);
                                     }
                                     else
                                     {
@@ -250,7 +250,7 @@ namespace com.yahoo.go.app {
                                     object[] d = new object[4];
                                     d[(1)] = new javaNet.lang.Integer(1);
                                     d[(2)] = this;
-                                    m_activeTicket = Ticket.getUserTicket(Ticket.TICKET_TYPE_GPS);
+                                    m_activeTicket = Ticket.getUserTicket(TICKET_UPDATE_GPS_POSITON_ACUIRED);
                                     m_GPSTimerID = UITimerThread.registerOneTimeTask(this, GPS_ACQUIRE_TIME, d);
                                     m_Manager.startGPS(this, m_activeTicket, LocalManager.GPS_ONE_TIME, LocalPanel2.AUTOMATIC_GPS_TIMEOUT); //request the GPS location when tapping the automatic mode button
 
@@ -272,7 +272,7 @@ namespace com.yahoo.go.app {
                                 }
                             }
                         }
-                        else if (isCmd(cmd, RallaLinPanel.CID_DELETE_LOCATION)) {
+                        else if (isCmd(cmd, CID_DELETE_LOCATION)) {
                             // The entry to delete is kept in m_tmpDeleteLocation and the popup
                             // mode is set before the confirm dialog opens, so the reply is routed
                             // to the delete popup case.
@@ -292,7 +292,7 @@ namespace com.yahoo.go.app {
                     // State 20 is the list of location results. The CSK picks one, and an entry
                     // with no attribute just leaves the state.
                     case 20: {
-                        if (isCmd(cmd, RallaLinPanel.CID_SAVE_LOCATION)) {
+                        if (isCmd(cmd, CID_SAVE_LOCATION)) {
                             Component loc = m_layoutCurrent.getSelectedItem();
                             m_tmpSaveLocation = (object[])loc.getAttribute();
                             string displayName = Util.getAddressFromLoc(m_tmpSaveLocation, 16);
@@ -308,7 +308,7 @@ namespace com.yahoo.go.app {
                                 // in slot 12 with an app id taken from the mode. Modes 1, 2, 3 and
                                 // 9 map to ids 2, 4, 5 and 6, and any other mode gives 0.
                                 if (LocalManager.CELL_DATA_TRACKING_ENABLED) {
-                                    loc[11] = new javaNet.lang.Integer(LocalManager.LOC_WHERE);
+                                    loc[11] = new javaNet.lang.Integer(Util.LOC_FLAG_IS_ADRESS);
                                     int appId = 0;
                                     switch (PanelController.smGetUSIModeId(PanelController.smGetUSI())) {
                                         case 1 :
@@ -358,16 +358,16 @@ namespace com.yahoo.go.app {
                     default: {
                         // In the default mode, AID_WP_ABOUT_MAPS is consumed and does nothing.
                         // Back, or the COMMAND_1 label, frees the whole state stack.
-                        if (m_currentState == RallaLinPanel.MODE_DEFAULT) {
+                        if (m_currentState == MODE_DEFAULT) {
                             if (isCmd(cmd, AID_WP_ABOUT_MAPS)) {
                                 return;
                             }
                             else if (isCmd(cmd, CID_BACK) || cmd is CommandEx && (cmd).getLabel() != null && (cmd).getLabel() == Str.t[Str.COMMAND_1_TEXT]) {
                                 PanelController.smFreeAllStates();
                             }
-                            else if (isCmd(cmd, RallaLinPanel.CID_SETTINGS)) {
+                            else if (isCmd(cmd, CID_SETTINGS)) {
                                 // settings
-                                PanelController.smPushState(PanelController.smCreateUSI("rallalin-yahoo", RallaLinPanel.TAS_SYS_SETTINGS, 0), -1);
+                                PanelController.smPushState(PanelController.smCreateUSI("rallalin-yahoo", TAS_SYS_SETTINGS, 0), -1);
                             }
                         }
                         else if (m_currentState == 3 || m_currentState == 25 || m_currentState == 17) {
@@ -381,17 +381,17 @@ namespace com.yahoo.go.app {
                             else if (isCmd(cmd, (640))) {
                                 m_map.showZoom();
                             } 
-                            else if (isCmd(cmd, RallaLinPanel.CID_SEARCH)) {
+                            else if (isCmd(cmd, CID_SEARCH)) {
                                 showSearchDialogPopup();
                             }
-                            else if (isCmd(cmd, RallaLinPanel.CID_SETTING)) {
-                                PanelController.smReplaceState(PanelController.smCreateUSI(LocalPanel2.WIDGET_ID, RallaLinPanel.MODE_LOCAL_SETTING, 0), -1);
+                            else if (isCmd(cmd, CID_SETTING)) {
+                                PanelController.smReplaceState(PanelController.smCreateUSI(LocalPanel2.WIDGET_ID, MODE_LOCAL_SETTING, 0), -1);
                             }
-                            else if (isCmd(cmd, RallaLinPanel.CID_GOTO_AUTOCOMPLETE)) {
+                            else if (isCmd(cmd, CID_GOTO_AUTOCOMPLETE)) {
                                 // The autocomplete state gets slots 1 to 5 of the current state
                                 // data, with the last slot null. The map is cleared only after the
                                 // push.
-                                object[] autocompleteUSI = PanelController.smCreateUSI("rallalin-frontpage", RallaLinPanel.MODE_AUTOCOMPLETE, 0);
+                                object[] autocompleteUSI = PanelController.smCreateUSI("rallalin-frontpage", MODE_AUTOCOMPLETE, 0);
                                 object[] state = (object[])PanelController.smGetStateData();
                                 object[] data = {state[1]
                                                     , state[2]
@@ -403,10 +403,10 @@ namespace com.yahoo.go.app {
                                 PanelController.smPushState(autocompleteUSI, -1, data);
                                 clearMap(true, true);
                             }
-                            else if (isCmd(cmd, LocalPanel.AID_WP_DETAILS)) {
+                            else if (isCmd(cmd, AID_WP_DETAILS)) {
                                 actionShowDetails();
                             }
-                            else if (isCmd(cmd, RallaLinPanel.CID_DIRECTIONS_HERE)) {
+                            else if (isCmd(cmd, CID_DIRECTIONS_HERE)) {
                                 actionStartDrivingDirections();
                             }
                             else if (isCmd(cmd, CID_BACK)) {
@@ -423,12 +423,12 @@ namespace com.yahoo.go.app {
                                 if (m_isCalledExternally && m_currentState == 17) {
                                     m_isCalledExternally = false;
                                     m_extLoc = null;
-                                    m_Manager.freeResources(LocalManager.FREE_HERE);
+                                    m_Manager.freeResources(LocalManager.FREE_EXTERNAL_DATA);
 
                                     m_isCalledExternally = false;
                                     if (m_currentState == 17 && 
                                             !Util.isEqual(PanelController.smGetUSIPanelId(PanelController.smGetPreviousStackedUSI()), "rallalin-frontpage") && m_searchManager != null) {
-                                        m_searchManager.freeResources(SearchManager2.FREE_HERE);
+                                        m_searchManager.freeResources(16);
                                         m_searchManager = null;
                                     }
                                 }
@@ -439,7 +439,7 @@ namespace com.yahoo.go.app {
                                 RallaLin.backToCarousel();
                             }
                         }
-                        else if (m_currentState == RallaLinPanel.MODE_TRAFFIC_DETAIL) {
+                        else if (m_currentState == MODE_TRAFFIC_DETAIL) {
                             // The state data always ends up non-null, with at least 6 slots, so
                             // the previous and next commands can write the current alert into slot
                             // 3.
@@ -453,7 +453,7 @@ namespace com.yahoo.go.app {
                                 PanelController.smPopState((object)null, 129);
                                 return;
                             }
-                            if (isCmd(cmd, RallaLinPanel.CID_PREV)) {
+                            if (isCmd(cmd, CID_PREV)) {
                                 // Slot 3 holds the alert being shown, and prev or next (636)
                                 // replaces it with the neighbouring alert, wrapping at the ends.
                                 state[3] = getTrafficAlert(true);
@@ -468,7 +468,7 @@ namespace com.yahoo.go.app {
                                 PanelController.smPopState();
                             }
                         }
-                        else if (m_currentState == RallaLinPanel.MODE_TRAFFIC_BRIEF || m_currentState == RallaLinPanel.MODE_TRAFFIC_FRONT_BRIEF) {
+                        else if (m_currentState == MODE_TRAFFIC_BRIEF || m_currentState == MODE_TRAFFIC_FRONT_BRIEF) {
                             if (isCmd(cmd, CID_BACK)) {
                                 // Coming from state 0 or 3 on page 1, back leaves the state at
                                 // once. The check for state 7 inside can never be true here, so
@@ -513,9 +513,9 @@ namespace com.yahoo.go.app {
                                 // Command 734 asks for the alerts again from the manager's current
                                 // start index, and the answer comes back to this panel as the
                                 // listener.
-                                Ticket t = Ticket.getUserTicket(Ticket.TICKET_TYPE_TRAFFIC);
+                                Ticket t = Ticket.getUserTicket(TICKET_STATE_TRAFFICALERT);
                                 m_Manager.getTrafficAlerts(t,
-                                    m_currentState == RallaLinPanel.MODE_TRAFFIC_FRONT_BRIEF,
+                                    m_currentState == MODE_TRAFFIC_FRONT_BRIEF,
                                     m_Manager.getTrafficAlertsStartIndex(),
                                     true, this);
                                 RallaLin.s_rallalin.updateContent();
@@ -555,7 +555,7 @@ namespace com.yahoo.go.app {
                                 }
                                 PanelController.smPopState(state);
                             }
-                            else if (isCmd(cmd, RallaLinPanel.CID_SETTING)) {
+                            else if (isCmd(cmd, CID_SETTING)) {
                                 int appId = PanelController.smGetUSIStateId(PanelController.smGetUSI());
                                 // States are popped until state 1 (the local root) or state 0 is
                                 // on top. If state 1 is on top, it is popped too, so settings are
@@ -567,14 +567,14 @@ namespace com.yahoo.go.app {
                                 if (appId != 0) {
                                     PanelController.smPopState();
                                 }
-                                pushLocalState(RallaLinPanel.MODE_LOCAL_SETTING);
+                                pushLocalState(MODE_LOCAL_SETTING);
                             }
                             else if (isCmd(cmd, 777)) {
                                 clearMap(true, true);
                                 pushLocalState(5, PanelController.smGetStateData());
                             }
                         }
-                        else if (m_currentState == RallaLinPanel.MODE_INPUT_BACK_PREV) {
+                        else if (m_currentState == MODE_INPUT_BACK_PREV) {
                             if (isCmd(cmd, CID_BACK)) {
                                 if (goToWidgetPanel(false)) {
                                     return;
@@ -585,11 +585,11 @@ namespace com.yahoo.go.app {
                                 clearMap(true, true);
                                 PanelController.smPopState();
                             }
-                            else if (isCmd(cmd, RallaLinPanel.CID_LOAD_MORE_RESULTS) || isCmd(cmd, RallaLinPanel.CID_LOAD_MORE_SEARCH)) {
-                                PanelController.smPushState(PanelController.smCreateUSI(LocalPanel2.WIDGET_ID, RallaLinPanel.MODE_INPUT_ADD_SEARCH, 0) ,
+                            else if (isCmd(cmd, CID_LOAD_MORE_RESULTS) || isCmd(cmd, CID_LOAD_MORE_SEARCH)) {
+                                PanelController.smPushState(PanelController.smCreateUSI(LocalPanel2.WIDGET_ID, MODE_INPUT_ADD_SEARCH, 0) ,
                                                     -1, PanelController.smGetStateData(), 9);
                             }
-                            else if (isCmd(cmd, RallaLinPanel.CID_GOTO_SEARCH)) {
+                            else if (isCmd(cmd, CID_GOTO_SEARCH)) {
                                 object[] state = (object[])PanelController.smGetStateData();
                                 // The selected row's text goes into slot 3, and its result number
                                 // into slot 4. Rows alternate with separators, so index 5 gives
@@ -597,13 +597,13 @@ namespace com.yahoo.go.app {
                                 state[3] = m_layoutCurrent.getSelectedItem().getText();
                                 state[4] = new javaNet.lang.Integer((int)((m_layoutCurrent.getSelectedIndex() - 1) / 2));
                                 PanelController.smSetStateData(state);
-                                pushLocalState(RallaLinPanel.MODE_INPUT_BACK_NEXT);
+                                pushLocalState(MODE_INPUT_BACK_NEXT);
                                 return;
                             }
-                            else if (isCmd(cmd, RallaLinPanel.CID_SCROLL_NEXT)) {
+                            else if (isCmd(cmd, CID_SCROLL_NEXT)) {
                                 m_layoutCurrent.selectItem(m_layoutCurrent.getNextSelectableItem(m_layoutCurrent.getSelectedIndex() + 1));
                             }
-                            else if (isCmd(cmd, RallaLinPanel.CID_SCROLL_PREV)) {
+                            else if (isCmd(cmd, CID_SCROLL_PREV)) {
                                 m_layoutCurrent.selectItem(m_layoutCurrent.getPrevSelectableItem(m_layoutCurrent.getSelectedIndex() - 1));
                             }
                             else if (cmd.getLabel().Equals("CMD_HIDDEN_LOCAL_DD_ORIG")) {
@@ -666,9 +666,9 @@ namespace com.yahoo.go.app {
                     // The front-brief list is used when the panel is in that mode, was in it
                     // before a push, or came to the detail from it.
                     Vector trafficAlerts = 
-                        m_Manager.getTrafficAlerts(t, m_currentState == RallaLinPanel.MODE_TRAFFIC_FRONT_BRIEF
-                                                        || m_nPanelModeBeforePush == RallaLinPanel.MODE_TRAFFIC_FRONT_BRIEF
-                                                        || (m_nPanelModeBeforePush == RallaLinPanel.MODE_TRAFFIC_DETAIL && m_previousState == RallaLinPanel.MODE_TRAFFIC_FRONT_BRIEF),
+                        m_Manager.getTrafficAlerts(t, m_currentState == MODE_TRAFFIC_FRONT_BRIEF
+                                                        || m_nPanelModeBeforePush == MODE_TRAFFIC_FRONT_BRIEF
+                                                        || (m_nPanelModeBeforePush == MODE_TRAFFIC_DETAIL && m_previousState == MODE_TRAFFIC_FRONT_BRIEF),
                                                    m_traffic_current_page, false, this);
 
                     // If the index is out of range or the list is null, the exception is swallowed
@@ -694,8 +694,8 @@ namespace com.yahoo.go.app {
                                       null,
                                       null,
                                     };
-                    PanelController.smPushState(PanelController.smCreateUSI(LocalPanel2.WIDGET_ID, RallaLinPanel.MODE_TRAFFIC_DETAIL, 0),
-                                                    -1, data, RallaLinPanel.TAS_FLG_RSTPROFILE);
+                    PanelController.smPushState(PanelController.smCreateUSI(LocalPanel2.WIDGET_ID, MODE_TRAFFIC_DETAIL, 0),
+                                                    -1, data, TAS_FLG_RSTPROFILE);
                 }
             }
             else if (m_currentState == 25) {
@@ -723,8 +723,8 @@ namespace com.yahoo.go.app {
                                         };
                     if (data == null) data = new object[8];
                     data[6] = new Integer(m_map.getSelected());
-                    object[] LOCAL_WIDGET_USI2 = PanelController.smCreateUSI("rallalin-frontpage", RallaLinPanel.MODE_MAP_SEARCH, 0);
-                    PanelController.smPushState(LOCAL_WIDGET_USI2, -1, extradata, RallaLinPanel.TAS_FLG_RSTPROFILE);
+                    object[] LOCAL_WIDGET_USI2 = PanelController.smCreateUSI("rallalin-frontpage", MODE_MAP_SEARCH, 0);
+                    PanelController.smPushState(LOCAL_WIDGET_USI2, -1, extradata, TAS_FLG_RSTPROFILE);
                 }
                 else {
                     m_isCalledExternally = false;

@@ -11,6 +11,80 @@ namespace com.yahoo.go.app
 {
     public partial class LocalPanel2 : PanelController, ILayoutListener, ITicketListener, IKeyListener, IIdleTimeListener
     {
+        // The command handler (LocalPanel2.5) and the driving-directions screens here came from
+        // another version, which kept these names on RallaLin and RallaLinPanel. They are pointed at
+        // this version's states (the LocalController numbers named in LocalPanel2.8), commands
+        // (label ids, as this version's screens set them), action ids, tickets and popups. A name
+        // whose command this version's screens never offer is -1: isCmd matches no command for it.
+        private const int STATE_RESULTS = 3;                       // map of the results
+        private const int STATE_DEFAULTMAP = 25;                   // map of POIs
+        private const int STATE_DRIVINGDIRECTIONS = 6;             // map of one turn
+        private const int STATE_REVERSEDIRECTIONS = 5;             // map of the route
+        private const int STATE_DDGETROUTES = 13;                  // my routes
+        private const int STATE_CHANGEROUTE = 10;                  // load directions
+        private const int STATE_DDCOMPLETEADDRESSINFO_DEST = 20;   // confirm a location
+        private const int STATE_GETADDRESSFROMMAP = 19;            // local search / set location
+        private const int STATE_DDMAKEMEDRIVER = 11;               // states without a screen here
+        private const int STATE_DDMAKEMEDRIVEREXT = 14;
+        private const int STATE_SETGASMILEAGE = 16;
+        private const int MODE_DEFAULT = 0;                        // the local centre
+        private const int MODE_TRAFFIC_BRIEF = 8;                  // all alerts
+        private const int MODE_TRAFFIC_FRONT_BRIEF = 9;            // alerts on the route
+        private const int MODE_TRAFFIC_DETAIL = 18;
+        private const int MODE_LOCAL_SETTING = 251;
+        private const int MODE_INPUT_BACK_PREV = 2;                // list of the turns
+        private const int MODE_INPUT_BACK_NEXT = 6;                // map of one turn
+        private const int MODE_INPUT_ADD_SEARCH = 13;              // my routes
+        private const int MODE_SET_LOCATION_ON_API = UL_MODE_DD_START;
+        private const int MODE_AUTOCOMPLETE = 0;                   // front page: search entry
+        private const int MODE_MAP_SEARCH = SearchPanel2.STATE_SHOW_ITEM;
+        private const int TAS_SYS_SETTINGS = YahooPanel.STATE_SETTINGS;
+        private const int TAS_FLG_RSTPROFILE = STATEFLAG_CONTENT_UPDATE | STATEFLAG_DONT_CLEAR_MAP;
+        private const int USI_NEARBY_MODE_ID = AID_WP_FIND_NEARBY; // this version pushes its maps in mode 0
+        private const int USI_FUEL_MODE_ID = AID_GET_AROUND;
+        private const int USI_GEOCODE_MODE_ID = UL_MODE_MAP;
+        private const int DDRESULTIDX_SELECTEDIDXONRESLIST = 4;    // selected turn, as createDrivingTurnPointMap reads it
+        private const int DDINDEX_ADITEMS = 7;                     // POIs on the route, as createRouteOverviewMap reads them
+        private const int LP_NETWORK_ERROR_NO_RELOADABLE_PAGE = ON_ERROR_UNSTACK_EXTERNAL;
+        private const int POPUP_LOCATION_NAME = POPUP_SAVE_LOCATION;
+        private const int POPUP_LOCAL_LOC_NOT_FOUND = POPUP_SAVE_SUCCESSFULL;
+        private const int POPUP_FAIL_CELL_LOCATION = POPUP_LOOKING_FOR_CELL_LOC;
+        private const int POPUP_LOCAL_DELETE_LOCATION = POPUP_DELETE_LOCATION;
+        private const int CID_SELECT = CID_OKSELECT;
+        private const int CID_OK = 21;
+        private const int CID_SET_LOCATION = 65557;                // set-location input
+        private const int CID_SAVE_LOCATION = 778;                 // location rows, when logged in
+        private const int CID_BACK_TO_MAIN = 1391;
+        private const int CID_SETTING = 1220;
+        private const int CID_SETTINGS = 1220;
+        private const int CID_SEARCH = 1289;                       // find nearby
+        private const int CID_DIRECTIONS_HERE = 774;               // driving directions
+        private const int AID_WP_DETAILS = CID_OKSELECT;           // select on the map opens the details
+        private const int CID_PREV = 637;                          // traffic detail (636 is next)
+        private const int CID_SCROLL_NEXT = 786;                   // turn list, shortcut 3
+        private const int CID_SCROLL_PREV = 788;                   // turn list, shortcut 1
+        private const int CID_SHOWONMAPFROMROUTELIST = 65558;      // the list link command
+        private const int CID_STARTNAVFROMROUTELIST = 65558;
+        private const int CID_GOTO_SEARCH = 65558;
+        private const int CID_ADDRESSINFO = 65558;
+        private const int CID_CSK_WATCHLIST = 65558;
+        private const int CMD_FLAG_NO_OSKARROW_REMOVE = 0;         // priority
+        private const int CID_SAVEROUTE = 646;                     // my routes
+        private const int CID_ADDFAV = 646;
+        private const int CID_SAVEROUTE2G = 646;
+        private const int CID_LOAD_MORE_RESULTS = 646;
+        private const int CID_LOAD_MORE_SEARCH = 646;
+        private const int CID_MULTISTARTDRIVING = 777;             // route map of the turn maps
+        private const int CID_UPDATEROUTEFROMMAP = 640;            // zoom
+        private const int CID_DDSTARTADDRINFO = AID_START_ROUTE;
+        private const int CID_DDENDADDRINFO = AID_DESTINATION_ROUTE;
+        private const int CID_GETROUTESDD = AID_SAVE_ROUTE;
+        private const int CID_SHOWROUTES = AID_SUBMIT_DRIVEDIR;
+        private const int CID_CLK_ROUTE = 15;                      // change-route popup: a saved route
+        private const int CID_RESTORELAST = 16;
+        private const int CID_DELETE_LOCATION = -1;
+        private const int CID_GOTO_AUTOCOMPLETE = -1;
+
         private  Layout createScreen_Loading(object[] ddData)
         {
             lock (this)
@@ -22,11 +96,11 @@ namespace com.yahoo.go.app
                 // to end" text from the two route ends.
                 switch (m_currentState)
                 {
-                    case RallaLin.STATE_RESULTS:
+                    case STATE_RESULTS:
                     case 17:
                         loadingText.append(Str.t[191]).append("{M}");
 
-                        if (m_nPanelModeBeforePush == RallaLin.STATE_DDGETROUTES ||  m_nPanelModeBeforePush == RallaLin.STATE_CHANGEROUTE)
+                        if (m_nPanelModeBeforePush == STATE_DDGETROUTES ||  m_nPanelModeBeforePush == STATE_CHANGEROUTE)
                         {
                             loadingText.append(m_RouteName);
                         }
@@ -41,7 +115,7 @@ namespace com.yahoo.go.app
                         break;
                     case 1:
                     case 2:
-                    case RallaLin.STATE_DDGETROUTES:
+                    case STATE_DDGETROUTES:
                         {
                             StringBuffer start = new StringBuffer();
                             StringBuffer end = new StringBuffer();
@@ -49,11 +123,11 @@ namespace com.yahoo.go.app
                                 Util.getAddressFromLoc(((object[])ddData[0]), 1)).append("{m}");
                             end.append("{M}").append(
                                 Util.getAddressFromLoc((object[])ddData[1], 1)).append("{m}").append("\n");
-                            loadingText.append(Util.buildString(Str.t[410], start.ToString(), end.ToString()));
+                            loadingText.append(Util.buildString(Str.t[410], new object[] {start.ToString(), end.ToString()}));
                         }
                         break;
-                    case RallaLin.STATE_DRIVINGDIRECTIONS:
-                    case RallaLin.STATE_REVERSEDIRECTIONS:
+                    case STATE_DRIVINGDIRECTIONS:
+                    case STATE_REVERSEDIRECTIONS:
                         {
                             StringBuffer start = new StringBuffer();
                             StringBuffer end = new StringBuffer();
@@ -61,7 +135,7 @@ namespace com.yahoo.go.app
                                 Util.getAddressFromLoc(((object[])ddData[0]), 1)).append("{m}");
                             end.append("{M}").append(
                                 Util.getAddressFromLoc((object[])ddData[1], 1)).append("{m}").append("\n");
-                            loadingText.append(Util.buildString(Str.t[411], start.ToString(), end.ToString()));
+                            loadingText.append(Util.buildString(Str.t[411], new object[] {start.ToString(), end.ToString()}));
                             enableLocationLong = true;
                         }
                         break;
@@ -80,7 +154,7 @@ namespace com.yahoo.go.app
             m_map.resize(0, 0, ResolutionSkinData.Display_Width, RallaLin.s_navContent.m_height);
             m_map.setCommandListener(this);
 
-            if (m_previousState == RallaLin.STATE_DDGETROUTES || (m_previousState == RallaLin.STATE_CHANGEROUTE && m_previousState == RallaLin.STATE_DDGETROUTES))
+            if (m_previousState == STATE_DDGETROUTES || (m_previousState == STATE_CHANGEROUTE && m_previousState == STATE_DDGETROUTES))
             {
                 m_map.setCurrentLocation(null);
             }
@@ -88,7 +162,7 @@ namespace com.yahoo.go.app
             {
                 int usiId = smGetUSIModeId(smGetUSI());
                 // Allow the map to navigate to base location, if coming back via certain route
-                if (stateData != null && (usiId == RallaLin.USI_NEARBY_MODE_ID || usiId == RallaLin.USI_FUEL_MODE_ID))
+                if (stateData != null && (usiId == USI_NEARBY_MODE_ID || usiId == USI_FUEL_MODE_ID))
                     m_map.setCurrentLocation(stateData); // setting current location gets the map centered on it - DOES NOT MARK
                 else
                 {
@@ -118,7 +192,7 @@ namespace com.yahoo.go.app
                  GeoPoint temSearchPoint = null;
                  // In nearby mode the focus point comes from the search location; otherwise from
                  // the state data, and if that is null the map starts with no focus point.
-                 if (smGetUSIModeId(smGetUSI()) == RallaLin.USI_NEARBY_MODE_ID)
+                 if (smGetUSIModeId(smGetUSI()) == USI_NEARBY_MODE_ID)
                  {
                      temSearchPoint = new GeoPoint(((string[])temSearchLoc[0])[0], ((string[])temSearchLoc[0])[1], -1);
                  }
@@ -143,11 +217,11 @@ namespace com.yahoo.go.app
             m_map.Start(null, -1,
                 !m_isCalledExternally                       &&      // execute only for usual maps 
                 m_resetMapCenterToCurrentLocation           &&      // ... if asked for re-center the map
-                m_previousState == RallaLin.STATE_DEFAULTMAP);           // ... coming back from the map      
+                m_previousState == STATE_DEFAULTMAP);           // ... coming back from the map      
 
             // The re-centre request is consumed once, so later rebuilds keep the user's map
             // position.
-            if (m_previousState == RallaLin.STATE_DEFAULTMAP)
+            if (m_previousState == STATE_DEFAULTMAP)
                 m_resetMapCenterToCurrentLocation = false; // reset                
 
             if (m_map != null)
@@ -173,7 +247,7 @@ namespace com.yahoo.go.app
             {
                 stopLoadingScreenAnim(currentLoadingScreen, this);
                 // Only the direction screens force a redraw once the map has loaded.
-                if (m_currentState == RallaLin.STATE_DRIVINGDIRECTIONS || m_currentState == RallaLin.STATE_REVERSEDIRECTIONS)
+                if (m_currentState == STATE_DRIVINGDIRECTIONS || m_currentState == STATE_REVERSEDIRECTIONS)
                 {
                     SkinManager.inst().redrawScreen();
                 }
@@ -208,11 +282,11 @@ namespace com.yahoo.go.app
             object[] temp = (object[])smGetStateData();
             switch (m_currentState)
             {
-                case RallaLin.STATE_DDGETROUTES:
+                case STATE_DDGETROUTES:
                     return Str.t[210];
-                case RallaLin.STATE_DDMAKEMEDRIVER:
-                case RallaLin.STATE_DDMAKEMEDRIVEREXT:
-                    if (smGetUSIModeId(smGetUSI()) == RallaLin.USI_GEOCODE_MODE_ID)
+                case STATE_DDMAKEMEDRIVER:
+                case STATE_DDMAKEMEDRIVEREXT:
+                    if (smGetUSIModeId(smGetUSI()) == USI_GEOCODE_MODE_ID)
                     {
                         return Str.t[1452];
                     }
@@ -220,8 +294,8 @@ namespace com.yahoo.go.app
                     {
                         return Str.t[648];
                     }
-                case RallaLin.STATE_DDCOMPLETEADDRESSINFO_DEST:
-                    if (smGetUSIModeId(smGetUSI()) == RallaLin.USI_GEOCODE_MODE_ID)
+                case STATE_DDCOMPLETEADDRESSINFO_DEST:
+                    if (smGetUSIModeId(smGetUSI()) == USI_GEOCODE_MODE_ID)
                     {
                         return Str.t[1452];
                     }
@@ -231,10 +305,10 @@ namespace com.yahoo.go.app
                     }
                 case 17:
                     return Str.t[643];
-                case RallaLin.STATE_RESULTS:
+                case STATE_RESULTS:
                     // && binds before ||, so a push from the get-routes state alone is enough to
                     // show the route name.
-                    if (m_nPanelModeBeforePush == RallaLin.STATE_DDGETROUTES ||  m_nPanelModeBeforePush == RallaLin.STATE_CHANGEROUTE && m_previousState == RallaLin.STATE_DDGETROUTES)
+                    if (m_nPanelModeBeforePush == STATE_DDGETROUTES ||  m_nPanelModeBeforePush == STATE_CHANGEROUTE && m_previousState == STATE_DDGETROUTES)
                     {
                         return m_RouteName;
                     }
@@ -261,17 +335,17 @@ namespace com.yahoo.go.app
                         }
 
                     }
-                case RallaLin.STATE_DEFAULTMAP:
+                case STATE_DEFAULTMAP:
                     return Str.t[1391];
                 case 1:
                 case 2:
                     return Str.t[774];
-                case RallaLin.STATE_SETGASMILEAGE:
+                case STATE_SETGASMILEAGE:
                     return Str.t[642];
-                case RallaLin.STATE_CHANGEROUTE:
+                case STATE_CHANGEROUTE:
                     return Str.t[650];
-                case RallaLin.STATE_DRIVINGDIRECTIONS:
-                case RallaLin.STATE_REVERSEDIRECTIONS:
+                case STATE_DRIVINGDIRECTIONS:
+                case STATE_REVERSEDIRECTIONS:
                     // While a turn is selected the title shows its position out of the total turn
                     // points, counting from 1.
                     if (m_map != null && m_map.getSelected() >= 0)
@@ -301,7 +375,7 @@ namespace com.yahoo.go.app
 
         private Layout createScreen_DDStartDest(object[] ddData)
         {
-            m_Manager.freeResources(LocalManager.RESET_MASK_DEFAULT_SCREEN);
+            m_Manager.freeResources(LocalManager.FREE_MAP);
             RallaLin.setStatusBarTitle(null);
 
             Layout temp = new Layout();
@@ -323,7 +397,7 @@ namespace com.yahoo.go.app
             else
                 startAdd.setText("");
 
-            startAdd.setActionId(RallaLin.CID_DDSTARTADDRINFO);
+            startAdd.setActionId(CID_DDSTARTADDRINFO);
             temp.addChild(startAdd);
 
             // Heading to
@@ -342,7 +416,7 @@ namespace com.yahoo.go.app
             else
                 endAdd.setText("");
 
-            endAdd.setActionId(RallaLin.CID_DDENDADDRINFO);
+            endAdd.setActionId(CID_DDENDADDRINFO);
             temp.addChild(endAdd);
             temp.addChild(new FTIControl(Str.t[645], null, FTIControl.TYPE_FTI, -1, FTIControl.ENABLE_SELECT).setActionId(14));
             temp.addChild(new SpacerControl());
@@ -352,7 +426,7 @@ namespace com.yahoo.go.app
             if (YahooManager.isLoggedIn())
             {
                 myroutes = new FTIControl(Str.t[646], null, FTIControl.TYPE_FTI, -1, FTIControl.ENABLE_SELECT);
-                myroutes.setActionId(RallaLin.CID_GETROUTESDD);
+                myroutes.setActionId(CID_GETROUTESDD);
                 temp.addChild(myroutes);
                 temp.addChild(new SpacerControl());
             }
@@ -360,10 +434,10 @@ namespace com.yahoo.go.app
             FTIControl b = null;
             // The show-routes button is left out when the form is used to take an address from the
             // map.
-            if (m_currentState != RallaLin.STATE_GETADDRESSFROMMAP)
+            if (m_currentState != STATE_GETADDRESSFROMMAP)
             {
                 b = new FTIControl(Str.t[1297], null, FTIControl.TYPE_FTI, -1, FTIControl.ENABLE_SELECT);
-                b.setActionId(RallaLin.CID_SHOWROUTES);
+                b.setActionId(CID_SHOWROUTES);
                 b.setHorizontalAlignment(Component.ALIGN_CENTER);
                 temp.addChild(b);
                 temp.addChild(new SpacerControl());
@@ -377,7 +451,7 @@ namespace com.yahoo.go.app
                 startAdd.setText(getEscaped("FC:" + Integer.toHexString(Fonts.getSkinColor(Fonts.COLOR_BODY))) + getEscaped("S:1") + Str.t[1023]);
             }
             else
-                startAdd.setLinkCommand(id2cmd(RallaLin.CID_ADDRESSINFO));
+                startAdd.setLinkCommand(id2cmd(CID_ADDRESSINFO));
 
             if (endAdd.getAttribute() == null)
             {
@@ -385,7 +459,7 @@ namespace com.yahoo.go.app
                 endAdd.setText(getEscaped("FC:" + Integer.toHexString(Fonts.getSkinColor(Fonts.COLOR_BODY))) + getEscaped("S:1") + Str.t[1023]);
             }
             else
-                endAdd.setLinkCommand(id2cmd(RallaLin.CID_ADDRESSINFO));
+                endAdd.setLinkCommand(id2cmd(CID_ADDRESSINFO));
             
 
             temp.setCommands(id2cmd(new int[] { Util.getCSKStringID() | COK, CID_BACK }));
@@ -434,12 +508,12 @@ namespace com.yahoo.go.app
 
                     c = new FTIControl(name.ToString(), new ImageHolder[] { icon }, FTIControl.TYPE_BUTTON, -1, (FTIControl.ENABLE_OK | FTIControl.ENABLE_SELECT));
                     c.setAttribute(ticket);
-                    c.setActionId(RallaLin.CID_CLK_ROUTE);
+                    c.setActionId(CID_CLK_ROUTE);
                     temp.addChild(c);
                 }
                 temp.addChild(getSpacer(1, true));
                 c = new FTIControl(Str.t[1026], null, FTIControl.TYPE_BUTTON, -1, (FTIControl.ENABLE_OK | FTIControl.ENABLE_SELECT));
-                c.setActionId(RallaLin.CID_RESTORELAST);
+                c.setActionId(CID_RESTORELAST);
                 temp.addChild(c);
             }
             temp.setCommands(id2cmd(new int[] { 262157 }));
@@ -469,8 +543,8 @@ namespace com.yahoo.go.app
                 int hours = totalMinutes / POPUP_AQUIERING_ADDRESS;
             int minutes = totalMinutes - hours * POPUP_AQUIERING_ADDRESS;
 
-            return Util.buildString(Str.t[1029], new Integer(hours).ToString(),
-                new Integer(minutes).ToString());
+            return Util.buildString(Str.t[1029], new object[] {new Integer(hours).ToString(),
+                new Integer(minutes).ToString()});
         }
 
         private Layout createScreen_DDResultList(object[] ddData)
@@ -483,7 +557,7 @@ namespace com.yahoo.go.app
             // so a dialog is raised and no screen is built.
             if (((object[])ddData[2])[5] == null)
             {
-                showMessage(true, Str.t[188], new int[] { 1 }); //providing a dialog instead since this is a src data issue, and could also point to the possibility of geocoding failure
+                showMessage(TYPE_NOTIFY, Str.t[188], new int[] { 1 }); //providing a dialog instead since this is a src data issue, and could also point to the possibility of geocoding failure
                 return null;
             }
 
@@ -539,9 +613,9 @@ namespace com.yahoo.go.app
                 routeSegment.setImageMargins(0, 2, 2, 2);
                 routeSegment.setAttribute(roadSegmentIndex);
                 if (PhoneConstants.BBMenuStyle)
-                    routeSegment.setLinkCommand(id2cmd(RallaLin.CID_STARTNAVFROMROUTELIST));
+                    routeSegment.setLinkCommand(id2cmd(CID_STARTNAVFROMROUTELIST));
                 else
-                    routeSegment.setLinkCommand(id2cmd(RallaLin.CID_SHOWONMAPFROMROUTELIST));
+                    routeSegment.setLinkCommand(id2cmd(CID_SHOWONMAPFROMROUTELIST));
 
                 resList.addChild(routeSegment);
                 resList.addChild(new SpacerControl());
@@ -550,9 +624,9 @@ namespace com.yahoo.go.app
             resList.addChild(new FTIControl(Str.t[293], null, FTIControl.TYPE_FTI, -1, STATEFLAG_HIDE_ONESEARCH));
             Vector cmdVec = new Vector();
             if (PhoneConstants.BBMenuStyle)
-                cmdVec.addElement(id2cmd(RallaLin.CID_SAVEROUTE));
+                cmdVec.addElement(id2cmd(CID_SAVEROUTE));
             else
-                cmdVec.addElement(id2cmd(RallaLin.CID_ADDFAV));
+                cmdVec.addElement(id2cmd(CID_ADDFAV));
             cmdVec.addElement(new CommandEx(Str.t[786], Command.OK, 0, -1).setShortCut('3').setFlags(CommandEx.FLAG_OSK_COMMAND));
             cmdVec.addElement(new CommandEx(Str.t[788], Command.OK, 0, -1).setShortCut('1').setFlags(CommandEx.FLAG_OSK_COMMAND));
             cmdVec.addElement(new CommandEx("CMD_HIDDEN_LOCAL_DD_ORIG", Command.OK, 0, -1).setShortCut('7').setFlags(CommandEx.FLAG_OSK_COMMAND));
@@ -562,13 +636,13 @@ namespace com.yahoo.go.app
             resList.setCommandListener(this);
             resList.setLayoutListener(this);
 
-            if (ddData[(int)RallaLin.DDRESULTIDX_SELECTEDIDXONRESLIST] != null)
+            if (ddData[DDRESULTIDX_SELECTEDIDXONRESLIST] != null)
             {
                 // The bookmark row is derived from the selected turn index: each turn adds a
                 // segment control and a spacer, and the summary plus its spacer come first, so
                 // turn n sits at child n*2+2. For example, turn 0 maps to child 2 and turn 3 to
                 // child 8.
-                object[] temp = new object[] { new Integer(-1), new Integer(((Integer)ddData[(int)RallaLin.DDRESULTIDX_SELECTEDIDXONRESLIST]).intValue() * 2 + 2), null };
+                object[] temp = new object[] { new Integer(-1), new Integer(((Integer)ddData[DDRESULTIDX_SELECTEDIDXONRESLIST]).intValue() * 2 + 2), null };
                 resList.setBookmark(temp);
             }
             else if (viewTotal > 0)
@@ -599,7 +673,7 @@ namespace com.yahoo.go.app
             // with no travel show only their text.
             if (roadSegmentDistance != null && string.CompareOrdinal(roadSegmentDistance, "0") != 0)
             {
-                roadSegmentText.append(Util.buildString(Str.t[208], roadSegmentDistance, distUnits)); // returns " ..." including leading space, as well as trailing space if units is present
+                roadSegmentText.append(Util.buildString(Str.t[208], new object[] {roadSegmentDistance, distUnits})); // returns " ..." including leading space, as well as trailing space if units is present
             }
 
             return roadSegmentText.ToString();
@@ -641,17 +715,17 @@ namespace com.yahoo.go.app
                 if (PhoneConstants.Landscape_UseCSKSolution)
                 {
                     m_map.setCommands(new Command[]{
-                        id2cmd(RallaLin.CID_SAVEROUTE2G),                      
-                        id2cmd(RallaLin.CID_MULTISTARTDRIVING), 
-                        id2cmd(RallaLin.CID_UPDATEROUTEFROMMAP), 
+                        id2cmd(CID_SAVEROUTE2G),                      
+                        id2cmd(CID_MULTISTARTDRIVING), 
+                        id2cmd(CID_UPDATEROUTEFROMMAP), 
                         id2cmd(CID_BACK) } 
                     );
                 }
                 else
                 {
                     m_map.setCommands(new Command[]{
-                        id2cmd(RallaLin.CID_SAVEROUTE2G),                      
-                        id2cmd(RallaLin.CID_MULTISTARTDRIVING), 
+                        id2cmd(CID_SAVEROUTE2G),                      
+                        id2cmd(CID_MULTISTARTDRIVING), 
                         id2cmd(CID_BACK) } 
                     );
                 }
@@ -669,7 +743,7 @@ namespace com.yahoo.go.app
         {
             if (m_map != null && ddData[2] != null)
             {
-                Vector adItems = (Vector)((object[])((object[])ddData[2]))[(int)RallaLin.DDINDEX_ADITEMS];
+                Vector adItems = (Vector)((object[])((object[])ddData[2]))[DDINDEX_ADITEMS];
                 object[] resMap = new object[2];
                 // Elements 4 and 5 of the route data are the two route ends that the map is
                 // redrawn between.
@@ -743,7 +817,7 @@ namespace com.yahoo.go.app
 
             // A network error with no page to reload ends the external call and pops this widget
             // instead of redrawing.
-            if (screentype == RallaLin.LP_NETWORK_ERROR_NO_RELOADABLE_PAGE)
+            if (screentype == LP_NETWORK_ERROR_NO_RELOADABLE_PAGE)
             {                
                 m_isCalledExternally = false;
                 smPopCurrentWidget();
@@ -757,7 +831,7 @@ namespace com.yahoo.go.app
             {
                 pushLocalState(screentype);  
             } else if (screentype == -1 && currentLoadingScreen != null) {
-                this.commandAction(PanelController.id2cmd(RallaLin.CID_BACK), null);
+                this.commandAction(PanelController.id2cmd(CID_BACK), null);
             }
             RallaLin.s_rallalin.updateContent();
         }
@@ -768,7 +842,7 @@ namespace com.yahoo.go.app
             object[] result = m_Manager.getGeoCoordinates(ticket, 
                 searchText, 
                 "", RallaLin.s_rallalin_intl, m_geoCoordReqLatLon, m_geoCoordReqCellID);
-            bool breakAfter = (ticket.flags & Ticket.FLAG_F2_IMMEDIATE)>0;
+            bool breakAfter = (ticket.flags & 1)>0;
             AbstractManager.endPage();
             setLoadingTitle(ticket, Str.t[1035]);
             // Both empty-result branches return null; only a non-empty result is passed on.
@@ -793,7 +867,7 @@ namespace com.yahoo.go.app
             {
                 rss = new object[0];
             }
-            bool breakAfter = (ticket.flags & Ticket.FLAG_F2_IMMEDIATE) > 0;
+            bool breakAfter = (ticket.flags & 1) > 0;
             // Start the save process
             setLoadingTitle(ticket, Str.t[1392]);
             bool done = false;
@@ -834,7 +908,7 @@ namespace com.yahoo.go.app
             {
                 // Save route preserving existing routes
                 m_Manager.saveRoutes(new object[] { m_toAddRoute }, 
-                    Ticket.getUserTicket(Ticket.FETCH_HIGH_PAGE_FLAG));
+                    Ticket.getUserTicket(TICKET_SAVE_ROUTE));
             }
         }
 
@@ -856,11 +930,11 @@ namespace com.yahoo.go.app
         {
             // With a forced free the map is always cleared; otherwise it survives when the panel
             // was pushed from a results state, so returning there can reuse it.
-            if (forceFreeResources_Renamed_Field ||  (m_nPanelModeBeforePush != 17 && m_nPanelModeBeforePush != RallaLin.STATE_RESULTS))
+            if (forceFreeResources_Renamed_Field ||  (m_nPanelModeBeforePush != 17 && m_nPanelModeBeforePush != STATE_RESULTS))
             {
                 clearMap(!forceFreeResources_Renamed_Field, false);
             }
-            if (m_nPanelModeBeforePush != 17 && m_nPanelModeBeforePush != RallaLin.STATE_RESULTS)
+            if (m_nPanelModeBeforePush != 17 && m_nPanelModeBeforePush != STATE_RESULTS)
             {
                 m_extLoc = null;
                 m_POIdataResult = null;
@@ -884,7 +958,7 @@ namespace com.yahoo.go.app
             if (layout != null)
             {
                 Vector cmdVec = new Vector();
-                cmdVec.addElement(id2cmdEx(RallaLin.CID_CSK_WATCHLIST, RallaLin.CMD_FLAG_NO_OSKARROW_REMOVE));
+                cmdVec.addElement(id2cmdEx(CID_CSK_WATCHLIST, CMD_FLAG_NO_OSKARROW_REMOVE));
                 cmdVec.addElement(id2cmd(CID_BACK));
 
                 Command[] res = new Command[cmdVec.size()];
@@ -895,7 +969,7 @@ namespace com.yahoo.go.app
 
         virtual public void recalculateRoute(object[] newloc, int zoomLevel, object gm2)
         {
-            Ticket ticket_orig = Ticket.getUserTicket(Ticket.FETCH_DD_PAGE);
+            Ticket ticket_orig = Ticket.getUserTicket(TICKET_STATE_UPDATE_DD);
             object[] ddData = (object[])smGetStateData();
             // The map is refreshed only when fetching the new route succeeded; on failure the old
             // route stays shown.
@@ -909,10 +983,10 @@ namespace com.yahoo.go.app
         private object[] buildSearchObject(string searchTerm, string context)
         {
             object[] tr = new object[8];
-            tr[Layout.USI_LOCAL_SEARCH_CONTEXT] = context;
-            tr[Layout.USI_LOCAL_LANDMARKS_SEARCH_RADIUS] = LocalManager.getOneSearchLocation();
-            tr[Layout.USI_LOCAL_SEARCH_OBJECT] = null;
-            tr[Layout.USI_SEARCH_TEXT_INDEX] = searchTerm;
+            tr[1] = context;
+            tr[3] = LocalManager.getOneSearchLocation();
+            tr[2] = null;
+            tr[0] = searchTerm;
             return tr;
         }
     }

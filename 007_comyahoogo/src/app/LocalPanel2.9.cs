@@ -4,7 +4,6 @@ using javaNet.lang;
 using com.yahoo.go.app;
 using com.yahoo.go.skinui;
 using javax.microedition.lcdui;
-using Action = com.yahoo.go.skinui.Action;
 using Math = System.Math;
 
 namespace com.yahoo.go.app

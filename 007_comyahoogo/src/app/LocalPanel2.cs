@@ -84,11 +84,11 @@ namespace com.yahoo.go.app {
         private object[] m_tmpDeleteLocation = null;
 
         /// <summary>
-        /// This static text is built when the class is first used, so it reads the world selector
-        /// title once and does not change when that title changes later.
+        /// This static text is built when the class is first used, so it reads the country code
+        /// once and does not change when the country changes later.
         /// </summary>
         public static String WP_LocalPanel_rules = Str.t[671] + "{-4}" +
-                                    "{I:1}" + RallaLin.s_rallalin.getWorldSelector().getTitleString() + "{-4}" +
+                                    "{I:1}" + RallaLin.s_rallalin_intl + "{-4}" +
                                     Str.t[65] + ", " + Str.t[66] + "{-4}" +
                                     Str.t[672] + ", " + Str.t[673];
         private const int AID_TRAFFIC = 1;

@@ -1665,7 +1665,7 @@ namespace com.yahoo.go.app
 							stringBuilder.append("\u001BS:1\u001B");
 							stringBuilder.append(text4);
 							stringBuilder.append("\u001BS0\u001B");
-							object value2 = new object[]
+							object[] value2 = new object[]
 								{
 									imageHolder
 								};
@@ -1727,7 +1727,7 @@ namespace com.yahoo.go.app
 							stringBuilder2.append("\u001BS:2\u001B");
 							stringBuilder2.append(text5);
 							stringBuilder2.append("\u001BS0\u001B");
-							object value3 = new object[]
+							object[] value3 = new object[]
 								{
 									imageHolder2
 								};
@@ -1801,7 +1801,7 @@ namespace com.yahoo.go.app
 				javaNet.lang.StringBuffer stringBuilder3 = new javaNet.lang.StringBuffer();
 				stringBuilder3.append("\u001Bi:0\u001B");
 				stringBuilder3.append(Str.t[791]);
-				object value4 = new object[]
+				object[] value4 = new object[]
 					{
 						imageHolder3
 					};
@@ -2233,7 +2233,7 @@ namespace com.yahoo.go.app
 						{
 							stringBuilder.append(Str.t[686]);
 						}
-						object value5 = new object[]
+						object[] value5 = new object[]
 							{
 								icon
 							};
@@ -2347,7 +2347,7 @@ namespace com.yahoo.go.app
 			stringBuilder.append(Str.t[675]);
 			stringBuilder.append("\n\u001BF:0\u001B");
 			stringBuilder.append(Str.t[673]);
-			object value2 = new object[]
+			object[] value2 = new object[]
 				{
 					NewsPanel2.s_icons[2]
 				};
@@ -2372,7 +2372,7 @@ namespace com.yahoo.go.app
 						{
 							new javaNet.lang.Integer(array.Length)
 						}));
-					object value3 = new object[]
+					object[] value3 = new object[]
 						{
 							NewsPanel2.s_icons[1]
 						};
@@ -2581,7 +2581,7 @@ namespace com.yahoo.go.app
 						string carouselIconName = this.m_manager.getCarouselIconName(widgetIds[num]);
 						ImageHolder icon = IconManager.getImageHolder(carouselIconName, ResolutionSkinData.Widget_Icon_Size_SML, ResolutionSkinData.Widget_Icon_Size_SML);
 						string sTR_INPANEL_ITEMS = "\u001Bi:0\u001B" + this.m_manager.getWidgetTitle(widgetIds[num]);
-						object value2 = new object[]
+						object[] value2 = new object[]
 							{
 								icon
 							};

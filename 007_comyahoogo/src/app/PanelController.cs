@@ -1211,7 +1211,7 @@ namespace com.yahoo.go.app
 			}
 			else
 			{
-				DialogBox.Show(null, Str.t[Str.GENERAL_ERROR], DialogBox.TYPE_NOTIFY);
+				DialogBox.Show(null, Str.t[Str.GENERAL_ERROR], DialogBox.OK_CENTER);
 			}
 			return handler;
 		}
@@ -1548,7 +1548,7 @@ namespace com.yahoo.go.app
                             case CBACK: type = Command.CANCEL; break;
                             case CEXIT: type = Command.EXIT; break;
                         }
-                        cmd = new CommandEx(label, type, 0);
+                        cmd = new CommandEx(label, type, 0, -1);
                         break;
                 }
             }
@@ -1559,7 +1559,7 @@ namespace com.yahoo.go.app
         {
 
             Command cmd = id2cmd(strId);
-            CommandEx cmdEx = new CommandEx(cmd.getLabel(), cmd.getCommandType(), priority);
+            CommandEx cmdEx = new CommandEx(cmd.getLabel(), cmd.getCommandType(), priority, -1);
             return cmdEx;
         }
 
@@ -1570,7 +1570,7 @@ namespace com.yahoo.go.app
         public static Command id2cmd(int strId, int actionId)
         {
             Command cmd = id2cmd(strId);
-            CommandEx cmdEx = new CommandEx(cmd.getLabel(), cmd.getCommandType(), cmd.getPriority());
+            CommandEx cmdEx = new CommandEx(cmd.getLabel(), cmd.getCommandType(), cmd.getPriority(), -1);
             cmdEx.m_UserData = new Integer(actionId);
             return cmdEx;
         }
@@ -1579,7 +1579,7 @@ namespace com.yahoo.go.app
         {
 
             Command cmd = id2cmd(strId);
-            CommandEx cmdEx = new CommandEx(cmd.getLabel(), cmd.getCommandType(), priority);
+            CommandEx cmdEx = new CommandEx(cmd.getLabel(), cmd.getCommandType(), priority, -1);
             cmdEx.m_UserData = new Integer(actionId);
             return cmdEx;
         }
@@ -1692,8 +1692,8 @@ namespace com.yahoo.go.app
                 String loadingString = type == TYPE_FLICKR_UPLOAD ? Str.t[Str.SEARCH_UPDATING_RESULTS] : Str.t[Str.LOADING];
                 ButtonControl button = new ButtonControl(loadingString,
                                                 ButtonControl.GRID_LOADING_ANIMATION,
-                                                StyledString.FORCELEFT,
-                                                Fonts.getSkinColor(GenericPanel.COLOR_LOADING_FOREGROUND));
+                                                Fonts.CT_NORMAL,
+                                                Fonts.getSkinColor(Fonts.CT_NORMAL));
                 layout.addChild(button);
 
                 spacer = new SpacerControl(3).setVisibility(false);
@@ -1703,14 +1703,16 @@ namespace com.yahoo.go.app
 
                 if (withMapCopyright)
                 {
-                    layout.addChild(new FTIControl(Str.t[Str.map_copyright].Trim(),
+                    FTIControl copyright = new FTIControl(Str.t[Str.map_copyright].Trim(),
                                                     null,
                                                     -1,
                                                     -1,
-                                                    StyledString.FORCECENTER));
+                                                    0);
+                    copyright.setHorizontalAlignment(3);
+                    layout.addChild(copyright);
                 }
 
-                spacer = new SpacerControl(Fonts.getHeight(GenericPanel.FONT_LOADING)).setVisibility(false);
+                spacer = new SpacerControl(Fonts.getHeight(Fonts.CT_NORMAL)).setVisibility(false);
                 layout.addChild(spacer);
 
                 spacer = new SpacerControl();
@@ -1989,7 +1991,7 @@ namespace com.yahoo.go.app
             TextBox tb = new TextBox(header, content, size, constraints);
             tb.setCommandListener(this);
             tb.addCommand(PanelController.id2cmd(Str.CANCEL));
-            tb.addCommand(PanelController.id2cmd(RallaLin.CID_BACK));
+            tb.addCommand(PanelController.id2cmd(CID_BACK));
             return tb;
         }
 
@@ -2179,7 +2181,7 @@ namespace com.yahoo.go.app
 		{
 			if (RallaLin.loggedIn())
 			{
-                smPushState(smCreateUSI(FrontPageController.s_widgetId,FrontPageController.STATE_LIST,0), TRANSITION_UNDEFINED, null);
+                smPushState(smCreateUSI(WidgetManager.WID_ADDRESSBOOK,STATE_WIDGET_CENTER,0), TRANSITION_UNDEFINED, null);
 			}
 		}
 

@@ -323,7 +323,7 @@ namespace com.yahoo.go.app
             {
                 selectFirstItem(); // hack
             }
-            SkinManager.inst().updateCommandsFromFocus();
+            SkinManager.inst().updateCommandsFromComponent(Component.s_currentFocus);
             SkinManager.inst().redrawScreen();
         }
         // == PimSyncListener impl ==
@@ -405,7 +405,7 @@ namespace com.yahoo.go.app
             {
                 // Any open dialog is dismissed first, so only one is showing.
                 DialogBox.Cancel();
-                DialogBox.Show(this, Str.t[314], new Command[]{yes, no, more});
+                DialogBox.Show(this, Str.t[314], new Command[]{yes, no, more}, false);
             }
             catch (System.Exception e)
             {
@@ -421,7 +421,7 @@ namespace com.yahoo.go.app
             try
             {
                 DialogBox.Cancel();
-                DialogBox.Show(this, Str.t[316], new Command[]{yes, no, later});
+                DialogBox.Show(this, Str.t[316], new Command[]{yes, no, later}, false);
             }
             catch (System.Exception e)
             {
@@ -430,11 +430,17 @@ namespace com.yahoo.go.app
 
         private const int AB_SERVICE_ID = 7000;
 
-        public virtual void  componentAction(Layout layout, Component item)
+        // Metric actions of the sync dialogs, in the order of DataTracking.FUNCTION_UPDATE_*.
+        private const int ACTION_YES = 1;
+        private const int ACTION_NO = 2;
+        private const int ACTION_NEXT = 3;
+        private const int ACTION_OPEN = 4;
+
+        public virtual bool componentAction(Layout layout, Component item)
         {
             if (PhoneConstants.PIM_EXCLUDED)
             {
-                return ;
+                return false;
             }
             Command cmd = (Command) item.getAttribute();
             if (cmd == yes)
@@ -444,20 +450,20 @@ namespace com.yahoo.go.app
             else if (cmd == later)
             {
                 // Metric ids are AB_SERVICE_ID plus the action constant.
-                DataTracking.addMetric(AB_SERVICE_ID + DataTracking.ACTION_NEXT, null, null);
+                DataTracking.newAction(AB_SERVICE_ID + ACTION_NEXT, null);
                 laterFlag = true;
             }
             else if (cmd == no)
             {
-                DataTracking.addMetric(AB_SERVICE_ID + DataTracking.ACTION_NO, null, null);
+                DataTracking.newAction(AB_SERVICE_ID + ACTION_NO, null);
                 laterFlag = true;
                 disableSync(true);
             }
             else if (cmd == more)
             {
-                DataTracking.addMetric(AB_SERVICE_ID + DataTracking.ACTION_OPEN, null, null);
+                DataTracking.newAction(AB_SERVICE_ID + ACTION_OPEN, null);
                 DialogBox.Cancel();
-                DialogBox.Show(this, Str.t[956], Str.t[312], new Command[]{yes, no, later});
+                DialogBox.Show(this, Str.t[956], Str.t[312], new Command[]{yes, no, later}, false);
             }
             else if (cmd == ignore)
             {
@@ -466,9 +472,10 @@ namespace com.yahoo.go.app
                 int ignorecount = RallaLin.s_rallalin.getPIMIgnoreCount();
                 ignorecount++;
                 RallaLin.s_rallalin.setPIMIgnoreCount(ignorecount);
-                DataTracking.addMetric(AB_SERVICE_ID + DataTracking.ACTION_YES, null, null);
+                DataTracking.newAction(AB_SERVICE_ID + ACTION_YES, null);
                 RallaLin.s_rallalin.pushComponent(this, 1);
             }
+            return true;
         }
 
         public virtual void  selectionExceeds(Layout layout, bool bTop)
@@ -486,6 +493,23 @@ namespace com.yahoo.go.app
         public virtual void  onSyncCompleted(int sa, int su, int sd, int da, int du, int dd)
         {
             asyncStatusCallback(new object[]{new Integer(ON_SYNC_COMPLETED), new Integer(sa), new Integer(su), new Integer(sd), new Integer(da), new Integer(du), new Integer(dd)});
+        }
+
+        // ContactSync reports neither id mappings, progress, permanent errors nor a finish.
+        public virtual void  onIdMapped(System.String oldID, System.String newId)
+        {
+        }
+
+        public virtual void  onProgress(int percent)
+        {
+        }
+
+        public virtual void  onPermanentError(System.String id, int errorCode, bool addCommand)
+        {
+        }
+
+        public virtual void  onSyncFinished(bool isInitial, int state, Vector changed)
+        {
         }
 
         private void  _onSyncCompleted(int sa, int su, int sd, int da, int du, int dd)
@@ -630,7 +654,7 @@ namespace com.yahoo.go.app
             if (checkStatus == 1)
             {
                 //User yes, read/write/save
-                DataTracking.addMetric(AB_SERVICE_ID + DataTracking.ACTION_YES, null, null);
+                DataTracking.newAction(AB_SERVICE_ID + ACTION_YES, null);
                 RallaLin.s_rallalin.pushComponent(this, 1);
             }
             else if (checkStatus == 3)
@@ -639,12 +663,12 @@ namespace com.yahoo.go.app
                 if (ignorecount < 2)
                 {
                     // Add user argument to silent/remove this dialog.
-                    DialogBox.Show(this, Str.t[1095], new Command[]{ignore, back});
+                    DialogBox.Show(this, Str.t[1095], new Command[]{ignore, back}, false);
                 }
                 else
                 {
                     // User overidde dialog, show him the sync dialog anyway
-                    DataTracking.addMetric(AB_SERVICE_ID + DataTracking.ACTION_YES, null, null);
+                    DataTracking.newAction(AB_SERVICE_ID + ACTION_YES, null);
                     RallaLin.s_rallalin.pushComponent(this, 1);
                 }
             }

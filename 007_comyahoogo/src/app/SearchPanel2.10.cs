@@ -638,6 +638,7 @@ public partial class SearchPanel2 : PanelController, IKeyListener, ITicketListen
 	} // checkPermissionDisplayDialog
 
 	private void showPimPanel() {
+		RallaLin.s_rallalin.pushComponent(new PimPanel(), 1);
 	}
 
 	public override void errorHandler(int screentype) {

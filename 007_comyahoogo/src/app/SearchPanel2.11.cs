@@ -13,6 +13,26 @@ namespace com.yahoo.go.app
 	
 	public partial class SearchPanel2:PanelController, com.yahoo.go.skinui.IKeyListener, ITicketListener, com.yahoo.go.skinui.ILineEditControlObserver
 	{
+		// The names of this piece, on this version's states (STATE_*), set-content modes
+		// (SET_CONTENT_MODE_*), message types and error handler codes.
+		private const int MENU_STATE_INDEXPAGE = STATE_SHOW_OVERVIEW;
+		private const int MENU_STATE_PAGE_SEARCH = STATE_SHOW_CLUSTER;
+		private const int MENU_STATE_SINGLERESULT = STATE_SHOW_ITEM;
+		private const int MENU_STATE_ALTDETAIL = STATE_SHOW_LANDINGPAGE;
+		private const int MENU_STATE_ALTLISTING = STATE_SHOW_ITEMPAGE;
+		private const int MENU_STATE_RECENTSEARCHES = STATE_ADDRESS_BOOK;
+		private const int SEARCHMODE_PREFERENCES = SET_CONTENT_MODE_RATING;
+		private const int SEARCHMODE_SENDCONTENT_RATED = SET_CONTENT_MODE_REVIEW;
+		private const int SEARCHMODE_PREFERENCES_SHOWNAME = SET_CONTENT_MODE_RATING_REVIEW;
+		private const int SEARCHMODE_FAVORITES = SET_CONTENT_MODE_INPUT;
+		private const int MESSAGE_SHORT = TYPE_NOTIFY;
+		private const int MESSAGE_APP_SPECIFIC_MSG = ERROR_OCCURED;
+		private const int POP_NOTIFY = STATEFLAG_CONTENT_UPDATE;
+		private const int KEY_0 = javax.microedition.lcdui.Canvas.KEY_NUM0;
+		private const int ACTION_OPEN_LINK = SearchManager2.ACTION_OPEN_LINK;
+		// The server's usage error for a widget that needs a signed-in user.
+		private const int USAGE_YID_REQUIRED = 6;
+
 		
 		public virtual bool onKeyPressEvent(int key, int gameAction)
 		{
@@ -97,11 +117,11 @@ namespace com.yahoo.go.app
 				{
 					Vector pp = (Vector) actionData[0];
 					System.String message = null;
-					if (errorCode == Ticket.ERROR_NONE)
+					if (errorCode == AbstractManager.TICKET_RC_SUCCESS)
 					{
 						message = SearchManager2.getValueForKey("x_success", pp);
 						if (message == null)
-							message = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_SRC_SETCONTENT_DONE];
+							message = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_SET_CONTENT_SUCCESSFULL];
 					}
 					else
 					{
@@ -127,16 +147,16 @@ namespace com.yahoo.go.app
 				if (actionData != null)
 				{
 					System.String message = null;
-					if (errorCode == Ticket.ERROR_NONE)
+					if (errorCode == AbstractManager.TICKET_RC_SUCCESS)
 					{
 						// Analytics
-						YahooManager.addCustomizeEvent(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_TRACKING_ACTION_FAVORITES_ADD], this);
+						YahooManager.addCustomizeEvent(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_ADD_TO_WATCHLIST], this);
 						
-						message = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_SS_PREFFERRED_SEARCH];
+						message = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_ADD_SUCCESS];
 					}
 					else
 					{
-						message = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_SS_ADD_TO_PREFERRED_FAILED];
+						message = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_ADD_FAILURE];
 					}
 					if (message != null)
 					{
@@ -157,13 +177,13 @@ namespace com.yahoo.go.app
 					// Cached preferences are dropped on success and on failure, so the next read
 					// fetches them again; canceled tickets leave the cache alone.
 					m_manager.removeCachedPreferences();
-					if (errorCode == Ticket.ERROR_NONE)
+					if (errorCode == AbstractManager.TICKET_RC_SUCCESS)
 					{
-						showMessage(MESSAGE_SHORT, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_SRC_SETPREFERENCES_DONE], new int[]{- 5});
+						showMessage(MESSAGE_SHORT, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.FRONTPAGE_PREFERENCES_SAVE_SUCCESS], new int[]{- 5});
 					}
 					else
 					{
-						showMessage(MESSAGE_SHORT, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_SRC_SETPREFERENCES_FAILED], new int[]{m_currentState});
+						showMessage(MESSAGE_SHORT, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.FRONTPAGE_PREFERENCES_SAVE_ERROR], new int[]{m_currentState});
 					}
 				}
 				return ;
@@ -177,30 +197,30 @@ namespace com.yahoo.go.app
 				// that, when Boolean.TRUE, pops the state afterwards.
 				System.String wID = (System.String) attr[0];
 				System.String subscribeMsg = null;
-				if (errorCode == Ticket.ERROR_NONE)
+				if (errorCode == AbstractManager.TICKET_RC_SUCCESS)
 				{
-					System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DB_WIDGET_SUBSCRIBESUCCEEDED];
+					System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.GALLERY_SUBSCRIBE_WIDGET_DLG_SUCCESS];
 					System.Object[] args = new System.Object[]{wID};
 					subscribeMsg = com.yahoo.go.util.Util.buildString(s, args);
 				}
-				else if (errorCode != Ticket.ERROR_CANCELED)
+				else if (errorCode != AbstractManager.TICKET_RC_CANCELED)
 				{
 					if (com.yahoo.go.util.Util.isEmpty(wID))
 					{
-						subscribeMsg = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DB_WIDGET_SUBSCRIBEFAILED];
+						subscribeMsg = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.GALLERY_SUBSCRIBE_WIDGET_DLG_FAILURE_WITHOUT_NAME];
 					}
 					else
 					{
-						System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DB_WIDGET_SUBSCRIBEFAILED_WITHID];
+						System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.GALLERY_SUBSCRIBE_WIDGET_DLG_FAILURE];
 						System.Object[] args = new System.Object[]{wID};
 						subscribeMsg = com.yahoo.go.util.Util.buildString(s, args);
 					}
 				}
 				if (subscribeMsg != null)
 				{
-					DialogBox expPopup = new DialogBox(this, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DIALOG_TITLE_WIDGET_SUBSCRIBE], subscribeMsg, new javax.microedition.lcdui.Command[]{com.yahoo.go.app.DialogBox.COMMAND_OK_CENTER}, 0);
+					DialogBox expPopup = new DialogBox(this, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.GALLERY_SUBSCRIBE_WIDGET_DLG_TITLE], subscribeMsg, new javax.microedition.lcdui.Command[]{com.yahoo.go.app.DialogBox.COMMAND_OK_CENTER}, 0);
 					m_popup = new com.yahoo.go.util.RallaLinWeakReference(expPopup);
-					m_popup_handle = com.yahoo.go.app.RallaLin.s_rallalin.pushComponent(expPopup, com.yahoo.go.app.RallaLinMIDlet.FLAG_LAYOUT_CENTER);
+					m_popup_handle = com.yahoo.go.app.RallaLin.s_rallalin.pushComponent(expPopup, 1);
 				}
 				
 				// The check compares references with Boolean.TRUE, so only that shared instance
@@ -217,23 +237,23 @@ namespace com.yahoo.go.app
 			{
 				// special treatment: widget unsubscription has been completed
 				System.String unsubscribeMsg = null;
-				if (errorCode == Ticket.ERROR_NONE)
+				if (errorCode == AbstractManager.TICKET_RC_SUCCESS)
 				{
-					System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DB_WIDGET_UNSUBSCRIBESUCCEEDED];
+					System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MYWIDGETS_DELETE_WIDGET_DLG_SUCCESS];
 					System.Object[] args = new System.Object[]{ticket.userdata};
 					unsubscribeMsg = com.yahoo.go.util.Util.buildString(s, args);
 				}
-				else if (errorCode != Ticket.ERROR_CANCELED)
+				else if (errorCode != AbstractManager.TICKET_RC_CANCELED)
 				{
-					System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DB_WIDGET_UNSUBSCRIBEFAILED];
+					System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MYWIDGETS_DELETE_WIDGET_DLG_FAILURE];
 					System.Object[] args = new System.Object[]{ticket.userdata};
 					unsubscribeMsg = com.yahoo.go.util.Util.buildString(s, args);
 				}
 				if (unsubscribeMsg != null)
 				{
-					DialogBox expPopup = new DialogBox(this, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DIALOG_TITLE_WIDGET_UNSUBSCRIBE], unsubscribeMsg, new javax.microedition.lcdui.Command[]{com.yahoo.go.app.DialogBox.COMMAND_OK_CENTER}, 0);
+					DialogBox expPopup = new DialogBox(this, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MYWIDGETS_DELETE_WIDGET_DLG_TITLE], unsubscribeMsg, new javax.microedition.lcdui.Command[]{com.yahoo.go.app.DialogBox.COMMAND_OK_CENTER}, 0);
 					m_popup = new com.yahoo.go.util.RallaLinWeakReference(expPopup);
-					m_popup_handle = com.yahoo.go.app.RallaLin.s_rallalin.pushComponent(expPopup, com.yahoo.go.app.RallaLinMIDlet.FLAG_LAYOUT_CENTER);
+					m_popup_handle = com.yahoo.go.app.RallaLin.s_rallalin.pushComponent(expPopup, 1);
 				}
 				
 				return ;
@@ -244,17 +264,17 @@ namespace com.yahoo.go.app
 			switch (errorCode)
 			{
 				
-				case Ticket.ERROR_AUTHENTICATION_FAILED:
+				case Ticket.SERVER_FAILURE_NEED_LOGIN:
 				// yid is wrong or not set
-				case Ticket.ERROR_CANNOT_REDIRECT:
+				case Ticket.CERTIFICATE_ERROR:
 				// too many redirections
-					errStringID = com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_WEBSITEERROR;
+					errStringID = com.yahoo.go.skinui.Str.RALLALIN_URL_CANNOT_BE_OPENED;
 					break;
 				
 				
-				case Ticket.ERROR_WS_COULD_NOT_HANDLE_REQUEST:
+				case AbstractManager.TICKET_RC_SERVER_ERROR_USAGE:
 					// WS could not understand the request: most likely, the yid is wrong (we do not submit a password) or the app id is incorrect/expired
-					if (ticket.usageErrorID == Ticket.USAGE_YID_REQUIRED && SearchManager2.isGetContentTicket(ticket))
+					if (ticket.usageErrorID == USAGE_YID_REQUIRED && SearchManager2.isGetContentTicket(ticket))
 					{
 						System.String wId = SearchManager2.getWidgetIdFromGetContentTicket(ticket);
 						System.String description = ticket.usageErrorMsg;
@@ -263,12 +283,12 @@ namespace com.yahoo.go.app
 						return ;
 					}
 					
-					errStringID = com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_WEBSITEERROR;
+					errStringID = com.yahoo.go.skinui.Str.RALLALIN_URL_CANNOT_BE_OPENED;
 					break;
 				
 				
-				case Ticket.ERROR_NO_NETWORK:
-					errStringID = com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_NONETWORK;
+				case AbstractManager.TICKET_RC_NO_NETWORK_COVERAGE:
+					errStringID = com.yahoo.go.skinui.Str.NETWORK_OUT_OF_RANGE;
 					break;
 				
 				case 3:
@@ -278,27 +298,27 @@ namespace com.yahoo.go.app
 				case 10:
 				case 11:
 				case 20:
-					errStringID = com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_GENERAL_CANTDOITNOW;
+					errStringID = com.yahoo.go.skinui.Str.NETWORK_ERROR_1;
 					break;
 				
 				
-				case Ticket.ERROR_TIMED_OUT:
-					errStringID = com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_TIMEDOUT;
+				case AbstractManager.TICKET_RC_BUSY:
+					errStringID = com.yahoo.go.skinui.Str.RALLALIN_NETWORK_BUSY_ERROR;
 					break;
 				
 				
-				case Ticket.ERROR_IOERROR:
-					errStringID = com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_GENERALERROR;
+				case AbstractManager.TICKET_RC_EXCEPTION:
+					errStringID = com.yahoo.go.skinui.Str.RALLALIN_ERROR_OCCURRED;
 					break;
 				
-				case Ticket.ERROR_NONE:
+				case AbstractManager.TICKET_RC_SUCCESS:
 					break;
 				
 				case 16:
 					RallaLin.backToCarousel();
 					return ;
 				
-				case Ticket.ERROR_CANCELED:
+				case AbstractManager.TICKET_RC_CANCELED:
 				case 19:
 					return ;
 				
@@ -321,7 +341,7 @@ namespace com.yahoo.go.app
 					int viewType = m_manager.getCategoryViewType(smCurrentCategory());
 					// The grid without navigation updates its own layout instead of rebuilding all
 					// content.
-					if (viewType == SearchManager2.CATEGORY_INDEX_GRAPHICGRID_NONAV)
+					if (viewType == SearchManager2.TYPE_GRID)
 					{
 						updateGridViewLayout();
 						return ;
@@ -343,7 +363,7 @@ namespace com.yahoo.go.app
 		
 		public override System.String getDataTrackingProperty()
 		{
-			return DataTracking.getInternalProperty(DataTracking.SEARCH_INTERFACE_PROP);
+			return DataTracking.getInternalProperty(DataTracking.INTERNAL_PROP_SEARCH);
 		}
 		
 		public override System.String getDataTrackingWidgetId()
@@ -355,7 +375,7 @@ namespace com.yahoo.go.app
 		{
 			// The title is kept only for tickets flagged FLAG_ADD_PATH; ticketReturned clears it
 			// when the ticket comes back.
-			if (ticket != null && title != null && (ticket.flags & Ticket.FLAG_ADD_PATH) == Ticket.FLAG_ADD_PATH)
+			if (ticket != null && title != null && (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 			{
 				// set title from either RESULTS_LOADING_FROM or RESULTS_STILL_LOADING_FROM string
 				m_loadingTitle = title;
@@ -558,17 +578,17 @@ namespace com.yahoo.go.app
 			Vector xc = (Vector) data[5];
 			System.String initialRating = (System.String) data[6];
 			
-			// The mode id is a bit set; stars and the comment field can be shown together, and
-			// each flag picks a different title.
-			bool flagShowRating = (modeId & SEARCH_MODE_SHOWSTARS) != 0;
-			bool flagSendContent = (modeId & SEARCH_MODE_SENDCONTENT_RATED) != 0;
+			// The mode id is the set-content mode; stars and the comment field are shown together
+			// in the rating-and-review mode, and each combination picks a different title.
+			bool flagShowRating = modeId == SET_CONTENT_MODE_RATING || modeId == SET_CONTENT_MODE_RATING_REVIEW;
+			bool flagSendContent = modeId == SET_CONTENT_MODE_REVIEW || modeId == SET_CONTENT_MODE_RATING_REVIEW;
 			
 			if (flagShowRating && flagSendContent)
-				m_titleBase = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_SHOWID_RATING_COMMENT];
+				m_titleBase = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_TITLE_RATE_REVIEW];
 			else if (flagShowRating)
-				m_titleBase = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_SHOWID_RATING];
+				m_titleBase = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_TITLE_RATE];
 			else
-				m_titleBase = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_SHOWID_COMMENT];
+				m_titleBase = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_TITLE_REVIEW];
 			
 			com.yahoo.go.skinui.DropDownControl2 ratingDropDown = m_ratingDropdown.get() as com.yahoo.go.skinui.DropDownControl2;
 			com.yahoo.go.skinui.DropDownControl2 showIdDropDown = m_ratingShowIDDropdown.get() as com.yahoo.go.skinui.DropDownControl2;
@@ -586,8 +606,8 @@ namespace com.yahoo.go.app
 					System.Object[] rat1 = SearchManager2.createRatingPart("1", null, SEARCHMODE_PREFERENCES, true);
 					// Entries are built from 5 down to 1, which actionSendSetContent relies on
 					// when turning the selected index into a rating.
-					com.yahoo.go.skinui.FTIControl[] ratings = new com.yahoo.go.skinui.FTIControl[]{new com.yahoo.go.skinui.FTIControl((System.String) rat5[0], (com.yahoo.go.skinui.ImageHolder[]) rat5[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.Component.FLAG_IS_COMMAND), new com.yahoo.go.skinui.FTIControl((System.String) rat4[0], (com.yahoo.go.skinui.ImageHolder[]) rat4[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.Component.FLAG_IS_COMMAND), new com.yahoo.go.skinui.FTIControl((System.String) rat3[0], (com.yahoo.go.skinui.ImageHolder[]) rat3[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.Component.FLAG_IS_COMMAND), new com.yahoo.go.skinui.FTIControl((System.String) rat2[0], (com.yahoo.go.skinui.ImageHolder[]) rat2[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.Component.FLAG_IS_COMMAND), new com.yahoo.go.skinui.FTIControl((System.String) rat1[0], (com.yahoo.go.skinui.ImageHolder[]) rat1[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.Component.FLAG_IS_COMMAND)};
-					ratingDropDown = new com.yahoo.go.skinui.DropDownControl2(new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_RATE_THIS_RESULT], null, com.yahoo.go.skinui.DropDownControl2.headerFont, - 1, com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN), ratings);
+					com.yahoo.go.skinui.FTIControl[] ratings = new com.yahoo.go.skinui.FTIControl[]{new com.yahoo.go.skinui.FTIControl((System.String) rat5[0], (com.yahoo.go.skinui.ImageHolder[]) rat5[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.ENABLE_SELECT), new com.yahoo.go.skinui.FTIControl((System.String) rat4[0], (com.yahoo.go.skinui.ImageHolder[]) rat4[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.ENABLE_SELECT), new com.yahoo.go.skinui.FTIControl((System.String) rat3[0], (com.yahoo.go.skinui.ImageHolder[]) rat3[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.ENABLE_SELECT), new com.yahoo.go.skinui.FTIControl((System.String) rat2[0], (com.yahoo.go.skinui.ImageHolder[]) rat2[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.ENABLE_SELECT), new com.yahoo.go.skinui.FTIControl((System.String) rat1[0], (com.yahoo.go.skinui.ImageHolder[]) rat1[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.ENABLE_SELECT)};
+					ratingDropDown = new com.yahoo.go.skinui.DropDownControl2(new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_RATING_SELECT_STARS], null, com.yahoo.go.skinui.DropDownControl2.headerFont, - 1, com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN), ratings);
 					ratingDropDown.setCommandListener(this);
 					ratingDropDown.setActionId(ACTION_RATING_CHOOSE_STARS);
 					// Drop-downs are kept through weak references and rebuilt when collected, so
@@ -595,7 +615,7 @@ namespace com.yahoo.go.app
 					m_ratingDropdown = new com.yahoo.go.util.RallaLinWeakReference(ratingDropDown);
 				}
 				
-				l.addText(com.yahoo.go.util.Util.buildString(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_YOUARERATING], new System.Object[]{SearchManager2.getValueForKey(SearchManager2.XCONFIG_RESULT_NAME, xc)}));
+				l.addText(com.yahoo.go.util.Util.buildString(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_RATING_RATE_QUERY], new System.Object[]{SearchManager2.getValueForKey(SearchManager2.KEY_RATING_NAME, xc)}));
 				l.addChild(ratingDropDown);
 				l.addChild(new com.yahoo.go.skinui.SpacerControl());
 			}
@@ -604,18 +624,18 @@ namespace com.yahoo.go.app
 			{
 				// With no id set the first entry shows a single space, so the entry keeps its text
 				// line.
-				com.yahoo.go.skinui.FTIControl[] showIdControls = new com.yahoo.go.skinui.FTIControl[]{new com.yahoo.go.skinui.FTIControl(com.yahoo.go.net.YHttp.s_yid == null?" ":YHttp.s_yid, null, 0, - 1, com.yahoo.go.skinui.Component.FLAG_IS_COMMAND | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER), new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_MYYAHOOID_DIALOG_TITLE_SHOWIDENTITY], null, 0, - 1, com.yahoo.go.skinui.Component.FLAG_IS_COMMAND | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER)};
-				showIdDropDown = new com.yahoo.go.skinui.DropDownControl2(new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_MYYAHOOID_DIALOG_TITLE_SHOWIDENTITY], null, com.yahoo.go.skinui.DropDownControl2.headerFont, - 1, com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN), showIdControls);
+				com.yahoo.go.skinui.FTIControl[] showIdControls = new com.yahoo.go.skinui.FTIControl[]{new com.yahoo.go.skinui.FTIControl(com.yahoo.go.net.YHttp.s_yid == null?" ":YHttp.s_yid, null, 0, - 1, com.yahoo.go.skinui.FTIControl.ENABLE_SELECT | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER), new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH2_RATING_IDENTITY_ANONYMOUS], null, 0, - 1, com.yahoo.go.skinui.FTIControl.ENABLE_SELECT | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER)};
+				showIdDropDown = new com.yahoo.go.skinui.DropDownControl2(new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH2_RATING_IDENTITY_ANONYMOUS], null, com.yahoo.go.skinui.DropDownControl2.headerFont, - 1, com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN), showIdControls);
 				showIdDropDown.setCommandListener(this);
 				m_ratingShowIDDropdown = new com.yahoo.go.util.RallaLinWeakReference(showIdDropDown);
 			}
-			l.addText(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_YOURYID]);
+			l.addText(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH2_RATING_IDENTITY]);
 			l.addChild(showIdDropDown);
 			l.addChild(new com.yahoo.go.skinui.SpacerControl());
 			
 			if (flagSendContent)
 			{
-				com.yahoo.go.skinui.FTIControl submitComment = new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_OPTIONALLY_COMMENT], null, 2, - 1, com.yahoo.go.skinui.Component.FLAG_IS_COMMAND);
+				com.yahoo.go.skinui.FTIControl submitComment = new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_RATING_ADD_COMMENT], null, 2, - 1, com.yahoo.go.skinui.FTIControl.ENABLE_SELECT);
 				submitComment.setActionId(ACTION_RATING_ADD_COMMENT);
 				com.yahoo.go.skinui.FTIControl commentField = new com.yahoo.go.skinui.FTIControl(initialRating, null, 0, - 1, 0);
 				l.addChild(submitComment);
@@ -656,7 +676,7 @@ namespace com.yahoo.go.app
 			Vector clone = cloneParams(xconf);
 			// The chosen-value pair goes only into the copy; the base xconfig stays as it was for
 			// later choices from the same item.
-			clone.addElement(new System.String[]{SearchManager2.XCONFIG_CHOSEN_VALUE, key});
+			clone.addElement(new System.String[]{SearchManager2.KEY_SETCONTENT_OPTIONS_CHOSEN, key});
 			
 			// Send the new data over, now with the key set by the user
 			doSendSetContent(clone, chosenValue);
@@ -711,16 +731,16 @@ namespace com.yahoo.go.app
 					
 					// These pairs are appended to the vector taken from the state data, so the
 					// stored xconfig itself gains these entries.
-					sendDataStuffs.addElement(new System.String[]{SearchManager2.XCONFIG_USER_COMMENT, comment});
-					sendDataStuffs.addElement(new System.String[]{SearchManager2.XCONFIG_USER_TITLE, title});
+					sendDataStuffs.addElement(new System.String[]{SearchManager2.KEY_RATING_COMMENT, comment});
+					sendDataStuffs.addElement(new System.String[]{SearchManager2.KEY_RATING_TITLE, title});
 				}
 				
 				// The show-id flag is always sent, as "1" only when the first drop-down entry (the
 				// user's id) is selected, otherwise "0".
-				sendDataStuffs.addElement(new System.String[]{SearchManager2.XCONFIG_SHOW_ID, showId?"1":"0"});
+				sendDataStuffs.addElement(new System.String[]{SearchManager2.KEY_RATING_DISPLAYID, showId?"1":"0"});
 				// In modes without stars the rating stays -1 and is still sent, as the string
 				// "-1".
-				sendDataStuffs.addElement(new System.String[]{SearchManager2.XCONFIG_USER_RATING, Integer.ToString(rating)});
+				sendDataStuffs.addElement(new System.String[]{SearchManager2.KEY_RATING_VALUE, Integer.ToString(rating)});
 			}
 			
 			// State is popped before sending, so the set-content request starts after the rating
@@ -743,9 +763,9 @@ namespace com.yahoo.go.app
 			System.String pubSourceProfileID = (System.String) base_Renamed[1];
 			System.String resultName = (System.String) base_Renamed[2];
 			
-			System.String title = SearchManager2.getValueForKey(SearchManager2.XCONFIG_TITLE, xc);
-			System.String type = SearchManager2.getValueForKey(SearchManager2.XCONFIG_TYPE, xc);
-			System.String data = SearchManager2.getValueForKey(SearchManager2.XCONFIG_DATA, xc);
+			System.String title = SearchManager2.getValueForKey(SearchManager2.KEY_WATCHLIST_TITLE, xc);
+			System.String type = SearchManager2.getValueForKey(SearchManager2.KEY_WATCHLIST_TYPE, xc);
+			System.String data = SearchManager2.getValueForKey(SearchManager2.KEY_WATCHLIST_DATA, xc);
 			
 			System.Object[] o = new System.Object[]{title, type, data};
 			
@@ -755,7 +775,7 @@ namespace com.yahoo.go.app
 			
 			// Userdata is set after addTopic has run, and only when FLAG_ADD_PATH is set; without
 			// it the watchlist branch of ticketReturned finds null userdata and shows no message.
-			if ((ticket.flags & Ticket.FLAG_ADD_PATH) == Ticket.FLAG_ADD_PATH)
+			if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 			{
 				ticket.userdata = new System.Object[]{resultName};
 			}
@@ -766,7 +786,7 @@ namespace com.yahoo.go.app
 			Vector xc = (Vector) item.m_UserData;
 			
 			// get sms data here
-			System.String submitURL = SearchManager2.getValueForKey(SearchManager2.XCONFIG_SUBMIT_URL_PREFIX, xc);
+			System.String submitURL = SearchManager2.getValueForKey(SearchManager2.KEY_SUBMIT_URL_PREFIX, xc);
 			
 			// Get current portal context.
 			System.Object[] portal_Renamed = smCurrentAdData();
@@ -775,7 +795,7 @@ namespace com.yahoo.go.app
 			{
 				// Track the "SMS/Email submit" click per-context
 				// event (portal depth - S1/S2=1, S3/S4=2, S5=3)
-				System.String type = SearchManager2.getValueForKey(SearchManager2.XCONFIG_TYPE, xc);
+				System.String type = SearchManager2.getValueForKey(SearchManager2.KEY_WATCHLIST_TYPE, xc);
 				if ("email".Equals(type))
 				{
 					AdManager.getInstance().trackAdEvent(portal_Renamed, AdManager.TI_ADEVT_CSP_SEMAIL);
@@ -789,7 +809,7 @@ namespace com.yahoo.go.app
 				AdManager.getInstance().queueUrlForSubmission(submitURL + YHttp.urlEncode(item.getText()), portal_Renamed);
 			}
 			
-			System.String successMessage = SearchManager2.getValueForKey(SearchManager2.XCONFIG_SUCCESS_MESSAGE, xc);
+			System.String successMessage = SearchManager2.getValueForKey(SearchManager2.KEY_SUCCESS_MESSAGE, xc);
 			showMessage(MESSAGE_SHORT, successMessage, new int[]{m_currentState} // Stay in current MS
 			);
 		}
@@ -815,7 +835,7 @@ namespace com.yahoo.go.app
 			System.Object[] data = (System.Object[]) smGetStateData();
 			System.String comment = (System.String) data[6];
 			
-			bool flagShowRating = (modeId & SEARCH_MODE_SHOWSTARS) != 0;
+			bool flagShowRating = modeId == SET_CONTENT_MODE_RATING || modeId == SET_CONTENT_MODE_RATING_REVIEW;
 			bool valid = false;
 			
 			if (flagShowRating)
@@ -865,7 +885,7 @@ namespace com.yahoo.go.app
 			text.append("\u001Bi:0\u001B");
 			text.append(itemText);
 			
-			int flags = (flagAsLink ? com.yahoo.go.skinui.Component.FLAG_IS_COMMAND : 0) | STATEFLAG_SHOW_ONESEARCH_WITHOUT_SHORTCUT;
+			int flags = (flagAsLink ? com.yahoo.go.skinui.FTIControl.ENABLE_SELECT : 0) | STATEFLAG_SHOW_ONESEARCH_WITHOUT_SHORTCUT;
 			com.yahoo.go.skinui.FTIControl fti = new com.yahoo.go.skinui.FTIControl(text.ToString(), images, itemFont, backColor, flags);
 			fti.setVerticalAlignment(3);
 			return fti;
@@ -985,18 +1005,18 @@ namespace com.yahoo.go.app
 				return false;
 			}
 			
-			// Create an array of args to be let through the origin.  Careful!
-			// The 4th argument is "" not null, this kills the cached search
+			// Create the state data of an external content page.  Careful!
+			// The category is "" not null, this kills the cached search
 			// mode which will get us wrong modes on alt- sets.
-			System.Object[] args = new System.Object[5];
-			args[0] = lpcontent;
-			args[1] = null;
-			args[2] = "";
-			args[3] = "";
-			args[4] = ad;
+			System.Object[] args = new System.Object[ARRAY_LENGTH_STATE_DATA_EXTERNAL_CONTENT_PAGE];
+			args[IDX_STATE_DATA_EXTERNAL_CONTENT_PAGE_CONTENT] = lpcontent;
+			args[IDX_STATE_DATA_SEARCH_PARAMS] = null;
+			args[IDX_STATE_DATA_CATEGORY] = "";
+			args[IDX_STATE_DATA_SUBCATEGORY] = "";
+			args[IDX_STATE_DATA_EXTERNAL_CONTENT_PAGE_AD_DATA] = ad;
 			
 			// Create state params and push the screen. 
-			System.Object[] usi = PanelController.smCreateUSI(WIDGET_ID, SearchManager2.MENU_STATE_ADLANDINGPAGE, SearchManager2.SEARCH_MODE_ADLANDINGPAGE);
+			System.Object[] usi = PanelController.smCreateUSI(WIDGET_ID, STATE_SHOW_ITEMPAGE, IDX_FIRST);
 			// Replacing keeps the stack depth; pushing lets back return to the previous screen.
 			if (replace == true)
 			{

@@ -152,7 +152,7 @@ namespace com.yahoo.go.app
         {
             // Everything tied to the previous page is cleared before a layout is built. This stops
             // a builder from reusing stale forms, titles or tracking data.
-            PanelController.stopLoadingScreenAnim(PanelController.currentLoadingScreen, this);
+            PanelController.stopLoadingScreenAnim(currentLoadingScreen, this);
             this.m_currentTrackingData = null;
             this.m_titleBase = null;
             this.m_titlePagination = null;

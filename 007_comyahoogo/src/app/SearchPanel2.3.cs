@@ -8,6 +8,49 @@ using com.yahoo.go.util;
 
 namespace com.yahoo.go.app {
 	public partial class SearchPanel2 : PanelController, IKeyListener, ITicketListener, ILineEditControlObserver {
+		// The names of this piece, on this version's widgets, states and ids. The other
+		// panels' states are the ones they take external calls in.
+		private const string _ID_SECTION_YAHOO = YahooPanel.WIDGET_ID;
+		private const string _ID_SECTION_LOCAL = LocalPanel2.WIDGET_ID;
+		private const string _ID_SECTION_FLICKR = FlickrPanel.WIDGET_ID;
+		private const string _ID_SECTION_WEATHER = WeatherPanel.WIDGET_ID;
+		private const int STATE_FLICKR_DETAIL = FlickrPanel.EXT_STATE_FULL_SCREEN;
+		private const int STATE_FLICKR_RESULTS_PAGE = FlickrPanel.EXT_STATE_SEARCH_RESULTS;
+		private const int STATE_WEATHER_DETAIL = WeatherPanel.STATE_CONTEXT_DETAIL;
+		// YahooPanel's share page (its STATE_SEND_INVITATION_VIEW)
+		private const int STATE_BUILD_SHARE_PAGE = 182;
+		private const int VIEW_OVERVIEW = STATE_SHOW_OVERVIEW;
+		private const int VIEW_ALL_ITEMS_FROM_CLUSTER = STATE_SHOW_CLUSTER;
+		private const int STATE_VIEW_ALL_ITEMS_FROM_CLUSTER = STATE_SHOW_CLUSTER;
+		private const int STATE_VIEW_DETAILS_FROM_CLUSTER = STATE_SHOW_ITEM;
+		private const int VIEW_DETAILS_FROM_ALL_ITEMS = STATE_SHOW_ITEM;
+		private const int VIEW_CLUSTER_DETAILS_FROM_OVERVIEW = STATE_SHOW_LANDINGPAGE;
+		private const int VIEW_DETAILS_FROM_CLUSTER = STATE_SHOW_ITEMPAGE;
+		private const int STATE_ME_SAFE_SEARCH = STATE_SEARCH_SAFE_SEARCH;
+		private const int STATE_NO_SEARCH_TERM_FOUND = STATE_NO_SEARCH_TERM;
+		private const int RESULTS_PER_PAGE = LIST_RESULTS_PER_PAGE;
+		// a cluster page starts at its first item
+		private const int VIEW_ALL_START_INCREMENT = 1;
+		// form field types (parseField)
+		private const int FORM_ITEM_DISPLAY_TYPE_TEXT_EDIT = com.yahoo.go.app.protocol.CodepageSearch2.AV_SEARCH2_INPUT;
+		private const int FORM_ITEM_DISPLAY_TYPE_TEXT_EDIT_WITH_DEFAULT = com.yahoo.go.app.protocol.CodepageSearch2.AV_SEARCH2_TEXTAREA;
+		private const int FORM_ITEM_DISPLAY_TYPE_CHECK_CHECKBOX = com.yahoo.go.app.protocol.CodepageSearch2.AV_SEARCH2_SELECT;
+		private const int FORM_ITEM_DISPLAY_TYPE_CHECK_RADIOTUNEDOWN = com.yahoo.go.app.protocol.CodepageSearch2.AV_SEARCH2_SELECT1;
+		private const int FORM_ITEM_DISPLAY_TYPE_REGULAR_DROPDOWN = com.yahoo.go.app.protocol.CodepageSearch2.AV_SEARCH2_SUB_SELECT;
+		private const int FORM_ITEM_DISPLAY_TYPE_HIDDEN_VALUE = com.yahoo.go.app.protocol.CodepageSearch2.AV_SEARCH2_HIDDEN;
+		private const int FORM_ITEM_DISPLAY_TYPE_HIDDEN_VALUE_2 = com.yahoo.go.app.protocol.CodepageSearch2.AV_SEARCH2_SECRET;
+		private const int FORM_ITEM_DISPLAY_TYPE_HIDDEN_VALUE_3 = com.yahoo.go.app.protocol.CodepageSearch2.AV_SEARCH2_LOCATION;
+		// a settings entry that is selected to act
+		private const int STATEFLAG_INACTIVE = FTIControl.ENABLE_SELECT;
+		// command ids are string ids: search, about, refresh
+		private const int CID_OPTIONS = Str.CMD_SEARCH;
+		private const int CID_HELP = Str.YAHOO_CMD_ABOUT3;
+		private const int CID_VOICE_RECOGNITION = Str.CMD_REFRESH;
+		// the refresh entry while a page loads, as SearchPanel2.7 draws it
+		private const int SOLO_PANEL_REFRESH_QUESTION = Str.SEARCH_LOADING;
+		private const int ACTION_UPDATE = MESSAGE_BACK;
+		private const int ADDWATCH_TITLE = Str.NEWS_ADDTOWATCHLIST_HEADER;
+
 
 		/// <summary>
 		/// Ad tracking runs before either browser path, so both inline and external opens count the
@@ -64,10 +107,10 @@ namespace com.yahoo.go.app {
 					}
 				}	
 
-				string topsTag = m_manager.getCategoryStringByType(categoryString, SearchManager2.CAT_ATTR_CONNECT_TO_TOOL);
+				string topsTag = m_manager.getCategoryStringByType(categoryString, 16);
 				// An item tap uses the share mapping in place of the group-level mapping. If that
 				// mapping is missing, topsTag is null and nothing happens.
-				if (index != -1) topsTag = m_manager.getCategoryStringByType(categoryString, SearchManager2.CAT_ATTR_CONNECT_TO_TOOL_SHARE);
+				if (index != -1) topsTag = m_manager.getCategoryStringByType(categoryString, 14);
 
 				if (topsTag != null) {
 					object[] items = (object[])cluster[5];
@@ -143,7 +186,7 @@ namespace com.yahoo.go.app {
 				long itemCount = 0L;
 				if (itemIndex != -1) {
 					itemCount = itemIndex;
-				} else if (viewType == SearchManager2.VIEW_SNIPPET_ONLY) {
+				} else if (viewType == SearchManager2.TYPE_GRID) {
 					itemCount = 0L;
 				} else {
 					// With no item chosen, the count is the full item list, so the page holds the
@@ -153,7 +196,7 @@ namespace com.yahoo.go.app {
 
 				// The list view and the grid view use different page sizes. Slot 8 of the state
 				// data must be read with the page size that matches the view type.
-				int resultsPerPage = (viewType == SearchManager2.VIEW_SNIPPET_LIST ? RESULTS_PER_PAGE : GRID_RESULTS_PER_PAGE);
+				int resultsPerPage = (viewType == SearchManager2.TYPE_LIST ? RESULTS_PER_PAGE : GRID_RESULTS_PER_PAGE);
 				// Rounds the item position down to the start of its page, then adds 1 so the
 				// stored start is 1-based. With 10 per page, item 23 gives 23/10*10 = 20, stored
 				// as 21. Item 0 or an empty list gives 1.
@@ -298,7 +341,7 @@ namespace com.yahoo.go.app {
 		private void actionChooseLocation(object[] location, Vector reference) {
 			string searchTerm = m_manager.getCurrentSearchTerm();
 			if (reference != null) {
-				string term = SearchManager2.getValueForKey(SearchManager2.GUIDE_FIELD_TERM, reference);
+				string term = SearchManager2.getValueForKey(SearchManager2.KEY_SEARCH_TERM, reference);
 				if (term != null) searchTerm = term;
 			}
 
@@ -545,7 +588,7 @@ namespace com.yahoo.go.app {
 				defaultSearchValue = currentDEC.getText();
 			}
 
-			DropDownControl2 newDEC = new DropDownControl2(defaultSearchValue, DropDownControl2.DIC_ALLOW_MULTILINE|DropDownControl2.DIC_OPEN_ON_EMPTY_INPUT, 2, l_siBoxLabel, LineEditControl.INPUT_STANDARD | 16 | 2048);
+			DropDownControl2 newDEC = new DropDownControl2(defaultSearchValue, DropDownControl2.DIC_SEARCH|DropDownControl2.DIC_OPEN_ON_EMPTY_INPUT, 2, l_siBoxLabel, LineEditControl.INPUT_STANDARD | 16 | 2048);
 
 			Command[] cmds;
 			if (SkinMenuBar.isCSKLabelHidden()) {
@@ -580,7 +623,7 @@ namespace com.yahoo.go.app {
 			if (landingPageContent == null) {
 				// If there is no content yet and a load is running, a refresh control is shown. It
 				// may be replaced below by the loading animation.
-				if ((t.flags & Ticket.FTR_LOADING_SCREEN) != 0) {
+				if ((t.flags & Ticket.NETWORK) != 0) {
 					FTIControl fc = FTIControl.getUpdateControl(Str.t[SOLO_PANEL_REFRESH_QUESTION]);
 					fc.setActionId(ACTION_UPDATE);
 					l.addChild(fc);
@@ -604,7 +647,7 @@ namespace com.yahoo.go.app {
 			eventStorage.CopyTo(cmds);
 
 			t = AbstractManager.endPage();
-			if (t != null && (t.flags & Ticket.FTR_LOADING_SCREEN) != 0) {
+			if (t != null && (t.flags & Ticket.NETWORK) != 0) {
 				t.setTicketListener(this);
 				m_currentJob = new RallaLinWeakReference(t);
 			}
@@ -633,7 +676,7 @@ namespace com.yahoo.go.app {
 
 			if (landingPageContent == null) {
 
-				if ((t.flags & Ticket.FTR_LOADING_SCREEN) != 0) {
+				if ((t.flags & Ticket.NETWORK) != 0) {
 					FTIControl fc = FTIControl.getUpdateControl(Str.t[SOLO_PANEL_REFRESH_QUESTION]);
 					fc.setActionId(ACTION_UPDATE);
 					l.addChild(fc);
@@ -648,7 +691,7 @@ namespace com.yahoo.go.app {
 			l.setCommandListener(this);
 
 			t = AbstractManager.endPage();
-			if (t != null && (t.flags & Ticket.FTR_LOADING_SCREEN) != 0) {
+			if (t != null && (t.flags & Ticket.NETWORK) != 0) {
 				t.setTicketListener(this);
 				m_currentJob = new RallaLinWeakReference(t);
 			}
@@ -663,7 +706,7 @@ namespace com.yahoo.go.app {
 		private Layout createLayoutSetContentOptions(object[] link) {
 			Layout l = new Layout();
 			l.enableScrolling(false);
-			l.setStyle(Layout.STYLE_CONTROLCENTER);
+			l.setStyle(Layout.STYLE_SELECTION_LIST);
 			initializeIcons();
 
 			Vector urlParams = (Vector)link[6];
@@ -709,7 +752,7 @@ namespace com.yahoo.go.app {
 		private Layout createLayoutAddWatchlist(Vector params_Renamed, Vector options) {
 			Layout l = new Layout();
 			l.enableScrolling(false);
-			l.setStyle(Layout.STYLE_CONTROLCENTER);
+			l.setStyle(Layout.STYLE_SELECTION_LIST);
 			initializeIcons();
 
 			l.addChild(new FTIControl(Str.t[ADDWATCH_TITLE], null, 0, -1, 0));

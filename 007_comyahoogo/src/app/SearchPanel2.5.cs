@@ -190,10 +190,10 @@ namespace com.yahoo.go.app {
         
         private com.yahoo.go.skinui.Layout createLayoutError() {
             com.yahoo.go.skinui.Layout l = new com.yahoo.go.skinui.Layout();
-            l.addText(com.yahoo.go.util.Util.buildString(com.yahoo.go.skinui.Str.t[296]));
+            l.addText(com.yahoo.go.util.Util.buildString(com.yahoo.go.skinui.Str.t[296], null));
             l.setLayoutListener(this);
             l.setCommandListener(this);
-            l.setCommands(id2cmd(CID_BACK));
+            l.setCommands(id2cmd(new int[]{CID_BACK}));
             return l;
         }
 

@@ -644,7 +644,7 @@ namespace com.yahoo.go.app
 					for (int z = 0; z < lengthOfNewVitality; z++)
 					{
 						byte nb = newVitality[z];
-						nb &= (byte) ~ AddressbookStorage.VITALITY_FLAG_CONSUMED;
+						nb &= unchecked((byte) ~ AddressbookStorage.VITALITY_FLAG_CONSUMED);
 						if (nb == b)
 						{
 							discardMe = false;

@@ -737,7 +737,7 @@ namespace com.yahoo.go.app
 			{
 				if (fti == null)
 				{
-					IconControl ic = new IconControl(getImage(n, ctx), IconControl.ALIGN_LEFT);
+					IconControl ic = new IconControl(getImage(n, ctx), 0);
 					if (ic != null)
 					{
 						l.addChild(ic);
@@ -1386,7 +1386,7 @@ namespace com.yahoo.go.app
 				}
 				else if ("img".Equals(n.m_name))
 				{
-					IconControl ic = new IconControl(getImage(n, ctx), IconControl.ALIGN_LEFT);
+					IconControl ic = new IconControl(getImage(n, ctx), 0);
 					if (ic != null)
 					{
 						l.addChild(ic);

@@ -68,10 +68,13 @@ namespace com.yahoo.go.app
 		private long m_zoomShownUntil = 0;
 		private long m_gpsStartTime = 0;
 
+		/// <summary>
+		/// The map gets its size with the resize that follows.
+		/// </summary>
 		public YMapComponent(LocalPanel2 panel)
 		{
 			m_panel = panel;
-			gm = new GeoMap(this, mapWidth(), mapHeight(), LocalManager.getMapZoom());
+			gm = new GeoMap(this, 0, 0, LocalManager.getMapZoom());
 		}
 
 		/// <summary>
@@ -584,11 +587,17 @@ namespace com.yahoo.go.app
 					gm.pan(0, PAN_STEP);
 					invalidate();
 					return true;
+				case Canvas.FIRE:
+					return fire();
 			}
 			return false;
 		}
 
-		public override bool handleCallKey()
+		/// <summary>
+		/// Select on the map: a selected result turns to its details (visual mode 1), and the map
+		/// goes to the panel's componentAction, which opens them or leaves the help prompt.
+		/// </summary>
+		private bool fire()
 		{
 			if (m_selected >= 0 && m_visualMode == VMODE_NORMAL && m_mode == MODE_POIS)
 			{
@@ -599,6 +608,34 @@ namespace com.yahoo.go.app
 			{
 				return m_eventListener.componentAction(null, this);
 			}
+			return false;
+		}
+
+		/// <summary>
+		/// A tap on a mark selects it; a tap on the selected mark is a select.
+		/// </summary>
+		public override bool onPointerPressed(int x, int y)
+		{
+			for (int i = 0; i < m_items.size(); i++)
+			{
+				int[] s = gm.toScreen((GeoPoint)((object[])m_items.elementAt(i))[0]);
+				if (s != null && System.Math.Abs(m_x + s[0] - x) <= 2 * MARK_RADIUS && System.Math.Abs(m_y + s[1] - y) <= 2 * MARK_RADIUS)
+				{
+					if (i == m_selected)
+					{
+						return fire();
+					}
+					m_selected = i;
+					updateMapCommands();
+					invalidate();
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public override bool handleCallKey()
+		{
 			return false;
 		}
 

@@ -19,6 +19,11 @@ namespace com.yahoo.go.app
 	public class YahooManager : AbstractManager, ITicketListener
 	{
 		internal const int MBOOSTER_MAX_INSTANCES = 1;
+		// ticket results, as the AbstractManager.TICKET_RC_* codes
+		public const int YAHOO_MANAGER_OK = TICKET_RC_SUCCESS;
+		public const int YAHOO_MANAGER_CANCELLED = TICKET_RC_CANCELED;
+		public const int YAHOO_MANAGER_ERROR = TICKET_RC_SERVER_ERROR;
+		public const int YAHOO_MANAGER_DEVICE_NOT_RELIABLE = TICKET_RC_NETWORK_PROBLEM;
 		
 		// job ids
 		public const int JOBID_LOGIN = 2;
@@ -2013,7 +2018,7 @@ namespace com.yahoo.go.app
 		{
 			Vector widgets = new Vector();
 			if (LocalManager.isEnabled()
-					|| RallaLin.s_localPanelUserSettings == RallaLinSettingVector.LOCAL_PANEL_ENABLED)
+					|| RallaLin.s_localPanelUserSettings == 1)
 			{
 				object[] LocalWidget = new object[ARRAY_LENGTH_WIDGET];
 				LocalWidget[IDX_WIDGET_ID] = "rallalin-local";
@@ -2074,7 +2079,7 @@ namespace com.yahoo.go.app
 			
 			object[] FlickrWidget = new object[ARRAY_LENGTH_WIDGET];
 			FlickrWidget[IDX_WIDGET_ID] = "rallalin-flickr";
-			FlickrWidget[IDX_WIDGET_NAME] = Str.t[Str.LBL_FLICKR];
+			FlickrWidget[IDX_WIDGET_NAME] = "Flickr";
 			FlickrWidget[IDX_WIDGET_ICON] = "yicon://image/flickr";
 			FlickrWidget[IDX_WIDGET_IS_CAROUSEL] = Boolean.TRUE;
 			widgets.addElement(FlickrWidget);

@@ -575,7 +575,7 @@ namespace com.yahoo.go.app
                             }
                             // The wait box handle is kept so the box can be closed when the share
                             // finishes.
-                            m_shareThisPageWaitBoxHandle = DialogBox.Wait(this, Str.t[0x130], 0).m_handle;
+                            m_shareThisPageWaitBoxHandle = ((DialogBox)DialogBox.Wait(this, Str.t[0x130], 0)).m_handle;
                         }
                     }
                     else if (isCmd(cmd, 66130))

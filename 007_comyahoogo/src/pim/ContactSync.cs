@@ -101,7 +101,7 @@ namespace com.yahoo.go.pim {
 			this.baseURL = YHttp.getPimSyncUrl();
 			this.http = http;
 			// The device IMEI is part of every request URL.
-			this.url = baseURL + "?imei=" + YHttp.s_imei;			
+			this.url = baseURL + "?imei=" + YHttp.getImei();			
 			readPersistent();
 		}
 		
@@ -1068,7 +1068,7 @@ namespace com.yahoo.go.pim {
 			sb.append("url:" + this.baseURL);
 			sb.append("\ntoken:" + YHttp.s_token);
 			sb.append("\nyid:" + YHttp.s_yid);
-			sb.append("\nimei:" + YHttp.s_imei);
+			sb.append("\nimei:" + YHttp.getImei());
 			Enumeration keys = inventory.keys();
 			sb.append("\nitems:");
             while (keys.hasMoreElements()) {
@@ -1387,7 +1387,7 @@ namespace com.yahoo.go.pim {
 		}
 
 		private void displaySyncDialog() {
-			if (!PhoneConstants.PIM_EXCLUDED && !RallaLin.pimDisabled && Component.s_currentFocus is NavigationBar) {
+			if (!PhoneConstants.PIM_EXCLUDED && !RallaLin.pimDisabled && Component.s_currentFocus is NavigationBar3) {
 				if (doDialog() && !PimPanel.laterFlag) {
 					new PimPanel().showSyncQuestionDialog();
 				} else if (YHttp.isLoggedIn() && !PimPanel.isSyncDisabled()

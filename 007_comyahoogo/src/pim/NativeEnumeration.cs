@@ -67,7 +67,7 @@ namespace com.yahoo.go.pim
                         progress = YahooABSync.PROGRESS_BAR_SPLIT_PERCENT;
                     }
                     listener.onProgress(progress);
-                    listener.onStatus(PimSyncListener.CONTACTS_SCANNED, new object[]{new Integer(c)});
+                    listener.onStatus(PimSyncListener_Fields.CONTACTS_SCANNED, new object[]{new Integer(c)});
                 }
                 c++;
             }

@@ -22,6 +22,13 @@ namespace com.yahoo.go.pim
 		void onProgress(int percent);
 
 		void onPermanentError(string id, int errorCode, bool addCommand);
+
+		// asked by ContactSync, the sync PimPanel runs
+		bool isCanceled();
+
+		void onLog(string s);
+
+		void pimThreadDone(bool wasCanceled);
 	}
 
 	/// <summary>
@@ -31,5 +38,8 @@ namespace com.yahoo.go.pim
 	public struct PimSyncListener_Fields
 	{
 		public const int SYNC_OK = 0, SYNC_FAILED = 1, SYNC_CANCELED = 2;
+
+		/// <summary>onStatus code of the scan of the device contacts; its value is the count so far.</summary>
+		public const int CONTACTS_SCANNED = 248;
 	}
 }

@@ -134,6 +134,26 @@ namespace com.yahoo.go.pim {
             ser.endDocument();
         }
         
+        /// <summary>
+        /// Writes this parser's commands as a request, with its anchor and sequence number.
+        /// </summary>
+        public virtual void writeRequest(OutputStream io) {
+            writeRequest(io, anchor, commands, doWbxml, seq);
+        }
+        
+        /// <summary>
+        /// The commands of the parsed response, read all at once; later calls give the same
+        /// vector.
+        /// </summary>
+        public virtual Vector getCommands() {
+            if (responseCommands != null) {
+                while (responseCommands.hasMoreElements()) {
+                    commands.addElement(responseCommands.nextElement());
+                }
+            }
+            return commands;
+        }
+        
         public virtual javaNet.util.Enumeration getResponseCommands() {
             return this.responseCommands;
         }

@@ -1511,6 +1511,20 @@ namespace com.yahoo.go.pim
 		{
 		}
 
+		public virtual bool isCanceled()
+		{
+			return canceled;
+		}
+
+		public virtual void  onLog(System.String s)
+		{
+			log(s);
+		}
+
+		public virtual void  pimThreadDone(bool wasCanceled)
+		{
+		}
+
 		public static void  logMem(System.String info)
 		{
 			javaNet.lang.System.gc();

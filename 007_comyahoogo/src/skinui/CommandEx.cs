@@ -39,6 +39,9 @@ namespace com.yahoo.go.skinui
 		/// Option flags are bit values, so they can be combined in setFlags.
 		/// </summary>
 		public const int FLAG_NOTIFICATION = 4;
+		// Commands reached by their shortcut key only, under the names some callers use.
+		public const int FLAG_USER_COMMAND = FLAG_HIDDEN;
+		public const int FLAG_OSK_COMMAND = FLAG_HIDDEN;
 		
 		//shortcuts
 		public const int NO_SHORTCUT = - 99999;

@@ -50,6 +50,9 @@ public int m_height;
 
 	public const int FLAG_GROUP_START = 0x00000001;
 	public const int FLAG_GROUP_END   = 0x00000002;
+	// FTIControl flag and alignment under the names some callers give them on Component
+	public const int FLAG_IS_COMMAND = FTIControl.ENABLE_SELECT;
+	public const int ALIGN_CENTER = 3;
 		
 	// parent Component
 	protected internal RallaLinWeakReference m_parentComponent;

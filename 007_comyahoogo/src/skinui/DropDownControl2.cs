@@ -40,6 +40,8 @@ namespace com.yahoo.go.skinui
 		public const int DIC_FLICKR = 2;
 		public const int DIC_WEATHER = 8;
 		public const int DIC_LOCAL = 64;
+		// the recent-locations list, under the name the local screens use
+		public const int LOCAL_SEARCH_DICT_INDEX = DIC_LOCAL;
 		/// <summary>
 		/// Flag bit rather than a dictionary: when set, an empty input plus a type 5 command opens
 		/// the list.

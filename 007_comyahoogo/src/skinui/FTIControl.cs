@@ -45,10 +45,8 @@ namespace com.yahoo.go.skinui
 		public const int TYPE_BUTTON = Fonts.CT_EMPHASISE;
 		public const int TYPE_DATA = Fonts.CT_ITEM_DATA;
 		
-		// alignments
-		private const int ALIGN_LEFT = 1;            // also top
-		private const int ALIGN_RIGHT = 2;           // also bottom
-		private const int ALIGN_CENTER = 3;
+		// alignments: 1 left (top), 2 right (bottom), 3 centre (Component.ALIGN_CENTER)
+		private const int ALIGN_RIGHT = 2;
 		
 		private const char ESC = '\u001B';
 		private const int MAX_WIDTH = 0x7FFF;
@@ -708,8 +706,9 @@ namespace com.yahoo.go.skinui
 					m_sideHeight = System.Math.Max(m_sideHeight, getImageHeight(n) + m_imgMargins[2] + m_imgMargins[3]);
 				}
 			}
+			// before the first resize the width is not known: the text is laid out in one line
 			l_left = m_leftMargin;
-			l_right = width - m_rightMargin;
+			l_right = ((width > 0) ? width : MAX_WIDTH) - m_rightMargin;
 			if ((m_flags & PPOS_LEFT) != 0)
 			{
 				m_sideX = m_leftMargin;

@@ -70,6 +70,10 @@ public class Fonts
 	public const int FT_REAL_SOFT_BOLD = 3;
 	
 	public const int NUM_FONT_TYPES = 4;
+	// The splash screen's names for the regular and the header font, and the body text colour.
+	public const int TEXT_MSUI = FT_REAL_REGULAR;
+	public const int TEXT_MSUI_MEDIUM = FT_REAL_HEADER;
+	public const int COLOR_BODY = CT_NORMAL;
 	
 	/// <summary>
 	/// text color per content type, font height per font type and font type per content type

@@ -44,6 +44,11 @@ namespace com.yahoo.go.skinui
 		public const int STYLE_DIM_SCREEN_BACKGROUND = 1;
 		public const int STYLE_SELECTION_LIST = 2;
 		public const int STYLE_POPUP_DROPDOWN = 8;
+		// Popups dim the screen behind them.
+		public const int STYLE_POPUP = STYLE_DIM_SCREEN_BACKGROUND;
+		public const int STYLE_CONTROLCENTER = STYLE_DIM_SCREEN_BACKGROUND;
+		public const int STYLE_BACKGROUND = STYLE_DIM_SCREEN_BACKGROUND;
+		public const int STYLE_NO_BACKGROUND = 0;
 		private const int s_actionIDCommandButton = -2097186718;
 		public const int ITEM_IS_NOT_HIDDEN = 0;
 		public const int ITEM_IS_HIDDEN_ON_BOTTOM = 2;

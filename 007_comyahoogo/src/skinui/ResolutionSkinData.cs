@@ -384,6 +384,8 @@ namespace com.yahoo.go.skinui
         public static int Height_SIWI;
         public static int Width_RISQ;
         public static int Height_RISQ;
+        // the turn images at the left of a route entry are RISQ icons
+        public static int WP_left_route_icon_size { get { return Width_RISQ; } }
         public static int Width_RIWI;
         public static int Height_RIWI;
         public static int Width_LISQ;

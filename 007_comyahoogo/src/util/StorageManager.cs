@@ -752,6 +752,11 @@ namespace com.yahoo.go.util
 			}
 		}
 
+		public static bool storeDataObject_NE(string name, object storable)
+		{
+			return storeDataObject_NE(name, storable, 0);
+		}
+
 		public static bool deleteDataObject_NE(string name)
 		{
 			try

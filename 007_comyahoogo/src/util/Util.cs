@@ -608,6 +608,24 @@ namespace com.yahoo.go.util
 			  return ret;
 		 }
 
+		 /// <summary>
+		 /// The MD5 input blocks of a string: one byte per character, little-endian words, padded
+		 /// with 0x80 and the bit length in the second-last word.
+		 /// </summary>
+		 private static int[] str2blks_MD5(string str)
+		 {
+			  int nblk = ((str.Length + 8) >> 6) + 1;
+			  int[] blks = new int[nblk * 16];
+			  int i;
+			  for (i = 0; i < str.Length; i++)
+			  {
+					blks[i >> 2] |= (str[i] & 0xff) << ((i % 4) * 8);
+			  }
+			  blks[i >> 2] |= 0x80 << ((i % 4) * 8);
+			  blks[nblk * 16 - 2] = str.Length * 8;
+			  return blks;
+		 }
+
 		 public static int[] computeMD5(string str)
 		 {
 			  int[] x = str2blks_MD5(str);

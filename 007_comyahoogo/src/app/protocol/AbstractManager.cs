@@ -82,6 +82,21 @@ namespace com.yahoo.go.app.protocol
 		public const int TICKET_RC_GROUP_FAILED = 20;
 		public const int TICKET_RC_WMA_NOT_ALLOWED = 21;
 		
+		// parser events under the names YahooManager uses
+		public const int XML_PARSER_START_TAG = WbxmlParser.START_TAG;
+		public const int XML_PARSER_END_TAG = WbxmlParser.END_TAG;
+		public const int XML_PARSER_END_DOCUMENT = WbxmlParser.END_DOCUMENT;
+		
+		// share page: provider status (YahooPanel.handleShareThisPageResponse) and the error
+		// values of the server's reply
+		public const int SHARE_TO_SUCCESS = 0;
+		public const int SHARE_TO_PARTIAL_COMPLETION = 1;
+		public const int SHARE_TO_LIMIT_EXCEED = 3;
+		public const int SHARE_TO_ERROR = 4;
+		public const int NO_MATCH_ID = CodepageShare.AV_SHARE_ERR_INVALID;
+		public const int METHOD_ONLY_SUPPORTS_QUERIES = CodepageShare.AV_SHARE_ERR_GENERAL;
+		public const int SHARE_LIMIT_EXCEEDED = (CodepageShare.ATTR_SHARE_OFFSET << 8) + 14;
+		
 		/// <summary>
 		/// @f Return code in processServiceResponse method
 		/// </summary>
@@ -794,6 +809,11 @@ namespace com.yahoo.go.app.protocol
 		/// return the result_ to the listener thread.
 		/// </summary>
 		/// <param name="errorMsg">should be 4 chars max</param>
+		public virtual void returnTicket(Ticket ticket, int status)
+		{
+			returnTicket(ticket, status, null);
+		}
+		
 		public virtual void returnTicket(Ticket ticket, int status, System.String errorMsg)
 		{
 			if (ticket == null)

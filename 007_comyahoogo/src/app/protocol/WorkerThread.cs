@@ -1994,7 +1994,7 @@ namespace com.yahoo.go.app.protocol
 				{
 					info.addElement("p (foreground): NULL");
 				}
-				else if (!s_workerForeground.isAlive())
+				else if (!s_workerForeground.IsAlive)
 				{
 					info.addElement("p (foreground): DEAD");
 				}
@@ -2008,7 +2008,7 @@ namespace com.yahoo.go.app.protocol
 				{
 					info.addElement("p (background): NULL");
 				}
-				else if (!s_workerBackground.isAlive())
+				else if (!s_workerBackground.IsAlive)
 				{
 					info.addElement("p (background): DEAD");
 				}

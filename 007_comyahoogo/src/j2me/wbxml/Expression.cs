@@ -14,7 +14,8 @@ namespace com.yahoo.go.j2me.wbxml
 	/// SimpleXMLNode (node-set), a string, a Double or a Boolean. The evaluation context array
 	/// holds the variables (Hashtable, XPathFunction.CTX_VARS) and the function provider for the
 	/// functions outside the core library (XPathFunction.CTX_FP), e.g. instance() and index().
-	/// "/" is the topmost node above the context node; its children are the document elements.
+	/// "/" is the instance element above the context node (its child is the document element);
+	/// without one, the topmost node is taken as the document element.
 	/// </summary>
 	public class Expression
 	{
@@ -479,7 +480,7 @@ namespace com.yahoo.go.j2me.wbxml
 				{
 					double a = toDouble(m_args[0].evaluate(ctx, node, size, position));
 					double b = toDouble(m_args[1].evaluate(ctx, node, size, position));
-					double r = m_kind == OP_ADD ? a + b : m_kind == OP_SUB ? a - b : m_kind == OP_MUL ? a * b : m_kind == OP_DIV ? a / b : System.Math.IEEERemainder(a, b) == 0 ? 0 : a % b;
+					double r = m_kind == OP_ADD ? a + b : m_kind == OP_SUB ? a - b : m_kind == OP_MUL ? a * b : m_kind == OP_DIV ? a / b : a % b;
 					return new Double(r);
 				}
 				case OP_NEG:
@@ -515,10 +516,20 @@ namespace com.yahoo.go.j2me.wbxml
 					return callFunction(ctx, node, size, position);
 				case ROOT:
 				{
+					// the instance element above the node, else the topmost node
 					Vector result = new Vector();
-					if (node != null)
+					SimpleXMLNode root = node;
+					for (SimpleXMLNode n = node; n != null; n = n.m_parent)
 					{
-						result.addElement(node.getRoot());
+						root = n;
+						if (n.m_type == SimpleXMLNode.TYPE_ELEMENT && n.applyNodeTest("instance", SimpleXMLNode.TYPE_ELEMENT))
+						{
+							break;
+						}
+					}
+					if (root != null)
+					{
+						result.addElement(root);
 					}
 					return result;
 				}
@@ -564,9 +575,9 @@ namespace com.yahoo.go.j2me.wbxml
 			{
 				SimpleXMLNode n = (SimpleXMLNode) nodes.elementAt(i);
 				Vector selection = new Vector();
-				if (fromRoot && (m_name.Equals("child") || m_name.Equals("descendant-or-self")))
+				if (fromRoot && n.m_parent == null && !n.applyNodeTest("instance", SimpleXMLNode.TYPE_ELEMENT) && (m_name.Equals("child") || m_name.Equals("descendant-or-self")))
 				{
-					// the topmost node is the document element, a child of "/"
+					// a topmost node that is no instance element is the document element, a child of "/"
 					if (m_name.Equals("child"))
 					{
 						if (n.applyNodeTest(m_text, SimpleXMLNode.TYPE_ELEMENT))
@@ -679,18 +690,23 @@ namespace com.yahoo.go.j2me.wbxml
 
 		private static bool compare(int op, object a, object b)
 		{
-			// a node-set compares by each of its nodes
+			if ((op == OP_EQ || op == OP_NE) && (a is Boolean || b is Boolean))
+			{
+				bool beq = toBool(a) == toBool(b);
+				return op == OP_EQ ? beq : !beq;
+			}
+			// a node-set compares true when one of its nodes does
 			if (a is Vector || a is SimpleXMLNode)
 			{
 				Vector va = toNodeSet(a);
 				for (int i = 0; i < va.size(); i++)
 				{
-					if (compare(op, strValue(va.elementAt(i)), b is Boolean ? (object) b : b))
+					if (compare(op, strValue(va.elementAt(i)), b))
 					{
 						return true;
 					}
 				}
-				return a is SimpleXMLNode ? false : (b is Boolean && va.size() == 0 && compare(op, new Boolean(false), b));
+				return false;
 			}
 			if (b is Vector || b is SimpleXMLNode)
 			{
@@ -699,11 +715,7 @@ namespace com.yahoo.go.j2me.wbxml
 			if (op == OP_EQ || op == OP_NE)
 			{
 				bool eq;
-				if (a is Boolean || b is Boolean)
-				{
-					eq = toBool(a) == toBool(b);
-				}
-				else if (a is Double || b is Double)
+				if (a is Double || b is Double)
 				{
 					eq = toDouble(a) == toDouble(b);
 				}

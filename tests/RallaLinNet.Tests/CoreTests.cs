@@ -1,0 +1,33 @@
+using System.Threading;
+using Xunit;
+
+namespace RallaLinNet.Tests
+{
+    public class CoreTests
+    {
+        [Fact]
+        public void JavaThreadsAndShiftsBehaveAsInJava()
+        {
+            // >>> on a negative number fills with zeros
+            Assert.Equal(0x7FFFFFFC, SupportClass.URShift(-8, 1));
+            Assert.Equal(4, SupportClass.URShift(8, 1));
+
+            // inside run(), Current() is the ThreadClass that runs it, named as given
+            SupportClass.ThreadClass seen = null;
+            SupportClass.ThreadClass thread = null;
+            thread = new SupportClass.ThreadClass(new ThreadStart(() => seen = SupportClass.ThreadClass.Current()), "worker");
+            thread.Start();
+            thread.Join();
+            Assert.Same(thread, seen);
+            Assert.Equal("worker", seen.Name);
+            // a thread not started as a ThreadClass gets one wrapping it, and a name as in Java
+            // (DataTracking keys its statistics by it)
+            string name = null;
+            Thread plain = new Thread(() => name = SupportClass.ThreadClass.Current().Name);
+            plain.Start();
+            plain.Join();
+            Assert.Equal("Thread-" + plain.ManagedThreadId, name);
+            Assert.Same(Thread.CurrentThread, SupportClass.ThreadClass.Current().Instance);
+        }
+    }
+}
