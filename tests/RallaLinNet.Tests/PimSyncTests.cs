@@ -23,6 +23,73 @@ namespace RallaLinNet.Tests
             AddressbookStorage.getInstance().deleteAllEntries();
         }
 
+        // A contact stored on the device (the Pocket Outlook store under the 004 PIM list).
+        static string AddDeviceContact(string given, string family, Action<Microsoft.WindowsMobile.PocketOutlook.Contact> phone, string email)
+        {
+            var c = new Microsoft.WindowsMobile.PocketOutlook.Contact();
+            c.FirstName = given;
+            c.LastName = family;
+            phone(c);
+            c.Email1Address = email;
+            new Microsoft.WindowsMobile.PocketOutlook.OutlookSession().Contacts.Items.Add(c);
+            return c.ItemId.ToString();
+        }
+
+        [Fact]
+        public void DeviceContactsBecomeASyncRequestThatParsesBack()
+        {
+            string ann = AddDeviceContact("Ann", "Lee", c => c.MobileTelephoneNumber = "+1 (555) 010-2000", "ann@example.org");
+            string bob = AddDeviceContact("Bob", "Ray", c => c.BusinessTelephoneNumber = "555 0300", "bob@example.org");
+
+            var commands = new javaNet.util.Vector();
+            var scan = new NativeEnumeration(true, null, null);
+            while (scan.hasMoreElements())
+            {
+                var item = (ContactItem)scan.nextElement();
+                if (item.id == ann || item.id == bob)
+                    commands.addElement(new PimCommand(PimCommand.ADD, item.id, item));
+            }
+            Assert.Equal(2, commands.size());
+
+            var request = new javaNet.io.ByteArrayOutputStream();
+            Assert.Null(ProtocolParser.writeRequest(request, "0", commands, true, -1));
+
+            var parser = new ProtocolParser();
+            var back = parser.parse(new javaNet.io.ByteArrayInputStream(request.toByteArray()));
+            var parsed = new System.Collections.Generic.Dictionary<string, ContactItem>();
+            while (back.hasMoreElements())
+            {
+                var cmd = (PimCommand)back.nextElement();
+                Assert.Equal(PimCommand.ADD, cmd.getCommandType());
+                parsed[cmd.getId()] = (ContactItem)cmd.getItem();
+            }
+            Assert.Equal(2, parsed.Count);
+            Assert.Equal(3, parser.getAppType());
+
+            ContactItem a = parsed[ann];
+            Assert.Equal("Ann", a.getStringField(ContactItem.FIRST_NAME));
+            Assert.Equal("Lee", a.getStringField(ContactItem.LAST_NAME));
+            Assert.Equal("+1 (555) 010-2000", a.getStringField(ContactItem.TEL_MOBILE));
+            Assert.Equal("ann@example.org", a.getStringField(ContactItem.EMAIL1));
+            Assert.Equal(ann, (string)new javaNet.lang.String((byte[])a.values[ContactItem.UID]));
+            ContactItem b = parsed[bob];
+            Assert.Equal("555 0300", b.getStringField(ContactItem.TEL_WORK));
+            Assert.Null(b.getStringField(ContactItem.TEL_MOBILE));
+        }
+
+        [Fact]
+        public void ServerChangesForUnknownIdsAddOrFail()
+        {
+            var item = new ContactItem();
+            item.addField(ContactItem.COMPANY, "Acme");
+            item.addField(ContactItem.UID, new javaNet.lang.String("Y43").getBytes());
+            PayloadUtil.updateContact(item, new javaNet.lang.String("Y43").getBytes());
+            Assert.Equal("Acme", PayloadUtil.getContact(new javaNet.lang.String("Y43").getBytes()).getStringField(ContactItem.COMPANY));
+            Assert.Throws<SystemException>(() => PayloadUtil.updateLuid(new byte[] { 9 }, new byte[] { 8 }));
+            PayloadUtil.deleteContact(new byte[] { 9 });
+            Assert.Equal(1, AddressbookStorage.getInstance().getEntryCount());
+        }
+
         [Fact]
         public void ARequestStopsGrowingAtThePostLimitAndHandsBackTheRest()
         {

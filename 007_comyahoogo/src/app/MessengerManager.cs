@@ -550,10 +550,11 @@ namespace com.yahoo.go.app
 		{
 			lock (this)
 			{
-				if (m_heartbeat == null)
+				Timer timer = UITimerThread.getTimer();
+				if (m_heartbeat == null && timer != null)
 				{
 					m_heartbeat = new HeartbeatTask(this);
-					UITimerThread.getTimer().schedule(m_heartbeat, HEARTBEAT_PERIOD, HEARTBEAT_PERIOD);
+					timer.schedule(m_heartbeat, HEARTBEAT_PERIOD, HEARTBEAT_PERIOD);
 				}
 			}
 		}
@@ -578,11 +579,20 @@ namespace com.yahoo.go.app
 			}
 		}
 
+		/// <summary>
+		/// Drops the conversations that getActiveConversations no longer shows.
+		/// </summary>
 		public override void freeResources(int flags)
 		{
 			lock (this)
 			{
-				m_unread.clear();
+				while (m_recent.size() > MAX_CONVERSATIONS)
+				{
+					string key = (string)m_recent.lastElement();
+					m_recent.removeElementAt(m_recent.size() - 1);
+					m_conversations.remove(key);
+					m_unread.remove(key);
+				}
 			}
 		}
 

@@ -367,8 +367,8 @@ namespace com.yahoo.go.app
 				if (saveState && c != null)
 				{
 					object[] state = LocalManager.getMapState();
-					state[LocalManager.MAP_LAST_STATE_LAT] = "" + c.m_lat;
-					state[LocalManager.MAP_LAST_STATE_LON] = "" + c.m_lon;
+					state[LocalManager.MAP_LAST_STATE_LAT] = javaNet.lang.Double.ToString(c.m_lat);
+					state[LocalManager.MAP_LAST_STATE_LON] = javaNet.lang.Double.ToString(c.m_lon);
 					state[LocalManager.MAP_LAST_STATE_ZOOM] = new Integer(GeoMap.getZoom());
 					LocalManager.storeMapState(state);
 				}

@@ -1,0 +1,43 @@
+using com.yahoo.go.app;
+using com.yahoo.go.skinui;
+using javax.microedition.lcdui;
+using Xunit;
+
+namespace RallaLinNet.Tests
+{
+    // The carousel's navigation bar over the widgets WidgetManager has registered.
+    public class SkinUiTests
+    {
+        [Fact]
+        public void NavigationBarSelectsWidgetsAndOffersTheirEntryPoints()
+        {
+            if (Str.t == null)
+                Str.t = new string[1458];
+            WidgetManager.createInstance();
+            WidgetManager wm = WidgetManager.getInstance();
+            object[] entry = new object[] { "Inbox", new javaNet.lang.Integer(0), PanelController.smCreateUSI("navbar-test-b", 3, 0), null };
+            // the highest carousel positions, so the two are the last icons of the bar
+            wm.registerWidget(new WidgetDescriptor("A", "a", "navbar-test-a", new object[0], "yicon://mail/mail", 100000, 0), false);
+            wm.registerWidget(new WidgetDescriptor("B", "b", "navbar-test-b", new object[] { entry }, "yicon://news/news", 100001, 0), false);
+
+            NavigationBar3 bar = NavigationBar3.getInstance();
+            bar.notifyPanelChange();
+            int b = wm.findWidgetPosition("navbar-test-b");
+            NavigationBar3.setActiveItem(b);
+            Assert.Equal(b, bar.getSelectedIndex());
+            Command[] commands = bar.getCommands();
+            Assert.Same(NavigationBar3.s_cmdOpen, commands[0]);
+            Assert.Equal("Inbox", commands[1].getLabel());
+            Assert.Equal(2, commands.Length);
+
+            // left goes to the widget before; its commands are rebuilt without B's entry point
+            Assert.True(bar.keyPressed(0, Canvas.LEFT));
+            Assert.Equal(b - 1, bar.getSelectedIndex());
+            Assert.Single(bar.getCommands());
+            // right from the last icon wraps to the first
+            NavigationBar3.setActiveItem(b);
+            Assert.True(bar.keyPressed(0, Canvas.RIGHT));
+            Assert.Equal(0, bar.getSelectedIndex());
+        }
+    }
+}

@@ -1,0 +1,154 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Threading;
+using com.yahoo.go.app;
+using com.yahoo.go.app.protocol;
+using com.yahoo.go.j2me.wbxml;
+using com.yahoo.go.net;
+using com.yahoo.go.util;
+using Xunit;
+
+namespace RallaLinNet.Tests
+{
+    // A test server on loopback answers the envelope of WorkerThread; the host setting points the
+    // client at it. Storage is static, so this runs in the storage collection.
+    [Collection("RallaLin storage")]
+    public class WorkerThreadTests : IDisposable
+    {
+        static readonly string Dir = Path.Combine(Path.GetTempPath(), "rallalin-wt-" + Guid.NewGuid().ToString("N"));
+        readonly HttpListener m_listener = new HttpListener();
+        readonly int m_port;
+
+        public WorkerThreadTests()
+        {
+            Environment.SetEnvironmentVariable("JAVAX_RMS_DIR", Dir);
+            StorageManager.setInitValues(100000, 3, 0, 4, 512 * 1024, false, false, false, false, false);
+            StorageManager.reset(true, true, false);
+            StorageManager.storeProtectedObject_NE(StorageManager.IMEI_KEY, "350000000000001");
+            var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            m_port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            m_listener.Prefixes.Add("http://127.0.0.1:" + m_port + "/");
+            m_listener.Start();
+            YHttp.setRallaLinHost("127.0.0.1:" + m_port);
+        }
+
+        public void Dispose()
+        {
+            m_listener.Close();
+        }
+
+        // Serves one envelope: hands the request's service content to check and answers with
+        // the given envelope status, service status and service content.
+        Thread Serve(Action<byte[]> check, int envelopeStatus, int serviceStatus, byte[] content)
+        {
+            var t = new Thread(() =>
+            {
+                var ctx = m_listener.GetContext();
+                var body = new MemoryStream();
+                ctx.Request.InputStream.CopyTo(body);
+                var p = new WbxmlParser();
+                p.setInput(new javaNet.io.ByteArrayInputStream(body.ToArray()), null);
+                string index = null;
+                while (p.next() != WbxmlParser.END_DOCUMENT)
+                {
+                    if (p.getEventType() == WbxmlParser.START_TAG && p.getName() == EnvelopeTags.service && index == null)
+                    {
+                        index = p.findAttributeValueString(EnvelopeTags.index);
+                        Assert.Equal("galleryservice", p.findAttributeValueString(EnvelopeTags.api));
+                        p.next();
+                        check(p.getBytes());
+                    }
+                }
+                var os = new javaNet.io.ByteArrayOutputStream();
+                var s = new WbxmlSerializer();
+                s.setOutput(os, "UTF-8");
+                s.startDocument("UTF-8", null);
+                s.startTag(EnvelopeTags.envelope);
+                s.attribute(EnvelopeTags.status, envelopeStatus);
+                s.startTag(EnvelopeTags.service);
+                s.attribute(EnvelopeTags.index, index);
+                s.attribute(EnvelopeTags.api, "galleryservice");
+                s.attribute(EnvelopeTags.status, serviceStatus);
+                s.bytes(content);
+                s.endTag();
+                s.endDocument();
+                byte[] reply = os.toByteArray();
+                ctx.Response.ContentType = "application/octet-stream";
+                ctx.Response.ContentLength64 = reply.Length;
+                ctx.Response.OutputStream.Write(reply, 0, reply.Length);
+                ctx.Response.Close();
+            });
+            t.IsBackground = true;
+            t.Start();
+            return t;
+        }
+
+        static byte[] Doc(Action<WbxmlSerializer> body)
+        {
+            var os = new javaNet.io.ByteArrayOutputStream();
+            var s = new WbxmlSerializer();
+            s.setOutput(os, "UTF-8");
+            s.startDocument("UTF-8", null);
+            s.startTag(CodepageAll.T_ALL_RESPONSE);
+            body(s);
+            s.endDocument();
+            return os.toByteArray();
+        }
+
+        static int Unsubscribe(string widget)
+        {
+            var ticket = Ticket.getTicket(1);
+            YahooManager.getInstance(true).unsubscribeWidget(ticket, widget);
+            for (int i = 0; i < 200 && ticket.resultStatus == -1; i++)
+            {
+                Thread.Sleep(100);
+            }
+            return ticket.resultStatus;
+        }
+
+        [Fact]
+        public void ReplyOfTheServerReturnsTheTicket()
+        {
+            string key = null;
+            int type = 0;
+            var server = Serve(request =>
+            {
+                var q = new WbxmlParser();
+                q.setInput(new javaNet.io.ByteArrayInputStream(request), null);
+                while (q.next() != WbxmlParser.END_DOCUMENT)
+                {
+                    if (q.getEventType() == WbxmlParser.START_TAG && q.getName() == MobileCcmTags2.QUERY)
+                        type = q.findAttributeValue(MobileCcmTags2.TYPE);
+                    else if (q.getEventType() == WbxmlParser.START_TAG && q.getName() == MobileCcmTags2.KEY)
+                        key = q.nextText();
+                }
+            }, EnvelopeTags.OK_FIXED, EnvelopeTags.OK_FIXED, Doc(s => { }));
+
+            Assert.Equal(Ticket.DONE, Unsubscribe("w1"));
+            Assert.True(server.Join(5000));
+            Assert.Equal("w1", key);
+            Assert.Equal(MobileCcmTags2.OIX_picker_removewidget_req, type);
+        }
+
+        [Fact]
+        public void ErrorsOfTheReplyReachTheTicket()
+        {
+            // an error tag in the service content (temporary) and a busy service
+            Serve(r => { }, EnvelopeTags.OK_FIXED, EnvelopeTags.OK_FIXED, Doc(s =>
+            {
+                s.startTag(CodepageAll.T_ALL_ERROR);
+                s.attribute(CodepageAll.AN_ALL_CODE, CodepageAll.AV_ALL_TEMPORARY);
+                s.text("later");
+                s.endTag();
+            }));
+            Assert.Equal(Ticket.SERVER_BUSY, Unsubscribe("w2"));
+            Serve(r => { }, EnvelopeTags.OK_FIXED, EnvelopeTags.SERVICE_OVERLOAD_FIXED, Doc(s => { }));
+            Assert.Equal(Ticket.SERVER_BUSY, Unsubscribe("w3"));
+            Serve(r => { }, EnvelopeTags.INTERNAL_SERVER_ERROR_FIXED, EnvelopeTags.OK_FIXED, Doc(s => { }));
+            Assert.Equal(Ticket.SERVER_FAILURE, Unsubscribe("w4"));
+        }
+    }
+}
