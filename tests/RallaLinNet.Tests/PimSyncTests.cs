@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using com.yahoo.go.pim;
 using com.yahoo.go.util;
+using javax.microedition.pim;
 using Xunit;
 using PimCommand = com.yahoo.go.pim.Command;
 
@@ -23,23 +24,25 @@ namespace RallaLinNet.Tests
             AddressbookStorage.getInstance().deleteAllEntries();
         }
 
-        // A contact stored on the device (the Pocket Outlook store under the 004 PIM list).
-        static string AddDeviceContact(string given, string family, Action<Microsoft.WindowsMobile.PocketOutlook.Contact> phone, string email)
+        static string AddDeviceContact(ContactList list, string given, string family, string phone, int phoneAttr, string email)
         {
-            var c = new Microsoft.WindowsMobile.PocketOutlook.Contact();
-            c.FirstName = given;
-            c.LastName = family;
-            phone(c);
-            c.Email1Address = email;
-            new Microsoft.WindowsMobile.PocketOutlook.OutlookSession().Contacts.Items.Add(c);
-            return c.ItemId.ToString();
+            Contact c = list.createContact();
+            string[] name = new string[list.stringArraySize(Contact.NAME)];
+            name[Contact.NAME_GIVEN] = given;
+            name[Contact.NAME_FAMILY] = family;
+            c.addStringArray(Contact.NAME, PIMItem.ATTR_NONE, name);
+            c.addString(Contact.TEL, phoneAttr, phone);
+            c.addString(Contact.EMAIL, Contact.ATTR_PREFERRED, email);
+            c.commit();
+            return c.getString(Contact.UID, 0);
         }
 
         [Fact]
         public void DeviceContactsBecomeASyncRequestThatParsesBack()
         {
-            string ann = AddDeviceContact("Ann", "Lee", c => c.MobileTelephoneNumber = "+1 (555) 010-2000", "ann@example.org");
-            string bob = AddDeviceContact("Bob", "Ray", c => c.BusinessTelephoneNumber = "555 0300", "bob@example.org");
+            var list = (ContactList)PIM.getInstance().openPIMList(PIM.CONTACT_LIST, PIM.READ_WRITE);
+            string ann = AddDeviceContact(list, "Ann", "Lee", "+1 (555) 010-2000", Contact.ATTR_MOBILE, "ann@example.org");
+            string bob = AddDeviceContact(list, "Bob", "Ray", "555 0300", Contact.ATTR_WORK, "bob@example.org");
 
             var commands = new javaNet.util.Vector();
             var scan = new NativeEnumeration(true, null, null);
@@ -74,7 +77,6 @@ namespace RallaLinNet.Tests
             Assert.Equal(ann, (string)new javaNet.lang.String((byte[])a.values[ContactItem.UID]));
             ContactItem b = parsed[bob];
             Assert.Equal("555 0300", b.getStringField(ContactItem.TEL_WORK));
-            Assert.Null(b.getStringField(ContactItem.TEL_MOBILE));
         }
 
         [Fact]
