@@ -15,7 +15,8 @@ using Graphics = System.Drawing.Graphics;
 public class TextBoxNoBorder : Control
 {
     /// <summary>
-    /// Color.FromArgb(int) is given a value with a zero alpha byte.
+    /// Color.FromArgb(int) is given a value with a zero alpha byte; the colors are made opaque
+    /// where they are used, as a control takes no transparent background.
     /// </summary>
     private const int DKBLUE = 0x092379;
 
@@ -68,10 +69,10 @@ public class TextBoxNoBorder : Control
         _tb = new CustomTextBox();
         _tb.Font = GraphicFont;
         _lb.Font = BoldFont;
-        Color fc = Color.FromArgb(DKBLUE);
+        Color fc = Color.FromArgb(255, Color.FromArgb(DKBLUE));
         _tb.ForeColor = fc;
         _lb.ForeColor = fc;
-        _tb.BackColor = Color.FromArgb(BGCOLOR);
+        _tb.BackColor = Color.FromArgb(255, Color.FromArgb(BGCOLOR));
         _lb.BackColor = _tb.BackColor;
         BackColor = _tb.BackColor;
         ForeColor = _tb.BackColor;

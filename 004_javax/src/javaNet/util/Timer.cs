@@ -93,9 +93,9 @@ namespace javaNet.util
             {
                 WinTimerEx winTimer = new WinTimerEx();
 
-                // Delays up to 50 ms use an interval of 0, e.g. 30 gives 0 and 51 stays 51. The
-                // int cast wraps delays past Int32.MaxValue.
-                winTimer.Interval = (int)delay <= 50 ? 0 : (int)delay;
+                // Delays up to 50 ms use an interval of 1 (the shortest a Windows Forms timer takes
+                // here), e.g. 30 gives 1 and 51 stays 51. The int cast wraps delays past Int32.MaxValue.
+                winTimer.Interval = (int)delay <= 50 ? 1 : (int)delay;
                 winTimer.Tick += new EventHandler(OnTick);
                 m_timerToTask[winTimer] = task;
 
@@ -137,7 +137,7 @@ namespace javaNet.util
                                 RemoveTimer(winTimer);
                             else
                             {
-                                winTimer.Interval = (int)task.Period <= 50 ? 0 : (int)task.Period;
+                                winTimer.Interval = (int)task.Period <= 50 ? 1 : (int)task.Period;
                                 // Re-enabling resets the wait start time used by ValidateTimer.
                                 winTimer.Enabled = true;
                             }

@@ -355,6 +355,14 @@ namespace javax.microedition.lcdui
 					// back before DeleteDC, which also frees the target bitmap for use in another
 					// DC.
 					_hOldBmp = Win32Interop.SelectObject(_hdc, _hBmp);
+					// The new DC takes the clip that setClip could only keep in the properties.
+					GraphicsProperties p = gr._graphicsProps;
+					if (p.clipWidth != int.MaxValue)
+					{
+						IntPtr hRgn = Win32Interop.CreateRectRgn(p.clipX, p.clipY, p.clipX + p.clipWidth, p.clipY + p.clipHeight);
+						Win32Interop.SelectClipRgn(_hdc, hRgn);
+						Win32Interop.DeleteObject(hRgn);
+					}
 				}
 				else
 					_hdc = gr._hdc;
@@ -582,7 +590,7 @@ namespace javax.microedition.lcdui
 
 			// With DT_NOCLIP the zero-size rectangle only fixes the top-left corner; DT_NOPREFIX
 			// draws '&' literally.
-			if (_hBmp != IntPtr.Zero)
+			if (_hBmp != IntPtr.Zero && _graphicsProps.clipWidth == int.MaxValue)
 			{
 				Profiler.Start("drawString_ClearType");
 				Win32Interop.RECT rect = new Win32Interop.RECT(x, y, 0, 0);
