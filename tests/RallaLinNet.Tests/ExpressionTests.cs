@@ -47,6 +47,27 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void WidgetModelBindsAndInstanceReferences()
+        {
+            // <model><instance id="i"><data>..</data></instance><bind id="b" nodeset="item[2]"/></model>
+            var model = new SimpleXMLNode(null, "model", null, SimpleXMLNode.TYPE_ELEMENT);
+            var inst = Instance(out var data);
+            new SimpleXMLNode(inst, "id", "i", SimpleXMLNode.TYPE_ATTRIBUTE);
+            model.addChild(inst);
+            var bind = new SimpleXMLNode(model, "bind", null, SimpleXMLNode.TYPE_ELEMENT);
+            new SimpleXMLNode(bind, "id", "b", SimpleXMLNode.TYPE_ATTRIBUTE);
+            new SimpleXMLNode(bind, "nodeset", "item[2]", SimpleXMLNode.TYPE_ATTRIBUTE);
+
+            var ws = new com.yahoo.go.app.WidgetState();
+            ws.addModel("m", model, false);
+            ws.rebuild();
+            Assert.Equal("5", Expression.strValue(ws.getBindResults("b")));
+            ws.setValue("b", "7");
+            Assert.Equal("7", Expression.strValue(ws.evaluateRef(null, "m", data, 1, 1, "instance('i')/item[@id = 'b']")));
+            Assert.Equal("1", Expression.strValue(ws.evaluateRef(null, "m", data, 1, 1, "/data/item[1]")));
+        }
+
+        [Fact]
         public void BadExpressionsAreRejected()
         {
             Instance(out var data);

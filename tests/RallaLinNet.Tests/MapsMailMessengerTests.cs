@@ -15,7 +15,7 @@ namespace RallaLinNet.Tests
     // contacts behind the messenger. The managers keep settings and contacts through
     // StorageManager, so these share the storage collection.
     [Collection("RallaLin storage")]
-    public class MapsMailMessengerTests
+    public class MapsMailMessengerTests : IDisposable
     {
         static readonly string Dir = Path.Combine(Path.GetTempPath(), "rallalin-area5-" + Guid.NewGuid().ToString("N"));
 
@@ -32,6 +32,13 @@ namespace RallaLinNet.Tests
                 for (int i = 0; i < com.yahoo.go.skinui.Str.t.Length; i++)
                     com.yahoo.go.skinui.Str.t[i] = "s" + i;
             }
+        }
+
+        public void Dispose()
+        {
+            StorageManager.close();
+            if (Directory.Exists(Dir))
+                Directory.Delete(Dir, true);
         }
 
         [Fact]

@@ -161,6 +161,22 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void AMessengerIdFindsItsContact()
+        {
+            AddressbookStorage store = AddressbookStorage.getInstance();
+            store.addEntry(new[] { ContactItem.UID, ContactItem.FIRST_NAME, 21 }, new object[] { new javaNet.lang.String("Y7").getBytes(), "Bo", "bo_y" });
+
+            UID uid = UID.fromYID("bo_y");
+            Assert.Equal("bo_y", uid.getYID());
+            Assert.Null(uid.getNSID());
+            Assert.Equal("Bo", store.getEntryDisplayName(uid.findEntry()));
+            Assert.Equal("Bo", store.getEntryDisplayName(UID.fromABID("7").findEntry()));
+            Assert.Null(UID.fromYID("nobody").findEntry());
+            Assert.Equal("n1", UID.fromNSID("n1").getNSID());
+            Assert.Null(UID.fromNSID("n1").getYID());
+        }
+
+        [Fact]
         public void ADateOfBirthKeepsItsDay()
         {
             long millis = (long)(new DateTime(1980, 2, 29, 0, 0, 0, DateTimeKind.Utc) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;

@@ -19,6 +19,7 @@ namespace RallaLinNet.Tests
         static readonly string Dir = Path.Combine(Path.GetTempPath(), "rallalin-wt-" + Guid.NewGuid().ToString("N"));
         readonly HttpListener m_listener = new HttpListener();
         readonly int m_port;
+        Exception m_serverError;
 
         public WorkerThreadTests()
         {
@@ -32,6 +33,7 @@ namespace RallaLinNet.Tests
             probe.Stop();
             m_listener.Prefixes.Add("http://127.0.0.1:" + m_port + "/");
             m_listener.Start();
+            YHttp.initialize();
             YHttp.setRallaLinHost("127.0.0.1:" + m_port);
         }
 
@@ -46,6 +48,8 @@ namespace RallaLinNet.Tests
         {
             var t = new Thread(() =>
             {
+              try
+              {
                 var ctx = m_listener.GetContext();
                 var body = new MemoryStream();
                 ctx.Request.InputStream.CopyTo(body);
@@ -57,7 +61,7 @@ namespace RallaLinNet.Tests
                     if (p.getEventType() == WbxmlParser.START_TAG && p.getName() == EnvelopeTags.service && index == null)
                     {
                         index = p.findAttributeValueString(EnvelopeTags.index);
-                        Assert.Equal("galleryservice", p.findAttributeValueString(EnvelopeTags.api));
+                        Assert.Equal("echo", p.findAttributeValueString(EnvelopeTags.api));
                         p.next();
                         check(p.getBytes());
                     }
@@ -70,7 +74,7 @@ namespace RallaLinNet.Tests
                 s.attribute(EnvelopeTags.status, envelopeStatus);
                 s.startTag(EnvelopeTags.service);
                 s.attribute(EnvelopeTags.index, index);
-                s.attribute(EnvelopeTags.api, "galleryservice");
+                s.attribute(EnvelopeTags.api, "echo");
                 s.attribute(EnvelopeTags.status, serviceStatus);
                 s.bytes(content);
                 s.endTag();
@@ -80,6 +84,11 @@ namespace RallaLinNet.Tests
                 ctx.Response.ContentLength64 = reply.Length;
                 ctx.Response.OutputStream.Write(reply, 0, reply.Length);
                 ctx.Response.Close();
+              }
+              catch (Exception e)
+              {
+                  m_serverError = e;
+              }
             });
             t.IsBackground = true;
             t.Start();
@@ -98,10 +107,43 @@ namespace RallaLinNet.Tests
             return os.toByteArray();
         }
 
-        static int Unsubscribe(string widget)
+        // A manager as the others are written: a query in its request, the text of the reply's
+        // first tag as its result; the reply's error tags throw through nextHandleErrors.
+        class EchoManager : AbstractManager
+        {
+            public string m_reply;
+            public EchoManager() : base("echo", "1.0") { }
+            public override byte[] addServiceRequest(Ticket job)
+            {
+                var os = new javaNet.io.ByteArrayOutputStream();
+                var s = new WbxmlSerializer();
+                s.setOutput(os, "UTF-8");
+                s.startDocument("UTF-8", null);
+                s.stringTag(CodepageAll.T_ALL_QUERY, (string)job.jobParams[0]);
+                s.endDocument();
+                return os.toByteArray();
+            }
+            public override void processServiceResponse(Ticket job, string version, javaNet.io.InputStream response)
+            {
+                var p = new WbxmlParser();
+                p.setInput(response, "UTF-8");
+                if (nextHandleErrors(p) == WbxmlParser.START_TAG)
+                    m_reply = p.nextText();
+                returnTicket(job, Ticket.DONE);
+            }
+            public override void startQuery(int type, WbxmlSerializer serializer) { }
+            public override void startCommand(int type, WbxmlSerializer serializer) { }
+            public override void processJob(Ticket ticket, YHttp http, WbxmlSerializer serializer, WbxmlParser parser, int job, object[] p) { }
+            public override void stateChanged(Ticket ticket, int status) { }
+        }
+
+        static int Send(EchoManager manager, string text)
         {
             var ticket = Ticket.getTicket(1);
-            YahooManager.getInstance(true).unsubscribeWidget(ticket, widget);
+            ticket.flags &= ~Ticket.LEGACY_PROCESS;
+            ticket.manager = manager;
+            ticket.jobParams = new object[] { text };
+            WorkerThread.queueForegroundJob(ticket);
             for (int i = 0; i < 200 && ticket.resultStatus == -1; i++)
             {
                 Thread.Sleep(100);
@@ -112,31 +154,28 @@ namespace RallaLinNet.Tests
         [Fact]
         public void ReplyOfTheServerReturnsTheTicket()
         {
-            string key = null;
-            int type = 0;
+            string query = null;
             var server = Serve(request =>
             {
                 var q = new WbxmlParser();
                 q.setInput(new javaNet.io.ByteArrayInputStream(request), null);
-                while (q.next() != WbxmlParser.END_DOCUMENT)
-                {
-                    if (q.getEventType() == WbxmlParser.START_TAG && q.getName() == MobileCcmTags2.QUERY)
-                        type = q.findAttributeValue(MobileCcmTags2.TYPE);
-                    else if (q.getEventType() == WbxmlParser.START_TAG && q.getName() == MobileCcmTags2.KEY)
-                        key = q.nextText();
-                }
-            }, EnvelopeTags.OK_FIXED, EnvelopeTags.OK_FIXED, Doc(s => { }));
+                q.next();
+                query = q.nextText();
+            }, EnvelopeTags.OK_FIXED, EnvelopeTags.OK_FIXED, Doc(s => s.stringTag(CodepageAll.T_ALL_RESULT, "pong")));
 
-            Assert.Equal(Ticket.DONE, Unsubscribe("w1"));
+            var manager = new EchoManager();
+            Assert.Equal(Ticket.DONE, Send(manager, "ping"));
             Assert.True(server.Join(5000));
-            Assert.Equal("w1", key);
-            Assert.Equal(MobileCcmTags2.OIX_picker_removewidget_req, type);
+            Assert.Null(m_serverError);
+            Assert.Equal("ping", query);
+            Assert.Equal("pong", manager.m_reply);
         }
 
         [Fact]
         public void ErrorsOfTheReplyReachTheTicket()
         {
-            // an error tag in the service content (temporary) and a busy service
+            var manager = new EchoManager();
+            // an error tag in the service content (temporary), a busy service, a failed envelope
             Serve(r => { }, EnvelopeTags.OK_FIXED, EnvelopeTags.OK_FIXED, Doc(s =>
             {
                 s.startTag(CodepageAll.T_ALL_ERROR);
@@ -144,11 +183,12 @@ namespace RallaLinNet.Tests
                 s.text("later");
                 s.endTag();
             }));
-            Assert.Equal(Ticket.SERVER_BUSY, Unsubscribe("w2"));
+            Assert.Equal(Ticket.SERVER_BUSY, Send(manager, "a"));
             Serve(r => { }, EnvelopeTags.OK_FIXED, EnvelopeTags.SERVICE_OVERLOAD_FIXED, Doc(s => { }));
-            Assert.Equal(Ticket.SERVER_BUSY, Unsubscribe("w3"));
+            Assert.Equal(Ticket.SERVER_BUSY, Send(manager, "b"));
             Serve(r => { }, EnvelopeTags.INTERNAL_SERVER_ERROR_FIXED, EnvelopeTags.OK_FIXED, Doc(s => { }));
-            Assert.Equal(Ticket.SERVER_FAILURE, Unsubscribe("w4"));
+            Assert.Equal(Ticket.SERVER_FAILURE, Send(manager, "c"));
+            Assert.Null(manager.m_reply);
         }
     }
 }

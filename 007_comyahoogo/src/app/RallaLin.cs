@@ -819,6 +819,7 @@ namespace com.yahoo.go.app
                 s_deploymentId = getRallaLinAppProperty("deployid");
                 s_brand = getRallaLinAppProperty("cobrand");
                 s_isCoBranded = s_brand != null && s_brand.Trim().Length > 0;
+                com.yahoo.go.app.qa.QaIdleListener.getInstance(true);
                 resetTemporaryApplicationSettings();
                 if (SplashScreen.s_purgeRMS)
                 {

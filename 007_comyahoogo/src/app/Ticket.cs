@@ -35,7 +35,9 @@ namespace com.yahoo.go.app
 		public const int CALLED = HAS_BEEN_RETURNED;
 		public const int SENT = 1 << 15;
 		public const int RESET_QUEUE_AND_CANCEL = 1 << 16;
-		public const int TICKET_FLAG_START_IMMEDIATELY = 1 << 17;
+		// a job handled on its own at once (legacy request); cleared, it joins a multi-service
+		// envelope (AdManager calls this flag TICKET_FLAG_SYNCH)
+		public const int TICKET_FLAG_START_IMMEDIATELY = USE_LEGACY_API;
 		// result status (resultStatus) as the AbstractManager.TICKET_RC_* codes; 7 sends the user
 		// to the login (WorkerThread.TicketReturn)
 		public const int DONE = AbstractManager.TICKET_RC_SUCCESS;

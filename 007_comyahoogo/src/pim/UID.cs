@@ -40,15 +40,28 @@ public class UID {
 	}
 	
 	public static UID fromYID(string yid) {
-		return null;
+		return new UID(YID + yid);
 	}
 
 	public static UID fromNSID(string nsid) {
-		return null;
+		return new UID(NSID + nsid);
 	}
 
+	/// <summary>
+	/// The address-book handle of this contact (by id, or by the Yahoo! ID field 21), or null.
+	/// The lookup is kept, NOKEY when the book does not hold the contact.
+	/// </summary>
 	public virtual object findEntry() {
-		return null;
+		if (abkey == null) {
+			object entry = null;
+			if (isABID()) {
+				entry = AddressbookStorage.getInstance().findEntry(getBytes());
+			} else if (isYID()) {
+				entry = AddressbookStorage.getInstance().findEntry(21, getYID());
+			}
+			abkey = (entry != null) ? entry : NOKEY;
+		}
+		return (abkey == (object)NOKEY) ? null : abkey;
 	}
 
 	public virtual bool isYID() {
@@ -64,11 +77,17 @@ public class UID {
 	}
 	
 	public virtual string getYID() {
-		return null;
+		if (!isYID()) {
+			return null;
+		}
+		return getIdString(YID);
 	}	
 
 	public virtual string getNSID() {
-		return null;
+		if (!isNSID()) {
+			return null;
+		}
+		return getIdString(NSID);
 	}
     
 	/// <summary>
