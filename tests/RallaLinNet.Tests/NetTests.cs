@@ -92,6 +92,36 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void UdpPushRegistersAndDeliversNotifications()
+        {
+            // the UDP server named by provisioning, here on loopback
+            var server = new System.Net.Sockets.UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            server.Client.ReceiveTimeout = 5000;
+            YHttp.initialize();
+            YHttp.s_udp_url = "127.0.0.1:" + ((IPEndPoint)server.Client.LocalEndPoint).Port;
+            try
+            {
+                YUDP.startUDP();
+                var client = new IPEndPoint(IPAddress.Any, 0);
+                Assert.Equal(YHttp.getImei(), System.Text.Encoding.UTF8.GetString(server.Receive(ref client)));
+                byte[] packet = { 0x05, 0x01, (byte)'0', (byte)'2' };
+                server.Send(packet, packet.Length, client);
+                for (int i = 0; i < 50 && !NotificationManager.isNotified(2, 0); i++)
+                {
+                    Thread.Sleep(100);
+                }
+                Assert.True(NotificationManager.isNotified(2, 0));
+                Assert.Equal(0x0105, NotificationManager.udpSeq);
+            }
+            finally
+            {
+                YUDP.udpClose();
+                NotificationManager.unsetNotification(2, 0);
+                server.Close();
+            }
+        }
+
+        [Fact]
         public void NotificationsComeAsHexFlagWords()
         {
             NotificationManager.setNotification("0204", false);
