@@ -463,7 +463,8 @@ namespace com.yahoo.go.app
 				}
 				else if (alignments != null && "bottom".Equals(classes[ix]))
 				{
-					alignments[1] = LineEditControl.ALIGN_TOP;
+					// 2, the far side: bottom as a vertical alignment
+					alignments[1] = LineEditControl.ALIGN_RIGHT;
 				}
 				else if (alignments != null && "vcenter".Equals(classes[ix]))
 				{

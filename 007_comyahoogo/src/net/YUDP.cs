@@ -33,12 +33,12 @@ namespace com.yahoo.go.net
 				{
 					connection = (UDPDatagramConnection) Connector.open("datagram://" + url);
 				}
-				catch (System.IO.IOException)
-				{
-					throw ;
-				}
 				catch (System.Exception e)
 				{
+					if (e is System.IO.IOException)
+					{
+						throw;
+					}
 					throw new System.IO.IOException("UDP open failed: " + e.Message);
 				}
 				s_connection = connection;

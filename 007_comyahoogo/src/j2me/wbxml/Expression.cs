@@ -11,7 +11,8 @@ namespace com.yahoo.go.j2me.wbxml
 	/// XPath 1.0 expression over SimpleXMLNode trees, as the widget pages (XForms) use it in ref,
 	/// nodeset, bind, if and while attributes. parse builds the expression tree once; evaluate
 	/// runs it for a context node, context size and proximity position. Values are a Vector of
-	/// SimpleXMLNode (node-set), a string, a Double or a Boolean. The evaluation context array
+	/// SimpleXMLNode (node-set; a node-set of one node is given as that node), a string, a Double
+	/// or a Boolean. The evaluation context array
 	/// holds the variables (Hashtable, XPathFunction.CTX_VARS) and the function provider for the
 	/// functions outside the core library (XPathFunction.CTX_FP), e.g. instance() and index().
 	/// "/" is the instance element above the context node (its child is the document element);
@@ -458,6 +459,17 @@ namespace com.yahoo.go.j2me.wbxml
 		/// array { -, variables, function provider }.
 		/// </summary>
 		public virtual object evaluate(object[] ctx, SimpleXMLNode node, int size, int position)
+		{
+			object result = evaluateKind(ctx, node, size, position);
+			// a node-set of one node is that node (the callers turn it back with toVec)
+			if (result is Vector && ((Vector) result).size() == 1)
+			{
+				return ((Vector) result).elementAt(0);
+			}
+			return result;
+		}
+
+		private object evaluateKind(object[] ctx, SimpleXMLNode node, int size, int position)
 		{
 			switch (m_kind)
 			{
