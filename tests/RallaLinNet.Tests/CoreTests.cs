@@ -29,5 +29,26 @@ namespace RallaLinNet.Tests
             Assert.Equal("Thread-" + plain.ManagedThreadId, name);
             Assert.Same(Thread.CurrentThread, SupportClass.ThreadClass.Current().Instance);
         }
+
+        [Fact]
+        public void TheFirstStartStringsComeFromTheJarFile()
+        {
+            // RallaLin.startApp -> loadFTUStrings: the splash texts before the server sends any
+            var data = new System.IO.MemoryStream();
+            typeof(com.yahoo.go.skinui.Str).Assembly.GetManifestResourceStream("RallaLinNet.res.en_US_ftu.wbxml").CopyTo(data);
+            string[] saved = com.yahoo.go.skinui.Str.t;
+            com.yahoo.go.skinui.Str.t = null;
+            try
+            {
+                Assert.True(com.yahoo.go.skinui.Str.readFTUStrings(new javaNet.io.ByteArrayInputStream(data.ToArray())));
+                Assert.Equal("Exit", com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.CMD_EXIT]);
+                Assert.Equal("Could not connect to the server.", com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SPLASHCREEN_FTU_ONLINE_CONNECTION_ERROR]);
+                Assert.Equal("Options", com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.CMD_OPTIONS3_SHORT]);
+            }
+            finally
+            {
+                com.yahoo.go.skinui.Str.t = saved;
+            }
+        }
     }
 }
