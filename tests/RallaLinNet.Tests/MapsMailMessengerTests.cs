@@ -248,7 +248,7 @@ namespace RallaLinNet.Tests
             var contacts = ContactManager.getInstance();
 
             Assert.Equal("Ann Lee", contacts.getContactDisplayName(UID.fromABID("42"), false));
-            // without name fields the Yahoo! ID names the entry
+            // without name fields the YID names the entry
             Assert.Equal("bob_b", contacts.getContactDisplayName(UID.fromABID("43"), false));
             // a contact the book does not hold: its id, or the placeholder
             Assert.Equal("99", contacts.getContactDisplayName(UID.fromABID("99"), true));

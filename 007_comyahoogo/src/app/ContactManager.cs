@@ -14,7 +14,7 @@ namespace com.yahoo.go.app
 	/// <summary>
 	/// The contacts of the synced address book (AddressbookStorage) as the messenger and the
 	/// contact lists show them: their fields, display names, avatars and the number of messenger
-	/// contacts online. A contact is found by its address-book id, or by its Yahoo! ID in field 21.
+	/// contacts online. A contact is found by its address-book id, or by its YID in field 21.
 	/// </summary>
 	public class ContactManager : AbstractManager
 	{
@@ -84,7 +84,7 @@ namespace com.yahoo.go.app
 		}
 
 		/// <summary>
-		/// The name of the contact as the address book shows it. Without one, the Yahoo! ID is
+		/// The name of the contact as the address book shows it. Without one, the YID is
 		/// used when withId is set, else the placeholder name.
 		/// </summary>
 		public virtual string getContactDisplayName(UID uid, bool withId)

@@ -157,7 +157,7 @@ namespace com.yahoo.go.app
 		}
 
 		/// <summary>
-		/// The Yahoo! ID (field 21) of the address-book entry with this id, or null.
+		/// The YID (field 21) of the address-book entry with this id, or null.
 		/// </summary>
 		public static string lookupYidMatchForAbId(string abId)
 		{

@@ -12,7 +12,7 @@ namespace com.yahoo.go.pim {
 	///
 	/// Field ids: 1 id, 3 first name, 4 middle name, 5 last name, 6 nickname, 7..12 home, work,
 	/// mobile, pager, fax and other phone, 13 preferred phone (Integer field id), 14..16 e-mails,
-	/// 17 birthday, 18 title, 19 notes, 20 real Yahoo! ID, 21 Yahoo! ID, 30..35 home street,
+	/// 17 birthday, 18 title, 19 notes, 20 real YID, 21 YID, 30..35 home street,
 	/// postcode, city, state, country and web, 36..41 the same for work, 42 company, 45 relation
 	/// flags (byte[]), 47 status text, 48 online status (Integer), 49 vitality text, 50 messenger
 	/// status text, 52 last status type, 53 last vitality time, 54 vitality queue (byte[]),
@@ -318,7 +318,7 @@ namespace com.yahoo.go.pim {
 		}
 		
 		/// <summary>
-		/// A name for an entry without name fields: its company, else an e-mail, Yahoo! ID or
+		/// A name for an entry without name fields: its company, else an e-mail, YID or
 		/// phone number; null when it has none of them.
 		/// </summary>
 		public virtual string getEntryDisplayNameFromAdditionalFields(object entry) {

@@ -48,7 +48,7 @@ public class UID {
 	}
 
 	/// <summary>
-	/// The address-book handle of this contact (by id, or by the Yahoo! ID field 21), or null.
+	/// The address-book handle of this contact (by id, or by the YID field 21), or null.
 	/// The lookup is kept, NOKEY when the book does not hold the contact.
 	/// </summary>
 	public virtual object findEntry() {
