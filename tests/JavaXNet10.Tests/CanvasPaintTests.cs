@@ -11,7 +11,9 @@ using Form = System.Windows.Forms.Form;
 
 namespace JavaXNet10.Tests
 {
-	// Drawing through Graphics, Image and Font, read back from an off-screen image.
+	// Drawing through Graphics, Image and Font, read back from an off-screen image. Not at the same
+	// time as the Display's tests: libgdiplus's text is not safe on two threads at once.
+	[Collection("Screen")]
 	public class CanvasPaintTests
 	{
 		const int White = unchecked((int)0xFFFFFFFF);

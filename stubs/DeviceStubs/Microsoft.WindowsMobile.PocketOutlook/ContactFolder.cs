@@ -1,6 +1,6 @@
 // Stands in for Microsoft.WindowsMobile.PocketOutlook.ContactFolder and ContactCollection
-// (Windows Mobile 5 SDK): the device's one contacts folder, kept in memory and shared by every
-// OutlookSession as the device store is.
+// (Windows Mobile 5 SDK): the device's one contacts folder, shared by every OutlookSession as the
+// device store is; kept in memory and in the file WINCE_CONTACTS names (ContactStore.cs).
 using System;
 using System.Collections;
 
@@ -23,17 +23,17 @@ namespace Microsoft.WindowsMobile.PocketOutlook
 
         public int Count
         {
-            get { lock (_items) return _items.Count; }
+            get { lock (_items) { ContactStore.Load(_items); return _items.Count; } }
         }
 
         public Contact this[int index]
         {
-            get { lock (_items) return (Contact)_items[index]; }
+            get { lock (_items) { ContactStore.Load(_items); return (Contact)_items[index]; } }
         }
 
         public bool Contains(Contact item)
         {
-            lock (_items) return _items.Contains(item);
+            lock (_items) { ContactStore.Load(_items); return _items.Contains(item); }
         }
 
         /// <summary>
@@ -46,17 +46,20 @@ namespace Microsoft.WindowsMobile.PocketOutlook
 
         public void Remove(Contact item)
         {
-            lock (_items) _items.Remove(item);
+            lock (_items) { ContactStore.Load(_items); _items.Remove(item); ContactStore.Save(_items); }
         }
 
         internal void Save(Contact item)
         {
             lock (_items)
             {
-                if (_items.Contains(item))
-                    return;
-                item._itemId = OutlookStore.NewId();
-                _items.Add(item);
+                ContactStore.Load(_items);
+                if (!_items.Contains(item))
+                {
+                    item._itemId = ContactStore.NewId(_items);
+                    _items.Add(item);
+                }
+                ContactStore.Save(_items);
             }
         }
     }

@@ -54,6 +54,7 @@ namespace WinCE.Native
 		class GdiFont
 		{
 			public Font Font;
+			public int Height;
 			public Dictionary<char, float> Advances = new Dictionary<char, float>();
 		}
 
@@ -75,6 +76,7 @@ namespace WinCE.Native
 			public Point Position;
 		}
 
+		// Every call runs under this lock: libgdiplus's text (pango) is not safe on two threads at once.
 		static readonly object sync = new object();
 		static readonly Dictionary<IntPtr, object> handles = new Dictionary<IntPtr, object>();
 		static long next = 0x10000;
@@ -270,7 +272,11 @@ namespace WinCE.Native
 		static void Show(Control window)
 		{
 			if (window.IsDisposed)
+			{
+				lock (sync)
+					surfaces.Remove(window);
 				return;
+			}
 			using (System.Drawing.Graphics g = window.CreateGraphics())
 			lock (sync)
 			{
@@ -590,7 +596,9 @@ namespace WinCE.Native
 
 		static int FontHeight(GdiFont font)
 		{
-			return (int) Math.Ceiling(font.Font.GetHeight(96f));
+			if (font.Height == 0)
+				font.Height = (int) Math.Ceiling(font.Font.GetHeight(96f));
+			return font.Height;
 		}
 
 		// The cumulative widths of the text's characters (as GDI gives them, without kerning).

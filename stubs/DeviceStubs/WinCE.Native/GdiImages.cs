@@ -16,9 +16,9 @@ namespace WinCE.Native
 		// name: UTF-8; size in points.
 		public static IntPtr CreateAppFont(IntPtr name, int bold, int size)
 		{
-			Font font = new Font(Marshal.PtrToStringAnsi(name) ?? "Tahoma", size, bold != 0 ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Point);
+			string face = Marshal.PtrToStringAnsi(name) ?? "Tahoma";
 			lock (sync)
-				return Add(new GdiFont { Font = font });
+				return Add(new GdiFont { Font = new Font(face, size, bold != 0 ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Point) });
 		}
 
 		// A new image starts white.

@@ -15,7 +15,8 @@
 // SubclassDisplay: the device's hook turns the window's WM_PAINT into the given paint message,
 // posted to the notify window (a Microsoft.WindowsCE.Forms.MessageWindow); here the form's Paint
 // event posts it. A Windows CE top-level window has no frame (its title shows in the shell's
-// navigation bar): a form reached through such a handle is shown without a border.
+// navigation bar) and fills the screen's work area unless moved: so is a form reached through
+// such a handle.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -146,8 +147,8 @@ namespace WinCE.Native
 			Later(f, delegate
 			{
 				f.FormBorderStyle = FormBorderStyle.None;
-				if (p.Bounds.HasValue)
-					f.Bounds = p.Bounds.Value;
+				// The device's shell sizes a top-level window to the screen's work area.
+				f.Bounds = p.Bounds.HasValue ? p.Bounds.Value : Screen.PrimaryScreen.WorkingArea;
 				if (p.Title != null)
 					f.Text = p.Title;
 				foreach (Control child in p.Children)
@@ -161,6 +162,17 @@ namespace WinCE.Native
 				InstallHook(p.Handle, f);
 				if (p.Invalid)
 					f.Invalidate();
+				f.FormClosed += delegate
+				{
+					// The device's window manager activates the window below a closed one.
+					List<Form> open = OpenForms();
+					open.Remove(f);
+					if (open.Count > 0)
+					{
+						Form below = open[open.Count - 1];
+						below.BeginInvoke((MethodInvoker)delegate { below.Activate(); below.Focus(); });
+					}
+				};
 			});
 		}
 
@@ -215,7 +227,7 @@ namespace WinCE.Native
 				return null;
 			Pending p = PendingOf(hwnd);
 			if (p != null)
-				return p.Form;
+				return p.Form == null || p.Form.IsDisposed ? null : p.Form;
 			Control c = Control.FromHandle(hwnd);
 			return c == null || c.IsDisposed ? null : c;
 		}
@@ -231,19 +243,21 @@ namespace WinCE.Native
 			return c.IsHandleCreated ? c.Handle : IntPtr.Zero;
 		}
 
-		// Whether the caller of the coredll call (the method that called its DllImport) is the
-		// constructor of a window, whose own window does not exist yet here.
+		// Whether the caller of the coredll call (the method that called its DllImport, the frame
+		// after the DllImport's own) is the constructor of a window, whose own window does not
+		// exist yet here.
 		static bool CalledFromWindowConstructor()
 		{
 			StackFrame[] frames = new StackTrace().GetFrames();
-			for (int i = 0; frames != null && i < frames.Length; i++)
+			int outside = 0;
+			for (int i = 0; frames != null && i < frames.Length && outside < 2; i++)
 			{
 				MethodBase m = frames[i].GetMethod();
 				if (m == null || m.DeclaringType == null || m.DeclaringType.Assembly == typeof(Windows).Assembly)
 					continue;
-				if ((m.Attributes & MethodAttributes.PinvokeImpl) != 0)
-					continue;
-				return m is ConstructorInfo && typeof(Control).IsAssignableFrom(m.DeclaringType);
+				outside++;
+				if (m is ConstructorInfo && typeof(Control).IsAssignableFrom(m.DeclaringType))
+					return true;
 			}
 			return false;
 		}
@@ -313,9 +327,11 @@ namespace WinCE.Native
 			return IntPtr.Zero;
 		}
 
+		// A handle from GetFocus is a window until its form is gone.
 		public static int IsWindow(IntPtr hwnd)
 		{
-			if (PendingOf(hwnd) != null)
+			Pending p = PendingOf(hwnd);
+			if (p != null && p.Form == null)
 				return 1;
 			return FromHandle(hwnd) != null ? 1 : 0;
 		}

@@ -1,0 +1,126 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+using javax.microedition.lcdui;
+using javax.microedition.midlet;
+using Graphics = javax.microedition.lcdui.Graphics;
+
+namespace JavaXNet10.Tests
+{
+	// The Display as MIDlet.Start runs it (its form on a UI thread of its own, with the MIDlet's
+	// thread started from OnLoad), without MIDlet.Start's end, which ends the process. (Text drawing
+	// is not safe on two threads at once here: the screen tests share one collection.)
+	[Collection("Screen")]
+	public class DisplayTests
+	{
+		class TestMIDlet : MIDlet
+		{
+			public override void startApp() { }
+			public override void pauseApp() { }
+			public override void destroyApp(bool unconditional) { }
+		}
+
+		class KeyCanvas : Canvas
+		{
+			public string Keys = "";
+			public int Paints;
+			public ManualResetEvent Painted = new ManualResetEvent(false);
+
+			public override void paint(Graphics g)
+			{
+				Paints++;
+				Painted.Set();
+			}
+
+			public override void keyPressed(int keyCode) { Keys += "p" + keyCode + " "; }
+			public override void keyReleased(int keyCode) { Keys += "r" + keyCode + " "; }
+		}
+
+		static Display _display;
+		static readonly object Sync = new object();
+
+		static Display Shown()
+		{
+			lock (Sync)
+			{
+				if (_display != null)
+					return _display;
+				ManualResetEvent shown = new ManualResetEvent(false);
+				Thread ui = new Thread(() =>
+				{
+					MIDlet m = new TestMIDlet();
+					MIDlet._midlet = m;
+					m._midletThread = new Thread(m.startApp);
+					Display d = Display.getDisplay(null);
+					d.Shown += delegate { shown.Set(); };
+					_display = d;
+					d.Visible = true;
+					Application.Run(d);
+				});
+				ui.IsBackground = true;
+				ui.Start();
+				Assert.True(shown.WaitOne(10000), "the display did not show");
+				return _display;
+			}
+		}
+
+		[Fact]
+		public void CanvasIsPaintedAndKeysReachIt()
+		{
+			Display d = Shown();
+			KeyCanvas canvas = new KeyCanvas();
+			d.setCurrent(canvas);
+			// setCurrent invalidates the window; its paint reaches the canvas.
+			Assert.True(canvas.Painted.WaitOne(10000), "the canvas was not painted");
+			Assert.Equal(d.ClientSize.Width, canvas.getWidth());
+
+			d.Invoke((MethodInvoker)delegate
+			{
+				d.FireKeyDown(new KeyEventArgs(System.Windows.Forms.Keys.Up));
+				d.FireKeyDown(new KeyEventArgs(System.Windows.Forms.Keys.F1));
+				d.FireKeyDown(new KeyEventArgs(System.Windows.Forms.Keys.A));
+			});
+			Assert.Equal("p21 r21 p-6 r-6 ", canvas.Keys);
+		}
+
+		class CountTask : javaNet.util.TimerTask
+		{
+			public int Runs;
+			public Thread RanOn;
+			public ManualResetEvent Ran = new ManualResetEvent(false);
+			public int Until = 1;
+
+			public override void run()
+			{
+				RanOn = Thread.CurrentThread;
+				if (++Runs >= Until)
+				{
+					Ran.Set();
+					cancel();
+				}
+			}
+		}
+
+		[Fact]
+		public void TimerTasksRunOnTheDisplayThread()
+		{
+			Display d = Shown();
+			javaNet.util.Timer timer = new javaNet.util.Timer();
+			// Scheduled from another thread: queued and handed to the display's thread; a delay and
+			// a period of up to 50 ms use the shortest timer interval.
+			CountTask once = new CountTask();
+			CountTask repeated = new CountTask();
+			repeated.Until = 3;
+			timer.schedule(once, 10);
+			timer.schedule(repeated, 0, 20);
+
+			Assert.True(once.Ran.WaitOne(10000), "the task did not run");
+			Assert.True(repeated.Ran.WaitOne(10000), "the periodic task did not run 3 times");
+			Assert.Same(Display.FormThread, once.RanOn);
+			Thread.Sleep(200);
+			Assert.Equal(1, once.Runs);
+			Assert.Equal(3, repeated.Runs);
+		}
+	}
+}
