@@ -223,7 +223,7 @@ namespace PPC6700hack
             new Tweak("CheckBox16", HKLM, @"ControlPanel\Contrast", "Hide", 0, 1, 1),
             // Page 4
             new Tweak("TextBox12", HKLM, @"Software\Microsoft\Inbox\Settings", "SMSSentMsg", SZ, null),
-            new Tweak("TextBox13", HKCU, @"Software\Microsoft\Internet Explorer\AboutURLs", "Home", SZ, null),
+            new Tweak("TextBox13", HKLM, @"Software\Microsoft\Internet Explorer\AboutURLs", "Home", SZ, null),
             new Tweak("TextBox14", HKCU, @"ControlPanel\Sip", "SuggestWords", DWORD, null),
             new Tweak("ListBox1", HKLM, @"Software\Microsoft\Color", "TapAndHold", DWORD, null),
             // Page 5

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the coredll.dll calls of 006_PPC6700hack (the PPC-6700 tweaks program):
+ * Stand-in for the coredll.dll calls of 006_PPC6700hack (the device tweaks program):
  * - KernelIoControl: IOCTL_HAL_REBOOT (soft reset) is recorded in WINCE_LOG as
  *   "KernelIoControl IOCTL_HAL_REBOOT" and succeeds; the device does not restart here. Other
  *   codes are recorded with their number and fail, as on a device that does not know them.

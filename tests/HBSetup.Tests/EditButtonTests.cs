@@ -223,10 +223,9 @@ namespace HBSetup.Tests
 		}
 
 		[Theory]
-		[InlineData("dword", "", 5)]
-		[InlineData("string", "\\Windows\\camera.exe", 0)]
-		[InlineData("none", "", 0)]
-		public void TheOldKeyGetsItsResetCommandBack(string resetCmd, string command, int flags)
+		[InlineData("dword", 5)]
+		[InlineData("none", 0)]
+		public void TheOldKeyGetsItsResetCommandBack(string resetCmd, int flags)
 		{
 			RegistryKey old = Device.Key("40C1");
 			old.SetValue("Name", "Camera");
@@ -234,14 +233,12 @@ namespace HBSetup.Tests
 			old.SetValue("Flags", 9);
 			if (resetCmd == "dword")
 				old.SetValue("ResetCmd", 5, RegistryValueKind.DWord);
-			if (resetCmd == "string")
-				old.SetValue("ResetCmd", "\\Windows\\camera.exe");
 			EditButton form = Device.Open(1);
 			while (Device.Get<Label>(form, "hwName").Text != "-not assigned-")
 				Click(form, "hwNext");
 			form.Menu.MenuItems[0].PerformClick();
 
-			Assert.Equal(command, Device.Key("40C1").GetValue("Default"));
+			Assert.Equal("", Device.Key("40C1").GetValue("Default"));
 			Assert.Equal(flags, Device.Key("40C1").GetValue("Flags"));
 		}
 

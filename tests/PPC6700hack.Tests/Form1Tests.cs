@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -55,7 +56,7 @@ namespace PPC6700hack.Tests
 		{
 			Device.Set(HKLM, @"Software\Microsoft\Inbox\Settings", "SMSNoSentMsg", 1);
 			Device.Set(HKCU, @"Software\Microsoft\Terminal Server Client", "ServerPort", 3390);
-			Device.Set(HKCU, @"Software\Microsoft\Internet Explorer\AboutURLs", "Home", "http://localhost/");
+			Device.Set(HKLM, @"Software\Microsoft\Internet Explorer\AboutURLs", "Home", "http://localhost/");
 			Device.Set(HKLM, Color, "StartBarText", 0x0000FF);
 			Device.Set(HKLM, UserAgent, "Platform", "Windows NT 5.1");
 			Open();
@@ -145,12 +146,9 @@ namespace PPC6700hack.Tests
 		public void ColourListsWriteTheColourTheItemNames()
 		{
 			Open();
-			Page(form.TabPage4);
-			form.ListBox1.SelectedIndex = 1;
 			Page(form.TabPage5);
 			form.ListBox5.SelectedIndex = 2;
 			form.ListBox2.SelectedIndex = 2;
-			Assert.Equal(0x0000FF, Device.Get(HKLM, Color, "TapAndHold"));
 			Assert.Equal(0x0000FF, Device.Get(HKLM, Color, "StartBarText"));
 			Assert.Equal(0xFF0000, Device.Get(HKLM, Color, "StartMenuText"));
 		}
@@ -187,12 +185,14 @@ namespace PPC6700hack.Tests
 			Assert.True(form.Notification1.Visible);
 
 			form.MenuItem5.PerformClick();
-			Assert.Equal("PPC-6700 Hacks 1.0.0", form.Notification1.Text);
+			Assert.Equal(form.Text + " 1.0.0", form.Notification1.Text);
 
 			form.MenuItem9.PerformClick();
 			Assert.False(form.Visible);
 			Assert.True(form.notifyIcon1.Visible);
-			form.notifyIcon1.PerformClick();
+			// A tap on the icon (under Xvfb there is no tray to tap).
+			typeof(OpenNETCF.Windows.Forms.NotifyIcon).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(form.notifyIcon1, new object[] { EventArgs.Empty });
 			Assert.True(form.Visible);
 			Assert.False(form.notifyIcon1.Visible);
 

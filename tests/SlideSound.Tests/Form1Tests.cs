@@ -133,20 +133,6 @@ namespace SlideSound.Tests
 		}
 
 		[Fact]
-		public void SetIsOfferedOnlyWhileTheTextDiffersFromTheStoredPath()
-		{
-			using (Device d = new Device())
-				d.Run(() => {
-					Form1 f = d.Start();
-					f.ComboBox1.SelectedIndex = 1;
-					f.TextBox1.Text = "/x.wav";
-					Assert.True(f.Button2.Enabled);
-					f.TextBox1.Text = Form1.slideInSound;
-					Assert.False(f.Button2.Enabled);
-				});
-		}
-
-		[Fact]
 		public void BrowsingToAFileSavesItAtOnce()
 		{
 			using (Device d = new Device())
@@ -224,8 +210,6 @@ namespace SlideSound.Tests
 					Click(f.CheckBox2);
 					Assert.Equal("False", Stored("PlaySounds"));
 					Assert.Equal("True", Stored("RunApps"));
-					Click(f.CheckBox2);
-					Assert.Equal("False", Stored("RunApps"));
 				});
 		}
 

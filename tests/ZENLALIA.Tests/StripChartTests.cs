@@ -26,10 +26,7 @@ namespace ZENLALIA.Tests
 		[Fact]
 		public void AddedSampleMovesTheScales()
 		{
-			StripChart chart = new StripChart();
-			chart.Width = 200;
-			chart.Height = 100;
-			chart.addData(199f);
+			StripChart chart = Chart(1, 199f);
 			// 199 gives a basic unit of 50, so the top rounds up to 200; one sample is 10 s: 2 minutes.
 			Assert.Equal(200f, (float) Field(chart, "currentYMax"));
 			Assert.Equal(120f, (float) Field(chart, "currentXMax"));

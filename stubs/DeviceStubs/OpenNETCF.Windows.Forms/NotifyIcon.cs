@@ -31,12 +31,6 @@ namespace OpenNETCF.Windows.Forms
 			set { tray.Visible = value; }
 		}
 
-		// A tap on the icon, for tests and tries where no tray shows it.
-		public void PerformClick()
-		{
-			OnClick(EventArgs.Empty);
-		}
-
 		protected virtual void OnClick(EventArgs e)
 		{
 			if (Click != null)
