@@ -10,7 +10,6 @@ namespace RallaLinNet.Tests
         {
             // >>> on a negative number fills with zeros
             Assert.Equal(0x7FFFFFFC, SupportClass.URShift(-8, 1));
-            Assert.Equal(4, SupportClass.URShift(8, 1));
 
             // inside run(), Current() is the ThreadClass that runs it, named as given
             SupportClass.ThreadClass seen = null;

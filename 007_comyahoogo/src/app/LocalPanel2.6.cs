@@ -123,7 +123,7 @@ namespace com.yahoo.go.app
                                 Util.getAddressFromLoc(((object[])ddData[0]), 1)).append("{m}");
                             end.append("{M}").append(
                                 Util.getAddressFromLoc((object[])ddData[1], 1)).append("{m}").append("\n");
-                            loadingText.append(Util.buildString(Str.t[410], new object[] {start.ToString(), end.ToString()}));
+                            loadingText.append(Util.buildString(Str.t[410], start.ToString(), end.ToString()));
                         }
                         break;
                     case STATE_DRIVINGDIRECTIONS:
@@ -135,7 +135,7 @@ namespace com.yahoo.go.app
                                 Util.getAddressFromLoc(((object[])ddData[0]), 1)).append("{m}");
                             end.append("{M}").append(
                                 Util.getAddressFromLoc((object[])ddData[1], 1)).append("{m}").append("\n");
-                            loadingText.append(Util.buildString(Str.t[411], new object[] {start.ToString(), end.ToString()}));
+                            loadingText.append(Util.buildString(Str.t[411], start.ToString(), end.ToString()));
                             enableLocationLong = true;
                         }
                         break;
@@ -543,8 +543,8 @@ namespace com.yahoo.go.app
                 int hours = totalMinutes / POPUP_AQUIERING_ADDRESS;
             int minutes = totalMinutes - hours * POPUP_AQUIERING_ADDRESS;
 
-            return Util.buildString(Str.t[1029], new object[] {new Integer(hours).ToString(),
-                new Integer(minutes).ToString()});
+            return Util.buildString(Str.t[1029], new Integer(hours).ToString(),
+                new Integer(minutes).ToString());
         }
 
         private Layout createScreen_DDResultList(object[] ddData)
@@ -673,7 +673,7 @@ namespace com.yahoo.go.app
             // with no travel show only their text.
             if (roadSegmentDistance != null && string.CompareOrdinal(roadSegmentDistance, "0") != 0)
             {
-                roadSegmentText.append(Util.buildString(Str.t[208], new object[] {roadSegmentDistance, distUnits})); // returns " ..." including leading space, as well as trailing space if units is present
+                roadSegmentText.append(Util.buildString(Str.t[208], roadSegmentDistance, distUnits)); // returns " ..." including leading space, as well as trailing space if units is present
             }
 
             return roadSegmentText.ToString();

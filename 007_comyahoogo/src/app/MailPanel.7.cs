@@ -21,6 +21,8 @@ namespace com.yahoo.go.app
         private const int STATE_EMAIL_ALERTS_SETTINGS = STATE_MAIL_ALERT_SETTINGS;
         private const int STATE_EMAIL_PUSHEMAIL_SETTINGS = STATE_MAIL_PUSH_EMAIL_SETTINGS;
         private const int STATE_EMAIL_ASK_FOR_CONFIRMATION_SETTINGS = STATE_MAIL_ASK_FOR_CONFIRMATION_SETTINGS;
+        // This version has no sign-in state of its own: no state id is -1.
+        private const int STATE_AUTH = -1;
 
         /// <summary>
         /// The detail and composer screen ids are built once with mode 0, the form restoreState
@@ -257,6 +259,13 @@ namespace com.yahoo.go.app
             ContactsManager.ContactItem1 pickedupContact = null;
             ContactsManager cm = null;
             Enumeration enumPickupContacts = null;
+
+            // Nothing is done for the auth state, and m_shouldPersistState stays as it was, so
+            // leavingState does not persist that screen.
+            if (m_currentState == STATE_AUTH)
+            {
+                return;
+            }
 
             // This flag makes leavingState persist the widget summary once per visit; leavingState
             // clears it again.
@@ -706,6 +715,7 @@ namespace com.yahoo.go.app
                     break;
                 }
                 
+                case STATE_AUTH:
                 case STATE_IMAGE_ATTACHMENT:
                 case STATE_CAPTCHA:
                 case STATE_EMAIL_SETTINGS:

@@ -1548,7 +1548,7 @@ namespace com.yahoo.go.app
                             case CBACK: type = Command.CANCEL; break;
                             case CEXIT: type = Command.EXIT; break;
                         }
-                        cmd = new CommandEx(label, type, 0, -1);
+                        cmd = new CommandEx(label, type, 0);
                         break;
                 }
             }
@@ -1559,7 +1559,7 @@ namespace com.yahoo.go.app
         {
 
             Command cmd = id2cmd(strId);
-            CommandEx cmdEx = new CommandEx(cmd.getLabel(), cmd.getCommandType(), priority, -1);
+            CommandEx cmdEx = new CommandEx(cmd.getLabel(), cmd.getCommandType(), priority);
             return cmdEx;
         }
 
@@ -1570,7 +1570,7 @@ namespace com.yahoo.go.app
         public static Command id2cmd(int strId, int actionId)
         {
             Command cmd = id2cmd(strId);
-            CommandEx cmdEx = new CommandEx(cmd.getLabel(), cmd.getCommandType(), cmd.getPriority(), -1);
+            CommandEx cmdEx = new CommandEx(cmd.getLabel(), cmd.getCommandType(), cmd.getPriority());
             cmdEx.m_UserData = new Integer(actionId);
             return cmdEx;
         }
@@ -1579,7 +1579,7 @@ namespace com.yahoo.go.app
         {
 
             Command cmd = id2cmd(strId);
-            CommandEx cmdEx = new CommandEx(cmd.getLabel(), cmd.getCommandType(), priority, -1);
+            CommandEx cmdEx = new CommandEx(cmd.getLabel(), cmd.getCommandType(), priority);
             cmdEx.m_UserData = new Integer(actionId);
             return cmdEx;
         }

@@ -228,7 +228,7 @@ try { // Caller's responsibility to count parse calls.
         // Sent as a shallow copy so the error-message flag can be cleared without changing the
         // ticket that was already returned early. The copy is sent even when the earlier one was.
         Ticket copy = (Ticket)job.getShallowCopy();
-        copy.flags &= ~ Ticket.NETWORK;                 /* #10230 */
+        copy.flags &= ~ Ticket.TF_NO_ERRORMSG;                 /* #10230 */
         returnTicket(copy, parseStatus, null);
     }
 
@@ -842,7 +842,7 @@ public override void freeResources(int flags)
                 while (n-- > 0) {
                     Object[] entry = (Object[])m_cachedContentParts.elementAt(n);
                     int value = ((javaNet.lang.Integer)entry[ESEL.r_flags]).intValue();
-                    // Only entries whose flags carry CF_LEFT_FAVORITES (no-cache) are removed.
+                    // Only entries whose flags mark them as left favorites are removed.
                     if ((value & CF_LEFT_FAVORITES) != 0) {
                         m_cachedContentParts.removeElementAt(n);
                     }

@@ -1,6 +1,7 @@
 using com.yahoo.go.app;
 using com.yahoo.go.app.protocol;
 using com.yahoo.go.browser.client;
+using com.yahoo.go.domainservices;
 using com.yahoo.go.net;
 using com.yahoo.go.skinui;
 using com.yahoo.go.util;
@@ -30,8 +31,9 @@ namespace com.yahoo.go.app
 		private const int POP_NOTIFY = STATEFLAG_CONTENT_UPDATE;
 		private const int KEY_0 = javax.microedition.lcdui.Canvas.KEY_NUM0;
 		private const int ACTION_OPEN_LINK = SearchManager2.ACTION_OPEN_LINK;
-		// The server's usage error for a widget that needs a signed-in user.
-		private const int USAGE_YID_REQUIRED = 6;
+		// This version's server names no usage error for a widget that needs a signed-in user,
+		// so this matches none (-1 is "no id").
+		private const int USAGE_YID_REQUIRED = int.MinValue;
 
 		
 		public virtual bool onKeyPressEvent(int key, int gameAction)
@@ -121,7 +123,7 @@ namespace com.yahoo.go.app
 					{
 						message = SearchManager2.getValueForKey("x_success", pp);
 						if (message == null)
-							message = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_SET_CONTENT_SUCCESSFULL];
+							message = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_SRC_SETCONTENT_DONE];
 					}
 					else
 					{
@@ -150,13 +152,13 @@ namespace com.yahoo.go.app
 					if (errorCode == AbstractManager.TICKET_RC_SUCCESS)
 					{
 						// Analytics
-						YahooManager.addCustomizeEvent(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_ADD_TO_WATCHLIST], this);
+						YahooManager.addCustomizeEvent(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_TRACKING_ACTION_FAVORITES_ADD], this);
 						
-						message = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_ADD_SUCCESS];
+						message = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_SS_PREFFERRED_SEARCH];
 					}
 					else
 					{
-						message = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_ADD_FAILURE];
+						message = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_SS_ADD_TO_PREFERRED_FAILED];
 					}
 					if (message != null)
 					{
@@ -179,11 +181,11 @@ namespace com.yahoo.go.app
 					m_manager.removeCachedPreferences();
 					if (errorCode == AbstractManager.TICKET_RC_SUCCESS)
 					{
-						showMessage(MESSAGE_SHORT, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.FRONTPAGE_PREFERENCES_SAVE_SUCCESS], new int[]{- 5});
+						showMessage(MESSAGE_SHORT, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_SRC_SETPREFERENCES_DONE], new int[]{- 5});
 					}
 					else
 					{
-						showMessage(MESSAGE_SHORT, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.FRONTPAGE_PREFERENCES_SAVE_ERROR], new int[]{m_currentState});
+						showMessage(MESSAGE_SHORT, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_SRC_SETPREFERENCES_FAILED], new int[]{m_currentState});
 					}
 				}
 				return ;
@@ -199,7 +201,7 @@ namespace com.yahoo.go.app
 				System.String subscribeMsg = null;
 				if (errorCode == AbstractManager.TICKET_RC_SUCCESS)
 				{
-					System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.GALLERY_SUBSCRIBE_WIDGET_DLG_SUCCESS];
+					System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DB_WIDGET_SUBSCRIBESUCCEEDED];
 					System.Object[] args = new System.Object[]{wID};
 					subscribeMsg = com.yahoo.go.util.Util.buildString(s, args);
 				}
@@ -207,18 +209,18 @@ namespace com.yahoo.go.app
 				{
 					if (com.yahoo.go.util.Util.isEmpty(wID))
 					{
-						subscribeMsg = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.GALLERY_SUBSCRIBE_WIDGET_DLG_FAILURE_WITHOUT_NAME];
+						subscribeMsg = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DB_WIDGET_SUBSCRIBEFAILED];
 					}
 					else
 					{
-						System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.GALLERY_SUBSCRIBE_WIDGET_DLG_FAILURE];
+						System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DB_WIDGET_SUBSCRIBEFAILED_WITHID];
 						System.Object[] args = new System.Object[]{wID};
 						subscribeMsg = com.yahoo.go.util.Util.buildString(s, args);
 					}
 				}
 				if (subscribeMsg != null)
 				{
-					DialogBox expPopup = new DialogBox(this, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.GALLERY_SUBSCRIBE_WIDGET_DLG_TITLE], subscribeMsg, new javax.microedition.lcdui.Command[]{com.yahoo.go.app.DialogBox.COMMAND_OK_CENTER}, 0);
+					DialogBox expPopup = new DialogBox(this, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DIALOG_TITLE_WIDGET_SUBSCRIBE], subscribeMsg, new javax.microedition.lcdui.Command[]{com.yahoo.go.app.DialogBox.COMMAND_OK_CENTER}, 0);
 					m_popup = new com.yahoo.go.util.RallaLinWeakReference(expPopup);
 					m_popup_handle = com.yahoo.go.app.RallaLin.s_rallalin.pushComponent(expPopup, 1);
 				}
@@ -239,19 +241,19 @@ namespace com.yahoo.go.app
 				System.String unsubscribeMsg = null;
 				if (errorCode == AbstractManager.TICKET_RC_SUCCESS)
 				{
-					System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MYWIDGETS_DELETE_WIDGET_DLG_SUCCESS];
+					System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DB_WIDGET_UNSUBSCRIBESUCCEEDED];
 					System.Object[] args = new System.Object[]{ticket.userdata};
 					unsubscribeMsg = com.yahoo.go.util.Util.buildString(s, args);
 				}
 				else if (errorCode != AbstractManager.TICKET_RC_CANCELED)
 				{
-					System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MYWIDGETS_DELETE_WIDGET_DLG_FAILURE];
+					System.String s = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DB_WIDGET_UNSUBSCRIBEFAILED];
 					System.Object[] args = new System.Object[]{ticket.userdata};
 					unsubscribeMsg = com.yahoo.go.util.Util.buildString(s, args);
 				}
 				if (unsubscribeMsg != null)
 				{
-					DialogBox expPopup = new DialogBox(this, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MYWIDGETS_DELETE_WIDGET_DLG_TITLE], unsubscribeMsg, new javax.microedition.lcdui.Command[]{com.yahoo.go.app.DialogBox.COMMAND_OK_CENTER}, 0);
+					DialogBox expPopup = new DialogBox(this, com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_DIALOG_TITLE_WIDGET_UNSUBSCRIBE], unsubscribeMsg, new javax.microedition.lcdui.Command[]{com.yahoo.go.app.DialogBox.COMMAND_OK_CENTER}, 0);
 					m_popup = new com.yahoo.go.util.RallaLinWeakReference(expPopup);
 					m_popup_handle = com.yahoo.go.app.RallaLin.s_rallalin.pushComponent(expPopup, 1);
 				}
@@ -268,7 +270,7 @@ namespace com.yahoo.go.app
 				// yid is wrong or not set
 				case Ticket.CERTIFICATE_ERROR:
 				// too many redirections
-					errStringID = com.yahoo.go.skinui.Str.RALLALIN_URL_CANNOT_BE_OPENED;
+					errStringID = com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_WEBSITEERROR;
 					break;
 				
 				
@@ -283,12 +285,12 @@ namespace com.yahoo.go.app
 						return ;
 					}
 					
-					errStringID = com.yahoo.go.skinui.Str.RALLALIN_URL_CANNOT_BE_OPENED;
+					errStringID = com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_WEBSITEERROR;
 					break;
 				
 				
 				case AbstractManager.TICKET_RC_NO_NETWORK_COVERAGE:
-					errStringID = com.yahoo.go.skinui.Str.NETWORK_OUT_OF_RANGE;
+					errStringID = com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_NONETWORK;
 					break;
 				
 				case 3:
@@ -298,17 +300,17 @@ namespace com.yahoo.go.app
 				case 10:
 				case 11:
 				case 20:
-					errStringID = com.yahoo.go.skinui.Str.NETWORK_ERROR_1;
+					errStringID = com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_GENERAL_CANTDOITNOW;
 					break;
 				
 				
 				case AbstractManager.TICKET_RC_BUSY:
-					errStringID = com.yahoo.go.skinui.Str.RALLALIN_NETWORK_BUSY_ERROR;
+					errStringID = com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_TIMEDOUT;
 					break;
 				
 				
 				case AbstractManager.TICKET_RC_EXCEPTION:
-					errStringID = com.yahoo.go.skinui.Str.RALLALIN_ERROR_OCCURRED;
+					errStringID = com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_GENERALERROR;
 					break;
 				
 				case AbstractManager.TICKET_RC_SUCCESS:
@@ -584,11 +586,11 @@ namespace com.yahoo.go.app
 			bool flagSendContent = modeId == SET_CONTENT_MODE_REVIEW || modeId == SET_CONTENT_MODE_RATING_REVIEW;
 			
 			if (flagShowRating && flagSendContent)
-				m_titleBase = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_TITLE_RATE_REVIEW];
+				m_titleBase = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_SHOWID_RATING_COMMENT];
 			else if (flagShowRating)
-				m_titleBase = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_TITLE_RATE];
+				m_titleBase = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_SHOWID_RATING];
 			else
-				m_titleBase = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_TITLE_REVIEW];
+				m_titleBase = com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_SHOWID_COMMENT];
 			
 			com.yahoo.go.skinui.DropDownControl2 ratingDropDown = m_ratingDropdown.get() as com.yahoo.go.skinui.DropDownControl2;
 			com.yahoo.go.skinui.DropDownControl2 showIdDropDown = m_ratingShowIDDropdown.get() as com.yahoo.go.skinui.DropDownControl2;
@@ -606,8 +608,8 @@ namespace com.yahoo.go.app
 					System.Object[] rat1 = SearchManager2.createRatingPart("1", null, SEARCHMODE_PREFERENCES, true);
 					// Entries are built from 5 down to 1, which actionSendSetContent relies on
 					// when turning the selected index into a rating.
-					com.yahoo.go.skinui.FTIControl[] ratings = new com.yahoo.go.skinui.FTIControl[]{new com.yahoo.go.skinui.FTIControl((System.String) rat5[0], (com.yahoo.go.skinui.ImageHolder[]) rat5[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.ENABLE_SELECT), new com.yahoo.go.skinui.FTIControl((System.String) rat4[0], (com.yahoo.go.skinui.ImageHolder[]) rat4[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.ENABLE_SELECT), new com.yahoo.go.skinui.FTIControl((System.String) rat3[0], (com.yahoo.go.skinui.ImageHolder[]) rat3[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.ENABLE_SELECT), new com.yahoo.go.skinui.FTIControl((System.String) rat2[0], (com.yahoo.go.skinui.ImageHolder[]) rat2[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.ENABLE_SELECT), new com.yahoo.go.skinui.FTIControl((System.String) rat1[0], (com.yahoo.go.skinui.ImageHolder[]) rat1[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.ENABLE_SELECT)};
-					ratingDropDown = new com.yahoo.go.skinui.DropDownControl2(new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_RATING_SELECT_STARS], null, com.yahoo.go.skinui.DropDownControl2.headerFont, - 1, com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN), ratings);
+					com.yahoo.go.skinui.FTIControl[] ratings = new com.yahoo.go.skinui.FTIControl[]{new com.yahoo.go.skinui.FTIControl((System.String) rat5[0], (com.yahoo.go.skinui.ImageHolder[]) rat5[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.Component.FLAG_IS_COMMAND), new com.yahoo.go.skinui.FTIControl((System.String) rat4[0], (com.yahoo.go.skinui.ImageHolder[]) rat4[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.Component.FLAG_IS_COMMAND), new com.yahoo.go.skinui.FTIControl((System.String) rat3[0], (com.yahoo.go.skinui.ImageHolder[]) rat3[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.Component.FLAG_IS_COMMAND), new com.yahoo.go.skinui.FTIControl((System.String) rat2[0], (com.yahoo.go.skinui.ImageHolder[]) rat2[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.Component.FLAG_IS_COMMAND), new com.yahoo.go.skinui.FTIControl((System.String) rat1[0], (com.yahoo.go.skinui.ImageHolder[]) rat1[1], 0, - 1, com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.Component.FLAG_IS_COMMAND)};
+					ratingDropDown = new com.yahoo.go.skinui.DropDownControl2(new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_RATE_THIS_RESULT], null, com.yahoo.go.skinui.DropDownControl2.headerFont, - 1, com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN), ratings);
 					ratingDropDown.setCommandListener(this);
 					ratingDropDown.setActionId(ACTION_RATING_CHOOSE_STARS);
 					// Drop-downs are kept through weak references and rebuilt when collected, so
@@ -615,7 +617,7 @@ namespace com.yahoo.go.app
 					m_ratingDropdown = new com.yahoo.go.util.RallaLinWeakReference(ratingDropDown);
 				}
 				
-				l.addText(com.yahoo.go.util.Util.buildString(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_RATING_RATE_QUERY], new System.Object[]{SearchManager2.getValueForKey(SearchManager2.KEY_RATING_NAME, xc)}));
+				l.addText(com.yahoo.go.util.Util.buildString(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_YOUARERATING], new System.Object[]{SearchManager2.getValueForKey(SearchManager2.KEY_RATING_NAME, xc)}));
 				l.addChild(ratingDropDown);
 				l.addChild(new com.yahoo.go.skinui.SpacerControl());
 			}
@@ -624,18 +626,18 @@ namespace com.yahoo.go.app
 			{
 				// With no id set the first entry shows a single space, so the entry keeps its text
 				// line.
-				com.yahoo.go.skinui.FTIControl[] showIdControls = new com.yahoo.go.skinui.FTIControl[]{new com.yahoo.go.skinui.FTIControl(com.yahoo.go.net.YHttp.s_yid == null?" ":YHttp.s_yid, null, 0, - 1, com.yahoo.go.skinui.FTIControl.ENABLE_SELECT | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER), new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH2_RATING_IDENTITY_ANONYMOUS], null, 0, - 1, com.yahoo.go.skinui.FTIControl.ENABLE_SELECT | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER)};
-				showIdDropDown = new com.yahoo.go.skinui.DropDownControl2(new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH2_RATING_IDENTITY_ANONYMOUS], null, com.yahoo.go.skinui.DropDownControl2.headerFont, - 1, com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN), showIdControls);
+				com.yahoo.go.skinui.FTIControl[] showIdControls = new com.yahoo.go.skinui.FTIControl[]{new com.yahoo.go.skinui.FTIControl(com.yahoo.go.net.YHttp.s_yid == null?" ":YHttp.s_yid, null, 0, - 1, com.yahoo.go.skinui.Component.FLAG_IS_COMMAND | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER), new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_MYYAHOOID_DIALOG_TITLE_SHOWIDENTITY], null, 0, - 1, com.yahoo.go.skinui.Component.FLAG_IS_COMMAND | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN | com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER)};
+				showIdDropDown = new com.yahoo.go.skinui.DropDownControl2(new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_MYYAHOOID_DIALOG_TITLE_SHOWIDENTITY], null, com.yahoo.go.skinui.DropDownControl2.headerFont, - 1, com.yahoo.go.skinui.FTIControl.FLAG_IS_HEADER | com.yahoo.go.skinui.FTIControl.FLAG_PADDING_LEFT_ALIGN), showIdControls);
 				showIdDropDown.setCommandListener(this);
 				m_ratingShowIDDropdown = new com.yahoo.go.util.RallaLinWeakReference(showIdDropDown);
 			}
-			l.addText(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH2_RATING_IDENTITY]);
+			l.addText(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_YOURYID]);
 			l.addChild(showIdDropDown);
 			l.addChild(new com.yahoo.go.skinui.SpacerControl());
 			
 			if (flagSendContent)
 			{
-				com.yahoo.go.skinui.FTIControl submitComment = new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.SEARCH_RATING_ADD_COMMENT], null, 2, - 1, com.yahoo.go.skinui.FTIControl.ENABLE_SELECT);
+				com.yahoo.go.skinui.FTIControl submitComment = new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.MTI_IDX_GTRKEY_RESULTS_OPTIONALLY_COMMENT], null, 2, - 1, com.yahoo.go.skinui.Component.FLAG_IS_COMMAND);
 				submitComment.setActionId(ACTION_RATING_ADD_COMMENT);
 				com.yahoo.go.skinui.FTIControl commentField = new com.yahoo.go.skinui.FTIControl(initialRating, null, 0, - 1, 0);
 				l.addChild(submitComment);
@@ -885,7 +887,7 @@ namespace com.yahoo.go.app
 			text.append("\u001Bi:0\u001B");
 			text.append(itemText);
 			
-			int flags = (flagAsLink ? com.yahoo.go.skinui.FTIControl.ENABLE_SELECT : 0) | STATEFLAG_SHOW_ONESEARCH_WITHOUT_SHORTCUT;
+			int flags = (flagAsLink ? com.yahoo.go.skinui.Component.FLAG_IS_COMMAND : 0) | STATEFLAG_SHOW_ONESEARCH_WITHOUT_SHORTCUT;
 			com.yahoo.go.skinui.FTIControl fti = new com.yahoo.go.skinui.FTIControl(text.ToString(), images, itemFont, backColor, flags);
 			fti.setVerticalAlignment(3);
 			return fti;

@@ -706,7 +706,7 @@ namespace com.yahoo.go.app {
 		private Layout createLayoutSetContentOptions(object[] link) {
 			Layout l = new Layout();
 			l.enableScrolling(false);
-			l.setStyle(Layout.STYLE_SELECTION_LIST);
+			l.setStyle(Layout.STYLE_CONTROLCENTER);
 			initializeIcons();
 
 			Vector urlParams = (Vector)link[6];
@@ -752,7 +752,7 @@ namespace com.yahoo.go.app {
 		private Layout createLayoutAddWatchlist(Vector params_Renamed, Vector options) {
 			Layout l = new Layout();
 			l.enableScrolling(false);
-			l.setStyle(Layout.STYLE_SELECTION_LIST);
+			l.setStyle(Layout.STYLE_CONTROLCENTER);
 			initializeIcons();
 
 			l.addChild(new FTIControl(Str.t[ADDWATCH_TITLE], null, 0, -1, 0));

@@ -190,7 +190,7 @@ namespace com.yahoo.go.app {
         
         private com.yahoo.go.skinui.Layout createLayoutError() {
             com.yahoo.go.skinui.Layout l = new com.yahoo.go.skinui.Layout();
-            l.addText(com.yahoo.go.util.Util.buildString(com.yahoo.go.skinui.Str.t[296], null));
+            l.addText(com.yahoo.go.util.Util.buildString(com.yahoo.go.skinui.Str.t[296]));
             l.setLayoutListener(this);
             l.setCommandListener(this);
             l.setCommands(id2cmd(new int[]{CID_BACK}));

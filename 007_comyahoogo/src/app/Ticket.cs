@@ -38,6 +38,8 @@ namespace com.yahoo.go.app
 		// a job handled on its own at once (legacy request); cleared, it joins a multi-service
 		// envelope (AdManager calls this flag TICKET_FLAG_SYNCH)
 		public const int TICKET_FLAG_START_IMMEDIATELY = USE_LEGACY_API;
+		// the search code's "no error message" flag: no ticket of this version carries one
+		public const int TF_NO_ERRORMSG = 0;
 		// result status (resultStatus) as the AbstractManager.TICKET_RC_* codes; 7 sends the user
 		// to the login (WorkerThread.TicketReturn)
 		public const int DONE = AbstractManager.TICKET_RC_SUCCESS;

@@ -2018,7 +2018,7 @@ namespace com.yahoo.go.app
 		{
 			Vector widgets = new Vector();
 			if (LocalManager.isEnabled()
-					|| RallaLin.s_localPanelUserSettings == 1)
+					|| RallaLin.s_localPanelUserSettings == RallaLinSettingVector.LOCAL_PANEL_ENABLED)
 			{
 				object[] LocalWidget = new object[ARRAY_LENGTH_WIDGET];
 				LocalWidget[IDX_WIDGET_ID] = "rallalin-local";
@@ -2079,7 +2079,7 @@ namespace com.yahoo.go.app
 			
 			object[] FlickrWidget = new object[ARRAY_LENGTH_WIDGET];
 			FlickrWidget[IDX_WIDGET_ID] = "rallalin-flickr";
-			FlickrWidget[IDX_WIDGET_NAME] = "Flickr";
+			FlickrWidget[IDX_WIDGET_NAME] = Str.t[Str.LBL_FLICKR];
 			FlickrWidget[IDX_WIDGET_ICON] = "yicon://image/flickr";
 			FlickrWidget[IDX_WIDGET_IS_CAROUSEL] = Boolean.TRUE;
 			widgets.addElement(FlickrWidget);

@@ -80,6 +80,13 @@ namespace com.yahoo.go.skinui
 			m_boundSK = boundSK;
 		}
 		
+		/// <summary>
+		/// The form PanelController calls; m_boundSK stays at SK_DEFAULT.
+		/// </summary>
+		public CommandEx(System.String label, int commandType, int priority):base(label, commandType, priority)
+		{
+		}
+		
 		public CommandEx(Command cmd, int boundSK):base(cmd.getLabel(), cmd.getCommandType(), cmd.getPriority())
 		{
 			m_boundSK = boundSK;

@@ -46,7 +46,7 @@ namespace com.yahoo.go.skinui
 		public const int STYLE_POPUP_DROPDOWN = 8;
 		// Popups dim the screen behind them.
 		public const int STYLE_POPUP = STYLE_DIM_SCREEN_BACKGROUND;
-		public const int STYLE_CONTROLCENTER = STYLE_DIM_SCREEN_BACKGROUND;
+		public const int STYLE_CONTROLCENTER = STYLE_SELECTION_LIST; // the option lists of the search screens
 		public const int STYLE_BACKGROUND = STYLE_DIM_SCREEN_BACKGROUND;
 		public const int STYLE_NO_BACKGROUND = 0;
 		private const int s_actionIDCommandButton = -2097186718;

@@ -232,6 +232,17 @@ namespace com.yahoo.go.util
 			  return retStr;
 		 }
 
+		 // the forms some callers use: no data, or two values
+		 public static string buildString(string @base)
+		 {
+			  return buildString(@base, null);
+		 }
+
+		 public static string buildString(string @base, object data1, object data2)
+		 {
+			  return buildString(@base, new object[] {data1, data2});
+		 }
+
 		 public static string buildStringOLDFormat(string @base, object[] data)
 		 {
 			  if (@base == null)
