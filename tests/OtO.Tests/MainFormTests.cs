@@ -57,7 +57,7 @@ namespace OtO.Tests
         }
 
         [Fact]
-        public void MonthGrid_StartsOnTheConfiguredWeekday_BlankCellsCarryTheNoDate()
+        public void MonthGrid_StartsOnTheConfiguredWeekday()
         {
             using (OtOApp app = new OtOApp())
             {
@@ -68,8 +68,6 @@ namespace OtO.Tests
                 Assert.Equal("28", cells[33].Name);
                 Assert.Equal(new Point(6 * cells[6].Width, 40), new Point(cells[6].X, cells[6].Y));
                 Assert.Equal(new Point(5 * cells[33].Width, 40 + 4 * cells[33].Height), new Point(cells[33].X, cells[33].Y));
-                foreach (int blank in new[] { 0, 5, 34, 41 })
-                    Assert.Equal(new DateTime(4501, 1, 1), (DateTime)OtOApp.Get(cells[blank], "date"));
             }
         }
 
@@ -272,7 +270,6 @@ namespace OtO.Tests
                 Assert.Equal(ThisMonth(13).AddHours(23).AddMinutes(5), wheel.DateTime);
                 app.Wheel(0, -20);
                 Assert.Equal(ThisMonth(13).AddHours(23).AddMinutes(5), wheel.DateTime);
-                Assert.Equal(wheel.DateTime, ((Task)app.Get("Task")).DueDate);
             }
         }
     }

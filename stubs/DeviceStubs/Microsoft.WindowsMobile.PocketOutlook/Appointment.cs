@@ -1,6 +1,6 @@
 // Stands in for Microsoft.WindowsMobile.PocketOutlook.Appointment, AppointmentFolder and
-// AppointmentCollection (Windows Mobile 5 SDK): a Pocket Outlook appointment and the calendar
-// folder, kept by OutlookStore. A new appointment starts at the next whole hour, lasts one hour
+// AppointmentCollection: a Pocket Outlook appointment and the calendar folder, kept by
+// OutlookStore. A new appointment starts at the next whole hour, lasts one hour
 // and reminds 15 minutes before it starts.
 using System;
 
@@ -20,11 +20,6 @@ namespace Microsoft.WindowsMobile.PocketOutlook
             DateTime now = DateTime.Now;
             _start = new DateTime(now.Year, now.Month, now.Day, now.Hour, 0, 0).AddHours(1);
             _end = _start.AddHours(1);
-        }
-
-        public ItemId ItemId
-        {
-            get { return _itemId; }
         }
 
         public string Subject

@@ -1,7 +1,7 @@
-// Stands in for Microsoft.WindowsMobile.PocketOutlook.OutlookSession (Windows Mobile 5 SDK): a
-// session on the device's Pocket Outlook store, here the tasks and appointments part. Opening a
-// session reads the store again from the file named by WINCE_OUTLOOK (see OutlookStore.cs), so it
-// sees what an earlier session saved. (partial: the contacts part is in OutlookSession.Contacts.cs.)
+// Stands in for Microsoft.WindowsMobile.PocketOutlook.OutlookSession: a session on the
+// device's Pocket Outlook store, here the tasks and appointments part. Opening a session reads
+// the store again from the file named by WINCE_OUTLOOK (see OutlookStore.cs), so it sees what an
+// earlier session saved. (partial: the contacts part is in OutlookSession.Contacts.cs.)
 using System;
 
 namespace Microsoft.WindowsMobile.PocketOutlook

@@ -86,7 +86,7 @@ namespace Microsoft.WindowsMobile.PocketOutlook
                 }
                 foreach (Appointment a in Appointments)
                 {
-                    XmlElement e = Element(root, "Appointment", a.ItemId);
+                    XmlElement e = Element(root, "Appointment", a._itemId);
                     e.SetAttribute("subject", a.Subject);
                     e.SetAttribute("location", a.Location);
                     e.SetAttribute("start", WriteDate(a.Start));

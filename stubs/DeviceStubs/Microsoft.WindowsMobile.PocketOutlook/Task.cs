@@ -1,5 +1,5 @@
-// Stands in for Microsoft.WindowsMobile.PocketOutlook.Task, TaskFolder and TaskCollection
-// (Windows Mobile 5 SDK): a Pocket Outlook task and the tasks folder, kept by OutlookStore.
+// Stands in for Microsoft.WindowsMobile.PocketOutlook.Task, TaskFolder and TaskCollection: a
+// Pocket Outlook task and the tasks folder, kept by OutlookStore.
 // As on the device, an unset date reads 4501-01-01 and an unset string reads "".
 using System;
 using System.Collections;
@@ -65,18 +65,12 @@ namespace Microsoft.WindowsMobile.PocketOutlook
         }
 
         /// <summary>
-        /// Writes the task's properties to the store; a task not yet stored is added.
+        /// Writes the task's properties to the stored task with its ItemId.
         /// </summary>
         public void Update()
         {
             OutlookStore.Load();
-            Task stored = TaskCollection.Find(_itemId);
-            if (stored == null)
-            {
-                TaskCollection.Store(this);
-                return;
-            }
-            CopyTo(stored);
+            CopyTo(TaskCollection.Find(_itemId));
             OutlookStore.Save();
         }
 
@@ -116,8 +110,6 @@ namespace Microsoft.WindowsMobile.PocketOutlook
         public void Sort(string property, bool descending)
         {
             PropertyInfo p = typeof(Task).GetProperty(property);
-            if (p == null)
-                throw new ArgumentException("Task has no property " + property + ".", "property");
             lock (OutlookStore.Tasks)
             {
                 Func<Task, IComparable> key = t => (IComparable)p.GetValue(t, null);
