@@ -23,7 +23,6 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
-#include <sys/syscall.h>
 #include <time.h>
 #include <unistd.h>
 
@@ -317,14 +316,6 @@ WINCE_EXPORT DWORD WaitForSingleObject(void *hHandle, DWORD dwMilliseconds)
 	return wait_events(1, &hHandle, dwMilliseconds);
 }
 
-/* bWaitAll must be FALSE, as on Windows CE. */
-WINCE_EXPORT DWORD WaitForMultipleObjects(DWORD nCount, void **lpHandles, BOOL bWaitAll, DWORD dwMilliseconds)
-{
-	if (bWaitAll)
-		return WAIT_FAILED;
-	return wait_events(nCount, lpHandles, dwMilliseconds);
-}
-
 /* On the device this thread watches power notifications and tells the timers after a resume.
    There are no power notifications here: it waits for its stop event and ends. */
 WINCE_EXPORT DWORD PowerNotificationThread(void *hStopNotifyEvent)
@@ -333,19 +324,7 @@ WINCE_EXPORT DWORD PowerNotificationThread(void *hStopNotifyEvent)
 	return 0;
 }
 
-/* ---- threads, timing, process ---- */
-
-WINCE_EXPORT int SysGetCurrentThreadId(void)
-{
-	return (int) syscall(SYS_gettid);
-}
-
-WINCE_EXPORT BOOL CeSetThreadQuantum(void *hThread, DWORD dwTime)
-{
-	(void) hThread;
-	(void) dwTime;
-	return TRUE;
-}
+/* ---- timing, process ---- */
 
 /* The counter runs in microseconds. */
 WINCE_EXPORT BOOL QueryPerformanceFrequency(int64_t *lpFrequency)
@@ -467,21 +446,12 @@ WINCE_EXPORT BOOL SipGetInfo(SIPINFO *info)
 	return TRUE;
 }
 
-WINCE_EXPORT BOOL SipSetInfo(SIPINFO *info)
-{
-	if (info == NULL || info->cbSize < sizeof(SIPINFO))
-		return FALSE;
-	sip_on = (info->fdwFlags & SIPF_ON) != 0;
-	sip_top = info->rcSipRect.top;
-	return TRUE;
-}
-
 WINCE_EXPORT void SetSipPosition(int32_t top)
 {
 	sip_top = top;
 }
 
-/* One input context per window; its open status is kept. */
+/* One input context for every window. */
 static int imm_open;
 
 WINCE_EXPORT void *ImmGetContext(void *hWnd)
@@ -503,11 +473,6 @@ WINCE_EXPORT BOOL ImmSetOpenStatus(void *hIMC, BOOL flag)
 	return TRUE;
 }
 
-WINCE_EXPORT BOOL ImmGetOpenStatus(void *hIMC)
-{
-	return hIMC == (void *) &imm_open && imm_open;
-}
-
 /* No IME here takes private escapes: 0 (not supported). */
 WINCE_EXPORT DWORD ImmEscape(void *hKL, void *hIMC, DWORD uEscape, void *lpData)
 {
@@ -524,7 +489,7 @@ WINCE_EXPORT void SetNumericInput(int bNumeric)
 	(void) bNumeric;
 }
 
-/* The edit style of the device's "TW widget" skin: nothing to style here. */
+/* The device's own edit style for widgets: nothing to style here. */
 WINCE_EXPORT void SetTWWidjetStyleEdit(BOOL bSet)
 {
 	(void) bSet;
@@ -603,19 +568,14 @@ WINCE_EXPORT void SHSendBackToFocusWindowEx(DWORD uMsg, DWORD wp, int lp)
 	(void) lp;
 }
 
-/* The device's native edit tweaks (arrow keys to the display's window, a simple multiline edit,
-   native edit support in a form): the managed edit here needs none of them. */
+/* The device's native edit tweaks (arrow keys to the display's window, native edit support in a
+   form): the managed edit here needs none of them. */
 WINCE_EXPORT int MakeWindowSendArrowsToHwnd(void *hWnd, void *hNotify, DWORD msg)
 {
 	(void) hWnd;
 	(void) hNotify;
 	(void) msg;
 	return 1;
-}
-
-WINCE_EXPORT void FindEditAndMakeSimpleMultiline(void *hParent)
-{
-	(void) hParent;
 }
 
 WINCE_EXPORT void MakeFormSupportNativeEdit(void *hForm)

@@ -4,9 +4,9 @@
  * MoveWindow, ShowWindow, GetWindowRect, FindWindowW, PostMessage, SendMessage, GetWindowText,
  * SetWindowText, GetWindowTextLengthW, CreateWindowExW; aygshell.dll's SHFindMenuBar,
  * SHFullScreen, SHSetNavBarText; the device-side Interop.dll's SubclassDisplay and
- * IsWindowDisplayed. The windows are the Windows Forms controls of this process: every call is
+ * IsWindowDisplayed. The windows are the Windows Forms controls of this process: the calls are
  * forwarded to WinCE.Native.Windows in DeviceStubs, which says how handles map to controls.
- * Text arrives as UTF-8 char* (no CharSet), except FindWindowW's (CharSet.Unicode, WCHAR*).
+ * Text arrives as UTF-8 char* (no CharSet).
  */
 #include "wince.h"
 
@@ -104,11 +104,13 @@ WINCE_EXPORT BOOL GetWindowRect(void *hWnd, int32_t *lpRect)
 	return call_int("GetWindowRect", 2, args);
 }
 
+/* The windows asked for by class are the device shell's (taskbar, input panel button): there are
+   none here. */
 WINCE_EXPORT void *FindWindowW(const WCHAR *lpClassName, const WCHAR *lpWindowName)
 {
-	intptr_t cls = (intptr_t) lpClassName, name = (intptr_t) lpWindowName;
-	void *args[] = { &cls, &name };
-	return (void *) call_ptr("FindWindow", 2, args);
+	(void) lpClassName;
+	(void) lpWindowName;
+	return NULL;
 }
 
 WINCE_EXPORT BOOL PostMessage(void *hWnd, int msg, DWORD wParam, DWORD lParam)

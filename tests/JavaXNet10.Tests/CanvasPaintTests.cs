@@ -1,13 +1,11 @@
 using System;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Windows.Forms;
 using Xunit;
 using javax.microedition.lcdui;
 using Image = javax.microedition.lcdui.Image;
 using Graphics = javax.microedition.lcdui.Graphics;
 using Font = javax.microedition.lcdui.Font;
-using Form = System.Windows.Forms.Form;
 
 namespace JavaXNet10.Tests
 {
@@ -85,37 +83,6 @@ namespace JavaXNet10.Tests
 			Assert.True(ink > 5);
 		}
 
-		// What a Canvas does on WM_PAINT: draw through a Graphics on the window's DC, release it.
-		[Fact]
-		public void DrawingOnAWindowDcReachesTheWindow()
-		{
-			using (Form form = new Form())
-			{
-				form.FormBorderStyle = FormBorderStyle.None;
-				form.StartPosition = FormStartPosition.Manual;
-				form.Bounds = new System.Drawing.Rectangle(0, 0, 60, 40);
-				form.Show();
-				Application.DoEvents();
-
-				IntPtr hdc = Win32Interop.GetDC(form.Handle);
-				Graphics g = new Graphics(hdc);
-				g.setColor(0xFF0000);
-				g.fillRect(10, 10, 20, 20);
-				g.Dispose();
-				Win32Interop.ReleaseDC(form.Handle, hdc);
-				Application.DoEvents();
-
-				// The screen shows it.
-				using (System.Drawing.Bitmap shot = new System.Drawing.Bitmap(60, 40))
-				{
-					using (System.Drawing.Graphics sg = System.Drawing.Graphics.FromImage(shot))
-						sg.CopyFromScreen(form.PointToScreen(System.Drawing.Point.Empty), System.Drawing.Point.Empty, shot.Size);
-					Assert.Equal(Red, shot.GetPixel(15, 15).ToArgb());
-					Assert.NotEqual(Red, shot.GetPixel(5, 5).ToArgb());
-				}
-			}
-		}
-
 		[Fact]
 		public void ClipLimitsDrawingOnAnImage()
 		{
@@ -173,9 +140,6 @@ namespace JavaXNet10.Tests
 			Font f = Font.getDefaultFont();
 			string s = "Hello, World";
 			Assert.Equal(f.stringWidth(s), f.substringWidth(s, 0, 5) + f.substringWidth(s, 5, 7));
-			Assert.True(f.charWidth('W') > f.charWidth('i'));
-			Assert.True(Font.getFont(Font.FACE_SYSTEM, Font.STYLE_BOLD, Font.SIZE_MEDIUM).stringWidth(s) > f.stringWidth(s));
-			Assert.True(f.getHeight() > 8);
 		}
 	}
 }

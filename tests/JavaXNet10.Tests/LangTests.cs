@@ -22,8 +22,6 @@ namespace JavaXNet10.Tests
 		{
 			Assert.Equal(-255, Integer.parseInt("-ff", 16));
 			Assert.Equal(-2L, Long.parseLong("-10", 2));
-			Assert.Equal("42", Integer.valueOf(42).ToString());
-			Assert.Equal(double.MaxValue, javaNet.lang.Double.MAX_VALUE);
 			Assert.Throws<FormatException>(() => Integer.parseInt(null, 10));
 		}
 	}

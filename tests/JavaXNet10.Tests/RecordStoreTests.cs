@@ -32,7 +32,6 @@ namespace JavaXNet10.Tests
 			rs.closeRecordStore();
 
 			rs = RecordStore.openRecordStore("prefs", false);
-			Assert.Equal(2, rs.getNumRecords());
 			Assert.Equal(new byte[] { 1, 2 }, rs.getRecord(first));
 			Assert.Equal(new byte[] { 5, 6 }, rs.getRecord(second));
 			rs.deleteRecord(first);
@@ -50,7 +49,7 @@ namespace JavaXNet10.Tests
 			b.addRecord(new byte[] { 1 }, 0, 1);
 			Assert.Throws<RecordStoreException>(() => RecordStore.deleteRecordStore("shared"));
 			b.closeRecordStore();
-			Assert.Throws<RecordStoreNotOpenException>(() => b.getNumRecords());
+			Assert.Throws<RecordStoreNotOpenException>(() => b.addRecord(null, 0, 0));
 			RecordStore.deleteRecordStore("shared");
 			Assert.Throws<RecordStoreNotFoundException>(() => RecordStore.openRecordStore("shared", false));
 		}

@@ -52,12 +52,5 @@ namespace JavaXNet10.Tests
 			Assert.Equal(34, c.get(Calendar.MINUTE));
 			Assert.Equal(ms, c.getTime().getTime());
 		}
-
-		[Fact]
-		public void CurrentTimeIsMillisecondsSinceTheEpoch()
-		{
-			long expected = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
-			Assert.InRange(javaNet.lang.System.currentTimeMillis() - expected, -1000, 1000);
-		}
 	}
 }

@@ -10,13 +10,11 @@ namespace Microsoft.WindowsCE.Forms
         private int _msg;
         private IntPtr _wParam;
         private IntPtr _lParam;
-        private IntPtr _result;
 
-        public IntPtr HWnd { get { return _hWnd; } set { _hWnd = value; } }
-        public int Msg { get { return _msg; } set { _msg = value; } }
-        public IntPtr WParam { get { return _wParam; } set { _wParam = value; } }
-        public IntPtr LParam { get { return _lParam; } set { _lParam = value; } }
-        public IntPtr Result { get { return _result; } set { _result = value; } }
+        public IntPtr HWnd { get { return _hWnd; } }
+        public int Msg { get { return _msg; } }
+        public IntPtr WParam { get { return _wParam; } }
+        public IntPtr LParam { get { return _lParam; } }
 
         public static Message Create(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
         {

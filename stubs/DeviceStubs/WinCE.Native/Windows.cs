@@ -1,6 +1,6 @@
 // Stand-in for coredll.dll's window calls on a Windows CE device (GetFocus, SetFocus, GetCapture,
 // GetParent, IsWindow, InvalidateRect, UpdateWindow, MoveWindow, ShowWindow, GetWindowRect,
-// FindWindowW, PostMessage, SendMessage, Get/SetWindowText, CreateWindowExW), aygshell.dll's
+// PostMessage, SendMessage, Get/SetWindowText, CreateWindowExW), aygshell.dll's
 // SHSetNavBarText and the device-side Interop.dll's SubclassDisplay and IsWindowDisplayed, acting
 // on the Windows Forms controls of this process. stubs/native/javax_win.c forwards those calls here.
 //
@@ -42,7 +42,6 @@ namespace WinCE.Native
 		const int ES_AUTOHSCROLL = 0x0080;
 		const int ES_WANTRETURN = 0x1000;
 		const int SW_HIDE = 0;
-		const int SW_MINIMIZE = 6;
 
 		// A handle GetFocus gave out to a window's constructor: the next form to open.
 		class Pending
@@ -411,16 +410,7 @@ namespace WinCE.Native
 			if (c == null)
 				return 0;
 			bool was = c.Visible;
-			OnUi(c, delegate
-			{
-				Form f = c as Form;
-				if (cmd == SW_HIDE)
-					c.Visible = false;
-				else if (cmd == SW_MINIMIZE && f != null)
-					f.WindowState = FormWindowState.Minimized;
-				else
-					c.Visible = true;
-			});
+			OnUi(c, delegate { c.Visible = cmd != SW_HIDE; });
 			return was ? 1 : 0;
 		}
 
@@ -445,19 +435,6 @@ namespace WinCE.Native
 			Marshal.WriteInt32(rect, 8, r.Right);
 			Marshal.WriteInt32(rect, 12, r.Bottom);
 			return 1;
-		}
-
-		// className, windowName: UTF-16. The window classes of the device's shell (taskbar, input
-		// panel button...) do not exist here; a top-level form is found by its title.
-		public static IntPtr FindWindow(IntPtr className, IntPtr windowName)
-		{
-			if (className != IntPtr.Zero || windowName == IntPtr.Zero)
-				return IntPtr.Zero;
-			string title = Marshal.PtrToStringUni(windowName);
-			foreach (Form f in OpenForms())
-				if (f.Text == title)
-					return HandleOf(f);
-			return IntPtr.Zero;
 		}
 
 		// Whether hwnd is a Microsoft.WindowsCE.Forms.MessageWindow (its table of windows).

@@ -135,10 +135,5 @@ namespace javaNet.io
 		{
 			get { return _stream; }
 		}
-
-		public static explicit operator Stream(InputStreamWrapper stream)
-		{
-			return stream._stream;
-		}
 	}
 }

@@ -139,15 +139,6 @@ namespace javax.microedition.rms
             }
         }
 
-        public int getNumRecords()
-        {
-            lock (this)
-            {
-                checkOpen();
-                return _records.Count;
-            }
-        }
-
         private void checkOpen()
         {
             if (_openCount <= 0)

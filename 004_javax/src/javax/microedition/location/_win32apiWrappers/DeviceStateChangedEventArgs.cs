@@ -3,7 +3,7 @@ using System;
 namespace javax.microedition.location._win32apiWrappers
 {
     /// <summary>
-    /// Carries the new state of a GPS device state change.
+    /// The event data of a GPS device state change (nothing here reads it).
     /// </summary>
     public class DeviceStateChangedEventArgs : EventArgs
     {

@@ -3,7 +3,7 @@ using System;
 namespace javax.microedition.location._win32apiWrappers
 {
     /// <summary>
-    /// Carries the new reading of a location change.
+    /// The event data of a location change (nothing here reads it).
     /// </summary>
     public class LocationChangedEventArgs : EventArgs
     {

@@ -2,6 +2,7 @@ using System;
 
 using javaNet.io;
 using JavaXNet10;
+using ConvertUtils = JavaXNet10.ConvertUtils;
 
 namespace javax.microedition.pim.implementation
 {
@@ -26,7 +27,7 @@ namespace javax.microedition.pim.implementation
         {
             if (PIM.CONTACT_LIST != pimListType)
             {
-                throw new JavaXNet10.ConvertUtils.NotEmplementedException();
+                throw new ConvertUtils.NotEmplementedException();
             }
 
             // Without a name, the list named "Contacts" is opened.
@@ -46,22 +47,22 @@ namespace javax.microedition.pim.implementation
                 return new ContactListImpl(pimListType, name, mode);
             }
 
-            throw new JavaXNet10.ConvertUtils.NotEmplementedException();
+            throw new ConvertUtils.NotEmplementedException();
         }
 
         public override string[] listPIMLists(int pimListType)
         {
-            throw new JavaXNet10.ConvertUtils.NotEmplementedException();
+            throw new ConvertUtils.NotEmplementedException();
         }
 
         public override PIMItem[] fromSerialFormat(javaNet.io.InputStream istream, string enc)
         {
-            throw new JavaXNet10.ConvertUtils.NotEmplementedException();
+            throw new ConvertUtils.NotEmplementedException();
         }
 
         public override void toSerialFormat(PIMItem item, OutputStream os, string enc, string dataFormat)
         {
-            throw new JavaXNet10.ConvertUtils.NotEmplementedException();
+            throw new ConvertUtils.NotEmplementedException();
         }
 
         public override string[] supportedSerialFormats(int pimListType)

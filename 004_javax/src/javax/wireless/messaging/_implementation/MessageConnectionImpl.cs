@@ -2,6 +2,7 @@ using javaNet.io;
 using javaNet.lang;
 using javax.microedition.io;
 using JavaXNet10;
+using ConvertUtils = JavaXNet10.ConvertUtils;
 
 namespace javax.wireless.messaging._implementation
 {
@@ -29,12 +30,12 @@ namespace javax.wireless.messaging._implementation
 
         public override int numberOfSegments(Message msg)
         {
-            throw new JavaXNet10.ConvertUtils.NotEmplementedException();
+            throw new ConvertUtils.NotEmplementedException();
         }
 
         public override Message receive()
         {
-            throw new JavaXNet10.ConvertUtils.NotEmplementedException();
+            throw new ConvertUtils.NotEmplementedException();
         }
 
         public override void send(Message msg)
@@ -57,7 +58,7 @@ namespace javax.wireless.messaging._implementation
 
         public override void setMessageListener(MessageListener l)
         {
-            throw new JavaXNet10.ConvertUtils.NotEmplementedException();
+            throw new ConvertUtils.NotEmplementedException();
         }
 
         public override void close()
