@@ -6,6 +6,7 @@ using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using HBSetup;
 using Microsoft.Win32;
+using Tests.Shared;
 using Xunit;
 
 // The forms share a static key list and the registry, so the tests run one at a time.
@@ -25,15 +26,9 @@ namespace HBSetup.Tests
 
 		static Device()
 		{
-			// Mono reads HOME (HKCU at $HOME/.mono/registry) only when the process starts, so the
-			// stores themselves are pointed at the sandbox before any key is opened.
 			string hklm = Path.Combine(root, "hklm");
 			string home = Path.Combine(root, "home");
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", hklm);
-			Environment.SetEnvironmentVariable("HOME", home);
-			Type handler = typeof(Registry).Assembly.GetType("Microsoft.Win32.KeyHandler", true);
-			handler.GetField("machine_store", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, hklm);
-			handler.GetField("user_store", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Path.Combine(home, ".mono/registry"));
+			RegistrySandbox.Use(hklm, home);
 			Registry.CurrentUser.CreateSubKey("Software\\HButton").Close();
 			Registry.LocalMachine.CreateSubKey("Software\\Microsoft\\Shell\\Keys").Close();
 			if (!Directory.Exists(Path.Combine(home, ".mono/registry/CurrentUser/software/hbutton"))

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using System.Reflection;
 using Microsoft.Win32;
+using Tests.Shared;
 using Xunit;
 
 // The forms share the registry and the call log, so the tests run one at a time.
@@ -19,17 +19,11 @@ namespace PPC6700hack.Tests
 
 		static Device()
 		{
-			// Mono reads HOME (HKCU at $HOME/.mono/registry) only when the process starts, so the
-			// stores themselves are pointed at the sandbox before any key is opened.
 			string hklm = Path.Combine(root, "hklm");
 			string home = Path.Combine(root, "home");
 			Directory.CreateDirectory(root);
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", hklm);
-			Environment.SetEnvironmentVariable("HOME", home);
+			RegistrySandbox.Use(hklm, home);
 			Environment.SetEnvironmentVariable("WINCE_LOG", Log);
-			Type handler = typeof(Registry).Assembly.GetType("Microsoft.Win32.KeyHandler", true);
-			handler.GetField("machine_store", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, hklm);
-			handler.GetField("user_store", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Path.Combine(home, ".mono/registry"));
 			Registry.LocalMachine.CreateSubKey("Sandbox").Close();
 			Registry.CurrentUser.CreateSubKey("Sandbox").Close();
 			if (!Directory.Exists(Path.Combine(hklm, "LocalMachine/sandbox"))
