@@ -142,18 +142,13 @@ namespace com.yahoo.go.app
 			StorageManager.storeDataObject_NE(RMS_VITALITY_TIMESTAMP, new Long(javaNet.lang.System.currentTimeMillis()), 0);
 		}
 
+		// The contacts come with the address-book sync: this manager sends no request of its own.
 		public override void startQuery(int type, WbxmlSerializer serializer)
 		{
-			serializer.startTag(11520);
-			serializer.attribute(2305, "" + id++);
-			serializer.attribute(2309, timestamp);
-			serializer.attribute(2304, type);
 		}
 
 		public override void startCommand(int type, WbxmlSerializer serializer)
 		{
-			serializer.startTag(11523);
-			serializer.attribute(2304, type);
 		}
 
 		public override void processJob(Ticket ticket, YHttp http, WbxmlSerializer serializer, WbxmlParser parser, int job, object[] params_Renamed)
