@@ -2797,6 +2797,10 @@ namespace com.yahoo.go.app {
 							timeout = timeout / 2; //retry with a shorter timeout
 						}
 					}
+					if (!succeeded)
+					{
+						resultId = null; // the local id was only the name to store the file under
+					}
 					Runtime.getRuntime().gc();
 
 				}
@@ -4408,7 +4412,6 @@ namespace com.yahoo.go.app {
 			{
 				serviceSerializer.stringTag(2597, ownerID);
 			}
-			serviceSerializer.endTag();
 			serviceSerializer.endTag();
 			serviceSerializer.endDocument();
 		}

@@ -69,7 +69,7 @@ namespace app
 
 			// A missing favourite flag leaves the photo shown as not favourited.
 			if (reply[12] != null)
-				favorited = (((javaNet.lang.Integer)reply[12]).intValue() == 0 ? false : true);
+				favorited = !"0".Equals(reply[12].ToString()); // a page entry holds the flag as text, the details as a number
 			
 			if (reply[8] != null)
 				commentCount = ((javaNet.lang.Integer) reply[8]).intValue();
