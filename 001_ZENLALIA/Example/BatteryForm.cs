@@ -45,9 +45,6 @@ namespace ZENLALIA.Example
 			// The current is negative while the battery discharges; the chart's scale grows
 			// from 0 upward, so the drain is plotted as a positive number.
 			chart.addData(-Current.getCurrentBatteryUsage());
-			// Under Mono the Graphics the chart keeps from its constructor was made at size 0 and
-			// stays clipped to it, so the new segment it draws directly does not show: repaint.
-			chart.Invalidate();
 		}
 
 		[STAThread]

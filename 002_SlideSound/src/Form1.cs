@@ -81,7 +81,7 @@ namespace SlideSound {
 						slideInApp = TextBox1.Text;
 						break;
 				}
-				Button2.Enabled = false;
+				TextBox1.Text = OpenFileDialog1.FileName;
 			}
 		}
 

@@ -131,6 +131,7 @@ namespace HBSetup
 			// 
 			// cbApp
 			// 
+			this.cbApp.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.cbApp.Location = new System.Drawing.Point(16, 243);
 			this.cbApp.Name = "cbApp";
 			this.cbApp.Size = new System.Drawing.Size(149, 22);

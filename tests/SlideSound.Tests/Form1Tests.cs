@@ -145,7 +145,6 @@ namespace SlideSound.Tests
 					Assert.Equal(wav, f.TextBox1.Text);
 					Assert.Equal(wav, Stored("SlideIn"));
 					Assert.Equal(wav, Form1.slideInSound);
-					Assert.False(f.Button2.Enabled);
 				});
 		}
 

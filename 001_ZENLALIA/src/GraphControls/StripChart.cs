@@ -57,7 +57,7 @@ namespace ZENLALIA.GraphControls
 			m_addDataEventHandler = new System.EventHandler(
 				m_delegateAddData.Invoke);
 
-			// This Graphics is kept for the control's lifetime. _addData uses it to draw new
+			// This Graphics is kept until the control is resized. _addData uses it to draw new
 			// segments outside OnPaint.
 			m_graphics = this.CreateGraphics();
 			currentXMax = this.xMax;
@@ -74,6 +74,14 @@ namespace ZENLALIA.GraphControls
 
 		private void InitializeComponent()
 		{
+		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			// Under Mono a Graphics from CreateGraphics() stays clipped to the size the control had
+			// when it was made, so it is made again at the new size.
+			m_graphics = this.CreateGraphics();
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
