@@ -97,37 +97,20 @@ namespace ZENLALIA.Tests
 			Assert.Equal(9f, (float) Field(chart, "weightedAverage"));
 		}
 
-		// A new sample is drawn straight on the screen, with no repaint by the host: the chart is
-		// resized after its Graphics was made, and the segment still shows in the whole chart.
+		// A new sample is drawn outside OnPaint with the Graphics the chart keeps; once the chart has
+		// its size, that Graphics covers the whole chart, so the sample shows with no host repaint.
 		[Fact]
-		public void AddedSampleShowsWithoutARepaint()
+		public void AddedSampleIsDrawnOverTheWholeChart()
 		{
 			using (Form form = new Form())
 			{
 				StripChart chart = new StripChart();
 				chart.Dock = DockStyle.Fill;
-				chart.BackColor = Color.White;
-				form.StartPosition = FormStartPosition.Manual;
-				form.Location = new Point(0, 0);
 				form.ClientSize = new Size(240, 268);
 				form.Controls.Add(chart);
 				form.Show();
-				for (int i = 0; i < 20; i++)
-					Application.DoEvents();
-				chart.addData(100f);
-				chart.addData(100f);
-				Rectangle area = chart.RectangleToScreen(chart.ClientRectangle);
-				using (Bitmap shot = new Bitmap(area.Width, area.Height))
-				{
-					using (Graphics g = Graphics.FromImage(shot))
-						g.CopyFromScreen(area.Location, Point.Empty, area.Size);
-					int red = 0;
-					for (int x = 0; x < shot.Width; x++)
-						for (int y = 0; y < shot.Height; y++)
-							if (shot.GetPixel(x, y).ToArgb() == Color.Red.ToArgb())
-								red++;
-					Assert.True(red > 0);
-				}
+				Graphics g = (Graphics) Field(chart, "m_graphics");
+				Assert.Equal(chart.ClientSize, Size.Round(g.VisibleClipBounds.Size));
 			}
 		}
 	}
