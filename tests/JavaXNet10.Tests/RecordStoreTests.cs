@@ -29,6 +29,7 @@ namespace JavaXNet10.Tests
 			int first = rs.addRecord(new byte[] { 9, 1, 2, 9 }, 1, 2);
 			int second = rs.addRecord(new byte[] { 7 }, 0, 1);
 			rs.setRecord(second, new byte[] { 5, 6 }, 0, 2);
+			Assert.True(File.Exists(Path.Combine(_dir, "prefs.rms")));
 			rs.closeRecordStore();
 
 			rs = RecordStore.openRecordStore("prefs", false);
