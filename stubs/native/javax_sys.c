@@ -316,6 +316,12 @@ WINCE_EXPORT DWORD WaitForSingleObject(void *hHandle, DWORD dwMilliseconds)
 	return wait_events(1, &hHandle, dwMilliseconds);
 }
 
+/* As on Windows CE, bWaitAll must be FALSE: the first signaled handle ends the wait. */
+WINCE_EXPORT DWORD WaitForMultipleObjects(DWORD nCount, void **lpHandles, BOOL bWaitAll, DWORD dwMilliseconds)
+{
+	return bWaitAll ? WAIT_FAILED : wait_events(nCount, lpHandles, dwMilliseconds);
+}
+
 /* On the device this thread watches power notifications and tells the timers after a resume.
    There are no power notifications here: it waits for its stop event and ends. */
 WINCE_EXPORT DWORD PowerNotificationThread(void *hStopNotifyEvent)

@@ -7,6 +7,7 @@ using System.Threading;
 using Xunit;
 using javaNet.io;
 using javax.microedition.io;
+using javax.microedition.io.file;
 
 namespace JavaXNet10.Tests
 {
@@ -133,6 +134,36 @@ namespace JavaXNet10.Tests
 			probe.Stop();
 			HttpConnection refused = (HttpConnection)Connector.open("http://127.0.0.1:" + port + "/");
 			Assert.Throws<IOException>(() => refused.getResponseCode());
+		}
+
+		[Fact]
+		public void FileUrlReachesOneFileForEveryCall()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "fc-" + Guid.NewGuid().ToString("N"));
+			string url = "file://" + dir;
+			try
+			{
+				FileConnection folder = (FileConnection)Connector.open(url + "/");
+				folder.mkdir();
+				Assert.True(Directory.Exists(dir));
+				FileConnection f = (FileConnection)Connector.open(url + "/a.txt");
+				OutputStream o = f.openOutputStream();
+				o.write(new byte[] { 1, 2, 3 }, 0, 3);
+				o.close();
+				Assert.True(f.exists());
+				Assert.Equal(3, f.fileSize());
+				Assert.Equal("a.txt", folder.list().nextElement());
+				f.rename("b.txt");
+				FileConnection renamed = (FileConnection)Connector.open(url + "/b.txt");
+				Assert.True(renamed.exists());
+				renamed.delete();
+				Assert.False(folder.list().hasMoreElements());
+			}
+			finally
+			{
+				if (Directory.Exists(dir))
+					Directory.Delete(dir, true);
+			}
 		}
 
 		[Fact]

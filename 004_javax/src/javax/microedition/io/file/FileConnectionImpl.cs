@@ -24,11 +24,11 @@ namespace javax.microedition.io.file
         {
             if ((uri == null) || (uri.Length == 0)) throw new ArgumentException();
 
-            // Forward slashes become backslashes, so "dir/sub/" is treated as the directory
-            // "dir\sub\".
-            uri = uri.Replace('/', '\\');
+            // The path is taken from the root, its slashes become the system's separator ("\" on
+            // the device), and "dir/sub/" is treated as the directory "\dir\sub\".
+            uri = Path.DirectorySeparatorChar + uri.Replace('/', Path.DirectorySeparatorChar);
 
-            _bIsDirectory = (uri[uri.Length - 1] == '\\');
+            _bIsDirectory = (uri[uri.Length - 1] == Path.DirectorySeparatorChar);
             if (_bIsDirectory)
                 _fsi = new DirectoryInfo(uri);
             else
@@ -285,7 +285,7 @@ namespace javax.microedition.io.file
             String directoryName = Path.GetDirectoryName(_fsi.FullName);
             // The new name is placed in the same directory; the held _fsi still describes the old
             // path afterwards.
-            File.Move(_fsi.FullName, directoryName + @"\" + newName);
+            File.Move(_fsi.FullName, Path.Combine(directoryName, newName));
         }
 
         public override void setFileConnection(String fileName)
