@@ -1351,8 +1351,9 @@ namespace com.yahoo.go.app
                     deregisterMidletEventListener(appCfgMgr);
                 }
                 // The manager captures the current display size and locale fields, so it must be
-                // recreated after setCountry or a resolution change for those to take effect.
-                appCfgMgr = new AppCfgMgr(ResolutionSkinData.Display_Width, ResolutionSkinData.Display_Height, s_language, s_language_country, s_rallalin_intl, s_brand, s_deploymentId, s_carrier, s_installSource, s_jadUniqueID);
+                // recreated after setCountry or a resolution change for those to take effect. The
+                // size is the full-screen splash's: the resolution data is what it asks for.
+                appCfgMgr = new AppCfgMgr(SplashScreen.s_screenWidth, SplashScreen.s_screenHeight, s_language, s_language_country, s_rallalin_intl, s_brand, s_deploymentId, s_carrier, s_installSource, s_jadUniqueID);
                 appCfgMgr.m_reCreateManager = false;
             }
             return appCfgMgr;
