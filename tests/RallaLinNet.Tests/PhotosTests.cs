@@ -134,6 +134,27 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void CentreShowsTheFirstPhotoOfEachChannelAndWhatIsNew()
+        {
+            // the photo centre asks for all channels at once, one photo each with its thumbnail
+            Assert.Equal(Ticket.DONE, Run(t => m_flickr.getWidgetCenterData(t, true, 0, 1, 40, 40, 65536)));
+            var stream = (object[])m_flickr.m_cachePCChannelData[FlickrManager.IDX_PC_CHANNELS_PHOTOSTREAM];
+            Assert.Equal(new[] { "p1003" }, (string[])stream[FlickrManager.IDX_PHOTOS_PIDS]);
+            var thumb = (byte[])((object[])((object[])stream[FlickrManager.IDX_PHOTOS_DATA])[0])[FlickrManager.IDX_PHOTO_DATA];
+            using (var image = Image.FromStream(new MemoryStream(thumb)))
+                Assert.Equal(new Size(40, 40), image.Size);
+            var favourites = (object[])m_flickr.m_cachePCChannelData[FlickrManager.IDX_PC_CHANNELS_FAVORITES];
+            Assert.Equal(new[] { "p2002" }, (string[])favourites[FlickrManager.IDX_PHOTOS_PIDS]);
+            Assert.True(m_flickr.m_cachePCChannelStates[FlickrManager.IDX_PC_CHANNELS_PHOTOSTREAM]);
+
+            // asked again with the channels' checksums: nothing new, the channels stay
+            Assert.Equal(Ticket.DONE, Run(t => m_flickr.getWidgetCenterData(t, true, 0, 1, 40, 40, 65536)));
+            Assert.False(m_flickr.m_cachePCChannelStates[FlickrManager.IDX_PC_CHANNELS_PHOTOSTREAM]);
+            Assert.False(m_flickr.m_cachePCChannelStates[FlickrManager.IDX_PC_CHANNELS_RECENTACTIVITY]);
+            Assert.Same(stream, m_flickr.m_cachePCChannelData[FlickrManager.IDX_PC_CHANNELS_PHOTOSTREAM]);
+        }
+
+        [Fact]
         public void SetsAndTheirPhotos()
         {
             Assert.Equal(Ticket.DONE, Run(t => m_flickr.getAlbums(Service(t), "me", false, true)));
@@ -243,7 +264,15 @@ namespace RallaLinNet.Tests
         {
             string file = Picture(400, 300);
             Assert.True(new FileInfo(file).Length > YHttp.MAX_UPLOAD_BYTES_PER_REQUEST);   // more than one piece
-            string id = "file://" + file;
+
+            // the phone's pictures: their names, then a page of thumbnails
+            RallaLin.s_jadPhotoFolders = "file://" + Path.GetDirectoryName(file) + "/";
+            Assert.Equal(Ticket.DONE, Run(t => m_flickr.getLocalPhotos(t, 0, 9, 40, 40, true)));
+            Assert.Equal(Ticket.DONE, Run(t => m_flickr.getLocalPhotos(t, 0, 9, 40, 40, false)));
+            object[] local = m_flickr.getLocalPhotos(Ticket.getUserTicket(1), 0, 9, 40, 40, false);
+            string id = ((string[])local[0])[0];
+            Assert.Equal("file://" + file, id);
+            Assert.Equal(40, ((javax.microedition.lcdui.Image)((object[])local[1])[0]).getWidth());
             Assert.Equal(Ticket.DONE, Run(t => m_flickr.uploadPhoto(t, id, "image/jpeg"), false));
             Assert.Equal(Ticket.DONE, Run(t => m_flickr.addPhotoDetailsAfterUpload(t, id, null, "Harbour at noon", "Taken from the ferry", "harbour,ferry", FlickrManager.PRIVACY_PUBLIC), false));
 

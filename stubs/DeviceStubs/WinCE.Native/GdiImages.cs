@@ -219,7 +219,8 @@ namespace WinCE.Native
 			Bitmap thumb;
 			try
 			{
-				using (MemoryStream stream = new MemoryStream(File.ReadAllBytes(Marshal.PtrToStringAnsi(path))))
+				// the device has no current folder: a path without its leading '/' is from the root
+				using (MemoryStream stream = new MemoryStream(File.ReadAllBytes(Path.Combine("/", Marshal.PtrToStringAnsi(path)))))
 				using (Bitmap picture = new Bitmap(stream))
 				{
 					int side = Math.Min(picture.Width, picture.Height);
