@@ -35,19 +35,19 @@ public class Win32Interop
 
     /// <summary>
     /// Pen style for CreatePen, ShowWindow command, message code and window/edit styles for
-    /// CreateWindowEx.
+    /// CreateWindowEx, under the names the callers use (the values of WinMessage and dwStyle).
     /// </summary>
     public const int PS_SOLID = 0;
     public const int SW_HIDE = 0;
-    public const int WM_CLOSE = 0x10;
-    public const int WS_CHILD = 0x40000000;
-    public const int WS_VISIBLE = 0x10000000;
-    public const int WS_HSCROLL = 0x100000;
-    public const int WS_VSCROLL = 0x200000;
-    public const int ES_MULTILINE = 4;
+    public const int WM_CLOSE = (int)WinMessage.WM_CLOSE;
+    public const int WS_CHILD = (int)dwStyle.WS_CHILD;
+    public const int WS_VISIBLE = (int)dwStyle.WS_VISIBLE;
+    public const int WS_HSCROLL = (int)dwStyle.WS_HSCROLL;
+    public const int WS_VSCROLL = (int)dwStyle.WS_VSCROLL;
+    public const int ES_MULTILINE = (int)dwStyle.ES_MULTILINE;
     public const int ES_WANTRETURN = 0x1000;
-    public const int ES_AUTOHSCROLL = 0x80;
-    public const int ES_AUTOVSCROLL = 0x40;
+    public const int ES_AUTOHSCROLL = (int)dwStyle.ES_AUTOHSCROLL;
+    public const int ES_AUTOVSCROLL = (int)dwStyle.ES_AUTOVSCROLL;
 
     /// <summary>
     /// This equals IME.IME_ESC_SET_MODE. The other private escape codes in IME are offsets from it:
