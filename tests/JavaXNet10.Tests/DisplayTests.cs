@@ -5,6 +5,7 @@ using Xunit;
 using javax.microedition.lcdui;
 using javax.microedition.midlet;
 using Graphics = javax.microedition.lcdui.Graphics;
+using Form = javax.microedition.lcdui.Form;
 
 namespace JavaXNet10.Tests
 {
@@ -82,6 +83,74 @@ namespace JavaXNet10.Tests
 				d.FireKeyDown(new KeyEventArgs(System.Windows.Forms.Keys.A));
 			});
 			Assert.Equal("p21 r21 p-6 r-6 ", canvas.Keys);
+		}
+
+		class BackListener : CommandListener
+		{
+			public Displayable Back;
+
+			public void commandAction(Command c, Displayable d)
+			{
+				Display.getDisplay(null).setCurrent(Back);
+			}
+		}
+
+		static T OnUi<T>(Control c, Func<T> f)
+		{
+			return (T)c.Invoke(f);
+		}
+
+		static T Poll<T>(Func<T> get, Func<T, bool> done)
+		{
+			T value = get();
+			for (int i = 0; i < 100 && !done(value); i++)
+			{
+				Thread.Sleep(100);
+				value = get();
+			}
+			return value;
+		}
+
+		[Fact]
+		public void KeysReturnToTheCanvasWhenAFormCloses()
+		{
+			Display d = Shown();
+			KeyCanvas canvas = new KeyCanvas();
+			d.setCurrent(canvas);
+			Form form = new Form("Form", new Item[] { new StringItem(null, "text", Item.BUTTON) });
+			form.addCommand(new Command("Done", Command.OK, 1));
+			BackListener listener = new BackListener();
+			listener.Back = canvas;
+			form.setCommandListener(listener);
+			// As a key or command handler does: the form's dialog runs on the display's thread.
+			d.BeginInvoke((MethodInvoker)delegate { d.setCurrent(form); });
+
+			System.Windows.Forms.Form shown = Poll(() => OnUi(d, delegate
+			{
+				foreach (System.Windows.Forms.Form f in Application.OpenForms)
+					if (f != d && f.Visible)
+						return f;
+				return null;
+			}), f => f != null);
+			Assert.NotNull(shown);
+			try
+			{
+				// The device's window rules: no frame, the screen's work area.
+				Assert.Equal(FormBorderStyle.None, shown.FormBorderStyle);
+				Assert.Equal(Screen.PrimaryScreen.WorkingArea, shown.Bounds);
+				Assert.True(Poll(() => OnUi(d, () => shown.ContainsFocus), v => v), "the form did not take the keys");
+
+				// Its Done command goes back to the canvas; the display is activated again.
+				OnUi(d, delegate { shown.Menu.MenuItems[0].PerformClick(); return 0; });
+				Assert.True(Poll(() => OnUi(d, () => !shown.Visible), v => v), "the form did not close");
+				Assert.Same(canvas, d.getCurrent());
+				Assert.True(Poll(() => OnUi(d, () => d.Focused), v => v), "the display did not take the keys back");
+			}
+			finally
+			{
+				// A dialog left open would hold the display's lock for the other tests.
+				OnUi(d, delegate { shown.Close(); return 0; });
+			}
 		}
 
 		class CountTask : javaNet.util.TimerTask

@@ -14,9 +14,12 @@
 //
 // SubclassDisplay: the device's hook turns the window's WM_PAINT into the given paint message,
 // posted to the notify window (a Microsoft.WindowsCE.Forms.MessageWindow); here the form's Paint
-// event posts it. A Windows CE top-level window has no frame (its title shows in the shell's
-// navigation bar) and fills the screen's work area unless moved: so is a form reached through
-// such a handle.
+// event posts it.
+//
+// A Windows CE top-level window has no frame (its title shows in the shell's navigation bar) and
+// fills the screen's work area unless moved; when it closes, the window below it is activated.
+// So is every form of the process here, from the moment it loads (Mono's Application.FormAdded,
+// raised as a form loads, before it is first shown).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -68,8 +71,56 @@ namespace WinCE.Native
 		static readonly Dictionary<IntPtr, Hook> _hooks = new Dictionary<IntPtr, Hook>();
 		static readonly Dictionary<IntPtr, int> _inputModes = new Dictionary<IntPtr, int>();
 		static readonly List<Control> _wantFocus = new List<Control>();
+		static readonly List<Form> _ruled = new List<Form>();
 		static int _nextPending = 0x5E000000;
 		static Timer _bindTimer;
+
+		static Windows()
+		{
+			EventInfo added = typeof(Application).GetEvent("FormAdded", BindingFlags.Static | BindingFlags.NonPublic);
+			if (added != null)
+				added.GetAddMethod(true).Invoke(null, new object[] { new EventHandler(OnFormAdded) });
+		}
+
+		// Raised on the form's thread as it loads, and again each time it is activated.
+		static void OnFormAdded(object sender, EventArgs e)
+		{
+			Form f = sender as Form;
+			if (f != null && f.TopLevel)
+				DeviceRules(f);
+		}
+
+		// The device's rules for a top-level window, applied once to each form.
+		static void DeviceRules(Form f)
+		{
+			lock (_sync)
+			{
+				if (_ruled.Contains(f))
+					return;
+				_ruled.Add(f);
+			}
+			f.FormBorderStyle = FormBorderStyle.None;
+			// The device's shell sizes a top-level window to the screen's work area.
+			f.Bounds = Screen.PrimaryScreen.WorkingArea;
+			f.FormClosed += delegate
+			{
+				lock (_sync)
+					_ruled.Remove(f);
+				// Once its window is gone (a dialog's after its loop has enabled the other forms
+				// again), the window below it is activated, as the device's window manager does.
+				f.HandleDestroyed += delegate
+				{
+					List<Form> open = OpenForms();
+					open.Remove(f);
+					if (open.Count > 0)
+					{
+						Form below = open[open.Count - 1];
+						if (below.IsHandleCreated)
+							below.BeginInvoke((MethodInvoker)delegate { below.Activate(); below.Focus(); });
+					}
+				};
+			};
+		}
 
 		static readonly Type XplatUI = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
 
@@ -145,9 +196,9 @@ namespace WinCE.Native
 			Form f = p.Form;
 			Later(f, delegate
 			{
-				f.FormBorderStyle = FormBorderStyle.None;
-				// The device's shell sizes a top-level window to the screen's work area.
-				f.Bounds = p.Bounds.HasValue ? p.Bounds.Value : Screen.PrimaryScreen.WorkingArea;
+				DeviceRules(f);
+				if (p.Bounds.HasValue)
+					f.Bounds = p.Bounds.Value;
 				if (p.Title != null)
 					f.Text = p.Title;
 				foreach (Control child in p.Children)
@@ -161,17 +212,6 @@ namespace WinCE.Native
 				InstallHook(p.Handle, f);
 				if (p.Invalid)
 					f.Invalidate();
-				f.FormClosed += delegate
-				{
-					// The device's window manager activates the window below a closed one.
-					List<Form> open = OpenForms();
-					open.Remove(f);
-					if (open.Count > 0)
-					{
-						Form below = open[open.Count - 1];
-						below.BeginInvoke((MethodInvoker)delegate { below.Activate(); below.Focus(); });
-					}
-				};
 			});
 		}
 

@@ -924,7 +924,8 @@ namespace javax.microedition.lcdui
 					return;
 			}
 
-			if (_curDisplayable is Canvas)
+			// A pen moves only while it is down; a mouse here also moves with no button held.
+			if (_curDisplayable is Canvas && e.Button != MouseButtons.None)
 			{
 				((Canvas) _curDisplayable).pointerDragged(e.X, e.Y);
 			}

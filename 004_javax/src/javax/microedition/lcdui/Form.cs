@@ -66,6 +66,9 @@ namespace javax.microedition.lcdui
 		override public void Show()
 		{
 			_form = new System.Windows.Forms.Form();
+			// The items are laid out at the form's size: a new form on the device has the screen's
+			// work area at once, here only once it is shown.
+			_form.Bounds = Screen.PrimaryScreen.WorkingArea;
 			_mainMenu = new MainMenu();
 			_menuItem1 = new MenuItem();
 			_menuItem2 = new MenuItem();
