@@ -71,11 +71,12 @@ namespace com.yahoo.go.util
 
 		private void show(String title, String[] lines)
 		{
+			// 004's StringItem takes only the BUTTON appearance (its Form shows it as a label).
 			Item[] items = new Item[lines.Length > 0 ? lines.Length : 1];
 			if (lines.Length == 0)
-				items[0] = new StringItem(null, "(none)", Item.PLAIN);
+				items[0] = new StringItem(null, "(none)", Item.BUTTON);
 			for (int i = 0; i < lines.Length; i++)
-				items[i] = new StringItem(null, lines[i], Item.PLAIN);
+				items[i] = new StringItem(null, lines[i], Item.BUTTON);
 			Form form = new Form(title, items);
 			form.addCommand(m_backCommand);
 			form.setCommandListener(this);
