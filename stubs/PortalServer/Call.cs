@@ -320,12 +320,14 @@ namespace PortalServer
 	/// <summary>Missing art: blank placeholders of the size asked.</summary>
 	public static class Images
 	{
-		/// <summary>A fully transparent PNG of w x h pixels.</summary>
+		/// <summary>A white PNG of w x h pixels.</summary>
 		public static byte[] blank(int w, int h)
 		{
-			using (Bitmap bitmap = new Bitmap(Math.Max(w, 1), Math.Max(h, 1), PixelFormat.Format32bppArgb))
+			using (Bitmap bitmap = new Bitmap(Math.Max(w, 1), Math.Max(h, 1), PixelFormat.Format24bppRgb))
+			using (Graphics g = Graphics.FromImage(bitmap))
 			using (MemoryStream ms = new MemoryStream())
 			{
+				g.Clear(Color.White);
 				bitmap.Save(ms, ImageFormat.Png);
 				return ms.ToArray();
 			}

@@ -101,6 +101,8 @@ namespace com.yahoo.go.app
 			Layout layout = new Layout();
 			layout.setLayoutListener(this);
 			layout.setCommandListener(this);
+			// SkinManager leaves the carousel's background to the carousel
+			layout.m_backColor = ResolutionSkinData.graphics_background;
 			FTIControl title = new FTIControl(Str.t[Str.CAROUSEL_TITLE], null, Fonts.CT_HEADER, -1, FTIControl.FLAG_IS_HEADER);
 			title.setHorizontalAlignment(3);
 			layout.addChild(title);

@@ -211,7 +211,7 @@ namespace com.yahoo.go.skinui
 			{
 				int step = (gameAction == Canvas.LEFT) ? -1 : 1;
 				setActiveItem((s_activeItem + step + m_widgets.Length) % m_widgets.Length);
-				invalidate();
+				SkinManager.inst().redrawControl(this);
 				return true;
 			}
 			if (gameAction == Canvas.FIRE)
@@ -249,6 +249,9 @@ namespace com.yahoo.go.skinui
 				loadImages();
 			int iconSize = ResolutionSkinData.Widget_Icon_Size_SML;
 			int cell = iconSize + 2 * ResolutionSkinData.IMAGE_MARGIN;
+			// redrawn alone when the selection moves: the old bubble and frame are painted over
+			g.setColor(ResolutionSkinData.graphics_background);
+			g.fillRect(0, 0, m_width, m_height);
 			int bubbleHeight = 0;
 			if (m_bubble != null)
 			{

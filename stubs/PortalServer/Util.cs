@@ -1,0 +1,50 @@
+// Stand-in for the lost server of 007_comyahoogo: the util service (IconManager). The client asks
+// for image sets, each with a width, a height and its images by URL (yicon://name, http://...);
+// the answer has each image asked, under the request's ids, as a blank placeholder of the set's
+// size (the art of the lost server is missing).
+using System;
+using com.yahoo.go.app.protocol;
+using com.yahoo.go.j2me.wbxml;
+
+namespace PortalServer
+{
+	public static class Util
+	{
+		[Api("util")]
+		public static byte[] util(ServiceCall call)
+		{
+			WbxmlParser p = call.parser();
+			return Wbxml.document(s =>
+			{
+				s.startTag(CodepageUtil.T_UTIL_RESULT);
+				int type;
+				bool inSet = false;
+				int w = 0, h = 0;
+				while ((type = p.next()) != WbxmlParser.END_DOCUMENT)
+				{
+					if (type == WbxmlParser.START_TAG && p.getName() == CodepageUtil.T_UTIL_IMAGESET)
+					{
+						w = int.Parse(p.findAttributeValueString(CodepageUtil.AN_UTIL_WIDTH));
+						h = int.Parse(p.findAttributeValueString(CodepageUtil.AN_UTIL_HEIGHT));
+						s.startTag(CodepageUtil.T_UTIL_IMAGESET);
+						s.attribute(CodepageUtil.AN_UTIL_ID, p.findAttributeValueString(CodepageUtil.AN_UTIL_ID));
+						inSet = true;
+					}
+					else if (type == WbxmlParser.START_TAG && p.getName() == CodepageUtil.T_UTIL_IMAGE && inSet)
+					{
+						s.startTag(CodepageUtil.T_UTIL_IMAGE);
+						s.attribute(CodepageUtil.AN_UTIL_ID, p.findAttributeValueString(CodepageUtil.AN_UTIL_ID));
+						s.bytes(Images.blank(w, h));
+						s.endTag();
+					}
+					else if (type == WbxmlParser.END_TAG && p.getName() == CodepageUtil.T_UTIL_IMAGESET)
+					{
+						s.endTag();
+						inSet = false;
+					}
+				}
+				s.endTag();
+			});
+		}
+	}
+}
