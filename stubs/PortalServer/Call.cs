@@ -320,14 +320,14 @@ namespace PortalServer
 	/// <summary>Missing art: blank placeholders of the size asked.</summary>
 	public static class Images
 	{
-		/// <summary>A white PNG of w x h pixels.</summary>
+		/// <summary>A PNG of w x h pixels in one plain grey.</summary>
 		public static byte[] blank(int w, int h)
 		{
 			using (Bitmap bitmap = new Bitmap(Math.Max(w, 1), Math.Max(h, 1), PixelFormat.Format24bppRgb))
 			using (Graphics g = Graphics.FromImage(bitmap))
 			using (MemoryStream ms = new MemoryStream())
 			{
-				g.Clear(Color.White);
+				g.Clear(Color.FromArgb(0x80, 0x80, 0x80));
 				bitmap.Save(ms, ImageFormat.Png);
 				return ms.ToArray();
 			}

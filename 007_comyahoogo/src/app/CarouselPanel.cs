@@ -330,6 +330,10 @@ namespace com.yahoo.go.app
 		public override void enteringState(System.Object[] currentUsi, System.Object data, System.Object[] previousUsi, int returnValue, System.Object returnData, int stateAction, int flags, bool visible)
 		{
 			m_carouselState = (m_currentState == STATE_CAROUSEL);
+			// A start straight to the carousel gets its bars here: RallaLin.initializeState
+			// installs them for the other widgets only.
+			SkinManager.inst().setCommandBar(RallaLin.s_skinMenuBar);
+			SkinManager.inst().setStatus(RallaLin.getStatusBar());
 			if (m_currentState == STATE_SETTINGS)
 			{
 				m_myWidgetsMode = smGetUSIModeId(currentUsi);

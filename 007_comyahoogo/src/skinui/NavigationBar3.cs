@@ -175,7 +175,8 @@ namespace com.yahoo.go.skinui
 		}
 		
 		/// <summary>
-		/// The open command, then one command per entry point of the selected widget.
+		/// The open command, then one command per entry point of the selected widget, then the
+		/// global commands.
 		/// </summary>
 		public override Command[] getCommands()
 		{
@@ -186,13 +187,19 @@ namespace com.yahoo.go.skinui
 				WidgetDescriptor wd = getSelectedWidget();
 				object[] entryPoints = (wd == null) ? null : wd.getEntryPoints();
 				int num = (entryPoints == null) ? 0 : entryPoints.Length;
-				m_commands = new Command[1 + num];
+				m_commands = new Command[3 + num];
 				m_commands[0] = s_cmdOpen;
 				for (int i = 0; i < num; i++)
 				{
 					object[] ep = (object[]) entryPoints[i];
 					m_commands[i + 1] = new CommandEx((string) ep[WidgetDescriptor.ENTRYPOINT_IDX_TEXT], 1, i + 1, -1);
 				}
+				// RallaLin.addGlobalCommands leaves the carousel's root state out: the bar offers
+				// the global commands there itself (More: portal, My Widgets, Help, Exit; Search).
+				CommandEx more = new CommandEx(Str.t[74], new Command[]{RallaLin.s_cmdGlobYahoo, RallaLin.s_cmdGlobMyWidgets, RallaLin.s_cmdGlobHelp, RallaLin.s_cmdGlobExit}, 4, 95, -1);
+				more.m_flags = 2;
+				m_commands[1 + num] = more;
+				m_commands[2 + num] = RallaLin.s_cmdGlobOneSearch;
 				s_widgetCommandsChanged = false;
 			}
 			return m_commands;

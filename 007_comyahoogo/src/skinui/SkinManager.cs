@@ -2083,13 +2083,9 @@ namespace com.yahoo.go.skinui
 						}
 					}
 					
-					System.Object[] usipl = PanelController.smGetUSI();
-					// The background is restored unless the active panel is "rallalin-carousel" in
-					// state 0.
-					if (usipl == null || (!Util.isEqual(PanelController.smGetUSIPanelId(usipl), "rallalin-carousel")) || PanelController.smGetUSIStateId(usipl) != 0)
-					{
-						restoreBackground(s_graphics, clip[0], clip[1], clip[2], clip[3]);
-					}
+					// The background is restored for every panel: this version's carousel
+					// (CarouselPanel) is a layout that paints only its own controls.
+					restoreBackground(s_graphics, clip[0], clip[1], clip[2], clip[3]);
 					
 					checkAndPaintStatusBar(! fullScreen, clip);
 					

@@ -38,7 +38,8 @@ namespace com.yahoo.go.util
 		public const int OBJECT_UPGRADE_ACCOUNT_START_COUNTER = 24;
 		public const int YHTTP_TOTAL_DATA_COUNTER = 33;
 		public const int RMS_KEY_SAFE_SEARCH_REQ = 36;
-		public const int OBJECT_YAHOO_API_HID = 47;
+		// The hidden id of the device's account is its token (what assocygo takes back as ygohid).
+		public const int OBJECT_YAHOO_API_HID = TOKEN_KEY;
 
 		/// <summary>
 		/// The numbers of the login and provisioning data, which a reset that keeps the login
