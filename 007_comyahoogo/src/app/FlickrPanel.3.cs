@@ -25,6 +25,12 @@ namespace com.yahoo.go.app
 		/// </summary>
 		private Layout addGridViewComponentsToLayout(Layout layout, object[] bins, string[] pids, int totalcount, bool bListview, bool updateOnly)
 		{
+			// In update mode (the page arrived while its loading screen shows) the content on screen
+			// is refilled in place, as createScreenNoPhotosLayout does.
+			if (updateOnly && isActivePanel() && RallaLin.s_navContent.getContent() is Layout) {
+				layout = (Layout) RallaLin.s_navContent.getContent();
+				layout.removeAllElements();
+			}
 			int count = bins.Length;
 			ImageHolder[] images = new ImageHolder[count];
 			string[] names = new string[count];
@@ -63,6 +69,9 @@ namespace com.yahoo.go.app
 				layout.addChild(upload);
 			}
 			layout.setAttribute(m_resultPassionTitle);
+			if (updateOnly) {
+				RallaLin.s_rallalin.redrawModifiedContent();
+			}
 			return layout;
 		}
 

@@ -605,6 +605,7 @@ namespace com.yahoo.go.app
               // The manual refresh flag must be set before updateContent, so the refresh actually
               // reloads the sets.
               m_statedata_manualRefresh = true; // must set
+              ((object[])PanelController.smGetStateData())[17] = javaNet.lang.Boolean.TRUE; // the screen reads the state's own flag (as for 81)
               RallaLin.s_rallalin.updateContent();
             }
             return;

@@ -34,7 +34,10 @@ namespace com.yahoo.go.app
 		public const int IS_CANCELED = HAS_BEEN_CANCELED;
 		public const int CALLED = HAS_BEEN_RETURNED;
 		public const int SENT = 1 << 15;
-		public const int RESET_QUEUE_AND_CANCEL = 1 << 16;
+		// a foreground ticket without it cancels the queued and running foreground work; the icon
+		// jobs carry it (IconManager removes its own earlier job itself), so the icons a screen asks
+		// for do not cancel that screen's own requests
+		public const int RESET_QUEUE_AND_CANCEL = JOB_TYPE_ICONS;
 		// a job handled on its own at once (legacy request); cleared, it joins a multi-service
 		// envelope (AdManager calls this flag TICKET_FLAG_SYNCH)
 		public const int TICKET_FLAG_START_IMMEDIATELY = USE_LEGACY_API;
