@@ -134,6 +134,20 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void IconsAScreenAsksForDoNotCancelItsPage()
+        {
+            // a screen queues its page, then the icons it shows (NavContentArea asks for them
+            // right after building it)
+            var ticket = Ticket.getUserTicket(1);
+            AbstractManager.startPage(m_flickr);
+            m_flickr.getPhotos(ticket, FlickrManager.DYNAMIC_ALBUM_LATEST_PHOTOS_ID, FlickrManager.DYNAMIC_ALBUM_LATEST_PHOTOS_ID, "", "", 1, 9, 40, 40, 65536, true, FlickrManager.METHOD_GET_LATEST_PHOTOS, false, true, false);
+            AbstractManager.endPage();
+            IconManager.getImageHolder("yicon://image/flickr", 40, 40);
+            IconManager.requestQueuedIcons(true);
+            Assert.Equal(Ticket.DONE, Wait(ticket));
+        }
+
+        [Fact]
         public void CentreShowsTheFirstPhotoOfEachChannelAndWhatIsNew()
         {
             // the photo centre asks for all channels at once, one photo each with its thumbnail
