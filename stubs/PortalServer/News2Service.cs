@@ -34,21 +34,41 @@ namespace PortalServer
         {
             if (s_feeds != null)
                 return;
-            s_categories = Data.lines("news_categories.txt", 4);
-            s_feeds = Data.lines("news_feeds.txt", 5).Select(f => new Feed { Category = f[0], Source = f[1], Url = f[2], Title = f[3], Description = f[4] }).ToList();
-            s_items = Data.lines("news_items.txt", 7).Select(i => new Item { Feed = i[0], Id = i[1], Time = Data.seconds(i[2]), Source = i[3], Title = i[4], Summary = i[5], Body = i[6] })
+            s_categories = records("news_categories.txt", 4);
+            s_feeds = records("news_feeds.txt", 5).Select(f => new Feed { Category = f[0], Source = f[1], Url = f[2], Title = f[3], Description = f[4] }).ToList();
+            s_items = records("news_items.txt", 7).Select(i => new Item { Feed = i[0], Id = i[1], Time = seconds(i[2]), Source = i[3], Title = i[4], Summary = i[5], Body = i[6] })
                 .OrderByDescending(i => i.Time).ToList();
             s_userFeeds = new Dictionary<string, List<string>>();
             s_topics = new Dictionary<string, List<Topic>>();
             s_changed = new Dictionary<string, long>();
-            long now = Data.now();
+            long time = now();
             foreach (string[] c in s_categories.Where(c => c[1] == "user"))
             {
                 s_userFeeds[c[0]] = s_feeds.Where(f => f.Source == "user" && f.Category == c[2]).Select(f => f.Url).ToList();
-                s_changed[c[0]] = now;
+                s_changed[c[0]] = time;
             }
-            foreach (string[] t in Data.lines("news_topics.txt", 3))
-                topics(t[0]).Add(new Topic { Title = t[1], Type = "search", Data = t[2], Time = now });
+            foreach (string[] t in records("news_topics.txt", 3))
+                topics(t[0]).Add(new Topic { Title = t[1], Type = "search", Data = t[2], Time = time });
+        }
+
+        // The records of a data file that have at least the given number of fields.
+        static List<string[]> records(string file, int fields)
+        {
+            return Data.records(file).Where(r => r.Length >= fields).ToList();
+        }
+
+        static readonly DateTime EPOCH = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+        static long now()
+        {
+            return (long)(DateTime.UtcNow - EPOCH).TotalSeconds;
+        }
+
+        // Seconds since 1970 of a "yyyy-MM-dd HH:mm" date in UTC.
+        static long seconds(string date)
+        {
+            DateTime d = DateTime.ParseExact(date, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
+            return (long)(d - EPOCH).TotalSeconds;
         }
 
         static List<Topic> topics(string widget)
@@ -65,11 +85,12 @@ namespace PortalServer
 
         /// <summary>Answers a request: a legacy request document (its queries in a request tag,
         /// the answer in a response tag) or the content of an envelope's service (one query).</summary>
-        public static byte[] answer(byte[] request)
+        [Api("news2")]
+        public static byte[] answer(ServiceCall call)
         {
-            WbxmlNode doc = WbxmlNode.read(request);
-            bool legacy = doc.Tag == CodepageAll.T_ALL_REQUEST;
-            return WbxmlNode.write(s =>
+            WbxmlNode doc = WbxmlNode.read(call.Content);
+            bool legacy = call.Legacy;
+            return Wbxml.document(s =>
             {
                 if (legacy)
                     s.startTag(CodepageAll.T_ALL_RESPONSE);
@@ -204,7 +225,7 @@ namespace PortalServer
         {
             bool watchlist = feed.Source == null;
             List<Item> all = feedItems(feed.Url);
-            long timestamp = all.Count == 0 ? Data.now() : all.Max(i => i.Time);
+            long timestamp = all.Count == 0 ? now() : all.Max(i => i.Time);
             s.startTag(CodepageNews2.T_NEWS2_FEED);
             s.attribute(CodepageNews2.AN_NEWS2_TYPE, watchlist ? "watchlist/topics" : "news");
             s.attribute(CodepageNews2.AN_NEWS2_HINT, "fullpost");
@@ -300,11 +321,11 @@ namespace PortalServer
                             string type = t.text(CodepageNews2.T_NEWS2_TYPE), data = t.text(CodepageNews2.T_NEWS2_DATA);
                             topics(widget).RemoveAll(x => x.Type == type && x.Data == data);
                             if (command.token(CodepageNews2.AN_NEWS2_TYPE) == CodepageNews2.AV_NEWS2_ADDTOPICS)
-                                topics(widget).Add(new Topic { Title = t.text(CodepageNews2.T_NEWS2_TITLE) ?? data, Type = type, Data = data, Time = Data.now() });
+                                topics(widget).Add(new Topic { Title = t.text(CodepageNews2.T_NEWS2_TITLE) ?? data, Type = type, Data = data, Time = now() });
                         }
                         break;
                 }
-                s_changed[widget] = Data.now();
+                s_changed[widget] = now();
             }
             if (undo.Count == 0)
                 return;

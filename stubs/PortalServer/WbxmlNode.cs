@@ -1,9 +1,7 @@
-// Part of the stand-in for the lost portal server: a request document read into a tree over the
-// client's own WBXML codec, answers written with it, and the plain data files of data/.
+// Part of the stand-in for the lost server of 007_comyahoogo: a WBXML request document read into
+// a tree (over the client's own codec), for the services that look up its parts by tag.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
 using System.Linq;
 using com.yahoo.go.j2me.wbxml;
 
@@ -50,16 +48,6 @@ namespace PortalServer
             return root;
         }
 
-        public static byte[] write(Action<WbxmlSerializer> body)
-        {
-            javaNet.io.ByteArrayOutputStream os = new javaNet.io.ByteArrayOutputStream();
-            WbxmlSerializer s = new WbxmlSerializer();
-            s.setOutput(os, "UTF-8");
-            s.startDocument("UTF-8", null);
-            body(s);
-            s.endDocument();
-            return os.toByteArray();
-        }
 
         public WbxmlNode child(int tag)
         {
@@ -93,33 +81,6 @@ namespace PortalServer
         {
             string v;
             return m_strings.TryGetValue(attr, out v) ? v : null;
-        }
-    }
-
-    public static class Data
-    {
-        public static string Dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
-
-        /// <summary>The records of a data file: one a line, tab-separated; '#' starts a comment line.</summary>
-        public static List<string[]> lines(string file, int columns)
-        {
-            return File.ReadAllLines(Path.Combine(Dir, file))
-                .Where(l => l.Length > 0 && l[0] != '#')
-                .Select(l => l.Split('\t'))
-                .Where(f => f.Length >= columns)
-                .ToList();
-        }
-
-        /// <summary>Seconds since 1970 of a "yyyy-MM-dd HH:mm" date in UTC.</summary>
-        public static long seconds(string date)
-        {
-            DateTime d = DateTime.ParseExact(date, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
-            return (long)(d - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
-        }
-
-        public static long now()
-        {
-            return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
         }
     }
 }

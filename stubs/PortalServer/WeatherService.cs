@@ -18,11 +18,22 @@ namespace PortalServer
         static List<string[]> s_forecast;   // id, day, code, text, lowC, highC
         static readonly List<string> s_saved = new List<string>();
 
-        public static byte[] answer(byte[] request)
+        static List<string[]> records(string file, int fields)
         {
-            WbxmlNode doc = WbxmlNode.read(request);
-            bool legacy = doc.Tag == CodepageAll.T_ALL_REQUEST;
-            return WbxmlNode.write(s =>
+            return Data.records(file).Where(r => r.Length >= fields).ToList();
+        }
+
+        static long now()
+        {
+            return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+        }
+
+        [Api("weather")]
+        public static byte[] answer(ServiceCall call)
+        {
+            WbxmlNode doc = WbxmlNode.read(call.Content);
+            bool legacy = call.Legacy;
+            return Wbxml.document(s =>
             {
                 if (legacy)
                     s.startTag(CodepageAll.T_ALL_RESPONSE);
@@ -30,8 +41,8 @@ namespace PortalServer
                 {
                     if (s_cities == null)
                     {
-                        s_cities = Data.lines("weather_cities.txt", 12);
-                        s_forecast = Data.lines("weather_forecast.txt", 6);
+                        s_cities = records("weather_cities.txt", 12);
+                        s_forecast = records("weather_forecast.txt", 6);
                     }
                     foreach (WbxmlNode query in legacy ? doc.all(CodepageWeather.T_WEATHER_QUERY) : new List<WbxmlNode> { doc })
                     {
@@ -130,7 +141,7 @@ namespace PortalServer
 
         static void writeForecast(WbxmlSerializer s, string[] c, bool f)
         {
-            long now = Data.now();
+            long time = now();
             double km = double.Parse(c[9], CultureInfo.InvariantCulture);
             s.startTag(CodepageWeather.T_WEATHER_ITEM);
             s.startTag(CodepageWeather.T_WEATHER_LOCATION);
@@ -157,7 +168,7 @@ namespace PortalServer
             s.endTag();
             s.startTag(CodepageWeather.T_WEATHER_CONDITION);
             s.attribute(CodepageWeather.AN_WEATHER_TEMP, temperature(c[6], f));
-            s.attribute(CodepageWeather.AN_WEATHER_TIMESTAMP, now.ToString());
+            s.attribute(CodepageWeather.AN_WEATHER_TIMESTAMP, time.ToString());
             s.attribute(CodepageWeather.AN_WEATHER_TEXT, c[5]);
             s.attribute(CodepageWeather.AN_WEATHER_CODE, c[4]);
             s.endTag();
