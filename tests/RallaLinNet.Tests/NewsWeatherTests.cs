@@ -123,7 +123,14 @@ namespace RallaLinNet.Tests
         public void AnArticleHasItsTextAndLeadsToTheNextAndPrevious()
         {
             NewsManager2 news = NewsManager2.getInstance(true);
-            Assert.Equal(0, Page(news, t => news.getArticleData(t, "news", TOP, "n102")));
+            // the article screen asks for its image right after the article: that leaves it queued
+            Ticket ticket = Ticket.getTicket(1);
+            AbstractManager.startPage(news);
+            news.getArticleData(ticket, "news", TOP, "n102");
+            AbstractManager.endPage();
+            IconManager.loadImage_func(new AbstractManager.ImageItem1("http://news.portal.example/img/n102.png"), true, 120, 90, false);
+            IconManager.requestQueuedIcons();
+            Assert.Equal(0, Wait(ticket));
             object[] article = news.getArticleData(null, "news", TOP, "n102");
             Assert.Equal("Storm closes mountain passes", article[NewsManager2.IDX_ARTICLE_TITLE]);
             Assert.StartsWith("(Portal Wire) Heavy snow closed three mountain passes", (string)article[NewsManager2.IDX_ARTICLE_BODY]);
