@@ -564,6 +564,10 @@ namespace com.yahoo.go.skinui
 				{
 					back = -1;
 				}
+				else if (name == "FC0")
+				{
+					color = (m_fontColor != -1) ? m_fontColor : Fonts.getSkinColor(baseType);
+				}
 				else if (name == "S")
 				{
 					section++;
@@ -597,7 +601,7 @@ namespace com.yahoo.go.skinui
 		
 		private static bool isTag(string tag)
 		{
-			if (tag == "M" || tag == "m" || tag == "S0" || tag == "A0" || tag == "BC0")
+			if (tag == "M" || tag == "m" || tag == "S0" || tag == "A0" || tag == "BC0" || tag == "FC0")
 				return true;
 			int colon = tag.IndexOf(':');
 			if (colon == -1)
