@@ -699,10 +699,11 @@ namespace com.yahoo.go.skinui
 			m_pieces = new Vector();
 			m_pieceTexts = new Vector();
 			
-			// images the markup does not name go beside the text
+			// images go beside the text when the markup names none of them (the images of a
+			// text that names some are a pool it picks from)
 			m_sideWidth = 0;
 			m_sideHeight = 0;
-			for (int n = 0; n < m_imageInText.Length; n++)
+			for (int n = 0; n < m_imageInText.Length && System.Array.IndexOf(m_imageInText, true) < 0; n++)
 			{
 				if (!m_imageInText[n] && getImageWidth(n) > 0)
 				{
@@ -977,7 +978,7 @@ namespace com.yahoo.go.skinui
 			
 			// images beside the text
 			int sx = m_sideX;
-			for (int n = 0; n < m_imageInText.Length; n++)
+			for (int n = 0; n < m_imageInText.Length && System.Array.IndexOf(m_imageInText, true) < 0; n++)
 			{
 				if (m_imageInText[n] || getImageWidth(n) <= 0)
 					continue;
