@@ -169,6 +169,7 @@ namespace PortalServer
 			if (request.Path == "/dgw" && apptype != null)
 			{
 				ServiceCall call = new ServiceCall(request, apptype, request.param("appver"), request.Body, true);
+				note("api " + apptype);
 				byte[] content = callService(call);
 				return call.Status == EnvelopeTags.OK_FIXED ? new Reply(200, content) : new Reply(503, content);
 			}
@@ -225,6 +226,7 @@ namespace PortalServer
 				{
 					ServiceCall call = new ServiceCall(request, p.findAttributeValueString(EnvelopeTags.api), p.findAttributeValueString(EnvelopeTags.api_version), null, false);
 					call.Index = p.findAttributeValueString(EnvelopeTags.index);
+					note("api " + call.Api);
 					call.Meta = meta;
 					if (p.next() == WbxmlParser.OPAQUE)
 					{
@@ -295,7 +297,6 @@ namespace PortalServer
 		/// <summary>Hands the call to the service of its api; none: the service is not available.</summary>
 		private byte[] callService(ServiceCall call)
 		{
-			note("api " + call.Api);
 			MethodInfo method;
 			if (call.Api == null || !s_apis.TryGetValue(call.Api, out method))
 			{

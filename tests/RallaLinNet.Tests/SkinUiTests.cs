@@ -25,15 +25,20 @@ namespace RallaLinNet.Tests
             int b = wm.findWidgetPosition("navbar-test-b");
             NavigationBar3.setActiveItem(b);
             Assert.Equal(b, bar.getSelectedIndex());
+            RallaLin.initializeGlobalCommands();
             Command[] commands = bar.getCommands();
             Assert.Same(NavigationBar3.s_cmdOpen, commands[0]);
             Assert.Equal("Inbox", commands[1].getLabel());
-            Assert.Equal(2, commands.Length);
+            // then the global commands of the carousel's root: More (with My Widgets, Exit), Search
+            Assert.Equal(4, commands.Length);
+            Assert.Contains(RallaLin.s_cmdGlobMyWidgets, ((CommandEx)commands[2]).m_subMenu);
+            Assert.Contains(RallaLin.s_cmdGlobExit, ((CommandEx)commands[2]).m_subMenu);
+            Assert.Same(RallaLin.s_cmdGlobOneSearch, commands[3]);
 
             // left goes to the widget before; its commands are rebuilt without B's entry point
             Assert.True(bar.keyPressed(0, Canvas.LEFT));
             Assert.Equal(b - 1, bar.getSelectedIndex());
-            Assert.Single(bar.getCommands());
+            Assert.Equal(3, bar.getCommands().Length);
             // right from the last icon wraps to the first
             NavigationBar3.setActiveItem(b);
             Assert.True(bar.keyPressed(0, Canvas.RIGHT));
