@@ -2,7 +2,7 @@
 // tracking is rebuilt: the batch is taken and answered OK.
 namespace PortalServer
 {
-	public static class DataTracking
+	public static class DataTrackingService
 	{
 		[Api("data_tracking")]
 		public static byte[] dataTracking(ServiceCall call)

@@ -8,7 +8,7 @@ using com.yahoo.go.j2me.wbxml;
 
 namespace PortalServer
 {
-	public static class Util
+	public static class UtilService
 	{
 		[Api("util")]
 		public static byte[] util(ServiceCall call)
