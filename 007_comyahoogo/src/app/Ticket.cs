@@ -34,9 +34,8 @@ namespace com.yahoo.go.app
 		public const int IS_CANCELED = HAS_BEEN_CANCELED;
 		public const int CALLED = HAS_BEEN_RETURNED;
 		public const int SENT = 1 << 15;
-		// a foreground ticket without it cancels the queued and running foreground work; the icon
-		// jobs carry it (IconManager removes its own earlier job itself), so the icons a screen asks
-		// for do not cancel that screen's own requests
+		// a foreground job without it cancels the queued ones; the icon job (IconManager) carries
+		// it, so the images a screen asks for leave that screen's own request alone
 		public const int RESET_QUEUE_AND_CANCEL = JOB_TYPE_ICONS;
 		// a job handled on its own at once (legacy request); cleared, it joins a multi-service
 		// envelope (AdManager calls this flag TICKET_FLAG_SYNCH)
