@@ -40,72 +40,6 @@ namespace PortalServer
 		private class Comment { public string Id, Photo, Author, Text; public long Written; }
 		private class Favourite { public string Photo, Member; public long Marked; }
 
-		/// <summary>A WBXML element read whole: its attributes (string values; tokens as their code), text, children.</summary>
-		private class Node
-		{
-			public int Tag;
-			public Dictionary<int, string> Attrs = new Dictionary<int, string>();
-			public string Text;
-			public List<Node> Children = new List<Node>();
-
-			public static Node read(WbxmlParser p)
-			{
-				Node n = new Node();
-				n.Tag = p.getName();
-				for (int i = 0; i < p.getAttributeCount(); i++)
-				{
-					int v = p.getAttributeValue(i);
-					n.Attrs[p.getAttributeName(i)] = v < -1 ? p.getAttributeValueFromId(v) : v.ToString();
-				}
-				int type;
-				while ((type = p.next()) != WbxmlParser.END_TAG && type != WbxmlParser.END_DOCUMENT)
-				{
-					if (type == WbxmlParser.START_TAG)
-					{
-						n.Children.Add(read(p));
-					}
-					else if (type == WbxmlParser.TEXT)
-					{
-						n.Text += p.getText();
-					}
-				}
-				return n;
-			}
-
-			public string text(int tag)
-			{
-				foreach (Node c in Children)
-				{
-					if (c.Tag == tag)
-					{
-						return c.Text ?? "";
-					}
-				}
-				return null;
-			}
-
-			public string attr(int attr)
-			{
-				string v;
-				return Attrs.TryGetValue(attr, out v) ? v : null;
-			}
-
-			public IEnumerable<Node> all(int tag)
-			{
-				foreach (Node c in Children)
-				{
-					if (c.Tag == tag)
-					{
-						yield return c;
-					}
-					foreach (Node d in c.all(tag))
-					{
-						yield return d;
-					}
-				}
-			}
-		}
-
 		private static readonly object s_lock = new object();
 		private static List<Member> s_members;
 		private static List<Set> s_sets;
@@ -183,21 +117,17 @@ namespace PortalServer
 		[Api("flickr")]
 		public static byte[] flickr(ServiceCall call)
 		{
-			WbxmlParser p = call.parser();
-			int type;
-			while ((type = p.next()) != WbxmlParser.START_TAG && type != WbxmlParser.END_DOCUMENT)
+			// the query, or (legacy request, the centre's poll) the queries of the request; an empty
+			// request (the manager gave up writing it) gets an empty answer
+			WbxmlNode request = WbxmlNode.read(call.Content ?? new byte[0]);
+			List<WbxmlNode> queries = new List<WbxmlNode>();
+			if (request != null)
 			{
-			}
-			// an empty request (the manager gave up writing it) gets an empty answer
-			List<Node> queries = new List<Node>();
-			if (type == WbxmlParser.START_TAG)
-			{
-				Node request = Node.read(p);
 				if (request.Tag == F.T_FLICKR_QUERY)
 				{
 					queries.Add(request);
 				}
-				queries.AddRange(request.Children.FindAll(n => n.Tag == F.T_FLICKR_QUERY));
+				queries.AddRange(request.all(F.T_FLICKR_QUERY));
 			}
 			string cookie;
 			bool signedIn = call.Meta.TryGetValue(com.yahoo.go.net.YHttp.META_TYPE_COOKIE, out cookie) && cookie.Length > 0
@@ -209,9 +139,9 @@ namespace PortalServer
 				return Wbxml.document(s =>
 				{
 					s.startTag(CodepageAll.T_ALL_RESPONSE);
-					foreach (Node q in queries)
+					foreach (WbxmlNode q in queries)
 					{
-						int query = int.Parse(q.attr(F.AN_FLICKR_TYPE));
+						int query = q.token(F.AN_FLICKR_TYPE);
 						s.startTag(F.T_FLICKR_RESULT);
 						s.attribute(F.AN_FLICKR_TYPE, query);
 						if (q.attr(F.AN_FLICKR_ID) != null)
@@ -247,14 +177,14 @@ namespace PortalServer
 		}
 
 		/// <summary>Writes the answer of one query.</summary>
-		private static void answer(WbxmlSerializer s, Node q, int type, bool signedIn, string host)
+		private static void answer(WbxmlSerializer s, WbxmlNode q, int type, bool signedIn, string host)
 		{
-			Node resolution = q.Children.Find(n => n.Tag == F.T_FLICKR_RESOLUTION);
-			int w = resolution == null ? 0 : int.Parse(resolution.text(F.T_FLICKR_X));
-			int h = resolution == null ? 0 : int.Parse(resolution.text(F.T_FLICKR_Y));
+			WbxmlNode resolution = q.child(F.T_FLICKR_RESOLUTION);
+			int w = resolution == null ? 0 : resolution.number(F.T_FLICKR_X, 0);
+			int h = resolution == null ? 0 : resolution.number(F.T_FLICKR_Y, 0);
 			bool inline = "1".Equals(q.text(F.T_FLICKR_INLINEIMAGES));
-			int perPage = q.text(F.T_FLICKR_PERPAGE) == null ? 0 : int.Parse(q.text(F.T_FLICKR_PERPAGE));
-			int pageNumber = q.text(F.T_FLICKR_PAGENUMBER) == null ? 1 : int.Parse(q.text(F.T_FLICKR_PAGENUMBER));
+			int perPage = q.number(F.T_FLICKR_PERPAGE, 0);
+			int pageNumber = q.number(F.T_FLICKR_PAGENUMBER, 1);
 			string owner = q.text(F.T_FLICKR_OWNER_ID);
 			string checksum = q.text(F.T_FLICKR_CHECKSUM);
 			// the interval of contacts' photos; the activity's comes as its filter
@@ -306,7 +236,7 @@ namespace PortalServer
 					page.photos(s_photos.FindAll(p => favourite(p, me().Id)));
 					return;
 				case F.AV_FLICKR_GET_PHOTO_DETAILS:
-					Node list = q.Children.Find(n => n.Tag == F.T_FLICKR_LIST);
+					WbxmlNode list = q.child(F.T_FLICKR_LIST);
 					Photo d = list == null ? null : photo(list.text(F.T_FLICKR_PID));
 					if (d == null)
 					{
@@ -367,7 +297,7 @@ namespace PortalServer
 					activity(page, type == F.AV_FLICKR_GET_PHOTOS_RECENT_ACTIVITY, since);
 					return;
 				case F.AV_FLICKR_COMMANDS:
-					foreach (Node command in q.all(F.T_FLICKR_COMMAND))
+					foreach (WbxmlNode command in q.child(F.T_FLICKR_COMMANDS).all(F.T_FLICKR_COMMAND))
 					{
 						run(command);
 					}
@@ -664,12 +594,12 @@ namespace PortalServer
 		}
 
 		/// <summary>Runs one command of the user.</summary>
-		private static void run(Node command)
+		private static void run(WbxmlNode command)
 		{
 			string my = me().Id;
 			string pid = command.text(F.T_FLICKR_PID);
 			Photo p = pid == null ? null : photo(pid);
-			switch (int.Parse(command.attr(F.AN_FLICKR_TYPE)))
+			switch (command.token(F.AN_FLICKR_TYPE))
 			{
 				case F.AV_FLICKR_FAVORITE_ADDED:
 					if (p == null)
