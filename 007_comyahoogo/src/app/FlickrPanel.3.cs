@@ -18,7 +18,7 @@ namespace com.yahoo.go.app
 		/// Adds the photo grid of one page: a thumbnail per photo with its name and action
 		/// ACTION_PHOTO_SELECTED, and footers to the next (ACTION_NEXT_PHOTOS) and previous (46)
 		/// page. A cell's attribute is its photo record (pid at 11, owner at 4); on the phone
-		/// photos screen it is the file name, and an upload row (action 28) follows the grid at
+		/// photos screen (its cells are thumbnails) it is the file name, and an upload row (action 28) follows the grid at
 		/// position 2, as the selection handling there replaces it. In the multi-delete state every
 		/// photo starts with the 'mark for delete' command. The layout keeps the screen title as its
 		/// attribute.
@@ -38,12 +38,15 @@ namespace com.yahoo.go.app
 			object[] attributes = new object[count];
 			object[] imageCommands = (m_currentState == STATE_DELETE_MULTIPLE) ? new object[count] : null;
 			for (int i = 0; i < count; i++) {
-				images[i] = getImageHolderFromPhotoObj((object[]) bins[i]);
-				names[i] = (string) ((object[]) bins[i])[IDX_PHOTO_NAME];
 				actions[i] = ACTION_PHOTO_SELECTED;
 				if (m_currentState == 3) {
+					// the phone's pictures: their thumbnails (FlickrManager.getLocalPhotos) and file names
 					attributes[i] = (pids != null && i < pids.Length) ? pids[i] : null;
+					images[i] = new ImageHolder((javax.microedition.lcdui.Image) bins[i]);
+					names[i] = getDisplayName((string) attributes[i]);
 				} else {
+					images[i] = getImageHolderFromPhotoObj((object[]) bins[i]);
+					names[i] = (string) ((object[]) bins[i])[IDX_PHOTO_NAME];
 					attributes[i] = bins[i];
 				}
 				if (imageCommands != null) {

@@ -696,7 +696,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 
         private bool checkSupportLocalPhoto() 
         {
-            if (RallaLin.s_rallalin.checkForFileAccess() != RallaLin.PIM_OR_FILE_ALLOWED) 
+            if (RallaLin.s_rallalin.checkForFileAccess() != RallaLin.PIM_OR_FILE_NOT_ALLOWED) 
             {
                 return true;
             }

@@ -335,11 +335,11 @@ namespace com.yahoo.go.app {
 
         private const int SIGNUP_STATE_MODE_NAME_COLLISION = 2;
 
-        private static readonly int[] COMMANDS_UNMARK = new int[] { COK | Str.FLICKR_CMD_UNMARK };
+        private static readonly int[] COMMANDS_UNMARK = new int[] { Str.FLICKR_CMD_UNMARK };
 
-        private static readonly int[] COMMANDS_MARK = new int[] { COK | Str.FLICKR_CMD_MARK };
+        private static readonly int[] COMMANDS_MARK = new int[] { Str.FLICKR_CMD_MARK };
 
-        private static readonly int[] COMMANDS_SELECT_OSTREAM = new int[] { COK | Str.CMD_SELECT, Str.FLICKR_CMD_GO_TO_OWNERS_STREAM };
+        private static readonly int[] COMMANDS_SELECT_OSTREAM = new int[] { Str.CMD_SELECT, Str.FLICKR_CMD_GO_TO_OWNERS_STREAM };
 
         private const int COMMENTS_PER_PAGE = 20;
 
