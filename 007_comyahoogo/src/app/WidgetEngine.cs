@@ -175,7 +175,7 @@ namespace com.yahoo.go.app
 
         public static PanelController getWidgetInstance(string wuid)
         {
-            if (s_WidgetIds.contains(wuid))
+            if (s_WidgetIds.containsKey(wuid))
             {
                 return new WidgetRenderer("Gallery".Equals(wuid), wuid);
             }

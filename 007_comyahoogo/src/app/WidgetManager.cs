@@ -179,6 +179,11 @@ namespace com.yahoo.go.app
 		/// </summary>
 		public virtual PanelController createWidgetInstance(System.String widgetId)
 		{
+			PanelController engineWidget = WidgetEngine.getWidgetInstance(widgetId);
+			if (engineWidget != null)
+			{
+				return engineWidget;
+			}
 			if (!("rallalin-yahoo".Equals(widgetId)) && !("rallalin-carousel".Equals(widgetId)) && !WID_ADDRESSBOOK.Equals(widgetId) && !this.isWidgetSubscribed(widgetId))
 			{
 				return null;
@@ -1384,6 +1389,8 @@ namespace com.yahoo.go.app
 					this.registerWidget(wd, false);
 				}
 			}
+			// The widget gallery and the third-party widgets installed from it.
+			WidgetEngine.registerAllWidgets(this);
 		}
 		
 		
