@@ -5,7 +5,8 @@
 //     Without a category asked it is the overview: each list with its first results and its total.
 //     With a category, offset and count it is that list's page of results.
 //   search2 or frontpage, get-content: the page the reference names: a search result (x_id, its
-//     title, summary and link), or a page of a YMDL widget (id and path, from
+//     title, summary and link), the widget gallery (id=gallery: the widgets the gallery service
+//     offers, each with its add and remove links), or a page of a YMDL widget (id and path, from
 //     data/search-widget-pages.txt).
 //   frontpage, the portal home (query type frontpage): the searches this device made while the
 //     stand-in runs, then the modules of data/search-home.txt.
@@ -224,6 +225,10 @@ namespace PortalServer
 				{
 					resultPage(s, id);
 				}
+				else if (widget == "gallery")
+				{
+					galleryPage(s);
+				}
 				else if (widget != null)
 				{
 					widgetPage(s, widget, q.reference("path"));
@@ -245,6 +250,25 @@ namespace PortalServer
 			text(s, C.AV_SEARCH2_TITLE, r[1]);
 			text(s, -1, r[2]);
 			link(s, C.AV_SEARCH2_URL, r[3], "link_url", r[3]);
+		}
+
+		/// <summary>
+		/// The widget gallery: the widgets of the gallery service (GalleryService, data/widgets.txt:
+		/// id, title, ...) but the gallery itself, each with its add and its remove link (the client
+		/// shows the one that fits its subscriptions).
+		/// </summary>
+		private static void galleryPage(WbxmlSerializer s)
+		{
+			foreach (string[] w in Data.records("widgets.txt"))
+			{
+				if (w[0] == "gallery")
+				{
+					continue;
+				}
+				text(s, C.AV_SEARCH2_HEADING, w[1]);
+				link(s, C.AV_SEARCH2_WIDGET_SUBSCRIBE, null, "widget_id", w[0], "widget_name", w[1]);
+				link(s, C.AV_SEARCH2_WIDGET_UNSUBSCRIBE, null, "widget_id", w[0], "widget_name", w[1]);
+			}
 		}
 
 		/// <summary>

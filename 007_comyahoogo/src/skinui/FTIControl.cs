@@ -13,7 +13,7 @@ namespace com.yahoo.go.skinui
 	/// markup in braces, {TAG}, or between two ESC characters, \u001BTAG\u001B:
 	/// {I:n} image n in the text flow, {i:n} image n at the left with the following lines beside it,
 	/// {M}..{m} emphasised text, {F:n} font n, {CT:n} content type n (font and colour),
-	/// {FC:rrggbb} text colour, {BC:rrggbb}..{BC0} text background, {S:n}..{S0} at most n lines for
+	/// {FC:rrggbb}..{FC0} (or {F0}) text colour, {BC:rrggbb}..{BC0} text background, {S:n}..{S0} at most n lines for
 	/// the enclosed text (cut with an ellipsis), {A:url}..{A0} a link; a signature for the link may
 	/// follow the url after a '|'.
 	/// Images that no {I}/{i} tag names are shown beside the text, at the left with PPOS_LEFT,
@@ -556,6 +556,10 @@ namespace com.yahoo.go.skinui
 				{
 					color = toInt(arg, 16, color);
 				}
+				else if (name == "FC0" || name == "F0")
+				{
+					color = (m_fontColor != -1) ? m_fontColor : Fonts.getSkinColor(baseType);
+				}
 				else if (name == "BC")
 				{
 					back = toInt(arg, 16, -1);
@@ -597,7 +601,7 @@ namespace com.yahoo.go.skinui
 		
 		private static bool isTag(string tag)
 		{
-			if (tag == "M" || tag == "m" || tag == "S0" || tag == "A0" || tag == "BC0")
+			if (tag == "M" || tag == "m" || tag == "S0" || tag == "A0" || tag == "BC0" || tag == "FC0" || tag == "F0")
 				return true;
 			int colon = tag.IndexOf(':');
 			if (colon == -1)
