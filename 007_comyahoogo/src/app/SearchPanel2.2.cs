@@ -673,8 +673,8 @@ namespace com.yahoo.go.app
 		
 		
 		/// <summary>
-		/// Asks for confirmation first. The id and name go to the ACTION_WIDGET_UNSUBSCRIBE
-		/// handler.
+		/// Asks for confirmation first. The name and id go to the ACTION_WIDGET_UNSUBSCRIBE
+		/// handler, in the order it reads them.
 		/// </summary>
 		private void  actionOpenLinkWidgetUnsubscribe(Vector params_Renamed)
 		{
@@ -684,7 +684,7 @@ namespace com.yahoo.go.app
 			System.String message = Util.buildString(Str.t[484], new System.Object[]{wname});
 			DialogBox db = new DialogBox(this, Str.t[1138], message, new Command[]{DialogBox.COMMAND_YES, DialogBox.COMMAND_NO}, 0);
 			db.setActionId(ACTION_WIDGET_UNSUBSCRIBE);
-			db.setAttribute(new System.String[]{id, wname});
+			db.setAttribute(new System.String[]{wname, id});
 			m_popup = new RallaLinWeakReference(db);
 			m_popup_handle = RallaLin.s_rallalin.pushComponent(db, 1);
 		}
