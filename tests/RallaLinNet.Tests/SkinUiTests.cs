@@ -15,6 +15,7 @@ namespace RallaLinNet.Tests
                 Str.t = new string[1458];
             WidgetManager.createInstance();
             WidgetManager wm = WidgetManager.getInstance();
+            wm.storeWidgetList(new javaNet.util.Vector(), false); // the program's list comes first
             object[] entry = new object[] { "Inbox", new javaNet.lang.Integer(0), PanelController.smCreateUSI("navbar-test-b", 3, 0), null };
             // the highest carousel positions, so the two are the last icons of the bar
             wm.registerWidget(new WidgetDescriptor("A", "a", "navbar-test-a", new object[0], "yicon://mail/mail", 100000, 0), false);

@@ -14,8 +14,8 @@ namespace com.yahoo.go.net
 	/// Pool of HTTP connection workers. A YHttp request takes a worker (aquireWorker), which opens
 	/// the connection and sends the request (openAndInitHttp), reads status, headers and body
 	/// (startRequest, doRead) and goes back to the pool with releaseWorker. At most POOL_SIZE
-	/// requests are open at a time; the others wait until a worker is free, the request is
-	/// canceled or ACQUIRE_TIMEOUT has passed.
+	/// requests are open at a time; the others wait (behind the busy dialog) until a worker is free,
+	/// the request is canceled or ACQUIRE_TIMEOUT has passed.
 	/// </summary>
 	public class HttpWorker
 	{
@@ -77,33 +77,51 @@ namespace com.yahoo.go.net
 		public static HttpWorker aquireWorker(YHttp owner, bool dontWait, object waitInfo)
 		{
 			long start = javaNet.lang.System.currentTimeMillis();
-			lock (s_lock)
+			bool busyShown = false;
+			try
 			{
-				if (s_pool == null)
-				{
-					init();
-				}
 				while (true)
 				{
-					if (!s_simulatePoolBusy)
+					lock (s_lock)
 					{
-						for (int i = 0; i < s_pool.Length; i++)
+						if (s_pool == null)
 						{
-							if (!s_pool[i].m_busy)
+							init();
+						}
+						if (!s_simulatePoolBusy)
+						{
+							for (int i = 0; i < s_pool.Length; i++)
 							{
-								s_pool[i].m_busy = true;
-								s_pool[i].m_canceled = false;
-								s_pool[i].m_responseLength = -1;
-								return s_pool[i];
+								if (!s_pool[i].m_busy)
+								{
+									s_pool[i].m_busy = true;
+									s_pool[i].m_canceled = false;
+									s_pool[i].m_responseLength = -1;
+									return s_pool[i];
+								}
 							}
 						}
+						long waited = javaNet.lang.System.currentTimeMillis() - start;
+						if (dontWait || (owner != null && owner.isCanceled()) || waited >= ACQUIRE_TIMEOUT)
+						{
+							return null;
+						}
+						if (busyShown || owner == null || com.yahoo.go.app.RallaLin.s_rallalin == null)
+						{
+							System.Threading.Monitor.Wait(s_lock, (int) System.Math.Min(500, ACQUIRE_TIMEOUT - waited));
+							continue;
+						}
 					}
-					long waited = javaNet.lang.System.currentTimeMillis() - start;
-					if (dontWait || (owner != null && owner.isCanceled()) || waited >= ACQUIRE_TIMEOUT)
-					{
-						return null;
-					}
-					System.Threading.Monitor.Wait(s_lock, (int) System.Math.Min(500, ACQUIRE_TIMEOUT - waited));
+					// the busy dialog, outside the lock; its cancel ends the wait
+					busyShown = true;
+					com.yahoo.go.app.RallaLin.s_rallalin.showBusyDialog(owner);
+				}
+			}
+			finally
+			{
+				if (busyShown)
+				{
+					com.yahoo.go.app.RallaLin.s_rallalin.removeBusyDialog();
 				}
 			}
 		}

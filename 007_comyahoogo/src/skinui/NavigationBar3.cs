@@ -117,12 +117,23 @@ namespace com.yahoo.go.skinui
 		}
 		
 		/// <summary>
-		/// The bubble shows the name of the selected widget.
+		/// The bubble shows the selected widget's bubble data (template A or B), else its name.
 		/// </summary>
 		public virtual void reloadBubbleData()
 		{
 			WidgetDescriptor wd = getSelectedWidget();
-			m_bubble = (wd == null) ? null : new FTIControl(wd.dispName, null, Fonts.CT_POPUP, -1, FTIControl.FLAG_UNSELECTABLE);
+			object[] d = (wd == null) ? null : WidgetManager.getInstance().getBubbleData(wd.widgetID);
+			if (d == null && wd != null)
+				d = WidgetManager.getInstance().createStandardBubbleData(wd.widgetID);
+			bool a = d != null && d.Length == WidgetManager.ARRAY_LENGTH_BUBBLE_DATA_TEMPLATE_A;
+			string text = (d == null) ? null : (a ? "{i:0}" + d[3] + (d[4] == null ? "" : "\n" + d[4]) + (d[7] == null ? "" : "\n{I:1}" + d[7]) : "{i:0}{I:1}" + d[4] + (d[5] == null ? "" : "\n" + d[5]));
+			object[] images = (d == null) ? null : new object[]{d[a ? 2 : 1], d[a ? 6 : 2]};
+			for (int i = 0; images != null && i < images.Length; i++)
+			{
+				if (images[i] is byte[])
+					images[i] = new ImageHolder((byte[]) images[i]);
+			}
+			m_bubble = (wd == null) ? null : new FTIControl((d == null) ? wd.dispName : text, images, Fonts.CT_POPUP, -1, FTIControl.FLAG_UNSELECTABLE);
 			if (m_bubble != null)
 			{
 				m_bubble.setHorizontalAlignment(3);

@@ -1,12 +1,11 @@
 using System;
-using System.Text;
 
 namespace com.yahoo.go.util
 {
 	/// <summary>
 	/// The application log. Every line is kept in a short in-memory history (shown by
-	/// ErrorManager.showLogs); with PhoneConstants.DoFileLogging set it is also written to the
-	/// error output. The category is the caller's log area, e.g. 1024 for the record stores.
+	/// ErrorManager.showLogs); with PhoneConstants.DoFileLogging set it is also written to 004's
+	/// file log (MyLog). The category is the caller's log area, e.g. 1024 for the record stores.
 	/// </summary>
 	public class DebugHelper
 	{
@@ -28,39 +27,16 @@ namespace com.yahoo.go.util
 				s_lines.addElement(line);
 			}
 			if (PhoneConstants.DoFileLogging)
-				Console.Error.WriteLine(line);
+				MyLog.log(Util.getNowInLogFormat() + " " + line);
 		}
 
 		/// <summary>
-		/// Fills the values into the message: %1 .. %9 name a value by position, and each %s or %d
-		/// takes the next value in turn. For example "DELETE OBJECT: %1 %2" with {"a", 4} gives
-		/// "DELETE OBJECT: a 4".
+		/// Fills the values into the message with Util.buildString (%1 .. %9 by position, %s in
+		/// turn; %d is taken as %s).
 		/// </summary>
 		public static void log(int category, String message, Object[] values)
 		{
-			StringBuilder sb = new StringBuilder();
-			int next = 0;
-			for (int i = 0; i < message.Length; i++)
-			{
-				char c = message[i];
-				if (c == '%' && i + 1 < message.Length && values != null)
-				{
-					char p = message[i + 1];
-					int index = -1;
-					if (p >= '1' && p <= '9')
-						index = p - '1';
-					else if (p == 's' || p == 'd')
-						index = next++;
-					if (index >= 0)
-					{
-						sb.Append(index < values.Length ? Convert.ToString(values[index]) : "");
-						i++;
-						continue;
-					}
-				}
-				sb.Append(c);
-			}
-			log(category, sb.ToString());
+			log(category, Util.buildString(message.Replace("%d", "%s"), values));
 		}
 
 		public static void logError(int category, Exception e)

@@ -65,7 +65,8 @@ namespace com.yahoo.go.util
 
 		public virtual void showRMSStatistic()
 		{
-			String stats = StorageManager.getDebugStats() + "hit ratio: " + StorageManager.getCacheHitRatio();
+			String stats = RmsManager.getDebugStats() + "hit ratio: " + RmsManager.getCacheHitRatio() + "\nrms store,get,delete: " + DataTracking.getRmsStats();
+			DataTracking.fullResetRmsStats();
 			show("Storage", stats.Split('\n'));
 		}
 
