@@ -15,6 +15,7 @@ namespace RallaLinNet.Tests
                 Str.t = new string[1458];
             WidgetManager.createInstance();
             WidgetManager wm = WidgetManager.getInstance();
+            wm.storeWidgetList(new javaNet.util.Vector(), false); // the program's list comes first
             object[] entry = new object[] { "Inbox", new javaNet.lang.Integer(0), PanelController.smCreateUSI("navbar-test-b", 3, 0), null };
             // the highest carousel positions, so the two are the last icons of the bar
             wm.registerWidget(new WidgetDescriptor("A", "a", "navbar-test-a", new object[0], "yicon://mail/mail", 100000, 0), false);
@@ -25,15 +26,20 @@ namespace RallaLinNet.Tests
             int b = wm.findWidgetPosition("navbar-test-b");
             NavigationBar3.setActiveItem(b);
             Assert.Equal(b, bar.getSelectedIndex());
+            RallaLin.initializeGlobalCommands();
             Command[] commands = bar.getCommands();
             Assert.Same(NavigationBar3.s_cmdOpen, commands[0]);
             Assert.Equal("Inbox", commands[1].getLabel());
-            Assert.Equal(2, commands.Length);
+            // then the global commands of the carousel's root: More (with My Widgets, Exit), Search
+            Assert.Equal(4, commands.Length);
+            Assert.Contains(RallaLin.s_cmdGlobMyWidgets, ((CommandEx)commands[2]).m_subMenu);
+            Assert.Contains(RallaLin.s_cmdGlobExit, ((CommandEx)commands[2]).m_subMenu);
+            Assert.Same(RallaLin.s_cmdGlobOneSearch, commands[3]);
 
             // left goes to the widget before; its commands are rebuilt without B's entry point
             Assert.True(bar.keyPressed(0, Canvas.LEFT));
             Assert.Equal(b - 1, bar.getSelectedIndex());
-            Assert.Single(bar.getCommands());
+            Assert.Equal(3, bar.getCommands().Length);
             // right from the last icon wraps to the first
             NavigationBar3.setActiveItem(b);
             Assert.True(bar.keyPressed(0, Canvas.RIGHT));
