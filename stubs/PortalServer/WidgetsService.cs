@@ -17,7 +17,7 @@ using W = com.yahoo.go.app.protocol.CodepageWidgets;
 
 namespace PortalServer
 {
-	public static class Widgets
+	public static class WidgetsService
 	{
 		private const int WORDS_A_PAGE = 3;
 

@@ -18,7 +18,7 @@ using C = com.yahoo.go.app.protocol.CodepageSearch2;
 
 namespace PortalServer
 {
-	public static class Search2
+	public static class Search2Service
 	{
 		private static readonly string[] KINDS = { "web", "images", "news", "local" };
 		private const int OVERVIEW_ITEMS = 3;
