@@ -223,7 +223,7 @@ namespace com.yahoo.go.app
 			m_followGPS = true;
 			if (!m_gpsAttached)
 			{
-				m_gpsAttached = Provider179.getInstance().init(this);
+				m_gpsAttached = com.yahoo.go.skinui.Bufor.init(this);
 			}
 		}
 
@@ -231,7 +231,7 @@ namespace com.yahoo.go.app
 		{
 			if (m_gpsAttached)
 			{
-				Provider179.getInstance().deregister(this);
+				com.yahoo.go.skinui.Bufor.deregister(this);
 				m_gpsAttached = false;
 			}
 			m_followGPS = false;

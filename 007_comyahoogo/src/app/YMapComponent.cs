@@ -220,8 +220,9 @@ namespace com.yahoo.go.app
 
 		/// <summary>
 		/// Shows a route: res holds the latitude/longitude pairs to frame (start and end, or the
-		/// selected turn), adItems the POIs along it. In MODE_ROUTE_DETAILMAP the turn points are
-		/// the marks and selectedIndex the turn shown.
+		/// selected turn), adItems the route's points (RoadSegmentInfo, the overview or turn-view
+		/// points of the directions). In MODE_ROUTE_DETAILMAP the turn points are the marks and
+		/// selectedIndex the turn shown.
 		/// </summary>
 		public virtual void initRouteDisplay(object[] res, int zoom, Vector adItems, bool showRoute, int mode, int routeType, int selectedIndex)
 		{
@@ -238,21 +239,6 @@ namespace com.yahoo.go.app
 						p = toGeoPoint(((object[])turn[6])[1] as string[]);
 					}
 					m_items.addElement(new object[] { p, turn, null });
-				}
-			}
-			if (adItems != null)
-			{
-				for (int i = 0; i < adItems.size(); i++)
-				{
-					object[] poi = adItems.elementAt(i) as object[];
-					if (poi != null && poi.Length > LocalManager.POI_LATLON)
-					{
-						GeoPoint p = toGeoPoint(poi[LocalManager.POI_LATLON] as string[]);
-						if (p != null)
-						{
-							m_items.addElement(new object[] { p, poi, poi[LocalManager.POI_NAME] });
-						}
-					}
 				}
 			}
 			gm.setZoom(zoom);
@@ -283,10 +269,7 @@ namespace com.yahoo.go.app
 				}
 			}
 			gm.init(center);
-			if (!showRoute)
-			{
-				m_route = null;
-			}
+			m_route = showRoute ? adItems : null;
 		}
 
 		public virtual void refreshRoute(Vector routePoints)
@@ -329,7 +312,11 @@ namespace com.yahoo.go.app
 			if (PhoneConstants.SupportsGPS && LocalManager.useGPS())
 			{
 				m_gpsStartTime = javaNet.lang.System.currentTimeMillis();
-				if (resetToCurrentLocation)
+				if (m_panel != null)
+				{
+					m_panel.startmapRelatedFlow();
+				}
+				if (resetToCurrentLocation || !Bufor.needRemoveAttachGpsCommand())
 				{
 					gm.attachGPSDevice();
 				}
@@ -360,6 +347,10 @@ namespace com.yahoo.go.app
 		{
 			m_running = false;
 			s_isZooming = false;
+			if (m_panel != null)
+			{
+				m_panel.mapRelatedFlowCompleted();
+			}
 			if (gm != null)
 			{
 				gm.detachGPSDevice();
@@ -394,6 +385,10 @@ namespace com.yahoo.go.app
 		{
 			gm.setZoom(zoom);
 			LocalManager.setMapZoom(GeoMap.getZoom());
+			if (m_route != null && m_panel != null)
+			{
+				m_panel.fetchRoutePoints(GeoMap.getZoom(), gm, m_mode);
+			}
 			showZoom();
 		}
 
@@ -726,7 +721,7 @@ namespace com.yahoo.go.app
 
 		/// <summary>
 		/// Route points come per tile of the zoom they were fetched for: x, y pairs of pixel
-		/// offsets inside the tile, y counted up from the tile's bottom edge as in TileCoord.
+		/// offsets inside the tile, y counted down from the tile's top edge as in TileCoord.
 		/// </summary>
 		private void paintRoute(Graphics g)
 		{
@@ -734,10 +729,7 @@ namespace com.yahoo.go.app
 			{
 				return;
 			}
-			GeoPoint c = gm.getCenterMapPoint();
-			int[] origin = gm.toScreen(c);
 			MercatorProjection proj = new MercatorProjection(GeoMap.getZoom(), GeoMap.TILE_SIZE, GeoMap.TILE_SIZE);
-			com.yahoo.maps.Point cp = proj.ll_to_pxy(c.m_lat, c.m_lon);
 			g.setColor(COLOR_ROUTE);
 			for (int s = 0; s < m_route.size(); s++)
 			{
@@ -746,7 +738,7 @@ namespace com.yahoo.go.app
 				{
 					continue;
 				}
-				int lastX = int.MinValue, lastY = 0;
+				int[] last = null;
 				for (int t = 0; t < seg.points.Length; t++)
 				{
 					short[] pts = seg.points[t];
@@ -756,16 +748,12 @@ namespace com.yahoo.go.app
 					}
 					for (int i = 0; i + 1 < pts.Length; i += 2)
 					{
-						int px = seg.tileCoordsX[t] * GeoMap.TILE_SIZE + pts[i];
-						int py = seg.tileCoordsY[t] * GeoMap.TILE_SIZE + (GeoMap.TILE_SIZE - pts[i + 1]);
-						int sx = m_x + origin[0] + (px - cp.x);
-						int sy = m_y + origin[1] - (py - cp.y);
-						if (lastX != int.MinValue)
+						int[] p = gm.toScreen(proj.xy_to_ll(seg.tileCoordsX[t], seg.tileCoordsY[t], pts[i], GeoMap.TILE_SIZE - pts[i + 1]));
+						if (last != null)
 						{
-							g.drawLine(lastX, lastY, sx, sy);
+							g.drawLine(m_x + last[0], m_y + last[1], m_x + p[0], m_y + p[1]);
 						}
-						lastX = sx;
-						lastY = sy;
+						last = p;
 					}
 				}
 			}
