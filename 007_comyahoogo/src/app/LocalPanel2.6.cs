@@ -82,7 +82,7 @@ namespace com.yahoo.go.app
         private const int CID_SHOWROUTES = AID_SUBMIT_DRIVEDIR;
         private const int CID_CLK_ROUTE = 15;                      // change-route popup: a saved route
         private const int CID_RESTORELAST = 16;
-        private const int CID_DELETE_LOCATION = -1;
+        private const int CID_DELETE_LOCATION = 725;               // saved-location rows, when logged in
         private const int CID_GOTO_AUTOCOMPLETE = -1;
 
         private  Layout createScreen_Loading(object[] ddData)

@@ -513,11 +513,12 @@ namespace com.yahoo.go.app
 		}
 
 		/// <summary>
-		/// Turn-point map commands: zoom and back; left/right step through the turns.
+		/// Turn-point map commands: the route overview, zoom and back; left/right step through the
+		/// turns.
 		/// </summary>
 		public virtual void updateDDCommands()
 		{
-			setCommands(PanelController.id2cmd(new int[] { 640, PanelController.CID_BACK }));
+			setCommands(PanelController.id2cmd(new int[] { 777, 640, PanelController.CID_BACK }));
 		}
 
 		public override bool onKeyPressed(int keyCode, int gameAction)
