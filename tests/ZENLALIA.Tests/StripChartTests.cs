@@ -96,5 +96,22 @@ namespace ZENLALIA.Tests
 			}
 			Assert.Equal(9f, (float) Field(chart, "weightedAverage"));
 		}
+
+		// A new sample is drawn outside OnPaint with the Graphics the chart keeps; once the chart has
+		// its size, that Graphics covers the whole chart, so the sample shows with no host repaint.
+		[Fact]
+		public void AddedSampleIsDrawnOverTheWholeChart()
+		{
+			using (Form form = new Form())
+			{
+				StripChart chart = new StripChart();
+				chart.Dock = DockStyle.Fill;
+				form.ClientSize = new Size(240, 268);
+				form.Controls.Add(chart);
+				form.Show();
+				Graphics g = (Graphics) Field(chart, "m_graphics");
+				Assert.Equal(chart.ClientSize, Size.Round(g.VisibleClipBounds.Size));
+			}
+		}
 	}
 }
