@@ -306,7 +306,7 @@ namespace PortalServer
 		{
 			string lat = n.text(T_LOCAL_LAT), lon = n.text(T_LOCAL_LON);
 			return new Loc(n.text(T_LOCAL_NAME), n.text(T_LOCAL_STREET) ?? "", n.text(T_LOCAL_CITY) ?? "", n.text(T_LOCAL_STATE) ?? "", n.text(T_LOCAL_ZIP) ?? "",
-				n.text(T_LOCAL_COUNTRY) ?? "", lat == null ? double.NaN : num(lat), lon == null ? double.NaN : num(lon));
+				n.text(T_LOCAL_COUNTRY) ?? "", string.IsNullOrEmpty(lat) ? double.NaN : num(lat), string.IsNullOrEmpty(lon) ? double.NaN : num(lon));
 		}
 
 		private static byte[] command(Node c, string device)
