@@ -291,7 +291,8 @@ namespace com.yahoo.go.app
 
 		/// <summary>
 		/// Starts drawing; with resetToCurrentLocation the map centres on the current location.
-		/// Location updates recentre the map while GPS is in use.
+		/// Location updates recentre the map while GPS is in use. The map, the whole content of its
+		/// screen, takes the focus: the keys and its commands go to it.
 		/// </summary>
 		public virtual void Start(bool resetToCurrentLocation)
 		{
@@ -309,6 +310,7 @@ namespace com.yahoo.go.app
 				gm.init(p);
 			}
 			m_running = true;
+			setFocus(this);
 			if (PhoneConstants.SupportsGPS && LocalManager.useGPS())
 			{
 				m_gpsStartTime = javaNet.lang.System.currentTimeMillis();
