@@ -115,6 +115,16 @@ namespace com.yahoo.go.app
 			}
 		}
 
+		/// <summary>
+		/// Every change of the view also asks the skin to redraw the map, as Layout does for its
+		/// own changes.
+		/// </summary>
+		public override void invalidate()
+		{
+			base.invalidate();
+			SkinManager.inst().redrawControl(this);
+		}
+
 		public virtual void setEventListener(LocalPanel2 listener)
 		{
 			m_eventListener = listener;
