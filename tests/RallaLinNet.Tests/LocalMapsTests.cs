@@ -143,7 +143,9 @@ namespace RallaLinNet.Tests
             Ticket t = Page(m_local, 6, ticket => Assert.Null(m_local.getDrivingDirection(ticket, Market, Castro, "us", 240, 260, 4, 20)));
             Assert.Equal(Ticket.DONE, t.resultStatus);
 
-            object[] dd = m_local.getDrivingDirection(Ticket.createOfflineTicket(), Market, Castro, "us", 240, 260, 4, 20);
+            // the panel reads them from the cache, under the start and end the answer named
+            object[] state = (object[])PanelController.smGetStateData();
+            object[] dd = (object[])m_local.getDDDataFromCache(false, (object[])state[0], (object[])state[1]);
             Assert.Equal("mi", dd[LocalManager.DRIV_DIR_DIST_UNITS]);
             object[] steps = (object[])dd[LocalManager.DRIV_DIR_ROAD_SEG];
             Assert.Equal(new[] { "Head south on 1 Market St", "Turn right to head west toward 500 Castro St", "Arrive at 500 Castro St, San Francisco" },

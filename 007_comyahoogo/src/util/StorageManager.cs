@@ -930,6 +930,7 @@ namespace com.yahoo.go.util
 		private const byte T_VECTOR = 10;
 		private const byte T_HASHTABLE = 11;
 		private const byte T_DATE = 12;
+		private const byte T_ROAD_SEGMENT = 13;
 		private const byte T_INT32 = 20;
 		private const byte T_INT64 = 21;
 		private const byte T_BOOL = 22;
@@ -1087,6 +1088,13 @@ namespace com.yahoo.go.util
 				w.Write(T_FLOAT32);
 				w.Write((float)value);
 			}
+			else if (value is com.yahoo.go.app.RoadSegmentInfo)
+			{
+				// route points, cached with the directions (LocalManager.saveDDData)
+				com.yahoo.go.app.RoadSegmentInfo s = (com.yahoo.go.app.RoadSegmentInfo)value;
+				w.Write(T_ROAD_SEGMENT);
+				write(w, new object[] { s.turnType, s.boundTileX1, s.boundTileY1, s.boundTileX2, s.boundTileY2, s.tileCoordsX, s.tileCoordsY, s.points, s.continuePoints });
+			}
 			else
 			{
 				throw new RecordStoreException("cannot store a " + value.GetType().FullName);
@@ -1144,6 +1152,18 @@ namespace com.yahoo.go.util
 						table.put(key, read(r));
 					}
 					return table;
+				}
+				case T_ROAD_SEGMENT:
+				{
+					object[] f = (object[])read(r);
+					com.yahoo.go.app.RoadSegmentInfo s = new com.yahoo.go.app.RoadSegmentInfo(0);
+					s.turnType = (int)f[0];
+					s.addSegmentBounds(new int[] { (int)f[1], (int)f[2], (int)f[3], (int)f[4] });
+					s.tileCoordsX = (int[])f[5];
+					s.tileCoordsY = (int[])f[6];
+					s.points = (short[][])f[7];
+					s.continuePoints = (object[])f[8];
+					return s;
 				}
 				case T_INT32:
 					return r.ReadInt32();
