@@ -673,7 +673,11 @@ namespace com.yahoo.go.app
 					t.drawn = true;
 				}
 			}
+			// the route's points may lie far outside the view: the lines stay on the map
+			int cx = g.getClipX(), cy = g.getClipY(), cw = g.getClipWidth(), ch = g.getClipHeight();
+			g.setClip(m_x, m_y, m_width, m_height);
 			paintRoute(g);
+			g.setClip(cx, cy, cw, ch);
 			paintLocation(g, toGeoPoint(m_searchLocation), COLOR_LOCATION);
 			paintLocation(g, toGeoPoint(m_findLocation), COLOR_MARK);
 			paintLocation(g, m_focus, COLOR_MARK);
