@@ -653,6 +653,15 @@ namespace com.yahoo.go.app
 
 		public override void paint(Graphics g)
 		{
+			// the route and the marks may lie outside the view: the drawing stays on the map
+			int cx = g.getClipX(), cy = g.getClipY(), cw = g.getClipWidth(), ch = g.getClipHeight();
+			g.setClip(m_x, m_y, m_width, m_height);
+			paintMap(g);
+			g.setClip(cx, cy, cw, ch);
+		}
+
+		private void paintMap(Graphics g)
+		{
 			g.setColor(COLOR_BACKGROUND);
 			g.fillRect(m_x, m_y, m_width, m_height);
 			Tile[] tiles = gm.getTiles();
@@ -673,11 +682,7 @@ namespace com.yahoo.go.app
 					t.drawn = true;
 				}
 			}
-			// the route's points may lie far outside the view: the lines stay on the map
-			int cx = g.getClipX(), cy = g.getClipY(), cw = g.getClipWidth(), ch = g.getClipHeight();
-			g.setClip(m_x, m_y, m_width, m_height);
 			paintRoute(g);
-			g.setClip(cx, cy, cw, ch);
 			paintLocation(g, toGeoPoint(m_searchLocation), COLOR_LOCATION);
 			paintLocation(g, toGeoPoint(m_findLocation), COLOR_MARK);
 			paintLocation(g, m_focus, COLOR_MARK);
