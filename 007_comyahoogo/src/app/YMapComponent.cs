@@ -720,12 +720,12 @@ namespace com.yahoo.go.app
 			{
 				line = getTitle();
 			}
+			// at the top: the command bar lies over the map's bottom
 			if (line != null)
 			{
-				int h = Fonts.getHeight(0) + 4;
 				g.setColor(COLOR_OVERLAY);
-				g.fillRect(m_x, m_y + m_height - h, m_width, h);
-				Fonts.drawString(Fonts.getShortenString(line, m_width - 4, 0), 0, COLOR_TEXT, m_x + 2, m_y + m_height - h + 2, g);
+				g.fillRect(m_x, m_y, m_width, Fonts.getHeight(0) + 4);
+				Fonts.drawString(Fonts.getShortenString(line, m_width - 4, 0), 0, COLOR_TEXT, m_x + 2, m_y + 2, g);
 			}
 		}
 
