@@ -39,6 +39,7 @@ namespace RallaLinNet.Tests
             RallaLin.s_navContent = new com.yahoo.go.skinui.NavContentArea();
             RallaLin.s_rallalin.checkCreateAppCfgMgr();
             RallaLin.s_rallalin_intl = "us";
+            RallaLin.s_rallalin.useMetricSystem(false, false);
             m_portal = PortalServer.Portal.start(0);
             YHttp.initialize();
             YHttp.setRallaLinHost("127.0.0.1:" + m_portal.Port);
