@@ -40,17 +40,17 @@ namespace PortalServer
 		[Api("local")]
 		public static byte[] answer(ServiceCall call)
 		{
-			Node root = Node.read(call.parser());
-			Node q = root.Tag == T_LOCAL_QUERY ? root : root.find(T_LOCAL_QUERY);
+			WbxmlNode root = WbxmlNode.read(call.Content);
+			WbxmlNode q = root.Tag == T_LOCAL_QUERY ? root : root.child(T_LOCAL_QUERY);
 			string device = call.DeviceId ?? "";
 			lock (s_lock)
 			{
-				switch (q.code(AN_LOCAL_TYPE))
+				switch (q.token(AN_LOCAL_TYPE))
 				{
 					case AV_LOCAL_GETGEOCORDS:
 						return geocode(q, device);
 					case AV_LOCAL_ZONETAGLOOKUP:
-						return cell(q.find(T_LOCAL_CODE));
+						return cell(q.child(T_LOCAL_CODE) ?? q.child(T_LOCAL_LIST).child(T_LOCAL_CODE));
 					case AV_LOCAL_GETSTOREDLOCATIONS:
 						return userLocations(q, device);
 					case AV_LOCAL_GET_ROUTES:
@@ -59,7 +59,7 @@ namespace PortalServer
 					case AV_LOCAL_GETDRIVINGROUTEPOINTS:
 						return directionsOrTraffic(q);
 					case AV_LOCAL_COMMANDS:
-						return command(q.find(T_LOCAL_COMMAND), device);
+						return command(q.child(T_LOCAL_COMMANDS).child(T_LOCAL_COMMAND), device);
 				}
 			}
 			return error(1, "0", "unknown local request");
@@ -199,7 +199,7 @@ namespace PortalServer
 
 		// --- the service's requests
 
-		private static byte[] geocode(Node q, string device)
+		private static byte[] geocode(WbxmlNode q, string device)
 		{
 			List<Loc> found = new List<Loc>();
 			if (q.text(T_LOCAL_LAT) != null && q.text(T_LOCAL_LON) != null)
@@ -233,7 +233,7 @@ namespace PortalServer
 		}
 
 		/// <summary>A cell is found in the tower list (mcc/mnc there may be left open) or among the submitted positions.</summary>
-		private static byte[] cell(Node c)
+		private static byte[] cell(WbxmlNode c)
 		{
 			string cid = c.attr(AN_LOCAL_CELLID), lac = c.attr(AN_LOCAL_LAC), mnc = c.attr(AN_LOCAL_MNC), mcc = c.attr(AN_LOCAL_MCC);
 			List<Loc> found = new List<Loc>();
@@ -252,13 +252,13 @@ namespace PortalServer
 			return locations(found, null);
 		}
 
-		private static byte[] userLocations(Node q, string device)
+		private static byte[] userLocations(WbxmlNode q, string device)
 		{
 			List<Loc> none = new List<Loc>();
 			return Wbxml.document(s =>
 			{
 				s.startTag(T_LOCAL_RESULT);
-				foreach (Node type in q.all(T_LOCAL_TYPE))
+				foreach (WbxmlNode type in q.all(T_LOCAL_TYPE))
 				{
 					List<Loc> list = none;
 					Loc my;
@@ -302,14 +302,14 @@ namespace PortalServer
 			});
 		}
 
-		private static Loc readLoc(Node n)
+		private static Loc readLoc(WbxmlNode n)
 		{
 			string lat = n.text(T_LOCAL_LAT), lon = n.text(T_LOCAL_LON);
 			return new Loc(n.text(T_LOCAL_NAME), n.text(T_LOCAL_STREET) ?? "", n.text(T_LOCAL_CITY) ?? "", n.text(T_LOCAL_STATE) ?? "", n.text(T_LOCAL_ZIP) ?? "",
 				n.text(T_LOCAL_COUNTRY) ?? "", string.IsNullOrEmpty(lat) ? double.NaN : num(lat), string.IsNullOrEmpty(lon) ? double.NaN : num(lon));
 		}
 
-		private static byte[] command(Node c, string device)
+		private static byte[] command(WbxmlNode c, string device)
 		{
 			List<Loc> saved;
 			if (!s_saved.TryGetValue(device, out saved))
@@ -321,9 +321,9 @@ namespace PortalServer
 			{
 				s_routes[device] = routes = new List<Loc[]>();
 			}
-			int action = c.code(AN_LOCAL_TYPE);
+			int action = c.token(AN_LOCAL_TYPE);
 			string name = null, newName = null;
-			foreach (Node n in c.Kids)
+			foreach (WbxmlNode n in c.Children)
 			{
 				if (n.Tag == T_LOCAL_NAME && n.attr(AN_LOCAL_TYPE) == "new")
 				{
@@ -359,12 +359,12 @@ namespace PortalServer
 					}
 					break;
 				case AV_LOCAL_SAVE_ROUTES:
-					foreach (Node r in c.all(T_LOCAL_ITEM))
+					foreach (WbxmlNode r in c.child(T_LOCAL_LIST).all(T_LOCAL_ITEM))
 					{
 						Loc start = null, end = null;
-						foreach (Node a in r.all(T_LOCAL_ADDRESS))
+						foreach (WbxmlNode a in r.all(T_LOCAL_ADDRESS))
 						{
-							if (a.code(AN_LOCAL_TYPE) == AV_LOCAL_START) start = readLoc(a); else end = readLoc(a);
+							if (a.token(AN_LOCAL_TYPE) == AV_LOCAL_START) start = readLoc(a); else end = readLoc(a);
 						}
 						if (start == null || end == null)
 						{
@@ -376,7 +376,7 @@ namespace PortalServer
 					}
 					break;
 				case AV_LOCAL_REMOVE_ROUTES:
-					foreach (Node r in c.all(T_LOCAL_ITEM))
+					foreach (WbxmlNode r in c.child(T_LOCAL_LIST).all(T_LOCAL_ITEM))
 					{
 						string routeName = r.child(T_LOCAL_NAME).Text;
 						routes.RemoveAll(x => string.Equals(x[0].Name, routeName, StringComparison.OrdinalIgnoreCase));
@@ -384,10 +384,10 @@ namespace PortalServer
 					break;
 				case AV_LOCAL_ZONETAGSUBMIT:
 					// positions the client measured while it was in these cells
-					foreach (Node d in c.all(T_LOCAL_DATA))
+					foreach (WbxmlNode d in c.all(T_LOCAL_DATA))
 					{
 						Loc at = reverse(num(d.attr(AN_LOCAL_LATITUDE)), num(d.attr(AN_LOCAL_LONGITUDE)));
-						foreach (Node cellId in d.all(T_LOCAL_CELL))
+						foreach (WbxmlNode cellId in d.all(T_LOCAL_CELL))
 						{
 							s_beacons[cellId.attr(AN_LOCAL_ID) + ":" + cellId.attr(AN_LOCAL_LAC) + ":" + cellId.attr(AN_LOCAL_MNC) + ":" + cellId.attr(AN_LOCAL_MCC)] = at;
 						}
@@ -471,13 +471,13 @@ namespace PortalServer
 		// --- directions, route points and traffic (the legacy request of LocalManager)
 
 		/// <summary>The start (or end) of a request: its coordinates, else the first address matching its text.</summary>
-		private static Loc endPoint(Node q, int type)
+		private static Loc endPoint(WbxmlNode q, int type)
 		{
-			Node ll = null, text = null;
-			foreach (Node n in q.Kids)
+			WbxmlNode ll = null, text = null;
+			foreach (WbxmlNode n in q.Children)
 			{
-				if (n.Tag == T_LOCAL_ADDRESS && n.code(AN_LOCAL_TYPE) == type) ll = n;
-				if (n.Tag == T_LOCAL_CSZ && n.code(AN_LOCAL_TYPE) == type) text = n;
+				if (n.Tag == T_LOCAL_ADDRESS && n.token(AN_LOCAL_TYPE) == type) ll = n;
+				if (n.Tag == T_LOCAL_CSZ && n.token(AN_LOCAL_TYPE) == type) text = n;
 			}
 			if (ll != null && ll.text(T_LOCAL_LAT) != null)
 			{
@@ -493,9 +493,9 @@ namespace PortalServer
 			return found == null || found.Count == 0 ? null : found[0];
 		}
 
-		private static byte[] directionsOrTraffic(Node q)
+		private static byte[] directionsOrTraffic(WbxmlNode q)
 		{
-			Node task = q.child(T_LOCAL_TRAFFIC);
+			WbxmlNode task = q.child(T_LOCAL_TRAFFIC);
 			string taskType = task == null ? null : task.attr(AN_LOCAL_TYPE);
 			Loc start = endPoint(q, AV_LOCAL_START), end = endPoint(q, AV_LOCAL_END);
 			int mag = q.text(T_LOCAL_MAG) != null ? int.Parse(q.text(T_LOCAL_MAG)) : 4;
@@ -524,7 +524,7 @@ namespace PortalServer
 			{
 				return traffic(q, task, path);
 			}
-			if (q.code(AN_LOCAL_TYPE) == AV_LOCAL_GETDRIVINGROUTEPOINTS)
+			if (q.token(AN_LOCAL_TYPE) == AV_LOCAL_GETDRIVINGROUTEPOINTS)
 			{
 				return Wbxml.document(s =>
 				{
@@ -613,12 +613,12 @@ namespace PortalServer
 			return l.Street.Length > 0 ? l.Street + ", " + l.City : l.City;
 		}
 
-		private static byte[] directions(Node q, Loc[] path, int turnLevel)
+		private static byte[] directions(WbxmlNode q, Loc[] path, int turnLevel)
 		{
-			Node meas = q.child(T_LOCAL_DISTANCE);
+			WbxmlNode meas = q.child(T_LOCAL_DISTANCE);
 			string units = meas != null && meas.attr(AN_LOCAL_UNITS) == "km" ? "km" : "mi";
 			double perKm = units == "km" ? 1 : 1 / 1.609344;
-			Node screen = q.child(T_LOCAL_REALBOUND);
+			WbxmlNode screen = q.child(T_LOCAL_REALBOUND);
 			int w = screen != null ? int.Parse(screen.attr(AN_LOCAL_SCREEN_W)) : 240, h = screen != null ? int.Parse(screen.attr(AN_LOCAL_SCREEN_H)) : 260;
 			// the closest level at which the whole route fits on the screen
 			int overview = 1;
@@ -716,9 +716,9 @@ namespace PortalServer
 		}
 
 		/// <summary>The incidents within the radius asked of a place, or within 1.5 km of a route, nearest first, one page of them.</summary>
-		private static byte[] traffic(Node q, Node task, Loc[] path)
+		private static byte[] traffic(WbxmlNode q, WbxmlNode task, Loc[] path)
 		{
-			double radiusKm = path.Length == 1 ? num(task.text(T_LOCAL_RADIUS) ?? "10") * (task.find(T_LOCAL_RADIUS).attr(AN_LOCAL_UNITS) == "km" ? 1 : 1.609344) : 1.5;
+			double radiusKm = path.Length == 1 ? num(task.text(T_LOCAL_RADIUS) ?? "10") * (task.child(T_LOCAL_RADIUS).attr(AN_LOCAL_UNITS) == "km" ? 1 : 1.609344) : 1.5;
 			List<string[]> near = new List<string[]>();
 			bool covered = false;
 			foreach (string[] r in Data.records("local_traffic.txt"))
@@ -762,93 +762,6 @@ namespace PortalServer
 				s.endTag();
 				s.endTag();
 			});
-		}
-
-		/// <summary>A request read into a tree: tag, attributes (token codes or strings), text, children.</summary>
-		private class Node
-		{
-			public int Tag;
-			public string Text;
-			public List<Node> Kids = new List<Node>();
-			private Dictionary<int, int> m_codes = new Dictionary<int, int>();
-			private Dictionary<int, string> m_strings = new Dictionary<int, string>();
-
-			public static Node read(WbxmlParser p)
-			{
-				Stack<Node> open = new Stack<Node>();
-				Node root = null;
-				int type;
-				while ((type = p.next()) != WbxmlParser.END_DOCUMENT)
-				{
-					if (type == WbxmlParser.START_TAG)
-					{
-						Node n = new Node();
-						n.Tag = p.getName();
-						for (int i = 0; i < p.getAttributeCount(); i++)
-						{
-							n.m_codes[p.getAttributeName(i)] = p.getAttributeValue(i);
-							n.m_strings[p.getAttributeName(i)] = p.getAttributeValueString(i);
-						}
-						if (open.Count > 0) open.Peek().Kids.Add(n); else root = n;
-						open.Push(n);
-					}
-					else if (type == WbxmlParser.END_TAG)
-					{
-						open.Pop();
-					}
-					else if (type == WbxmlParser.TEXT)
-					{
-						open.Peek().Text = (open.Peek().Text ?? "") + p.getText();
-					}
-				}
-				return root;
-			}
-
-			/// <summary>A token attribute's code, -1 when absent.</summary>
-			public int code(int name)
-			{
-				int c;
-				return m_codes.TryGetValue(name, out c) ? c : -1;
-			}
-
-			/// <summary>A string attribute (a token one as its number), null when absent.</summary>
-			public string attr(int name)
-			{
-				string s;
-				return m_strings.TryGetValue(name, out s) ? s ?? "" + m_codes[name] : null;
-			}
-
-			public Node child(int tag)
-			{
-				return Kids.Find(k => k.Tag == tag);
-			}
-
-			/// <summary>The first element of that tag below this one.</summary>
-			public Node find(int tag)
-			{
-				foreach (Node k in Kids)
-				{
-					Node f = k.Tag == tag ? k : k.find(tag);
-					if (f != null) return f;
-				}
-				return null;
-			}
-
-			public IEnumerable<Node> all(int tag)
-			{
-				foreach (Node k in Kids)
-				{
-					if (k.Tag == tag) yield return k;
-					foreach (Node f in k.all(tag)) yield return f;
-				}
-			}
-
-			/// <summary>The text of the first element of that tag below this one.</summary>
-			public string text(int tag)
-			{
-				Node f = find(tag);
-				return f == null ? null : f.Text ?? "";
-			}
 		}
 	}
 }
