@@ -16,7 +16,7 @@ namespace RallaLinNet.Tests
     // directions with their route on the map, traffic, saved places and routes. The map model's
     // own rules are in MapsMailMessengerTests.
     [Collection("RallaLin storage")]
-    public class LocalMapsTests : IDisposable
+    public class LocalMapsTests : IDisposable, ITicketListener
     {
         static readonly string Dir = Path.Combine(Path.GetTempPath(), "rallalin-local-" + Guid.NewGuid().ToString("N"));
         readonly PortalServer.Portal m_portal;
@@ -40,6 +40,7 @@ namespace RallaLinNet.Tests
             RallaLin.s_rallalin.checkCreateAppCfgMgr();
             RallaLin.s_rallalin_intl = "us";
             RallaLin.s_rallalin.useMetricSystem(false, false);
+            PhoneConstants.CallSeriallyWorkaround = true;
             m_portal = PortalServer.Portal.start(0);
             YHttp.initialize();
             YHttp.setRallaLinHost("127.0.0.1:" + m_portal.Port);
@@ -50,6 +51,7 @@ namespace RallaLinNet.Tests
         public void Dispose()
         {
             YahooManager.setLogIn(false);
+            PhoneConstants.CallSeriallyWorkaround = false;
             RallaLin.s_navContent = null;
             m_portal.stop();
             StorageManager.close();
@@ -57,11 +59,18 @@ namespace RallaLinNet.Tests
                 Directory.Delete(Dir, true);
         }
 
+        // A ticket with a listener returns to it on the UI thread; there is no display loop here,
+        // so the program's queue for phones whose callSerially fails is run (as StartPathTests does).
         static int Wait(Ticket ticket)
         {
             for (int i = 0; i < 300 && ticket.resultStatus == -1; i++)
                 Thread.Sleep(50);
+            RallaLin.doCallSerially();
             return ticket.resultStatus;
+        }
+
+        public void ticketReturned(Ticket ticket, int returnStatus, string errorMessage)
+        {
         }
 
         // A request made as the panel makes it: the manager's call between startPage and endPage.
@@ -121,7 +130,8 @@ namespace RallaLinNet.Tests
         [Fact]
         public void TheCellIdGivesTheLocationUnlessTheCellIsUnknown()
         {
-            var ticket = Ticket.getUserTicket(LocalPanel2.TICKET_ZONETAG_QUERY);
+            // the screen, its listener, gets the answer
+            var ticket = Ticket.getUserTicket(LocalPanel2.TICKET_ZONETAG_QUERY, this);
             LocalManager.setCurrentCellID("10422", "220", "410", "310", ticket, true);
             Assert.Equal(Ticket.DONE, Wait(ticket));
             Assert.True(LocalManager.currentCellIDLocationAvailable());
@@ -129,9 +139,7 @@ namespace RallaLinNet.Tests
             Assert.Equal(new[] { "37.7599", "-122.4148" }, (string[])here[Util.LOC_LATLON]);
             Assert.Equal("San Francisco, CA 94110", Util.getAddressFromLoc(here, 0));
 
-            // (the panel, the manager's listener, has handled the answer)
-            ticket.flags |= Ticket.CALLED;
-            var unknown = Ticket.getUserTicket(LocalPanel2.TICKET_ZONETAG_QUERY);
+            var unknown = Ticket.getUserTicket(LocalPanel2.TICKET_ZONETAG_QUERY, this);
             LocalManager.setCurrentCellID("99", "1", "410", "310", unknown, true);
             Assert.Equal(AbstractManager.TICKET_RC_DATA_NO_LONGER_AVAILABLE, Wait(unknown));
             Assert.Same(LocalManager.CELL_LOCATION_NOT_FOUND, LocalManager.getCellIDLocation());
