@@ -1,11 +1,13 @@
 // Stand-in for the lost server of 007_comyahoogo: the search service (api search2) and the portal's
 // pages (api frontpage) that SearchManager2 asks for.
 //   search2, a search (query type get-search-results): the lines of data/search-corpus.txt whose
-//     title and summary hold every word asked, one result list per kind (web, images, news, local).
-//     Without a category asked it is the overview: each list with its first results and its total.
-//     With a category, offset and count it is that list's page of results.
+//     title and summary hold every word asked, one result list per kind (web, images, news), and
+//     the local places whose name or kind hold them (LocalService.nearby, data/local_places.txt),
+//     nearest the place the query names first. Without a category asked it is the overview: each
+//     list with its first results and its total. With a category, offset and count it is that
+//     list's page of results.
 //   search2 or frontpage, get-content: the page the reference names: a search result (x_id, its
-//     title, summary and link), the widget gallery (id=gallery: the widgets the gallery service
+//     title, summary and link; a place: its kind, address and phone too), the widget gallery (id=gallery: the widgets the gallery service
 //     offers, each with its add and remove links), or a page of a YMDL widget (id and path, from
 //     data/search-widget-pages.txt).
 //   frontpage, the portal home (query type frontpage): the searches this device made while the
@@ -13,6 +15,7 @@
 // The tag, attribute and value numbers are those of the client's CodepageSearch2.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using com.yahoo.go.j2me.wbxml;
 using C = com.yahoo.go.app.protocol.CodepageSearch2;
 
@@ -34,6 +37,7 @@ namespace PortalServer
 			public long Offset = 1;
 			public int Count = -1;
 			public string Category;
+			public string Lat, Lon;
 			public Dictionary<string, string> Reference = new Dictionary<string, string>();
 
 			public string reference(string name)
@@ -84,6 +88,12 @@ namespace PortalServer
 					case C.T_SEARCH2_PHRASE:
 						q.Phrase = p.nextText();
 						break;
+					case C.T_SEARCH2_LAT:
+						q.Lat = p.nextText();
+						break;
+					case C.T_SEARCH2_LON:
+						q.Lon = p.nextText();
+						break;
 					case C.T_SEARCH2_OFFSET:
 						q.Offset = long.Parse(p.nextText());
 						break;
@@ -111,8 +121,11 @@ namespace PortalServer
 
 		// ------------------------------------------------------------------ search
 
-		/// <summary>The corpus lines that hold every word of the phrase, by kind.</summary>
-		private static Dictionary<string, List<string[]>> find(string phrase)
+		/// <summary>
+		/// The corpus lines that hold every word of the phrase, by kind, and the places that hold
+		/// them, nearest the point first: kind, title, summary, address, id.
+		/// </summary>
+		private static Dictionary<string, List<string[]>> find(string phrase, string lat, string lon)
 		{
 			string[] words = (phrase ?? "").ToLowerInvariant().Split(new char[] { ' ', ',', '.', ';', '"', '\'' }, StringSplitOptions.RemoveEmptyEntries);
 			Dictionary<string, List<string[]>> found = new Dictionary<string, List<string[]>>();
@@ -136,13 +149,33 @@ namespace PortalServer
 					found[r[0]].Add(new string[] { r[0], r[1], r[2], r[3], i.ToString() });
 				}
 			}
+			double y, x;
+			double.TryParse(lat, NumberStyles.Float, CultureInfo.InvariantCulture, out y);
+			double.TryParse(lon, NumberStyles.Float, CultureInfo.InvariantCulture, out x);
+			if (words.Length > 0)
+			{
+				foreach (LocalService.Loc place in LocalService.nearby(phrase, y, x, int.MaxValue))
+				{
+					if (!found.ContainsKey("local"))
+					{
+						found["local"] = new List<string[]>();
+					}
+					found["local"].Add(placeResult(LocalService.placeData(place)));
+				}
+			}
 			return found;
+		}
+
+		/// <summary>A place of local_places.txt as a result; its id is the place's id.</summary>
+		private static string[] placeResult(string[] d)
+		{
+			return new string[] { "local", d[1], d[3] + ", " + d[4] + ". " + d[8], d[11], d[0] };
 		}
 
 		private static byte[] search(ServiceCall call, Query q)
 		{
 			remember(call.DeviceId, q.Phrase);
-			Dictionary<string, List<string[]>> found = find(q.Phrase);
+			Dictionary<string, List<string[]>> found = find(q.Phrase, q.Lat, q.Lon);
 			return Wbxml.document(s =>
 			{
 				s.startTag(C.T_SEARCH2_RESULT);
@@ -240,6 +273,17 @@ namespace PortalServer
 
 		private static void resultPage(WbxmlSerializer s, string id)
 		{
+			foreach (LocalService.Loc place in LocalService.nearby("", 0, 0, int.MaxValue))
+			{
+				string[] d = LocalService.placeData(place);
+				if (d[0] == id)
+				{
+					text(s, C.AV_SEARCH2_TITLE, d[1]);
+					text(s, -1, d[2] + ". " + d[3] + ", " + d[4] + " " + d[5] + " " + d[6] + ". " + d[8]);
+					link(s, C.AV_SEARCH2_URL, d[11], "link_url", d[11]);
+					return;
+				}
+			}
 			List<string[]> corpus = Data.records("search-corpus.txt");
 			int line;
 			if (!int.TryParse(id, out line) || line < 0 || line >= corpus.Count)

@@ -120,10 +120,10 @@ namespace RallaLinNet.Tests
         }
 
         // A search as the overview asks for it; its last answer goes to the panel (its listener).
-        static SearchManager2 Search(string phrase)
+        static SearchManager2 Search(string phrase, object[] location = null)
         {
             SearchManager2 m = SearchManager2.getInstance(true);
-            m.initializeSearch(new object[] { phrase, null, null, null, null, null, null, null });
+            m.initializeSearch(new object[] { phrase, null, null, location, null, null, null, null });
             Listener panel = new Listener();
             Ticket ticket = Ticket.getUserTicket(1, panel);
             AbstractManager.startPage(m);
@@ -159,14 +159,21 @@ namespace RallaLinNet.Tests
         [Fact]
         public void ASearchGivesAListOfEachKindWithItsFirstResultsAndTotal()
         {
-            SearchManager2 m = Search("coffee");
+            // at Valencia St, San Francisco (LocalManager's location array: lat/lon, then the address)
+            object[] here = new object[Util.LOC_ARRAY_LENGTH];
+            here[0] = new[] { "37.7629", "-122.4217" };
+            for (int i = 1; i <= 5; i++)
+                here[i] = "";
+            SearchManager2 m = Search("coffee", here);
             object[][] lists = All(m.getClusteredSearchResults(Ticket.getTicket(1))).Cast<object[]>().ToArray();
             Assert.Equal(new[] { "web", "images", "news", "local" }, lists.Select(l => (string)l[0]));
             Assert.Equal(12L, ((javaNet.lang.Long)lists[0][2]).longValue());
             Assert.Equal(new[] { "Coffee brewing basics", "The history of coffee", "Coffee roasting at home" }, Titles(lists[0]));
-            object[] presentation = (object[])((object[])((object[])lists[3][5])[0])[4];
-            Assert.Equal("12 Quay Street. Coffee roasted on site, open from 7 am.", presentation[4]);
-            Assert.Equal("http://local.portal.example/harbour-coffee", presentation[5]);
+            // the local list: the local service's places whose name or kind hold the words, nearest first
+            object[] place = (object[])((object[])((object[])lists[3][5])[0])[4];
+            Assert.Equal("Valencia Roasters", place[0]);
+            Assert.Equal("598 Valencia St, San Francisco. 415-555-0103", place[4]);
+            Assert.Equal("http://valenciaroasters.portal.example/", place[5]);
             // the kind's settings from the panel configuration: its "more" button
             Assert.Equal("All 12 results", m.getCategoryConfigStringByType("web", 12, 8));
         }
