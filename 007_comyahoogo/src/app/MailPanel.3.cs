@@ -184,6 +184,9 @@ namespace com.yahoo.go.app
                         case 4:
                             // Ticket state 4 ends here, with no content update and no redraw.
                             return;
+                        case 17:
+                            handleNewMail();
+                            break;
                     }
                     if (isActivePanel())
                     {
