@@ -24,7 +24,7 @@ namespace com.yahoo.go.app
 	/// Data layouts, as MailPanel reads them:
 	/// header  {subject, from address, from name, date (seconds), Integer flags, mid, fid}
 	/// message {mid, fid, from name, from address, date (seconds), subject, Integer flags,
-	///          delivered-to, Vector to, Vector cc, reply-to, body, Boolean more, Vector attachments}
+	///          delivered-to (the sender a reply starts from), Vector to, Vector cc, reply-to, body, Boolean more, Vector attachments}
 	///          with recipients {name, address} and attachments {aid, name, type, mid, aid}
 	/// flags   1 unread, 2 marked (on the phone only), 4 replied, 8 forwarded, 16 attachments
 	/// </summary>
@@ -951,7 +951,7 @@ namespace com.yahoo.go.app
 						mail[IDX_MAIL_FLAGS] = parseInteger(parser.nextText());
 						break;
 					case CodepageMail.T_MAIL_DELIVEREDTO:
-						mail[IDX_MAIL_DELIVEREDTO] = parser.nextText();
+						mail[IDX_MAIL_DELIVEREDTO] = ContactsManager.createContactItem(null, null, null, null, parser.nextText());
 						break;
 					case CodepageMail.T_MAIL_TOLIST:
 						recipients = (Vector)mail[IDX_MAIL_TO];
