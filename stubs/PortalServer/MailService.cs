@@ -6,8 +6,8 @@
 //   asked; an image attachment as a blank placeholder fitted into the size asked; read/unread and
 //   move commands; sending (kept in Sent, delivered to the Inbox when it goes to one of the
 //   account's own addresses, the answered or forwarded message flagged), with a captcha round once
-//   captcha_after messages were sent (the code drawn into the image at /mail/captcha/<id>); the
-//   unread count of a folder.
+//   captcha_after messages were sent since the client opened the mailbox (asked for its folders;
+//   the code drawn into the image at /mail/captcha/<id>); the unread count of a folder.
 // New mail in the Inbox is told to the client in the notification attribute (CodepageAll) of the
 // next mail answer: word 1, bit 8, the new-mail flag of AbstractManager.processNotification.
 using System;
@@ -270,6 +270,7 @@ namespace PortalServer
 			switch (type)
 			{
 				case CodepageMail.AV_MAIL_FOLDERS:
+					s_sent = 0; // the client opens the mailbox: a new run
 					foreach (string[] f in s_folders)
 					{
 						s.startTag(CodepageMail.T_MAIL_FOLDER);
@@ -427,6 +428,10 @@ namespace PortalServer
 			int type;
 			c.Codes.TryGetValue(CodepageMail.AN_MAIL_TYPE, out type);
 			Message m = find(c.text(CodepageMail.T_MAIL_MID));
+			if (m != null && m.Fid != c.text(CodepageMail.T_MAIL_FID))
+			{
+				m = null; // no longer in the folder the client names
+			}
 			switch (type)
 			{
 				case CodepageMail.AV_MAIL_READ:
@@ -449,7 +454,7 @@ namespace PortalServer
 
 		/// <summary>
 		/// Keeps the message in Sent and delivers it to the Inbox for the account's own addresses;
-		/// past captcha_after messages it first asks for a captcha, which the next send answers.
+		/// past captcha_after messages a run it first asks for a captcha, which the next send answers.
 		/// </summary>
 		private static void send(WbxmlSerializer s, Node c, string host)
 		{

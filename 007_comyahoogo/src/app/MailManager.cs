@@ -131,7 +131,7 @@ namespace com.yahoo.go.app
 				return;
 			}
 			m_triggerFolderAndAccountsCheck = false;
-			addJobToQueue(ticket, this, METHOD_INITIALIZE, null);
+			addJobToQueue(multiService(ticket), this, METHOD_INITIALIZE, null);
 		}
 
 		/// <summary>
@@ -139,7 +139,7 @@ namespace com.yahoo.go.app
 		/// </summary>
 		public virtual void checkActivation(Ticket ticket)
 		{
-			addJobToQueue(ticket, this, METHOD_INITIALIZE, null);
+			addJobToQueue(multiService(ticket), this, METHOD_INITIALIZE, null);
 		}
 
 		public virtual void disableService(bool disabled)
@@ -247,7 +247,7 @@ namespace com.yahoo.go.app
 					}
 				}
 			}
-			addJobToQueue(ticket, this, METHOD_GET_HEADERS, new object[] { fid, new Integer(start), new Integer(count) });
+			addJobToQueue(multiService(ticket), this, METHOD_GET_HEADERS, new object[] { fid, new Integer(start), new Integer(count) });
 			return null;
 		}
 
@@ -268,7 +268,7 @@ namespace com.yahoo.go.app
 					return mail;
 				}
 			}
-			addJobToQueue(ticket, this, METHOD_GET_EMAIL, new object[] { mid, fid, new Integer(maxChars) });
+			addJobToQueue(multiService(ticket), this, METHOD_GET_EMAIL, new object[] { mid, fid, new Integer(maxChars) });
 			return null;
 		}
 
@@ -284,7 +284,7 @@ namespace com.yahoo.go.app
 				ticket.flags |= Ticket.CACHED;
 				return data;
 			}
-			addJobToQueue(ticket, this, METHOD_GET_ATTACHMENT, new object[] { mid, aid, new Integer(width), new Integer(height) });
+			addJobToQueue(multiService(ticket), this, METHOD_GET_ATTACHMENT, new object[] { mid, aid, new Integer(width), new Integer(height) });
 			return null;
 		}
 
@@ -300,7 +300,7 @@ namespace com.yahoo.go.app
 		/// </summary>
 		public virtual void sendEmail(Ticket ticket, string subject, ContactsManager.ContactItem1 from, Vector to, Vector cc, Vector bcc, string body, string fwdMid, string fwdFid, string replyMid, string replyFid, object[] captcha)
 		{
-			addNonCancelableJob(this, ticket, METHOD_SEND_EMAIL, new object[] { subject, from, to, cc, bcc, body, fwdMid, fwdFid, replyMid, replyFid, captcha });
+			addNonCancelableJob(this, multiService(ticket), METHOD_SEND_EMAIL, new object[] { subject, from, to, cc, bcc, body, fwdMid, fwdFid, replyMid, replyFid, captcha });
 		}
 
 		/// <summary>
@@ -371,7 +371,7 @@ namespace com.yahoo.go.app
 			{
 				m_commandsInFlight = true;
 				m_commandsSentAt = javaNet.lang.System.currentTimeMillis();
-				addNonCancelableJob(this, ticket, METHOD_COMMANDS, commands);
+				addNonCancelableJob(this, multiService(ticket), METHOD_COMMANDS, commands);
 			}
 			return true;
 		}
@@ -481,7 +481,20 @@ namespace com.yahoo.go.app
 				return;
 			}
 			RallaLin.s_rallalin.m_needToCheckForNewMail = false;
-			addNonCancelableJob(this, Ticket.getTicket(17, 0, getListener()), METHOD_CHECK_UNREAD, new object[] { m_inboxId });
+			addNonCancelableJob(this, multiService(Ticket.getTicket(17, 0, getListener())), METHOD_CHECK_UNREAD, new object[] { m_inboxId });
+		}
+
+		/// <summary>
+		/// Mail goes in the multi-service envelope (addServiceRequest), so its tickets leave the
+		/// legacy path that every ticket starts on, as IconManager's do.
+		/// </summary>
+		private static Ticket multiService(Ticket ticket)
+		{
+			if (ticket != null)
+			{
+				ticket.flags &= ~Ticket.LEGACY_PROCESS;
+			}
+			return ticket;
 		}
 
 		private ITicketListener getListener()
