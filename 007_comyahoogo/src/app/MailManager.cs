@@ -121,7 +121,8 @@ namespace com.yahoo.go.app
 
 		/// <summary>
 		/// Loads the folders and the sender addresses. Until the answer is in, m_initialized
-		/// stays false and the panel shows its loading screen.
+		/// stays false and the panel shows its loading screen. The panel asks from outside a page
+		/// (its constructor, refresh, a reply), so the job is queued at once.
 		/// </summary>
 		public virtual void initialize(Ticket ticket)
 		{
@@ -131,7 +132,7 @@ namespace com.yahoo.go.app
 				return;
 			}
 			m_triggerFolderAndAccountsCheck = false;
-			addJobToQueue(multiService(ticket), this, METHOD_INITIALIZE, null);
+			addNonCancelableJob(this, multiService(ticket), METHOD_INITIALIZE, null);
 		}
 
 		/// <summary>
