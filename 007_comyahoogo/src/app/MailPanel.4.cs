@@ -208,7 +208,8 @@ namespace com.yahoo.go.app
 			}
 			else
 			{
-				mailFolder = (string)stateData[0];
+				// a folder not known yet (the mailbox was still loading) is the inbox
+				mailFolder = stateData[0] != null ? (string)stateData[0] : m_mailMan.m_inboxId;
 				start = ((Integer)stateData[1]).intValue();
 				count = ((Integer)stateData[2]).intValue();
 				unread = ((Integer)stateData[3]).intValue();
