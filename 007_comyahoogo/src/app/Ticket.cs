@@ -34,7 +34,9 @@ namespace com.yahoo.go.app
 		public const int IS_CANCELED = HAS_BEEN_CANCELED;
 		public const int CALLED = HAS_BEEN_RETURNED;
 		public const int SENT = 1 << 15;
-		public const int RESET_QUEUE_AND_CANCEL = 1 << 16;
+		// a foreground job without it cancels the queued ones; the icon job (IconManager) carries
+		// it, so the images a screen asks for leave that screen's own request alone
+		public const int RESET_QUEUE_AND_CANCEL = JOB_TYPE_ICONS;
 		// a job handled on its own at once (legacy request); cleared, it joins a multi-service
 		// envelope (AdManager calls this flag TICKET_FLAG_SYNCH)
 		public const int TICKET_FLAG_START_IMMEDIATELY = USE_LEGACY_API;
