@@ -1990,6 +1990,7 @@ namespace com.yahoo.go.app
         {
             TextBox tb = new TextBox(header, content, size, constraints);
             tb.setCommandListener(this);
+            tb.addCommand(PanelController.id2cmd(Str.CMD_DONE)); // the panels take the text on "Done"
             tb.addCommand(PanelController.id2cmd(Str.CANCEL));
             tb.addCommand(PanelController.id2cmd(CID_BACK));
             return tb;
