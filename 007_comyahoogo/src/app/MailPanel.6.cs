@@ -552,17 +552,20 @@ namespace com.yahoo.go.app
 				lstSaveCommands = cmds1;
 			}
 
+			// id2cmd alone gives the centre-key type (Command.OK), which a layout leaves out of its menu
+			// while a row is focused; the menu commands take COK, as this panel's row links do (the
+			// sub-menus the menu-item type of the overview's).
 			if (!pIsExternal)
 			{
-				lstGlobalCommands.addElement(id2cmd(725));
+				lstGlobalCommands.addElement(id2cmd(COK | 725));
 			}
-			lstGlobalCommands.addElement(new CommandEx(Str.t[590], cmdsNormal, Command.OK, 0, -1));
+			lstGlobalCommands.addElement(new CommandEx(Str.t[590], cmdsNormal, Command.ITEM, 0, -1));
 			if (!pIsExternal)
 			{
-				lstGlobalCommands.addElement(id2cmd(669));
+				lstGlobalCommands.addElement(id2cmd(COK | 669));
 			}
 			lstGlobalCommands.addElement(id2cmd(pIsShowDetails ? 740 : 755));
-			lstGlobalCommands.addElement(new CommandEx(Str.t[592], lstSaveCommands, Command.OK, 0, -1));
+			lstGlobalCommands.addElement(new CommandEx(Str.t[592], lstSaveCommands, Command.ITEM, 0, -1));
 			lstGlobalCommands.addElement(id2cmd(CID_BACK));
 			lstGlobalCommands.addElement(s_cmdGoToEndOfPage);
 			lstGlobalCommands.addElement(s_cmdGoToTopOfPage);
