@@ -7,7 +7,7 @@
 //   move commands; sending (kept in Sent, delivered to the Inbox when it goes to one of the
 //   account's own addresses, the answered or forwarded message flagged), with a captcha round once
 //   captcha_after messages were sent since the client opened the mailbox (asked for its folders;
-//   the code drawn into the image at /mail/captcha/<id>); the unread count of a folder.
+//   the util service draws the code into the image of the captcha's URL); the unread count of a folder.
 // New mail in the Inbox is told to the client in the notification attribute (CodepageAll) of a
 // response tag at the end of the next mail answer: word 1, bit 8, the new-mail flag of
 // AbstractManager.processNotification. It is also pushed at once to the clients registered on the
@@ -602,29 +602,31 @@ namespace PortalServer
 			return new string(code);
 		}
 
-		/// <summary>The captcha image of an id: its code drawn in black on white.</summary>
-		[Path("/mail/captcha/")]
-		public static Reply captcha(Request request)
+		/// <summary>
+		/// The image of a captcha URL this service gave (the util service asks for it, as for
+		/// every image the client shows): its code drawn in black on white, at most width x height;
+		/// null for any other URL.
+		/// </summary>
+		public static byte[] captchaImage(string url, int width, int height)
 		{
 			string code;
 			lock (s_lock)
 			{
-				if (!s_captchas.TryGetValue(request.Path.Substring("/mail/captcha/".Length), out code))
+				int at = url == null ? -1 : url.IndexOf("/mail/captcha/");
+				if (at < 0 || !s_captchas.TryGetValue(url.Substring(at + "/mail/captcha/".Length), out code))
 				{
-					return new Reply(404, Encoding.UTF8.GetBytes("No such captcha"));
+					return null;
 				}
 			}
-			using (Bitmap bitmap = new Bitmap(120, 40))
+			using (Bitmap bitmap = new Bitmap(Math.Max(1, Math.Min(width, 160)), Math.Max(1, Math.Min(height, 48))))
 			using (Graphics g = Graphics.FromImage(bitmap))
-			using (Font font = new Font(FontFamily.GenericMonospace, 18, FontStyle.Bold))
+			using (Font font = new Font(FontFamily.GenericMonospace, 20, FontStyle.Bold))
 			using (MemoryStream ms = new MemoryStream())
 			{
 				g.Clear(Color.White);
-				g.DrawString(code, font, Brushes.Black, 8, 6);
+				g.DrawString(code, font, Brushes.Black, 4, 6);
 				bitmap.Save(ms, ImageFormat.Png);
-				Reply reply = new Reply(200, ms.ToArray());
-				reply.ContentType = "image/png";
-				return reply;
+				return ms.ToArray();
 			}
 		}
 	}

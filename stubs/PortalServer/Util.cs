@@ -34,7 +34,8 @@ namespace PortalServer
 					{
 						s.startTag(CodepageUtil.T_UTIL_IMAGE);
 						s.attribute(CodepageUtil.AN_UTIL_ID, p.findAttributeValueString(CodepageUtil.AN_UTIL_ID));
-						s.bytes(Images.blank(w, h));
+						// (a captcha of the mail service shows its code)
+						s.bytes(MailService.captchaImage(p.findAttributeValueString(CodepageUtil.AN_UTIL_URL), w, h) ?? Images.blank(w, h));
 						s.endTag();
 					}
 					else if (type == WbxmlParser.END_TAG && p.getName() == CodepageUtil.T_UTIL_IMAGESET)
