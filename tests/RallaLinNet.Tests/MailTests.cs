@@ -214,6 +214,37 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void AMessageToTheOwnAddressArrivesAsNewMailThatTheUnreadCheckFetches()
+        {
+            // the new-mail notification of the answer reaches the mail panel of the running
+            // program; once built, the panel gets the manager's tickets through the display, so
+            // both stay for the tests after this one
+            if (com.yahoo.go.skinui.Str.t == null)
+            {
+                com.yahoo.go.skinui.Str.t = new string[2000];
+                for (int i = 0; i < com.yahoo.go.skinui.Str.t.Length; i++)
+                    com.yahoo.go.skinui.Str.t[i] = "s" + i;
+            }
+            if (RallaLin.s_rallalin == null)
+                RallaLin.s_display = javax.microedition.lcdui.Display.getDisplay(new RallaLin());
+
+            object[] before = Headers(m_inbox, 0, 50);
+            var to = new Vector();
+            to.addElement(ContactsManager.createContactItem("Sam", null, null, null, "sam@mail.example"));
+            Assert.Equal(0, Run(t => m_mail.sendEmail(t, "Note to self", null, to, new Vector(), new Vector(), "Tickets", null, null, null, null, null)));
+
+            // the unread check finds the inbox grown and drops its headers, so they are fetched again
+            for (int i = 0; i < 100 && m_mail.getHeaders(Ticket.getUserTicket(1), m_inbox, 0, 50) != null; i++)
+                Thread.Sleep(100);
+            object[] after = Get(t => m_mail.getHeaders(t, m_inbox, 0, 50));
+            Assert.Equal(((javaNet.lang.Integer)before[1]).intValue() + 1, ((javaNet.lang.Integer)after[1]).intValue());
+            Assert.Equal(((javaNet.lang.Integer)before[2]).intValue() + 1, ((javaNet.lang.Integer)after[2]).intValue());
+            var top = (object[])((Vector)after[0]).elementAt(0);
+            Assert.Equal("Note to self", top[0]);
+            Assert.Equal(MailManager.FLAG_UNREAD, Flags(top) & MailManager.FLAG_UNREAD);
+        }
+
+        [Fact]
         public void AMessageThatIsGoneFailsItsTicket()
         {
             Assert.NotEqual(0, Run(t => m_mail.getEmail(t, "nosuch", m_inbox, 100, true)));
