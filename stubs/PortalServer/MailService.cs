@@ -10,18 +10,14 @@
 //   the util service draws the code into the image of the captcha's URL); the unread count of a folder.
 // New mail in the Inbox is told to the client in the notification attribute (CodepageAll) of a
 // response tag at the end of the next mail answer: word 1, bit 8, the new-mail flag of
-// AbstractManager.processNotification. It is also pushed at once to the clients registered on the
-// push channel (YUDP), which provisioning names (pushServer).
+// AbstractManager.processNotification.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using com.yahoo.go.app.protocol;
 using com.yahoo.go.j2me.wbxml;
 
@@ -63,9 +59,6 @@ namespace PortalServer
 		private static int s_nextId;
 		private static bool s_newMail;
 		private static readonly Dictionary<string, string> s_captchas = new Dictionary<string, string>();
-		private static UdpClient s_push;
-		private static readonly List<IPEndPoint> s_pushTo = new List<IPEndPoint>();
-		private static int s_pushSeq;
 		private static readonly Random s_random = new Random();
 
 		private static void load()
@@ -517,64 +510,6 @@ namespace PortalServer
 				s_messages.Add(new Message { Mid = "m" + (++s_nextId), Fid = folderId("inbox"), Flags = UNREAD, Date = m.Date, From = m.From,
 					To = m.To, Cc = m.Cc, Subject = m.Subject, Body = m.Body, Attachments = m.Attachments });
 				s_newMail = true;
-				push();
-			}
-		}
-
-		/// <summary>
-		/// The push channel on this machine, "address:port" as provisioning names the UDP server:
-		/// a client registers with a datagram (YUDP sends its device id) and is sent new mail as
-		/// YUDP reads it, a sequence number (two bytes, low byte first) and the notification.
-		/// </summary>
-		public static string pushServer()
-		{
-			lock (s_lock)
-			{
-				if (s_push == null)
-				{
-					s_push = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-					Thread receiver = new Thread(register);
-					receiver.IsBackground = true;
-					receiver.Start();
-				}
-				return "127.0.0.1:" + ((IPEndPoint) s_push.Client.LocalEndPoint).Port;
-			}
-		}
-
-		private static void register()
-		{
-			while (true)
-			{
-				IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
-				try
-				{
-					s_push.Receive(ref from);
-				}
-				catch (SocketException)
-				{
-					continue; // a client that went away
-				}
-				lock (s_lock)
-				{
-					if (!s_pushTo.Contains(from))
-					{
-						s_pushTo.Add(from);
-					}
-				}
-			}
-		}
-
-		private static void push()
-		{
-			byte[] notification = Encoding.ASCII.GetBytes(NEW_MAIL);
-			byte[] packet = new byte[2 + notification.Length];
-			s_pushSeq++;
-			packet[0] = (byte) s_pushSeq;
-			packet[1] = (byte) (s_pushSeq >> 8);
-			Array.Copy(notification, 0, packet, 2, notification.Length);
-			foreach (IPEndPoint to in s_pushTo)
-			{
-				s_push.Send(packet, packet.Length, to);
 			}
 		}
 
