@@ -6,8 +6,9 @@
 //   asked; an image attachment as a blank placeholder fitted into the size asked; read/unread and
 //   move commands; sending (kept in Sent, delivered to the Inbox when it goes to one of the
 //   account's own addresses, the answered or forwarded message flagged), with a captcha round once
-//   captcha_after messages were sent since the client opened the mailbox (asked for its folders;
-//   the util service draws the code into the image of the captcha's URL); the unread count of a folder.
+//   captcha_after messages were sent since the client opened the mailbox (asked for its folders):
+//   the message waits for the answer, a wrong one asks again, and the util service draws the code
+//   into the image of the captcha's URL; the unread count of a folder.
 // New mail in the Inbox is told to the client in the notification attribute (CodepageAll) of a
 // response tag at the end of the next mail answer: word 1, bit 8, the new-mail flag of
 // AbstractManager.processNotification.
@@ -58,7 +59,8 @@ namespace PortalServer
 		private static int s_sent;
 		private static int s_nextId;
 		private static bool s_newMail;
-		private static readonly Dictionary<string, string> s_captchas = new Dictionary<string, string>();
+		// captcha id -> {code, the send command it was asked for}
+		private static readonly Dictionary<string, object[]> s_captchas = new Dictionary<string, object[]>();
 		private static readonly Random s_random = new Random();
 
 		private static void load()
@@ -465,13 +467,23 @@ namespace PortalServer
 		{
 			if (s_sent >= s_captchaAfter)
 			{
+				// the message a captcha was asked for is the one sent once it is answered (a wrong
+				// answer carries it on to the next captcha)
 				Node answer = c.kid(CodepageMail.T_MAIL_ANSWER);
-				string code;
-				if (answer == null || !s_captchas.TryGetValue(answer.attr(CodepageMail.AN_MAIL_ID) ?? "", out code)
-					|| !string.Equals(code, answer.Text.Trim(), StringComparison.OrdinalIgnoreCase))
+				object[] asked;
+				if (answer != null && s_captchas.TryGetValue(answer.attr(CodepageMail.AN_MAIL_ID) ?? "", out asked))
+				{
+					s_captchas.Remove(answer.attr(CodepageMail.AN_MAIL_ID));
+					c = (Node) asked[1];
+				}
+				else
+				{
+					asked = null;
+				}
+				if (asked == null || !string.Equals((string) asked[0], answer.Text.Trim(), StringComparison.OrdinalIgnoreCase))
 				{
 					string id = "c" + (++s_nextId);
-					s_captchas[id] = captchaCode();
+					s_captchas[id] = new object[] { captchaCode(), c };
 					s.startTag(CodepageMail.T_MAIL_RESULT);
 					s.attribute(CodepageMail.AN_MAIL_TYPE, CodepageMail.AV_MAIL_CAPTCHA_REQUEST);
 					s.attribute(CodepageMail.AN_MAIL_URL, "http://" + host + "/mail/captcha/" + id);
@@ -479,7 +491,6 @@ namespace PortalServer
 					s.endTag();
 					return;
 				}
-				s_captchas.Remove(answer.attr(CodepageMail.AN_MAIL_ID));
 			}
 			s_sent++;
 			Message m = new Message();
@@ -544,15 +555,16 @@ namespace PortalServer
 		/// </summary>
 		public static byte[] captchaImage(string url, int width, int height)
 		{
-			string code;
+			object[] asked;
 			lock (s_lock)
 			{
 				int at = url == null ? -1 : url.IndexOf("/mail/captcha/");
-				if (at < 0 || !s_captchas.TryGetValue(url.Substring(at + "/mail/captcha/".Length), out code))
+				if (at < 0 || !s_captchas.TryGetValue(url.Substring(at + "/mail/captcha/".Length), out asked))
 				{
 					return null;
 				}
 			}
+			string code = (string) asked[0];
 			using (Bitmap bitmap = new Bitmap(Math.Max(1, Math.Min(width, 160)), Math.Max(1, Math.Min(height, 48))))
 			using (Graphics g = Graphics.FromImage(bitmap))
 			using (Font font = new Font(FontFamily.GenericMonospace, 20, FontStyle.Bold))
