@@ -115,6 +115,16 @@ namespace com.yahoo.go.app
 			}
 		}
 
+		/// <summary>
+		/// Every change of the view also asks the skin to redraw the map, as Layout does for its
+		/// own changes.
+		/// </summary>
+		public override void invalidate()
+		{
+			base.invalidate();
+			SkinManager.inst().redrawControl(this);
+		}
+
 		public virtual void setEventListener(LocalPanel2 listener)
 		{
 			m_eventListener = listener;
@@ -220,8 +230,9 @@ namespace com.yahoo.go.app
 
 		/// <summary>
 		/// Shows a route: res holds the latitude/longitude pairs to frame (start and end, or the
-		/// selected turn), adItems the POIs along it. In MODE_ROUTE_DETAILMAP the turn points are
-		/// the marks and selectedIndex the turn shown.
+		/// selected turn), adItems the route's points (RoadSegmentInfo, the overview or turn-view
+		/// points of the directions). In MODE_ROUTE_DETAILMAP the turn points are the marks and
+		/// selectedIndex the turn shown.
 		/// </summary>
 		public virtual void initRouteDisplay(object[] res, int zoom, Vector adItems, bool showRoute, int mode, int routeType, int selectedIndex)
 		{
@@ -238,21 +249,6 @@ namespace com.yahoo.go.app
 						p = toGeoPoint(((object[])turn[6])[1] as string[]);
 					}
 					m_items.addElement(new object[] { p, turn, null });
-				}
-			}
-			if (adItems != null)
-			{
-				for (int i = 0; i < adItems.size(); i++)
-				{
-					object[] poi = adItems.elementAt(i) as object[];
-					if (poi != null && poi.Length > LocalManager.POI_LATLON)
-					{
-						GeoPoint p = toGeoPoint(poi[LocalManager.POI_LATLON] as string[]);
-						if (p != null)
-						{
-							m_items.addElement(new object[] { p, poi, poi[LocalManager.POI_NAME] });
-						}
-					}
 				}
 			}
 			gm.setZoom(zoom);
@@ -283,10 +279,7 @@ namespace com.yahoo.go.app
 				}
 			}
 			gm.init(center);
-			if (!showRoute)
-			{
-				m_route = null;
-			}
+			m_route = showRoute ? adItems : null;
 		}
 
 		public virtual void refreshRoute(Vector routePoints)
@@ -308,7 +301,8 @@ namespace com.yahoo.go.app
 
 		/// <summary>
 		/// Starts drawing; with resetToCurrentLocation the map centres on the current location.
-		/// Location updates recentre the map while GPS is in use.
+		/// Location updates recentre the map while GPS is in use. The map, the whole content of its
+		/// screen, takes the focus: the keys and its commands go to it.
 		/// </summary>
 		public virtual void Start(bool resetToCurrentLocation)
 		{
@@ -326,10 +320,15 @@ namespace com.yahoo.go.app
 				gm.init(p);
 			}
 			m_running = true;
+			setFocus(this);
 			if (PhoneConstants.SupportsGPS && LocalManager.useGPS())
 			{
 				m_gpsStartTime = javaNet.lang.System.currentTimeMillis();
-				if (resetToCurrentLocation)
+				if (m_panel != null)
+				{
+					m_panel.startmapRelatedFlow();
+				}
+				if (resetToCurrentLocation || !Bufor.needRemoveAttachGpsCommand())
 				{
 					gm.attachGPSDevice();
 				}
@@ -360,6 +359,10 @@ namespace com.yahoo.go.app
 		{
 			m_running = false;
 			s_isZooming = false;
+			if (m_panel != null)
+			{
+				m_panel.mapRelatedFlowCompleted();
+			}
 			if (gm != null)
 			{
 				gm.detachGPSDevice();
@@ -394,6 +397,10 @@ namespace com.yahoo.go.app
 		{
 			gm.setZoom(zoom);
 			LocalManager.setMapZoom(GeoMap.getZoom());
+			if (m_route != null && m_panel != null)
+			{
+				m_panel.fetchRoutePoints(GeoMap.getZoom(), gm, m_mode);
+			}
 			showZoom();
 		}
 
@@ -518,11 +525,12 @@ namespace com.yahoo.go.app
 		}
 
 		/// <summary>
-		/// Turn-point map commands: zoom and back; left/right step through the turns.
+		/// Turn-point map commands: the route overview, zoom and back; left/right step through the
+		/// turns.
 		/// </summary>
 		public virtual void updateDDCommands()
 		{
-			setCommands(PanelController.id2cmd(new int[] { 640, PanelController.CID_BACK }));
+			setCommands(PanelController.id2cmd(new int[] { 777, 640, PanelController.CID_BACK }));
 		}
 
 		public override bool onKeyPressed(int keyCode, int gameAction)
@@ -645,6 +653,15 @@ namespace com.yahoo.go.app
 
 		public override void paint(Graphics g)
 		{
+			// the route and the marks may lie outside the view: the drawing stays on the map
+			int cx = g.getClipX(), cy = g.getClipY(), cw = g.getClipWidth(), ch = g.getClipHeight();
+			g.setClip(m_x, m_y, m_width, m_height);
+			paintMap(g);
+			g.setClip(cx, cy, cw, ch);
+		}
+
+		private void paintMap(Graphics g)
+		{
 			g.setColor(COLOR_BACKGROUND);
 			g.fillRect(m_x, m_y, m_width, m_height);
 			Tile[] tiles = gm.getTiles();
@@ -703,12 +720,12 @@ namespace com.yahoo.go.app
 			{
 				line = getTitle();
 			}
+			// at the top: the command bar lies over the map's bottom
 			if (line != null)
 			{
-				int h = Fonts.getHeight(0) + 4;
 				g.setColor(COLOR_OVERLAY);
-				g.fillRect(m_x, m_y + m_height - h, m_width, h);
-				Fonts.drawString(Fonts.getShortenString(line, m_width - 4, 0), 0, COLOR_TEXT, m_x + 2, m_y + m_height - h + 2, g);
+				g.fillRect(m_x, m_y, m_width, Fonts.getHeight(0) + 4);
+				Fonts.drawString(Fonts.getShortenString(line, m_width - 4, 0), 0, COLOR_TEXT, m_x + 2, m_y + 2, g);
 			}
 		}
 
@@ -726,7 +743,7 @@ namespace com.yahoo.go.app
 
 		/// <summary>
 		/// Route points come per tile of the zoom they were fetched for: x, y pairs of pixel
-		/// offsets inside the tile, y counted up from the tile's bottom edge as in TileCoord.
+		/// offsets inside the tile, y counted down from the tile's top edge as in TileCoord.
 		/// </summary>
 		private void paintRoute(Graphics g)
 		{
@@ -734,10 +751,7 @@ namespace com.yahoo.go.app
 			{
 				return;
 			}
-			GeoPoint c = gm.getCenterMapPoint();
-			int[] origin = gm.toScreen(c);
 			MercatorProjection proj = new MercatorProjection(GeoMap.getZoom(), GeoMap.TILE_SIZE, GeoMap.TILE_SIZE);
-			com.yahoo.maps.Point cp = proj.ll_to_pxy(c.m_lat, c.m_lon);
 			g.setColor(COLOR_ROUTE);
 			for (int s = 0; s < m_route.size(); s++)
 			{
@@ -746,7 +760,7 @@ namespace com.yahoo.go.app
 				{
 					continue;
 				}
-				int lastX = int.MinValue, lastY = 0;
+				int[] last = null;
 				for (int t = 0; t < seg.points.Length; t++)
 				{
 					short[] pts = seg.points[t];
@@ -756,16 +770,12 @@ namespace com.yahoo.go.app
 					}
 					for (int i = 0; i + 1 < pts.Length; i += 2)
 					{
-						int px = seg.tileCoordsX[t] * GeoMap.TILE_SIZE + pts[i];
-						int py = seg.tileCoordsY[t] * GeoMap.TILE_SIZE + (GeoMap.TILE_SIZE - pts[i + 1]);
-						int sx = m_x + origin[0] + (px - cp.x);
-						int sy = m_y + origin[1] - (py - cp.y);
-						if (lastX != int.MinValue)
+						int[] p = gm.toScreen(proj.xy_to_ll(seg.tileCoordsX[t], seg.tileCoordsY[t], pts[i], GeoMap.TILE_SIZE - pts[i + 1]));
+						if (last != null)
 						{
-							g.drawLine(lastX, lastY, sx, sy);
+							g.drawLine(m_x + last[0], m_y + last[1], m_x + p[0], m_y + p[1]);
 						}
-						lastX = sx;
-						lastY = sy;
+						last = p;
 					}
 				}
 			}
