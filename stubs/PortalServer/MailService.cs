@@ -167,7 +167,10 @@ namespace PortalServer
 			return s_addresses.Exists(a => string.Equals(a.Mail, mail, StringComparison.OrdinalIgnoreCase));
 		}
 
-		/// <summary>One node of a request: its tag, attributes (value codes and strings), text and children.</summary>
+		/// <summary>
+		/// One node of a request: its tag, attributes (value codes and strings), text and children.
+		/// (WbxmlNode reads a document of one root; a mail request holds its queries side by side.)
+		/// </summary>
 		private class Node
 		{
 			public int Tag;

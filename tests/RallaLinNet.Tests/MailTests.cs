@@ -225,8 +225,8 @@ namespace RallaLinNet.Tests
                 for (int i = 0; i < com.yahoo.go.skinui.Str.t.Length; i++)
                     com.yahoo.go.skinui.Str.t[i] = "s" + i;
             }
-            if (RallaLin.s_rallalin == null)
-                RallaLin.s_display = javax.microedition.lcdui.Display.getDisplay(new RallaLin());
+            if (RallaLin.s_display == null)
+                RallaLin.s_display = javax.microedition.lcdui.Display.getDisplay(RallaLin.s_rallalin ?? new RallaLin());
 
             object[] before = Headers(m_inbox, 0, 50);
             var to = new Vector();
