@@ -18,9 +18,11 @@ namespace com.yahoo.go.app
 		/// Adds the photo grid of one page: a thumbnail per photo with its name and action
 		/// ACTION_PHOTO_SELECTED, and footers to the next (ACTION_NEXT_PHOTOS) and previous (46)
 		/// page. A cell's attribute is its photo record (pid at 11, owner at 4); on the phone
-		/// photos screen (its cells are thumbnails) it is the file name, and an upload row (action 28) follows the grid at
+		/// photos screen (its cells are thumbnails) it is the file name, on the multi-delete grid the
+		/// photo id, and an upload row (action 28) follows the grid at
 		/// position 2, as the selection handling there replaces it. In the multi-delete state every
-		/// photo starts with the 'mark for delete' command. The layout keeps the screen title as its
+		/// photo starts with the 'mark for delete' command, and the delete row (action 29) takes
+		/// position 2. The layout keeps the screen title as its
 		/// attribute.
 		/// </summary>
 		private Layout addGridViewComponentsToLayout(Layout layout, object[] bins, string[] pids, int totalcount, bool bListview, bool updateOnly)
@@ -51,6 +53,8 @@ namespace com.yahoo.go.app
 				}
 				if (imageCommands != null) {
 					imageCommands[i] = COMMANDS_MARK;
+					// onDeletePhotos collects the marked cells' attributes as photo ids
+					attributes[i] = (pids != null && i < pids.Length) ? pids[i] : null;
 				}
 			}
 			bool hasNext = m_statedata_gridViewStartIdx + count - 1 < totalcount;
@@ -70,6 +74,14 @@ namespace com.yahoo.go.app
 				upload.setActionId(28);
 				upload.setVerticalAlignment(3);
 				layout.addChild(upload);
+			} else if (m_currentState == STATE_DELETE_MULTIPLE) {
+				// the delete row, built as onCA_Delete rebuilds it at position 2 with nothing marked
+				layout.addChild(new SpacerControl(3).setVisibility(false));
+				ImageHolder iconDelete = IconManager.getImageHolder("yicon://action/delete", ResolutionSkinData.Icon_Width_1_Line, ResolutionSkinData.Icon_Height_1_Line);
+				FTIControl delete = new FTIControl(buildItemMarkup(8, true, Str.t[976], null, null), new object[] { iconDelete }, 0, -1, STATEFLAG_HIDE_ONESEARCH);
+				delete.setActionId(29);
+				delete.setVerticalAlignment(3);
+				layout.addChild(delete);
 			}
 			layout.setAttribute(m_resultPassionTitle);
 			if (updateOnly) {
@@ -549,7 +561,7 @@ namespace com.yahoo.go.app
 				// The multi-delete entry is only offered on a non-refresh build of the user's own
 				// photos.
 				if (!refresh)
-					commands.addElement(PanelController.id2cmd(798));
+					commands.addElement(PanelController.id2cmd(COK | 798)); // a menu command, as the mail panel's are
 			}
 
 			if (bShowHelpButton) {
