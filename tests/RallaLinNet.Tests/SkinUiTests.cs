@@ -13,6 +13,9 @@ namespace RallaLinNet.Tests
         {
             if (Str.t == null)
                 Str.t = new string[1458];
+            // a screen an earlier test opened may still have the skin's command focus; the bar is tried alone
+            if (SkinManager.inst() != null)
+                SkinManager.inst().setCommandListener(null);
             WidgetManager.createInstance();
             WidgetManager wm = WidgetManager.getInstance();
             wm.storeWidgetList(new javaNet.util.Vector(), false); // the program's list comes first
