@@ -223,6 +223,7 @@ namespace com.yahoo.go.net
 							break;
 						}
 						os.write(buffer, 0, n);
+						YHttp.addOutByteCounter(n);
 						left -= n;
 					}
 					os.flush();

@@ -1645,6 +1645,7 @@ namespace com.yahoo.go.net
 						DEBUG_PRINT("Beginning write to server...", null);
 						prep_start = JavaSystem.currentTimeMillis();
 
+						addOutByteCounter(calcTotalHeaderLenght());
 						currentWorker.openAndInitHttp(sUrl, postDataInputStream, numBytesToSend, requestHeaders);
 
 						prep_end = JavaSystem.currentTimeMillis();

@@ -307,6 +307,16 @@ namespace com.yahoo.go.app.qa{
 		private bool sendDefKeys(System.String val, WbxmlSerializer _s, System.String _keyStr, int _type)
 		{
 			bool bSuccess = true;		
+			// a plain step is the code of the key to press, as QaAutoManager.recordKey writes it
+			try {
+				bSuccess = sendKey(Integer.parseInt(val.Trim()), null);
+			}
+			catch (System.Exception) {
+				bSuccess = false;
+			}
+			if (!bSuccess) {
+				addResult(val, -1, _keyStr);
+			}
 			return bSuccess;
 		}
 	

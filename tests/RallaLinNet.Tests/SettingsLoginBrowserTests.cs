@@ -1,0 +1,203 @@
+using System;
+using System.IO;
+using System.Threading;
+using com.yahoo.go.app;
+using com.yahoo.go.app.protocol;
+using com.yahoo.go.browser.client;
+using com.yahoo.go.net;
+using com.yahoo.go.skinui;
+using com.yahoo.go.util;
+using Xunit;
+
+namespace RallaLinNet.Tests
+{
+    // Sign-in, the inline browser, ads and the QA recorder, each through the client's own manager
+    // or panel against the server stand-in on a free port (the sign-in host through <host>/dgw/login).
+    [Collection("RallaLin storage")]
+    public class SettingsLoginBrowserTests : IDisposable
+    {
+        static readonly string Dir = Path.Combine(Path.GetTempPath(), "rallalin-slb-" + Guid.NewGuid().ToString("N"));
+        static readonly PortalServer.Portal s_portal = PortalServer.Portal.start(0);
+
+        public SettingsLoginBrowserTests()
+        {
+            Environment.SetEnvironmentVariable("JAVAX_RMS_DIR", Dir);
+            StorageManager.setInitValues(100000, 3, 0, 4, 512 * 1024, false, false, false, false, false);
+            StorageManager.reset(true, true, false);
+            StorageManager.storeProtectedObject_NE(StorageManager.IMEI_KEY, "350000000000027");
+            if (Str.t == null)
+            {
+                Str.t = new string[2000];
+                for (int i = 0; i < Str.t.Length; i++)
+                    Str.t[i] = "s" + i;
+            }
+            YHttp.initialize();
+            YHttp.setRallaLinHost("127.0.0.1:" + s_portal.Port);
+            PhoneConstants.ProxyLoginRequests = true;
+            PhoneConstants.SupportHTTPS = false;
+            YHttp.logout();
+            RallaLin.login(false, false);
+        }
+
+        public void Dispose()
+        {
+            PhoneConstants.ProxyLoginRequests = false;
+            YHttp.logout();
+            RallaLin.login(false, false);
+            StorageManager.close();
+            if (Directory.Exists(Dir))
+                Directory.Delete(Dir, true);
+        }
+
+        static int Wait(Ticket ticket)
+        {
+            for (int i = 0; i < 200 && ticket.resultStatus == -1; i++)
+                Thread.Sleep(50);
+            if (ticket.resultStatus == -1) throw new Exception("timeout " + string.Join(",", s_portal.Log));
+            return ticket.resultStatus;
+        }
+
+        [Fact]
+        public void SignInWithNameAndPasswordGivesTheAccountsCookiesAndSignOutDropsThem()
+        {
+            var ticket = Ticket.getUserTicket(3);
+            YahooManager.getInstance(true).login(ticket, "rita_rallalin", "sunny42", null);
+            Assert.Equal(YahooManager.YAHOO_MANAGER_OK, Wait(ticket));
+            Assert.True(RallaLin.loggedIn());
+            Assert.Equal("rita_rallalin", YHttp.s_yid);
+            Assert.Contains("l=rita_rallalin", YHttp.s_yCookie);
+            Assert.StartsWith("T=", YHttp.s_tCookie);
+            Assert.Equal(8, YHttp.s_crumb.Length);
+            Assert.Contains("path /dgw/login/ws/get_challenge", s_portal.Log);
+
+            ticket = Ticket.getUserTicket(4);
+            YahooManager.getInstance(true).logout(ticket);
+            Assert.Equal(YahooManager.YAHOO_MANAGER_OK, Wait(ticket));
+            Assert.False(RallaLin.loggedIn());
+            Assert.Null(YHttp.s_yCookie);
+        }
+
+        [Fact]
+        public void AWrongPasswordAndAnUnder13AccountAreRefused()
+        {
+            var ticket = Ticket.getUserTicket(3);
+            YahooManager.getInstance(true).login(ticket, "rita_rallalin", "rainy42", null);
+            Assert.Equal(YahooManager.YAHOO_MANAGER_ERROR, Wait(ticket));
+            Assert.False(RallaLin.loggedIn());
+            Assert.Null(YHttp.s_yCookie);
+
+            // the code the panel turns into the age screen (state 204)
+            ticket = Ticket.getUserTicket(3);
+            YahooManager.getInstance(true).login(ticket, "kim_young", "crayons9", null);
+            Assert.Equal(15, Wait(ticket));
+            Assert.False(RallaLin.loggedIn());
+
+            // an empty password goes nowhere
+            ticket = Ticket.getUserTicket(3);
+            YahooManager.getInstance(true).login(ticket, "rita_rallalin", " ", null);
+            Assert.Equal(12, Wait(ticket));
+        }
+
+        // The panel the inline browser belongs to: it takes the browser's client calls.
+        class Panel : PanelController
+        {
+            public string call;
+            public string[] args;
+            public override void doBrowserCall(BrowserPanel panel, string type, string[] p) { call = type ?? "(back)"; args = p; }
+            public override string getWidgetId() { return "rallalin-yahoo"; }
+            public override string getDataTrackingWidgetId() { return null; }
+            public override string getDataTrackingProperty() { return null; }
+            public override Component getStateContent(object[] usi, object data) { return null; }
+            public override void enteringState(object[] u, object d, object[] p, int r, object rd, int a, int f, bool v) { }
+            public override void leavingState(object[] u, object d, int a, int f) { }
+            public override short getPlacementID() { return 0; }
+            public override string getOneSearchContext() { return null; }
+            public override string getCarouselImageName() { return null; }
+            public override string getTitle() { return null; }
+            public override void freePanelResources() { }
+            public override bool isManagerInstanceUsed(AbstractManager m) { return false; }
+            public override bool restoreState(object[] usi, object data, bool noUpdate) { return false; }
+            public override bool handleCallKey() { return false; }
+        }
+
+        // The page at uri as BrowserPanel holds it (the manager keeps one component per address),
+        // once its reply has arrived.
+        static BrowserComponent Page(string uri)
+        {
+            BrowserComponentManager manager = BrowserComponentManager.getInstance();
+            BrowserComponent page = manager.requestComponent(null, uri, false);
+            manager.releaseComponent(page);
+            for (int i = 0; i < 200 && page.m_Requesting; i++)
+                Thread.Sleep(50);
+            return page;
+        }
+
+        static BrowserComponent Child(BrowserComponent page, string text)
+        {
+            for (BrowserComponent c = page.getFirstChild(); c != null; c = c.getNext())
+                if (text.Equals(c.getText()))
+                    return c;
+            throw new Exception("no " + text);
+        }
+
+        // What the user selects on the page: the component's screen item.
+        static void Select(BrowserPanel browser, BrowserComponent c)
+        {
+            var item = new FTIControl(c.getText(), null, 0, -1, FTIControl.ENABLE_SELECT);
+            item.setActionId(1);
+            item.setAttribute(c);
+            browser.componentAction(null, item);
+        }
+
+        [Fact]
+        public void TheSignUpFormSendsItsValuesAndTheNextPageDependsOnThem()
+        {
+            var panel = new Panel();
+            panel.initBrowser();
+            BrowserPanel browser = panel.getBrowserPanel();
+            string address = "rallalin://YUser/SignUp3/Main?SI=1&HTKN=&CTX=";
+            browser.loadComponent(address, false, true, null, true);
+            BrowserComponent form = Page(address);
+            Assert.Equal("Get an ID", browser.getTitle());
+            Child(form, "ID").setValueText("Value", "new_walker");
+            Child(form, "Password").setValueText("Value", "steps5");
+            Select(browser, Child(form, "Sign up"));
+            BrowserComponent done = Page("rallalin://YUser/SignUp3/Done");
+            Assert.Equal("Welcome", browser.getTitle());
+            Assert.Equal("Your ID new_walker is ready.", done.getFirstChild().getText());
+            Select(browser, Child(done, "Sign in as new_walker"));
+            Assert.Equal("SIGNIN", panel.call);
+            Assert.Equal(new[] { "new_walker", "steps5" }, panel.args);
+            Assert.NotNull(PortalServer.Login.account("new_walker"));
+
+            // Back returns to the form; the ID is taken now
+            browser.commandAction(PanelController.id2cmd(PanelController.CID_BACK), null);
+            Assert.Equal("Get an ID", browser.getTitle());
+            Select(browser, Child(form, "Sign up"));
+            Assert.StartsWith("The ID new_walker is taken.", Page("rallalin://YUser/SignUp3/Done").getFirstChild().getText());
+            panel.closeBrowser();
+        }
+
+        [Fact]
+        public void AnUnknownPageShowsTheBrowsersErrorAndBackFromTheFirstPageLeaves()
+        {
+            var panel = new Panel();
+            panel.initBrowser();
+            BrowserPanel browser = panel.getBrowserPanel();
+            browser.loadComponent("rallalin://help/3/Main?HCTXS=0&HCTXP=rallalin-weather", false, false, null, true);
+            Page("rallalin://help/3/Main?HCTXS=0&HCTXP=rallalin-weather");
+            Assert.Equal("Weather help", browser.getTitle());
+            browser.loadComponent("rallalin://YUser/Nowhere/Main", false, false, null, true);
+            Page("rallalin://YUser/Nowhere/Main");
+            var error = typeof(BrowserPanel).GetField("m_error", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            for (int i = 0; i < 100 && error.GetValue(browser) == null; i++)
+                Thread.Sleep(50);
+            Assert.Equal(Str.t[Str.BROWSER_ERROR_TEXT], error.GetValue(browser));
+            browser.commandAction(PanelController.id2cmd(PanelController.CID_BACK), null);
+            Assert.Equal("Weather help", browser.getTitle());
+            browser.commandAction(PanelController.id2cmd(PanelController.CID_BACK), null);
+            Assert.Equal("(back)", panel.call);
+            panel.closeBrowser();
+        }
+    }
+}
