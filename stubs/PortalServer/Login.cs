@@ -7,7 +7,9 @@
 //   /config/pwtoken_get       login=, passwd= and with md5=1 challenge=: the password hash the
 //                             client sends (md5 of the hex md5 of the password and the challenge)
 //                             or, without md5, the password; "0" and the token, else an error code
-//   /config/pwtoken_login     token=: "0", the crumb and the Y and T cookies of its account
+//   /config/pwtoken_login     token=: "0", the crumb and the Y and T cookies of its account (the
+//                             device's anonymous account of Accounts.cs, or a portal ID, which
+//                             the device's session then names)
 // The token is made from the account's name and password, so it stays good across restarts of
 // the stand-in and ends when the password changes.
 using System;
@@ -144,12 +146,20 @@ namespace PortalServer
 		public static Reply pwtokenLogin(Request request)
 		{
 			string t = request.param("token") ?? "";
+			// the device, as every request of the client names it (X-Client-ID: IMSI=<device id>)
+			string device = (request.header("X-Client-ID") ?? "").Replace("IMSI=", "");
+			Accounts.Account session = Accounts.of(device);
+			if (t == session.Token)
+			{
+				return Reply.text("0\ncrumb=" + session.Crumb + "\nY=" + session.Y + "\nT=" + session.T + "\n");
+			}
 			int dot = t.LastIndexOf('.');
 			string[] a = dot > 0 ? account(t.Substring(0, dot)) : null;
 			if (a == null || token(a) != t)
 			{
 				return Reply.text(BAD_TOKEN + "\n");
 			}
+			session.YId = a[0];
 			string code = md5(t);
 			return Reply.text("0\ncrumb=" + code.Substring(0, 8) + "\nY=v=1&n=" + code.Substring(8, 12) + "&l=" + a[0] + "\nT=z=" + code.Substring(20, 12) + "&a=" + a[0] + "\n");
 		}

@@ -31,6 +31,10 @@ namespace RallaLinNet.Tests
                 for (int i = 0; i < Str.t.Length; i++)
                     Str.t[i] = "s" + i;
             }
+            if (RallaLin.s_rallalin == null)
+                new RallaLin();
+            if (WidgetManager.getInstance() == null)
+                WidgetManager.createInstance();
             YHttp.initialize();
             YHttp.setRallaLinHost("127.0.0.1:" + s_portal.Port);
             PhoneConstants.ProxyLoginRequests = true;
@@ -42,6 +46,7 @@ namespace RallaLinNet.Tests
         public void Dispose()
         {
             PhoneConstants.ProxyLoginRequests = false;
+            YahooPanel.s_comeFromeStartUp = false;
             YHttp.logout();
             RallaLin.login(false, false);
             StorageManager.close();
@@ -60,6 +65,8 @@ namespace RallaLinNet.Tests
         [Fact]
         public void SignInWithNameAndPasswordGivesTheAccountsCookiesAndSignOutDropsThem()
         {
+            // the sign-in of a first start (the start-up sends the panels' notifications itself)
+            YahooPanel.s_comeFromeStartUp = true;
             var ticket = Ticket.getUserTicket(3);
             YahooManager.getInstance(true).login(ticket, "rita_rallalin", "sunny42", null);
             Assert.Equal(YahooManager.YAHOO_MANAGER_OK, Wait(ticket));

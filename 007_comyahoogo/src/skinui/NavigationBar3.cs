@@ -171,7 +171,8 @@ namespace com.yahoo.go.skinui
 			WidgetDescriptor wd = getSelectedWidget();
 			if (wd == null)
 				return;
-			Command[] commands = getCommands();
+			// the commands the user saw: a change of the entry points since then builds new ones
+			Command[] commands = m_commands ?? getCommands();
 			object[] entryPoints = wd.getEntryPoints();
 			for (int i = 1; cmd != null && entryPoints != null && i < commands.Length && i - 1 < entryPoints.Length; i++)
 			{
