@@ -230,6 +230,8 @@ namespace com.yahoo.go.skinui
 			{
 				int step = (gameAction == Canvas.LEFT) ? -1 : 1;
 				setActiveItem((s_activeItem + step + m_widgets.Length) % m_widgets.Length);
+				// the soft keys and menu show the entry points of the widget now selected
+				SkinManager.inst().invalidateCommands();
 				SkinManager.inst().redrawControl(this);
 				return true;
 			}

@@ -254,7 +254,7 @@ namespace com.yahoo.go.browser.client {
 						if (c.getClassType() == DataItem.CLASS_PASSWORD) {
 							modes |= LineEditControl.INPUT_SECTRET_ATTRIBUTE;
 						}
-						LineEditControl edit = new LineEditControl(255, text, c.getValueText("Value"), modes);
+						LineEditControl edit = new LineEditControl(255, text, c.getValueText("Value") ?? "", modes);
 						edit.setAttribute(c);
 						l.addChild(edit);
 						break;
