@@ -8,6 +8,7 @@ using com.yahoo.go.net;
 using com.yahoo.go.skinui;
 using com.yahoo.go.util;
 using Xunit;
+using Canvas = javax.microedition.lcdui.Canvas;
 
 namespace RallaLinNet.Tests
 {
@@ -205,6 +206,45 @@ namespace RallaLinNet.Tests
             browser.commandAction(PanelController.id2cmd(PanelController.CID_BACK), null);
             Assert.Equal("(back)", panel.call);
             panel.closeBrowser();
+        }
+
+        [Fact]
+        public void TheAdsServiceAnswersNoAdAndThePanelsShowNone()
+        {
+            AdManager ads = AdManager.getInstance();
+            Assert.Null(ads.getAdItem("rallalin-weather"));
+            Ticket batch = ads.getRequiredServiceRequests(true)[0];
+            WorkerThread.queueForegroundJob(batch);
+            Assert.Equal(Ticket.DONE, Wait(batch));
+            Assert.Contains("api displayads", s_portal.Log);
+            Assert.Null(ads.getAdItem("rallalin-weather"));
+        }
+
+        [Fact]
+        public void TheQARecorderSendsTheKeysOfItsTestCase()
+        {
+            com.yahoo.go.app.qa.QaIdleListener.getInstance(false);
+            RallaLin.s_platformString = RallaLin.s_platformString ?? "PPC 240x320";
+            com.yahoo.go.app.qa.QaIdleListener._dataHost = "127.0.0.1:" + s_portal.Port + "/qpauto";
+            com.yahoo.go.app.qa.QaIdleListener._uniqueClientId = "unit-" + Guid.NewGuid().ToString("N");
+            var qa = com.yahoo.go.app.qa.QaAutoManager.getInstance();
+            var ticket = Ticket.getTicket(123);
+            qa.addTicket(ticket);
+            Wait(ticket);
+            Assert.Equal("record-keys", qa._tid);
+            Assert.True(qa._recording);
+            // the item a screen selects (Layout hands it on), then the keys as SkinManager hands
+            // them on: right, select, then 1 1 1 1 stops and sends
+            qa.setSelectedObject(new FTIControl("Weather", null, 0, -1, FTIControl.ENABLE_SELECT));
+            foreach (int key in new[] { Canvas.RIGHT, Canvas.FIRE, '1', '1', '1', '1' })
+            {
+                qa.beforeRecordKey(key);
+                qa.recordKey(key);
+            }
+            for (int i = 0; i < 200 && qa._tid != null; i++)
+                Thread.Sleep(50);
+            string result = PortalServer.QpAuto.Results.Find(r => r.StartsWith(com.yahoo.go.app.qa.QaIdleListener._uniqueClientId));
+            Assert.Equal(com.yahoo.go.app.qa.QaIdleListener._uniqueClientId + " record-keys: 0=20 1:30=Weather 2=2 3:30=Weather 4=49 5:30=Weather 6=49 7:30=Weather 8=49 9:30=Weather", result);
         }
     }
 }

@@ -687,7 +687,9 @@ namespace com.yahoo.go.app
 		
 		public virtual WidgetDescriptor getWidgetDescriptorByIndex(int idx)
 		{
-			return (WidgetDescriptor) this.m_widgetRegistry.elementAt(idx);
+			// a position on the carousel (NavigationBar3.getSelectedIndex): among the widgets it shows
+			WidgetDescriptor[] shown = this.getAllVisibleWidgetDescriptors();
+			return (shown == null || idx < 0 || idx >= shown.Length) ? null : shown[idx];
 		}
 
 		public virtual WidgetDescriptor getWidgetDescriptor(System.String widgetId)

@@ -1007,6 +1007,9 @@ namespace com.yahoo.go.skinui
 				Component item = this.m_children[idx];
 				if (item != null && item.isSelectable())
 				{
+					// the selection the QA recorder reads
+					if (com.yahoo.go.app.qa.QaAutoManager.inst != null)
+						com.yahoo.go.app.qa.QaAutoManager.inst.setSelectedObject(item);
 					item.selected();
 					if (item.isFocusable())
 					{
@@ -2959,6 +2962,8 @@ namespace com.yahoo.go.skinui
 		{
 			this.m_current = sit[4];
 			Component item = this.m_children[sit[4]];
+			if (com.yahoo.go.app.qa.QaAutoManager.inst != null)
+				com.yahoo.go.app.qa.QaAutoManager.inst.setSelectedObject(item);
 			item.selected();
 			if (item.isFocusable())
 			{

@@ -1068,6 +1068,9 @@ namespace com.yahoo.go.skinui
                     if (new_component is Layout)
                     {
                         Layout layout = (Layout) new_component;
+                        // the screen the QA recorder watches
+                        if (com.yahoo.go.app.qa.QaAutoManager.inst != null)
+                            com.yahoo.go.app.qa.QaAutoManager.inst.setLayout(layout);
                         if (layout.getBookmark() != null)
                             layout.gotoBookmark(layout.getBookmark());
                     }

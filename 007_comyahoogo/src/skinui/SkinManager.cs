@@ -1270,6 +1270,12 @@ namespace com.yahoo.go.skinui
 			
 			trackForCheat(s_lastKeyCode);
 
+			// the QA recorder (app/qa) records the keys while a test case asks it to
+			com.yahoo.go.app.qa.QaAutoManager qa = com.yahoo.go.app.qa.QaAutoManager.inst;
+			bool qaRecording = qa != null && qa._recording;
+			if (qaRecording)
+				qa.beforeRecordKey(i);
+
 			// Some devices report soft keys negated. They are mapped back before the command bar
 			// sees them.
 			if (com.yahoo.go.util.PhoneConstants.InvertSoftKeys)
@@ -1335,6 +1341,9 @@ namespace com.yahoo.go.skinui
 				}
 			}
 			
+			if (qaRecording)
+				qa.recordKey(i);
+
 			// Without native repeat, a timer starts repeating after 300 ms and checks every 100
 			// ms. The previous repeater is cancelled first, so only one runs.
 			if (com.yahoo.go.util.PhoneConstants.NativeKeyRepeat == false)

@@ -247,19 +247,19 @@ namespace com.yahoo.go.app.qa{
 				return;
 			}
 	
-			// Presses -2 until a press leaves the selection unchanged. pos starts null, so with a
+			// Presses down until a press leaves the selection unchanged. pos starts null, so with a
 			// null selection the body never runs.
 			for (object cos = QaAutoManager.getInstance().getSelectedObj(), pos = null; pos != cos; pos = QaAutoManager.getInstance().getSelectedObj()) {
 				
 				cos = QaAutoManager.getInstance().getSelectedObj();
-				handleKey(-2);
+				handleKey(Canvas.DOWN);
 				waitForAWhile(false);
 				
 			}
 		}
 	
 		/// <summary>
-		/// Presses -4 until the selected carousel widget has widgetId. Returns true without
+		/// Presses right until the selected carousel widget has widgetId. Returns true without
 		/// pressing when the carousel is not active.
 		/// </summary>
 		public virtual bool scrollToWidget(string widgetId)
@@ -273,7 +273,7 @@ namespace com.yahoo.go.app.qa{
 					string prevID = wd.widgetID;
 					while (!com.yahoo.go.util.Util.isEqual(wd.widgetID, widgetId)) {
 	
-						handleKey(-4);
+						handleKey(Canvas.RIGHT);
 						idx = com.yahoo.go.skinui.NavigationBar3.getInstance().getSelectedIndex();
 						wd = WidgetManager.getInstance().getWidgetDescriptorByIndex(idx);
 						// prevID is never updated, so this stops after wrapping back to the
@@ -516,12 +516,12 @@ namespace com.yahoo.go.app.qa{
 											object selected = QaAutoManager.getInstance().getSelectedObj();
 											// Moves up until the selection stops changing, which
 											// is taken as the top.
-											while (QaIdleListener.sendKey(-1, null) && selected != QaAutoManager.getInstance().getSelectedObj()) {
+											while (QaIdleListener.sendKey(Canvas.UP, null) && selected != QaAutoManager.getInstance().getSelectedObj()) {
 												selected = QaAutoManager.getInstance().getSelectedObj();
 											}
 											selected = QaAutoManager.getInstance().getSelectedObj();
 											for (int step = 0; step < position; step++) {
-												if (!QaIdleListener.sendKey(-2, null)) {
+												if (!QaIdleListener.sendKey(Canvas.DOWN, null)) {
 													error = "Sending down key failed.";
 													break;
 												}
@@ -597,9 +597,9 @@ namespace com.yahoo.go.app.qa{
 								}
 								case 46: {
 									//select the component with the given caption
-									bool found = QaIdleListener.sendKey(-2, text);
+									bool found = QaIdleListener.sendKey(Canvas.DOWN, text);
 									if (!found) {
-										found = QaIdleListener.sendKey(-1, text);
+										found = QaIdleListener.sendKey(Canvas.UP, text);
 									}
 									if (!found) {
 										failed = true;
