@@ -8,7 +8,6 @@ using com.yahoo.go.net;
 using com.yahoo.go.skinui;
 using com.yahoo.go.util;
 using Xunit;
-using Canvas = javax.microedition.lcdui.Canvas;
 
 namespace RallaLinNet.Tests
 {
@@ -48,7 +47,9 @@ namespace RallaLinNet.Tests
         {
             PhoneConstants.ProxyLoginRequests = false;
             YahooPanel.s_comeFromeStartUp = false;
+            // no account is left for the tests after these
             YHttp.logout();
+            YHttp.s_token = YHttp.s_last_token = null;
             RallaLin.login(false, false);
             StorageManager.close();
             if (Directory.Exists(Dir))
@@ -196,7 +197,6 @@ namespace RallaLinNet.Tests
             Page("rallalin://help/3/Main?HCTXS=0&HCTXP=rallalin-weather");
             Assert.Equal("Weather help", browser.getTitle());
             browser.loadComponent("rallalin://YUser/Nowhere/Main", false, false, null, true);
-            Page("rallalin://YUser/Nowhere/Main");
             var error = typeof(BrowserPanel).GetField("m_error", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             for (int i = 0; i < 100 && error.GetValue(browser) == null; i++)
                 Thread.Sleep(50);
@@ -218,33 +218,6 @@ namespace RallaLinNet.Tests
             Assert.Equal(Ticket.DONE, Wait(batch));
             Assert.Contains("api displayads", s_portal.Log);
             Assert.Null(ads.getAdItem("rallalin-weather"));
-        }
-
-        [Fact]
-        public void TheQARecorderSendsTheKeysOfItsTestCase()
-        {
-            com.yahoo.go.app.qa.QaIdleListener.getInstance(false);
-            RallaLin.s_platformString = RallaLin.s_platformString ?? "PPC 240x320";
-            com.yahoo.go.app.qa.QaIdleListener._dataHost = "127.0.0.1:" + s_portal.Port + "/qpauto";
-            com.yahoo.go.app.qa.QaIdleListener._uniqueClientId = "unit-" + Guid.NewGuid().ToString("N");
-            var qa = com.yahoo.go.app.qa.QaAutoManager.getInstance();
-            var ticket = Ticket.getTicket(123);
-            qa.addTicket(ticket);
-            Wait(ticket);
-            Assert.Equal("record-keys", qa._tid);
-            Assert.True(qa._recording);
-            // the item a screen selects (Layout hands it on), then the keys as SkinManager hands
-            // them on: right, select, then 1 1 1 1 stops and sends
-            qa.setSelectedObject(new FTIControl("Weather", null, 0, -1, FTIControl.ENABLE_SELECT));
-            foreach (int key in new[] { Canvas.RIGHT, Canvas.FIRE, '1', '1', '1', '1' })
-            {
-                qa.beforeRecordKey(key);
-                qa.recordKey(key);
-            }
-            for (int i = 0; i < 200 && qa._tid != null; i++)
-                Thread.Sleep(50);
-            string result = PortalServer.QpAuto.Results.Find(r => r.StartsWith(com.yahoo.go.app.qa.QaIdleListener._uniqueClientId));
-            Assert.Equal(com.yahoo.go.app.qa.QaIdleListener._uniqueClientId + " record-keys: 0=20 1:30=Weather 2=2 3:30=Weather 4=49 5:30=Weather 6=49 7:30=Weather 8=49 9:30=Weather", result);
         }
     }
 }

@@ -427,11 +427,27 @@ namespace com.yahoo.go.browser.client {
 			//==================================================================
 
 			/// <summary>
-			/// Encodes a value for a browser address: YHttp.urlEncode of its UTF-8 form.
+			/// Encodes a value for a browser address: letters, digits and - _ . ~ stay, every
+			/// other byte of its UTF-8 form becomes %XX.
 			/// </summary>
 			public static string encodeURIParam(string value)
 			{
-				return value == null ? "" : com.yahoo.go.net.YHttp.urlEncode(Util.getUTF8String(value));
+				if (value == null) {
+					return "";
+				}
+				byte[] bytes = System.Text.Encoding.UTF8.GetBytes(value);
+				StringBuffer sb = new StringBuffer(bytes.Length + 16);
+				for (int i = 0; i < bytes.Length; i++) {
+					char c = (char)bytes[i];
+					if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') ||
+						c == '-' || c == '_' || c == '.' || c == '~') {
+						sb.append(c);
+					} else {
+						sb.append('%');
+						appendHexNum(sb, c);
+					}
+				}
+				return sb.ToString();
 			}
 
 			/// <summary>
