@@ -129,15 +129,15 @@ namespace RallaLinNet.Tests
             public override bool handleCallKey() { return false; }
         }
 
-        // The page at uri as BrowserPanel holds it (the manager keeps one component per address),
-        // once its reply has arrived.
-        static BrowserComponent Page(string uri)
+        // The page at uri as the browser shows it (the manager keeps one component per address),
+        // once its reply has arrived (the browser has its title).
+        static BrowserComponent Page(BrowserPanel browser, string uri)
         {
+            for (int i = 0; i < 200 && browser.getTitle() == null; i++)
+                Thread.Sleep(50);
             BrowserComponentManager manager = BrowserComponentManager.getInstance();
             BrowserComponent page = manager.requestComponent(null, uri, false);
             manager.releaseComponent(page);
-            for (int i = 0; i < 200 && page.m_Requesting; i++)
-                Thread.Sleep(50);
             return page;
         }
 
@@ -166,12 +166,12 @@ namespace RallaLinNet.Tests
             BrowserPanel browser = panel.getBrowserPanel();
             string address = "rallalin://YUser/SignUp3/Main?SI=1&HTKN=&CTX=";
             browser.loadComponent(address, false, true, null, true);
-            BrowserComponent form = Page(address);
+            BrowserComponent form = Page(browser, address);
             Assert.Equal("Get an ID", browser.getTitle());
             Child(form, "ID").setValueText("Value", "new_walker");
             Child(form, "Password").setValueText("Value", "steps5");
             Select(browser, Child(form, "Sign up"));
-            BrowserComponent done = Page("rallalin://YUser/SignUp3/Done");
+            BrowserComponent done = Page(browser, "rallalin://YUser/SignUp3/Done");
             Assert.Equal("Welcome", browser.getTitle());
             Assert.Equal("Your ID new_walker is ready.", done.getFirstChild().getText());
             Select(browser, Child(done, "Sign in as new_walker"));
@@ -183,7 +183,7 @@ namespace RallaLinNet.Tests
             browser.commandAction(PanelController.id2cmd(PanelController.CID_BACK), null);
             Assert.Equal("Get an ID", browser.getTitle());
             Select(browser, Child(form, "Sign up"));
-            Assert.StartsWith("The ID new_walker is taken.", Page("rallalin://YUser/SignUp3/Done").getFirstChild().getText());
+            Assert.StartsWith("The ID new_walker is taken.", Page(browser, "rallalin://YUser/SignUp3/Done").getFirstChild().getText());
             panel.closeBrowser();
         }
 
@@ -194,7 +194,7 @@ namespace RallaLinNet.Tests
             panel.initBrowser();
             BrowserPanel browser = panel.getBrowserPanel();
             browser.loadComponent("rallalin://help/3/Main?HCTXS=0&HCTXP=rallalin-weather", false, false, null, true);
-            Page("rallalin://help/3/Main?HCTXS=0&HCTXP=rallalin-weather");
+            Page(browser, "rallalin://help/3/Main?HCTXS=0&HCTXP=rallalin-weather");
             Assert.Equal("Weather help", browser.getTitle());
             browser.loadComponent("rallalin://YUser/Nowhere/Main", false, false, null, true);
             var error = typeof(BrowserPanel).GetField("m_error", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
