@@ -116,6 +116,8 @@ namespace PortalServer
 						break;
 				}
 			}
+			// a news watch-list topic (News2Service) is a search by the phrase its reference names
+			q.Phrase = string.IsNullOrEmpty(q.Phrase) && q.reference("x_reference") != null ? q.reference("x_reference") : q.Phrase;
 			return q;
 		}
 

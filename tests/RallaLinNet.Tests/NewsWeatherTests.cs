@@ -158,17 +158,17 @@ namespace RallaLinNet.Tests
             Func<string[]> titles = () => Items(news.getFeedData(null, "sports", url, 0, false))
                 .Select(h => (string)((object[])h)[NewsManager2.IDX_HEADLINE_TITLE]).ToArray();
             Assert.Equal(0, Page(news, t => news.getFeedData(t, "sports", url, 0, false)));
-            Assert.Equal(new[] { "Marathon" }, titles());
+            Assert.Equal(new[] { "Cycling" }, titles());
 
             Ticket add = Ticket.getTicket(1);
             news.addTopic(add, "sports", new object[] { "Ski jumping", NewsManager2.LINK_TYPE_SEARCH, "ski jump" });
             Assert.Equal(0, Wait(add));
-            Assert.Equal(new[] { "Marathon", "Ski jumping" }, titles());
+            Assert.Equal(new[] { "Cycling", "Ski jumping" }, titles());
 
             Ticket remove = Ticket.getTicket(1);
             news.removeTopic(remove, "sports", "ski jump", NewsManager2.LINK_TYPE_SEARCH);
             Assert.Equal(0, Wait(remove));
-            Assert.Equal(new[] { "Marathon" }, titles());
+            Assert.Equal(new[] { "Cycling" }, titles());
         }
 
         [Fact]
