@@ -285,6 +285,31 @@ namespace PortalServer
             s.endTag();
         }
 
+        /// <summary>The search profile of "Add to watch list" (data/panel.txt).</summary>
+        public const string WATCHLIST_PROFILE = "watchlist";
+
+        // A search with that profile lists its phrase first as a watch-list item (the search
+        // panel's watch-list type) of the classification the news widgets take, a topic whose
+        // items are that search again.
+        public static void watchlistTopic(WbxmlSerializer s, string phrase)
+        {
+            s.startTag(CodepageSearch2.T_SEARCH2_LIST);
+            s.attribute(CodepageSearch2.AN_SEARCH2_CAT, WATCHLIST_PROFILE);
+            s.attribute(CodepageSearch2.AN_SEARCH2_TOTAL, "1");
+            s.startTag(CodepageSearch2.T_SEARCH2_ITEM);
+            s.startTag(CodepageSearch2.T_SEARCH2_REFERENCE);
+            foreach (string[] key in new[] { new[] { "x_classification", "topic" }, new[] { "x_title", phrase }, new[] { "x_type", com.yahoo.go.app.NewsManager2.LINK_TYPE_SEARCH }, new[] { "x_data", phrase } })
+            {
+                s.startTag(CodepageSearch2.T_SEARCH2_KEY);
+                s.attribute(CodepageSearch2.AN_SEARCH2_NAME, key[0]);
+                s.text(key[1] ?? "");
+                s.endTag();
+            }
+            s.endTag();
+            s.endTag();
+            s.endTag();
+        }
+
         // Runs the commands; a feed that cannot be added goes back to the client as a command to
         // remove it again, which the client replays on its copy.
         static void answerCommands(WbxmlNode commands, WbxmlSerializer s)

@@ -38,6 +38,7 @@ namespace PortalServer
 			public int Count = -1;
 			public string Category;
 			public string Lat, Lon;
+			public string Context;
 			public Dictionary<string, string> Reference = new Dictionary<string, string>();
 
 			public string reference(string name)
@@ -87,6 +88,9 @@ namespace PortalServer
 						break;
 					case C.T_SEARCH2_PHRASE:
 						q.Phrase = p.nextText();
+						break;
+					case C.T_SEARCH2_CONTEXT:
+						q.Context = p.nextText();
 						break;
 					case C.T_SEARCH2_LAT:
 						q.Lat = p.nextText();
@@ -185,6 +189,8 @@ namespace PortalServer
 				s.startTag(C.T_SEARCH2_REFERENCE);
 				key(s, "x_term", q.Phrase);
 				s.endTag();
+				// a search for a news watch list lists its phrase as a topic to add first
+				if (q.Context == News2Service.WATCHLIST_PROFILE) News2Service.watchlistTopic(s, q.Phrase);
 				foreach (string kind in KINDS)
 				{
 					List<string[]> results;
