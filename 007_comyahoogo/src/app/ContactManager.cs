@@ -84,17 +84,13 @@ namespace com.yahoo.go.app
 		}
 
 		/// <summary>
-		/// The name of the contact as the address book shows it. Without one, the YID is
-		/// used when withId is set, else the placeholder name.
+		/// The name of the contact as the address-book list shows it. A contact the book does
+		/// not hold is named by its id when withId is set.
 		/// </summary>
 		public virtual string getContactDisplayName(UID uid, bool withId)
 		{
-			string name = AddressbookStorage.getInstance().getEntryDisplayName(findEntry(uid));
-			if (name == null && withId && uid != null)
-			{
-				name = uid.getIdString();
-			}
-			return (name == null) ? Str.t[881] : name;
+			object entry = findEntry(uid);
+			return (entry == null && withId && uid != null) ? uid.getIdString() : VirtualListRendererComponent.getDisplayNameFromUID(entry);
 		}
 
 		/// <summary>

@@ -459,10 +459,6 @@ namespace com.yahoo.go.app
 
 		private void sendBuddyCommand(Ticket ticket, int command, string yid, string value)
 		{
-			if (ticket != null)
-			{
-				ticket.jobParams = new object[] { yid };
-			}
 			addNonCancelableJob(this, ticket, METHOD_BUDDY_COMMAND, new object[] { yid, new Integer(command), value });
 		}
 
@@ -802,6 +798,10 @@ namespace com.yahoo.go.app
 				else if (job.jobID == METHOD_CLEAR_HISTORY)
 				{
 					MessengerPanel.getInstance().doClearMessageHistory(1, (string)job.jobParams[0]);
+				}
+				else if (job.jobID == METHOD_BUDDY_COMMAND || job.jobID == METHOD_PHOTO_COMMAND)
+				{
+					MessengerPanel.getInstance().doCommandFailed(e.getUsageErrorID(), (string)job.jobParams[0]);
 				}
 			}
 			returnTicket(job, status, message);

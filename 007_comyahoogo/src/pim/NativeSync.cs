@@ -1557,38 +1557,13 @@ namespace com.yahoo.go.pim
         }
 
         /// <summary>
-        /// Normalises a phone number so device formatting does not count as a change: digits, a
-        /// leading '+', '*' and '#' are kept, letters become their keypad digits ("FLOWERS" gives
-        /// "3569377"), everything else is dropped. Returns null for null.
+        /// Normalises a phone number so device formatting does not count as a change: the
+        /// digits and '+' that Util.trimPhoneNumber keeps. Returns null for null.
         /// </summary>
         private String convertPhone(String number)
         {
-            if (number == null)
-            {
-                return null;
-            }
-            StringBuilder buf = new StringBuilder(number.Length);
-            for (Int32 i = 0; i < number.Length; i++)
-            {
-                Char c = Char.ToUpperInvariant(number[i]);
-                if ((c >= '0' && c <= '9') || c == '*' || c == '#')
-                {
-                    buf.Append(c);
-                }
-                else if (c == '+' && buf.Length == 0)
-                {
-                    buf.Append(c);
-                }
-                else if (c >= 'A' && c <= 'Z')
-                {
-                    buf.Append(KEYPAD_DIGITS[c - 'A']);
-                }
-            }
-            return buf.ToString();
+            return number == null ? null : Util.trimPhoneNumber(number);
         }
-
-        // keypad digit of each letter A..Z
-        private const String KEYPAD_DIGITS = "22233344455566677778889999";
 
         /// <summary>
         /// Keeps only ASCII letters and digits and drops spaces, punctuation and accented letters,
