@@ -18,7 +18,7 @@ namespace com.yahoo.go.app
 	{
 		public const int PANEL_ID = 9;
 
-		public const String WIDGET_ID = "Messenger";
+		public const String WIDGET_ID = WidgetManager.WID_MESSENGER;
 
         public const int TICKET_UPLOAD_PHOTO_TO_DGW = 0;
         public const int TICKET_GET_UNREAD_MESSAGES = 1;

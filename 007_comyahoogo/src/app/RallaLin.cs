@@ -1606,6 +1606,7 @@ namespace com.yahoo.go.app
                     }
                 }
                 initializeState(startWidgetID);
+                UITimerThread.addIdleListener(new com.yahoo.go.pim.ContactSync(new YHttp(), null), UITimerThread.EV_IDLE);
                 startStatusBarClock();
                 LocalManager.initCellIDTracking(null);
             }
@@ -3310,7 +3311,7 @@ namespace com.yahoo.go.app
 
         public virtual int checkForPIM()
         {
-            return 0;
+            return checkDialogJADProperty(JAD_PROP_PIM_DIALOG);
         }
 
         public virtual int checkForFileAccess()

@@ -199,6 +199,14 @@ namespace com.yahoo.go.app
 			{
 				return MailPanel.getInstance();
 			}
+			else if ((WID_MESSENGER.Equals(widgetId)))
+			{
+				return MessengerPanel.getInstance();
+			}
+			else if ((WID_ADDRESSBOOK.Equals(widgetId)))
+			{
+				return new AddressBookPanel();
+			}
 			else if ((WID_FLICKR.Equals(widgetId)))
 			{
 				return new FlickrPanel();
@@ -546,6 +554,10 @@ namespace com.yahoo.go.app
 			else if (Util.isEqual(WID_GALLERY, name))
 			{
 				WidgetManager.addWidgetGallery(list, widget);
+			}
+			else if (Util.isEqual(WID_MESSENGER, name))
+			{
+				WidgetManager.addWidgetMessenger(list, widget);
 			}
 			else if (Util.isEqual(WIDGET_TYPE_YMWDL, type))
 			{
@@ -1506,6 +1518,14 @@ namespace com.yahoo.go.app
 		
 		private static void  addWidgetMessenger(Hashtable widgetList, System.Object[] widget)
 		{
+			System.Object[] messengerCarouselEntry = new System.Object[ARRAY_LENGTH_WIDGET_DATA];
+			messengerCarouselEntry[IDX_WIDGET_DATA_UID] = WID_MESSENGER;
+			messengerCarouselEntry[IDX_WIDGET_DATA_TRACKING_ID] = DataTracking.getInternalWidgetId(8);
+			messengerCarouselEntry[IDX_WIDGET_DATA_CAROUSEL_POSITION] = new Integer(CP_MESSENGER);
+			messengerCarouselEntry[IDX_WIDGET_DATA_NAME] = widget[2];
+			messengerCarouselEntry[IDX_WIDGET_DATA_ICON_URL] = widget[3];
+			messengerCarouselEntry[IDX_WIDGET_DATA_CAROUSEL_FLAG] = widget[8];
+			widgetList.put(WID_MESSENGER, messengerCarouselEntry);
 		}
 		
 		/// <summary>

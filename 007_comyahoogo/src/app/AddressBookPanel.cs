@@ -1,0 +1,182 @@
+using com.yahoo.go.app.protocol;
+using com.yahoo.go.pim;
+using com.yahoo.go.skinui;
+using com.yahoo.go.util;
+using javaNet.lang;
+using javaNet.util;
+using javax.microedition.lcdui;
+using Command = javax.microedition.lcdui.Command;
+using String = System.String;
+
+namespace com.yahoo.go.app
+{
+	/// <summary>
+	/// The address book, widget "rallalin-oneconnect" (WidgetManager.WID_ADDRESSBOOK), as its
+	/// callers use it:
+	/// - STATE_WIDGET_CENTER, opened by the call key and the portal's address-book links
+	///   (PanelController.actionOpenAddressBook): the phone's copy of the address book
+	///   (AddressbookStorage) in a VirtualListComponent, all contacts or those online;
+	/// - STATE_MESSENGER_CONTACTS, the same list for the messenger's "new conversation", the
+	///   contacts online first;
+	/// - STATE_SYNC_PROGRESS, pushed by MessengerPanel while the address book was never synced for
+	///   the messenger: it runs that sync (YahooABSync) and returns to the messenger when done.
+	/// </summary>
+	public class AddressBookPanel : PanelController, PimSyncListener, IThreadRunnable
+	{
+		public const int STATE_MESSENGER_CONTACTS = 2;
+		public const int STATE_SYNC_PROGRESS = 19;
+
+		private static readonly int[][] MODES = new int[][] { VirtualListComponent.MODE_ALL, VirtualListComponent.MODE_STATUS };
+		private static readonly int[][] MESSENGER_MODES = new int[][] { VirtualListComponent.MODE_STATUS, VirtualListComponent.MODE_ALL };
+
+		public override Component getStateContent(System.Object[] currentUsi, System.Object data)
+		{
+			if (m_currentState == STATE_SYNC_PROGRESS)
+			{
+				return currentLoadingScreen = createAnimLoadingScreen(TYPE_SEARCH_GENERAL, new String[] { Str.t[Str.PIM_FETCH_RECENT_UPDATES] }, false, this, this);
+			}
+			bool messenger = m_currentState == STATE_MESSENGER_CONTACTS;
+			VirtualListComponent list = new VirtualListComponent(messenger ? MESSENGER_MODES : MODES, null, null, Str.t[Str.SEARCH_AB_LABEL],
+				messenger ? VirtualListComponent.COMMANDS_MESSENGER : VirtualListComponent.COMMANDS_ADDRESSBOOK);
+			list.setLayoutListener(this);
+			list.setCommandListener(this);
+			return list;
+		}
+
+		public override void enteringState(System.Object[] currentUsi, System.Object data, System.Object[] previousUsi, int returnValue, System.Object returnData, int stateAction, int flags, bool visible)
+		{
+			if (m_currentState == STATE_SYNC_PROGRESS && stateAction == 0)
+			{
+				YahooABSync sync = YahooABSync.getInstance();
+				if (sync.acquireForSync(this))
+				{
+					sync.doOnlyMessengerSync = true;
+					new SupportClass.ThreadClass(sync).Start();
+				}
+			}
+		}
+
+		public override void commandAction(Command cmd, Displayable disp)
+		{
+			base.commandAction(cmd, disp);
+			if (isCmd(cmd, CID_BACK) || isCmd(cmd, 13))
+			{
+				smPopState();
+			}
+		}
+
+		/// <summary>Back to the messenger once the sync ended, on the UI thread.</summary>
+		public virtual void run()
+		{
+			if (m_currentState == STATE_SYNC_PROGRESS && Util.isEqual(smGetActiveWidgetId(), getWidgetId()))
+			{
+				stopLoadingScreenAnim(currentLoadingScreen, this);
+				smPopState();
+			}
+		}
+
+		// PimSyncListener: the messenger's sync
+
+		public virtual void onSyncFinished(bool isInitial, int state, Vector changed)
+		{
+			RallaLin.callSeriallyWorkaround(this);
+		}
+
+		public virtual void onStatus(int status, object[] values)
+		{
+		}
+
+		public virtual void onStatus(String status)
+		{
+		}
+
+		public virtual void onSyncCompleted(int sa, int su, int sd, int da, int du, int dd)
+		{
+		}
+
+		public virtual void onIdMapped(String oldID, String newId)
+		{
+		}
+
+		public virtual void onProgress(int percent)
+		{
+		}
+
+		public virtual void onPermanentError(String id, int errorCode, bool addCommand)
+		{
+		}
+
+		public virtual bool isCanceled()
+		{
+			return false;
+		}
+
+		public virtual void onLog(String s)
+		{
+		}
+
+		public virtual void pimThreadDone(bool wasCanceled)
+		{
+		}
+
+		// PanelController
+
+		public override String getWidgetId()
+		{
+			return WidgetManager.WID_ADDRESSBOOK;
+		}
+
+		public override String getDataTrackingWidgetId()
+		{
+			return DataTracking.getInternalWidgetId(8);
+		}
+
+		public override String getDataTrackingProperty()
+		{
+			return null;
+		}
+
+		public override void leavingState(System.Object[] currentUsi, System.Object data, int stateAction, int flags)
+		{
+		}
+
+		public override short getPlacementID()
+		{
+			return 0;
+		}
+
+		public override String getOneSearchContext()
+		{
+			return null;
+		}
+
+		public override String getCarouselImageName()
+		{
+			return null;
+		}
+
+		public override String getTitle()
+		{
+			return Str.t[m_currentState == STATE_MESSENGER_CONTACTS ? Str.AB_TITLE_CONTACTS_ONLINE : Str.AB_TITLE_ALL_GROUPS];
+		}
+
+		public override void freePanelResources()
+		{
+		}
+
+		public override bool isManagerInstanceUsed(AbstractManager manager)
+		{
+			return false;
+		}
+
+		public override bool restoreState(System.Object[] usi, System.Object data, bool noUpdate)
+		{
+			return false;
+		}
+
+		public override bool handleCallKey()
+		{
+			return false;
+		}
+	}
+}
