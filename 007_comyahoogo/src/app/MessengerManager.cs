@@ -475,6 +475,7 @@ namespace com.yahoo.go.app
 
 		public virtual void sendConversationImageRequest(Ticket ticket, int filesize, string sig, string yid)
 		{
+			ticket.flags &= ~Ticket.LEGACY_PROCESS;
 			addJobToQueue(ticket, this, METHOD_PHOTO_COMMAND, new object[] { yid, new Integer(CodepageMessage.AV_MESSAGE_PHOTO_INVITE_REQUEST), sig, "" + filesize, null });
 		}
 
@@ -503,6 +504,19 @@ namespace com.yahoo.go.app
 		public virtual void uploadPhoto(Ticket ticket, string file, int[] statusArray)
 		{
 			addNonCancelableJob(this, ticket, METHOD_UPLOAD_PHOTO, new object[] { file, statusArray });
+		}
+
+		/// <summary>
+		/// The messenger's jobs go into the multi-service envelope (addServiceRequest), not out
+		/// as legacy requests, which every new ticket is marked for.
+		/// </summary>
+		private static new void addNonCancelableJob(AbstractManager manager, Ticket ticket, int methodId, object[] jobParams)
+		{
+			if (ticket != null)
+			{
+				ticket.flags &= ~Ticket.LEGACY_PROCESS;
+			}
+			AbstractManager.addNonCancelableJob(manager, ticket, methodId, jobParams);
 		}
 
 		private static byte[] readFile(string file)

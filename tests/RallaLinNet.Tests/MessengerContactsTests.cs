@@ -1,0 +1,252 @@
+using System;
+using System.IO;
+using System.Threading;
+using com.yahoo.go.app;
+using com.yahoo.go.app.protocol;
+using com.yahoo.go.net;
+using com.yahoo.go.pim;
+using com.yahoo.go.util;
+using javax.microedition.pim;
+using Xunit;
+using Vector = javaNet.util.Vector;
+
+namespace RallaLinNet.Tests
+{
+    // The messenger, the address book and its syncs, the contacts search and sharing, each through
+    // the client's own manager against the server stand-in on a free port. The stand-in keeps its
+    // address book in memory for the whole run, so the tests change only contacts of their own.
+    [Collection("RallaLin storage")]
+    public class MessengerContactsTests : IDisposable
+    {
+        static readonly string Dir = Path.Combine(Path.GetTempPath(), "rallalin-msg-" + Guid.NewGuid().ToString("N"));
+        static readonly PortalServer.Portal s_portal = PortalServer.Portal.start(0);
+
+        public MessengerContactsTests()
+        {
+            Environment.SetEnvironmentVariable("JAVAX_RMS_DIR", Dir);
+            Environment.SetEnvironmentVariable("WINCE_CONTACTS", Path.Combine(Dir, "contacts.xml"));
+            StorageManager.setInitValues(100000, 3, 0, 4, 512 * 1024, false, false, false, false, false);
+            StorageManager.reset(true, true, false);
+            StorageManager.storeProtectedObject_NE(StorageManager.IMEI_KEY, "350000000000001");
+            AddressbookStorage.getInstance().deleteAllEntries();
+            if (com.yahoo.go.skinui.Str.t == null)
+            {
+                com.yahoo.go.skinui.Str.t = new string[2000];
+                for (int i = 0; i < com.yahoo.go.skinui.Str.t.Length; i++)
+                    com.yahoo.go.skinui.Str.t[i] = "s" + i;
+            }
+            YHttp.initialize();
+            YHttp.setRallaLinHost("127.0.0.1:" + s_portal.Port);
+            YHttp.s_provisioned = true;
+        }
+
+        public void Dispose()
+        {
+            StorageManager.close();
+            if (Directory.Exists(Dir))
+                Directory.Delete(Dir, true);
+        }
+
+        static int Wait(Ticket ticket)
+        {
+            for (int i = 0; i < 200 && ticket.resultStatus == -1; i++)
+                Thread.Sleep(50);
+            if (ticket.resultStatus == -1) throw new Exception("timeout " + string.Join(",", s_portal.Log) + " flags " + ticket.flags + " job " + ticket.jobID);
+            return ticket.resultStatus;
+        }
+
+        // What a sync tells its screen.
+        class Screen : PimSyncListener
+        {
+            public int[] counts;
+            public bool finished;
+            public void onStatus(int status, object[] values) { }
+            public void onStatus(string status) { }
+            public void onSyncFinished(bool isInitial, int state, Vector changed) { finished = state == 0; }
+            public void onSyncCompleted(int sa, int su, int sd, int da, int du, int dd) { counts = new[] { sa, su, sd, da, du, dd }; }
+            public void onIdMapped(string oldID, string newId) { }
+            public void onProgress(int percent) { }
+            public void onPermanentError(string id, int errorCode, bool addCommand) { }
+            public bool isCanceled() { return false; }
+            public void onLog(string s) { }
+            public void pimThreadDone(bool wasCanceled) { }
+        }
+
+        // the messenger's address-book sync, as AddressBookPanel starts it
+        static Screen SyncForMessenger()
+        {
+            var screen = new Screen();
+            var sync = YahooABSync.getInstance();
+            sync.messengerInSync = false;
+            Assert.True(sync.acquireForSync(screen));
+            sync.doOnlyMessengerSync = true;
+            sync.run();
+            return screen;
+        }
+
+        [Fact]
+        public void TheMessengerSyncBringsTheContactsWithAMessengerId()
+        {
+            Screen screen = SyncForMessenger();
+            Assert.True(screen.finished);
+            Assert.True(YahooABSync.getInstance().messengerInSync);
+            var book = AddressbookStorage.getInstance();
+            Assert.Equal(7, book.getEntryCount());
+            Assert.Equal("Ann Lee", ContactManager.getInstance().getContactDisplayName(UID.fromYID("ann_lee"), false));
+            Assert.Null(book.findEntry(21, "emma.stone"));
+        }
+
+        [Fact]
+        public void TheMessengerSignsInWithTheBuddiesPresenceAndSends()
+        {
+            SyncForMessenger();
+            var messenger = MessengerManager.getInstance();
+            var ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
+            messenger.setMessengerStatus(ticket, MessengerManager.STATUS_AVAILABLE);
+            Assert.Equal(Ticket.DONE, Wait(ticket));
+            Assert.True(MessengerManager.isSignedInToRtc());
+            // the buddies' presence is in the address book: available, busy, idle count as online
+            Assert.Equal(4, ContactManager.getNumberOfRtcOnlineContacts());
+
+            ticket = Ticket.getUserTicket(MessengerPanel.TICKET_SEND_MESSAGE);
+            messenger.sendConversationMessage(ticket, "hello :)", "ann_lee");
+            Assert.Equal(Ticket.DONE, Wait(ticket));
+            ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
+            messenger.setMessengerStatus(ticket, MessengerManager.STATUS_OFFLINE);
+            Assert.Equal(Ticket.DONE, Wait(ticket));
+            Assert.False(MessengerManager.isSignedInToRtc());
+        }
+
+        [Fact]
+        public void AMessageToSomeoneWhoDoesNotExistIsNotDelivered()
+        {
+            var messenger = MessengerManager.getInstance();
+            var ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
+            messenger.setMessengerStatus(ticket, MessengerManager.STATUS_BUSY);
+            Assert.Equal(Ticket.DONE, Wait(ticket));
+            ticket = Ticket.getUserTicket(MessengerPanel.TICKET_SEND_MESSAGE);
+            messenger.sendConversationMessage(ticket, "anyone?", "no_such_id");
+            Assert.Equal(AbstractManager.TICKET_RC_SERVER_ERROR_PERMANENT, Wait(ticket));
+            object[] sent = (object[])messenger.getConversationMessages("no_such_id").elementAt(0);
+            Assert.Equal(MessengerManager.TYPE_NOT_DELIVERED, ((javaNet.lang.Integer)sent[4]).intValue());
+            ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
+            messenger.setMessengerStatus(ticket, MessengerManager.STATUS_OFFLINE);
+            Assert.Equal(Ticket.DONE, Wait(ticket));
+        }
+
+        [Fact]
+        public void TheAddressBookSearchFindsContactsByAnyNameWithTheirPhones()
+        {
+            var contacts = ContactsManager.getSingleton();
+            contacts.cleanCache();
+            contacts.setPhoneNumberMode(true);
+            contacts.fetchContacts("k", null);
+            for (int i = 0; i < 200 && contacts.m_contactSearchRunning; i++)
+                Thread.Sleep(50);
+            Vector found = contacts.getContacts("k");
+            // Kai Tanaka by his first name, Grace Kim by her last name and company; Grace's
+            // second phone is an entry of its own
+            Assert.Equal(3, found.size());
+            var grace = (ContactsManager.ContactItem1)found.elementAt(0);
+            Assert.Equal("Grace Kim", grace.getDisplayName());
+            Assert.Equal(CodepageContacts.AV_CONTACTS_WORK, grace.phoneType);
+            Assert.Equal("+82 2 555 0107", ((ContactsManager.ContactItem1)found.elementAt(1)).phone);
+            Assert.Equal("Kai Tanaka", ((ContactsManager.ContactItem1)found.elementAt(2)).getDisplayName());
+            contacts.setPhoneNumberMode(false);
+        }
+
+        static object[] Share(params string[] numbers)
+        {
+            var destinations = new Vector();
+            foreach (string n in numbers)
+                destinations.addElement(new string[] { YahooPanel.SHARE_DEST_TYPE_MSISDN, null, n });
+            object[] data = new object[YahooPanel.LENGTH_SHARE_PAGE];
+            data[YahooPanel.IDX_SHARE_PAGE_SERVICE] = YahooPanel.SHARE_APP;
+            data[YahooPanel.IDX_SHARE_PAGE_DEST] = destinations;
+            // as YahooPanel.actionShareThisPage queues it
+            var manager = YahooManager.getInstance(true);
+            Ticket ticket = Ticket.getTicket(8);
+            AbstractManager.startPage(manager);
+            AbstractManager.addJobToQueue(ticket, manager, YahooManager.JOBID_SHARE_THIS_PAGE, data);
+            AbstractManager.endPage();
+            Assert.Equal(YahooManager.YAHOO_MANAGER_OK, Wait(ticket));
+            return data;
+        }
+
+        [Fact]
+        public void AnInvitationBySmsNamesTheRecipientItCouldNotReach()
+        {
+            object[] data = Share("+1 415 555 0101", "+1 (303) 555-0199");
+            Assert.Equal(AbstractManager.SHARE_TO_PARTIAL_COMPLETION, ((javaNet.lang.Integer)data[YahooPanel.IDX_SHARE_PAGE_ERROR]).intValue());
+            var rejected = (Vector)data[YahooPanel.IDX_SHARE_PAGE_RESP];
+            Assert.Equal(1, rejected.size());
+            Assert.Equal("+1 (303) 555-0199", ((string[])rejected.elementAt(0))[2]);
+            // nobody reachable: the share fails as a whole
+            data = Share("+1 303 555 0199");
+            Assert.Equal(AbstractManager.SHARE_TO_ERROR, ((javaNet.lang.Integer)data[YahooPanel.IDX_SHARE_PAGE_ERROR]).intValue());
+        }
+
+        static string AddDeviceContact(ContactList list, string given, string family, string mobile)
+        {
+            Contact c = list.createContact();
+            string[] name = new string[list.stringArraySize(Contact.NAME)];
+            name[Contact.NAME_GIVEN] = given;
+            name[Contact.NAME_FAMILY] = family;
+            c.addStringArray(Contact.NAME, PIMItem.ATTR_NONE, name);
+            c.addString(Contact.TEL, Contact.ATTR_MOBILE, mobile);
+            c.commit();
+            return c.getString(Contact.UID, 0);
+        }
+
+        static int[] SyncDevice()
+        {
+            var screen = new Screen();
+            new ContactSync(new YHttp(), screen).run();
+            Assert.NotNull(screen.counts);
+            return screen.counts;
+        }
+
+        [Fact]
+        public void TheContactSyncSendsTheDeviceContactsThenOnlyWhatChanged()
+        {
+            var list = (ContactList)PIM.getInstance().openPIMList(PIM.CONTACT_LIST, PIM.READ_WRITE);
+            int before = 0;
+            for (var e = list.items(); e.hasMoreElements(); e.nextElement())
+                before++;
+            AddDeviceContact(list, "Lena", "Sync", "+1 555 0001");
+            AddDeviceContact(list, "Hugo", "Berg", "+49 170 555 0002");
+            // the device parameters as DeviceParams.dat sets them: 004 has no vCard format of
+            // its own; the sync compares the default fields
+            PhoneConstants.BlackberryContactParserWorkaround = true;
+            PhoneConstants.PIM_Changable_Fields = null;
+            ContactSync.inSync = false;
+
+            // {server added, updated, deleted on the device; device added, updated, deleted}
+            int[] counts = SyncDevice();
+            Assert.Equal(before + 2, counts[3]);
+            // the server's other contacts came to the device, and Hugo (known there) was updated
+            Assert.True(counts[0] >= 10 && counts[1] >= 1);
+            int onDevice = 0;
+            Contact lena = null, hugo = null;
+            for (var e = list.items(); e.hasMoreElements(); onDevice++)
+            {
+                var c = (Contact)e.nextElement();
+                string given = c.getStringArray(Contact.NAME, 0)[Contact.NAME_GIVEN];
+                if (given == "Lena") lena = c;
+                if (given == "Hugo") hugo = c;
+            }
+            Assert.Equal(before + 2 + counts[0], onDevice);
+            Assert.Equal("hugo@berg.example", hugo.getString(Contact.EMAIL, 0));
+
+            // a second sync with one contact changed sends only that change
+            lena.setString(Contact.TEL, 0, Contact.ATTR_MOBILE, "+1 555 0009");
+            lena.commit();
+            counts = SyncDevice();
+            Assert.Equal(new[] { 0, 0, 0, 0, 1, 0 }, counts);
+            lock (PortalServer.ContactsService.Book)
+            {
+                Assert.Contains(PortalServer.ContactsService.Book.Values, c => c.get(ContactItem.TEL_MOBILE) == "+1 555 0009");
+            }
+        }
+    }
+}
