@@ -13,8 +13,9 @@ using Vector = javaNet.util.Vector;
 namespace RallaLinNet.Tests
 {
     // The messenger, the address book and its syncs, the contacts search and sharing, each through
-    // the client's own manager against the server stand-in on a free port. The stand-in keeps its
-    // address book in memory for the whole run, so the tests change only contacts of their own.
+    // the client's own manager against the server stand-in on a free port, reached as the client's
+    // HTTP proxy. The stand-in keeps its address book in memory for the whole run, so the tests
+    // change only contacts of their own.
     [Collection("RallaLin storage")]
     public class MessengerContactsTests : IDisposable
     {
@@ -35,13 +36,16 @@ namespace RallaLinNet.Tests
                 for (int i = 0; i < com.yahoo.go.skinui.Str.t.Length; i++)
                     com.yahoo.go.skinui.Str.t[i] = "s" + i;
             }
+            // the stand-in as the client's HTTP proxy, the client's own host name
+            System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("127.0.0.1", s_portal.Port);
             YHttp.initialize();
-            YHttp.setRallaLinHost("127.0.0.1:" + s_portal.Port);
+            YHttp.setRallaLinHost("rallalin.portal.example");
             YHttp.s_provisioned = true;
         }
 
         public void Dispose()
         {
+            System.Net.WebRequest.DefaultWebProxy = null;
             StorageManager.close();
             if (Directory.Exists(Dir))
                 Directory.Delete(Dir, true);
