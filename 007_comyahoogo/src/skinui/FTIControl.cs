@@ -564,6 +564,10 @@ namespace com.yahoo.go.skinui
 				{
 					back = -1;
 				}
+				else if (name == "FC0")
+				{
+					color = (m_fontColor != -1) ? m_fontColor : Fonts.getSkinColor(baseType);
+				}
 				else if (name == "S")
 				{
 					section++;
@@ -597,7 +601,7 @@ namespace com.yahoo.go.skinui
 		
 		private static bool isTag(string tag)
 		{
-			if (tag == "M" || tag == "m" || tag == "S0" || tag == "A0" || tag == "BC0")
+			if (tag == "M" || tag == "m" || tag == "S0" || tag == "A0" || tag == "BC0" || tag == "FC0")
 				return true;
 			int colon = tag.IndexOf(':');
 			if (colon == -1)
@@ -695,10 +699,11 @@ namespace com.yahoo.go.skinui
 			m_pieces = new Vector();
 			m_pieceTexts = new Vector();
 			
-			// images the markup does not name go beside the text
+			// images go beside the text when the markup names none of them (the images of a
+			// text that names some are a pool it picks from)
 			m_sideWidth = 0;
 			m_sideHeight = 0;
-			for (int n = 0; n < m_imageInText.Length; n++)
+			for (int n = 0; n < m_imageInText.Length && System.Array.IndexOf(m_imageInText, true) < 0; n++)
 			{
 				if (!m_imageInText[n] && getImageWidth(n) > 0)
 				{
@@ -973,7 +978,7 @@ namespace com.yahoo.go.skinui
 			
 			// images beside the text
 			int sx = m_sideX;
-			for (int n = 0; n < m_imageInText.Length; n++)
+			for (int n = 0; n < m_imageInText.Length && System.Array.IndexOf(m_imageInText, true) < 0; n++)
 			{
 				if (m_imageInText[n] || getImageWidth(n) <= 0)
 					continue;
