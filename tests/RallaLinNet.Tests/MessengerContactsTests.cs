@@ -46,15 +46,22 @@ namespace RallaLinNet.Tests
         public void Dispose()
         {
             System.Net.WebRequest.DefaultWebProxy = null;
+            PhoneConstants.CallSeriallyWorkaround = false;
             StorageManager.close();
             if (Directory.Exists(Dir))
                 Directory.Delete(Dir, true);
         }
 
+        // The managers hand their results to the UI thread; there is no display loop here, so the
+        // program's own way for phones whose callSerially fails is used (as StartPathTests does).
         static int Wait(Ticket ticket)
         {
             for (int i = 0; i < 200 && ticket.resultStatus == -1; i++)
+            {
+                PhoneConstants.CallSeriallyWorkaround = true;
+                RallaLin.doCallSerially();
                 Thread.Sleep(50);
+            }
             if (ticket.resultStatus == -1) throw new Exception("timeout " + string.Join(",", s_portal.Log) + " flags " + ticket.flags + " job " + ticket.jobID);
             return ticket.resultStatus;
         }
@@ -101,7 +108,7 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
-        public void TheMessengerSignsInWithTheBuddiesPresenceAndSends()
+        public void TheMessengerSignsInSendsAndBringsTheBuddysAnswer()
         {
             SyncForMessenger();
             var messenger = MessengerManager.getInstance();
@@ -115,6 +122,22 @@ namespace RallaLinNet.Tests
             ticket = Ticket.getUserTicket(MessengerPanel.TICKET_SEND_MESSAGE);
             messenger.sendConversationMessage(ticket, "hello :)", "ann_lee");
             Assert.Equal(Ticket.DONE, Wait(ticket));
+
+            // the buddy's answer comes with the heartbeat, as its timer task asks for it, and goes
+            // to the messenger's screen as a notification
+            if (RallaLin.s_rallalin == null)
+                new RallaLin();
+            RallaLin.s_navContent = new com.yahoo.go.skinui.NavContentArea();
+            typeof(MessengerManager).GetMethod("sendHeartbeat", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(messenger, null);
+            for (int i = 0; i < 100 && messenger.getConversationMessages("ann_lee").size() < 2; i++)
+                Thread.Sleep(50);
+            Vector conversation = messenger.getConversationMessages("ann_lee");
+            Assert.Equal(2, conversation.size());
+            object[] answer = (object[])conversation.elementAt(1);
+            Assert.Equal("ann_lee", answer[1]);
+            Assert.Equal("You wrote: hello :)", answer[2]);
+            Assert.NotNull(answer[5]);   // its emoticon
+
             ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
             messenger.setMessengerStatus(ticket, MessengerManager.STATUS_OFFLINE);
             Assert.Equal(Ticket.DONE, Wait(ticket));
