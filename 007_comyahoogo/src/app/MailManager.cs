@@ -24,7 +24,7 @@ namespace com.yahoo.go.app
 	/// Data layouts, as MailPanel reads them:
 	/// header  {subject, from address, from name, date (seconds), Integer flags, mid, fid}
 	/// message {mid, fid, from name, from address, date (seconds), subject, Integer flags,
-	///          delivered-to, Vector to, Vector cc, reply-to, body, Boolean more, Vector attachments}
+	///          delivered-to (the sender a reply starts from), Vector to, Vector cc, reply-to, body, Boolean more, Vector attachments}
 	///          with recipients {name, address} and attachments {aid, name, type, mid, aid}
 	/// flags   1 unread, 2 marked (on the phone only), 4 replied, 8 forwarded, 16 attachments
 	/// </summary>
@@ -121,7 +121,8 @@ namespace com.yahoo.go.app
 
 		/// <summary>
 		/// Loads the folders and the sender addresses. Until the answer is in, m_initialized
-		/// stays false and the panel shows its loading screen.
+		/// stays false and the panel shows its loading screen. The panel asks from outside a page
+		/// (its constructor, refresh, a reply), so the job is queued at once.
 		/// </summary>
 		public virtual void initialize(Ticket ticket)
 		{
@@ -131,7 +132,7 @@ namespace com.yahoo.go.app
 				return;
 			}
 			m_triggerFolderAndAccountsCheck = false;
-			addJobToQueue(ticket, this, METHOD_INITIALIZE, null);
+			addNonCancelableJob(this, multiService(ticket), METHOD_INITIALIZE, null);
 		}
 
 		/// <summary>
@@ -139,7 +140,7 @@ namespace com.yahoo.go.app
 		/// </summary>
 		public virtual void checkActivation(Ticket ticket)
 		{
-			addJobToQueue(ticket, this, METHOD_INITIALIZE, null);
+			addJobToQueue(multiService(ticket), this, METHOD_INITIALIZE, null);
 		}
 
 		public virtual void disableService(bool disabled)
@@ -247,7 +248,7 @@ namespace com.yahoo.go.app
 					}
 				}
 			}
-			addJobToQueue(ticket, this, METHOD_GET_HEADERS, new object[] { fid, new Integer(start), new Integer(count) });
+			addJobToQueue(multiService(ticket), this, METHOD_GET_HEADERS, new object[] { fid, new Integer(start), new Integer(count) });
 			return null;
 		}
 
@@ -268,7 +269,7 @@ namespace com.yahoo.go.app
 					return mail;
 				}
 			}
-			addJobToQueue(ticket, this, METHOD_GET_EMAIL, new object[] { mid, fid, new Integer(maxChars) });
+			addJobToQueue(multiService(ticket), this, METHOD_GET_EMAIL, new object[] { mid, fid, new Integer(maxChars) });
 			return null;
 		}
 
@@ -284,7 +285,7 @@ namespace com.yahoo.go.app
 				ticket.flags |= Ticket.CACHED;
 				return data;
 			}
-			addJobToQueue(ticket, this, METHOD_GET_ATTACHMENT, new object[] { mid, aid, new Integer(width), new Integer(height) });
+			addJobToQueue(multiService(ticket), this, METHOD_GET_ATTACHMENT, new object[] { mid, aid, new Integer(width), new Integer(height) });
 			return null;
 		}
 
@@ -300,7 +301,7 @@ namespace com.yahoo.go.app
 		/// </summary>
 		public virtual void sendEmail(Ticket ticket, string subject, ContactsManager.ContactItem1 from, Vector to, Vector cc, Vector bcc, string body, string fwdMid, string fwdFid, string replyMid, string replyFid, object[] captcha)
 		{
-			addNonCancelableJob(this, ticket, METHOD_SEND_EMAIL, new object[] { subject, from, to, cc, bcc, body, fwdMid, fwdFid, replyMid, replyFid, captcha });
+			addNonCancelableJob(this, multiService(ticket), METHOD_SEND_EMAIL, new object[] { subject, from, to, cc, bcc, body, fwdMid, fwdFid, replyMid, replyFid, captcha });
 		}
 
 		/// <summary>
@@ -371,7 +372,7 @@ namespace com.yahoo.go.app
 			{
 				m_commandsInFlight = true;
 				m_commandsSentAt = javaNet.lang.System.currentTimeMillis();
-				addNonCancelableJob(this, ticket, METHOD_COMMANDS, commands);
+				addNonCancelableJob(this, multiService(ticket), METHOD_COMMANDS, commands);
 			}
 			return true;
 		}
@@ -481,7 +482,20 @@ namespace com.yahoo.go.app
 				return;
 			}
 			RallaLin.s_rallalin.m_needToCheckForNewMail = false;
-			addNonCancelableJob(this, Ticket.getTicket(17, 0, getListener()), METHOD_CHECK_UNREAD, new object[] { m_inboxId });
+			addNonCancelableJob(this, multiService(Ticket.getTicket(17, 0, getListener())), METHOD_CHECK_UNREAD, new object[] { m_inboxId });
+		}
+
+		/// <summary>
+		/// Mail goes in the multi-service envelope (addServiceRequest), so its tickets leave the
+		/// legacy path that every ticket starts on, as IconManager's do.
+		/// </summary>
+		private static Ticket multiService(Ticket ticket)
+		{
+			if (ticket != null)
+			{
+				ticket.flags &= ~Ticket.LEGACY_PROCESS;
+			}
+			return ticket;
 		}
 
 		private ITicketListener getListener()
@@ -951,7 +965,7 @@ namespace com.yahoo.go.app
 						mail[IDX_MAIL_FLAGS] = parseInteger(parser.nextText());
 						break;
 					case CodepageMail.T_MAIL_DELIVEREDTO:
-						mail[IDX_MAIL_DELIVEREDTO] = parser.nextText();
+						mail[IDX_MAIL_DELIVEREDTO] = ContactsManager.createContactItem(null, null, null, null, parser.nextText());
 						break;
 					case CodepageMail.T_MAIL_TOLIST:
 						recipients = (Vector)mail[IDX_MAIL_TO];
