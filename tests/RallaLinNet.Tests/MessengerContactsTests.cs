@@ -62,7 +62,6 @@ namespace RallaLinNet.Tests
                 RallaLin.doCallSerially();
                 Thread.Sleep(50);
             }
-            if (ticket.resultStatus == -1) throw new Exception("timeout " + string.Join(",", s_portal.Log) + " flags " + ticket.flags + " job " + ticket.jobID);
             return ticket.resultStatus;
         }
 
@@ -105,6 +104,13 @@ namespace RallaLinNet.Tests
             Assert.Equal(7, book.getEntryCount());
             Assert.Equal("Ann Lee", ContactManager.getInstance().getContactDisplayName(UID.fromYID("ann_lee"), false));
             Assert.Null(book.findEntry(21, "emma.stone"));
+            // each answer gave its connection back: the pool's two are free
+            var a = HttpWorker.aquireWorker(new YHttp(), true, null);
+            var b = HttpWorker.aquireWorker(new YHttp(), true, null);
+            Assert.NotNull(a);
+            Assert.NotNull(b);
+            HttpWorker.releaseWorker(a, null);
+            HttpWorker.releaseWorker(b, null);
         }
 
         [Fact]

@@ -161,10 +161,12 @@ namespace com.yahoo.go.pim {
         /// <summary>
         /// Reads the header tags until the first command tag (9). It then returns a lazy iterator
         /// that shares this parser. If the document ends with no commands, it returns null. The
-        /// anchor is read from tag 20, although requests write it with tag 19.
+        /// anchor is read from tag 20, although requests write it with tag 19. The stream is kept
+        /// for closeResponseStream, which gives its connection back.
         /// </summary>
         public virtual javaNet.util.Enumeration parse(InputStream in_Renamed) {
             this.responseCommands = null;
+            this.responseInput = in_Renamed;
             
             WbxmlParser xpp = new WbxmlParser();
             xpp.setInput(in_Renamed, "UTF-8");
