@@ -6,7 +6,8 @@ namespace com.yahoo.go.net
 
 	/// <summary>
 	/// The body of a successful YHttp response. Reads go through the worker (so a cancel ends
-	/// them) and count into the data counter; close gives the worker back to the pool.
+	/// them) and count into the data counter; close, or reading to the end, gives the worker back
+	/// to the pool (a reader that keeps the stream, as WidgetEngine does, holds no worker).
 	/// </summary>
 	public class YInputStream : InputStream
 	{
@@ -51,6 +52,10 @@ namespace com.yahoo.go.net
 			if (n > 0)
 			{
 				YHttp.addInByteCounter(n);
+			}
+			else if (n < 0)
+			{
+				close();
 			}
 			return n;
 		}
