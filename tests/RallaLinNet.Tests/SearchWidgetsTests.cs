@@ -356,5 +356,26 @@ namespace RallaLinNet.Tests
             FTIControl item = new FTIControl((string)markup[0], null, 2, -1, 0);
             Assert.DoesNotContain("F0", item.getPlainText());
         }
+
+        // A panel's menu commands made by id2cmd stay in the menu while a row is selected, and
+        // COK | label is the centre key's command (the weather list's Refresh, Add city, Open).
+        [Fact]
+        public void LayoutKeepsPanelMenuCommandsWhileARowIsSelected()
+        {
+            javax.microedition.lcdui.Command open = PanelController.id2cmd(PanelController.COK | 22);
+            javax.microedition.lcdui.Command refresh = PanelController.id2cmd(734), add = PanelController.id2cmd(807);
+            Layout layout = new Layout();
+            FTIControl row = new FTIControl("Chicago", null, 0, -1, 0);
+            row.setLinkCommand(open);
+            layout.addChild(row);
+            layout.setCommands(new[] { open, refresh, add, PanelController.id2cmd(PanelController.CID_BACK) });
+            layout.resize(0, 0, 240, 300);
+            layout.selectItem(row);
+            Assert.Same(row, layout.getSelectedItem());
+            var commands = layout.getCommands();
+            Assert.Contains(refresh, commands);
+            Assert.Contains(add, commands);
+            Assert.Equal(new[] { open }, System.Array.FindAll(commands, c => c.getCommandType() == javax.microedition.lcdui.Command.OK));
+        }
     }
 }

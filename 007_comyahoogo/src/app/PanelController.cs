@@ -1537,10 +1537,10 @@ namespace com.yahoo.go.app
                         cmd = RallaLin.s_cmdCancel;
                         break;
                     default:
-                        int type = Command.OK;
+                        int type = Command.ITEM;
                         // The type is taken from the hint bits as this switch maps them. Without
-                        // hint bits, or with an unknown hint, the type is Command.OK. For example,
-                        // COK | label gives a CENTER_OK command.
+                        // hint bits, or with an unknown hint, the type is Command.ITEM, a menu
+                        // command. For example, COK | label gives the centre soft key's command.
                         switch (cmdMask)
                         {
                             case COK: type = Command.CENTER_OK; break;

@@ -14,7 +14,8 @@ namespace javax.microedition.lcdui
 		public const int OK = 5;
 		public const int SCREEN = 6;
 		public const int STOP = 7;
-		public const int CENTER_OK = 8;
+		// The centre soft key's command: the same type as OK, which a screen puts on that key.
+		public const int CENTER_OK = OK;
         private string _label;
         private int _commandType = -1;
         private int _priority = -1;
