@@ -523,6 +523,14 @@ public class TextBoxNoBorder : Control
     void _tb_KeyDown(object sender, KeyEventArgs e)
     {
         _lb.Text = GetInputModeString();
+        // As the device's edit does (InitArrowKeys; the soft keys are its menu bar's), the keys
+        // that leave the box, the action key and the soft keys go to the display as message 0x0406.
+        if (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down || e.KeyCode == Keys.Return || e.KeyCode == Keys.F1 || e.KeyCode == Keys.F2)
+        {
+            e.Handled = e.SuppressKeyPress = true;
+            Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(Display.getDisplay(null).MsgWindow.Hwnd, 0x0406, (IntPtr)(int)e.KeyCode, IntPtr.Zero);
+            Microsoft.WindowsCE.Forms.MessageWindow.PostMessage(ref msg);
+        }
         OnKeyDown(e);
     }
 

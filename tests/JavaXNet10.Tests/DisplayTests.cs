@@ -85,6 +85,26 @@ namespace JavaXNet10.Tests
 			Assert.Equal("p21 r21 p-6 r-6 ", canvas.Keys);
 		}
 
+		[Fact]
+		public void TheTextBoxHandsTheArrowsTheActionAndSoftKeysToTheCanvas()
+		{
+			Display d = Shown();
+			KeyCanvas canvas = new KeyCanvas();
+			d.setCurrent(canvas);
+			Assert.True(canvas.Painted.WaitOne(10000), "the canvas was not painted");
+			// the keys as the shown box gets them from the keyboard
+			System.Reflection.MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			d.Invoke((MethodInvoker)delegate
+			{
+				d.ShowTextBox(true);
+				foreach (System.Windows.Forms.Keys key in new[] { System.Windows.Forms.Keys.A, System.Windows.Forms.Keys.Left, System.Windows.Forms.Keys.Down, System.Windows.Forms.Keys.F2 })
+					keyDown.Invoke(d.TextBox._tb, new object[] { new KeyEventArgs(key) });
+			});
+			// Down and the right soft key reach the canvas, posted as on the device; the rest stay in the box
+			Assert.Equal("p1 r1 p-7 r-7 ", Poll(() => OnUi(d, () => canvas.Keys), k => k.Contains("r-7")));
+			d.Invoke((MethodInvoker)delegate { d.ShowTextBox(false); });
+		}
+
 		class BackListener : CommandListener
 		{
 			public Displayable Back;
