@@ -15,7 +15,7 @@ namespace com.yahoo.go.skinui
 	/// {M}..{m} emphasised text, {F:n} font n, {CT:n} content type n (font and colour),
 	/// {FC:rrggbb}..{FC0} (or {F0}) text colour, {BC:rrggbb}..{BC0} text background, {S:n}..{S0} at most n lines for
 	/// the enclosed text (cut with an ellipsis), {A:url}..{A0} a link; a signature for the link may
-	/// follow the url after a '|'.
+	/// follow the url after a '|'. {H:x}..{H0} (the weather city results) is read and drawn as plain text.
 	/// Images that no {I}/{i} tag names are shown beside the text, at the left with PPOS_LEFT,
 	/// otherwise at the right; at the top with PPOS_TOP, otherwise centred.
 	/// Links are the selectable sub-items of the control.
@@ -601,13 +601,13 @@ namespace com.yahoo.go.skinui
 		
 		private static bool isTag(string tag)
 		{
-			if (tag == "M" || tag == "m" || tag == "S0" || tag == "A0" || tag == "BC0" || tag == "FC0" || tag == "F0")
+			if (tag == "M" || tag == "m" || tag == "S0" || tag == "A0" || tag == "BC0" || tag == "FC0" || tag == "F0" || tag == "H0")
 				return true;
 			int colon = tag.IndexOf(':');
 			if (colon == -1)
 				return false;
 			string name = tag.Substring(0, colon);
-			return name == "I" || name == "i" || name == "S" || name == "A" || name == "F" || name == "CT" || name == "FC" || name == "BC";
+			return name == "I" || name == "i" || name == "S" || name == "A" || name == "F" || name == "CT" || name == "FC" || name == "BC" || name == "H";
 		}
 		
 		private static int toInt(string s, int radix, int fallback)
