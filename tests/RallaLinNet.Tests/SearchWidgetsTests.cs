@@ -178,6 +178,29 @@ namespace RallaLinNet.Tests
             Assert.Equal("All 12 results", m.getCategoryConfigStringByType("web", 12, 8));
         }
 
+        // The carousel's Search command (the 0 key is its shortcut) opens the pop-up with its edit box.
+        [Fact]
+        public void TheSearchCommandOpensThePopUpOnTheCarousel()
+        {
+            var handler = typeof(PanelController).GetField("s_currentStateHandler", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object before = handler.GetValue(null);
+            // the program's commands (the pop-up's Search and Back among them)
+            typeof(RallaLin).GetMethod("initializeCommands", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+            handler.SetValue(null, CarouselPanel.getInstance());
+            try
+            {
+                Assert.Equal(48, RallaLin.s_cmdGlobOneSearch.m_shortCut);
+                Assert.True(RallaLin.s_rallalin.processCommandAction(RallaLin.s_cmdGlobOneSearch, null));
+                Assert.IsType<DropDownControl2>(((Layout)RallaLin.s_rallalin.peekComponent()).elementAt(0));
+            }
+            finally
+            {
+                if (RallaLin.s_rallalin.peekComponent() != null)
+                    RallaLin.s_rallalin.popComponent();
+                handler.SetValue(null, before);
+            }
+        }
+
         [Fact]
         public void ASearchWithoutMatchGivesNoLists()
         {
@@ -249,6 +272,15 @@ namespace RallaLinNet.Tests
             WidgetManager widgets = WidgetManager.getInstance();
             Assert.True(widgets.isWidgetSubscribed("recipes"));
             Assert.Contains("Recipes", widgets.getAllVisibleWidgetDescriptors().Select(w => w.dispName));
+            // a second start: the subscriptions the stand-in keeps still hold it
+            Ticket sync = Ticket.getTicket(31);
+            sync.flags &= ~Ticket.LEGACY_PROCESS;
+            sync.manager = yahoo;
+            sync.jobID = YahooManager.JOBID_WIDGET_SUBSCRIPTION_SYNC;
+            sync.jobParams = new object[] { javaNet.lang.Boolean.TRUE };
+            WorkerThread.queueBackgroundJob(sync);
+            Assert.Equal(YahooManager.YAHOO_MANAGER_OK, Wait(sync));
+            Assert.True(widgets.isWidgetSubscribed("recipes"));
 
             // the remove link of the gallery's page, confirmed as its dialog asks
             object[] remove = All(Links(page)).Cast<object[]>().First(l => ((javaNet.lang.Integer)l[3]).intValue() == CodepageSearch2.AV_SEARCH2_WIDGET_UNSUBSCRIBE
