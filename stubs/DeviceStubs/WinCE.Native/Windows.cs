@@ -608,6 +608,18 @@ namespace WinCE.Native
 				tb.WordWrap = (style & ES_AUTOHSCROLL) == 0;
 				bool h = (style & WS_HSCROLL) != 0, v = (style & WS_VSCROLL) != 0;
 				tb.ScrollBars = h && v ? ScrollBars.Both : h ? ScrollBars.Horizontal : v ? ScrollBars.Vertical : ScrollBars.None;
+				// The shell's menu bar takes the soft keys from the edit: F1 and F2 press the first
+				// and second item of its form's menu.
+				tb.KeyDown += delegate(object s, KeyEventArgs e)
+				{
+					Form f = tb.FindForm();
+					int i = e.KeyCode == Keys.F1 ? 0 : e.KeyCode == Keys.F2 ? 1 : -1;
+					if (i >= 0 && f != null && f.Menu != null && i < f.Menu.MenuItems.Count && f.Menu.MenuItems[i].Enabled)
+					{
+						e.Handled = true;
+						f.Menu.MenuItems[i].PerformClick();
+					}
+				};
 				c = tb;
 			}
 			else
