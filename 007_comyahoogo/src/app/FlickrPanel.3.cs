@@ -561,7 +561,7 @@ namespace com.yahoo.go.app
 				// The multi-delete entry is only offered on a non-refresh build of the user's own
 				// photos.
 				if (!refresh)
-					commands.addElement(PanelController.id2cmd(COK | 798)); // a menu command, as the mail panel's are
+					commands.addElement(PanelController.id2cmd(798));
 			}
 
 			if (bShowHelpButton) {

@@ -512,7 +512,7 @@ namespace com.yahoo.go.app
 
                 l.setCommandListener(this);
                 l.setLayoutListener((ILayoutListener)this);
-                l.setCommands(id2cmd(new int[] { 13, COK | 16 })); // "Done" in the menu, as the mail panel's commands
+                l.setCommands(id2cmd(new int[] { 13, 16 }));
 
                 // Index 0 and below fall back to the first item, so a stored selection of 0 gives
                 // the same result as having none.
