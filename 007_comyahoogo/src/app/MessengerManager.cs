@@ -459,10 +459,6 @@ namespace com.yahoo.go.app
 
 		private void sendBuddyCommand(Ticket ticket, int command, string yid, string value)
 		{
-			if (ticket != null)
-			{
-				ticket.jobParams = new object[] { yid };
-			}
 			addNonCancelableJob(this, ticket, METHOD_BUDDY_COMMAND, new object[] { yid, new Integer(command), value });
 		}
 
@@ -479,6 +475,7 @@ namespace com.yahoo.go.app
 
 		public virtual void sendConversationImageRequest(Ticket ticket, int filesize, string sig, string yid)
 		{
+			ticket.flags &= ~Ticket.LEGACY_PROCESS;
 			addJobToQueue(ticket, this, METHOD_PHOTO_COMMAND, new object[] { yid, new Integer(CodepageMessage.AV_MESSAGE_PHOTO_INVITE_REQUEST), sig, "" + filesize, null });
 		}
 
@@ -507,6 +504,19 @@ namespace com.yahoo.go.app
 		public virtual void uploadPhoto(Ticket ticket, string file, int[] statusArray)
 		{
 			addNonCancelableJob(this, ticket, METHOD_UPLOAD_PHOTO, new object[] { file, statusArray });
+		}
+
+		/// <summary>
+		/// The messenger's jobs go into the multi-service envelope (addServiceRequest), not out
+		/// as legacy requests, which every new ticket is marked for.
+		/// </summary>
+		private static new void addNonCancelableJob(AbstractManager manager, Ticket ticket, int methodId, object[] jobParams)
+		{
+			if (ticket != null)
+			{
+				ticket.flags &= ~Ticket.LEGACY_PROCESS;
+			}
+			AbstractManager.addNonCancelableJob(manager, ticket, methodId, jobParams);
 		}
 
 		private static byte[] readFile(string file)
@@ -802,6 +812,10 @@ namespace com.yahoo.go.app
 				else if (job.jobID == METHOD_CLEAR_HISTORY)
 				{
 					MessengerPanel.getInstance().doClearMessageHistory(1, (string)job.jobParams[0]);
+				}
+				else if (job.jobID == METHOD_BUDDY_COMMAND || job.jobID == METHOD_PHOTO_COMMAND)
+				{
+					MessengerPanel.getInstance().doCommandFailed(e.getUsageErrorID(), (string)job.jobParams[0]);
 				}
 			}
 			returnTicket(job, status, message);
