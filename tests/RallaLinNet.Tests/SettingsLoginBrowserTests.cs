@@ -243,29 +243,41 @@ namespace RallaLinNet.Tests
         public void TheSettingsScreensSaveTheChoiceForTheNextStart()
         {
             var display = RallaLin.s_display;
+            // the screens without a skin: no pen scroll bar art, and Layout's art is read again after
+            var staticInit = typeof(Layout).GetField("s_staticInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            bool pen = PhoneConstants.HasPointerDevice, layoutInit = (bool)staticInit.GetValue(null);
+            PhoneConstants.HasPointerDevice = false;
             var nav = RallaLin.s_navContent;
             RallaLin.s_display = javax.microedition.lcdui.Display.getDisplay(RallaLin.s_rallalin);
             RallaLin.s_navContent = new NoSkin();
-            YahooPanel panel = (YahooPanel)WidgetManager.getInstance().createWidgetInstance(YahooPanel.WIDGET_ID);
-            ChooseAndSave(panel, Screen(panel, 192), 47);   // online connection: every hour
-            ChooseAndSave(panel, Screen(panel, 191), 43);   // night time: off
-            ChooseAndSave(panel, Screen(panel, 190), 36);   // units: metric
-            ChooseAndSave(panel, Screen(panel, 240), 2001); // start panel: the second row, the search page
-            // the next start reads the stores
-            StorageManager.close();
-            Assert.Equal(60, ((javaNet.lang.Integer)StorageManager.getProtectedObject_NE(30)).intValue());
-            Assert.False(((javaNet.lang.Boolean)StorageManager.getProtectedObject_NE(31)).booleanValue());
-            Assert.True(((javaNet.lang.Boolean)StorageManager.getProtectedObject_NE(32)).booleanValue());
-            RallaLin.m_startPanelSettings = null;
-            Assert.Equal(SearchPanel2.WIDGET_ID, RallaLin.getSavedStartPanelInformation()[0]);
-            // and the screens show them
-            Assert.True(Checked(Screen(panel, 192), 47));
-            Assert.True(Checked(Screen(panel, 191), 43));
-            Assert.True(Checked(Screen(panel, 190), 36));
-            RallaLin.s_rallalin.useMetricSystem(false, false);
-            RallaLin.m_startPanelSettings = null;
-            RallaLin.s_display = display;
-            RallaLin.s_navContent = nav;
+            try
+            {
+                YahooPanel panel = (YahooPanel)WidgetManager.getInstance().createWidgetInstance(YahooPanel.WIDGET_ID);
+                ChooseAndSave(panel, Screen(panel, 192), 47);   // online connection: every hour
+                ChooseAndSave(panel, Screen(panel, 191), 43);   // night time: off
+                ChooseAndSave(panel, Screen(panel, 190), 36);   // units: metric
+                ChooseAndSave(panel, Screen(panel, 240), 2001); // start panel: the second row, the search page
+                // the next start reads the stores
+                StorageManager.close();
+                Assert.Equal(60, ((javaNet.lang.Integer)StorageManager.getProtectedObject_NE(30)).intValue());
+                Assert.False(((javaNet.lang.Boolean)StorageManager.getProtectedObject_NE(31)).booleanValue());
+                Assert.True(((javaNet.lang.Boolean)StorageManager.getProtectedObject_NE(32)).booleanValue());
+                RallaLin.m_startPanelSettings = null;
+                Assert.Equal(SearchPanel2.WIDGET_ID, RallaLin.getSavedStartPanelInformation()[0]);
+                // and the screens show them
+                Assert.True(Checked(Screen(panel, 192), 47));
+                Assert.True(Checked(Screen(panel, 191), 43));
+                Assert.True(Checked(Screen(panel, 190), 36));
+            }
+            finally
+            {
+                RallaLin.s_rallalin.useMetricSystem(false, false);
+                RallaLin.m_startPanelSettings = null;
+                RallaLin.s_display = display;
+                RallaLin.s_navContent = nav;
+                PhoneConstants.HasPointerDevice = pen;
+                staticInit.SetValue(null, layoutInit);
+            }
         }
 
         [Fact]

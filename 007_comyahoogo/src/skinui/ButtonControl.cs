@@ -605,10 +605,6 @@ namespace com.yahoo.go.skinui {
         }
         
         public override Command[]? getCommands() {
-            // the commands set on the button (setCommands) are its menu, as for every component
-            if(this.m_overridenCommands != null) {
-                return this.m_overridenCommands;
-            }
             if(this.isCheckbox()) {
                 CommandEx cmd = new CommandEx(Str.t[14], 5, 0, -1);
                 return new Command[] {

@@ -718,21 +718,6 @@ namespace com.yahoo.go.skinui
                 }
             }
 
-            // A tap on the centre label (SkinManager.pointerPressed) runs its command, as on the
-            // accept side
-            if (keyCode == KEY_SOFT_CENTER && s_softCommands[CENTER] != null)
-            {
-                if ((s_softCommands[CENTER] is CommandEx) && ((CommandEx)s_softCommands[CENTER]).m_owner_layout != null)
-                {
-                    ((CommandEx)s_softCommands[CENTER]).m_owner_layout.onKeyPressed(PhoneConstants.Softkey_Center, 2);
-                }
-                else
-                {
-                    SkinManager.inst().commandAction(s_softCommands[CENTER], SkinManager.inst());
-                }
-                return true;
-            }
-
             // The back soft key starts a long-hold timer on its first press and does not act until
             // release. A second press arriving more than BACK_LONGHOLD_DELAY (1500 ms) after the
             // first fires the back command with s_backCmdKeyLongHold set. For example, a first
