@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using com.yahoo.go.app;
 using com.yahoo.go.app.protocol;
@@ -243,9 +244,10 @@ namespace RallaLinNet.Tests
         public void TheSettingsScreensSaveTheChoiceForTheNextStart()
         {
             var display = RallaLin.s_display;
-            // the screens without a skin: no pen scroll bar art, and Layout's art is read again after
-            var staticInit = typeof(Layout).GetField("s_staticInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-            bool pen = PhoneConstants.HasPointerDevice, layoutInit = (bool)staticInit.GetValue(null);
+            // the screens without a skin (no pen scroll bar art); Layout's shared art is put back after
+            var layoutStatics = typeof(Layout).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+            var saved = layoutStatics.Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+            bool pen = PhoneConstants.HasPointerDevice;
             PhoneConstants.HasPointerDevice = false;
             var nav = RallaLin.s_navContent;
             RallaLin.s_display = javax.microedition.lcdui.Display.getDisplay(RallaLin.s_rallalin);
@@ -276,7 +278,8 @@ namespace RallaLinNet.Tests
                 RallaLin.s_display = display;
                 RallaLin.s_navContent = nav;
                 PhoneConstants.HasPointerDevice = pen;
-                staticInit.SetValue(null, layoutInit);
+                foreach (var f in saved)
+                    f.Key.SetValue(null, f.Value);
             }
         }
 

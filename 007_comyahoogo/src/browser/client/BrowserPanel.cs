@@ -150,9 +150,10 @@ namespace com.yahoo.go.browser.client {
 					return;
 				}
 				// After a redirect the manager names the page the reply replaced and the reply
-				// itself; the page requested (m_page) already holds the reply's content.
+				// itself; the page requested (m_page) already holds the reply's content, also when a
+				// submitted form's reply names another address than the one asked.
 				BrowserComponent shown = redirect != null ? redirect : component;
-				if (component == m_page || (m_page != null && m_page.match(shown.getURI()))) {
+				if (component == m_page || (m_page != null && (m_page.match(shown.getURI()) || !m_page.m_Requesting))) {
 					m_loadingText = null;
 					m_error = null;
 					refresh();
