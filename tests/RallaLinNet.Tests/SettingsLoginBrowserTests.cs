@@ -244,9 +244,9 @@ namespace RallaLinNet.Tests
         public void TheSettingsScreensSaveTheChoiceForTheNextStart()
         {
             var display = RallaLin.s_display;
-            // the screens without a skin (no pen scroll bar art); Layout's shared art is put back after
-            var layoutStatics = typeof(Layout).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
-            var saved = layoutStatics.Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+            // the screens without a skin (no pen scroll bar art); Layout's and the controls' shared state is put back after
+            var saved = new[] { typeof(Layout), typeof(Component) }.SelectMany(t => t.GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
             bool pen = PhoneConstants.HasPointerDevice;
             PhoneConstants.HasPointerDevice = false;
             var nav = RallaLin.s_navContent;
