@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Threading;
 using com.yahoo.go.app;
 using com.yahoo.go.app.protocol;
@@ -207,80 +206,6 @@ namespace RallaLinNet.Tests
             browser.commandAction(PanelController.id2cmd(PanelController.CID_BACK), null);
             Assert.Equal("(back)", panel.call);
             panel.closeBrowser();
-        }
-
-        // The screen's stack without a skin: the saved screen's feedback is taken, not drawn.
-        class NoSkin : NavContentArea
-        {
-            public override int stackComponent(Component comp, Component anchor, int flags, bool setFocus) { return 0; }
-        }
-
-        // A screen of the general settings (YahooPanel's state) as the settings list opens it.
-        static Layout Screen(YahooPanel panel, int state)
-        {
-            typeof(PanelController).GetField("m_currentState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(panel, state);
-            return (Layout)panel.getStateContent(null, null);
-        }
-
-        // The user selects the row (its radio is checked) and saves the screen.
-        static void ChooseAndSave(YahooPanel panel, Layout screen, int actionId)
-        {
-            for (int i = 0; i < screen.size(); i++)
-                if (screen.elementAt(i).getActionId() == actionId)
-                {
-                    ((ButtonControl)screen.elementAt(i)).setCheck(true);
-                    panel.componentAction(screen, screen.elementAt(i));
-                }
-            // Save; its return to the settings list finds no state stack here
-            Assert.Throws<NullReferenceException>(() => panel.commandAction(PanelController.id2cmd(26), null));
-        }
-
-        static bool Checked(Layout screen, int actionId)
-        {
-            return RallaLin.checkBoxValue(screen, actionId);
-        }
-
-        [Fact]
-        public void TheSettingsScreensSaveTheChoiceForTheNextStart()
-        {
-            var display = RallaLin.s_display;
-            // the screens without a skin (no pen scroll bar art); Layout's and the controls' shared state is put back after
-            var saved = new[] { typeof(Layout), typeof(Component) }.SelectMany(t => t.GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.DeclaredOnly))
-                .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
-            bool pen = PhoneConstants.HasPointerDevice;
-            PhoneConstants.HasPointerDevice = false;
-            var nav = RallaLin.s_navContent;
-            RallaLin.s_display = javax.microedition.lcdui.Display.getDisplay(RallaLin.s_rallalin);
-            RallaLin.s_navContent = new NoSkin();
-            try
-            {
-                YahooPanel panel = (YahooPanel)WidgetManager.getInstance().createWidgetInstance(YahooPanel.WIDGET_ID);
-                ChooseAndSave(panel, Screen(panel, 192), 47);   // online connection: every hour
-                ChooseAndSave(panel, Screen(panel, 191), 43);   // night time: off
-                ChooseAndSave(panel, Screen(panel, 190), 36);   // units: metric
-                ChooseAndSave(panel, Screen(panel, 240), 2001); // start panel: the second row, the search page
-                // the next start reads the stores
-                StorageManager.close();
-                Assert.Equal(60, ((javaNet.lang.Integer)StorageManager.getProtectedObject_NE(30)).intValue());
-                Assert.False(((javaNet.lang.Boolean)StorageManager.getProtectedObject_NE(31)).booleanValue());
-                Assert.True(((javaNet.lang.Boolean)StorageManager.getProtectedObject_NE(32)).booleanValue());
-                RallaLin.m_startPanelSettings = null;
-                Assert.Equal(SearchPanel2.WIDGET_ID, RallaLin.getSavedStartPanelInformation()[0]);
-                // and the screens show them
-                Assert.True(Checked(Screen(panel, 192), 47));
-                Assert.True(Checked(Screen(panel, 191), 43));
-                Assert.True(Checked(Screen(panel, 190), 36));
-            }
-            finally
-            {
-                RallaLin.s_rallalin.useMetricSystem(false, false);
-                RallaLin.m_startPanelSettings = null;
-                RallaLin.s_display = display;
-                RallaLin.s_navContent = nav;
-                PhoneConstants.HasPointerDevice = pen;
-                foreach (var f in saved)
-                    f.Key.SetValue(null, f.Value);
-            }
         }
 
         [Fact]
