@@ -269,6 +269,7 @@ namespace com.yahoo.go.skinui
 		
 		public override void  paint(Graphics g)
 		{
+			paint2(g);
 		}
 		
 		private void  paint2(Graphics g)
@@ -341,6 +342,7 @@ namespace com.yahoo.go.skinui
 		
 		public override void  lpaint(Graphics g)
 		{
+			lpaint2(g);
 		}
 		
 		private void  lpaint2(Graphics g)
@@ -870,6 +872,7 @@ namespace com.yahoo.go.skinui
 		
 		public virtual void  LEC_stringChanged(string str)
 		{
+			LEC_stringChanged2(str);
 		}
 		
 		/// <summary>
@@ -920,7 +923,7 @@ namespace com.yahoo.go.skinui
 		}
 		public override bool onKeyPressed(int keyCode, int gameAction)
 		{
-			return false;
+			return onKeyPressed2(keyCode, gameAction);
 		}
 		private bool onKeyPressed2(int keyCode, int gameAction)
 		{
@@ -1183,6 +1186,7 @@ namespace com.yahoo.go.skinui
 		}
 		public override void  commandAction(Command cmd, Displayable disp)
 		{
+			commandAction2(cmd, disp);
 		}
 		
 		private void  commandAction2(Command cmd, Displayable disp)
@@ -1252,7 +1256,7 @@ namespace com.yahoo.go.skinui
 		
 		public override bool onPointerPressed(int x, int y)
 		{
-			return false;
+			return onPointerPressed2(x, y);
 		}
 		private bool onPointerPressed2(int x, int y)
 		{

@@ -161,6 +161,7 @@ public class VirtualListRendererComponent : Component
 
     public override void paint(Graphics g)
     {
+        paint2(g);
     }
 
     private void paint2(Graphics g)
@@ -173,6 +174,7 @@ public class VirtualListRendererComponent : Component
 
     public virtual void paintItem(Object id, Graphics g, bool isSelected)
     {
+        paintItem2(id, g, isSelected);
     }
 
     private void paintItem2(Object id, Graphics g, bool isSelected)
