@@ -254,6 +254,7 @@ namespace com.yahoo.go.app
 								break;
 							
 							case 5: 
+								RallaLin.setStatusBarTitle(null);
 								if (returnStatus == 0)
 								{
 									m_map.refreshRoute(LocalManager.getfetchedRoutePoints());
