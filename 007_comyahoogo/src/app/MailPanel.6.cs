@@ -552,17 +552,16 @@ namespace com.yahoo.go.app
 				lstSaveCommands = cmds1;
 			}
 
-			// id2cmd alone gives the centre-key type (Command.OK), which a layout leaves out of its menu
-			// while a row is focused; the menu commands take COK, as this panel's row links do (the
-			// sub-menus the menu-item type of the overview's).
+			// The sub-menus take the menu-item type of the overview's: the centre key's type (Command.OK)
+			// a layout leaves out of its menu while a row is focused.
 			if (!pIsExternal)
 			{
-				lstGlobalCommands.addElement(id2cmd(COK | 725));
+				lstGlobalCommands.addElement(id2cmd(725));
 			}
 			lstGlobalCommands.addElement(new CommandEx(Str.t[590], cmdsNormal, Command.ITEM, 0, -1));
 			if (!pIsExternal)
 			{
-				lstGlobalCommands.addElement(id2cmd(COK | 669));
+				lstGlobalCommands.addElement(id2cmd(669));
 			}
 			lstGlobalCommands.addElement(id2cmd(pIsShowDetails ? 740 : 755));
 			lstGlobalCommands.addElement(new CommandEx(Str.t[592], lstSaveCommands, Command.ITEM, 0, -1));

@@ -59,18 +59,15 @@ namespace com.yahoo.go.app
             }
 
             // The contact command is offered as soon as any recipient list has an entry.
-            // id2cmd alone gives the centre-key type (Command.OK), which a layout leaves out of its menu
-            // while a row is focused; the menu commands take COK, as this panel's row links do.
-
             if (!Util.isEmpty(vOriginatingFrom) || !Util.isEmpty(vSendTo) || !Util.isEmpty(vCC))
             {
-                vAggregatedCmds.addElement(new Integer(COK | 754));   // CID_CONTACT
+                vAggregatedCmds.addElement(new Integer(754));   // CID_CONTACT
             }
 
             // The clear command appears only when not forwarding and both To and CC are empty.
             if (!isForwardingMail.booleanValue() && Util.isEmpty(vSendTo) && Util.isEmpty(vCC))
             {
-                vAggregatedCmds.addElement(new Integer(COK | 757));   // CID_CONTACT_CLEAR
+                vAggregatedCmds.addElement(new Integer(757));   // CID_CONTACT_CLEAR
             }
 
             // The menu style decides between a left menu, an extra command and back, or a single
@@ -142,10 +139,8 @@ namespace com.yahoo.go.app
             }
 
             vLayout = new Vector();
-            // id2cmd alone gives the centre-key type (Command.OK), which a layout leaves out of its menu
-            // while a row is focused; the menu commands take COK, as this panel's row links do.
-            vLayout.addElement(id2cmd(COK | 751));    // CID_MAIL_REPLY
-            vLayout.addElement(id2cmd(COK | 725));    // CID_MAIL_RESPOND
+            vLayout.addElement(id2cmd(751));    // CID_MAIL_REPLY
+            vLayout.addElement(id2cmd(725));    // CID_MAIL_RESPOND
             vLayout.addElement(new CommandEx(Str.t[590], arrhCmdsForRead, 4, 0, -1));
             vLayout.addElement(new CommandEx(Str.t[737], 4, 0, -1).setShortCut(52));
             vLayout.addElement(new CommandEx(Str.t[592], arrhCmdsForDelete, 4, 0, -1));
