@@ -65,6 +65,10 @@ namespace RallaLinNet.Tests
             WorkerThread.queueBackgroundJob(sync);
             Assert.Equal(YahooManager.YAHOO_MANAGER_OK, Wait(sync));
             WidgetManager.getInstance().registerWidgets(false);
+            // Layout loads its scroll-bar images once, from the store of the first screen built in
+            // the process: a screen an earlier test (or its late reply) built without a skin leaves
+            // them null. The screens here load them again from this store, which holds the skin.
+            typeof(Layout).GetField("s_staticInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
         }
 
         public void Dispose()
