@@ -209,6 +209,38 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void TheSettingsSavedAreWhatTheNextStartReads()
+        {
+            RallaLin r = RallaLin.s_rallalin;
+            int period = r.getOnlineConnectionPeriod();
+            bool night = r.usingNightTimeOptimization(), metric = r.usingMetricSystem();
+            object[] startPanel = RallaLin.m_startPanelSettings;
+            try
+            {
+                // what the settings screens' Save calls (YahooPanel states 192, 191, 190 and 240)
+                r.setOnlineConnectionPeriod(60);
+                r.useNightTimeOptimization(!night);
+                r.useMetricSystem(!metric, false);
+                RallaLin.saveStartPanelInformation(RallaLin.getStartPanelObjectFromSettingsPos(SearchPanel2.WIDGET_ID));
+                // a second start: the store opened again and read under the keys initStep2 reads
+                StorageManager.close();
+                RallaLin.m_startPanelSettings = null;
+                Assert.Equal(60, ((javaNet.lang.Integer)StorageManager.getProtectedObject_NE(30)).intValue());
+                Assert.Equal(!night, ((javaNet.lang.Boolean)StorageManager.getProtectedObject_NE(31)).booleanValue());
+                Assert.Equal(!metric, ((javaNet.lang.Boolean)StorageManager.getProtectedObject_NE(32)).booleanValue());
+                Assert.Equal(SearchPanel2.WIDGET_ID, RallaLin.getStartPanelID());
+                Assert.True(RallaLin.isStartPanelChangedByUser());
+            }
+            finally
+            {
+                r.setOnlineConnectionPeriod(period);
+                r.useNightTimeOptimization(night);
+                r.useMetricSystem(metric, false);
+                RallaLin.m_startPanelSettings = startPanel;
+            }
+        }
+
+        [Fact]
         public void TheAdsServiceAnswersNoAdAndThePanelsShowNone()
         {
             AdManager ads = AdManager.getInstance();
