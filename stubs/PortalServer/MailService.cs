@@ -487,6 +487,7 @@ namespace PortalServer
 				{
 					string id = "c" + (++s_nextId);
 					s_captchas[id] = new object[] { captchaCode(), c };
+					Console.WriteLine("PortalServer: mail captcha " + id + " asked, code " + s_captchas[id][0]); // for a driver that cannot read the image
 					s.startTag(CodepageMail.T_MAIL_RESULT);
 					s.attribute(CodepageMail.AN_MAIL_TYPE, CodepageMail.AV_MAIL_CAPTCHA_REQUEST);
 					s.attribute(CodepageMail.AN_MAIL_URL, "http://" + host + "/mail/captcha/" + id);
