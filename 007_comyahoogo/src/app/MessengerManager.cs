@@ -816,6 +816,7 @@ namespace com.yahoo.go.app
 				else if (job.jobID == METHOD_BUDDY_COMMAND || job.jobID == METHOD_PHOTO_COMMAND)
 				{
 					MessengerPanel.getInstance().doCommandFailed(e.getUsageErrorID(), (string)job.jobParams[0]);
+					status = TICKET_RC_CANCELED; // shown above: the panel's own error would cover it
 				}
 			}
 			returnTicket(job, status, message);
