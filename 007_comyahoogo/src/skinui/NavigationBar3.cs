@@ -245,8 +245,7 @@ namespace com.yahoo.go.skinui
 		
 		public override bool handleCallKey()
 		{
-			actionCmd(null);
-			return true;
+			return false;
 		}
 		
 		public override void handleDeleteKey()
