@@ -9,7 +9,8 @@
 //   search2 or frontpage, get-content: the page the reference names: a search result (x_id, its
 //     title, summary and link; a place: its kind, address and phone too), the widget gallery (id=gallery: the widgets the gallery service
 //     offers, each with its add and remove links), or a page of a YMDL widget (id and path, from
-//     data/search-widget-pages.txt).
+//     data/search-widget-pages.txt), or the local centre's find-nearby page (x_reference
+//     local;find_nearby: a search link for each kind of place).
 //   frontpage, the portal home (query type frontpage): the searches this device made while the
 //     stand-in runs, then the modules of data/search-home.txt.
 // The tag, attribute and value numbers are those of the client's CodepageSearch2.
@@ -274,9 +275,32 @@ namespace PortalServer
 				{
 					widgetPage(s, widget, q.reference("path"));
 				}
+				else if (q.reference("x_reference") == "local;find_nearby")
+				{
+					nearbyPage(s);
+				}
 				s.endTag();
 				s.endTag();
 			});
+		}
+
+		/// <summary>
+		/// The local centre's "Find nearby" (reference local;find_nearby): the first category word
+		/// of the places of local_places.txt, each a search for it (near the client's location).
+		/// </summary>
+		private static void nearbyPage(WbxmlSerializer s)
+		{
+			text(s, C.AV_SEARCH2_TITLE, "Find nearby");
+			List<string> kinds = new List<string>();
+			foreach (LocalService.Loc place in LocalService.nearby("", 0, 0, int.MaxValue))
+			{
+				string kind = LocalService.placeData(place)[2].Split(' ')[0];
+				if (!kinds.Contains(kind))
+				{
+					kinds.Add(kind);
+					searchLink(s, kind);
+				}
+			}
 		}
 
 		private static void resultPage(WbxmlSerializer s, string id)
