@@ -927,7 +927,8 @@ namespace com.yahoo.go.skinui
             for (int i = 0; i < commands.size(); i++)
             {
                 Command sk = (Command)commands.elementAt(i);
-                if (sk.getCommandType() == 5 && s_softCommands[1] == null)
+                // A hidden command (flag 1, e.g. a page shortcut) takes no soft key.
+                if (sk.getCommandType() == 5 && s_softCommands[1] == null && (!(sk is CommandEx) || (((CommandEx)sk).m_flags & 1) == 0))
                 {
                     s_softCommands[1] = sk; //automatic normal
                 }
