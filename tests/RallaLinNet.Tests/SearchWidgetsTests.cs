@@ -57,6 +57,17 @@ namespace RallaLinNet.Tests
             SearchManager2.freeInstance();
             // the carousel's widgets: the device's subscriptions at the gallery service
             WidgetManager.createInstance();
+            SyncSubscriptions();
+            WidgetManager.getInstance().registerWidgets(false);
+            // Layout loads its scroll-bar images once, from the store of the first screen built in
+            // the process: a screen an earlier test (or its late reply) built without a skin leaves
+            // them null. The screens here load them again from this store, which holds the skin.
+            typeof(Layout).GetField("s_staticInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+        }
+
+        // The device's subscriptions at the gallery service, as a start syncs them.
+        private static void SyncSubscriptions()
+        {
             Ticket sync = Ticket.getTicket(31);
             sync.flags &= ~Ticket.LEGACY_PROCESS;
             sync.manager = YahooManager.getInstance(true);
@@ -64,11 +75,6 @@ namespace RallaLinNet.Tests
             sync.jobParams = new object[] { javaNet.lang.Boolean.TRUE };
             WorkerThread.queueBackgroundJob(sync);
             Assert.Equal(YahooManager.YAHOO_MANAGER_OK, Wait(sync));
-            WidgetManager.getInstance().registerWidgets(false);
-            // Layout loads its scroll-bar images once, from the store of the first screen built in
-            // the process: a screen an earlier test (or its late reply) built without a skin leaves
-            // them null. The screens here load them again from this store, which holds the skin.
-            typeof(Layout).GetField("s_staticInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
         }
 
         public void Dispose()
@@ -277,13 +283,7 @@ namespace RallaLinNet.Tests
             Assert.True(widgets.isWidgetSubscribed("recipes"));
             Assert.Contains("Recipes", widgets.getAllVisibleWidgetDescriptors().Select(w => w.dispName));
             // a second start: the subscriptions the stand-in keeps still hold it
-            Ticket sync = Ticket.getTicket(31);
-            sync.flags &= ~Ticket.LEGACY_PROCESS;
-            sync.manager = yahoo;
-            sync.jobID = YahooManager.JOBID_WIDGET_SUBSCRIPTION_SYNC;
-            sync.jobParams = new object[] { javaNet.lang.Boolean.TRUE };
-            WorkerThread.queueBackgroundJob(sync);
-            Assert.Equal(YahooManager.YAHOO_MANAGER_OK, Wait(sync));
+            SyncSubscriptions();
             Assert.True(widgets.isWidgetSubscribed("recipes"));
 
             // the remove link of the gallery's page, confirmed as its dialog asks

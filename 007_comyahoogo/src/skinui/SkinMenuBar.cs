@@ -928,14 +928,15 @@ namespace com.yahoo.go.skinui
             {
                 Command sk = (Command)commands.elementAt(i);
                 // A hidden command (flag 1, e.g. a page shortcut) takes no soft key.
-                if (sk.getCommandType() == 5 && s_softCommands[1] == null && (!(sk is CommandEx) || (((CommandEx)sk).m_flags & 1) == 0))
+                bool shown = !(sk is CommandEx) || (((CommandEx)sk).m_flags & 1) == 0;
+                if (sk.getCommandType() == 5 && s_softCommands[1] == null && shown)
                 {
                     s_softCommands[1] = sk; //automatic normal
                 }
                 else if (sk != escapeSoftKey)
                 {
                     m_commands.addElement(sk);
-                    if (!(sk is CommandEx) || (((CommandEx)sk).m_flags & 1) == 0)
+                    if (shown)
                     {
                         // Only the first eligible command can sit on the accept key. Any further
                         // eligible command, or one whose label is too wide, replaces it with the
