@@ -240,6 +240,49 @@ namespace RallaLinNet.Tests
             }
         }
 
+        // A start's widgets: the subscription list as the gallery sync gives it, registered the
+        // way the start does (WidgetManager.registerWidgets, which reads each widget's stored flags).
+        static void Start()
+        {
+            var bind = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+            typeof(WidgetManager).GetField("s_instance", bind).SetValue(null, null);
+            typeof(WidgetManager).GetField("s_subscribedWidgets", bind).SetValue(null, null);
+            WidgetManager.createInstance();
+            var list = new javaNet.util.Vector();
+            list.addElement(new object[] { "rallalin-mail", "widget", "Mail", "yicon://mail/mail", null, null, null, null, javaNet.lang.Boolean.TRUE });
+            list.addElement(new object[] { "recipes", "widget", "Recipes", "yicon://carousel/widget", null, null,
+                new object[] { new object[] { "Today", "today", javaNet.lang.Boolean.TRUE } }, null, javaNet.lang.Boolean.TRUE });
+            WidgetManager.getInstance().storeWidgetList(list, false);
+            typeof(WidgetManager).GetField("s_subscribedWidgets", bind).SetValue(null, null);
+            WidgetManager.getInstance().registerWidgets(false);
+        }
+
+        [Fact]
+        public void StopLocationAccessIsKeptAtTheNextStart()
+        {
+            var bind = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+            object instance = WidgetManager.getInstance(), subscribed = typeof(WidgetManager).GetField("s_subscribedWidgets", bind).GetValue(null);
+            try
+            {
+                Start();
+                // a third-party widget let use the location (LocalPanel2's Yes: flags 2 and 4)
+                WidgetManager.getInstance().getWidgetDescriptor("recipes").enableFlag(WidgetDescriptor.FLAG_LOC_LEGAL | WidgetDescriptor.FLAG_LOC_GPS_CELL_LEGAL);
+                Start();
+                Assert.True(WidgetManager.getInstance().getWidgetDescriptor("recipes").getFlag(6));
+                // Yes and Save (YahooPanel state 222): every widget loses its location flags
+                foreach (WidgetDescriptor descriptor in WidgetManager.getInstance().getAllWidgetDescriptors())
+                    descriptor.disableFlag(6);
+                Start();
+                Assert.False(WidgetManager.getInstance().getWidgetDescriptor("recipes").getFlag(6));
+                Assert.True(WidgetManager.getInstance().getWidgetDescriptor("rallalin-mail").getFlag(WidgetDescriptor.FLAG_LOGGEDIN));
+            }
+            finally
+            {
+                typeof(WidgetManager).GetField("s_instance", bind).SetValue(null, instance);
+                typeof(WidgetManager).GetField("s_subscribedWidgets", bind).SetValue(null, subscribed);
+            }
+        }
+
         [Fact]
         public void TheAdsServiceAnswersNoAdAndThePanelsShowNone()
         {

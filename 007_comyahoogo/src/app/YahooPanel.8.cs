@@ -770,15 +770,20 @@ namespace com.yahoo.go.app
 			panel.addChild(new SpacerControl(10).setVisibility(false));
 			ButtonControl stop_location_lib = new ButtonControl(Str.t[25], 4);
 			stop_location_lib.setActionId(ACTION_STOP_LOC_YES);
-			// The checks mirror usingMetricSystem, so exactly one of the two buttons shows as
-			// checked.
-			stop_location_lib.setCheck(RallaLin.s_rallalin.usingMetricSystem());
+			// Yes shows checked while no widget keeps a location flag (2, 4: what Save clears),
+			// so exactly one of the two buttons shows as checked.
+			bool stopped = true;
+			foreach (WidgetDescriptor descriptor in WidgetManager.getInstance().getAllWidgetDescriptors())
+			{
+				stopped &= !descriptor.getFlag(6);
+			}
+			stop_location_lib.setCheck(stopped);
 			commands = id2cmd(new int[] { 26, Util.getCSKStringID() | COK, 13 });
 			stop_location_lib.setCommands(commands);
 			panel.addChild(stop_location_lib);
 			stop_location_lib = new ButtonControl(Str.t[20], 4);
 			stop_location_lib.setActionId(ACTION_STOP_LOC_NO);
-			stop_location_lib.setCheck(!RallaLin.s_rallalin.usingMetricSystem());
+			stop_location_lib.setCheck(!stopped);
 			commands = id2cmd(new int[] { 26, Util.getCSKStringID() | COK, 13 });
 			stop_location_lib.setCommands(commands);
 			panel.addChild(stop_location_lib);
