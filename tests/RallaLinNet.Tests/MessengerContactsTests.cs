@@ -271,6 +271,17 @@ namespace RallaLinNet.Tests
             Assert.Equal(before + 2 + counts[0], onDevice);
             Assert.Equal("hugo@berg.example", hugo.getString(Contact.EMAIL, 0));
 
+            // the program is ended without its clean-up (the window closed) and starts again: its
+            // stores hold what was written, and the sync reads its state back from them
+            var files = new System.Collections.Generic.Dictionary<string, byte[]>();
+            foreach (string f in Directory.GetFiles(Dir, "*.rms"))
+                files[f] = File.ReadAllBytes(f);
+            StorageManager.close();
+            foreach (var f in files)
+                File.WriteAllBytes(f.Key, f.Value);
+            ContactSync.inventory = null;
+            ContactSync.inSync = false;
+            ContactSync.CHANGES_CHECK_STATE = 0;
             // a second sync with one contact changed sends only that change
             lena.setString(Contact.TEL, 0, Contact.ATTR_MOBILE, "+1 555 0009");
             lena.commit();

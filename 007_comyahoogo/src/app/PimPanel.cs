@@ -15,14 +15,14 @@ namespace com.yahoo.go.app
     {
         void InitBlock()
         {
-            m_cancelCmd = new Command(Str.t[43], Command.SCREEN, 0);
-            m_okCmd = new Command(Str.t[51], Command.SCREEN, 0);
+            m_cancelCmd = new Command(Str.t[Str.CMD_CANCEL], Command.SCREEN, 0);
+            m_okCmd = new Command(Str.t[Str.CMD_OK], Command.SCREEN, 0);
             yes = new Command(Str.t[565], Command.HELP, 0);
-            no = new Command(Str.t[50], Command.SCREEN, 1);
+            no = new Command(Str.t[Str.CMD_NO], Command.SCREEN, 1);
             later = new Command(Str.t[473], Command.SCREEN, 2);
-            more = new Command(Str.t[48], Command.SCREEN, 2);
-            ignore = new Command(Str.t[1096], Command.HELP, 0);
-            back = new Command(Str.t[42], Command.SCREEN, 2);
+            more = new Command(Str.t[Str.CMD_MORE], Command.SCREEN, 2);
+            ignore = new Command(Str.t[Str.PIM_CMD_IGNORE], Command.HELP, 0);
+            back = new Command(Str.t[Str.CMD_BACK], Command.SCREEN, 2);
         }
 
         /// <summary>
@@ -516,7 +516,7 @@ namespace com.yahoo.go.app
         {
 
             // display the summary
-            header.setText(Str.t[924]);
+            header.setText(Str.t[Str.PIM_SYNC_CONTACTS]);
             // remove the "synchornizing..." message
             removeChild(statusControl);
             // Counts the summary lines so the no-changes text can be shown when none were added.
@@ -527,45 +527,45 @@ namespace com.yahoo.go.app
             // 1 uses the singular text, and anything above 1 uses the plural.
             if (sa > 0 || su > 0 || sd > 0)
             {
-                addControl(Str.t[323] + ":");
+                addControl(Str.t[Str.PIM_STATUS_CHANGES_YAHOO] + ":");
                 if (sa > 0)
                 {
                     var tmpString = (sa == 1)?
-                        Util.buildString(Str.t[324], new object[]{new Integer(sa)}) : Util.buildString(Str.t[327], new object[]{new Integer(sa)});
+                        Util.buildString(Str.t[Str.PIM_STATUS_CONTACT_ADDED], new object[]{new Integer(sa)}) : Util.buildString(Str.t[Str.PIM_STATUS_CONTACTS_ADDED], new object[]{new Integer(sa)});
                     addControl(tmpString);
                 }
                 if (su > 0)
                 {
                     var tmpString = (su == 1)?
-                        Util.buildString(Str.t[326], new object[]{new Integer(su)}) : Util.buildString(Str.t[329], new object[]{new Integer(su)});
+                        Util.buildString(Str.t[Str.PIM_STATUS_CONTACT_UPDATED], new object[]{new Integer(su)}) : Util.buildString(Str.t[Str.PIM_STATUS_CONTACTS_UPDATED], new object[]{new Integer(su)});
                     addControl(tmpString);
                 }
                 if (sd > 0)
                 {
                     var tmpString = (sd == 1)?
-                        Util.buildString(Str.t[325], new object[]{new Integer(sd)}) : Util.buildString(Str.t[328], new object[]{new Integer(sd)});
+                        Util.buildString(Str.t[Str.PIM_STATUS_CONTACT_DELETED], new object[]{new Integer(sd)}) : Util.buildString(Str.t[Str.PIM_STATUS_CONTACTS_DELETED], new object[]{new Integer(sd)});
                     addControl(tmpString);
                 }
             }
             if (da > 0 || du > 0 || dd > 0)
             {
-                addControl(Str.t[322] + ":");
+                addControl(Str.t[Str.PIM_STATUS_CHANGES_PHONE] + ":");
                 if (da > 0)
                 {
                     var tmpString = (da == 1)?
-                        Util.buildString(Str.t[324], new object[]{new Integer(da)}) : Util.buildString(Str.t[327], new object[]{new Integer(da)});
+                        Util.buildString(Str.t[Str.PIM_STATUS_CONTACT_ADDED], new object[]{new Integer(da)}) : Util.buildString(Str.t[Str.PIM_STATUS_CONTACTS_ADDED], new object[]{new Integer(da)});
                     addControl(tmpString);
                 }
                 if (du > 0)
                 {
                     var tmpString = (du == 1)?
-                        Util.buildString(Str.t[326], new object[]{new Integer(du)}) : Util.buildString(Str.t[329], new object[]{new Integer(du)});
+                        Util.buildString(Str.t[Str.PIM_STATUS_CONTACT_UPDATED], new object[]{new Integer(du)}) : Util.buildString(Str.t[Str.PIM_STATUS_CONTACTS_UPDATED], new object[]{new Integer(du)});
                     addControl(tmpString);
                 }
                 if (dd > 0)
                 {
                     var tmpString = (dd == 1)?
-                        Util.buildString(Str.t[325], new object[]{new Integer(dd)}) : Util.buildString(Str.t[328], new object[]{new Integer(dd)});
+                        Util.buildString(Str.t[Str.PIM_STATUS_CONTACT_DELETED], new object[]{new Integer(dd)}) : Util.buildString(Str.t[Str.PIM_STATUS_CONTACTS_DELETED], new object[]{new Integer(dd)});
                     addControl(tmpString);
                 }
             }

@@ -319,6 +319,8 @@ namespace com.yahoo.go.pim {
 			data.addElement(pendingRequest);
 			log("commit: p:" + state + " i=" + inventory.size() + " pending=" + (pendingRequest != null));
 			RmsManager.storeObject(PERSISTENT_RECORD_NAME, data, 1);
+			// A data object waits in memory until a flush; the state must outlive a crash.
+			RmsManager.flush();
 		} // </method>
 		
 		/// <summary>
