@@ -104,7 +104,7 @@ namespace PortalServer
 			if (revno != current)
 			{
 				start(s, "T_APPCFG_SETTINGS");
-				tags(s, Data.lines(settings));
+				tags(s, Data.lines(settings).ConvertAll(LocalService.configLine));
 				s.endTag();
 				if (strings)
 				{
@@ -217,6 +217,7 @@ namespace PortalServer
 			{
 				text.Append(File.ReadAllText(Data.path(file)));
 			}
+			text.Append(list == "Panel" ? Environment.GetEnvironmentVariable(LocalService.GPS_SETTING) : null);
 			return hash(text.ToString());
 		}
 

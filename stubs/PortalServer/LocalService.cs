@@ -37,6 +37,21 @@ namespace PortalServer
 		private static readonly Dictionary<string, List<Loc[]>> s_routes = new Dictionary<string, List<Loc[]>>();
 		private static readonly Dictionary<string, Loc> s_beacons = new Dictionary<string, Loc>();
 
+		/// <summary>The setting that gives the local panel's gps_disabled (true or false) when it is set.</summary>
+		public const string GPS_SETTING = "PORTAL_GPS_DISABLED";
+
+		/// <summary>
+		/// A line of the configuration (data/panel.txt) as the stand-in answers it: while the setting
+		/// PORTAL_GPS_DISABLED is set, its value is the local panel's gps_disabled, as the server's
+		/// configuration is for a device it has no GPS for (LocalManager.useGPS); the client then
+		/// offers its cell rows.
+		/// </summary>
+		public static string configLine(string line)
+		{
+			string disabled = Environment.GetEnvironmentVariable(GPS_SETTING);
+			return disabled != null && line.Trim().StartsWith("gps_disabled\t") ? "gps_disabled\t" + disabled : line;
+		}
+
 		[Api("local")]
 		public static byte[] answer(ServiceCall call)
 		{

@@ -146,6 +146,36 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void WithoutGpsTheDevicesCellSetsTheLocation()
+        {
+            // a device whose configuration has no GPS, booked into cell 30550 of area 410 (004's
+            // GetCellID stand-in): the panel's cell row asks for the cell's place (getGPSCellLoc)
+            Environment.SetEnvironmentVariable("WINCE_CELLID", "30550");
+            Environment.SetEnvironmentVariable("WINCE_LAC", "410");
+            bool supported = LocalManager.CELL_DATA_TRACKING_SUPPORTED_BY_DEVICE, enabled = LocalManager.CELL_DATA_TRACKING_ENABLED;
+            LocalManager.CELL_DATA_TRACKING_SUPPORTED_BY_DEVICE = true;
+            LocalManager.CELL_DATA_TRACKING_ENABLED = true;
+            try
+            {
+                Assert.False(PhoneConstants.SupportsGPS && LocalManager.useGPS());
+                var ticket = Ticket.getUserTicket(LocalPanel2.TICKET_UPDATE_CELL_POSITON_ACUIRED, this);
+                LocalManager.trackCellData(null, true, ticket, true);
+                Assert.Equal(Ticket.DONE, Wait(ticket));
+                Assert.Equal("30550:410::", LocalManager.getCurrentCellID());
+                // the row makes it the search location: Palo Alto, local_cells.txt's place of the cell
+                LocalManager.setSearchLocation(LocalManager.getCellIDLocation());
+                Assert.Equal("Palo Alto, CA 94301", Util.getAddressFromLoc(LocalManager.getSearchLocation(), 0));
+            }
+            finally
+            {
+                LocalManager.CELL_DATA_TRACKING_SUPPORTED_BY_DEVICE = supported;
+                LocalManager.CELL_DATA_TRACKING_ENABLED = enabled;
+                Environment.SetEnvironmentVariable("WINCE_CELLID", null);
+                Environment.SetEnvironmentVariable("WINCE_LAC", null);
+            }
+        }
+
+        [Fact]
         public void DirectionsListTheStepsAndTheirRouteLiesOnTheMap()
         {
             DirectionsScreen(new object[] { Market, Castro, null, null, new javaNet.lang.Integer(0) });
