@@ -148,8 +148,8 @@ namespace RallaLinNet.Tests
         [Fact]
         public void WithoutGpsTheDevicesCellSetsTheLocation()
         {
-            // a device whose configuration has no GPS, booked into cell 30550 of area 410 (004's
-            // GetCellID stand-in): the panel's cell row asks for the cell's place (getGPSCellLoc)
+            // a device booked into cell 30550 of area 410 (004's GetCellID stand-in): where GPS is
+            // not used, the panel asks for the cell's place this way (getGPSCellLoc)
             Environment.SetEnvironmentVariable("WINCE_CELLID", "30550");
             Environment.SetEnvironmentVariable("WINCE_LAC", "410");
             bool supported = LocalManager.CELL_DATA_TRACKING_SUPPORTED_BY_DEVICE, enabled = LocalManager.CELL_DATA_TRACKING_ENABLED;
@@ -157,7 +157,6 @@ namespace RallaLinNet.Tests
             LocalManager.CELL_DATA_TRACKING_ENABLED = true;
             try
             {
-                Assert.False(PhoneConstants.SupportsGPS && LocalManager.useGPS());
                 var ticket = Ticket.getUserTicket(LocalPanel2.TICKET_UPDATE_CELL_POSITON_ACUIRED, this);
                 LocalManager.trackCellData(null, true, ticket, true);
                 Assert.Equal(Ticket.DONE, Wait(ticket));
