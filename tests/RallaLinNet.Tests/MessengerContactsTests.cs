@@ -188,6 +188,44 @@ namespace RallaLinNet.Tests
             contacts.setPhoneNumberMode(false);
         }
 
+        [Fact]
+        public void AContactOpenedInTheAddressBookShowsItsDetail()
+        {
+            SyncForMessenger();
+            var messenger = MessengerManager.getInstance();
+            var ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
+            messenger.setMessengerStatus(ticket, MessengerManager.STATUS_AVAILABLE);
+            Assert.Equal(Ticket.DONE, Wait(ticket));
+            if (RallaLin.s_rallalin == null)
+                new RallaLin();
+            RallaLin.s_navContent = new com.yahoo.go.skinui.NavContentArea();
+            // the skin the list draws with, from the first server call (initdata) as a start gets it
+            var init = Ticket.getTicket(1975);
+            init.flags &= ~Ticket.LEGACY_PROCESS;
+            init.manager = RallaLin.s_rallalin.checkCreateAppCfgMgr();
+            init.jobID = AppCfgMgr.JOB_ID_FIRST_SERVER_CALL;
+            init.jobParams = new object[] { javaNet.lang.Boolean.TRUE };
+            WorkerThread.queueBackgroundJob(init);
+            Assert.Equal(Ticket.DONE, Wait(init));
+            try
+            {
+                // the address book's list, its first row (Ann Lee) selected: the item it hands its
+                // listener names her, and the panel shows her detail over the list
+                var list = new com.yahoo.go.skinui.VirtualListComponent(null, null, null, "", com.yahoo.go.skinui.VirtualListComponent.COMMANDS_ADDRESSBOOK);
+                var item = list.getSelectedItem();
+                Assert.Equal("Ann Lee", ContactManager.getInstance().getContactDisplayName((UID)item.getAttribute(), false));
+                Assert.True(new AddressBookPanel().componentAction(list, item));
+                Assert.NotNull(RallaLin.s_navContent.peekComponent());
+            }
+            finally
+            {
+                ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
+                messenger.setMessengerStatus(ticket, MessengerManager.STATUS_OFFLINE);
+                Wait(ticket);
+                RallaLin.s_rallalin.popComponent();
+            }
+        }
+
         static object[] Share(params string[] numbers)
         {
             var destinations = new Vector();

@@ -28,6 +28,7 @@ namespace com.yahoo.go.app
 
 		private static readonly int[][] MODES = new int[][] { VirtualListComponent.MODE_ALL, VirtualListComponent.MODE_STATUS };
 		private static readonly int[][] MESSENGER_MODES = new int[][] { VirtualListComponent.MODE_STATUS, VirtualListComponent.MODE_ALL };
+		private int m_detailHandle = -1;
 
 		public override Component getStateContent(System.Object[] currentUsi, System.Object data)
 		{
@@ -58,11 +59,46 @@ namespace com.yahoo.go.app
 
 		public override void commandAction(Command cmd, Displayable disp)
 		{
+			// the detail, over the list, keeps the list's soft keys: any of them closes it
+			if (m_detailHandle != -1)
+			{
+				RallaLin.s_rallalin.popComponent(m_detailHandle);
+				m_detailHandle = -1;
+				return;
+			}
 			base.commandAction(cmd, disp);
 			if (isCmd(cmd, CID_BACK) || isCmd(cmd, 13))
 			{
 				smPopState();
 			}
+		}
+
+		/// <summary>
+		/// A contact opened (the list's selection command; the item is the list's renderer, its
+		/// attribute the contact's UID): the messenger's list starts a conversation, the address
+		/// book shows the contact's detail (MessengerPanel.actionShowFullStatus).
+		/// </summary>
+		public override bool componentAction(Layout layout, Component item)
+		{
+			if (base.componentAction(layout, item))
+			{
+				return true;
+			}
+			if (!(item.getAttribute() is UID))
+			{
+				return false;
+			}
+			UID uid = (UID)item.getAttribute();
+			object yid = AddressbookStorage.getInstance().getEntryField(uid.findEntry(), 21);
+			if (m_currentState == STATE_MESSENGER_CONTACTS && yid is String)
+			{
+				MessengerPanel.pushInsideConversationState(0, UID.fromYID((String)yid));
+			}
+			else
+			{
+				m_detailHandle = MessengerPanel.actionShowFullStatus(uid, this);
+			}
+			return true;
 		}
 
 		/// <summary>Back to the messenger once the sync ended, on the UI thread.</summary>

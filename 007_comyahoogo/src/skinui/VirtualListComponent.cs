@@ -803,9 +803,16 @@ namespace com.yahoo.go.skinui
 		{
 		}
 		
+		/// <summary>The renderer stands for the selected row: its attribute is the row's UID, as
+		/// its paint reads it; null while the search field or no row is selected.</summary>
 		public override Component getSelectedItem()
 		{
-			return null;
+			if (m_headerSelected || m_current < 0 || m_current >= size())
+			{
+				return null;
+			}
+			m_renderer.setAttribute(com.yahoo.go.pim.UID.fromBytes((byte[]) m_currentEntries[m_current]));
+			return m_renderer;
 		}
 		
 		public override void  invalidateMe()
@@ -977,8 +984,6 @@ namespace com.yahoo.go.skinui
 				{
 					if (m_layoutListener != null && (m_focused || m_header.m_focused))
 					{
-						// getSelectedItem always returns null, so this action falls through as
-						// handled without notifying the listener.
 						Component comp = getSelectedItem();
 						if (comp != null)
 						{
