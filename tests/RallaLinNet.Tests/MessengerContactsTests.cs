@@ -188,6 +188,44 @@ namespace RallaLinNet.Tests
             contacts.setPhoneNumberMode(false);
         }
 
+        [Fact]
+        public void AContactOpenedInTheAddressBookShowsItsDetail()
+        {
+            SyncForMessenger();
+            var messenger = MessengerManager.getInstance();
+            var ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
+            messenger.setMessengerStatus(ticket, MessengerManager.STATUS_AVAILABLE);
+            Assert.Equal(Ticket.DONE, Wait(ticket));
+            if (RallaLin.s_rallalin == null)
+                new RallaLin();
+            RallaLin.s_navContent = new com.yahoo.go.skinui.NavContentArea();
+            // the skin the list draws with, from the first server call (initdata) as a start gets it
+            var init = Ticket.getTicket(1975);
+            init.flags &= ~Ticket.LEGACY_PROCESS;
+            init.manager = RallaLin.s_rallalin.checkCreateAppCfgMgr();
+            init.jobID = AppCfgMgr.JOB_ID_FIRST_SERVER_CALL;
+            init.jobParams = new object[] { javaNet.lang.Boolean.TRUE };
+            WorkerThread.queueBackgroundJob(init);
+            Assert.Equal(Ticket.DONE, Wait(init));
+            try
+            {
+                // the address book's list, its first row (Ann Lee) selected: the item it hands its
+                // listener names her, and the panel shows her detail over the list
+                var list = new com.yahoo.go.skinui.VirtualListComponent(null, null, null, "", com.yahoo.go.skinui.VirtualListComponent.COMMANDS_ADDRESSBOOK);
+                var item = list.getSelectedItem();
+                Assert.Equal("Ann Lee", ContactManager.getInstance().getContactDisplayName((UID)item.getAttribute(), false));
+                Assert.True(new AddressBookPanel().componentAction(list, item));
+                Assert.NotNull(RallaLin.s_navContent.peekComponent());
+            }
+            finally
+            {
+                ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
+                messenger.setMessengerStatus(ticket, MessengerManager.STATUS_OFFLINE);
+                Wait(ticket);
+                RallaLin.s_rallalin.popComponent();
+            }
+        }
+
         static object[] Share(params string[] numbers)
         {
             var destinations = new Vector();
@@ -271,6 +309,17 @@ namespace RallaLinNet.Tests
             Assert.Equal(before + 2 + counts[0], onDevice);
             Assert.Equal("hugo@berg.example", hugo.getString(Contact.EMAIL, 0));
 
+            // the program is ended without its clean-up (the window closed) and starts again: its
+            // stores hold what was written, and the sync reads its state back from them
+            var files = new System.Collections.Generic.Dictionary<string, byte[]>();
+            foreach (string f in Directory.GetFiles(Dir, "*.rms"))
+                files[f] = File.ReadAllBytes(f);
+            StorageManager.close();
+            foreach (var f in files)
+                File.WriteAllBytes(f.Key, f.Value);
+            ContactSync.inventory = null;
+            ContactSync.inSync = false;
+            ContactSync.CHANGES_CHECK_STATE = 0;
             // a second sync with one contact changed sends only that change
             lena.setString(Contact.TEL, 0, Contact.ATTR_MOBILE, "+1 555 0009");
             lena.commit();
