@@ -17,9 +17,9 @@ namespace com.yahoo.go.app
         {
             m_cancelCmd = new Command(Str.t[Str.CMD_CANCEL], Command.SCREEN, 0);
             m_okCmd = new Command(Str.t[Str.CMD_OK], Command.SCREEN, 0);
-            yes = new Command(Str.t[565], Command.HELP, 0);
+            yes = new Command(Str.t[Str.CMD_YES], Command.HELP, 0);
             no = new Command(Str.t[Str.CMD_NO], Command.SCREEN, 1);
-            later = new Command(Str.t[473], Command.SCREEN, 2);
+            later = new Command(Str.t[Str.CMD_NOT_NOW], Command.SCREEN, 2);
             more = new Command(Str.t[Str.CMD_MORE], Command.SCREEN, 2);
             ignore = new Command(Str.t[Str.PIM_CMD_IGNORE], Command.HELP, 0);
             back = new Command(Str.t[Str.CMD_BACK], Command.SCREEN, 2);
@@ -162,10 +162,10 @@ namespace com.yahoo.go.app
         public PimPanel()
         {
             InitBlock();
-            header = new FTIControl(Str.t[65], null, 2, - 1, 512);
+            header = new FTIControl(Str.t[Str.PIM_SYNC_CONTACTS], null, 2, - 1, 512);
             addChild(header);
             addChild(new SpacerControl());
-            statusControl = new FTIControl(Str.t[308], null, 0, - 1, 512);
+            statusControl = new FTIControl(Str.t[Str.PIM_WAIT], null, 0, - 1, 512);
             addChild(statusControl);
             setStyle(1);
             setCommands(new Command[]{m_cancelCmd});
@@ -284,7 +284,7 @@ namespace com.yahoo.go.app
                 // These run on the calling thread rather than through the queue, so that busy
                 // state is cleared and the screen updated even though no sync thread will report
                 // done.
-                _onStatus(Str.t[311]);
+                _onStatus(Str.t[Str.PIM_ERROR]);
                 _pimThreadDone(canceled);
             }
         }
@@ -405,7 +405,7 @@ namespace com.yahoo.go.app
             {
                 // Any open dialog is dismissed first, so only one is showing.
                 DialogBox.Cancel();
-                DialogBox.Show(this, Str.t[314], new Command[]{yes, no, more}, false);
+                DialogBox.Show(this, Str.t[Str.AB_MSG_INITIAL_SYNC_QUERY], new Command[]{yes, no, more}, false);
             }
             catch (System.Exception e)
             {
@@ -421,7 +421,7 @@ namespace com.yahoo.go.app
             try
             {
                 DialogBox.Cancel();
-                DialogBox.Show(this, Str.t[316], new Command[]{yes, no, later}, false);
+                DialogBox.Show(this, Str.t[Str.PIM_RESYNC_QUESTION], new Command[]{yes, no, later}, false);
             }
             catch (System.Exception e)
             {
@@ -463,7 +463,7 @@ namespace com.yahoo.go.app
             {
                 DataTracking.newAction(AB_SERVICE_ID + ACTION_OPEN, null);
                 DialogBox.Cancel();
-                DialogBox.Show(this, Str.t[956], Str.t[312], new Command[]{yes, no, later}, false);
+                DialogBox.Show(this, Str.t[Str.PIM_SYNC_CONTACTS], Str.t[Str.PIM_SYNC_LONG_INITIAL], new Command[]{yes, no, later}, false);
             }
             else if (cmd == ignore)
             {
