@@ -89,7 +89,7 @@ namespace com.yahoo.go.app
 				return false;
 			}
 			UID uid = (UID)item.getAttribute();
-			object yid = AddressbookStorage.getInstance().getEntryField(uid.findEntry(), 21);
+			object yid = AddressbookStorage.getInstance().getEntryField(uid.findEntry(), AddressbookStorage.FIELD_YAHOO_ID);
 			if (m_currentState == STATE_MESSENGER_CONTACTS && yid is String)
 			{
 				MessengerPanel.pushInsideConversationState(0, UID.fromYID((String)yid));
