@@ -213,12 +213,11 @@ namespace RallaLinNet.Tests
             Assert.NotEqual(captcha[1], m_mail.m_captchaRequest[1]);
         }
 
-        [Fact]
-        public void AMessageToTheOwnAddressArrivesAsNewMailThatTheUnreadCheckFetches()
+        // The new-mail notification of a mail answer reaches the mail panel of the running
+        // program; once built, the panel gets the manager's tickets through the display, so both
+        // stay for the tests after the first.
+        static void WithMailPanel()
         {
-            // the new-mail notification of the answer reaches the mail panel of the running
-            // program; once built, the panel gets the manager's tickets through the display, so
-            // both stay for the tests after this one
             if (com.yahoo.go.skinui.Str.t == null)
             {
                 com.yahoo.go.skinui.Str.t = new string[2000];
@@ -227,21 +226,46 @@ namespace RallaLinNet.Tests
             }
             if (RallaLin.s_display == null)
                 RallaLin.s_display = javax.microedition.lcdui.Display.getDisplay(RallaLin.s_rallalin ?? new RallaLin());
+        }
 
-            object[] before = Headers(m_inbox, 0, 50);
+        // Sends a message to the own address; true once the unread check found the inbox grown
+        // and dropped its headers, so they are fetched again.
+        bool SendToSelfAndCheck(string subject)
+        {
             var to = new Vector();
             to.addElement(ContactsManager.createContactItem("Sam", null, null, null, "sam@mail.example"));
-            Assert.Equal(0, Run(t => m_mail.sendEmail(t, "Note to self", null, to, new Vector(), new Vector(), "Tickets", null, null, null, null, null)));
+            Assert.Equal(0, Run(t => m_mail.sendEmail(t, subject, null, to, new Vector(), new Vector(), "Tickets", null, null, null, null, null)));
+            for (int i = 0; i < 100; i++, Thread.Sleep(100))
+                if (m_mail.getHeaders(Ticket.getUserTicket(1), m_inbox, 0, 50) == null)
+                    return true;
+            return false;
+        }
 
-            // the unread check finds the inbox grown and drops its headers, so they are fetched again
-            for (int i = 0; i < 100 && m_mail.getHeaders(Ticket.getUserTicket(1), m_inbox, 0, 50) != null; i++)
-                Thread.Sleep(100);
+        [Fact]
+        public void AMessageToTheOwnAddressArrivesAsNewMailThatTheUnreadCheckFetches()
+        {
+            WithMailPanel();
+            object[] before = Headers(m_inbox, 0, 50);
+            Assert.True(SendToSelfAndCheck("Note to self"));
             object[] after = Get(t => m_mail.getHeaders(t, m_inbox, 0, 50));
             Assert.Equal(((javaNet.lang.Integer)before[1]).intValue() + 1, ((javaNet.lang.Integer)after[1]).intValue());
             Assert.Equal(((javaNet.lang.Integer)before[2]).intValue() + 1, ((javaNet.lang.Integer)after[2]).intValue());
             var top = (object[])((Vector)after[0]).elementAt(0);
             Assert.Equal("Note to self", top[0]);
             Assert.Equal(MailManager.FLAG_UNREAD, Flags(top) & MailManager.FLAG_UNREAD);
+        }
+
+        [Fact]
+        public void NewMailAfterAMessageWasReadIsFoundByTheUnreadCheck()
+        {
+            WithMailPanel();
+            var headers = (Vector)Headers(m_inbox, 0, 50)[0];
+            string unread = null;
+            for (int i = 0; i < headers.size() && unread == null; i++)
+                if ((Flags((object[])headers.elementAt(i)) & MailManager.FLAG_UNREAD) != 0)
+                    unread = (string)((object[])headers.elementAt(i))[5];
+            Assert.Equal(0, Run(t => m_mail.setRead(t, unread, m_inbox, true)));
+            Assert.True(SendToSelfAndCheck("After reading"));
         }
 
         [Fact]

@@ -1049,8 +1049,9 @@ namespace com.yahoo.go.app
 		}
 
 		/// <summary>
-		/// Stores the inbox unread count. Returns whether it grew; the inbox headers are then
-		/// fetched again on the next getHeaders.
+		/// Stores the inbox unread count. Returns whether it grew beyond the cached inbox's count
+		/// (which a message read or moved there lowers); the inbox headers are then fetched again
+		/// on the next getHeaders.
 		/// </summary>
 		private bool parseUnread(WbxmlParser parser, string fid)
 		{
@@ -1063,7 +1064,9 @@ namespace com.yahoo.go.app
 					unread = parseInteger(parser.nextText()).intValue();
 				}
 			}
-			bool grown = unread > m_lastUnread && m_lastUnread >= 0;
+			object[] cached = (object[])m_headers.get(fid);
+			int last = cached != null ? ((Integer)cached[2]).intValue() : m_lastUnread;
+			bool grown = unread > last && last >= 0;
 			if (unread >= 0)
 			{
 				m_lastUnread = unread;
