@@ -269,6 +269,14 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void ARefreshWithNoCommandPendingGivesItsTicketBack()
+        {
+            // the panel's refresh flags the folder and waits for this ticket to fetch it again
+            m_mail.flagFolderToRefresh();
+            Assert.Equal(0, Run(t => m_mail.checkForPendingCommands(t, false)));
+        }
+
+        [Fact]
         public void AMessageThatIsGoneFailsItsTicket()
         {
             Assert.NotEqual(0, Run(t => m_mail.getEmail(t, "nosuch", m_inbox, 100, true)));

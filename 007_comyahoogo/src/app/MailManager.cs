@@ -354,7 +354,7 @@ namespace com.yahoo.go.app
 
 		/// <summary>
 		/// Sends the commands not yet confirmed by the server. Returns whether there were any;
-		/// with send false it only reports that.
+		/// with send false it only reports that, and gives the ticket back when there are none.
 		/// </summary>
 		public virtual bool checkForPendingCommands(Ticket ticket, bool send)
 		{
@@ -363,6 +363,10 @@ namespace com.yahoo.go.app
 			{
 				if (m_pendingCommands.size() == 0)
 				{
+					if (!send)
+					{
+						returnTicket(ticket, TICKET_RC_SUCCESS, null);
+					}
 					return false;
 				}
 				commands = new object[m_pendingCommands.size()];
