@@ -5,7 +5,8 @@
 //   the position and for the count asked, newest first; a message with its body cut to the size
 //   asked; an image attachment as a blank placeholder fitted into the size asked; read/unread and
 //   move commands; sending (kept in Sent, delivered to the Inbox when it goes to one of the
-//   account's own addresses, the answered or forwarded message flagged), with a captcha round once
+//   account's own addresses, the answered or forwarded message flagged and its text added under
+//   the typed one), with a captcha round once
 //   captcha_after messages were sent since the client opened the mailbox (asked for its folders):
 //   the message waits for the answer, a wrong one asks again, and the util service draws the code
 //   into the image of the captcha's URL; the unread count of a folder.
@@ -514,6 +515,7 @@ namespace PortalServer
 			if (original != null)
 			{
 				original.Flags |= forward != null ? FORWARDED : REPLIED;
+				m.Body = m.Body.Length > 0 ? m.Body + "\n\n" + original.Body : original.Body; // under the typed text, as the composer shows it
 				if (forward != null)
 				{
 					m.Attachments.AddRange(original.Attachments);

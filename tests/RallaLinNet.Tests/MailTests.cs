@@ -277,6 +277,22 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void AReplyAndAForwardCarryTheOriginalTextUnderTheTypedOne()
+        {
+            string sent = m_mail.getFidByType("sent");
+            var to = new Vector();
+            to.addElement(ContactsManager.createContactItem("Carla", null, null, null, "carla@mail.example"));
+            string original = (string)Get(t => m_mail.getEmail(t, "m5", m_inbox, 3000, false))[11];
+            object[][] sends = { new object[] { "Renewed.", null, "m5" }, new object[] { "For you.", "m5", null } };
+            foreach (object[] send in sends)
+            {
+                Assert.Equal(0, Run(t => m_mail.sendEmail(t, "Books", null, to, new Vector(), new Vector(), (string)send[0], (string)send[1], m_inbox, (string)send[2], m_inbox, null)));
+                var top = (object[])((Vector)Headers(sent, 0, 1)[0]).elementAt(0);
+                Assert.Equal(send[0] + "\n\n" + original, Get(t => m_mail.getEmail(t, (string)top[5], sent, 3000, false))[11]);
+            }
+        }
+
+        [Fact]
         public void AMessageThatIsGoneFailsItsTicket()
         {
             Assert.NotEqual(0, Run(t => m_mail.getEmail(t, "nosuch", m_inbox, 100, true)));
