@@ -354,7 +354,7 @@ namespace com.yahoo.go.app
 
 		/// <summary>
 		/// Sends the commands not yet confirmed by the server. Returns whether there were any;
-		/// with send false it only reports that.
+		/// with send false it only reports that, and gives the ticket back when there are none.
 		/// </summary>
 		public virtual bool checkForPendingCommands(Ticket ticket, bool send)
 		{
@@ -363,6 +363,10 @@ namespace com.yahoo.go.app
 			{
 				if (m_pendingCommands.size() == 0)
 				{
+					if (!send)
+					{
+						returnTicket(ticket, TICKET_RC_SUCCESS, null);
+					}
 					return false;
 				}
 				commands = new object[m_pendingCommands.size()];
@@ -1049,8 +1053,9 @@ namespace com.yahoo.go.app
 		}
 
 		/// <summary>
-		/// Stores the inbox unread count. Returns whether it grew; the inbox headers are then
-		/// fetched again on the next getHeaders.
+		/// Stores the inbox unread count. Returns whether it grew beyond the cached inbox's count
+		/// (which a message read or moved there lowers); the inbox headers are then fetched again
+		/// on the next getHeaders.
 		/// </summary>
 		private bool parseUnread(WbxmlParser parser, string fid)
 		{
@@ -1063,7 +1068,9 @@ namespace com.yahoo.go.app
 					unread = parseInteger(parser.nextText()).intValue();
 				}
 			}
-			bool grown = unread > m_lastUnread && m_lastUnread >= 0;
+			object[] cached = (object[])m_headers.get(fid);
+			int last = cached != null ? ((Integer)cached[2]).intValue() : m_lastUnread;
+			bool grown = unread > last && last >= 0;
 			if (unread >= 0)
 			{
 				m_lastUnread = unread;
