@@ -703,6 +703,17 @@ namespace PortalServer
 			return photo(url.Substring(at + PHOTOS.Length, url.Length - at - PHOTOS.Length - 4));
 		}
 
+		/// <summary>The photo at url filling w by h (an icon the util service is asked for), or null when url is no photo's.</summary>
+		public static byte[] thumbnail(string url, int w, int h)
+		{
+			lock (s_lock)
+			{
+				load();
+				Photo p = photoOfUrl(url);
+				return p == null ? null : picture(p, w, h, true);
+			}
+		}
+
 		private static Reply image(byte[] data)
 		{
 			Reply reply = new Reply(200, data);
