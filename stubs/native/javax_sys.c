@@ -518,7 +518,8 @@ WINCE_EXPORT int getAppDataFolder(char *folder, int capacity)
 
 WINCE_EXPORT int getPictureFoldersString(char *folders, int capacity)
 {
-	return copy_folder("WINCE_FOLDER_PICTURES", "\\My Documents\\My Pictures", folders, capacity);
+	/* the folder list the client reads: file:/// folders, comma-separated */
+	return copy_folder("WINCE_FOLDER_PICTURES", "file:///My Documents/My Pictures/", folders, capacity);
 }
 
 /* ---- buffer encryption ---- */
