@@ -295,6 +295,19 @@ namespace RallaLinNet.Tests
             Assert.Equal("Harbour at noon", newest[FlickrManager.IDX_PHOTO_NAME]);
             Assert.Equal("harbour,ferry", newest[FlickrManager.IDX_PHOTO_TAGS]);
 
+            // its grid cell and detail thumbnail, asked of the util service by address: the picture at the size asked
+            string url = (string)newest[FlickrManager.IDX_PHOTO_URL];
+            IconManager.getImageHolder(url, (string)newest[FlickrManager.IDX_PHOTO_SIG], null, 40, 40, true, true);
+            IconManager.requestQueuedIcons(true);
+            byte[] cell = null;
+            for (int i = 0; i < 300 && (cell = IconManager.checkForCachedImageData(url, true, null, 40, 40, true)) == null; i++)
+                Thread.Sleep(50);
+            using (var image = new Bitmap(new MemoryStream(cell)))
+            {
+                Assert.Equal(new Size(40, 40), image.Size);
+                Assert.NotEqual(image.GetPixel(5, 5), image.GetPixel(35, 35));   // not a blank
+            }
+
             // the full screen is the uploaded picture itself (400x300), fitted into the display
             m_flickr.setFullScreenPrefix();
             string pid = (string)newest[FlickrManager.IDX_PHOTO_PID];
@@ -310,6 +323,23 @@ namespace RallaLinNet.Tests
             Assert.Equal(Ticket.DONE, Run(t => m_flickr.deletePhotos(t, new[] { pid }, "me"), false));
             Assert.DoesNotContain(pid, (string[])Page("me", "me")[0]);
             Assert.Equal(Ticket.USAGE_ERROR, Run(t => m_flickr.deletePhotos(t, new[] { "p2001" }, "me"), false));
+        }
+
+        [Fact]
+        public void ThePhonesMissingPicturesFolderHasNoPhotos()
+        {
+            // the folders as RallaLin.init asks the phone for them (none there): no photos, not a folder it can't read
+            RallaLin.s_jadPhotoFolders = WMUtils.GetPictureFolders();
+            RallaLin.s_photoFolders = null;
+            try
+            {
+                Assert.Equal(Ticket.DONE, Run(t => m_flickr.getLocalPhotos(t, 0, 9, 40, 40, true)));
+                Assert.Empty((string[])m_flickr.getLocalPhotos(Ticket.getUserTicket(1), 0, 9, 40, 40, false)[0]);
+            }
+            finally
+            {
+                RallaLin.s_photoFolders = null;
+            }
         }
 
         [Fact]
