@@ -831,6 +831,7 @@ namespace com.yahoo.go.app
             {
                 pushLocalState(screentype);  
             } else if (screentype == -1 && currentLoadingScreen != null) {
+                stopLoadingScreenAnim(currentLoadingScreen, this);
                 this.commandAction(PanelController.id2cmd(CID_BACK), null);
             }
             RallaLin.s_rallalin.updateContent();
