@@ -211,6 +211,48 @@ namespace RallaLinNet.Tests
             Assert.Equal(1, same.usageErrorID);
         }
 
+        [Fact]
+        public void TheSameStartAndEndLeavesNoLoadingScreenBehind()
+        {
+            // the server's answer to directions with one place for both ends: usage error 1
+            Ticket same = Page(m_local, 6, ticket => m_local.getDrivingDirection(ticket, Market, Market, "us", 240, 260, 4, 20));
+            Assert.Equal(1, same.usageErrorID);
+
+            // the program's commands (the loading screen's Cancel, Back; labels for strings another
+            // test left empty) and the skin the message draws with, from the first server call
+            // (initdata) as a start gets it
+            for (int i = 0; i < com.yahoo.go.skinui.Str.t.Length; i++)
+                com.yahoo.go.skinui.Str.t[i] = com.yahoo.go.skinui.Str.t[i] ?? "s" + i;
+            typeof(RallaLin).GetMethod("initializeCommands", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+            var init = Ticket.getTicket(1975);
+            init.flags &= ~Ticket.LEGACY_PROCESS;
+            init.manager = RallaLin.s_rallalin.checkCreateAppCfgMgr();
+            init.jobID = AppCfgMgr.JOB_ID_FIRST_SERVER_CALL;
+            init.jobParams = new object[] { javaNet.lang.Boolean.TRUE };
+            WorkerThread.queueBackgroundJob(init);
+            Assert.Equal(Ticket.DONE, Wait(init));
+            if (WidgetManager.getInstance() == null)
+                WidgetManager.createInstance();
+
+            // the directions form (state 1), then the directions screen (state 2) loading them
+            var panel = new LocalPanel2();
+            PanelController._getStateHandlerRegistry().put(LocalPanel2.WIDGET_ID, new RallaLinWeakReference(panel));
+            object[] data = { Market, Market, null, null, null };
+            PanelController.smPushState(PanelController.smCreateUSI(LocalPanel2.WIDGET_ID, 1, 0), -1, data, PanelController.STATEFLAG_NO_CONTENT_UPDATE);
+            PanelController.smPushState(PanelController.smCreateUSI(LocalPanel2.WIDGET_ID, 2, 0), -1, data, PanelController.STATEFLAG_NO_CONTENT_UPDATE);
+            panel.getStateContent(PanelController.smGetUSI(), data);
+            Assert.True(PanelController.loadingScreenRunning());
+
+            // the answer handed to the panel as the worker thread hands it: its message over the
+            // screen; its OK (sequence -1) goes back to the form, and no loading screen stays
+            panel.ticketReturned(same, same.resultStatus, same.errorMessage);
+            Assert.NotNull(RallaLin.s_rallalin.peekComponent());
+            panel.errorHandler(-1);
+            Assert.Equal(1, PanelController.smGetUSIStateId(PanelController.smGetUSI()));
+            Assert.False(PanelController.loadingScreenRunning());
+            PanelController.smUnregisterStateHandler(panel);
+        }
+
         static int[] RouteEnd(YMapComponent map, RoadSegmentInfo seg, bool first)
         {
             var proj = new MercatorProjection(GeoMap.getZoom(), GeoMap.TILE_SIZE, GeoMap.TILE_SIZE);
