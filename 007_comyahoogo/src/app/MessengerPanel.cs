@@ -1671,6 +1671,11 @@ namespace com.yahoo.go.app
 				{
 					itemAttribute = layout.getSelectedItem().getAttribute();
 				}
+				// The open status list stays open; a later refresh rebuilds the screen.
+				if (statusDropDown != null && statusDropDown.isExpanded())
+				{
+					return;
+				}
 
 				RallaLin.s_navContent.updateContent();
 				

@@ -1097,7 +1097,7 @@ namespace com.yahoo.go.skinui
                                 {
                                     if (((Layout) tmp).m_layoutListener is DropDownControl2)
                                     {
-                                        m_stackLayouts.pop();
+                                        ((DropDownControl2) ((Layout) tmp).m_layoutListener).collapseDropDown();
                                     }
                                 }
                                 else
