@@ -226,6 +226,66 @@ namespace RallaLinNet.Tests
             }
         }
 
+        [Fact]
+        public void TheStatusListStaysOpenThroughAHeartbeatAndOpensAgain()
+        {
+            SyncForMessenger();
+            var messenger = MessengerManager.getInstance();
+            var ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
+            messenger.setMessengerStatus(ticket, MessengerManager.STATUS_AVAILABLE);
+            Assert.Equal(Ticket.DONE, Wait(ticket));
+            if (RallaLin.s_rallalin == null)
+                new RallaLin();
+            RallaLin.s_navContent = new com.yahoo.go.skinui.NavContentArea();
+            // the program's commands and the skin, from the first server call (initdata)
+            typeof(RallaLin).GetMethod("initializeCommands", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+            var init = Ticket.getTicket(1975);
+            init.flags &= ~Ticket.LEGACY_PROCESS;
+            init.manager = RallaLin.s_rallalin.checkCreateAppCfgMgr();
+            init.jobID = AppCfgMgr.JOB_ID_FIRST_SERVER_CALL;
+            init.jobParams = new object[] { javaNet.lang.Boolean.TRUE };
+            WorkerThread.queueBackgroundJob(init);
+            Assert.Equal(Ticket.DONE, Wait(init));
+            if (WidgetManager.getInstance() == null)
+                WidgetManager.createInstance();
+            YahooManager.setLogIn(true);
+            var panel = MessengerPanel.getInstance();
+            PanelController._getStateHandlerRegistry().put(MessengerPanel.WIDGET_ID, new RallaLinWeakReference(panel));
+            try
+            {
+                // the messenger's screen; Return on its status row opens the list
+                RallaLin.s_navContent.resize(0, 20, 240, 254);
+                PanelController.smPushState(PanelController.smCreateUSI(MessengerPanel.WIDGET_ID, 0, 0), -1);
+                var screen = (com.yahoo.go.skinui.Layout)RallaLin.s_navContent.getContent();
+                int row = 0;
+                while (!(screen.elementAt(row) is com.yahoo.go.skinui.DropDownControl2))
+                    row++;
+                var status = (com.yahoo.go.skinui.DropDownControl2)screen.elementAt(row);
+                status.activate(screen);
+                Assert.Same(status.getDropDownListLayout(), RallaLin.s_rallalin.peekComponent());
+
+                // a heartbeat's answer leaves it open
+                panel.ticketReturned(Ticket.getTicket(MessengerPanel.TICKET_SEND_HEARTBEAT), 0, null);
+                Assert.Same(status.getDropDownListLayout(), RallaLin.s_rallalin.peekComponent());
+
+                // a rebuilt screen closes it; Return opens it again
+                RallaLin.s_rallalin.updateContent();
+                Assert.Null(RallaLin.s_rallalin.peekComponent());
+                status.activate((com.yahoo.go.skinui.Layout)RallaLin.s_navContent.getContent());
+                Assert.Same(status.getDropDownListLayout(), RallaLin.s_rallalin.peekComponent());
+                status.collapseDropDown();
+            }
+            finally
+            {
+                messenger.setTicketListener(null);
+                PanelController.smUnregisterStateHandler(panel);
+                YahooManager.setLogIn(false);
+                ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
+                messenger.setMessengerStatus(ticket, MessengerManager.STATUS_OFFLINE);
+                Wait(ticket);
+            }
+        }
+
         static object[] Share(params string[] numbers)
         {
             var destinations = new Vector();
