@@ -284,6 +284,16 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void TheAskBeforeDeletingScreenIsTitledWithoutTheRowsValue()
+        {
+            // the mail settings' row "Ask before deleting: %1" opens state 24, which the state
+            // machine sets on the panel before it asks the title
+            MailPanel mail = MailPanel.getInstance();
+            typeof(PanelController).GetField("m_currentState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(mail, 24);
+            Assert.Equal(Str.t[Str.YAHOO_MAIL_ASK_FOR_CONFIRMATION_TITLE], mail.getTitle());
+        }
+
+        [Fact]
         public void TheAdsServiceAnswersNoAdAndThePanelsShowNone()
         {
             AdManager ads = AdManager.getInstance();

@@ -335,7 +335,7 @@ namespace com.yahoo.go.app
 
             if (m_currentState == 24)
             {
-                return Str.t[1256];
+                return Str.t[Str.YAHOO_MAIL_ASK_FOR_CONFIRMATION_TITLE];
             }
             else if (m_currentState == 22)
             {
