@@ -71,7 +71,8 @@ namespace RallaLinNet.Tests
             public int[] counts;
             public bool finished;
             public void onStatus(int status, object[] values) { }
-            public void onStatus(string status) { }
+            public System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
+            public void onStatus(string status) { shown.Add(status); }
             public void onSyncFinished(bool isInitial, int state, Vector changed) { finished = state == 0; }
             public void onSyncCompleted(int sa, int su, int sd, int da, int du, int dd) { counts = new[] { sa, su, sd, da, du, dd }; }
             public void onIdMapped(string oldID, string newId) { }
@@ -269,9 +270,11 @@ namespace RallaLinNet.Tests
             return c.getString(Contact.UID, 0);
         }
 
+        static Screen s_screen;
+
         static int[] SyncDevice()
         {
-            var screen = new Screen();
+            var screen = s_screen = new Screen();
             new ContactSync(new YHttp(), screen).run();
             Assert.NotNull(screen.counts);
             return screen.counts;
@@ -295,6 +298,9 @@ namespace RallaLinNet.Tests
             // {server added, updated, deleted on the device; device added, updated, deleted}
             int[] counts = SyncDevice();
             Assert.Equal(before + 2, counts[3]);
+            // the screen's progress: the phone's changes sent, then the server's taken, with their counts
+            Assert.Contains(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.PIM_STATUS_CHANGES_PHONE] + " " + (before + 2), s_screen.shown);
+            Assert.Contains(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.PIM_STATUS_CHANGES_YAHOO] + " " + (counts[0] + counts[1] + counts[2]), s_screen.shown);
             // the server's other contacts came to the device, and Hugo (known there) was updated
             Assert.True(counts[0] >= 10 && counts[1] >= 1);
             int onDevice = 0;
@@ -329,6 +335,16 @@ namespace RallaLinNet.Tests
             {
                 Assert.Contains(PortalServer.ContactsService.Book.Values, c => c.get(ContactItem.TEL_MOBILE) == "+1 555 0009");
             }
+        }
+
+        [Fact]
+        public void AContactSyncWithoutTheServerSaysItFailed()
+        {
+            // nothing listens on the proxy's port
+            System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("127.0.0.1", 1);
+            var screen = new Screen();
+            new ContactSync(new YHttp(), screen).run();
+            Assert.Equal(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.PIM_ERROR], screen.shown[screen.shown.Count - 1]);
         }
     }
 }

@@ -73,7 +73,7 @@ namespace com.yahoo.go.pim {
 			} catch (System.Exception gde) {
 				if (listener != null) {
 					if (!listener.isCanceled()) {
-						listener.onStatus(Str.t[311]);
+						listener.onStatus(Str.t[Str.PIM_ERROR]);
 					}
 					DebugHelper.logError(512, "ContactSync: Error on sync: ", gde);
 				}
@@ -644,7 +644,7 @@ namespace com.yahoo.go.pim {
 				// Add and update batches hold 40 commands and delete batches hold 50, so one
 				// network round trip stays bounded.
 				if (batch.size() == 40) {
-					status_func(Str.t[321] + " " + (du + da + dd));
+					status_func(Str.t[Str.PIM_STATUS_CHANGES_PHONE] + " " + (du + da + dd));
 					ProtocolParser r = push(batch, true);
 					int resCode = r.getStatus();
 					if (resCode == 417 || resCode == 401)
@@ -664,7 +664,7 @@ namespace com.yahoo.go.pim {
 				dd++;
 				batch.addElement(command);
 				if (batch.size() == 50) {
-					status_func(Str.t[321] + " " + (du + da + dd));
+					status_func(Str.t[Str.PIM_STATUS_CHANGES_PHONE] + " " + (du + da + dd));
 					ProtocolParser r = push(batch, true);
 					int resCode = r.getStatus();
 					if (resCode == 417 || resCode == 401)
@@ -996,7 +996,7 @@ namespace com.yahoo.go.pim {
 					info = "Error: " + e.ToString();
 				}
 				
-				status_func(Str.t[318] + " " + (sa + su + sd));
+				status_func(Str.t[Str.PIM_STATUS_CHANGES_YAHOO] + " " + (sa + su + sd));
 				// Every command gets a type 7 status reply carrying its command id, including ones
 				// that failed.
 				Command response2 = new Command(7, command.getId(), null);
@@ -1270,7 +1270,7 @@ namespace com.yahoo.go.pim {
 				// The progress text is not shown for acknowledgement-only requests, which start
 				// with command type 5, 7 or 8.
 				if (cTemp.getCommandType() != 7 && cTemp.getCommandType() != 8 && cTemp.getCommandType() != 5) {
-					status_func(Str.t[321] + " " + (du + da + dd));
+					status_func(Str.t[Str.PIM_STATUS_CHANGES_PHONE] + " " + (du + da + dd));
 				}
 			}
 			long start_t = javaNet.lang.System.currentTimeMillis();
