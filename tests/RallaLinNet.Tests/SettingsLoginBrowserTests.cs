@@ -287,8 +287,9 @@ namespace RallaLinNet.Tests
         public void TheAskBeforeDeletingScreenIsTitledWithoutTheRowsValue()
         {
             // the mail settings' row "Ask before deleting: %1" opens state 24, which the state
-            // machine sets on the panel before it asks the title
-            MailPanel mail = MailPanel.getInstance();
+            // machine sets on the panel before it asks the title (the panel's start, which asks
+            // the mail server, is left out)
+            var mail = (MailPanel)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MailPanel));
             typeof(PanelController).GetField("m_currentState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(mail, 24);
             Assert.Equal(Str.t[Str.YAHOO_MAIL_ASK_FOR_CONFIRMATION_TITLE], mail.getTitle());
         }
