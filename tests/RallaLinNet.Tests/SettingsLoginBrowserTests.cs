@@ -284,6 +284,17 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void TheAskBeforeDeletingScreenIsTitledWithoutTheRowsValue()
+        {
+            // the mail settings' row "Ask before deleting: %1" opens state 24, which the state
+            // machine sets on the panel before it asks the title (the panel's start, which asks
+            // the mail server, is left out)
+            var mail = (MailPanel)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MailPanel));
+            typeof(PanelController).GetField("m_currentState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(mail, 24);
+            Assert.Equal(Str.t[Str.YAHOO_MAIL_ASK_FOR_CONFIRMATION_TITLE], mail.getTitle());
+        }
+
+        [Fact]
         public void TheAdsServiceAnswersNoAdAndThePanelsShowNone()
         {
             AdManager ads = AdManager.getInstance();
