@@ -6,6 +6,7 @@ using javax.microedition.lcdui;
 using javax.microedition.midlet;
 using Graphics = javax.microedition.lcdui.Graphics;
 using Form = javax.microedition.lcdui.Form;
+using TextBox = javax.microedition.lcdui.TextBox;
 
 namespace JavaXNet10.Tests
 {
@@ -170,6 +171,70 @@ namespace JavaXNet10.Tests
 			{
 				// A dialog left open would hold the display's lock for the other tests.
 				OnUi(d, delegate { shown.Close(); return 0; });
+			}
+		}
+
+		// As 007's address box does with an invalid address: an alert, then the text box again.
+		class AlertListener : CommandListener
+		{
+			public bool Stop;
+
+			public void commandAction(Command c, Displayable d)
+			{
+				if (!Stop)
+					Display.getDisplay(null).setCurrent(new Alert("Error", "Address invalid", null, AlertType.INFO), d);
+			}
+		}
+
+		static System.Windows.Forms.Form OpenForm(Display d, string title, System.Windows.Forms.Form other = null)
+		{
+			return Poll(() => OnUi(d, delegate
+			{
+				foreach (System.Windows.Forms.Form f in Application.OpenForms)
+					if (f != d && f != other && f.Visible && f.Text == title)
+						return f;
+				return null;
+			}), f => f != null);
+		}
+
+		[Fact]
+		public void AnAlertShowsItsMessageBoxThenTheNextScreen()
+		{
+			Display d = Shown();
+			TextBox box = new TextBox("Address", "sam@", 100, TextField.ANY);
+			box.addCommand(new Command("OK", Command.OK, 1));
+			AlertListener listener = new AlertListener();
+			box.setCommandListener(listener);
+			d.BeginInvoke((MethodInvoker)delegate { d.setCurrent(box); });
+			System.Windows.Forms.Form first = OpenForm(d, "Address");
+			Assert.NotNull(first);
+			System.Windows.Forms.Form alert = null, again = null;
+			try
+			{
+				// (clicked as posted: the alert and the box again are dialogs that wait)
+				d.BeginInvoke((MethodInvoker)delegate { first.Menu.MenuItems[0].PerformClick(); });
+				alert = OpenForm(d, "Error");
+				Assert.NotNull(alert);
+				// (Mono's message box draws its text, held in its field msgbox_text)
+				Assert.Equal("Address invalid", alert.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(alert));
+				// its OK closes it; the text box is back with what was typed
+				d.BeginInvoke((MethodInvoker)delegate { ((Button)alert.AcceptButton).PerformClick(); });
+				again = OpenForm(d, "Address", first);
+				Assert.NotNull(again);
+				Assert.Same(box, d.getCurrent());
+				Assert.Equal("sam@", OnUi(d, () => box.getString()));
+			}
+			finally
+			{
+				// (a text box closed without its command fires its OK)
+				listener.Stop = true;
+				OnUi(d, delegate
+				{
+					foreach (System.Windows.Forms.Form f in new[] { again, alert, first })
+						if (f != null)
+							f.Close();
+					return 0;
+				});
 			}
 		}
 

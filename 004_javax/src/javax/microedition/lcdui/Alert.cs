@@ -30,6 +30,16 @@ namespace javax.microedition.lcdui
             this._type = alertType;
         }
 
+        /// <summary>
+        /// The device's message box: the title and the text, closed by its OK.
+        /// </summary>
+        public override void Show()
+        {
+            base.Show();
+            System.Windows.Forms.MessageBox.Show(_text, _title);
+            base.Hide();
+        }
+
         public static Command DISMISS_COMMAND = new Command("", 5, 0);
     }
 }

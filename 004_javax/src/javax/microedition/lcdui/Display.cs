@@ -840,7 +840,14 @@ namespace javax.microedition.lcdui
 			}
 		}
 
-		public void setCurrent(Displayable o, object o1) {}
+		/// <summary>
+		/// An alert first (its message box waits for its OK), then the next screen.
+		/// </summary>
+		public void setCurrent(Displayable o, object o1)
+		{
+			o.Show();
+			setCurrent((Displayable) o1);
+		}
 
 		public bool flashBacklight(int duration)
 		{
