@@ -220,6 +220,17 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void ASearchMatchesWholeWords()
+        {
+            // "of" is a word of six web results, and a part of "coffee" in seven more
+            SearchManager2 m = Search("of");
+            object[] web = (object[])m.getClusteredSearchResults(Ticket.getTicket(1)).elementAt(0);
+            Assert.Equal("web", web[0]);
+            Assert.Equal(6L, ((javaNet.lang.Long)web[2]).longValue());
+            Assert.Equal(new[] { "Coffee brewing basics", "The history of coffee", "Choosing a coffee grinder" }, Titles(web));
+        }
+
+        [Fact]
         public void TheNextPageOfAListStartsAtTheOffsetAsked()
         {
             SearchManager2 m = Search("coffee");
