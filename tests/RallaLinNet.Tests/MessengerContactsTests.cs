@@ -216,6 +216,13 @@ namespace RallaLinNet.Tests
                 Assert.Equal("Ann Lee", ContactManager.getInstance().getContactDisplayName((UID)item.getAttribute(), false));
                 Assert.True(new AddressBookPanel().componentAction(list, item));
                 Assert.NotNull(RallaLin.s_navContent.peekComponent());
+                RallaLin.s_rallalin.popComponent();
+                // the messenger's contact list hands its menu's Full status (1115) to the same detail
+                var panel = new AddressBookPanel();
+                typeof(PanelController).GetField("m_currentState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(panel, AddressBookPanel.STATE_MESSENGER_CONTACTS);
+                var contacts = (com.yahoo.go.skinui.VirtualListComponent)panel.getStateContent(null, null);
+                contacts.commandAction(PanelController.id2cmd(com.yahoo.go.skinui.Str.MESSENGER_CMD_FULL_STATUS), null);
+                Assert.NotNull(RallaLin.s_navContent.peekComponent());
             }
             finally
             {

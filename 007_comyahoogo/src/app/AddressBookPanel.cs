@@ -29,6 +29,7 @@ namespace com.yahoo.go.app
 		private static readonly int[][] MODES = new int[][] { VirtualListComponent.MODE_ALL, VirtualListComponent.MODE_STATUS };
 		private static readonly int[][] MESSENGER_MODES = new int[][] { VirtualListComponent.MODE_STATUS, VirtualListComponent.MODE_ALL };
 		private int m_detailHandle = -1;
+		private VirtualListComponent m_list;
 
 		public override Component getStateContent(System.Object[] currentUsi, System.Object data)
 		{
@@ -41,7 +42,7 @@ namespace com.yahoo.go.app
 				messenger ? VirtualListComponent.COMMANDS_MESSENGER : VirtualListComponent.COMMANDS_ADDRESSBOOK);
 			list.setLayoutListener(this);
 			list.setCommandListener(this);
-			return list;
+			return m_list = list;
 		}
 
 		public override void enteringState(System.Object[] currentUsi, System.Object data, System.Object[] previousUsi, int returnValue, System.Object returnData, int stateAction, int flags, bool visible)
@@ -70,6 +71,36 @@ namespace com.yahoo.go.app
 			if (isCmd(cmd, CID_BACK) || isCmd(cmd, 13))
 			{
 				smPopState();
+				return;
+			}
+			// the lists' other commands (VirtualListComponent.getCommands), to the code that has them;
+			// adding, deleting and combining contacts and the address book's settings have none
+			Component row = m_list == null ? null : m_list.getSelectedItem();
+			UID uid = row == null ? null : (UID)row.getAttribute();
+			if (isCmd(cmd, Str.MESSENGER_CMD_MESSAGE_A_YID))
+			{
+				// over the messenger, as its own menu opens it (an edit over this list's search
+				// field takes the one native edit box from it at each paint)
+				smPopState();
+				MessengerPanel.getInstance().actionOpenMessageAYahooID();
+			}
+			else if (isCmd(cmd, Str.MESSENGER_CMD_FULL_STATUS) && uid != null)
+			{
+				m_detailHandle = MessengerPanel.actionShowFullStatus(uid, this);
+			}
+			else if (isCmd(cmd, Str.AB_REFRESH_AVATAR) && uid != null)
+			{
+				// as the messenger's conversation refreshes it; the list draws it anew
+				ContactManager.getInstance().refreshAvatar(null, uid);
+				RallaLin.s_rallalin.redrawModifiedContent();
+			}
+			else if (isCmd(cmd, Str.AB_CMD_START_SYNC))
+			{
+				smPushState(smCreateUSI(getWidgetId(), STATE_SYNC_PROGRESS, 0), -1, null);
+			}
+			else if (isCmd(cmd, Str.YAHOO_ABOUT_1))
+			{
+				smPushState(smCreateUSI("rallalin-yahoo", YahooPanel.STATE_ABOUT, 0), -1);
 			}
 		}
 

@@ -1551,7 +1551,7 @@ namespace com.yahoo.go.app
 		PanelController.smPushState(state, -1, new String[] { url, sig, name } );		
 	}
 
-	private void actionOpenMessageAYahooID()
+	internal void actionOpenMessageAYahooID()
 	{
 		Layout popup = PanelController.createPopup(this);
 
