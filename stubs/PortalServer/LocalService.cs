@@ -123,10 +123,10 @@ namespace PortalServer
 			return s_places;
 		}
 
-		private static string[] words(string text)
+		internal static string[] words(string text)
 		{
 			List<string> result = new List<string>();
-			foreach (string w in (text ?? "").ToLowerInvariant().Split(new char[] { ' ', ',', '.', ';', '\t', '/' }, StringSplitOptions.RemoveEmptyEntries))
+			foreach (string w in (text ?? "").ToLowerInvariant().Split(new char[] { ' ', ',', '.', ';', ':', '"', '\'', '(', ')', '\t', '/' }, StringSplitOptions.RemoveEmptyEntries))
 			{
 				result.Add(w);
 			}
@@ -134,7 +134,7 @@ namespace PortalServer
 		}
 
 		/// <summary>True when every word of the query is a word of the text.</summary>
-		private static bool matches(string[] query, string text)
+		internal static bool matches(string[] query, string text)
 		{
 			List<string> have = new List<string>(words(text));
 			foreach (string w in query)

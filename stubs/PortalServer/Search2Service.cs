@@ -134,21 +134,14 @@ namespace PortalServer
 		/// </summary>
 		private static Dictionary<string, List<string[]>> find(string phrase, string lat, string lon)
 		{
-			char[] separators = new char[] { ' ', ',', '.', ';', ':', '"', '\'', '(', ')' };
-			string[] words = (phrase ?? "").ToLowerInvariant().Split(separators, StringSplitOptions.RemoveEmptyEntries);
+			string[] words = LocalService.words(phrase);
 			Dictionary<string, List<string[]>> found = new Dictionary<string, List<string[]>>();
 			List<string[]> corpus = Data.records("search-corpus.txt");
 			for (int i = 0; i < corpus.Count; i++)
 			{
 				string[] r = corpus[i];
 				// whole words, as the local service matches them
-				List<string> text = new List<string>((r[1] + " " + r[2]).ToLowerInvariant().Split(separators, StringSplitOptions.RemoveEmptyEntries));
-				bool all = words.Length > 0;
-				foreach (string w in words)
-				{
-					all &= text.Contains(w);
-				}
-				if (all)
+				if (LocalService.matches(words, r[1] + " " + r[2]))
 				{
 					if (!found.ContainsKey(r[0]))
 					{
