@@ -189,8 +189,11 @@ namespace RallaLinNet.Tests
             contacts.setPhoneNumberMode(false);
         }
 
-        [Fact]
-        public void AContactOpenedInTheAddressBookShowsItsDetail()
+        /// <summary>
+        /// Signed in to the messenger and available, on a screen with the program's commands and
+        /// the skin the lists draw with, from the first server call (initdata) as a start gets it.
+        /// </summary>
+        static MessengerManager AvailableOnScreen()
         {
             SyncForMessenger();
             var messenger = MessengerManager.getInstance();
@@ -200,7 +203,7 @@ namespace RallaLinNet.Tests
             if (RallaLin.s_rallalin == null)
                 new RallaLin();
             RallaLin.s_navContent = new com.yahoo.go.skinui.NavContentArea();
-            // the skin the list draws with, from the first server call (initdata) as a start gets it
+            typeof(RallaLin).GetMethod("initializeCommands", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
             var init = Ticket.getTicket(1975);
             init.flags &= ~Ticket.LEGACY_PROCESS;
             init.manager = RallaLin.s_rallalin.checkCreateAppCfgMgr();
@@ -208,6 +211,13 @@ namespace RallaLinNet.Tests
             init.jobParams = new object[] { javaNet.lang.Boolean.TRUE };
             WorkerThread.queueBackgroundJob(init);
             Assert.Equal(Ticket.DONE, Wait(init));
+            return messenger;
+        }
+
+        [Fact]
+        public void AContactOpenedInTheAddressBookShowsItsDetail()
+        {
+            var messenger = AvailableOnScreen();
             try
             {
                 // the address book's list, its first row (Ann Lee) selected: the item it hands its
@@ -227,7 +237,7 @@ namespace RallaLinNet.Tests
             }
             finally
             {
-                ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
+                var ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
                 messenger.setMessengerStatus(ticket, MessengerManager.STATUS_OFFLINE);
                 Wait(ticket);
                 RallaLin.s_rallalin.popComponent();
@@ -237,23 +247,7 @@ namespace RallaLinNet.Tests
         [Fact]
         public void TheStatusListStaysOpenThroughAHeartbeatAndOpensAgain()
         {
-            SyncForMessenger();
-            var messenger = MessengerManager.getInstance();
-            var ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
-            messenger.setMessengerStatus(ticket, MessengerManager.STATUS_AVAILABLE);
-            Assert.Equal(Ticket.DONE, Wait(ticket));
-            if (RallaLin.s_rallalin == null)
-                new RallaLin();
-            RallaLin.s_navContent = new com.yahoo.go.skinui.NavContentArea();
-            // the program's commands and the skin, from the first server call (initdata)
-            typeof(RallaLin).GetMethod("initializeCommands", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
-            var init = Ticket.getTicket(1975);
-            init.flags &= ~Ticket.LEGACY_PROCESS;
-            init.manager = RallaLin.s_rallalin.checkCreateAppCfgMgr();
-            init.jobID = AppCfgMgr.JOB_ID_FIRST_SERVER_CALL;
-            init.jobParams = new object[] { javaNet.lang.Boolean.TRUE };
-            WorkerThread.queueBackgroundJob(init);
-            Assert.Equal(Ticket.DONE, Wait(init));
+            var messenger = AvailableOnScreen();
             if (WidgetManager.getInstance() == null)
                 WidgetManager.createInstance();
             YahooManager.setLogIn(true);
@@ -288,7 +282,7 @@ namespace RallaLinNet.Tests
                 messenger.setTicketListener(null);
                 PanelController.smUnregisterStateHandler(panel);
                 YahooManager.setLogIn(false);
-                ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
+                var ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
                 messenger.setMessengerStatus(ticket, MessengerManager.STATUS_OFFLINE);
                 Wait(ticket);
             }
