@@ -191,7 +191,7 @@ namespace RallaLinNet.Tests
 
         /// <summary>
         /// Signed in to the messenger and available, on a screen with the program's commands and
-        /// the skin the lists draw with, from the first server call (initdata) as a start gets it.
+        /// the skin the lists draw with.
         /// </summary>
         static MessengerManager AvailableOnScreen()
         {
@@ -200,6 +200,16 @@ namespace RallaLinNet.Tests
             var ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
             messenger.setMessengerStatus(ticket, MessengerManager.STATUS_AVAILABLE);
             Assert.Equal(Ticket.DONE, Wait(ticket));
+            OnScreen();
+            return messenger;
+        }
+
+        /// <summary>
+        /// A screen with the program's commands and the skin, from the first server call
+        /// (initdata) as a start gets it.
+        /// </summary>
+        static void OnScreen()
+        {
             if (RallaLin.s_rallalin == null)
                 new RallaLin();
             RallaLin.s_navContent = new com.yahoo.go.skinui.NavContentArea();
@@ -211,7 +221,6 @@ namespace RallaLinNet.Tests
             init.jobParams = new object[] { javaNet.lang.Boolean.TRUE };
             WorkerThread.queueBackgroundJob(init);
             Assert.Equal(Ticket.DONE, Wait(init));
-            return messenger;
         }
 
         [Fact]
@@ -286,6 +295,16 @@ namespace RallaLinNet.Tests
                 messenger.setMessengerStatus(ticket, MessengerManager.STATUS_OFFLINE);
                 Wait(ticket);
             }
+        }
+
+        [Fact]
+        public void ASyncThatChangedNothingSaysTheContactsAreInSync()
+        {
+            // the summary's one line when no count is positive (it read the weather's Forecast)
+            OnScreen();
+            var panel = new PimPanel();
+            typeof(PimPanel).GetMethod("_onSyncCompleted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(panel, new object[] { 0, 0, 0, 0, 0, 0 });
+            Assert.Equal(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.PIM_STAY_INSYNC], panel.elementAt(panel.size() - 1).getText());
         }
 
         static object[] Share(params string[] numbers)

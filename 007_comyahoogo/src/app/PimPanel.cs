@@ -572,7 +572,7 @@ namespace com.yahoo.go.app
             // No count was positive, so the summary has a single fallback line.
             if (controlCount == 0)
             {
-                addControl(Str.t[330]);
+                addControl(Str.t[Str.PIM_STAY_INSYNC]);
             }
             update();
             SkinManager.inst().redrawScreen();
