@@ -417,6 +417,59 @@ namespace RallaLinNet.Tests
             }
         }
 
+        // The contact-sync screen's status line after each callback the UI thread takes (PimPanel.run).
+        static System.Collections.Generic.List<string> Shown(PimPanel panel)
+        {
+            var status = panel.elementAt(2);
+            var shown = new System.Collections.Generic.List<string>();
+            for (int i = 0; i < 200; i++)
+            {
+                panel.run();
+                shown.Add(status.getText());
+            }
+            RallaLin.doCallSerially();
+            return shown;
+        }
+
+        [Fact]
+        public void TheContactSyncScreenNamesItsStepsAndACancel()
+        {
+            // its Cancel and progress lines read settings texts (the reset question, the units, "Every 30 minutes")
+            OnScreen();
+            PhoneConstants.CallSeriallyWorkaround = true;
+            PhoneConstants.BlackberryContactParserWorkaround = true;
+            ContactSync.inSync = false;
+            var list = (ContactList)PIM.getInstance().openPIMList(PIM.CONTACT_LIST, PIM.READ_WRITE);
+            YahooManager.setLogIn(true);
+            try
+            {
+                // Cancel on the screen as the program opens it (its sync started on focus) says so
+                // at once, and the sync ends saying so
+                var panel = new PimPanel();
+                panel.focused(null);
+                panel.commandAction((javax.microedition.lcdui.Command)typeof(PimPanel).GetField("m_cancelCmd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(panel), null);
+                Assert.Equal(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.PIM_CANCELED], panel.elementAt(2).getText());
+                ((SupportClass.ThreadClass)typeof(PimPanel).GetField("thread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(panel)).Join();
+                Assert.Equal(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.PIM_CANCELED], Shown(panel)[199]);
+                // a first sync: the phone's contacts read, the server's changes fetched
+                panel = new PimPanel();
+                new ContactSync(new YHttp(), panel).run();
+                var shown = Shown(panel);
+                Assert.Contains(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.PIM_READING_CONTACTS], shown);
+                Assert.Contains(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.PIM_FETCH_RECENT_UPDATES], shown);
+            }
+            finally
+            {
+                YahooManager.setLogIn(false);
+                // the server's contacts it brought leave the phone (its contacts stay in memory for the run)
+                var all = new Vector();
+                for (var e = list.items(); e.hasMoreElements();)
+                    all.addElement(e.nextElement());
+                for (int i = 0; i < all.size(); i++)
+                    list.removeContact((Contact)all.elementAt(i));
+            }
+        }
+
         [Fact]
         public void AContactSyncWithoutTheServerSaysItFailed()
         {

@@ -195,7 +195,7 @@ namespace com.yahoo.go.app
             if (cmd == m_cancelCmd)
             {
                 DebugHelper.log(512, "Canceling PIM");
-                _onStatus(305, null);
+                _onStatus(Str.PIM_CANCELED, null);
                 setCommands(new Command[]{m_okCmd});
                 canceled = true;
                 if (sync != null)
@@ -262,7 +262,7 @@ namespace com.yahoo.go.app
                 if (!YHttp.isLoggedIn())
                 {
                     onLog("not logged in");
-                    _onStatus(315, null);
+                    _onStatus(Str.LOGIN_REQUIRED_NOTE, null);
                 }
                 else
                 {
@@ -663,7 +663,7 @@ namespace com.yahoo.go.app
                 if (ignorecount < 2)
                 {
                     // Add user argument to silent/remove this dialog.
-                    DialogBox.Show(this, Str.t[1095], new Command[]{ignore, back}, false);
+                    DialogBox.Show(this, Str.t[Str.PIM_PERMISSION_EXTENDED_DIALOG], new Command[]{ignore, back}, false);
                 }
                 else
                 {
@@ -674,7 +674,7 @@ namespace com.yahoo.go.app
             }
             else if (checkStatus == 2)
             {
-                DialogBox.Show(this, Str.t[1094], 64);
+                DialogBox.Show(this, Str.t[Str.PIM_PERMISSION_SIMPLE_DIALOG], 64);
             }
         }
     }

@@ -80,7 +80,7 @@ namespace com.yahoo.go.pim {
 			} finally {
 				if (listener != null && listener.isCanceled()) {
 					listener.onLog("Synchronization was cancelled");
-					listener.onStatus(306, null);
+					listener.onStatus(Str.PIM_CANCELED, null);
 				}
 				if (listener != null) {
 					listener.onLog("Sync finished!");
@@ -249,7 +249,7 @@ namespace com.yahoo.go.pim {
 			if (!listener.isCanceled()) {
 				listener.onSyncCompleted(sa, su, sd, da, du, dd);
 			}else {
-				listener.onStatus(306, null);
+				listener.onStatus(Str.PIM_CANCELED, null);
 			}
 			// Clearing the inventory forces the next sync or idle scan to reload it from storage.
 			inventory = null;
@@ -335,7 +335,7 @@ namespace com.yahoo.go.pim {
 		/// <exception cref="PIMException">if an error is encountered.
 		/// </exception>
 		private void  initRefresh(PIMList pimList) {
-			status_func(313);
+			status_func(Str.PIM_READING_CONTACTS);
 			// inSync is set false and committed before anything is sent, so an interrupted refresh
 			// resumes as a refresh instead of a two-way sync.
 			inSync = false;
@@ -524,7 +524,7 @@ namespace com.yahoo.go.pim {
 							return ;
 						}
 						if (cnt % 10 == 0) {
-							listener.onStatus(307, new Integer[]{new Integer(cnt)});
+							listener.onStatus(Str.PIM_CHECK_FOR_CHANGES, new Integer[]{new Integer(cnt)});
 						}
 						cnt++;
 					}
@@ -684,7 +684,7 @@ namespace com.yahoo.go.pim {
 			}
 			updateInventory(batch);
 			handleResponse(list, response);
-			status_func(310);
+			status_func(Str.PIM_STAY_INSYNC);
 			// The queues are cleared only after the final batch, so changes left unsent by an
 			// early 417 or 401 return stay queued.
 			outgoing.clear();
@@ -745,7 +745,7 @@ namespace com.yahoo.go.pim {
 
 					try {
 						log("Response: " + current.getStatus() + " " + current.getCommands() + " time= " + current.getTime());
-						status_func(320);
+						status_func(Str.PIM_FETCH_RECENT_UPDATES);
 						Vector commands = current.getCommands();
 
 						// Each batch of server commands is answered with acknowledgements, and the
@@ -761,7 +761,7 @@ namespace com.yahoo.go.pim {
 						// then poll again with an empty request.
 						if (current.getStatus() == 201) {
 							if (current.getTime() > 0)
-								status_func(331);
+								status_func(Str.PIM_WAIT);
 							try {
 								WMUtils.Sleep(current.getTime());
 							} catch (System.Threading.ThreadInterruptedException) {
@@ -988,7 +988,7 @@ namespace com.yahoo.go.pim {
 						}
 					}else if (cmdType == 100) {
 						log("Device full (100) received from gateway!");
-						DialogBox.Feedback(null, Str.t[309]);
+						DialogBox.Feedback(null, Str.t[Str.PIM_RMS_FULL]);
 					}
 				}catch (System.Exception e) {
 					handleError(e);
@@ -1264,7 +1264,7 @@ namespace com.yahoo.go.pim {
 		public virtual ProtocolParser push(Vector commands, bool more) {
 			log("push  " + sequence + " " + commands);
 			if (commands.isEmpty()) {
-				status_func(319);
+				status_func(Str.PIM_FETCH_RECENT_UPDATES);
 			}else {
 				Command cTemp = (Command) commands.elementAt(0);
 				// The progress text is not shown for acknowledgement-only requests, which start
@@ -1335,7 +1335,7 @@ namespace com.yahoo.go.pim {
 		
 		public virtual void  provision(int type) {
 			try {
-				status_func(317);
+				status_func(Str.PIM_PROVISION_DEVICE);
 				DebugHelper.log(512, "provision");
 				http.provision(type);
 			}catch (YHttpException) {
