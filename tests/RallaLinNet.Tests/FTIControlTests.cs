@@ -70,6 +70,24 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void AnXTagStartsTheFollowingTextThatManyPixelsFromTheLeft()
+        {
+            // the messenger's "Custom message" status row, indented to line up with the rows that
+            // have an icon
+            FTIControl row = new FTIControl("\u001BX:40\u001B\u001BS:1\u001BCustom message\u001BS0\u001B", null, Fonts.CT_NORMAL, -1, 0);
+            Assert.Equal("Custom message", row.getPlainText());
+            row.resize(0, 0, 200, 40);
+            Image screen = Filled(200, 40, 0xFFFFFF);
+            row.paint(screen.getGraphics());
+            int left = 200;
+            for (int y = 0; y < 40; y++)
+                for (int x = 0; x < left; x++)
+                    if (Pixel(screen, x, y) != 0xFFFFFF)
+                        left = x;
+            Assert.InRange(left, 40, 44);
+        }
+
+        [Fact]
         public void MarkupLinksAndSelectability()
         {
             FTIControl plain = new FTIControl("Hi \u001BM\u001Bthere\u001Bm\u001B {CT:3}x{FC:ff0000}y\n{BC:00ff00}z{BC0} {not a tag}", null, 0, -1, FTIControl.FLAG_UNSELECTABLE);

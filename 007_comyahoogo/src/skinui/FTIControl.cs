@@ -16,6 +16,7 @@ namespace com.yahoo.go.skinui
 	/// {FC:rrggbb}..{FC0} (or {F0}) text colour, {BC:rrggbb}..{BC0} text background, {S:n}..{S0} at most n lines for
 	/// the enclosed text (cut with an ellipsis), {A:url}..{A0} a link; a signature for the link may
 	/// follow the url after a '|'. {H:x}..{H0} (the weather city results) is read and drawn as plain text.
+	/// {X:n} the following run starts n pixels from the control's left (-n: n left of the text's right edge).
 	/// Images that no {I}/{i} tag names are shown beside the text, at the left with PPOS_LEFT,
 	/// otherwise at the right; at the top with PPOS_TOP, otherwise centred.
 	/// Links are the selectable sub-items of the control.
@@ -56,6 +57,7 @@ namespace com.yahoo.go.skinui
 		private const int RUN_NEWLINE = 1;
 		private const int RUN_IMAGE = 2;
 		private const int RUN_FLOAT_IMAGE = 3;
+		private const int RUN_X = 4;
 		
 		private static int s_defaultMargin = 2;
 		private static int s_defaultMarginTB = 1;
@@ -596,6 +598,10 @@ namespace com.yahoo.go.skinui
 						m_runs.addElement(new object[]{name == "I" ? RUN_IMAGE : RUN_FLOAT_IMAGE, null, font, color, back, section, idx, maxLines});
 					}
 				}
+				else if (name == "X")
+				{
+					m_runs.addElement(new object[]{RUN_X, null, font, color, back, section, toInt(arg, 10, 0), maxLines});
+				}
 			}
 		}
 		
@@ -607,7 +613,7 @@ namespace com.yahoo.go.skinui
 			if (colon == -1)
 				return false;
 			string name = tag.Substring(0, colon);
-			return name == "I" || name == "i" || name == "S" || name == "A" || name == "F" || name == "CT" || name == "FC" || name == "BC" || name == "H";
+			return name == "I" || name == "i" || name == "S" || name == "A" || name == "F" || name == "CT" || name == "FC" || name == "BC" || name == "H" || name == "X";
 		}
 		
 		private static int toInt(string s, int radix, int fallback)
@@ -779,6 +785,11 @@ namespace com.yahoo.go.skinui
 						continue;
 					}
 					addPiece(r, null, w, getImageHeight((int) run[6]));
+				}
+				else if (type == RUN_X)
+				{
+					// from the control's left; a negative one from the right edge of the text
+					l_x = ((int) run[6] < 0) ? l_right + (int) run[6] : (int) run[6];
 				}
 				else if (type == RUN_FLOAT_IMAGE)
 				{
