@@ -254,6 +254,60 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void TheMessengersContactListOffersFullStatusWhileSignedIn()
+        {
+            SyncForMessenger();
+            OnScreen();
+            var messengerScreen = MessengerPanel.getInstance();   // takes its manager's answers
+            var messenger = MessengerManager.getInstance();
+            var panel = new AddressBookPanel();
+            typeof(PanelController).GetField("m_currentState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(panel, AddressBookPanel.STATE_MESSENGER_CONTACTS);
+            Func<int, com.yahoo.go.skinui.VirtualListComponent> contactsAfter = status =>
+            {
+                // no key pressed lately, so the answer reaches the screen at once
+                com.yahoo.go.skinui.UITimerThread.s_lastActivity = 0;
+                PhoneConstants.CallSeriallyWorkaround = true;
+                var ticket = Ticket.getTicket(MessengerPanel.TICKET_SET_PRESENCE);
+                messenger.setMessengerStatus(ticket, status);
+                Assert.Equal(Ticket.DONE, Wait(ticket));
+                for (int i = 0; i < 100 && (ticket.flags & Ticket.CALLED) == 0; i++)
+                {
+                    RallaLin.doCallSerially();
+                    Thread.Sleep(50);
+                }
+                return (com.yahoo.go.skinui.VirtualListComponent)panel.getStateContent(null, null);
+            };
+            Func<com.yahoo.go.skinui.VirtualListComponent, bool> offersFullStatus = contacts =>
+                Array.Exists(contacts.getCommands(), c => PanelController.isCmd(c, com.yahoo.go.skinui.Str.MESSENGER_CMD_FULL_STATUS));
+            Func<com.yahoo.go.skinui.VirtualListComponent, int[]> firstRow = contacts =>
+            {
+                var row = contacts.getSelectedItem();
+                row.resize(0, 0, 240, 60);
+                var image = javax.microedition.lcdui.Image.createImage(240, 60);
+                row.paint(image.getGraphics());
+                int[] pixels = new int[240 * 60];
+                image.getRGB(pixels, 0, 240, 0, 0, 240, 60);
+                return pixels;
+            };
+            try
+            {
+                // signed in, the first row (Ann Lee, online) offers her full status and draws her
+                // presence icon and status text; signed out, neither
+                var signedIn = contactsAfter(MessengerManager.STATUS_AVAILABLE);
+                Assert.True(offersFullStatus(signedIn));
+                int[] rowSignedIn = firstRow(signedIn);
+                var signedOut = contactsAfter(MessengerManager.STATUS_OFFLINE);
+                Assert.False(offersFullStatus(signedOut));
+                Assert.NotEqual(rowSignedIn, firstRow(signedOut));
+            }
+            finally
+            {
+                messenger.setTicketListener(null);
+                GC.KeepAlive(messengerScreen);
+            }
+        }
+
+        [Fact]
         public void TheStatusListStaysOpenThroughAHeartbeatAndOpensAgain()
         {
             var messenger = AvailableOnScreen();

@@ -27,7 +27,8 @@ namespace com.yahoo.go.app
 		public const int STATE_SYNC_PROGRESS = 19;
 
 		private static readonly int[][] MODES = new int[][] { VirtualListComponent.MODE_ALL, VirtualListComponent.MODE_STATUS };
-		private static readonly int[][] MESSENGER_MODES = new int[][] { VirtualListComponent.MODE_STATUS, VirtualListComponent.MODE_ALL };
+		// online as MODE_STATUS, drawn as the messenger's rows (presence icon and status text)
+		private static readonly int[][] MESSENGER_MODES = new int[][] { new int[] { 884, AddressbookStorage.FILTER_STATUS, VirtualListRendererComponent.MODE_LIST_MESSENGER_STATUS }, VirtualListComponent.MODE_ALL };
 		private int m_detailHandle = -1;
 		private VirtualListComponent m_list;
 

@@ -153,6 +153,7 @@ namespace com.yahoo.go.app
 				s_failedHeartbeats = 0;
 				s_instance.stopHeartbeat();
 				s_instance.m_status = STATUS_OFFLINE;
+				VirtualListRendererComponent.displayOnlineStatus(false);
 			}
 		}
 

@@ -1768,6 +1768,7 @@ namespace com.yahoo.go.app
 		// Bit 16384 marks a status refresh; it ends handling before the per-ticket dispatch.
 		if ((ticket.flags & 16384) != 0)
 		{
+			VirtualListRendererComponent.displayOnlineStatus(MessengerManager.isSignedInToRtc());
 			updateContentWithBookMark();
 			if (MessengerManager.isSignedInToRtc())
 			{
