@@ -54,9 +54,7 @@ namespace RallaLinNet.Tests
             PhoneConstants.CallSeriallyWorkaround = false;
             RallaLin.s_navContent = null;
             m_portal.stop();
-            StorageManager.close();
-            if (Directory.Exists(Dir))
-                Directory.Delete(Dir, true);
+            Stores.CloseAndDelete(Dir);
         }
 
         // A ticket with a listener returns to it on the UI thread; there is no display loop here,

@@ -40,9 +40,7 @@ namespace RallaLinNet.Tests
         {
             m_portal.stop();
             WebRequest.DefaultWebProxy = null;
-            StorageManager.close();
-            if (Directory.Exists(Dir))
-                Directory.Delete(Dir, true);
+            Stores.CloseAndDelete(Dir);
         }
 
         // Runs a job of the manager as the panels do and waits for its answer: its status, or 0

@@ -36,9 +36,7 @@ namespace RallaLinNet.Tests
 
         public void Dispose()
         {
-            StorageManager.close();
-            if (Directory.Exists(Dir))
-                Directory.Delete(Dir, true);
+            Stores.CloseAndDelete(Dir);
         }
 
         [Fact]

@@ -47,9 +47,7 @@ namespace RallaLinNet.Tests
         {
             System.Net.WebRequest.DefaultWebProxy = null;
             PhoneConstants.CallSeriallyWorkaround = false;
-            StorageManager.close();
-            if (Directory.Exists(Dir))
-                Directory.Delete(Dir, true);
+            Stores.CloseAndDelete(Dir);
         }
 
         // The managers hand their results to the UI thread; there is no display loop here, so the
@@ -505,6 +503,10 @@ namespace RallaLinNet.Tests
                 Assert.Equal(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.PIM_CANCELED], panel.elementAt(2).getText());
                 ((SupportClass.ThreadClass)typeof(PimPanel).GetField("thread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(panel)).Join();
                 Assert.Equal(com.yahoo.go.skinui.Str.t[com.yahoo.go.skinui.Str.PIM_CANCELED], Shown(panel)[199]);
+                // a refresh already past its cancel check runs to its end and keeps the phone in
+                // sync; the phone as a first sync finds it again: no sync state stored
+                RmsManager.deleteObject((string)typeof(ContactSync).GetField("PERSISTENT_RECORD_NAME", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null), RmsManager.PRIORITY_ESSENTIAL);
+                ContactSync.inSync = false;
                 // a first sync: the phone's contacts read, the server's changes fetched
                 panel = new PimPanel();
                 new ContactSync(new YHttp(), panel).run();

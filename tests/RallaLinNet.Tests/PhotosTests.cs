@@ -62,9 +62,7 @@ namespace RallaLinNet.Tests
 
         public void Dispose()
         {
-            StorageManager.close();
-            if (Directory.Exists(Dir))
-                Directory.Delete(Dir, true);
+            Stores.CloseAndDelete(Dir);
         }
 
         // Runs a manager call as the panel does (a page of jobs, or a job of its own) and waits

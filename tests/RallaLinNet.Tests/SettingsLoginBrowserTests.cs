@@ -51,9 +51,7 @@ namespace RallaLinNet.Tests
             YHttp.logout();
             YHttp.s_token = YHttp.s_last_token = null;
             RallaLin.login(false, false);
-            StorageManager.close();
-            if (Directory.Exists(Dir))
-                Directory.Delete(Dir, true);
+            Stores.CloseAndDelete(Dir);
         }
 
         static int Wait(Ticket ticket)

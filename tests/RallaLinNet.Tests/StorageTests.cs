@@ -22,8 +22,7 @@ namespace RallaLinNet.Tests
 
         public void Dispose()
         {
-            StorageManager.close();
-            Directory.Delete(Dir, true);
+            Stores.CloseAndDelete(Dir);
         }
 
         [Fact]
