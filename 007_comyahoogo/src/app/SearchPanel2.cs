@@ -299,6 +299,9 @@ namespace com.yahoo.go.app
 			// Which row is read depends on the side: the left press takes the entry stored at
 			// IDX_ITEM_CLUSTER_INDEX, the right press the one at IDX_ITEM_ITEM_INDEX.
 			object[] row = (object[])attr[left ? IDX_ITEM_CLUSTER_INDEX : IDX_ITEM_ITEM_INDEX];
+			// A one-sided switcher ("l" or "r") has no entry on its other side: that press is not handled.
+			if (row == null)
+				return false;
 			// In a row, slot 3 holds the action as an Integer, slot 4 the link type and slot 6 the
 			// reference vector; a wrong type in any of these throws an InvalidCastException.
 			int action = ((javaNet.lang.Integer)row[3]).intValue();

@@ -4024,8 +4024,8 @@ namespace com.yahoo.go.skinui
 				max = tmp;
 			
 			// If the colours differ by less than 2 in every channel, or the height is under 2, a
-			// flat fill is drawn instead. This also keeps max from reaching zero in the division
-			// below.
+			// flat fill is drawn instead. The fixed end areas below can still take max to zero
+			// (FTIControl's gradient fixes the whole height at endColor): then no band is drawn.
 			if (max < 0x02 || height < 0x02)
 			{
 				graphics.setColor(startColor);
@@ -4064,7 +4064,7 @@ namespace com.yahoo.go.skinui
 				max = height;
 			// Rows per band in 16.16. Example: a middle of 100 rows and max 50 gives yStep = 2 <<
 			// 16, which is two rows per colour.
-			int yStep = ((height << 16) / max);
+			int yStep = max > 0 ? ((height << 16) / max) : 0;
 			if (fixedYStart < 0)
 			{
 				// With no fixed top area, the first band's height in startColor is drawn as the
