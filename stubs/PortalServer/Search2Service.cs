@@ -202,7 +202,7 @@ namespace PortalServer
 			{
 				found = find(meant, q.Lat, q.Lon);
 			}
-			List<string> also = alsoTry(q.Phrase, found);
+			List<string> also = alsoTry(meant ?? q.Phrase, found);
 			return Wbxml.document(s =>
 			{
 				s.startTag(C.T_SEARCH2_RESULT);
@@ -485,8 +485,9 @@ namespace PortalServer
 		/// <summary>
 		/// A result's page: its title, summary and link, its page id (the client keeps it among its
 		/// recent pages); an image also shows as a picture that opens it, and the other images as
-		/// thumbnails that open their pages; a place shows its kind, address and phone, a map of it
-		/// and the directions to it from the location the query sends.
+		/// thumbnails that open their pages; another result the images whose titles share a word
+		/// with its title; a place shows its kind, address and phone, a map of it and the
+		/// directions to it from the location the query sends.
 		/// </summary>
 		private static void resultPage(WbxmlSerializer s, string id, Query q)
 		{
@@ -533,6 +534,21 @@ namespace PortalServer
 			}
 			text(s, -1, r[2]);
 			link(s, C.AV_SEARCH2_URL, r[3], "link_url", r[3]);
+			// the images whose titles share a word with this title, each a thumbnail and its
+			// title that opens its page
+			for (int i = 0; i < corpus.Count && r[0] != "images"; i++)
+			{
+				if (corpus[i][0] == "images" && Array.Exists(LocalService.words(r[1]), w => LocalService.matches(new[] { w }, corpus[i][1])))
+				{
+					s.startTag(C.T_SEARCH2_IMAGE_AND_TEXT);
+					s.startTag(C.T_SEARCH2_IMAGE);
+					s.attribute(C.AN_SEARCH2_URL, corpus[i][3]);
+					s.endTag();
+					s.stringTag(C.T_SEARCH2_TEXT, corpus[i][1]);
+					link(s, C.AV_SEARCH2_GET_CONTENT, corpus[i][1], "x_id", i.ToString());
+					s.endTag();
+				}
+			}
 			if (r[0] == "images")
 			{
 				// the other images, each a thumbnail with its title that opens its page

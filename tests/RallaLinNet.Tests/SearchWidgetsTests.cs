@@ -84,14 +84,14 @@ namespace RallaLinNet.Tests
 
         // The managers hand their results to the UI thread: without a display loop, the program's
         // own way for phones whose callSerially fails runs them here (as StartPathTests does).
-        static void Pump()
+        internal static void Pump()
         {
             PhoneConstants.CallSeriallyWorkaround = true;
             RallaLin.doCallSerially();
             Thread.Sleep(100);
         }
 
-        static int Wait(Ticket ticket)
+        internal static int Wait(Ticket ticket)
         {
             for (int i = 0; i < 150 && ticket.resultStatus == -1; i++)
                 Pump();
@@ -99,7 +99,7 @@ namespace RallaLinNet.Tests
         }
 
         // A job the way a panel queues it: one page, its tickets sent together.
-        static int Page(AbstractManager manager, Action<Ticket> job)
+        internal static int Page(AbstractManager manager, Action<Ticket> job)
         {
             Ticket ticket = Ticket.getTicket(1);
             AbstractManager.startPage(manager);
@@ -108,14 +108,14 @@ namespace RallaLinNet.Tests
             return Wait(ticket);
         }
 
-        static object[] All(Vector v)
+        internal static object[] All(Vector v)
         {
             object[] a = new object[v.size()];
             v.copyInto(a);
             return a;
         }
 
-        static Vector Reference(params string[] pairs)
+        internal static Vector Reference(params string[] pairs)
         {
             Vector v = new Vector();
             for (int i = 0; i < pairs.Length; i += 2)
@@ -130,7 +130,7 @@ namespace RallaLinNet.Tests
         }
 
         // A search as the overview asks for it; its last answer goes to the panel (its listener).
-        static SearchManager2 Search(string phrase, object[] location = null)
+        internal static SearchManager2 Search(string phrase, object[] location = null)
         {
             SearchManager2 m = SearchManager2.getInstance(true);
             m.initializeSearch(new object[] { phrase, null, null, location, null, null, null, null });
@@ -146,18 +146,18 @@ namespace RallaLinNet.Tests
         }
 
         // The titles of a list's results (the item's presentation: title, summary, address).
-        static string[] Titles(object[] list)
+        internal static string[] Titles(object[] list)
         {
             return ((object[])list[5]).Select(item => (string)((object[])((object[])item)[4])[0]).ToArray();
         }
 
         // The texts of a content page's elements (text elements: slot 6).
-        static string[] Texts(Vector page)
+        internal static string[] Texts(Vector page)
         {
             return All(page).Cast<object[]>().Where(e => ((javaNet.lang.Integer)e[0]).intValue() == 1).Select(e => (string)e[6]).ToArray();
         }
 
-        static Vector Links(Vector page)
+        internal static Vector Links(Vector page)
         {
             Vector links = new Vector();
             foreach (object[] e in All(page))
