@@ -186,7 +186,6 @@ namespace RallaLinNet.Tests
         [Fact]
         public void PicturesHeadersTableRowsAndBannersOpenTheirLinks()
         {
-            SearchManager2 m = Search("jazz");
             // a web result's page: the images sharing a word of its title, each a picture and its text
             object[] related = OfType(Content(Reference("x_id", "14")), 3).Single();
             Assert.Equal("19", Key(related[4], "x_id"));
