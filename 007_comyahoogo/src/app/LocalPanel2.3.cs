@@ -577,7 +577,7 @@ namespace com.yahoo.go.app
 								// takes priority over the usage error codes.
 								if (returnStatus == 10)
 								{
-									errorString = Str.t[249];
+									errorString = Str.t[Str.RALLALIN_NETWORK_BUSY_ERROR];
 								}
 								RallaLin.s_rallalin.updateContent();
 								showMessage(1, errorString, new int[]{- 1});
