@@ -5,14 +5,19 @@
 //   <page>[?name=value&...] <TAB> <class>[#name] <TAB> <text> [<TAB> <action>]
 // one component a line, in order. Of the keys of a page, the one whose conditions the query
 // fulfils with the most conditions is taken. A class is one of the client's (Page: the title, Text,
-// Title, Link, Button, Edit, Password, Check, Image, Separator); a named component gets the page's
-// address + "#name", so an action can submit it. {x} in a text or an action is the query's value x,
-// {#x} the value submitted for the component x, {intl} the device's country. An action is
+// Title, Link, Button, Edit, Password, Check, Image, Separator, List: its text, then its entries
+// "|value=label|..."); a named component gets the page's address + "#name", so an action can submit
+// it (a check box sends 1 or 0, a list the value of the entry picked, which runs the list's action).
+// {x} in a text or an action is the query's value x, {#x} the value submitted for the component x,
+// {intl} the device's country; a value submitted for x also stands for the query's x where the
+// address names none (so the keys of a page may ask for it). An action is
 // Load=<address> (the next page), Submit=#a,#b (the components sent with it), Call=<name> and
 // Params=a,b (a call of the client), divided by ';'. A page nothing describes gets no answer, which
 // the client shows as its browser error.
-// One page is decided here: YUser/SignUp3/Done, the sign-up form's result, takes the account the
-// form names (Login.register) and shows YUser/SignUp3/Done?result=ok, taken or empty.
+// Decided here: YUser/SignUp3/Done, the sign-up form's result, takes the account the form names
+// (Login.register) and shows YUser/SignUp3/Done?result=ok, taken or empty; a mail's document
+// attachment (b?TYPE=MA&URL=<message id>&YZ=<attachment id>) fills {document} with its text
+// (MailService.document).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -61,7 +66,8 @@ namespace PortalServer
 					{
 						string name = c.getURI().Substring(c.getURI().IndexOf('#'));
 						javaNet.lang.Boolean check = c.getValueBoolean("Checked");
-						values[name] = check != null ? (check.booleanValue() ? "1" : "0") : (c.getValueText("Value") ?? "");
+						DataItem picked = c.getSelectedValue();
+						values[name] = check != null ? (check.booleanValue() ? "1" : "0") : picked != null ? picked.getName() : (c.getValueText("Value") ?? "");
 					}
 				}
 				else if (tag == 2)
@@ -142,6 +148,20 @@ namespace PortalServer
 				values.TryGetValue("#pw", out pw);
 				query["result"] = string.IsNullOrEmpty(yid) || string.IsNullOrEmpty(pw) ? "empty" : Login.register(yid.Trim(), pw) ? "ok" : "taken";
 			}
+			if (path == "b" && query.ContainsKey("TYPE") && query["TYPE"] == "MA")
+			{
+				string mid, aid;
+				query.TryGetValue("URL", out mid);
+				query.TryGetValue("YZ", out aid);
+				values["document"] = MailService.document(mid, aid);
+			}
+			foreach (KeyValuePair<string, string> v in new List<KeyValuePair<string, string>>(values))
+			{
+				if (v.Key.StartsWith("#") && !query.ContainsKey(v.Key.Substring(1)))
+				{
+					query[v.Key.Substring(1)] = v.Value;
+				}
+			}
 			foreach (KeyValuePair<string, string> v in query)
 			{
 				values[v.Key] = v.Value;
@@ -197,6 +217,19 @@ namespace PortalServer
 					{
 						DataList.writeWBXML(s, 28, cls[0] == "Check" ? DataList.setItemBoolean(null, "Checked", value == "1" ? javaNet.lang.Boolean.TRUE : javaNet.lang.Boolean.FALSE) : DataList.setItemText(null, "Value", value));
 					}
+				}
+				if (cls[0] == "List")
+				{
+					// the entries after the list's text: |value=label|...
+					string[] entries = text.Split('|');
+					text = entries[0];
+					DataList list = new DataList();
+					for (int i = 1; i < entries.Length; i++)
+					{
+						int eq = entries[i].IndexOf('=');
+						list.addItem(new DataItem(entries[i].Substring(0, eq), entries[i].Substring(eq + 1)));
+					}
+					DataList.writeWBXML(s, 29, DataList.setItemDataList(null, "List", list));
 				}
 				DataItem.writeTextTag(s, 24, text);
 				if (r.Length > 3)

@@ -410,7 +410,9 @@ namespace PortalServer
 					S.stringTag(F.T_FLICKR_TAGS, p.Tags);
 				}
 				S.startTag(F.T_FLICKR_IS_PUBLIC);
-				S.attribute(F.AN_FLICKR_CAN_COMMENT, "1");
+				// comments allowed unless the photo's line in photos.txt says "no" in its last column
+				string[] line = Data.records("photos.txt").Find(r => r[0] == p.Id);
+				S.attribute(F.AN_FLICKR_CAN_COMMENT, line != null && line.Length > 8 && line[8] == "no" ? "0" : "1");
 				S.text(p.Public ? "1" : "0");
 				S.endTag();
 				S.stringTag(F.T_FLICKR_COMMENTS, s_comments.FindAll(c => c.Photo == p.Id).Count.ToString());

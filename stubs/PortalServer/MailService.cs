@@ -3,7 +3,8 @@
 // data/mail_messages.txt and data/mail_account.txt and kept in memory while the stand-in runs:
 //   folders with their total and unread counts, the account's addresses; a folder's headers from
 //   the position and for the count asked, newest first; a message with its body cut to the size
-//   asked; an image attachment as a blank placeholder fitted into the size asked; read/unread and
+//   asked; an image attachment as a blank placeholder fitted into the size asked (a document
+//   attachment is a page of the inline browser stand-in, its text: document); read/unread and
 //   move commands; sending (kept in Sent, delivered to the Inbox when it goes to one of the
 //   account's own addresses, the answered or forwarded message flagged and its text added under
 //   the typed one), with a captcha round once
@@ -38,7 +39,7 @@ namespace PortalServer
 
 		private class Attachment
 		{
-			public string Aid, Name, Type;
+			public string Aid, Name, Type, Text;
 			public int Width, Height;
 		}
 
@@ -103,8 +104,15 @@ namespace PortalServer
 				if (r.Length > 9 && r[9].Length > 0)
 				{
 					string[] a = r[9].Split('|');
-					string[] size = a[2].Split('x');
-					m.Attachments.Add(new Attachment { Aid = "1", Name = a[0], Type = a[1], Width = int.Parse(size[0]), Height = int.Parse(size[1]) });
+					if (!a[1].StartsWith("image/"))
+					{
+						m.Attachments.Add(new Attachment { Aid = "1", Name = a[0], Type = a[1], Text = a[2].Replace("\\n", "\n") });
+					}
+					else
+					{
+						string[] size = a[2].Split('x');
+						m.Attachments.Add(new Attachment { Aid = "1", Name = a[0], Type = a[1], Width = int.Parse(size[0]), Height = int.Parse(size[1]) });
+					}
 				}
 				s_messages.Add(m);
 				s_nextId = Math.Max(s_nextId, int.Parse(m.Mid.Substring(1)));
@@ -552,6 +560,21 @@ namespace PortalServer
 				code[i] = letters[s_random.Next(letters.Length)];
 			}
 			return new string(code);
+		}
+
+		/// <summary>
+		/// The text of a message's document attachment (the inline browser's page of it, asked
+		/// with the message's and the attachment's ids), or null for no such document.
+		/// </summary>
+		public static string document(string mid, string aid)
+		{
+			lock (s_lock)
+			{
+				load();
+				Message m = find(mid);
+				Attachment a = m == null ? null : m.Attachments.Find(x => x.Aid == aid && x.Text != null);
+				return a == null ? null : a.Text;
+			}
 		}
 
 		/// <summary>

@@ -14,8 +14,8 @@ namespace PortalServer
 {
     public static class News2Service
     {
-        class Feed { public string Category, Source, Url, Title, Description; }
-        class Item { public string Feed, Id, Source, Title, Summary, Body; public long Time; }
+        class Feed { public string Category, Source, Url, Title, Description, Hint = "fullpost"; }
+        class Item { public string Feed, Id, Source, Title, Summary, Body, Link; public long Time; }
         class Topic { public string Title, Type, Data; public long Time; }
 
         static readonly object s_lock = new object();
@@ -35,8 +35,8 @@ namespace PortalServer
             if (s_feeds != null)
                 return;
             s_categories = records("news_categories.txt", 4);
-            s_feeds = records("news_feeds.txt", 5).Select(f => new Feed { Category = f[0], Source = f[1], Url = f[2], Title = f[3], Description = f[4] }).ToList();
-            s_items = records("news_items.txt", 7).Select(i => new Item { Feed = i[0], Id = i[1], Time = seconds(i[2]), Source = i[3], Title = i[4], Summary = i[5], Body = i[6] })
+            s_feeds = records("news_feeds.txt", 5).Select(f => new Feed { Category = f[0], Source = f[1], Url = f[2], Title = f[3], Description = f[4], Hint = f.Length > 5 ? f[5] : "fullpost" }).ToList();
+            s_items = records("news_items.txt", 7).Select(i => new Item { Feed = i[0], Id = i[1], Time = seconds(i[2]), Source = i[3], Title = i[4], Summary = i[5], Body = i[6], Link = i.Length > 7 ? i[7] : null })
                 .OrderByDescending(i => i.Time).ToList();
             s_userFeeds = new Dictionary<string, List<string>>();
             s_topics = new Dictionary<string, List<Topic>>();
@@ -228,7 +228,8 @@ namespace PortalServer
             long timestamp = all.Count == 0 ? now() : all.Max(i => i.Time);
             s.startTag(CodepageNews2.T_NEWS2_FEED);
             s.attribute(CodepageNews2.AN_NEWS2_TYPE, watchlist ? "watchlist/topics" : "news");
-            s.attribute(CodepageNews2.AN_NEWS2_HINT, "fullpost");
+            if (feed.Hint != "none")
+                s.attribute(CodepageNews2.AN_NEWS2_HINT, feed.Hint);
             s.stringTag(CodepageNews2.T_NEWS2_URL, feed.Url);
             s.stringTag(CodepageNews2.T_NEWS2_TITLE, feed.Title);
             if (feed.Description != null)
@@ -253,8 +254,10 @@ namespace PortalServer
             s.stringTag(CodepageNews2.T_NEWS2_TITLE, item.Title);
             s.stringTag(CodepageNews2.T_NEWS2_TIMESTAMP, item.Time.ToString());
             s.startTag(CodepageNews2.T_NEWS2_LINK);
-            s.attribute(CodepageNews2.AN_NEWS2_TYPE, topic ? item.Summary : "default");
-            s.text(topic ? item.Id : "http://news.portal.example/story/" + item.Id);
+            // an item's own link (type:data, e.g. content:<reference>) or its story's web page
+            string[] link = item.Link == null ? new[] { "default", "http://news.portal.example/story/" + item.Id } : item.Link.Split(new[] { ':' }, 2);
+            s.attribute(CodepageNews2.AN_NEWS2_TYPE, topic ? item.Summary : link[0]);
+            s.text(topic ? item.Id : link[1]);
             s.endTag();
             if (!topic)
             {
