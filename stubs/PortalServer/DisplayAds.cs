@@ -18,6 +18,9 @@ namespace PortalServer
 	{
 		private const string NEXT_FETCH_SECONDS = "3600";
 
+		/// <summary>The addresses submitted from the landing pages while the stand-in runs.</summary>
+		public static readonly List<string> Submitted = new List<string>();
+
 		[Api("displayads")]
 		public static byte[] displayads(ServiceCall call)
 		{
@@ -41,7 +44,12 @@ namespace PortalServer
 				}
 				else if (p.getName() == CodepageDisplayAds.T_DISPLAYADS_URL)
 				{
-					Console.WriteLine("PortalServer: ad submit " + p.nextText());
+					string url = p.nextText();
+					lock (Submitted)
+					{
+						Submitted.Add(url);
+					}
+					Console.WriteLine("PortalServer: ad submit " + url);
 				}
 			}
 			List<string[]> ads = Data.records("ads.txt");

@@ -115,7 +115,7 @@ namespace RallaLinNet.Tests
             return a;
         }
 
-        static Vector Reference(params string[] pairs)
+        internal static Vector Reference(params string[] pairs)
         {
             Vector v = new Vector();
             for (int i = 0; i < pairs.Length; i += 2)
@@ -152,12 +152,12 @@ namespace RallaLinNet.Tests
         }
 
         // The texts of a content page's elements (text elements: slot 6).
-        static string[] Texts(Vector page)
+        internal static string[] Texts(Vector page)
         {
             return All(page).Cast<object[]>().Where(e => ((javaNet.lang.Integer)e[0]).intValue() == 1).Select(e => (string)e[6]).ToArray();
         }
 
-        static Vector Links(Vector page)
+        internal static Vector Links(Vector page)
         {
             Vector links = new Vector();
             foreach (object[] e in All(page))

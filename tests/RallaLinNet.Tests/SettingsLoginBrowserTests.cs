@@ -11,7 +11,7 @@ using Xunit;
 
 namespace RallaLinNet.Tests
 {
-    // Sign-in, the inline browser, ads and the QA recorder, each through the client's own manager
+    // Sign-in, the inline browser and the QA recorder, each through the client's own manager
     // or panel against the server stand-in on a free port (the sign-in host through <host>/dgw/login).
     [Collection("RallaLin storage")]
     public class SettingsLoginBrowserTests : IDisposable
@@ -108,7 +108,7 @@ namespace RallaLinNet.Tests
         }
 
         // The panel the inline browser belongs to: it takes the browser's client calls.
-        class Panel : PanelController
+        internal class Panel : PanelController
         {
             public string call;
             public string[] args;
@@ -131,7 +131,7 @@ namespace RallaLinNet.Tests
 
         // The page at uri as the browser shows it (the manager keeps one component per address),
         // once its reply has arrived (the browser has its title).
-        static BrowserComponent Page(BrowserPanel browser, string uri)
+        internal static BrowserComponent Page(BrowserPanel browser, string uri)
         {
             for (int i = 0; i < 200 && browser.getTitle() == null; i++)
                 Thread.Sleep(50);
@@ -141,7 +141,7 @@ namespace RallaLinNet.Tests
             return page;
         }
 
-        static BrowserComponent Child(BrowserComponent page, string text)
+        internal static BrowserComponent Child(BrowserComponent page, string text)
         {
             for (BrowserComponent c = page.getFirstChild(); c != null; c = c.getNext())
                 if (text.Equals(c.getText()))
@@ -150,7 +150,7 @@ namespace RallaLinNet.Tests
         }
 
         // What the user selects on the page: the component's screen item.
-        static void Select(BrowserPanel browser, BrowserComponent c)
+        internal static void Select(BrowserPanel browser, BrowserComponent c)
         {
             var item = new FTIControl(c.getText(), null, 0, -1, FTIControl.ENABLE_SELECT);
             item.setActionId(1);
@@ -292,18 +292,6 @@ namespace RallaLinNet.Tests
             var mail = (MailPanel)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MailPanel));
             typeof(PanelController).GetField("m_currentState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(mail, 24);
             Assert.Equal(Str.t[Str.YAHOO_MAIL_ASK_FOR_CONFIRMATION_TITLE], mail.getTitle());
-        }
-
-        [Fact]
-        public void TheAdsServiceAnswersNoAdAndThePanelsShowNone()
-        {
-            AdManager ads = AdManager.getInstance();
-            Assert.Null(ads.getAdItem("rallalin-weather"));
-            Ticket batch = ads.getRequiredServiceRequests(true)[0];
-            WorkerThread.queueForegroundJob(batch);
-            Assert.Equal(Ticket.DONE, Wait(batch));
-            Assert.Contains("api displayads", s_portal.Log);
-            Assert.Null(ads.getAdItem("rallalin-weather"));
         }
     }
 }

@@ -1,0 +1,239 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using com.yahoo.go.app;
+using com.yahoo.go.app.protocol;
+using com.yahoo.go.browser.client;
+using com.yahoo.go.net;
+using com.yahoo.go.skinui;
+using com.yahoo.go.util;
+using javaNet.util;
+using PortalServer;
+using Xunit;
+using Browser = RallaLinNet.Tests.SettingsLoginBrowserTests;
+
+namespace RallaLinNet.Tests
+{
+    // Issue 48: what the stand-in's pages and data now hold for the client's jobs that never ran:
+    // the browser's check box, list and panel calls, a banner ad with its landing page, the news
+    // feeds' article hints and content links, a photo that takes no comments, a mail's document
+    // attachment, and a widget's form elements. Each through the client's manager (or browser,
+    // or widget engine) against the server stand-in on a free port.
+    [Collection("RallaLin storage")]
+    public class PagesAdsTests : IDisposable
+    {
+        static readonly string Dir = Path.Combine(Path.GetTempPath(), "rallalin-pagesads-" + Guid.NewGuid().ToString("N"));
+        static Portal s_portal;
+
+        public PagesAdsTests()
+        {
+            Environment.SetEnvironmentVariable("JAVAX_RMS_DIR", Dir);
+            StorageManager.setInitValues(100000, 3, 0, 4, 512 * 1024, false, false, false, false, false);
+            StorageManager.reset(true, true, false);
+            StorageManager.storeProtectedObject_NE(StorageManager.IMEI_KEY, "350000000000048");
+            if (Str.t == null)
+            {
+                Str.t = new string[2000];
+                for (int i = 0; i < Str.t.Length; i++)
+                    Str.t[i] = "s" + i;
+            }
+            if (s_portal == null)
+            {
+                s_portal = Portal.start(0);
+                YHttp.initialize();
+                if (RallaLin.s_rallalin == null)
+                    new RallaLin();
+                WorkerThread.initializeWorkers();
+                RallaLin.s_navContent = new NavContentArea();
+                SplashScreen.s_screenWidth = 240;
+                SplashScreen.s_screenHeight = 294;
+                DialogBox.initializeCommands();
+            }
+            YHttp.setRallaLinHost("127.0.0.1:" + s_portal.Port);
+            // the first server call and the Panel configuration (the search's content pages, which
+            // an ad's landing page is)
+            Ticket first = Ticket.getTicket(1975);
+            first.flags &= ~Ticket.LEGACY_PROCESS;
+            first.manager = RallaLin.s_rallalin.checkCreateAppCfgMgr(true);
+            first.jobID = AppCfgMgr.JOB_ID_FIRST_SERVER_CALL;
+            first.jobParams = new object[] { javaNet.lang.Boolean.TRUE };
+            WorkerThread.queueBackgroundJob(first);
+            Assert.Equal(Ticket.DONE, Wait(first));
+            Assert.Equal(Ticket.DONE, Wait(AppCfgMgr.fetchPanelConfigAndCommonStrings(1, null)));
+            SearchManager2.freeInstance();
+            WidgetManager.createInstance();
+        }
+
+        public void Dispose()
+        {
+            PhoneConstants.CallSeriallyWorkaround = false;
+            StorageManager.close();
+            if (Directory.Exists(Dir))
+                Directory.Delete(Dir, true);
+        }
+
+        // The managers hand their results to the UI thread: without a display loop, the program's
+        // own way for phones whose callSerially fails runs them here (as SearchWidgetsTests does).
+        static int Wait(Ticket ticket)
+        {
+            PhoneConstants.CallSeriallyWorkaround = true;
+            for (int i = 0; i < 200 && ticket.resultStatus == -1; i++)
+            {
+                RallaLin.doCallSerially();
+                Thread.Sleep(50);
+            }
+            return ticket.resultStatus;
+        }
+
+        // A job the way a panel queues it: one page, its tickets sent together.
+        static int Page(AbstractManager manager, Action<Ticket> job)
+        {
+            Ticket ticket = Ticket.getUserTicket(1);
+            AbstractManager.startPage(manager);
+            job(ticket);
+            AbstractManager.endPage();
+            return Wait(ticket);
+        }
+
+        static BrowserPanel OpenBrowser(Browser.Panel panel, string address)
+        {
+            panel.initBrowser();
+            BrowserPanel browser = panel.getBrowserPanel();
+            browser.loadComponent(address, false, true, null, true);
+            Browser.Page(browser, address);
+            return browser;
+        }
+
+        [Fact]
+        public void TheSignUpFormsCheckBoxAndTheHelpListsEntryAreSentAndDecideTheNextPage()
+        {
+            var panel = new Browser.Panel();
+            string address = "rallalin://YUser/SignUp3/Main?SI=1&HTKN=&CTX=";
+            BrowserPanel browser = OpenBrowser(panel, address);
+            BrowserComponent form = Browser.Page(browser, address);
+            Browser.Child(form, "ID").setValueText("Value", "box_ticker");
+            Browser.Child(form, "Password").setValueText("Value", "ticks4");
+            Browser.Child(form, "Send me the portal's news by mail").setValueBoolean("Checked", javaNet.lang.Boolean.TRUE);
+            Browser.Select(browser, Browser.Child(form, "Sign up"));
+            BrowserComponent done = Browser.Page(browser, "rallalin://YUser/SignUp3/Done");
+            Assert.Equal("The portal's news will come to you by mail.", done.getFirstChild().getNext().getText());
+            panel.closeBrowser();
+
+            // the help's list of topics: the entry picked is sent, its topic's page comes back
+            browser = OpenBrowser(panel, "rallalin://help/3/Main");
+            BrowserComponent list = Browser.Child(Browser.Page(browser, "rallalin://help/3/Main"), "Help topics");
+            var entry = list.getDataList().getNext();
+            Assert.Equal("Mail help", entry.getText());
+            var item = new FTIControl(entry.getText(), null, 0, -1, FTIControl.ENABLE_SELECT);
+            item.setActionId(2);
+            item.setAttribute(new object[] { list, entry });
+            browser.componentAction(null, item);
+            Browser.Page(browser, "rallalin://help/3/Main?TOPIC=1");
+            Assert.Equal("Mail help", browser.getTitle());
+            panel.closeBrowser();
+        }
+
+        [Fact]
+        public void AMailsDocumentOpensAsABrowserPageWhoseLinksCallThePanel()
+        {
+            MailManager mail = MailManager.getInstance();
+            mail.freeResources(0);
+            Assert.Equal(0, Page(mail, t => mail.initialize(t)));
+            object[] message = null;
+            Assert.Equal(0, Page(mail, t => message = mail.getEmail(t, "m3", mail.m_inboxId, 3000, false)));
+            message = message ?? mail.getEmail(Ticket.getUserTicket(1), "m3", mail.m_inboxId, 3000, false);
+            var attachment = (object[])((Vector)message[13]).elementAt(0);
+            Assert.Equal("application/pdf", attachment[2]);
+
+            // MailPanel's action 27: the browser asked for the message's attachment by its ids
+            var panel = new Browser.Panel();
+            string address = "rallalin://b?TYPE=MA&URL=" + BrowserPanel.encodeURIParam((string)attachment[3]) + "&TC=A&YZ=" + attachment[4]
+                + "&TITLE=" + BrowserPanel.encodeURIParam((string)attachment[1]);
+            BrowserPanel browser = OpenBrowser(panel, address);
+            BrowserComponent page = Browser.Page(browser, address);
+            Assert.Equal("booking-4711.pdf", browser.getTitle());
+            Assert.StartsWith("Booking 4711\nFlight TD 208", page.getFirstChild().getText());
+            Browser.Select(browser, Browser.Child(page, "Back to the carousel"));
+            Assert.Equal("CSL", panel.call);
+            Browser.Select(browser, Browser.Child(page, "New search"));
+            Assert.Equal("NNS", panel.call);
+            panel.closeBrowser();
+        }
+
+        [Fact]
+        public void ABannerAdComesWithItsLandingPageAndTheAddressTypedThereIsSent()
+        {
+            // a fresh manager over the emptied store
+            typeof(AdManager).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            AdManager ads = AdManager.getInstance();
+            Assert.Null(ads.getAdItem("rallalin-weather"));
+            Ticket batch = ads.getRequiredServiceRequests(true)[0];
+            WorkerThread.queueForegroundJob(batch);
+            Assert.Equal(Ticket.DONE, Wait(batch));
+
+            Component banner = ads.getAdItem("rallalin-weather");
+            Assert.True(((IconControl)banner).isAdvertisement());
+            var ad = (object[])banner.m_UserData;
+            Assert.Equal("http://harbourcafe.example/", ad[AdManager.INDEX_AD_DIRECT_URL]);
+            Assert.Equal(ResolutionSkinData.Display_Width.ToString(), ad[AdManager.INDEX_AD_IMAGE_XDIM].ToString());
+            Assert.Equal("40", ad[AdManager.INDEX_AD_IMAGE_YDIM].ToString());
+            Assert.Null(ads.getAnimLoadingText(ad));   // the click opens the landing page (no animation)
+            Vector landing = ads.getLandingPageContent((javaNet.lang.Integer)ad[AdManager.INDEX_AD_LANDING_PAGE_ID]);
+            Assert.Equal("Harbour Cafe", SearchWidgetsTests.Texts(landing)[0]);
+            Vector links = SearchWidgetsTests.Links(landing);
+            Assert.Equal(3, links.size());
+            Vector email = (Vector)((object[])links.elementAt(2))[6];
+            Assert.Equal("email", SearchManager2.getValueForKey("x_type", email));
+
+            // what SearchPanel2.actionCaptureUserText queues for the address typed on the page
+            ads.queueUrlForSubmission(SearchManager2.getValueForKey("x_submit_url_prefix", email) + YHttp.urlEncode("sam@mail.example"), ad);
+            Ticket submit = ads.getRequiredServiceRequests(true)[2];
+            WorkerThread.queueForegroundJob(submit);
+            Assert.Equal(Ticket.DONE, Wait(submit));
+            Assert.Contains("http://ads.portal.example/submit?ad=a1&email=sam%40mail.example", DisplayAds.Submitted);
+        }
+
+        [Fact]
+        public void NewsFeedsHintHowTheirArticlesOpenAndAHeadlineLinksToALandingPage()
+        {
+            NewsManager2 news = NewsManager2.getInstance(true);
+            news.freeResources(0);
+            Assert.Equal(0, Page(news, t => news.getOverview(t, "news", false)));
+            object[] user = (object[])news.getOverview(null, "news", false)[NewsManager2.IDX_CENTER_DATA_USER_CATEGORY];
+            object[][] feeds = ((object[])user[NewsManager2.IDX_CATEGORY_ITEMS]).Cast<object[]>().ToArray();
+            object[] world = feeds.First(f => "World".Equals(f[NewsManager2.IDX_FEED_TITLE]));
+            object[] tech = feeds.First(f => "Technology".Equals(f[NewsManager2.IDX_FEED_TITLE]));
+            // World: a summary and "Read full article"; Top Stories the full post
+            Assert.Equal(NewsManager2.ARTICLE_VIEW_TYPE_SUMMARY_ONLY, news.getFeedArticleViewType(world));
+            Assert.Equal(NewsManager2.ARTICLE_VIEW_TYPE_FULL_POST, news.getFeedArticleViewType(feeds[0]));
+
+            // Technology's newest headline links to a search landing page (NewsPanel2 action 11)
+            var headline = (object[])((object[])tech[NewsManager2.IDX_FEED_ITEMS])[0];
+            var link = (object[])headline[NewsManager2.IDX_HEADLINE_LINK];
+            Assert.Equal("content", link[0]);
+            SearchManager2 search = SearchManager2.getInstance(true);
+            Vector reference = SearchWidgetsTests.Reference("x_reference", (string)link[1]);
+            Assert.Equal(0, Page(search, t => search.getContent(t, "", "", reference, null, true, true)));
+            Vector page = search.getContent(Ticket.getTicket(1), "", "", reference, null, true, true);
+            Assert.Equal("Find nearby", SearchWidgetsTests.Texts(page)[0]);
+
+            // Music has no hint: its headline opens the web page at once
+            Assert.Equal(0, Page(news, t => news.getOverview(t, "entertainment", false)));
+            user = (object[])news.getOverview(null, "entertainment", false)[NewsManager2.IDX_CENTER_DATA_USER_CATEGORY];
+            object[] music = ((object[])user[NewsManager2.IDX_CATEGORY_ITEMS]).Cast<object[]>().First(f => "Music".Equals(f[NewsManager2.IDX_FEED_TITLE]));
+            Assert.Equal(NewsManager2.ARTICLE_VIEW_TYPE_LINK_ONLY, news.getFeedArticleViewType(music));
+        }
+
+        [Fact]
+        public void APhotoWhoseOwnerAllowsNoCommentsSaysSo()
+        {
+            FlickrManager flickr = FlickrManager.getInstance();
+            flickr.initialize();
+            Assert.Equal(Ticket.DONE, Page(flickr, t => flickr.getPhotoDetails(t, "m201", "p2003", "m201", 40, 40, 65536, true, false)));
+            Assert.Equal(0, ((javaNet.lang.Integer)flickr.getCachedPhoto("m201", "p2003", true)[FlickrManager.IDX_PHOTO_CAN_COMMENT]).intValue());
+            Assert.Equal(Ticket.DONE, Page(flickr, t => flickr.getPhotoDetails(t, "m201", "p2002", "m201", 40, 40, 65536, true, false)));
+            Assert.Equal(1, ((javaNet.lang.Integer)flickr.getCachedPhoto("m201", "p2002", true)[FlickrManager.IDX_PHOTO_CAN_COMMENT]).intValue());
+        }
+    }
+}
