@@ -4,7 +4,10 @@
 //     WBXML document WidgetEngine stores and reads back; an unknown widget gets an error.
 //   /dgw/submit?url=...: the address a widget's page fetches its data from, answered as a WBXML
 //     document: http://dictionary.portal.example/words?page=n is the n-th page of three words of
-//     data/widgets-dictionary.txt. Other addresses are not known here (404).
+//     data/widgets-dictionary.txt; http://library.portal.example/books the books of
+//     data/widgets-library.txt, /reserve?book=&card=&pin= the answer to the City Library widget's
+//     form: the book reserved for the card's holder, or why not (card and PIN, book). Other
+//     addresses are not known here (404).
 // The tag numbers are the client's CodepageWidgets and CodepageAll; the documents are written with
 // the client's SimpleXMLNode.
 using System;
@@ -119,7 +122,47 @@ namespace PortalServer
 				}
 				return new Reply(200, dom(root));
 			}
+			if (uri.Host == "library.portal.example")
+			{
+				SimpleXMLNode root = library(uri.AbsolutePath, Request.parseQuery(uri.Query.TrimStart('?')));
+				return root == null ? new Reply(404, null) : new Reply(200, dom(root));
+			}
 			return new Reply(404, null);
+		}
+
+		/// <summary>The City Library's list of books, or its answer to a reservation.</summary>
+		private static SimpleXMLNode library(string path, Dictionary<string, string> form)
+		{
+			List<string[]> data = Data.records("widgets-library.txt");
+			if (path == "/books")
+			{
+				SimpleXMLNode books = new SimpleXMLNode(null, "books", null, SimpleXMLNode.TYPE_ELEMENT);
+				foreach (string[] r in data.FindAll(r => r[0] == "book"))
+				{
+					SimpleXMLNode book = new SimpleXMLNode(books, "book", null, SimpleXMLNode.TYPE_ELEMENT);
+					book.addChildWithText("id", r[1]);
+					book.addChildWithText("title", r[2]);
+					book.addChildWithText("author", r[3]);
+					book.addChildWithText("cover", "http://library.portal.example/covers/" + r[1] + ".png");
+				}
+				return books;
+			}
+			if (path != "/reserve")
+			{
+				return null;
+			}
+			string id, card, pin;
+			form.TryGetValue("book", out id);
+			form.TryGetValue("card", out card);
+			form.TryGetValue("pin", out pin);
+			string[] b = data.Find(r => r[0] == "book" && r[1] == id);
+			string[] holder = data.Find(r => r[0] == "card" && r[1] == card && r[2] == pin);
+			SimpleXMLNode answer = new SimpleXMLNode(null, "answer", null, SimpleXMLNode.TYPE_ELEMENT);
+			answer.addChildWithText("status", b != null && holder != null ? "ok" : "refused");
+			answer.addChildWithText("text", b == null ? "Please choose a book."
+				: holder == null ? "The card number or the PIN is wrong."
+				: "\"" + b[2] + "\" is reserved for " + holder[3] + ". Pick it up at the front desk within 7 days.");
+			return answer;
 		}
 
 		/// <summary>A tree in the WBXML form WidgetEngine reads (names in the string table).</summary>

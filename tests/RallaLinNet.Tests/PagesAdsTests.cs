@@ -5,6 +5,7 @@ using System.Threading;
 using com.yahoo.go.app;
 using com.yahoo.go.app.protocol;
 using com.yahoo.go.browser.client;
+using com.yahoo.go.j2me.wbxml;
 using com.yahoo.go.net;
 using com.yahoo.go.skinui;
 using com.yahoo.go.util;
@@ -234,6 +235,77 @@ namespace RallaLinNet.Tests
             Assert.Equal(0, ((javaNet.lang.Integer)flickr.getCachedPhoto("m201", "p2003", true)[FlickrManager.IDX_PHOTO_CAN_COMMENT]).intValue());
             Assert.Equal(Ticket.DONE, Page(flickr, t => flickr.getPhotoDetails(t, "m201", "p2002", "m201", 40, 40, 65536, true, false)));
             Assert.Equal(1, ((javaNet.lang.Integer)flickr.getCachedPhoto("m201", "p2002", true)[FlickrManager.IDX_PHOTO_CAN_COMMENT]).intValue());
+        }
+
+        // A job of the widget's engine, as its screen starts it.
+        static void Engine(WidgetEngine we, Action<Ticket> job)
+        {
+            Ticket ticket = Ticket.getTicket(1);
+            AbstractManager.startPage(we);
+            job(ticket);
+            AbstractManager.endPage();
+            Assert.Equal(0, Wait(ticket));
+        }
+
+        static Component[] Shown(WidgetEngine we, WidgetRenderer widget)
+        {
+            Layout l = we._renderPage(null, widget);
+            return Enumerable.Range(0, l.size()).Select(i => l.elementAt(i)).ToArray();
+        }
+
+        [Fact]
+        public void AWidgetsGalleryTabsAndFormReserveABookWithTheCardTyped()
+        {
+            // the carousel's widgets, as a start syncs and registers them (the widget gallery among them)
+            Ticket sync = Ticket.getTicket(31);
+            sync.flags &= ~Ticket.LEGACY_PROCESS;
+            sync.manager = YahooManager.getInstance(true);
+            sync.jobID = YahooManager.JOBID_WIDGET_SUBSCRIPTION_SYNC;
+            sync.jobParams = new object[] { javaNet.lang.Boolean.TRUE };
+            WorkerThread.queueBackgroundJob(sync);
+            Assert.Equal(YahooManager.YAHOO_MANAGER_OK, Wait(sync));
+            WidgetManager widgets = WidgetManager.getInstance();
+            widgets.registerWidgets(false);
+            WidgetEngine engine = ((WidgetRenderer)widgets.createWidgetInstance("Gallery")).getWidgetEngine();
+            engine.removeWidgetList();
+            Ticket list = Ticket.getTicket(1);
+            engine.getWidgetList(list, null, null);
+            Assert.Equal(0, Wait(list));
+            SimpleXMLNode package = engine.getWidgetList(null, null, null).getFirstChild().getFirstChild().getFirstChild();
+            while (package.getChildValueByName("id", 1) != "library")
+                package = package.m_next;
+            Ticket install = Ticket.getTicket(1);
+            engine.installPackage(install, package);
+            Assert.Equal(0, Wait(install));
+            var widget = (WidgetRenderer)widgets.createWidgetInstance("library");
+            Assert.NotNull(widget);
+            WidgetEngine we = widget.getWidgetEngine();
+            Engine(we, t => we.loadNewPage(t, we.getCurrentPage()));
+
+            // the first tab: the new books' covers; picking one takes it into the form's tab
+            ImageWidget covers = Shown(we, widget).OfType<ImageWidget>().Single();
+            var cover = (object[])covers.getAttribute(1);
+            Engine(we, t => we.performAction(t, (SimpleXMLNode)cover[4], WidgetEngine.DOMActivate, (object[])cover[1]));
+            Component[] form = Shown(we, widget);
+            Assert.Empty(form.OfType<ImageWidget>());
+            DropDownControl2[] fields = form.OfType<DropDownControl2>().ToArray();
+            Assert.Equal("Tomatoes on the Balcony", fields[0].getCurrentSelectedItem().getText());
+
+            // the card and PIN typed, Reserve: the library's answer shows on the form
+            var read = typeof(WidgetRenderer).GetMethod("readDataFromComponents", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Func<string, string, string> reserve = (card, pin) =>
+            {
+                Layout l = we._renderPage(null, widget);
+                DropDownControl2[] f = Enumerable.Range(0, l.size()).Select(i => l.elementAt(i)).OfType<DropDownControl2>().ToArray();
+                f[1].setText(card);
+                f[2].setText(pin);
+                read.Invoke(widget, new object[] { l });
+                var submit = (object[])Enumerable.Range(0, l.size()).Select(i => l.elementAt(i)).OfType<FTIControl>().First(c => c.getText() == "Reserve").getAttribute();
+                Engine(we, t => we.performAction(t, (SimpleXMLNode)submit[4], WidgetEngine.DOMActivate, (object[])submit[1]));
+                return Shown(we, widget).OfType<FTIControl>().Select(c => c.getText()).Last(text => text.Length > 0 && text != "Library web site");
+            };
+            Assert.Equal("\"Tomatoes on the Balcony\" is reserved for Sam Tester. Pick it up at the front desk within 7 days.", reserve("20471", "4711"));
+            Assert.Equal("The card number or the PIN is wrong.", reserve("20471", "1111"));
         }
     }
 }
