@@ -1016,6 +1016,9 @@ namespace com.yahoo.go.app
 			args[IDX_STATE_DATA_CATEGORY] = "";
 			args[IDX_STATE_DATA_SUBCATEGORY] = "";
 			args[IDX_STATE_DATA_EXTERNAL_CONTENT_PAGE_AD_DATA] = ad;
+			// From another panel the push is an external call to the item page, which takes
+			// {content, reference, category, subcategory, ad} (smExternalCallToItemPage).
+			if (!WIDGET_ID.Equals(smGetUSIPanelId(smGetUSI()))) args = new System.Object[]{lpcontent, null, "", "", ad};
 			
 			// Create state params and push the screen. 
 			System.Object[] usi = PanelController.smCreateUSI(WIDGET_ID, STATE_SHOW_ITEMPAGE, IDX_FIRST);
