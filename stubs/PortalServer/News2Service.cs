@@ -242,11 +242,11 @@ namespace PortalServer
             s.stringTag(CodepageNews2.T_NEWS2_EXPIRES, (timestamp + LIFETIME).ToString());
             s.stringTag(CodepageNews2.T_NEWS2_COUNT, items.Count.ToString());
             for (int i = 0; i < items.Count && i < count; i++)
-                writeItem(s, items[i], watchlist, articles, all);
+                writeItem(s, items[i], watchlist, articles, all, feed.Hint == "summary");
             s.endTag();
         }
 
-        static void writeItem(WbxmlSerializer s, Item item, bool topic, bool article, List<Item> all)
+        static void writeItem(WbxmlSerializer s, Item item, bool topic, bool article, List<Item> all, bool summary)
         {
             s.startTag(CodepageNews2.T_NEWS2_ITEM);
             s.attribute(CodepageNews2.AN_NEWS2_TYPE, topic ? "watchlist/item" : "news/article");
@@ -270,7 +270,8 @@ namespace PortalServer
             }
             if (article)
             {
-                s.stringTag(CodepageNews2.T_NEWS2_DESCRIPTION, "(" + item.Source + ") " + item.Body);
+                // a feed of summaries gives the summary; the full text is on the story's web page
+                s.stringTag(CodepageNews2.T_NEWS2_DESCRIPTION, "(" + item.Source + ") " + (summary ? item.Summary : item.Body));
                 int at = all.FindIndex(i => i.Id == item.Id);
                 if (at + 1 < all.Count)
                     writeNeighbor(s, CodepageNews2.T_NEWS2_NEXT, all[at + 1]);
