@@ -132,6 +132,10 @@ namespace RallaLinNet.Tests
             browser.componentAction(null, item);
             Browser.Page(browser, "rallalin://help/3/Main?TOPIC=1");
             Assert.Equal("Mail help", browser.getTitle());
+            int entries = 0;
+            for (var e = list.getDataList(); e != null; e = e.getNext())
+                entries++;
+            Assert.Equal(4, entries);   // the pick keeps the list whole for the next one
             panel.closeBrowser();
         }
 

@@ -380,7 +380,9 @@ namespace com.yahoo.go.browser.client {
 				if (item.getActionId() == ACTION_LIST_ENTRY) {
 					object[] entry = (object[])item.getAttribute();
 					BrowserComponent list = (BrowserComponent)entry[0];
-					list.setSelectedValue((DataItem)entry[1]);
+					// a copy: the selection's own list would cut the entries after it off the list's
+					DataItem picked = (DataItem)entry[1];
+					list.setSelectedValue(new DataItem(picked.getName(), picked.getText()));
 					doAction(list);
 					return true;
 				}
