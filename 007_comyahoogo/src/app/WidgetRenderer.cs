@@ -1049,16 +1049,18 @@ namespace com.yahoo.go.app
 						ftiSelected = ftiFirstOne;
 					}
 				}
-				DropDownControl2 select1 = new DropDownControl2(frameLabel, item);
-				// The item whose value is the bound one, an itemset's items too, is the selection
-				// (read back as the value when the form is sent).
+				// The item whose value is the bound one, an itemset's items too, is the selection:
+				// the header shows it (as a pick does) and the form sends its value.
+				int selectedIx = - 1;
 				for (int ix = 0; item != null && currSelV != null && ix < item.Length; ix++)
 				{
 					if (item[ix] is FTIControl && currSelV.Equals(((Object[]) item[ix].getAttribute())[2]))
 					{
-						select1.setCurrentSelectedItem(item[ix]);
+						selectedIx = ix;
 					}
 				}
+				DropDownControl2 select1 = new DropDownControl2(selectedIx >= 0 ? (FTIControl) item[selectedIx] : frameLabel, item);
+				select1.setCurrentSelectedIndex(selectedIx);
 				select1.m_frameFTI = frameLabel;
 				createControlHint(select1, l, n, ctx, (com.yahoo.go.j2me.wbxml.SimpleXMLNode) v, null);
 				select1.setCommandListener(this);
