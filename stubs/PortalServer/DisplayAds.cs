@@ -3,7 +3,8 @@
 // of no ads), to be asked again in an hour. An ad is its id, a transaction id made per device, its
 // image (a blank placeholder at util, as wide as the screen the request names and as high as the
 // data says), its address and its landing page (a title, a text and the links to the ad's web page,
-// a phone call and an e-mail the user types, in the search service's content elements). Reports
+// a phone call and an e-mail address or phone number the user types, in the search service's
+// content elements). Reports
 // are taken and answered empty; a submitted address (the landing page's e-mail) is written to the
 // console and answered empty.
 using System;
@@ -105,9 +106,13 @@ namespace PortalServer
 			text(s, -1, a[6]);
 			link(s, C.AV_SEARCH2_URL, a[4], "link_url", a[4]);
 			link(s, C.AV_SEARCH2_PHONE, "Call " + a[7], "number", a[7]);
-			string[] mail = a[8].Split('|');
-			link(s, C.AV_SEARCH2_CAPTURE_USER_TEXT, mail[0], "x_dialog_label", mail[1], "x_type", "email",
-				"x_submit_url_prefix", "http://ads.portal.example/submit?ad=" + a[0] + "&email=", "x_success_message", mail[2]);
+			foreach (string capture in a[8].Split(';'))
+			{
+				// type|label|dialog label|success message: the text the user types is sent
+				string[] c = capture.Split('|');
+				link(s, C.AV_SEARCH2_CAPTURE_USER_TEXT, c[1], "x_dialog_label", c[2], "x_type", c[0],
+					"x_submit_url_prefix", "http://ads.portal.example/submit?ad=" + a[0] + "&" + c[0].ToLower() + "=", "x_success_message", c[3]);
+			}
 			s.endTag();
 			s.endTag();
 		}

@@ -187,7 +187,7 @@ namespace RallaLinNet.Tests
             Vector landing = ads.getLandingPageContent((javaNet.lang.Integer)ad[AdManager.INDEX_AD_LANDING_PAGE_ID]);
             Assert.Equal("Harbour Cafe", SearchWidgetsTests.Texts(landing)[0]);
             Vector links = SearchWidgetsTests.Links(landing);
-            Assert.Equal(3, links.size());
+            Assert.Equal(4, links.size());   // web page, call, e-mail, SMS
             Vector email = (Vector)((object[])links.elementAt(2))[6];
             Assert.Equal("email", SearchManager2.getValueForKey("x_type", email));
 
