@@ -132,13 +132,19 @@ namespace PortalServer
 		{
 			s.startTag(C.T_SEARCH2_LINK);
 			s.attribute(C.AN_SEARCH2_ACTION, action);
-			for (int i = -2; i + 1 < parameters.Length; i += 2)
+			key(s, "label", label);
+			for (int i = 0; i + 1 < parameters.Length; i += 2)
 			{
-				s.startTag(C.T_SEARCH2_KEY);
-				s.attribute(C.AN_SEARCH2_NAME, i < 0 ? "label" : parameters[i]);
-				s.text(i < 0 ? label : parameters[i + 1]);
-				s.endTag();
+				key(s, parameters[i], parameters[i + 1]);
 			}
+			s.endTag();
+		}
+
+		private static void key(WbxmlSerializer s, string name, string value)
+		{
+			s.startTag(C.T_SEARCH2_KEY);
+			s.attribute(C.AN_SEARCH2_NAME, name);
+			s.text(value);
 			s.endTag();
 		}
 	}
