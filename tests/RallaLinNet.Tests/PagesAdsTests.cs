@@ -69,9 +69,7 @@ namespace RallaLinNet.Tests
         public void Dispose()
         {
             PhoneConstants.CallSeriallyWorkaround = false;
-            StorageManager.close();
-            if (Directory.Exists(Dir))
-                Directory.Delete(Dir, true);
+            Stores.CloseAndDelete(Dir);
         }
 
         // The managers hand their results to the UI thread: without a display loop, the program's
