@@ -1,7 +1,8 @@
 // Stand-in for the lost server of 007_comyahoogo: the util service (IconManager). The client asks
 // for image sets, each with a width, a height and its images by URL (yicon://name, http://...);
 // the answer has each image asked, under the request's ids, at the set's size: a photo of the photo
-// service as its picture, the rest as a blank placeholder (the art of the lost server is missing).
+// service or one sent in the messenger as its picture, the rest as a blank placeholder (the art of
+// the lost server is missing).
 using System;
 using com.yahoo.go.app.protocol;
 using com.yahoo.go.j2me.wbxml;
@@ -36,7 +37,7 @@ namespace PortalServer
 						s.attribute(CodepageUtil.AN_UTIL_ID, p.findAttributeValueString(CodepageUtil.AN_UTIL_ID));
 						// (a captcha of the mail service shows its code, a photo the photo service holds its picture)
 						string url = p.findAttributeValueString(CodepageUtil.AN_UTIL_URL);
-						s.bytes(MailService.captchaImage(url, w, h) ?? FlickrService.thumbnail(url, w, h) ?? Images.blank(w, h));
+						s.bytes(MailService.captchaImage(url, w, h) ?? FlickrService.thumbnail(url, w, h) ?? MessageService.photo(url, w, h) ?? Images.blank(w, h));
 						s.endTag();
 					}
 					else if (type == WbxmlParser.END_TAG && p.getName() == CodepageUtil.T_UTIL_IMAGESET)

@@ -2122,8 +2122,8 @@ namespace com.yahoo.go.app
 					}
 					
 					sb.append(FF).append("S:1").append(FF).append(FF).append("I:2").append(FF).append(FF).append("M").append(FF).append(sender).append(FF).append("m").append(FF).append(FF).append("S0").append(FF).append("\n");
-					sb.append(FF).append("S:1").append(FF).append(FF).append("I:1").append(FF).append(" ").append(Str.t[1122]).append(FF).append("SO").append(FF).append("\n");
-					sb.append(FF).append("S:1").append(FF).append(urlCall).append(FF).append("SO").append(FF);
+					sb.append(FF).append("S:1").append(FF).append(FF).append("I:1").append(FF).append(" ").append(Str.t[1122]).append(FF).append("S0").append(FF).append("\n");
+					sb.append(FF).append("S:1").append(FF).append(urlCall).append(FF).append("S0").append(FF);
 					break;
 				}
 			case 10:
