@@ -1,7 +1,8 @@
 // Stand-in for the lost server of 007_comyahoogo: the device accounts of /dgw/fr (YahooManager).
 // No sign-in service is rebuilt. /dgw/fr/assocygo gives a device an anonymous account: Y and T
 // cookies, token and crumb made from its device id; /dgw/fr/getsessioninfo tells the session of a
-// device (no portal ID for an anonymous one, nothing verified).
+// device (no portal ID for an anonymous one; the phone number verified for it, Login.cs; recent
+// activity once it has asked for its session before).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -14,6 +15,7 @@ namespace PortalServer
 		public class Account
 		{
 			public string Y, T, Token, Crumb, YId;
+			public int Sessions;
 		}
 
 		private static Dictionary<string, Account> s_accounts = new Dictionary<string, Account>();
@@ -32,6 +34,27 @@ namespace PortalServer
 				}
 				return a;
 			}
+		}
+
+		/// <summary>
+		/// The portal ID a call is signed in with: the one its Y cookie names (l=, as the sign-in
+		/// stand-in gives it), else the one its device signed in with here; null for none.
+		/// </summary>
+		public static string portalId(ServiceCall call)
+		{
+			string cookies;
+			if (!call.Meta.TryGetValue(com.yahoo.go.net.YHttp.META_TYPE_COOKIE, out cookies))
+			{
+				cookies = call.Request.header("X-Cookie");
+			}
+			foreach (string part in (cookies ?? "").Split(';', '&'))
+			{
+				if (part.Trim().StartsWith("l="))
+				{
+					return part.Trim().Substring(2);
+				}
+			}
+			return of(call.DeviceId).YId;
 		}
 
 		/// <summary>Letters and digits made from the text (the same text gives the same code).</summary>
@@ -61,7 +84,13 @@ namespace PortalServer
 		public static Reply getsessioninfo(Request request)
 		{
 			Account a = of(request.DeviceId);
-			return Reply.text("200\n" + (a.YId != null ? "yid=" + a.YId + "\n" : "") + "msisdn_assoc_hidden=0\nrecent_activity=0\nverified_msisdn=0\n");
+			string verified;
+			lock (Login.s_msisdn)
+			{
+				verified = Login.s_msisdn.ContainsKey(request.DeviceId ?? "") ? "1" : "0";
+			}
+			int sessions = System.Threading.Interlocked.Increment(ref a.Sessions);
+			return Reply.text("200\n" + (a.YId != null ? "yid=" + a.YId + "\n" : "") + "msisdn_assoc_hidden=" + verified + "\nrecent_activity=" + (sessions > 1 ? 1 : 0) + "\nverified_msisdn=" + verified + "\n");
 		}
 	}
 }

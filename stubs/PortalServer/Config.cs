@@ -1,7 +1,9 @@
 // Stand-in for the lost server of 007_comyahoogo: the configuration services of AppCfgMgr.
 //   initdata: the first server call gets the device parameters (007_comyahoogo/res/DeviceParams.dat),
 //     the resolution data for the screen size the request names (data/resolution.txt), the skin
-//     data (data/skin.txt) and the skin's images (data/skinicons.txt), behind the software part (no update; the detect id made from the device
+//     data (data/skin.txt) and the skin's images (data/skinicons.txt), behind the software part (an
+//     update offer when data/version.txt names a version after the client's, whose Update address
+//     here downloads nothing; the detect id made from the device
 //     id; one reference per configuration list: SkinData, SkinDataIcons, DeviceParam, Common, Panel,
 //     each named after its data files' content). Later initdata calls get the software part only.
 //   config: the lists the request names by apptype: the skin's images again (SkinDataIcons: blank
@@ -42,7 +44,9 @@ namespace PortalServer
 		public static byte[] initdata(ServiceCall call)
 		{
 			Dictionary<string, string> q = call.contentQuery();
-			byte[] software = softwarePart(call.DeviceId);
+			string version;
+			call.Meta.TryGetValue(com.yahoo.go.net.YHttp.META_TYPE_VERSION, out version);
+			byte[] software = softwarePart(call.DeviceId, version, call.Request.header("Host") ?? call.Request.Host);
 			MemoryStream reply = new MemoryStream();
 			reply.WriteByte((byte) (software.Length >> 8));
 			reply.WriteByte((byte) software.Length);
@@ -187,11 +191,33 @@ namespace PortalServer
 			return new int[] { 240, 320 };
 		}
 
-		private static byte[] softwarePart(string deviceId)
+		/// <summary>
+		/// The software part: an update offer when data/version.txt names a newer version than the
+		/// client's (its name, description, the address of its download here, and whether it is
+		/// required or the client's version is disabled), the detect id and the lists' references.
+		/// </summary>
+		private static byte[] softwarePart(string deviceId, string clientVersion, string host)
 		{
+			string[] offer = Data.records("version.txt").Find(r => newer(r[0], clientVersion));
 			return Wbxml.document(s =>
 			{
 				s.startTag(AppCfgMgr.T_SOFTMGR_GETINITIALDATA_RESPONSE);
+				if (offer != null)
+				{
+					s.stringTag(tag("T_SOFTMGR_PRODUCTVERSION"), offer[0]);
+					s.stringTag(tag("T_SOFTMGR_HUMANNAME"), offer[1]);
+					s.stringTag(tag("T_SOFTMGR_HUMANDESCRIPTION"), offer[2]);
+					s.stringTag(tag("T_SOFTMGR_URL"), "http://" + host + "/dgw/update?version=" + offer[0]);
+					if (offer.Length > 3 && offer[3] == "required")
+					{
+						s.stringTag(tag("T_SOFTMGR_MANDATORYUPDATE"), offer[3]);
+					}
+					else if (offer.Length > 3 && offer[3] == "disabled")
+					{
+						s.startTag(tag("T_SOFTMGR_SECURITYDISABLED"));
+						s.endTag();
+					}
+				}
 				s.stringTag(AppCfgMgr.T_SOFTMGR_ID, "dt" + hash(deviceId ?? ""));
 				for (int i = 0; i < LISTS.Length; i++)
 				{
@@ -202,6 +228,14 @@ namespace PortalServer
 				}
 				s.endTag();
 			});
+		}
+
+		/// <summary>Whether the version (e.g. "3.013": MIDlet-Version and the patch's two digits) is after the client's.</summary>
+		private static bool newer(string version, string clientVersion)
+		{
+			decimal a, b;
+			return decimal.TryParse(version, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out a)
+				&& decimal.TryParse(clientVersion, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out b) && a > b;
 		}
 
 		/// <summary>The list's name and the revision of its data files' content, e.g. "J2MECommon.123".</summary>

@@ -5,8 +5,10 @@
 //     most commented and marked, the user's favourites, a search by words or tags), a photo's
 //     details and comments, the sets, the contacts, the activity on the user's photos and on the
 //     photos the user commented, the user's account (a client that sends cookies is signed in as
-//     the first member). Its commands (favourite, comment, remove a comment, add an uploaded photo,
-//     delete photos) change that data while the stand-in runs. Images are blank placeholders of
+//     the first member when its portal ID is the one that member names or it has none; another
+//     portal ID has no member until its sign-up, where a name taken is a usage error). Its commands
+//     (favourite, comment, remove a comment, add an uploaded photo, delete photos, the sign-up)
+//     change that data while the stand-in runs. Images are blank placeholders of
 //     the data's sizes; an uploaded photo keeps its bytes.
 //   /dgw/filestore/<device>/<upload id>: the uploads, in pieces ("Content-Range: bytes a-b/total",
 //     b = a + the piece's length); "headersonly" asks how much has arrived (x-content-length); the
@@ -150,7 +152,7 @@ namespace PortalServer
 						}
 						try
 						{
-							answer(s, q, query, signedIn, host);
+							answer(s, q, query, signedIn, host, Accounts.portalId(call));
 						}
 						catch (Failure f)
 						{
@@ -176,8 +178,8 @@ namespace PortalServer
 			}
 		}
 
-		/// <summary>Writes the answer of one query.</summary>
-		private static void answer(WbxmlSerializer s, WbxmlNode q, int type, bool signedIn, string host)
+		/// <summary>Writes the answer of one query; account is the portal ID the device is signed in with, if any.</summary>
+		private static void answer(WbxmlSerializer s, WbxmlNode q, int type, bool signedIn, string host, string account)
 		{
 			WbxmlNode resolution = q.child(F.T_FLICKR_RESOLUTION);
 			int w = resolution == null ? 0 : resolution.number(F.T_FLICKR_X, 0);
@@ -271,23 +273,29 @@ namespace PortalServer
 					s.startTag(F.T_FLICKR_LIST);
 					if (name != null)
 					{
-						// a free name is offered as it is, a taken one with numbers after it
+						// a free name is offered as it is; two free names with numbers after it are the
+						// suggestions (the client shows them when the name it signs up with is taken)
 						s.attribute(F.AN_FLICKR_TYPE, "suggestions");
 						bool taken = member(name) != null;
 						s.startTag(F.T_FLICKR_USERNAME);
 						s.attribute(F.AN_FLICKR_TYPE, "username");
 						s.text(taken ? "" : name);
 						s.endTag();
-						for (int i = 1; taken && i <= 2; i++)
+						for (int i = 1, n = 0; n < 2; i++)
 						{
-							s.stringTag(F.T_FLICKR_USERNAME, name + i);
+							if (member(name + i) == null)
+							{
+								s.stringTag(F.T_FLICKR_USERNAME, name + i);
+								n++;
+							}
 						}
 					}
-					else if (signedIn)
+					else if (signedIn && accountMember(account) != null)
 					{
+						// the account's member: none for an account without one (the client offers the sign-up)
 						s.startTag(F.T_FLICKR_CONTACT);
-						s.attribute(F.AN_FLICKR_CID, me().Id);
-						s.stringTag(F.T_FLICKR_USERNAME, me().Name);
+						s.attribute(F.AN_FLICKR_CID, accountMember(account).Id);
+						s.stringTag(F.T_FLICKR_USERNAME, accountMember(account).Name);
 						s.endTag();
 					}
 					s.endTag();
@@ -299,7 +307,20 @@ namespace PortalServer
 				case F.AV_FLICKR_COMMANDS:
 					foreach (WbxmlNode command in q.child(F.T_FLICKR_COMMANDS).all(F.T_FLICKR_COMMAND))
 					{
-						run(command);
+						if (command.token(F.AN_FLICKR_TYPE) != F.AV_FLICKR_ACCOUNT_ENABLED)
+						{
+							run(command);
+							continue;
+						}
+						// the sign-up: the account's member under the name asked, unless that name is taken
+						string wanted = command.text(F.T_FLICKR_USERNAME);
+						if (string.IsNullOrEmpty(wanted) || member(wanted) != null)
+						{
+							throw new Failure("The name " + wanted + " is taken", true);
+						}
+						Member added = new Member { Id = "m" + (300 + s_next++), Name = wanted, RealName = account ?? wanted, Friend = "0", Family = "0" };
+						s_members.Add(added);
+						s_signedUp[account ?? ""] = added.Id;
 					}
 					return;
 				default:
@@ -308,6 +329,28 @@ namespace PortalServer
 		}
 
 		private const string FlickrMe = com.yahoo.go.app.FlickrManager.DYNAMIC_ALBUM_PHOTOSTREAM_ID;
+
+		// the members made by a sign-up, by account
+		private static Dictionary<string, string> s_signedUp = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+		/// <summary>
+		/// The member of an account: the one its sign-up made, or the one the data names for it; a
+		/// device signed in with no portal ID is the data's first member (the device's user).
+		/// </summary>
+		private static Member accountMember(string account)
+		{
+			string id;
+			if (account == null)
+			{
+				return me();
+			}
+			if (s_signedUp.TryGetValue(account, out id))
+			{
+				return member(id);
+			}
+			string[] named = Data.records("photos_members.txt").Find(r => r.Length > 5 && r[5].Equals(account, StringComparison.OrdinalIgnoreCase));
+			return named == null ? null : member(named[0]);
+		}
 
 		/// <summary>Seconds of an interval such as "1h", "8h", "7d", "30d"; none or another: 30 days.</summary>
 		private static long interval(string text)

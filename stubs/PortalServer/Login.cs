@@ -30,7 +30,7 @@ namespace PortalServer
 
 		private static readonly Dictionary<string, string[]> s_registered = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
 		private static readonly HashSet<string> s_challenges = new HashSet<string>();
-		private static readonly Dictionary<string, string> s_msisdn = new Dictionary<string, string>();
+		internal static readonly Dictionary<string, string> s_msisdn = new Dictionary<string, string>();
 		private static readonly Random s_random = new Random();
 
 		/// <summary>The account of that name: { name, password, flags }, or null.</summary>

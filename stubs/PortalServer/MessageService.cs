@@ -227,7 +227,7 @@ namespace PortalServer
 
 			List<Note> deliver = new List<Note>();
 			bool loggedOut = false;
-			string me = Accounts.of(call.DeviceId).YId ?? call.DeviceId;
+			string me = Accounts.portalId(call) ?? call.DeviceId;
 			string uploaded = null;
 			User u;
 			lock (s_users)

@@ -1,7 +1,10 @@
 // Stand-in for the lost server of 007_comyahoogo: device provisioning (/dgw/provision, YHttp). No
 // provisioning service is rebuilt: a device is told the push server's name (or, when it asks for
-// an address, this machine's) and a configuration id made from its device id; no service is
-// disabled and no device is moved to another host.
+// an address, this machine's) and a configuration id made from its device id; the services that
+// data/disabled_services.txt lists for the account the device is signed in with are disabled (none
+// by default); no device is moved to another host.
+using System;
+
 namespace PortalServer
 {
 	public static class Provision
@@ -11,7 +14,9 @@ namespace PortalServer
 		{
 			string udp = request.param("udpserver") == "ip" ? "127.0.0.1" : "push.portal.example";
 			string configId = "cfg" + Accounts.of(request.DeviceId).Crumb;
-			return Reply.text("<config><udpserver>" + udp + "</udpserver><config_id>" + configId + "</config_id></config>\n");
+			string account = Accounts.of(request.DeviceId).YId;
+			string[] disabled = Data.records("disabled_services.txt").Find(r => r[0].Equals(account, StringComparison.OrdinalIgnoreCase) && r.Length > 1);
+			return Reply.text("<config><udpserver>" + udp + "</udpserver><config_id>" + configId + "</config_id>" + (disabled != null ? "<disabled>" + disabled[1] + "</disabled>" : "") + "</config>\n");
 		}
 	}
 }
