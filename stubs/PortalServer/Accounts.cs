@@ -38,7 +38,7 @@ namespace PortalServer
 
 		/// <summary>
 		/// The portal ID a call is signed in with: the one its Y cookie names (l=, as the sign-in
-		/// stand-in gives it), else the one its device signed in with here; null for none.
+		/// stand-in gives it); null for none.
 		/// </summary>
 		public static string portalId(ServiceCall call)
 		{
@@ -54,7 +54,7 @@ namespace PortalServer
 					return part.Trim().Substring(2);
 				}
 			}
-			return of(call.DeviceId).YId;
+			return null;
 		}
 
 		/// <summary>Letters and digits made from the text (the same text gives the same code).</summary>

@@ -54,7 +54,7 @@ namespace RallaLinNet.Tests
 
         // The managers hand their results to the UI thread; there is no display loop here, so the
         // program's own way for phones whose callSerially fails is used (as StartPathTests does).
-        static int Wait(Ticket ticket)
+        internal static int Wait(Ticket ticket)
         {
             for (int i = 0; i < 200 && ticket.resultStatus == -1; i++)
             {
@@ -208,7 +208,7 @@ namespace RallaLinNet.Tests
         /// A screen with the program's commands and the skin, from the first server call
         /// (initdata) as a start gets it.
         /// </summary>
-        static void OnScreen()
+        internal static void OnScreen()
         {
             if (RallaLin.s_rallalin == null)
                 new RallaLin();
