@@ -276,14 +276,13 @@ namespace PortalServer
 						// a free name is offered as it is; two free names with numbers after it are the
 						// suggestions (the client shows them when the name it signs up with is taken)
 						s.attribute(F.AN_FLICKR_TYPE, "suggestions");
-						bool taken = member(name) != null;
 						s.startTag(F.T_FLICKR_USERNAME);
 						s.attribute(F.AN_FLICKR_TYPE, "username");
-						s.text(taken ? "" : name);
+						s.text(taken(name) ? "" : name);
 						s.endTag();
 						for (int i = 1, n = 0; n < 2; i++)
 						{
-							if (member(name + i) == null)
+							if (!taken(name + i))
 							{
 								s.stringTag(F.T_FLICKR_USERNAME, name + i);
 								n++;
@@ -314,13 +313,11 @@ namespace PortalServer
 						}
 						// the sign-up: the account's member under the name asked, unless that name is taken
 						string wanted = command.text(F.T_FLICKR_USERNAME);
-						if (string.IsNullOrEmpty(wanted) || member(wanted) != null)
+						if (string.IsNullOrEmpty(wanted) || taken(wanted))
 						{
 							throw new Failure("The name " + wanted + " is taken", true);
 						}
-						Member added = new Member { Id = "m" + (300 + s_next++), Name = wanted, RealName = account ?? wanted, Friend = "0", Family = "0" };
-						s_members.Add(added);
-						s_signedUp[account ?? ""] = added.Id;
+						s_signedUp[account ?? ""] = new Member { Id = "m" + (300 + s_next++), Name = wanted, RealName = account ?? wanted, Friend = "0", Family = "0" };
 					}
 					return;
 				default:
@@ -330,8 +327,14 @@ namespace PortalServer
 
 		private const string FlickrMe = com.yahoo.go.app.FlickrManager.DYNAMIC_ALBUM_PHOTOSTREAM_ID;
 
-		// the members made by a sign-up, by account
-		private static Dictionary<string, string> s_signedUp = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+		// the members made by a sign-up, by account (no one's contacts)
+		private static Dictionary<string, Member> s_signedUp = new Dictionary<string, Member>(StringComparer.OrdinalIgnoreCase);
+
+		/// <summary>Whether a member has that name, or a sign-up took it.</summary>
+		private static bool taken(string name)
+		{
+			return member(name) != null || new List<Member>(s_signedUp.Values).Exists(m => m.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
+		}
 
 		/// <summary>
 		/// The member of an account: the one its sign-up made, or the one the data names for it; a
@@ -339,14 +342,14 @@ namespace PortalServer
 		/// </summary>
 		private static Member accountMember(string account)
 		{
-			string id;
+			Member signedUp;
 			if (account == null)
 			{
 				return me();
 			}
-			if (s_signedUp.TryGetValue(account, out id))
+			if (s_signedUp.TryGetValue(account, out signedUp))
 			{
-				return member(id);
+				return signedUp;
 			}
 			string[] named = Data.records("photos_members.txt").Find(r => r.Length > 5 && r[5].Equals(account, StringComparison.OrdinalIgnoreCase));
 			return named == null ? null : member(named[0]);

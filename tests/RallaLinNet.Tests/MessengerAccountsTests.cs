@@ -156,6 +156,183 @@ namespace RallaLinNet.Tests
             Messenger(MessengerManager.STATUS_OFFLINE);
         }
 
+        [Fact]
+        public void APhotoOfferedToAnotherAccountIsAcceptedUploadedAndArrives()
+        {
+            MessengerOnScreen();
+            var messenger = MessengerManager.getInstance();
+            Directory.CreateDirectory(Dir);
+            string file = Path.Combine(Dir, "sunset.jpg");
+            using (var picture = new System.Drawing.Bitmap(64, 48))
+                picture.Save(file, System.Drawing.Imaging.ImageFormat.Jpeg);
+            long size = new FileInfo(file).Length;
+
+            // the sending screen, as the picker leaves it: the recipient and the picked photo
+            // (its thumbnail, signature, size and file); its first paint offers the photo
+            SignIn("tom.field", "north-wind7");
+            Messenger(MessengerManager.STATUS_AVAILABLE);
+            var sending = new object[] { UID.fromYID("rita_rallalin"), new object[] { null, "sunset.jpg", new javaNet.lang.Long(size), file }, null, null, null };
+            PanelController.smPushState(PanelController.smCreateUSI(MessengerPanel.WIDGET_ID, MessengerPanel.STATE_UPLOADING_IMAGE, 0), 0, sending, 0);
+            var offer = Ticket.getUserTicket(MessengerPanel.TICKET_SEND_IMAGE_REQUEST);
+            AbstractManager.startPage(messenger);
+            messenger.sendConversationImageRequest(offer, (int)size, "sunset.jpg", "rita_rallalin");
+            AbstractManager.endPage();
+            Assert.Equal(Ticket.DONE, Wait(offer));
+            Messenger(MessengerManager.STATUS_OFFLINE);
+
+            // the other account is offered the photo (its name and size) and accepts
+            SignIn("rita_rallalin", "sunny42");
+            Messenger(MessengerManager.STATUS_AVAILABLE);
+            Heartbeat(() => Notified("photo:tom.field") != null);
+            Assert.Contains("sunset.jpg", Text(Notified("photo:tom.field")));
+            string request = (string)((object[])Notified("photo:tom.field")[10])[1];
+            var answer = Ticket.getUserTicket(MessengerPanel.TICKET_RESPOND_IMAGE_REQUEST);
+            messenger.sendResponseToConversationImageRequest(answer, request, "tom.field", true);
+            Assert.Equal(Ticket.DONE, Wait(answer));
+            Messenger(MessengerManager.STATUS_OFFLINE);
+
+            // the sender's screen hears the answer, uploads the photo and tells the recipient
+            SignIn("tom.field", "north-wind7");
+            Messenger(MessengerManager.STATUS_AVAILABLE);
+            Heartbeat(() => sending[2] != null && ((javaNet.lang.Integer)sending[2]).intValue() == 90);
+            Messenger(MessengerManager.STATUS_OFFLINE);
+
+            // the recipient gets the photo in the conversation: its address, signature and name
+            SignIn("rita_rallalin", "sunny42");
+            Messenger(MessengerManager.STATUS_AVAILABLE);
+            Heartbeat(() => messenger.getConversationMessages("tom.field") != null);
+            var photo = (object[])messenger.getConversationMessages("tom.field").elementAt(0);
+            Assert.Equal(MessengerManager.TYPE_PHOTO, ((javaNet.lang.Integer)photo[4]).intValue());
+            var item = (string[])((Vector)photo[6]).elementAt(0);
+            Assert.Equal("sunset.jpg", item[2]);
+            Assert.StartsWith("http://", item[0]);
+            Messenger(MessengerManager.STATUS_OFFLINE);
+            PanelController.smFreeAllStates();
+        }
+
+        // a start of a client of that version (the meta an earlier start kept is gone): its first
+        // server call names it
+        static void Start(string version)
+        {
+            RallaLin.s_midlet_version = version;
+            StorageManager.deleteDataObject_NE("w.meta");
+            typeof(WorkerThread).GetField("s_meta", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            MessengerContactsTests.OnScreen();
+        }
+
+        [Fact]
+        public void ANewerVersionInTheDataBringsTheUpdateOfferTheClientsOwnNone()
+        {
+            string own = RallaLin.s_midlet_version;
+            var config = RallaLin.s_rallalin.checkCreateAppCfgMgr();
+            try
+            {
+                // the client's own version (midlet.ini: 3.0, patch 12) is the data's
+                Start("3.012");
+                Assert.False(config.isUpdateAvailable(true));
+                // an older client is offered the data's version, its address on the stand-in
+                Start("3.011");
+                Assert.True(config.isUpdateAvailable(true));
+                Assert.Equal("3.012", config.getUpdateVersion());
+                Assert.Equal("RallaLin 3.0", config.getUpdateName());
+                Assert.EndsWith(s_portal.Port + "/dgw/update?version=3.012", config.getUpdateURL());
+                Assert.False(config.isUpdateMandantory());
+            }
+            finally
+            {
+                config.dismissUpdate();
+                RallaLin.s_midlet_version = own;
+            }
+        }
+
+        [Fact]
+        public void AServiceTheDataDisablesForAnAccountIsNotAvailableToIt()
+        {
+            string data = Path.Combine(PortalServer.Data.Dir, "disabled_services.txt");
+            string kept = File.ReadAllText(data);
+            var mail = MailManager.getInstance();
+            try
+            {
+                File.AppendAllText(data, "tom.field\tmail\n");
+                // a sign-in provisions the device for the account
+                SignIn("rita_rallalin", "sunny42");
+                Assert.False(mail.m_serviceDisabled);
+                SignIn("tom.field", "north-wind7");
+                Assert.True(mail.m_serviceDisabled);
+                var ticket = Ticket.getUserTicket(1);
+                mail.initialize(ticket);
+                Assert.Equal(AbstractManager.TICKET_RC_SERVER_ERROR_SERVICE_DISABLED, Wait(ticket));
+            }
+            finally
+            {
+                File.WriteAllText(data, kept);
+                mail.disableService(false);
+            }
+        }
+
+        [Fact]
+        public void AnAccountWithoutPhotosSignsUpAndATakenNameGetsSuggestions()
+        {
+            var flickr = FlickrManager.getInstance();
+            flickr.initialize();
+            // signed out the account is unknown; signed in, it is asked for
+            YHttp.logout();
+            RallaLin.login(false, false);
+            flickr.getUserLoginStatus(Ticket.createOfflineTicket(), false);
+            SignIn("rita_rallalin", "sunny42");
+            var ticket = Photos(Ticket.getUserTicket(1));
+            flickr.getUserLoginStatus(ticket, true);
+            Assert.Equal(Ticket.DONE, Wait(ticket));
+            Assert.Equal(FlickrManager.USER_STATUS_LOGGED_IN_YAHOO, flickr.getUserLoginStatus(Ticket.createOfflineTicket(), false));
+
+            // a taken name: not offered, two free ones suggested; signing up with it is refused
+            ticket = Photos(Ticket.getUserTicket(1));
+            flickr.getUsernameSuggestions(ticket, "robin", true);
+            Assert.Equal(Ticket.DONE, Wait(ticket));
+            Assert.Equal(new[] { "", "robin1", "robin2" }, flickr.getUsernameSuggestions(Ticket.createOfflineTicket(), "robin", false));
+            ticket = Photos(Ticket.getUserTicket(1));
+            flickr.enableAccount(ticket, "robin", false);
+            Assert.Equal(AbstractManager.TICKET_RC_SERVER_ERROR_USAGE, Wait(ticket));
+
+            // a free one: the account has photos now, and the next account status says so
+            ticket = Photos(Ticket.getUserTicket(1));
+            flickr.enableAccount(ticket, "robin1", false);
+            Assert.Equal(Ticket.DONE, Wait(ticket));
+            ticket = Photos(Ticket.getUserTicket(1));
+            flickr.getUsernameSuggestions(ticket, "robin1", true);
+            Assert.Equal(Ticket.DONE, Wait(ticket));
+            Assert.Equal("", flickr.getUsernameSuggestions(Ticket.createOfflineTicket(), "robin1", false)[0]);
+            Assert.Equal(FlickrManager.USER_STATUS_LOGGED_IN_YAHOO_FLICKR, flickr.getUserLoginStatus(Ticket.createOfflineTicket(), false));
+        }
+
+        // the photo screens send their requests in the multi-service envelope
+        static Ticket Photos(Ticket ticket)
+        {
+            ticket.flags &= ~Ticket.LEGACY_PROCESS;
+            return ticket;
+        }
+
+        [Fact]
+        public void AVerifiedPhoneNumberStaysVerifiedThroughTheNextSessionInfo()
+        {
+            var yahoo = YahooManager.getInstance(true);
+            var ticket = Ticket.getUserTicket(1);
+            yahoo.verifyMSISDN(ticket, "+1 303 555 0147");
+            Assert.Equal(YahooManager.YAHOO_MANAGER_OK, Wait(ticket));
+            ticket = Ticket.getUserTicket(1);
+            yahoo.isVerifiedMSISDN(ticket);
+            Assert.Equal(YahooManager.YAHOO_MANAGER_OK, Wait(ticket));
+            Assert.True(YahooManager.isAccountVerified());
+
+            // the session info the start asks for keeps it
+            ticket = Ticket.getUserTicket(1);
+            ticket.manager = yahoo;
+            ticket.jobID = YahooManager.JOBID_SESSION_INFO_MANAGER;
+            WorkerThread.queueBackgroundJob(ticket);
+            Assert.Equal(YahooManager.YAHOO_MANAGER_OK, Wait(ticket));
+            Assert.True(YahooManager.isAccountVerified());
+        }
+
         static string Text(object[] notification)
         {
             return ((FTIControl)notification[4]).getText();
