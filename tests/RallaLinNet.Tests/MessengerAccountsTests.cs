@@ -18,7 +18,7 @@ namespace RallaLinNet.Tests
     // service, the photo sign-up and the session's verified phone number, each through the
     // client's own managers against the stand-in on a free port.
     [Collection("RallaLin storage")]
-    public class MessengerAccountsTests : IDisposable
+    public class MessengerAccountsTests : IDisposable, ITicketListener
     {
         static readonly string Dir = Path.Combine(Path.GetTempPath(), "rallalin-acc-" + Guid.NewGuid().ToString("N"));
         static readonly PortalServer.Portal s_portal = PortalServer.Portal.start(0);
@@ -61,6 +61,9 @@ namespace RallaLinNet.Tests
                 Directory.Delete(Dir, true);
         }
 
+        // (a ticket of this test's own: no panel hears its answer)
+        public void ticketReturned(Ticket ticket, int errorCode, string text) { }
+
         static int Wait(Ticket ticket)
         {
             return MessengerContactsTests.Wait(ticket);
@@ -100,10 +103,16 @@ namespace RallaLinNet.Tests
             Assert.True(done());
         }
 
+        // the notifications the program shows (kept in memory: a start has none)
+        static Vector Notifications()
+        {
+            return (Vector)typeof(NavContentArea).GetField("globalNotifications", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        }
+
         // the notification of that id the messenger shows (as its dialog lists them)
         static object[] Notified(string id)
         {
-            var all = (Vector)typeof(NavContentArea).GetField("globalNotifications", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            var all = Notifications();
             lock (all)
             {
                 for (int i = 0; i < all.size(); i++)
@@ -125,6 +134,7 @@ namespace RallaLinNet.Tests
             WorkerThread.queueBackgroundJob(widgets);
             Assert.Equal(Ticket.DONE, Wait(widgets));
             Assert.True(WidgetManager.getInstance().isWidgetSubscribed(MessengerPanel.WIDGET_ID));
+            Notifications().removeAllElements();
         }
 
         [Fact]
@@ -259,7 +269,7 @@ namespace RallaLinNet.Tests
                 Assert.False(mail.m_serviceDisabled);
                 SignIn("tom.field", "north-wind7");
                 Assert.True(mail.m_serviceDisabled);
-                var ticket = Ticket.getUserTicket(1);
+                var ticket = Ticket.getUserTicket(1, this);
                 mail.initialize(ticket);
                 Assert.Equal(AbstractManager.TICKET_RC_SERVER_ERROR_SERVICE_DISABLED, Wait(ticket));
             }
