@@ -1,17 +1,19 @@
 // Stand-in for the lost server of 007_comyahoogo: the messenger (api message, MessengerManager).
-// Each device, or the account it is signed in with, is one messenger user, kept in memory while the stand-in runs. Its buddies and their
+// Each device, or the portal ID it is signed in with (its Y cookie's), is one messenger user, kept
+// in memory while the stand-in runs. Its buddies and their
 // presence come from data/messenger_buddies.txt; who exists at all is the address book
-// (ContactsService.Book, the YID field) and the buddy list.
+// (ContactsService.Book, the YID field), the buddy list and the accounts.
 //   sign in, set presence: the user's own presence and custom text are kept; the answer carries the
 //     presence (and status text) of every buddy, which the client writes into its address book.
 //   get messages (the heartbeat): the messages waiting for the user, and the buddies' presence.
 //   send message: kept in the user's archive; a buddy who is not offline answers with the answer
-//     of its data line, %s being the text sent, and the answer waits for the next heartbeat. A
+//     of its data line, %s being the text sent, and the answer waits for the next heartbeat (a
+//     message to an account waits for that account's). A
 //     recipient who does not exist: a permanent error, code 3; signed out: the login tag (offline).
 //   buddy commands: add (an unknown id: error 3, a buddy already: error 10), block, accept, deny.
 //   delete archive: of one buddy or of all.
-//   photo offers and transfers: the recipient must exist (error 3). A signed-in account (a device
-//     signed in with a portal ID of data/login_accounts.txt is that account's user) gets the
+//   photo offers and transfers: the recipient must exist (error 3). An account of
+//     data/login_accounts.txt (the user of the clients signed in with it) gets the
 //     offer (photo name and size), the answer (accept or decline) and the transfer (the address of
 //     the uploaded photo) with its next heartbeat; a buddy of the data who is not offline and
 //     answers messages accepts an offer at once. An uploaded photo is kept under a signature of

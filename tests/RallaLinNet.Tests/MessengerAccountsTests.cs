@@ -92,7 +92,7 @@ namespace RallaLinNet.Tests
         }
 
         // the heartbeat, as its timer task asks for it; done when the condition holds
-        static void Heartbeat(Func<bool> done)
+        static void Heartbeat(Func<bool> done, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             typeof(MessengerManager).GetMethod("sendHeartbeat", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(MessengerManager.getInstance(), null);
             for (int i = 0; i < 200 && !done(); i++)
@@ -100,7 +100,7 @@ namespace RallaLinNet.Tests
                 RallaLin.doCallSerially();
                 Thread.Sleep(50);
             }
-            Assert.True(done());
+            Assert.True(done(), "the heartbeat of line " + line);
         }
 
         // the notifications the program shows (kept in memory: a start has none)
@@ -135,6 +135,9 @@ namespace RallaLinNet.Tests
             Assert.Equal(Ticket.DONE, Wait(widgets));
             Assert.True(WidgetManager.getInstance().isWidgetSubscribed(MessengerPanel.WIDGET_ID));
             Notifications().removeAllElements();
+            // the messenger's screen hears its manager's tickets, as when it was made (an earlier
+            // test's widget list may have destroyed it, which lets them go)
+            MessengerManager.getInstance().setTicketListener(MessengerPanel.getInstance());
         }
 
         [Fact]
@@ -178,9 +181,12 @@ namespace RallaLinNet.Tests
             long size = new FileInfo(file).Length;
 
             // the sending screen, as the picker leaves it: the recipient and the picked photo
-            // (its thumbnail, signature, size and file); its first paint offers the photo
+            // (its thumbnail, signature, size and file), over a start's screens; its first paint
+            // offers the photo
             SignIn("tom.field", "north-wind7");
             Messenger(MessengerManager.STATUS_AVAILABLE);
+            PanelController.smUnlockAll();
+            PanelController.smFreeAllStates();
             var sending = new object[] { UID.fromYID("rita_rallalin"), new object[] { null, "sunset.jpg", new javaNet.lang.Long(size), file }, null, null, null };
             PanelController.smPushState(PanelController.smCreateUSI(MessengerPanel.WIDGET_ID, MessengerPanel.STATE_UPLOADING_IMAGE, 0), 0, sending, 0);
             var offer = Ticket.getUserTicket(MessengerPanel.TICKET_SEND_IMAGE_REQUEST);
