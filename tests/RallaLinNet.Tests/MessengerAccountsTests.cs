@@ -55,9 +55,7 @@ namespace RallaLinNet.Tests
             YHttp.logout();
             YHttp.s_token = YHttp.s_last_token = null;
             RallaLin.login(false, false);
-            StorageManager.close();
-            if (Directory.Exists(Dir))
-                Directory.Delete(Dir, true);
+            Stores.CloseAndDelete(Dir);
         }
 
         // (a ticket of this test's own: no panel hears its answer)
