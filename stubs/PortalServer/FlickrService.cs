@@ -96,14 +96,17 @@ namespace PortalServer
 			}
 		}
 
+		// the member of the account whose call is answered (set under s_lock; none: the device's user)
+		private static Member s_me;
+
 		private static Member me()
 		{
-			return s_members[0];
+			return s_me ?? s_members[0];
 		}
 
 		private static Member member(string id)
 		{
-			return s_members.Find(m => m.Id == id || m.Name == id);
+			return s_members.Find(m => m.Id == id || m.Name == id) ?? new List<Member>(s_signedUp.Values).Find(m => m.Id == id || m.Name == id);
 		}
 
 		private static Photo photo(string id)
@@ -138,6 +141,8 @@ namespace PortalServer
 			lock (s_lock)
 			{
 				load();
+				string account = Accounts.portalId(call);
+				s_me = accountMember(account);
 				return Wbxml.document(s =>
 				{
 					s.startTag(CodepageAll.T_ALL_RESPONSE);
@@ -152,7 +157,7 @@ namespace PortalServer
 						}
 						try
 						{
-							answer(s, q, query, signedIn, host, Accounts.portalId(call));
+							answer(s, q, query, signedIn, host, account);
 						}
 						catch (Failure f)
 						{
@@ -223,7 +228,7 @@ namespace PortalServer
 					// contacts' photos of the interval; the filter names contacts left out ("a,b,")
 					List<string> left = new List<string>((q.text(F.T_FLICKR_FILTER) ?? "").Split(','));
 					page.Recent = since;
-					page.photos(s_photos.FindAll(p => p.Owner != me().Id && p.Uploaded >= since && !left.Contains(member(p.Owner).Name)));
+					page.photos(s_photos.FindAll(p => contact(p.Owner) && p.Uploaded >= since && !left.Contains(member(p.Owner).Name)));
 					return;
 				case F.AV_FLICKR_GET_RECENT_PHOTOS:
 					page.photos(s_photos.FindAll(p => p.Public));
@@ -330,6 +335,12 @@ namespace PortalServer
 		// the members made by a sign-up, by account (no one's contacts)
 		private static Dictionary<string, Member> s_signedUp = new Dictionary<string, Member>(StringComparer.OrdinalIgnoreCase);
 
+		/// <summary>Whether the member is a contact of the user: the data's other members are the first one's; a sign-up's member has none.</summary>
+		private static bool contact(string id)
+		{
+			return me() == s_members[0] && s_members.FindIndex(m => m.Id == id) > 0;
+		}
+
 		/// <summary>Whether a member has that name, or a sign-up took it.</summary>
 		private static bool taken(string name)
 		{
@@ -345,7 +356,7 @@ namespace PortalServer
 			Member signedUp;
 			if (account == null)
 			{
-				return me();
+				return s_members[0];
 			}
 			if (s_signedUp.TryGetValue(account, out signedUp))
 			{
@@ -545,7 +556,7 @@ namespace PortalServer
 
 		private static void contacts(WbxmlSerializer s, string asked)
 		{
-			List<Member> contacts = s_members.GetRange(1, s_members.Count - 1);
+			List<Member> contacts = s_members.FindAll(m => contact(m.Id));
 			StringBuilder state = new StringBuilder();
 			foreach (Member m in contacts)
 			{
