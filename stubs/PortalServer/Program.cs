@@ -163,7 +163,15 @@ namespace PortalServer
 		{
 			if (request.Path == "/dgw/ms")
 			{
-				return new Reply(200, answerEnvelope(request));
+				byte[] envelope = answerEnvelope(request);
+				if (envelope == null)
+				{
+					// a service disabled for the account (Provision.disabledServices)
+					Reply disabled = new Reply(200, null);
+					disabled.Headers["x-ystatus"] = com.yahoo.go.net.YHttp.XY_SERVICE_DISABLED.ToString();
+					return disabled;
+				}
+				return new Reply(200, envelope);
 			}
 			string apptype = request.param("apptype");
 			if (request.Path == "/dgw" && apptype != null)
@@ -199,7 +207,8 @@ namespace PortalServer
 		/// Reads the envelope as WorkerThread writes it (meta entries, one service per ticket with
 		/// its request as opaque content) and answers it as WorkerThread reads it: the envelope's
 		/// status, the meta entries the services set, one service per service asked with its index,
-		/// api, version, status and the reply as opaque content.
+		/// api, version, status and the reply as opaque content; null when it asks a service disabled
+		/// for the device's account.
 		/// </summary>
 		private byte[] answerEnvelope(Request request)
 		{
@@ -234,6 +243,11 @@ namespace PortalServer
 					}
 					calls.Add(call);
 				}
+			}
+
+			if (calls.Exists(c => Array.IndexOf((Provision.disabledServices(Accounts.portalId(c)) ?? "").Split(','), c.Api) != -1))
+			{
+				return null;
 			}
 
 			javaNet.io.ByteArrayOutputStream os = new javaNet.io.ByteArrayOutputStream();

@@ -275,6 +275,11 @@ namespace RallaLinNet.Tests
                 var ticket = Ticket.getUserTicket(1, this);
                 mail.initialize(ticket);
                 Assert.Equal(AbstractManager.TICKET_RC_SERVER_ERROR_SERVICE_DISABLED, Wait(ticket));
+                // a device whose provisioning did not say so asks: the answer's x-ystatus does
+                mail.disableService(false);
+                ticket = Ticket.getUserTicket(1, this);
+                mail.initialize(ticket);
+                Assert.Equal(AbstractManager.TICKET_RC_SERVER_ERROR_SERVICE_DISABLED, Wait(ticket));
             }
             finally
             {
