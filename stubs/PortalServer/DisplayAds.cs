@@ -102,49 +102,18 @@ namespace PortalServer
 			s.startTag(CodepageDisplayAds.T_DISPLAYADS_LANDINGPAGE);
 			s.attribute(CodepageDisplayAds.AN_DISPLAYADS_ID, lpid);
 			s.startTag(C.T_SEARCH2_CONTENT);
-			text(s, C.AV_SEARCH2_TITLE, a[5]);
-			text(s, -1, a[6]);
-			link(s, C.AV_SEARCH2_URL, a[4], "link_url", a[4]);
-			link(s, C.AV_SEARCH2_PHONE, "Call " + a[7], "number", a[7]);
+			Search2Service.text(s, C.AV_SEARCH2_TITLE, a[5]);
+			Search2Service.text(s, -1, a[6]);
+			Search2Service.link(s, C.AV_SEARCH2_URL, a[4], "link_url", a[4]);
+			Search2Service.link(s, C.AV_SEARCH2_PHONE, "Call " + a[7], "number", a[7]);
 			foreach (string capture in a[8].Split(';'))
 			{
 				// type|label|dialog label|success message: the text the user types is sent
 				string[] c = capture.Split('|');
-				link(s, C.AV_SEARCH2_CAPTURE_USER_TEXT, c[1], "x_dialog_label", c[2], "x_type", c[0],
+				Search2Service.link(s, C.AV_SEARCH2_CAPTURE_USER_TEXT, c[1], "x_dialog_label", c[2], "x_type", c[0],
 					"x_submit_url_prefix", "http://ads.portal.example/submit?ad=" + a[0] + "&" + c[0].ToLower() + "=", "x_success_message", c[3]);
 			}
 			s.endTag();
-			s.endTag();
-		}
-
-		private static void text(WbxmlSerializer s, int style, string value)
-		{
-			s.startTag(C.T_SEARCH2_TEXT);
-			if (style != -1)
-			{
-				s.attribute(C.AN_SEARCH2_TYPE, style);
-			}
-			s.text(value);
-			s.endTag();
-		}
-
-		private static void link(WbxmlSerializer s, int action, string label, params string[] parameters)
-		{
-			s.startTag(C.T_SEARCH2_LINK);
-			s.attribute(C.AN_SEARCH2_ACTION, action);
-			key(s, "label", label);
-			for (int i = 0; i + 1 < parameters.Length; i += 2)
-			{
-				key(s, parameters[i], parameters[i + 1]);
-			}
-			s.endTag();
-		}
-
-		private static void key(WbxmlSerializer s, string name, string value)
-		{
-			s.startTag(C.T_SEARCH2_KEY);
-			s.attribute(C.AN_SEARCH2_NAME, name);
-			s.text(value);
 			s.endTag();
 		}
 	}

@@ -856,7 +856,7 @@ namespace PortalServer
 
 		// ------------------------------------------------------------------ elements
 
-		private static void key(WbxmlSerializer s, string name, string value)
+		internal static void key(WbxmlSerializer s, string name, string value)
 		{
 			s.startTag(C.T_SEARCH2_KEY);
 			s.attribute(C.AN_SEARCH2_NAME, name);
@@ -865,7 +865,7 @@ namespace PortalServer
 		}
 
 		/// <summary>A text of the style given (-1: plain).</summary>
-		private static void text(WbxmlSerializer s, int style, string value)
+		internal static void text(WbxmlSerializer s, int style, string value)
 		{
 			s.startTag(C.T_SEARCH2_TEXT);
 			if (style != -1)
@@ -899,7 +899,7 @@ namespace PortalServer
 		}
 
 		/// <summary>A link of the action given, its label and its parameters (name, value, ...).</summary>
-		private static void link(WbxmlSerializer s, int action, string label, params string[] parameters)
+		internal static void link(WbxmlSerializer s, int action, string label, params string[] parameters)
 		{
 			s.startTag(C.T_SEARCH2_LINK);
 			s.attribute(C.AN_SEARCH2_ACTION, action);

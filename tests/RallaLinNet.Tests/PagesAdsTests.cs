@@ -52,17 +52,8 @@ namespace RallaLinNet.Tests
                 DialogBox.initializeCommands();
             }
             YHttp.setRallaLinHost("127.0.0.1:" + s_portal.Port);
-            // the first server call and the Panel configuration (the search's content pages, which
-            // an ad's landing page is)
-            Ticket first = Ticket.getTicket(1975);
-            first.flags &= ~Ticket.LEGACY_PROCESS;
-            first.manager = RallaLin.s_rallalin.checkCreateAppCfgMgr(true);
-            first.jobID = AppCfgMgr.JOB_ID_FIRST_SERVER_CALL;
-            first.jobParams = new object[] { javaNet.lang.Boolean.TRUE };
-            WorkerThread.queueBackgroundJob(first);
-            Assert.Equal(Ticket.DONE, Wait(first));
-            Assert.Equal(Ticket.DONE, Wait(AppCfgMgr.fetchPanelConfigAndCommonStrings(1, null)));
-            SearchManager2.freeInstance();
+            // (the search's content pages, which an ad's landing page is)
+            SearchWidgetsTests.FirstServerCall();
             WidgetManager.createInstance();
         }
 

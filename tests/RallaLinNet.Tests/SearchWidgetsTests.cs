@@ -45,7 +45,21 @@ namespace RallaLinNet.Tests
                 DialogBox.initializeCommands();
             }
             YHttp.setRallaLinHost("127.0.0.1:" + s_portal.Port);
-            // the first server call and the Panel configuration (the search panel's kinds of results)
+            FirstServerCall();
+            // the carousel's widgets: the device's subscriptions at the gallery service
+            WidgetManager.createInstance();
+            SyncSubscriptions();
+            WidgetManager.getInstance().registerWidgets(false);
+            // Layout loads its scroll-bar images once, from the store of the first screen built in
+            // the process: a screen an earlier test (or its late reply) built without a skin leaves
+            // them null. The screens here load them again from this store, which holds the skin.
+            typeof(Layout).GetField("s_staticInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+        }
+
+        // The first server call and the Panel configuration (the search panel's kinds of results,
+        // its content pages), as a start makes them.
+        internal static void FirstServerCall()
+        {
             Ticket first = Ticket.getTicket(1975);
             first.flags &= ~Ticket.LEGACY_PROCESS;
             first.manager = RallaLin.s_rallalin.checkCreateAppCfgMgr(true);
@@ -55,14 +69,6 @@ namespace RallaLinNet.Tests
             Assert.Equal(Ticket.DONE, Wait(first));
             Assert.Equal(Ticket.DONE, Wait(AppCfgMgr.fetchPanelConfigAndCommonStrings(1, null)));
             SearchManager2.freeInstance();
-            // the carousel's widgets: the device's subscriptions at the gallery service
-            WidgetManager.createInstance();
-            SyncSubscriptions();
-            WidgetManager.getInstance().registerWidgets(false);
-            // Layout loads its scroll-bar images once, from the store of the first screen built in
-            // the process: a screen an earlier test (or its late reply) built without a skin leaves
-            // them null. The screens here load them again from this store, which holds the skin.
-            typeof(Layout).GetField("s_staticInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
         }
 
         // The device's subscriptions at the gallery service, as a start syncs them.
