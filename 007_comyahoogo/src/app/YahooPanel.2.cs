@@ -647,8 +647,6 @@ namespace com.yahoo.go.app
 								return;
 							}
 							
-							RallaLin.s_rallalin.startApplication(true);
-							
 							if (m_loginDialog != null)
 							{
 								// The login dialog is popped only when it is on top, so a
@@ -659,6 +657,8 @@ namespace com.yahoo.go.app
 								}
 								m_loginDialog = null;
 							}
+							
+							RallaLin.s_rallalin.startApplication(true);
 
 							stopStartupLoadingScreen();
 							RallaLin.s_fullyStarted = true;
