@@ -275,6 +275,7 @@ namespace PortalServer
 					return;
 				case F.AV_FLICKR_FIND_USER:
 					string name = q.text(F.T_FLICKR_USERNAME);
+					Member mine = accountMember(account);
 					s.startTag(F.T_FLICKR_LIST);
 					if (name != null)
 					{
@@ -294,12 +295,12 @@ namespace PortalServer
 							}
 						}
 					}
-					else if (signedIn && accountMember(account) != null)
+					else if (signedIn && mine != null)
 					{
 						// the account's member: none for an account without one (the client offers the sign-up)
 						s.startTag(F.T_FLICKR_CONTACT);
-						s.attribute(F.AN_FLICKR_CID, accountMember(account).Id);
-						s.stringTag(F.T_FLICKR_USERNAME, accountMember(account).Name);
+						s.attribute(F.AN_FLICKR_CID, mine.Id);
+						s.stringTag(F.T_FLICKR_USERNAME, mine.Name);
 						s.endTag();
 					}
 					s.endTag();

@@ -219,7 +219,7 @@ namespace PortalServer
 						signature = p.findAttributeValueString(CodepageMessage.AN_MESSAGE_SIGNATURE);
 						size = p.findAttributeValueString(CodepageMessage.AN_MESSAGE_FILESIZE);
 						name = p.findAttributeValueString(CodepageMessage.AN_MESSAGE_FILENAME);
-						if (p.next() == 64)
+						if (p.next() == WbxmlParser.OPAQUE)
 						{
 							data = p.getBytes();
 						}

@@ -245,7 +245,9 @@ namespace PortalServer
 				}
 			}
 
-			if (calls.Exists(c => Array.IndexOf((Provision.disabledServices(Accounts.portalId(c)) ?? "").Split(','), c.Api) != -1))
+			// (the calls share the envelope's meta entries, so its cookie names one account)
+			string disabled = calls.Count == 0 ? null : Provision.disabledServices(Accounts.portalId(calls[0]));
+			if (disabled != null && calls.Exists(c => Array.IndexOf(disabled.Split(','), c.Api) != -1))
 			{
 				return null;
 			}

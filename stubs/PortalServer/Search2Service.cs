@@ -648,7 +648,7 @@ namespace PortalServer
 			s.stringTag(C.T_SEARCH2_TEXT, "Pages");
 			foreach (string p in paths)
 			{
-				option(s, titles[p], p == current, "usecrosspoint", "true", "id", widget, "path", p);
+				option(s, titles[p], p == current, widgetPath(widget, p));
 			}
 			s.endTag();
 			switcherRef(s, "pages", "header");
@@ -671,13 +671,13 @@ namespace PortalServer
 				}
 				else if (r[2] == "link")
 				{
-					link(s, C.AV_SEARCH2_GET_CONTENT, r[3], "usecrosspoint", "true", "id", widget, "path", r[4]);
+					link(s, C.AV_SEARCH2_GET_CONTENT, r[3], widgetPath(widget, r[4]));
 				}
 				else if (r[2] == "header")
 				{
 					s.startTag(C.T_SEARCH2_HEADER);
 					s.stringTag(C.T_SEARCH2_TEXT, r[3]);
-					link(s, C.AV_SEARCH2_GET_CONTENT, r[3], "usecrosspoint", "true", "id", widget, "path", r[4]);
+					link(s, C.AV_SEARCH2_GET_CONTENT, r[3], widgetPath(widget, r[4]));
 					s.endTag();
 				}
 				else if (r[2] == "columns")
@@ -709,7 +709,7 @@ namespace PortalServer
 					s.attribute(C.AN_SEARCH2_URL, r[4]);
 					s.endTag();
 					s.stringTag(C.T_SEARCH2_TEXT, r[3]);
-					link(s, C.AV_SEARCH2_GET_CONTENT, r[3], "usecrosspoint", "true", "id", widget, "path", r[5]);
+					link(s, C.AV_SEARCH2_GET_CONTENT, r[3], widgetPath(widget, r[5]));
 					s.endTag();
 				}
 				else if (r[2] == "form")
@@ -729,26 +729,32 @@ namespace PortalServer
 				s.stringTag(C.T_SEARCH2_TEXT, "Page " + (at + 1) + " of " + paths.Count);
 				if (at > 0)
 				{
-					link(s, C.AV_SEARCH2_GET_CONTENT, null, "usecrosspoint", "true", "id", widget, "path", paths[at - 1]);
+					link(s, C.AV_SEARCH2_GET_CONTENT, null, widgetPath(widget, paths[at - 1]));
 				}
 				if (at < paths.Count - 1)
 				{
-					link(s, C.AV_SEARCH2_GET_CONTENT, null, "usecrosspoint", "true", "id", widget, "path", paths[at + 1]);
+					link(s, C.AV_SEARCH2_GET_CONTENT, null, widgetPath(widget, paths[at + 1]));
 				}
 				s.endTag();
 			}
 			s.startTag(C.T_SEARCH2_OPTIONS);
 			foreach (string[] r in lines.FindAll(r => r[2] == "form"))
 			{
-				option(s, titles[r[1]], false, "usecrosspoint", "true", "id", widget, "path", r[1]);
+				option(s, titles[r[1]], false, widgetPath(widget, r[1]));
 			}
 			s.endTag();
 			s.startTag(C.T_SEARCH2_GOTO);
 			foreach (string p in paths)
 			{
-				option(s, titles[p], false, "usecrosspoint", "true", "id", widget, "path", p);
+				option(s, titles[p], false, widgetPath(widget, p));
 			}
 			s.endTag();
+		}
+
+		/// <summary>The reference of a YMDL widget's page: the link parameters that open it.</summary>
+		private static string[] widgetPath(string widget, string path)
+		{
+			return new string[] { "usecrosspoint", "true", "id", widget, "path", path };
 		}
 
 		/// <summary>
@@ -762,7 +768,7 @@ namespace PortalServer
 			form.TryGetValue(r[4], out asked);
 			s.startTag(C.T_SEARCH2_FORM);
 			s.attribute(C.AN_SEARCH2_ACTION, C.AV_SEARCH2_SUBMITFORM);
-			link(s, C.AV_SEARCH2_GET_CONTENT, null, "usecrosspoint", "true", "id", widget, "path", path);
+			link(s, C.AV_SEARCH2_GET_CONTENT, null, widgetPath(widget, path));
 			s.startTag(C.T_SEARCH2_FIELD);
 			s.attribute(C.AN_SEARCH2_TYPE, C.AV_SEARCH2_INPUT);
 			s.attribute(C.AN_SEARCH2_ID, r[4]);
@@ -791,7 +797,7 @@ namespace PortalServer
 			text(s, C.AV_SEARCH2_HEADING, pages.Count + " pages hold \"" + asked + "\"");
 			foreach (string p in pages)
 			{
-				link(s, C.AV_SEARCH2_GET_CONTENT, titles[p], "usecrosspoint", "true", "id", widget, "path", p);
+				link(s, C.AV_SEARCH2_GET_CONTENT, titles[p], widgetPath(widget, p));
 			}
 		}
 
