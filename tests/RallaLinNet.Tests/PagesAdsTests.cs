@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using com.yahoo.go.app;
 using com.yahoo.go.app.protocol;
 using com.yahoo.go.browser.client;
@@ -63,17 +62,9 @@ namespace RallaLinNet.Tests
             Stores.CloseAndDelete(Dir);
         }
 
-        // The managers hand their results to the UI thread: without a display loop, the program's
-        // own way for phones whose callSerially fails runs them here (as SearchWidgetsTests does).
         static int Wait(Ticket ticket)
         {
-            PhoneConstants.CallSeriallyWorkaround = true;
-            for (int i = 0; i < 200 && ticket.resultStatus == -1; i++)
-            {
-                RallaLin.doCallSerially();
-                Thread.Sleep(50);
-            }
-            return ticket.resultStatus;
+            return SearchWidgetsTests.Wait(ticket);
         }
 
         // A job the way a panel queues it: one page, its tickets sent together.
@@ -250,13 +241,7 @@ namespace RallaLinNet.Tests
         public void AWidgetsGalleryTabsAndFormReserveABookWithTheCardTyped()
         {
             // the carousel's widgets, as a start syncs and registers them (the widget gallery among them)
-            Ticket sync = Ticket.getTicket(31);
-            sync.flags &= ~Ticket.LEGACY_PROCESS;
-            sync.manager = YahooManager.getInstance(true);
-            sync.jobID = YahooManager.JOBID_WIDGET_SUBSCRIPTION_SYNC;
-            sync.jobParams = new object[] { javaNet.lang.Boolean.TRUE };
-            WorkerThread.queueBackgroundJob(sync);
-            Assert.Equal(YahooManager.YAHOO_MANAGER_OK, Wait(sync));
+            SearchWidgetsTests.SyncSubscriptions();
             WidgetManager widgets = WidgetManager.getInstance();
             widgets.registerWidgets(false);
             WidgetEngine engine = ((WidgetRenderer)widgets.createWidgetInstance("Gallery")).getWidgetEngine();

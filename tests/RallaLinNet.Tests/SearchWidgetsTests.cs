@@ -72,7 +72,7 @@ namespace RallaLinNet.Tests
         }
 
         // The device's subscriptions at the gallery service, as a start syncs them.
-        private static void SyncSubscriptions()
+        internal static void SyncSubscriptions()
         {
             Ticket sync = Ticket.getTicket(31);
             sync.flags &= ~Ticket.LEGACY_PROCESS;
