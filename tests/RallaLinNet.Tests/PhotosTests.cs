@@ -132,6 +132,20 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void DetailsOfAPhotoLeaveItsIdInTheGrid()
+        {
+            // issue 51: the details' record takes the photo's place in the grid, whose Return
+            // opens the photo by the id the record holds
+            string album = FlickrManager.DYNAMIC_ALBUM_CONTACT_PHOTOSTREAM_ID;
+            int i = Array.IndexOf((string[])Page(album, "m201")[0], "p2003");
+            Assert.Equal(Ticket.DONE, Run(t => m_flickr.getPhotoDetails(t, album, "p2003", "m201", 40, 40, 65536, false, false)));
+            object[] page = m_flickr.getPhotosFromAlbum(Ticket.getUserTicket(1), album, "m201", 1, 20, 40, 40, 65536, false, false, false);
+            var photo = (object[])((object[])page[1])[i];
+            Assert.Equal(FlickrManager.PHOTO_OBJECT_TYPE_FULL, ((javaNet.lang.Integer)photo[FlickrManager.IDX_PHOTO_TYPE]).intValue());
+            Assert.Equal("p2003", photo[FlickrManager.IDX_PHOTO_PID]);
+        }
+
+        [Fact]
         public void IconsAScreenAsksForDoNotCancelItsPage()
         {
             // a screen queues its page, then the icons it shows (NavContentArea asks for them

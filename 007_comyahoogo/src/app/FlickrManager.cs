@@ -5394,6 +5394,7 @@ namespace com.yahoo.go.app {
 							case 2600:
 								string favorite = serviceParser.findAttributeValueString(535);
 								photo[IDX_PHOTO_IS_FAVORITE] = new Integer(Integer.parseInt(favorite));
+								photo[IDX_PHOTO_PID] = serviceParser.findAttributeValueString(528);
 								break;
 							default:
 								break;
