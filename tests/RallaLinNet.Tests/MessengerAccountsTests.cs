@@ -223,6 +223,45 @@ namespace RallaLinNet.Tests
             PanelController.smFreeAllStates();
         }
 
+        [Fact]
+        public void AReceivedPhotoFullScreenIsLeftByAKeyForItsConversation()
+        {
+            MessengerOnScreen();
+            SignIn("rita_rallalin", "sunny42");
+            Messenger(MessengerManager.STATUS_AVAILABLE);
+            YahooABSync.getInstance().messengerInSync = true;   // (as its first open's sync leaves it)
+            var panel = MessengerPanel.getInstance();
+            PanelController._getStateHandlerRegistry().put(MessengerPanel.WIDGET_ID, new RallaLinWeakReference(panel));
+            try
+            {
+                // the conversation with tom.field, his photo opened full screen as its row opens it:
+                // no bars, the messenger's screen hears the keys
+                PanelController.smUnlockAll();
+                PanelController.smFreeAllStates();
+                MessengerPanel.pushInsideConversationState(0, UID.fromYID("tom.field"));
+                var conversation = PanelController.smGetUSI();
+                PanelController.smPushState(PanelController.smCreateUSI(MessengerPanel.WIDGET_ID, MessengerPanel.STATE_FULLSCREEN_PICTURE, 0), -1, new string[] { "http://127.0.0.1/sunset.jpg", "sunset", "sunset.jpg" });
+                Assert.Null(SkinManager.inst().getCommandBar());
+                Assert.Same(panel, SkinManager.inst().getKeyListener());
+
+                // a key (F1) leaves it: the conversation with the program's bars and keys
+                SkinManager.inst().keyPressed(SkinMenuBar.KEY_SOFT_1);
+                Assert.Equal(conversation, PanelController.smGetUSI());
+                Assert.Same(RallaLin.s_skinMenuBar, SkinManager.inst().getCommandBar());
+                Assert.Same(RallaLin.s_navContent, SkinManager.inst().getKeyListener());
+            }
+            finally
+            {
+                // (the screen leaves the conversation, and no key was pressed lately, for the
+                // next tests' answers)
+                PanelController.smUnregisterStateHandler(panel);
+                PanelController.smFreeAllStates();
+                typeof(PanelController).GetField("m_currentState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(panel, 0);
+                UITimerThread.s_lastActivity = 0;
+                Messenger(MessengerManager.STATUS_OFFLINE);
+            }
+        }
+
         // a start of a client of that version (the meta an earlier start kept is gone): its first
         // server call names it
         static void Start(string version)

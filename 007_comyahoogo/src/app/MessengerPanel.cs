@@ -1211,6 +1211,12 @@ namespace com.yahoo.go.app
 
 	public virtual bool onKeyPressEvent(int keyCode, int gameAction)
 	{
+		if (m_currentState == STATE_FULLSCREEN_PICTURE)
+		{
+			restoreCmdAndStatusBars();
+			PanelController.smPopState();
+			return true;
+		}
 		return false;
 	}
 
