@@ -211,6 +211,9 @@ namespace RallaLinNet.Tests
             if (RallaLin.s_rallalin == null)
                 new RallaLin();
             RallaLin.s_navContent = new com.yahoo.go.skinui.NavContentArea();
+            // (no key pressed lately: a first screen starts the UI timer as if one just was, and for
+            // 500 ms answers would wait on that timer, which no display loop runs here)
+            com.yahoo.go.skinui.UITimerThread.s_lastActivity = 0;
             typeof(RallaLin).GetMethod("initializeCommands", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
             var init = Ticket.getTicket(1975);
             init.flags &= ~Ticket.LEGACY_PROCESS;
