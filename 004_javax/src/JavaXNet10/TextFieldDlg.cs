@@ -63,6 +63,8 @@ namespace JavaXNet10
                         _okCommand = cmd;
                         break;
                 }
+                if( item.Enabled )
+                    item = item == this.menuItem1 ? this.menuItem2 : this.menuItem1;
                 item.Enabled = true;
                 item.Text = cmd.getLabel();
                 // The handler is chosen by position, not by soft key, so it always fires the
