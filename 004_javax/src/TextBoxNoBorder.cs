@@ -409,7 +409,12 @@ public class TextBoxNoBorder : Control
             case (0):
                 // The previous bitmap is disposed before it is replaced.
                 if (_imeIconImage != null)
+                {
+                    if (_imeIconPic.Image == _imeIconImage)
+                        _imeIconPic.Image = JavaXNet10.Properties.Resources.keyboardImage;
                     _imeIconImage.Dispose();
+                    _imeIconImage = null;
+                }
                 _imeString = CUSTOM_IME;
                 if (byteCount > 0)
                 {
