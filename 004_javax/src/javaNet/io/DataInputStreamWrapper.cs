@@ -29,14 +29,22 @@ namespace javaNet.io
 		}
 		public void readFully(byte[] b)
 		{
-			// A single Read may return fewer bytes than requested, and the count is discarded, so
-			// the buffer may be only partly filled.
-			_reader.Read(b,0,b.Length);
+			// Reads until the whole buffer is filled.
+			readFully(b,0,b.Length);
 		}
 
 		public void readFully(byte[] b,int off,int len)
 		{
-			_reader.Read(b,off,len);
+			int n = 0;
+			while (n < len)
+			{
+				int count = _reader.Read(b,off + n,len - n);
+				if (count <= 0)
+				{
+					throw new EndOfStreamException();
+				}
+				n += count;
+			}
 		}
 		public int readInt()
 		{
