@@ -76,7 +76,7 @@ namespace javaNet.lang
         {
             lock(_lock)
             {
-                _sb.Append(b);
+                _sb.Append(b ? "true" : "false");
             }
             return this;
         }
@@ -263,7 +263,7 @@ namespace javaNet.lang
         {
             lock(_lock)
             {
-                _sb.Insert(offset,b.ToString());
+                _sb.Insert(offset,b ? "true" : "false");
             }
 
             return  this;
