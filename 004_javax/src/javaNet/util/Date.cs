@@ -48,7 +48,7 @@ namespace javaNet.util
 
         public override int GetHashCode()
         {
-            return _date.GetHashCode();
+            return getTime().GetHashCode();
         }
 
         public override string ToString()
