@@ -74,37 +74,35 @@ namespace javaNet.util
 
         public override bool Equals(object obj)
         {
+            if (this == obj)
+            {
+                return true;
+            }
+
+            Vector objVector = obj as Vector;
+            if (objVector == null)
+            {
+                return false;
+            }
+
+            object[] other = objVector._arrayList.ToArray();
             lock (_arrayList.SyncRoot)
             {
-                if (this == obj)
-                {
-                    return true;
-                }
-
-                Vector objVector = obj as Vector;
-                if (objVector == null)
+                if (other.Length != size())
                 {
                     return false;
                 }
 
-                lock (objVector._arrayList.SyncRoot)
+                bool eq = true;
+                for (int i = 0; i < _arrayList.Count; i++)
                 {
-                    if (objVector.size() != size())
+                    if (!object.Equals(_arrayList[i], other[i]))
                     {
-                        return false;
+                        eq = false;
+                        break;
                     }
-
-                    bool eq = true;
-                    for (int i = 0; i < _arrayList.Count; i++)
-                    {
-                        if (!_arrayList[i].Equals(objVector.elementAt(i)))
-                        {
-                            eq = false;
-                            break;
-                        }
-                    }
-                    return eq;
                 }
+                return eq;
             }
         }
 
@@ -116,7 +114,16 @@ namespace javaNet.util
 
         public override int GetHashCode()
         {
-            return _arrayList.GetHashCode();
+            lock (_arrayList.SyncRoot)
+            {
+                int hash = 1;
+                for (int i = 0; i < _arrayList.Count; i++)
+                {
+                    object o = _arrayList[i];
+                    hash = unchecked(31 * hash + (o == null ? 0 : o.GetHashCode()));
+                }
+                return hash;
+            }
         }
 
         public int indexOf(object elem)
@@ -184,9 +191,9 @@ namespace javaNet.util
                 {
                     for (int i = index; i >= 0; i--)
                     {
-                        // Equals is called on the stored element, so a null entry met before a
-                        // match throws NullReferenceException.
-                        if (_arrayList[i].Equals(elem))
+                        // Equals is called on the searched value, which is not null here, so a
+                        // null entry is simply not a match.
+                        if (elem.Equals(_arrayList[i]))
                         {
                             retpos = i;
                             break;
