@@ -302,6 +302,12 @@ namespace javax.microedition.io
 				else
 					_webRequest.ContentLength = (long) int.Parse(value);
             }
+            else if (String.Compare(key, "User-Agent", true) == 0)
+                _webRequest.UserAgent = value;
+            else if (String.Compare(key, "Accept", true) == 0)
+                _webRequest.Accept = value;
+            else if (String.Compare(key, "Connection", true) == 0)
+                _webRequest.KeepAlive = String.Compare(value, "close", true) != 0;
             else
                 _webRequest.Headers[key] = value;
         }
@@ -334,8 +340,8 @@ namespace javax.microedition.io
         {
             _connect();
             if (bWasHTTPSWorkaround)
-                return _nativeHeaders[n];
-            return _webResponse.Headers[n];
+                return n < _nativeHeaders.Count ? _nativeHeaders[n] : null;
+            return n < _webResponse.Headers.Count ? _webResponse.Headers[n] : null;
         }
 
         public override String getHeaderFieldKey(int n)
