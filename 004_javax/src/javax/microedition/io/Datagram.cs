@@ -13,6 +13,7 @@ namespace javax.microedition.io
         public Datagram(int size)
         {
             _mData = new byte[size];
+            _mLength = size;
         }
 
         public string getAddress()
