@@ -33,7 +33,9 @@ namespace javax.microedition.io
 
         public override void send(Datagram dgram)
         {
-            _mUdpClient.Send(dgram.getData(), dgram.getLength(), _mRemoteEndpoint);
+            byte[] payload = new byte[dgram.getLength()];
+            Array.Copy(dgram.getData(), dgram.getOffset(), payload, 0, payload.Length);
+            _mUdpClient.Send(payload, payload.Length, _mRemoteEndpoint);
         }
 
         public override void receive(Datagram dgram)
