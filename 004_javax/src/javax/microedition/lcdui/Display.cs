@@ -330,6 +330,7 @@ namespace javax.microedition.lcdui
 			Metrics.DisplayHeight = Screen.PrimaryScreen.Bounds.Height;
 			Metrics.DisplayWidth = Screen.PrimaryScreen.Bounds.Width;
 			this.Width = Screen.PrimaryScreen.Bounds.Width;
+			base.Width = Screen.PrimaryScreen.Bounds.Width;
 			this.Height = Screen.PrimaryScreen.Bounds.Height;
 
 			// Canvas callbacks are held back until OnLoad has finished, so the MIDlet never gets
