@@ -65,6 +65,7 @@ namespace javax.microedition.lcdui
 
 		override public void Show()
 		{
+			_bCommandSelected = false;
 			_form = new System.Windows.Forms.Form();
 			// The items are laid out at the form's size: a new form on the device has the screen's
 			// work area at once, here only once it is shown.
