@@ -21,8 +21,8 @@ namespace javax.microedition.lcdui
 
         public string getString()
         {
-           // Reads from the dialog, so this throws if Show has not run yet.
-           return _textDlg.GetText();
+           // Reads from the dialog while it is open, otherwise from the stored text.
+           return _textDlg != null && _textDlg.Visible ? _textDlg.GetText() : _text;
         }
         public void setString(string text)
         {
