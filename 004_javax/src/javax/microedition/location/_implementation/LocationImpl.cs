@@ -22,7 +22,8 @@ namespace javax.microedition.location._implementation
 		{ //convert from native to j2me object
 
 			//altitude is taken above sea level
-			QualifiedCoordinates qualifiedCoordinates = new QualifiedCoordinates(position.Latitude, position.Longitude, position.SeaLevelAltitude, position.HorizontalDilutionOfPrecision, position.VerticalDilutionOfPrecision);
+			//accuracy in meters is not known, dilution of precision is unitless
+			QualifiedCoordinates qualifiedCoordinates = new QualifiedCoordinates(position.Latitude, position.Longitude, position.SeaLevelAltitude, float.NaN, float.NaN);
 			// Speed and heading are copied; the method is 0, there is no address, and the fix is
 			// marked valid.
 			return new LocationImpl(qualifiedCoordinates, position.Speed, position.Heading, 0, null, true);
