@@ -305,7 +305,7 @@ namespace javax.microedition.pim.implementation
 				{
 					case BINARY:		byte[] _binaryValue = (byte[])	value; break;
 					case BOOLEAN:		bool _booleanValue = (bool)		value; break;
-					case DATE:			string _dateValue= (string)	value; break;
+					case DATE:			long _dateValue= (long)	value; break;
 					case INT:			int _intValue = (int)			value; break;
 					case STRING:		string _stringValue = (string)	value; break;
 					case STRING_ARRAY:	string[] _stringArrayValue = (string[])	value; break;
