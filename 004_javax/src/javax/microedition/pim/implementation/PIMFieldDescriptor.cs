@@ -84,6 +84,7 @@ namespace javax.microedition.pim.implementation
 			this.dataType = dataType;
 			this._hasDefaultValue = hasDefaultValue;
 			this.defaultValue = defaultValue;
+			this.label = labelResource;
 			this.labelResources = labelResources;
 			this.attributes = attributes;
 			this.maxValues = maxValues;
@@ -97,6 +98,7 @@ namespace javax.microedition.pim.implementation
 			this.dataType = dataType;
 			_hasDefaultValue = hasDefaultValue;
 			this.defaultValue = defaultValue;
+			this.label = labelResource;
 			labelResources = null;
 			this.attributes = attributes;
 			this.maxValues = maxValues;
