@@ -55,8 +55,9 @@ namespace OtO
 				{			
 					// Unfocused containers are painted from their screenshots and clipped so that
 					// they leave the focused container's area alone.
-					UnfocusClipRegion.Exclude(FocusRectangle);
-					g.Clip = UnfocusClipRegion;				
+					Region clip = UnfocusClipRegion.Clone();
+					clip.Exclude(FocusRectangle);
+					g.Clip = clip;				
 					g.DrawImage(c.imgScreenShot, 0, 0);
 				}
 			return;
