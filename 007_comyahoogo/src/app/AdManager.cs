@@ -554,7 +554,8 @@ namespace com.yahoo.go.app
         }
 
         /// <summary>
-        /// The response stream is closed in finally on every path, and parse errors are swallowed.
+        /// The response stream is closed in finally, and parse errors are swallowed; a failed ad batch
+        /// still returns its ticket.
         /// </summary>
         public override void processServiceResponse(Ticket job, string version, InputStream response)
         {
@@ -572,7 +573,7 @@ namespace com.yahoo.go.app
                             break;
                         case METHOD_SUBMIT_URLS:
                             processGenericResponse(job, response);
-                            goto case METHOD_GET_ANIM_AD;
+                            break;
                         case METHOD_GET_ANIM_AD:
                             processAnimAdBinaryReponse(job, response);
                             break;
@@ -580,10 +581,14 @@ namespace com.yahoo.go.app
                 }
                 catch (Exception e)
                 {
+                    if (job.jobID == METHOD_GET_AD_BATCH_IF_NEEDED)
+                    {
+                        returnTicket(job, RESULT_ERROR_CONNECT, null);
+                    }
                 }
                 finally
                 {
-                    response.close();
+                    if (null != response) response.close();
                 }
             }
         }
