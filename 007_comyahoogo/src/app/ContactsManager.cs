@@ -468,8 +468,17 @@ namespace com.yahoo.go.app
 							}
 							else
 							{
-								// array holds 4 slots, so one contact can take the item's own
-								// e-mail plus 4 more.
+								// array starts with 4 slots and grows when a contact has more
+								// e-mails than it can hold.
+								if (num2 - 1 >= array.Length)
+								{
+									string[] bigger = new string[array.Length * 2];
+									for (int k = 0; k < array.Length; k++)
+									{
+										bigger[k] = array[k];
+									}
+									array = bigger;
+								}
 								array[num2 - 1] = text2;
 							}
 							num2++;
@@ -826,6 +835,9 @@ namespace com.yahoo.go.app
 		{
             if (ContactsManager.s_PhoneNumberMode != mode)
 			{
+				saveLRU();
+				m_cached_lru = null;
+				m_lruInitialized = false;
 				ContactsManager.s_PhoneNumberMode = mode;
 				m_cached_conacts = null;
 				m_haveAll = false;
