@@ -473,7 +473,7 @@ namespace com.yahoo.go.app
 					bubbleImageInBytes = IconManager.checkForCachedImageData("yicon://misc/upload", true, null, ResolutionSkinData.Width_LISQ, ResolutionSkinData.Height_LISQ, false);
 					pname = Str.t[ 1162 ];
 					persistState(currentStateData, null, price, pname, bubbleImageInBytes, TEMPLATE_B);
-				} else {
+				} else if (cacheObj.Length > 0) {
 					bubbleImageInBytes = getBubbleImage(cacheObj);
 					object[] obj = (object[]) cacheObj[0];
 					// If field 1 of the first photo is null, field 3 is used instead.
