@@ -95,7 +95,7 @@ namespace com.yahoo.go.app
 			else
 			{
 				// waiting is over. Check how the comments came in
-				if (comments.Length == 1)
+				if (comments.Length == 0)
 				{
 					// No comments, display message 
 					statusMsg = Str.t[962];
