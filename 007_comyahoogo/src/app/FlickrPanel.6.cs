@@ -233,7 +233,7 @@ public partial class FlickrPanel : PanelController, ILayoutListener, ITicketList
 			onDeletePhoto(false);
 		} else if (isCmd(cmd, CMD_FOR_EDITBUTTON) && (m_currentState == 4 || m_currentState == EXT_STATE_MY_PHOTOS)) {
 			smPushFlickrState(STATE_DELETE, -1, getCurrentStateData());
-		} else if (isCmd(cmd, 16) || isCmd(cmd, CMD_FOR_DESELECT) && m_currentState == STATE_DELETE) {
+		} else if ((isCmd(cmd, 16) || isCmd(cmd, CMD_FOR_DESELECT)) && m_currentState == STATE_DELETE) {
 			Layout gridLayout = (Layout)((SkinManager)disp).getContent().elementAt(0);		
 			onDeletePhotos(gridLayout);
 		} else if (isCmd(cmd, CMD_VIEW_OWNER_STREAM)) {
