@@ -275,7 +275,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 								}
                             }
                         }
-                        m_upload_items = new object[m_upload_num_selected_images];
+                        m_upload_items = new object[items.size()];
                         items.CopyTo(m_upload_items);
                     }
                 }
