@@ -385,11 +385,15 @@ public class IconManager : AbstractManager, ImageLoader, IThreadRunnable
 			if (foreground)
 			{
 				// Only the latest foreground icon job is kept. A still-queued earlier one is
-				// removed, since the new job carries its own full queue snapshot.
+				// removed, and its requests move into the new job.
 				Ticket prevFgJob = s_previousIconJob.get() as Ticket;
 				if (prevFgJob != null)
 				{
 					WorkerThread.removeJobFromQueue(prevFgJob);
+					if (prevFgJob.isCanceled())
+					{
+						mergeIconQueue(m_imageItemQueue, (Hashtable)prevFgJob.jobParams[0]);
+					}
 				}
 				s_previousIconJob = new RallaLinWeakReference(job);
 				WorkerThread.queueForegroundJob(job);
@@ -402,6 +406,28 @@ public class IconManager : AbstractManager, ImageLoader, IThreadRunnable
 			// The job keeps the old map. Requests made from now on go into a fresh map and do not
 			// change the one being serialized.
 			m_imageItemQueue = new Hashtable();
+		}
+	}
+
+	private static void mergeIconQueue(Hashtable target, Hashtable source)
+	{
+		Enumeration keys = source.keys();
+		while (keys.hasMoreElements())
+		{
+			object key = keys.nextElement();
+			Vector from = (Vector)source.get(key);
+			Vector to = (Vector)target.get(key);
+			if (to == null)
+			{
+				target.put(key, from);
+			}
+			else
+			{
+				for (int i = 0; i < from.size(); i++)
+				{
+					to.addElement(from.elementAt(i));
+				}
+			}
 		}
 	}
 
