@@ -2568,7 +2568,7 @@ namespace com.yahoo.go.app
 
             // Returns null without querying when the origin, or for routes the destination, has no
             // coordinates.
-            if(o_location[0] == null || ((string[])o_location[0]).Length < 2)
+            if(o_location == null || o_location[0] == null || ((string[])o_location[0]).Length < 2)
                 return null;
             
             if (isRoute) {
@@ -2933,9 +2933,11 @@ namespace com.yahoo.go.app
                 if (GPS_ONE_ON_CHANGE == notificationType) {
                     element[GPS_OBS_IDX_NOT_TYPE] = GPS_ONE_ON_CHANGE_PROCESSED;
                 } else if (GPS_ONE_TIME == notificationType) {
-                    // Removing inside a loop with a fixed count moves the next entry into this
-                    // slot, so it is skipped this round.
+                    // Removing moves the next entry into this slot, so the index and count step
+                    // back.
                     m_GPSPositionObservers.removeElementAt(i);
+                    i--;
+                    c--;
                 }
             }
             if (m_GPSPositionObservers.size() == 0) {
@@ -2976,6 +2978,8 @@ namespace com.yahoo.go.app
                     object[] gpsObserver = (object[])m_GPSPositionObservers.elementAt(i);
                     if (gpsObserver[GPS_OBS_IDX_LISTENER] == listener && Ticket.getTicketStateID((Ticket)gpsObserver[GPS_OBS_IDX_TICKET]) == ticketId){
                         m_GPSPositionObservers.removeElementAt(i);
+                        i--;
+                        c--;
                     }
                 }
                 if (m_GPSPositionObservers.size() == 0) {
@@ -3034,6 +3038,8 @@ namespace com.yahoo.go.app
                         long thisTimeout = ((Long)gpsObserver[GPS_OBS_IDX_TIMEOUT]).longValue();
                         if (now > thisTimeout) {
                             m_GPSPositionObservers.removeElementAt(i);
+                            i--;
+                            c--;
                         } else {
                             // Keeps the earliest deadline still pending, to arm the next timer.
                             nextTimeout = nextTimeout > thisTimeout || nextTimeout == -1 ? thisTimeout : nextTimeout;
@@ -3367,8 +3373,7 @@ namespace com.yahoo.go.app
                          ((object)LocationData.getInstance().getState() != (object)"Available")))
                     {
                         s_refreshScreenOnZoneTagAnswer = true;
-                        LocalManager.getInstance(true).forceCellIDJob(true, pTicket, pOverrideLegalActive);
-                        returnedTicket = true;
+                        returnedTicket = LocalManager.getInstance(true).forceCellIDJob(true, pTicket, pOverrideLegalActive);
                     }
                 }
                 else // No cell ID change
@@ -3827,7 +3832,7 @@ namespace com.yahoo.go.app
                     }
                 }
                 // Save the cached location
-                updateCellLocCache(s_currentCellIDLocationNotFound ? CELL_LOCATION_NOT_FOUND : cellidLocation,
+                updateCellLocCache(cellidLocation == null ? CELL_LOCATION_NOT_FOUND : cellidLocation,
                     cellidQueried);
             }
             returnTicket(job, ret, null);
@@ -3936,10 +3941,12 @@ namespace com.yahoo.go.app
 
             lock(SYNC)
             {
-                // Saved locations are always replaced, even when they weren't requested, but the
-                // time and storage update only when they were.
-                m_cachedSavedLocations = new object[savedLocationsHolder.size()];
-                savedLocationsHolder.CopyTo(m_cachedSavedLocations);
+                // Saved locations are replaced, and the time and storage updated, only when they
+                // were requested.
+                if (Boolean.TRUE.Equals(args[2])) {
+                    m_cachedSavedLocations = new object[savedLocationsHolder.size()];
+                    savedLocationsHolder.CopyTo(m_cachedSavedLocations);
+                }
                 temp = new object[recentHolder.size()];
                 recentHolder.CopyTo(temp);
                 StorageManager.storeDataObject_NE(RMS_LRU_SERVER, temp, 0);
