@@ -15,14 +15,16 @@ namespace com.yahoo.go.app {
             com.yahoo.go.skinui.Component[] locationListArray = new com.yahoo.go.skinui.Component[locationVec.size()];
             locationVec.CopyTo(locationListArray);
             l.addChild(new com.yahoo.go.skinui.FTIControl(com.yahoo.go.skinui.Str.t[186], null, 0, -1, PanelController.STATEFLAG_HIDE_ONESEARCH));
-            // The input field is created once and then reused. Each later visit clears its text
-            // and closes the drop-down, so text from an earlier visit does not show up again.
+            // The input field is rebuilt on each visit with the current suggestions. Each later
+            // visit clears its text and closes the drop-down, so text from an earlier visit does
+            // not show up again.
             if (this.m_locationInputField == null) {
                 this.m_inputAddLocCity_Text = "";
                 this.m_locationInputField = new com.yahoo.go.skinui.DropDownControl2(this.m_inputAddLocCity_Text, locationListArray, 4, null, (com.yahoo.go.skinui.LineEditControl.INPUT_STANDARD | 16));
             }
             else {
                 this.m_inputAddLocCity_Text = "";
+                this.m_locationInputField = new com.yahoo.go.skinui.DropDownControl2(this.m_inputAddLocCity_Text, locationListArray, 4, null, (com.yahoo.go.skinui.LineEditControl.INPUT_STANDARD | 16));
                 this.m_locationInputField.setText(this.m_inputAddLocCity_Text);
                 this.m_locationInputField.collapseDropDown();
             }
