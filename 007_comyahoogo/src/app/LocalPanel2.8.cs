@@ -528,7 +528,7 @@ namespace com.yahoo.go.app
                     area = dataArray[5];
                     // For the local traffic index, the area comes from dataArray[5][1]. When there
                     // is none, the current search location is used.
-                    if (!Util.isEmpty((Object[])area) && ((Object[])area).Length >= 1)
+                    if (!Util.isEmpty((Object[])area) && ((Object[])area).Length > 1)
                     {
                         arr = ((Object[])area)[1];
                     }
