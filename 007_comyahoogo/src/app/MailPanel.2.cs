@@ -447,7 +447,7 @@ namespace com.yahoo.go.app
                             size2 = ((Integer)removeState[5]).intValue();
                             mail3 = (object[])removeState[0];
                             idxMsg2 = ((Integer)mail3[2]).intValue();
-                            if (idxMsg2 < size2 - 1 && idxMsg2 > 0)
+                            if (idxMsg2 > 0)
                             {
                                 idxMsg2--;
                             }
