@@ -978,7 +978,7 @@ namespace com.yahoo.go.app
                         PanelController.smPopState();
                         return;
                     }
-                    data[0] = new object[]{null, null, new Integer(position), null};
+                    data[0] = new object[]{null, state[1], new Integer(position), null};
                     if (PanelController.smGetUSIModeId(PanelController.smGetUSI()) != 0)
                     {
                         PanelController.smReplaceState(PanelController.smCreateUSI(WIDGET_ID, 2, 0), -1,
