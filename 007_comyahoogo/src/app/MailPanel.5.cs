@@ -846,7 +846,7 @@ namespace com.yahoo.go.app
 							aux.setElementAt(t1, j + 1);
 							orderedAlready = false;
 						}
-						else if (string.CompareOrdinal(t1[1].ToLower(), t2[1].ToLower()) > 0)
+						else if (!t1[0].Equals(m_mailMan.m_inboxId) && string.CompareOrdinal(t1[1].ToLower(), t2[1].ToLower()) > 0)
 						{
 							aux.setElementAt(t2, j);
 							aux.setElementAt(t1, j + 1);
