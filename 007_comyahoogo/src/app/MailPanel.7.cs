@@ -988,9 +988,9 @@ namespace com.yahoo.go.app
                     // folder.
                     string folderId = m_mailMan.m_inboxId;
                     
-                    if (strQuotedMessageId != null)             // | forward of a message
+                    if (strQuotedMessageId != null && strQuotedMessageFolderId != null)             // | forward of a message
                     {
-                        folderId = strQuotedMessageId;
+                        folderId = strQuotedMessageFolderId;
                     }
                     else if (strQuotedMessageFolderId != null)    // respond|reply case
                     {
