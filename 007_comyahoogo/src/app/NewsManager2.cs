@@ -684,8 +684,14 @@ namespace com.yahoo.go.app
 												userFeed[IDX_FEED_TOTAL] = feedData[IDX_FEED_TOTAL];
 												// This re-stores the whole user category for every
 												// changed feed. It also clears the headline LRU
-												// cache, including the page just put above.
+												// cache and stored first pages, so this page is put
+												// back afterwards.
 												storeCenterDataUserCategory(widgetId, userCategory, null, UPDATE_TIMESTAMP);
+												if (offset.intValue() == 0)
+												{
+													StorageManager.storeCacheObject_NE(Util.buildString(RMS_FEED_KEY, new object[] { feedURL }), feedData, 2);
+												}
+												m_cachedHeadlines.put(Util.buildString(HEADLINES_KEY, new object[] { widgetId, feedURL, offset }), feedData);
 											}
 										}
 									}
@@ -2216,6 +2222,7 @@ namespace com.yahoo.go.app
 							feedsTimestamp = (J2ME.Long) currentCategory[IDX_CATEGORY_TIMESTAMP];
 							break;
 						}
+						currentCategory = null;
 					}
 				}
 			}
@@ -2304,11 +2311,10 @@ namespace com.yahoo.go.app
 				else
 				{
 					storeCatalogueDataFeeds(categoryName, categorySource, (object[])feedsInCategory[IDX_CATEGORY_ITEMS]);
-					if (cachedCategory != null)
+					// currentCategory is the matching entry from the loop above, or null when no
+					// category matched.
+					if (currentCategory != null)
 					{
-						// currentCategory is still the matching entry from the loop above only
-						// when the loop broke on a match. Otherwise it is the last category in the
-						// list.
 						currentCategory[IDX_CATEGORY_TIMESTAMP] = feedsInCategory[IDX_CATEGORY_TIMESTAMP];
 						storeCatalogueDataCategories(widgetId, cachedCategory);
 					}
@@ -3141,6 +3147,10 @@ namespace com.yahoo.go.app
 			{
 				int parserEvent = parser.next();
 				int name = parser.getName();
+				if (parserEvent == 1)
+				{
+					break;
+				}
 				if (parserEvent == 2)
 				{
 					switch (name)
