@@ -1299,9 +1299,10 @@ namespace com.yahoo.go.app
 				if (currentStateStack.size() == 0)
 				{
 					s_stateStack.pop();
-					// After an emptied sub-stack is removed, the new top is taken as a plain state
-					// object.
-					s_currentState = (Object[]) s_stateStack.peek();
+					// After an emptied sub-stack is removed, the new top is read; when it is a
+					// sub-stack, its own top is used.
+					Object newTop = s_stateStack.empty() ? null : s_stateStack.peek();
+					s_currentState = (newTop is Stack) ? (System.Object[]) (System.Object) ((Stack) newTop).peek() : (Object[]) newTop;
 				}
 				else
 				{
