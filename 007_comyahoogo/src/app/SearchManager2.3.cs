@@ -210,9 +210,10 @@ namespace com.yahoo.go.app
 			// Items left over after the head and all full pages form a short final page. Example:
 			// 20 items, head 0, page size 9 gives a tail of 2.
 			int tailCount = (itemCount - headCount) % pageSize;
-			// 1-based offset of the page that the first item falls in. Cache keys are built from
-			// this plus an index into items. Example: offset 1 gives baseOffset 1, so with 20
-			// items the pages are keyed 1 and 10 and the tail is keyed 19.
+			// 1-based offset of the page that the first item falls in. The earlier partial page is
+			// keyed by this; later pages by the request offset plus an index into items. Example:
+			// offset 1 gives baseOffset 1, so with 20 items the pages are keyed 1 and 10 and the
+			// tail is keyed 19.
 			long baseOffset = offset - offset % pageSize + 1L;
 			object[] previousList = null;
 			// The earlier partial page is looked up before new pages are stored, because a new
@@ -245,7 +246,7 @@ namespace com.yahoo.go.app
 				Array.Copy(items, position, tailItems, 0, tailCount);
 				Vector tailLists = new Vector();
 				tailLists.addElement(tailList);
-				this.addListToCache(category, subCategory, clusterTerm, clusterReference, baseOffset + position, tailLists);
+				this.addListToCache(category, subCategory, clusterTerm, clusterReference, offset + 1L + position, tailLists);
 			}
 			// Full pages are walked from the end back toward the head, and the loop stops before
 			// any head items. With a head of 0 the last page starts at position 0.
@@ -259,7 +260,7 @@ namespace com.yahoo.go.app
 				Array.Copy(items, position, pageItems, 0, pageSize);
 				Vector pageLists = new Vector();
 				pageLists.addElement(pageList);
-				this.addListToCache(category, subCategory, clusterTerm, clusterReference, baseOffset + position, pageLists);
+				this.addListToCache(category, subCategory, clusterTerm, clusterReference, offset + 1L + position, pageLists);
 				position -= pageSize;
 			}
 			if (headCount != 0 && previousList != null)
