@@ -280,6 +280,7 @@ try { // Caller's responsibility to count parse calls.
         /* Proceed only if result from desired category are available. */
         bool foundResults = false;
         Object[] adv = null;
+        Object[] found = null;
 
         /* First, remove unrequested categories... */
         if (categorizedSearchResults.size() > 0)
@@ -303,6 +304,8 @@ try { // Caller's responsibility to count parse calls.
                     Object[] r = (Object[])list[SL.results];
                     if (r == null || r.Length == 0)                // #10122 ?
                         continue;
+                    if (found == null)
+                        found = list;
                     foundResults = true;
                     continue;
                 }
@@ -343,9 +346,9 @@ try { // Caller's responsibility to count parse calls.
             }
             else 
             {  /* Set parsed content results... */
-                // When results were found, element 0 may be the advertisement list if it came
-                // first in the reply, since removal keeps reply order.
-                Object[] list = (Object[])categorizedSearchResults.elementAt(0);
+                // When results were found, the first requested list with results is used, even
+                // if the advertisement list came first in the reply.
+                Object[] list = found;
                 splitList(list, clusterTerm, clusterReference, offset.longValue());
                 m_currentSearchParams[SPI.referenceBiz] = eventReference;
                 resultStatus = AppStatusCode.NO_ERROR;
