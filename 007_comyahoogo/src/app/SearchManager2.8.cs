@@ -182,8 +182,8 @@ namespace com.yahoo.go.app
 					{
 						text = (String)dataAtom[6];
 						if (text != null) text = text.Trim();
-						if (!Util.isEmpty(butNotThisOne) && !Util.isEmpty(text)
-								&& !text.Equals(butNotThisOne))
+						if (!Util.isEmpty(text)
+								&& (Util.isEmpty(butNotThisOne) || !text.Equals(butNotThisOne)))
 						{
 							return text;
 						}
@@ -420,9 +420,9 @@ namespace com.yahoo.go.app
 				}
 
 				// Maintain a MAX cache of entries
-				if (cachedLandingPages.size() > 50)
+				while (cachedLandingPages.size() > 50)
 				{
-					cachedLandingPages.setSize(50);
+					cachedLandingPages.removeElementAt(0);
 				}
 
 				cachedLandingPages.trimToSize();
