@@ -336,7 +336,7 @@ namespace com.yahoo.go.app
 
                     // A selectedCategory of -1 means the first cluster. Larger values are clamped
                     // to the last index.
-                    int pos = (selectedCategory == -1 ? 0 : System.Math.Min(selectedCategory, resultArray.Length - 1));
+                    int pos = (selectedCategory == -1 || resultArray == null ? 0 : System.Math.Max(0, System.Math.Min(selectedCategory, resultArray.Length - 1)));
 
                     if (resultArray != null && resultArray.Length > pos)
                     {
@@ -660,6 +660,10 @@ namespace com.yahoo.go.app
 		{
 			// All seven fields are always added, with nulls turned into "", so the list shape does
 			// not depend on which fields are present.
+			if (location == null)
+			{
+				location = new object[7];
+			}
 			string[] latLon = (string[]) location[ 0];
 			serializeLocationField(values, "latitude", latLon == null?null:latLon[ 0], baseID);
 			serializeLocationField(values, "longitude", latLon == null?null:latLon[ 1], baseID);
