@@ -697,7 +697,7 @@ namespace com.yahoo.go.app
                 {
                     // Here we check if the current page does have the info that we need.
                     object[] cluster = findCluster();
-                    object[] items = (object[])cluster[5];
+                    object[] items = cluster == null ? null : (object[])cluster[5];
                     // When the cached page lacks the wanted item, the page is dropped and a
                     // loading screen is shown, so the next render fetches again.
                     if (items == null || items.Length <= subItemPosition)
@@ -727,7 +727,10 @@ namespace com.yahoo.go.app
             // Save the cluster type, cluster ID and result count in the state data.
             stateData[1] = cluster2[0];
             stateData[2] = cluster2[1];
-            stateData[7] = cluster2[2];
+            if (cluster2[2] != null)
+            {
+                stateData[7] = cluster2[2];
+            }
             long resultCountAcrossAllClusters = ((Long)stateData[7]).longValue();
             object[] item = (object[])items2[index];
             Vector contentPage = (Vector)item[5];
