@@ -196,7 +196,7 @@ action=(object[])item[12];label=(string)item[7];
 object[] targets=itemAttributes;int slot=index;attribute=new object[2];attribute[0]=action;attribute[1]=itemReference;
 targets[slot]=attribute;
 if(withDetails){if(com.yahoo.go.skinui.ResolutionSkinData.Num_Details_For_InfoArea==1){labels[index]=SearchManager2.buildMarkup("NLB1",label,subline,0).ToString();
-}else{markupFormat=(string)action[7];if(markupFormat==null||markupFormat.Length==0){markupFormat="NLB1SR1";}labels[index]=SearchManager2.buildMarkup(markupFormat,label,subline,0).ToString();
+}else{markupFormat=action==null?null:(string)action[7];if(markupFormat==null||markupFormat.Length==0){markupFormat="NLB1SR1";}labels[index]=SearchManager2.buildMarkup(markupFormat,label,subline,0).ToString();
 }}else{labels[index]=label;
 }}moreLabel=null;if(moreAction!=null){morePairs=(javaNet.util.Vector)moreAction[6];moreLabel=SearchManager2.getValueForKey("label",morePairs);
 }widgetFlags=2048;if(!withDetails){widgetFlags|=10;if(moreLabel==null){widgetFlags|=STATEFLAG_HIDE_MENU_GLOBAL;
