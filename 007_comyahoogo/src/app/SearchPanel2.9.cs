@@ -653,7 +653,7 @@ namespace com.yahoo.go.app
             {
               if ((item[5] == null) && (item[3] == null)) //- No Phone -AND- No URL
               {
-                if (itemLink[7] != null)
+                if (itemActionOut != null)
                 {
                   itemActionLink = 4; //- Final chance to get out
                 }
@@ -666,7 +666,7 @@ namespace com.yahoo.go.app
             else if (itemActionLink == 4)
             {
               // The map action needs an action-out target; without one the item is not clickable.
-              if (itemLink[7] == null) //- No action out - read only
+              if (itemActionOut == null) //- No action out - read only
               {
                 isReadOnly = true;
               }//- Reset
