@@ -706,10 +706,10 @@ namespace com.yahoo.go.app
 						for (javaNet.util.Enumeration it = newElements.elements(); it.hasMoreElements(); )
 						{
 							string[] nv = (string[])it.nextElement();
-							// Names and values are added without URL encoding, and a trailing '&'
+							// Names and values are added URL encoded, and a trailing '&'
 							// is always left at the end. For example, "x.com/s" with q=a gives
 							// "x.com/s?q=a&".
-							sb.append(nv[0]).append("=").append(nv[1]).append("&");
+							sb.append(urlEncode(nv[0])).append("=").append(urlEncode(nv[1])).append("&");
 						}
 						RallaLin.s_rallalin.openURL(sb.ToString(), false, null);
 					}
