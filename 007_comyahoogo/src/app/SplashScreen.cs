@@ -1055,7 +1055,7 @@ namespace com.yahoo.go.app
                         // skipped when the thread has already cleared m_thread.
                         lock (s_syncObject)
                         {
-                            if (s_inst != null && s_inst.m_thread != null)
+                            if (s.m_thread != null)
                                 WMUtils.MonitorHelper.Wait(s_syncObject);
                         }
                     }
@@ -1248,7 +1248,7 @@ namespace com.yahoo.go.app
                             setMode(MODE_EXIT);
                             repaint(0, 0, s_screenWidth, s_screenHeight);
                             break;
-                        default:
+                        case MODE_UPDATE_CLIENT:
                             centerAction();
                             break;
                     }
