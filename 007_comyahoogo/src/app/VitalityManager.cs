@@ -359,6 +359,7 @@ namespace com.yahoo.go.app
 		
 		private void  __processServiceResponseGetABVitality(Ticket ticket, WbxmlParser parser, object[] params_Renamed)
 		{
+			System.String previousTimestamp = lastABVitalityTimestamp;
 			Hashtable allVitality = parseVitality(parser);
 			
 			Vector uids = null;
@@ -377,6 +378,10 @@ namespace com.yahoo.go.app
 				// Store the timestamp for the last vitality update.
 				// This must be done after all responses are processed.
 				StorageManager.storeCacheObject_NE("vitality.ab.server.timestamp", lastABVitalityTimestamp, 0);
+			}
+			else
+			{
+				lastABVitalityTimestamp = previousTimestamp;
 			}
 			
 			VirtualListComponent.markDirty();
@@ -728,9 +733,9 @@ namespace com.yahoo.go.app
 					}
 				}
 			}
-		    // Runs even when uid is null, which throws here. The abid suffix is added only when a
+		    // Skipped when uid is null. The abid suffix is added only when a
 		    // yid or nsid key was built; an abid alone yields no key.
-		    abid = uid.getABID();
+		    abid = uid != null ? uid.getABID() : null;
 		    if (abid != null && landingPageKey != null)
 		    {
 		        landingPageKey = (new StringBuffer((javaNet.lang.String) landingPageKey)).append("&abid=").append(abid).ToString();
