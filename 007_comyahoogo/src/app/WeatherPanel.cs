@@ -1073,6 +1073,7 @@ namespace com.yahoo.go.app
                     {
                         m_addLocationDropDown = null;
                         m_addLocationPopup = null;
+                        m_addCityFlag = false;
 
                         RallaLin.s_rallalin.popComponent();
                         smPopState();
@@ -1279,7 +1280,16 @@ namespace com.yahoo.go.app
 
                     if (content is Layout)
                     {
-                        actionRemoveCity((String)content.getAttribute(), m_manager.getWeatherDataForPanel());
+                        Object[] panelData = m_manager.getWeatherDataForPanel();
+
+                        if (panelData == null)
+                        {
+                            DialogBox.Show((ILayoutListener)this,
+                                    Str.t[296], 64);
+                            return;
+                        }
+
+                        actionRemoveCity((String)content.getAttribute(), panelData);
                         return;
                     }
                 }
@@ -2177,7 +2187,7 @@ namespace com.yahoo.go.app
                         String lowTemp = (String)data[4];
                         String rphrase = (String)data[3];
                         String condition = (String)data[1];
-                        String temperature = (String)data[15];
+                        String temperature = (String)data[14];
 
                         AbstractManager.ImageItem1 ii = (AbstractManager.ImageItem1)data[2];
                         byte[] imageData = null;
