@@ -513,7 +513,7 @@ namespace com.yahoo.go.app
       {
         sizeDest = (SimpleXMLNode) ref_Renamed;
       }
-      else if (ref_Renamed is Vector && ((Vector) ref_Renamed).size() > 1)
+      else if (ref_Renamed is Vector && ((Vector) ref_Renamed).size() > 0)
       {
         sizeDest = (SimpleXMLNode) ((Vector) ref_Renamed).elementAt((System.Int32) 0);
       }
