@@ -26,7 +26,7 @@ namespace com.yahoo.go.app
 				// While the cancel popup for a background update exists, a press on it cancels
 				// that job and consumes the event before any other action id is handled.
 				com.yahoo.go.skinui.Layout r = m_popup_update_widgetlist.get() as com.yahoo.go.skinui.Layout;
-				if (r != null && r.getActionId() == AI_CANCEL_JOB)
+				if (r != null && layout == r && r.getActionId() == AI_CANCEL_JOB)
 				{
 					Ticket ticketToCancel = (Ticket) r.getAttribute();
 					// A job that is already cancelled is not cancelled twice, but the press is
