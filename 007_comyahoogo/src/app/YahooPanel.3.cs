@@ -580,7 +580,7 @@ namespace com.yahoo.go.app
                     }
                     else if (isCmd(cmd, 66130))
                     {
-                        if (m_passion_center != null)
+                        if (m_passion_center != null && m_passion_center.getSelectedItem() != null)
                         {
                             ContactsManager.getSingleton().removeFromSelectedItems(m_passion_center.getSelectedItem().getAttribute());
                             RallaLin.s_rallalin.updateContent();
