@@ -196,10 +196,9 @@ namespace com.yahoo.go.app {
         /// </summary>
         public const int LENGTH_SHARE_PAGE_DEST =                3;
         /// <summary>
-        /// The response type index is 1, the same as the ID index, so the two fields share one
-        /// slot.
+        /// A response is a three-slot array holding type, ID and address.
         /// </summary>
-        public const int IDX_SHARE_PAGE_RESP_TYPE =              1;
+        public const int IDX_SHARE_PAGE_RESP_TYPE =              0;
         public const int IDX_SHARE_PAGE_RESP_ID =                1;
         public const int IDX_SHARE_PAGE_RESP_ADDR =              2;
         public const int LENGTH_SHARE_PAGE_RESP =                3;
