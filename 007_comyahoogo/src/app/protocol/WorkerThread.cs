@@ -373,6 +373,8 @@ namespace com.yahoo.go.app.protocol
 			{
 				bool retryFreshLogin;
 				int retryRounds = 0;
+				int jobTickets = 0;
+				int jobGroups = 0;
 				
 				while (true)
 				{
@@ -408,7 +410,22 @@ namespace com.yahoo.go.app.protocol
 					
 					addMetaToEnvelope(envelopeSerializer);
 					
+					// A retry round serializes the job again; the other requests of the round
+					// before are not sent again and are returned as failed.
+					for (int i = ticketsSerialized.size(); i-- > jobTickets; )
+					{
+						returnTicket((Ticket) ticketsSerialized.elementAt(i), Ticket.SERVER_FAILURE, null, false);
+					}
+					ticketsSerialized.removeAllElements();
+					while (jobGroups-- > 0)
+					{
+						groupTickets.removeElementAt(0);
+					}
+					returnAllGroupTickets(groupTickets);
+					groupTickets.removeAllElements();
 					addRequestToEnvelope(job, envelopeSerializer, ticketsSerialized, groupTickets);
+					jobTickets = ticketsSerialized.size();
+					jobGroups = groupTickets.size();
 					
 					// Everything was canceled, answered without a request, or failed to serialize,
 					// so there is nothing to send.
@@ -695,7 +712,7 @@ namespace com.yahoo.go.app.protocol
 					}
 					
 					s_meta.put(new javaNet.lang.Integer(com.yahoo.go.net.YHttp.META_TYPE_IMEI), com.yahoo.go.net.YHttp.getImei());
-					s_meta.put(new javaNet.lang.Integer(com.yahoo.go.net.YHttp.META_TYPE_DEVICE_INTL), RallaLin.s_rallalin_intl);
+					s_meta.put(new javaNet.lang.Integer(com.yahoo.go.net.YHttp.META_TYPE_DEVICE_INTL), RallaLin.s_rallalin_intl == null?"unknown":RallaLin.s_rallalin_intl);
 					s_meta.put(new javaNet.lang.Integer(com.yahoo.go.net.YHttp.META_TYPE_DEVICE_LANG), com.yahoo.go.util.Util.getLanguage_string());
 					s_meta.put(new javaNet.lang.Integer(com.yahoo.go.net.YHttp.META_TYPE_APPLICATION), "Go");
 					s_meta.put(new javaNet.lang.Integer(com.yahoo.go.net.YHttp.META_TYPE_VERSION), RallaLin.s_midlet_version == null?"unknown":RallaLin.s_midlet_version);
