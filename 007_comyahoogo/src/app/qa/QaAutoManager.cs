@@ -723,6 +723,7 @@ public class QaAutoManager:AbstractManager, ITicketListener
                     if (!String.IsNullOrEmpty(lineEditText))
                     {
                         addKey((string)javaNet.lang.String.valueOf(keyRecordCounter), ATTR_VAL_LINEEDITCONTROL, lineEditText);
+                        lineEditText="";
                     }
                     addKey((string)javaNet.lang.String.valueOf(keyRecordCounter), - 1, (string)javaNet.lang.String.valueOf(key));
                     getInstance().addValidationInformationToLastSelectedKey();
@@ -815,7 +816,10 @@ public class QaAutoManager:AbstractManager, ITicketListener
 	/// </summary>
 	public virtual String logMessage(String value_Renamed)
 	{
-		return (string)new javaNet.lang.String(httpExecute("logmessage", value_Renamed));
+		byte[] reply=httpExecute("logmessage", value_Renamed);
+		if (reply == null)
+			return "";
+		return (string)new javaNet.lang.String(reply);
     }
 
 	/// <summary>
