@@ -208,6 +208,9 @@ namespace com.yahoo.go.app.qa{
 					handleKey(-7);
 					waitForAWhile(false);
 				}
+				else {
+					break;
+				}
 	
 				if(!(QaAutoManager.getInstance().getSelectedObj() is com.yahoo.go.skinui.LineEditControl)){
 					com.yahoo.go.skinui.Layout currentLayout = QaAutoManager.getInstance().lastLayout;
@@ -220,7 +223,7 @@ namespace com.yahoo.go.app.qa{
 	
 			// When only the middle soft command is left and its type is 5, press -5 and back out
 			// again with the same loop.
-			if (softkeys[0] == null && softkeys[2] == null && softkeys[1].getCommandType() == 5) {
+			if (softkeys[0] == null && softkeys[2] == null && softkeys[1] != null && softkeys[1].getCommandType() == 5) {
 				handleKey(-5);
 				waitForAWhile(true);
 				softkeys = com.yahoo.go.skinui.SkinMenuBar.s_softCommands;
@@ -503,7 +506,6 @@ namespace com.yahoo.go.app.qa{
 								case 3: {
 									//select the component at the given position from the top
 									string[] parts = com.yahoo.go.util.Util.split(text, ',');
-									bool moved = false;
 									string error = null;
 									if (parts != null && parts.Length == 2) {
 										// Text is "x,n": only n, the count of down presses from
@@ -530,7 +532,6 @@ namespace com.yahoo.go.app.qa{
 													break;
 												}
 												selected = QaAutoManager.getInstance().getSelectedObj();
-												moved = true;
 											}
 										}
 										else {
@@ -541,7 +542,7 @@ namespace com.yahoo.go.app.qa{
 										error = "definition wrong. should be 2 values separated by comma";
 									}
 									// Failures here are reported with type 32, not the step type.
-									if (!moved) {
+									if (error != null) {
 										failed = true;
 										result = error;
 										resultType = 32;
