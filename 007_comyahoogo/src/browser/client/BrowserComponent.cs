@@ -167,9 +167,10 @@ public void update(BrowserComponent newComponent)
 	m_Data = newComponent.m_Data;
 	m_ServerData = newComponent.m_ServerData;
 	m_DataTracking = newComponent.m_DataTracking;
-	// The copied children keep their m_Parent pointing at newComponent.
+	// The copied children have their m_Parent pointed at this component.
 	m_FirstChild = newComponent.m_FirstChild;
 	m_LastChild = newComponent.m_LastChild;
+	for (BrowserComponent child=m_FirstChild; child!=null; child=child.m_Next) child.m_Parent=this;
 }
 
 public bool parseStartTag(int tag)
