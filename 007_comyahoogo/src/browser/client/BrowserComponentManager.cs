@@ -141,37 +141,54 @@ namespace com.yahoo.go.browser.client {
 					}
 				}
 			}
+			private BrowserPanel[] getListenerSnapshot()
+			{
+				lock(m_Sync){
+					if(m_Listener == null){
+						return null;
+					}
+					BrowserPanel[] result = new BrowserPanel[m_Listener.size()];
+					for(int i=0; i<result.Length; i++){
+						result[i] = (BrowserPanel)m_Listener.elementAt(i);
+					}
+					return result;
+				}
+			}
 			private void callListenerUpdate(BrowserComponent comp, BrowserComponent redirect)
 			{
-			    if (m_Listener != null) {
-			        for (int i=0, n=m_Listener.size(); i<n; i++) {
-			            ((BrowserPanel)m_Listener.elementAt(i)).updateComponent(comp, redirect);
+			    BrowserPanel[] listeners = getListenerSnapshot();
+			    if (listeners != null) {
+			        for (int i=0, n=listeners.Length; i<n; i++) {
+			            listeners[i].updateComponent(comp, redirect);
 			        }
 			    }
 			}
 			private void callListenerError(BrowserComponent comp, string msg, string debugMsg,
 						  bool bSecureConnectionUsed, bool bGoBackWithoutMessage)
 			{
-			    if (m_Listener != null) {
-			        for (int i=0, n=m_Listener.size(); i<n; i++) {
-			            ((BrowserPanel)m_Listener.elementAt(i)).errorComponent(comp, msg, debugMsg,
+			    BrowserPanel[] listeners = getListenerSnapshot();
+			    if (listeners != null) {
+			        for (int i=0, n=listeners.Length; i<n; i++) {
+			            listeners[i].errorComponent(comp, msg, debugMsg,
 						   bSecureConnectionUsed, bGoBackWithoutMessage);
 			        }
 			    }
 			}
 			private void callListenerCancel(BrowserComponent comp)
 			{
-			    if (m_Listener != null) {
-			        for (int i=0, n=m_Listener.size(); i<n; i++) {
-			            ((BrowserPanel)m_Listener.elementAt(i)).cancelComponent(comp);
+			    BrowserPanel[] listeners = getListenerSnapshot();
+			    if (listeners != null) {
+			        for (int i=0, n=listeners.Length; i<n; i++) {
+			            listeners[i].cancelComponent(comp);
 			        }
 			    }
 			}
 			private void callListenerFinalLoad()
 			{
-			    if (m_Listener != null) {
-			        for (int i=0, n=m_Listener.size(); i<n; i++) {
-			            ((BrowserPanel)m_Listener.elementAt(i)).finalLoad();
+			    BrowserPanel[] listeners = getListenerSnapshot();
+			    if (listeners != null) {
+			        for (int i=0, n=listeners.Length; i<n; i++) {
+			            listeners[i].finalLoad();
 			        }
 			    }
 			}
@@ -187,6 +204,9 @@ namespace com.yahoo.go.browser.client {
 					if(ret == null){
 						// try the caches
 						ret = getFromCache(uri);
+						if(ret != null){
+							addComponent(ret);
+						}
 					}
 					if(ret == null){
 						// then, perform a real request from the server
@@ -718,7 +738,7 @@ namespace com.yahoo.go.browser.client {
 						// Only when no request is left and this is the only running job is the
 						// connection cut, so the sending thread can end; an open submit keeps the
 						// connection alive.
-						if(m_CurrRequestComponents == null && m_Jobs == 1 && m_http != null){
+						if(m_CurrRequestComponents == null && m_CurrSubmitComponents == null && m_Jobs == 1 && m_http != null){
 							// this is the last request, and no other components are requested
 							// so, we can make sure that the connection is blocked and the
 							// surrounding thread can get cancelled
