@@ -84,7 +84,7 @@ namespace com.yahoo.go.j2me.wbxml
 			return (m_next);
 		}
 		
-		/// <summary> Detaches all children matching the given type mask and clears the child list.
+		/// <summary> Detaches all children matching the given type mask, keeping the other children.
 		/// 
 		/// </summary>
 		public virtual void  removeAllChildrenWithType(int type)
@@ -103,11 +103,6 @@ namespace com.yahoo.go.j2me.wbxml
 				}
 				node = next;
 			}
-			// The list is cleared even when the mask matches only some children, so children of
-			// other types stay linked to each other and keep this node as m_parent while no longer
-			// being reachable from it.
-			m_firstElement = null;
-			m_lastElement = null;
 		}
 		
 		private void  addChildDirect(SimpleXMLNode node)
