@@ -612,7 +612,6 @@ namespace com.yahoo.go.net
 				url.append("http://");
 			}
 
-			Hashtable responseHeaders = new Hashtable();
 			url.append(getLoginHost());
 			url.append("/config/pwtoken_login?src=");
 			if (YahooManager.isLoggedIn() || s_signInInProgress)
@@ -683,7 +682,7 @@ namespace com.yahoo.go.net
 					while (headerKeys.hasMoreElements())
 					{
 						key = (string) headerKeys.nextElement();
-						if (SET_COOKIE_KEY.Equals(key))
+						if (SET_COOKIE_KEY.ToLower().Equals(key))
 						{
 							string val = (string) responseHeaders.get(key);
 							DEBUG_PRINT("header = %s", val);
@@ -890,7 +889,7 @@ namespace com.yahoo.go.net
 				string line = Util.readLine(stream);
 				if (line == null)
 				{
-					throw new SystemException("Empty response for: " + sUrl);
+					throw new SystemException("Empty response for: " + stripQuery(sUrl));
 				}
 				if (line.Equals("0"))
 				{
@@ -1138,9 +1137,23 @@ namespace com.yahoo.go.net
 				if (offset > 0L)
 				{
 					long lengthSkipped = fis.skip(offset);
+					while (lengthSkipped < offset)
+					{
+						long n = fis.skip(offset - lengthSkipped);
+						if (n <= 0)
+						{
+							break;
+						}
+						lengthSkipped += n;
+					}
 					if (lengthSkipped != offset)
 					{
 						ERROR_PRINT("Not able to skip to the offset", null);
+						// start the upload again from the beginning of the file
+						fis.close();
+						fis = fc.openInputStream();
+						offset = 0;
+						remainingLength = length;
 					}
 				}
 
