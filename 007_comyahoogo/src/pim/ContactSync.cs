@@ -411,9 +411,9 @@ namespace com.yahoo.go.pim {
 							log("401 received during initial sync");
 							provision(2);
 							// After re-login, the refresh restarts recursively from the same
-							// importedLuids. Afterwards the current batch is still recorded as
-							// imported.
+							// importedLuids and resends the current batch, so this call ends here.
 							initRefresh(list);
+							return ;
 						} else if (response.getStatus() >= 400) {
 							log("Unknown negative response during initial sync: " + response);
 							throw new PIMException("Unknown negative response during initial sync: " + response);
