@@ -183,6 +183,8 @@ namespace com.yahoo.go.pim
             log("native sync start");
             ContactList natList = (ContactList)
                                   pim.openPIMList(PIM_CONTACT_LIST, PIM_READ_WRITE);
+            try
+            {
             // Field support is probed only once per process and then kept in static tables.
             if (supportedNativeFields == null)
             {
@@ -277,6 +279,11 @@ namespace com.yahoo.go.pim
                 }
             }
             return commands;
+            }
+            finally
+            {
+                natList.close();
+            }
         }
 
         public virtual void applyChanges()
@@ -562,7 +569,7 @@ namespace com.yahoo.go.pim
                             }
                             // A work address is offered only when the device holds two or more
                             // addresses.
-                            if (maxAddrs > 1)
+                            if (maxAddrs > 1 || maxAddrs == -1)
                             {
                                 for (Int32 fld = FIELD_WORK_STREET;
                                      fld <= FIELD_WORK_COUNTRY; fld++)
@@ -574,11 +581,11 @@ namespace com.yahoo.go.pim
                         case NATIVE_EMAIL:
                             Int32 maxEmails = contactList.maxValues(NATIVE_EMAIL);
                             supportedItemFields.put(new Integer(FIELD_EMAIL), one);
-                            if (maxEmails > 1)
+                            if (maxEmails > 1 || maxEmails == -1)
                             {
                                 supportedItemFields.put(new Integer(FIELD_EMAIL2), one);
                             }
-                            if (maxEmails > 2)
+                            if (maxEmails > 2 || maxEmails == -1)
                             {
                                 supportedItemFields.put(new Integer(FIELD_EMAIL3), one);
                             }
@@ -606,7 +613,7 @@ namespace com.yahoo.go.pim
                             supportedItemFields.put(new Integer(FIELD_HOME_URL), one);
                             // The work URL needs more than two device URL values, not more than
                             // one.
-                            if (maxUrls > 2)
+                            if (maxUrls > 2 || maxUrls == -1)
                             {
                                 supportedItemFields.put(new Integer(FIELD_WORK_URL), one);
                             }
