@@ -288,6 +288,7 @@ namespace com.yahoo.go.pim {
         private class CommandsIterator : javaNet.util.Enumeration {
             private WbxmlParser xpp;
             private Command last;
+            private System.IO.IOException readError;
             
             /// <summary>
             /// Must be built while the parser sits on a command start tag, or it throws.
@@ -305,7 +306,7 @@ namespace com.yahoo.go.pim {
             }
             
             public virtual bool hasMoreElements() {
-                if (last != null) {
+                if (last != null || readError != null) {
                     return true;
                 } else {
                     return false;
@@ -313,10 +314,13 @@ namespace com.yahoo.go.pim {
             }
             
             /// <summary>
-            /// Hands back the buffered command and parses the next one. A start tag other than 9,
-            /// or an IO error, ends the iteration silently.
+            /// Hands back the buffered command and parses the next one. A start tag other than 9
+            /// ends the iteration silently; an IO error is thrown on the following call.
             /// </summary>
             public virtual System.Object nextElement() {
+                if (last == null && readError != null) {
+                    throw new System.SystemException("Error reading response command", readError);
+                }
                 Command t = last;
                 last = null;
                 int eventType = -1;
@@ -331,7 +335,8 @@ namespace com.yahoo.go.pim {
                             last.parse(xpp);
                         }
                     }
-                } catch (System.IO.IOException) {
+                } catch (System.IO.IOException ex) {
+                    readError = ex;
                 }                
                 return t;
             }
