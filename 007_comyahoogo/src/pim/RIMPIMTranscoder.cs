@@ -233,11 +233,12 @@ namespace com.yahoo.go.pim
 			int[] attrarr = null;
 			object[] arrays = new object[2];
 
-			// Fields without type tables return here with lastPos still at the parameter text, so
-			// the value is read from the parameter start, not after the colon.
+			// Fields without type tables skip their parameter text and return here with lastPos
+			// just after the colon, so the value is read from there.
 			if (!getAttrArray(fieldID, arrays))
 			{
 				//must have :
+				lastPos[0] = idx + 1;
 				return 0;
 			}
 			pararr = (String[]) arrays[0];
