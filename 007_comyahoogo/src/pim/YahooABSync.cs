@@ -771,10 +771,6 @@ namespace com.yahoo.go.pim
 				}
 			}
 
-			// Deletes are cleared before the final push, so they are not resent when that push
-			// fails.
-			removedLuids.clear();
-
 			ProtocolParser finalParser = push(commandsToSend, false);
 
 			int finalStatus = finalParser.getStatus();
@@ -785,6 +781,8 @@ namespace com.yahoo.go.pim
 			
 			handleResponse(finalParser);
 			outgoing.clear();
+			// Deletes are cleared with the edits, after the final response has been handled.
+			removedLuids.clear();
 
 			return 200;
 		}
@@ -1133,7 +1131,11 @@ namespace com.yahoo.go.pim
 		/// </summary>
 		public static System.String getNextTemporaryID()
 		{
-			return "T" + tmpID++;
+			System.String id = "T" + tmpID++;
+			Hashtable queued = getInstance().outgoing;
+			while (queued != null && queued.get(id) != null)
+				id = "T" + tmpID++;
+			return id;
 		}
 		
 		/// <summary>
@@ -1199,7 +1201,8 @@ namespace com.yahoo.go.pim
 		}
 		
 		/// <summary>
-		/// Runs a non-full sync when notified. Errors are dropped.
+		/// Runs a non-full sync when notified and no other sync owns the listener. Errors are
+		/// recorded in lastError.
 		/// </summary>
 		public static void  processNotification()
 		{
@@ -1208,7 +1211,8 @@ namespace com.yahoo.go.pim
 				try
 				{
 					YahooABSync absync = YahooABSync.getInstance();
-					absync.sync(false);
+					if (absync.acquireForSync(absync))
+						absync.runSync(false);
 				}
 				catch (System.Exception)
 				{
@@ -1218,7 +1222,8 @@ namespace com.yahoo.go.pim
 
 		/// <summary>
 		/// Loads the queue once, under the mutex. result[0] holds the deleted ids and result[1]
-		/// maps ids to WBXML-serialized commands. An IOException leaves both tables null.
+		/// maps ids to WBXML-serialized commands. An IOException leaves empty tables in place of
+		/// any that were not read.
 		/// </summary>
 		private void  readOutgoing()
 		{
@@ -1263,6 +1268,10 @@ namespace com.yahoo.go.pim
 				catch (System.IO.IOException)
 				{
 					// Note: throws if database does not exist
+					if (removedLuids == null)
+						removedLuids = new Hashtable();
+					if (outgoing == null)
+						outgoing = new Hashtable();
 				}
 			
 			}
