@@ -348,6 +348,12 @@ public int m_height;
 		if (idx < 0 || idx > m_children_size)
 			throw new System.IndexOutOfRangeException();       
 		
+		if (m_children == null)
+		{
+			addChild(comp);
+			return;
+		}
+		
 		// Each insert grows capacity by one and copies the whole array, spare slots included,
 		// shifting everything from idx up by one.
 		Component[] newArray = new Component[m_children.Length + 1];
