@@ -866,7 +866,7 @@ public class Fonts
 			{
 				if ((c & 1) != 0)
 				{
-					c = -306674912L ^ (c >> 1);
+					c = (-306674912L & 0xFFFFFFFFL) ^ (c >> 1);
 				}
 				else
 				{
@@ -1104,7 +1104,7 @@ public class Fonts
 		{
 			// The probe draws in red, so only opaque pure red counts as ink. Anti-aliased pixels
 			// are ignored.
-			if (rgbArr[i - 1] == 0xFFFF0000L)
+			if (rgbArr[i - 1] == unchecked((int) 0xFFFF0000))
 			{
 				leadIn = (i / width);
 				break;
@@ -1113,7 +1113,7 @@ public class Fonts
 		
 		for (int i = rgbArr.Length - 1; i > 0; i--)
 		{
-			if (rgbArr[i] == 0xFFFF0000L)
+			if (rgbArr[i] == unchecked((int) 0xFFFF0000))
 			{
 				// The bottom gap is counted from the end. For example, with width 8 and the last
 				// red pixel at index 8 from the end, (length - i) / width gives 1.
@@ -1155,7 +1155,7 @@ public class Fonts
 		
 		for (int i = rgbArr.Length - 1; i > 0; i--)
 		{
-			if (rgbArr[i] == 0xFFFF0000L)
+			if (rgbArr[i] == unchecked((int) 0xFFFF0000))
 			{
 				return ((rgbArr.Length - i) / width);
 			}
@@ -1211,7 +1211,7 @@ public class Fonts
 		img.getRGB(rgbArr, 0, width, 0, 0, width, height);
 		for (int i = 1; i <= rgbArr.Length; i++)
 		{
-			if (rgbArr[i - 1] == 0xFFFF0000L)
+			if (rgbArr[i - 1] == unchecked((int) 0xFFFF0000))
 			{
 				leadIn = (i / width) - ADDITIONAL_HEIGHT;
 				break;
@@ -1248,13 +1248,12 @@ public class Fonts
 		
 		if (s_useNativeFonts)
 		{
-			// bring the glyphs to the upper border
-			return 0;
+			return s_nativeFontBaselines [ fontNr ];
 		}
 
 		// For bitmap fonts, s_nativeFontBaselines is null, since initializeRallaLinFonts clears it, so
-		// this is only reached safely when both flags above are false and the native arrays exist.
-		return s_nativeFontBaselines [ fontNr ];
+		// the glyphs are brought to the upper border.
+		return 0;
 	}
 
 	/// <summary> This method is only here on behalf of the legacy font code and should
@@ -1817,7 +1816,7 @@ public class Fonts
 						if (distAvg > tStart)
 						{
 							right = distAvg - 1;
-							totalWidth = leftPlusDistAvgWidth - font.substringWidth(fullText, right, 2) - font.charWidth(fullText[right]);
+							totalWidth = leftPlusDistAvgWidth - font.substringWidth(fullText, right, 2) + font.charWidth(fullText[right]);
 						}
 						else
 						{
@@ -1874,7 +1873,7 @@ public class Fonts
 		if (end < sText.Length)
 		{
 			// remove trailing ' '
-			while (sText[end] == ' ')
+			while (end > 0 && sText[end - 1] == ' ')
 			{
 				--end;
 			}
@@ -1987,14 +1986,14 @@ public class Fonts
 			{
 				// A first word that is too wide on its own is cut by character. Characters are
 				// added until the width is reached, then the cut goes back two, one for the loop
-				// overshoot and one for the character that broke the limit.
+				// overshoot and one for the character that broke the limit, keeping at least one character.
 				if (count == 1)
 				{
 					line = "";
 					for (e = end + 1; e < len && Fonts.getWidth(line, fontNr) < width; e++)
 						line = sText.Substring(end, (e) - (end));
-					vcLines.addElement(sText.Substring(end, (e - 2) - (end)));
-					end = e - 2;
+					vcLines.addElement(sText.Substring(end, System.Math.Max(e - 2, end + 1) - (end)));
+					end = System.Math.Max(e - 2, end + 1);
 					start = end;
 					bestEnd = end;
 				}
