@@ -540,7 +540,7 @@ namespace com.yahoo.go.skinui
 			{
 				m_command_ok = m_linkCommand;
 			}
-			else if (m_nSelection >= 0)
+			else if (m_nSelection >= 0 && m_nSelection < getNumSubItems())
 			{
 				if (m_commands != null && m_commands.Length > m_nSelection && m_commands[m_nSelection] != null)
 				{
