@@ -1265,7 +1265,8 @@ namespace com.yahoo.go.skinui
 		private int nextPossibleInputMode()
 		{
 			int pos = - 1;
-			int searchPos = m_inputMode;
+			int searchPos = m_inputMode == INPUT_DATE ? INPUT_NUMBERS : m_inputMode;
+			int start = searchPos;
 			do 
 			{
 				if (searchPos == INPUT_LETTERS_LC)
@@ -1281,8 +1282,8 @@ namespace com.yahoo.go.skinui
 					break;
 				searchPos = pos;
 			}
-			while (searchPos != m_inputMode);
-			return pos;
+			while (searchPos != start);
+			return (pos & m_possibleInputModes) != 0 ? pos : m_inputMode;
 		}
 		
 		private static int BBReMapKey(int key)
