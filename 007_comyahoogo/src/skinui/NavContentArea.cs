@@ -1629,10 +1629,18 @@ namespace com.yahoo.go.skinui
                     {
                         globalNotifications.removeElementAt(i);
                         notifyListeners(id, data, false); // Remove the notification.
+                        if (i < currentGlobalNotification)
+                        {
+                            currentGlobalNotification--;
+                        }
                     }
                 }
                 if (globalNotificationDialog != null)
                 {
+                    if (currentGlobalNotification >= globalNotifications.size())
+                    {
+                        currentGlobalNotification = RallaLin.s_navContent.getPrevPopUpNotificationIndex(currentGlobalNotification);
+                    }
                     updateGlobalNotificationDialog();
                 }
             }
@@ -2087,10 +2095,11 @@ namespace com.yahoo.go.skinui
         {
             lock (typeof(NavContentArea))
             {
-                int n = getNumOfNotifications(true);
+                int n = globalNotifications.size();
                 for (int i = 0; i < n; i++)
                 {
-                    object[] data = RallaLin.s_navContent.getNotification(0, true);
+                    object[] item = (object[]) globalNotifications.elementAt(i);
+                    object[] data = ((javaNet.lang.Boolean) item[GLOBAL_NOTIFICATION_IDX_NOTIFY]).booleanValue() ? getExternalNotificationData(item) : null;
                     if (data != null && data[EXTERNAL_NOTIFICATION_DATA_TARGETSTATE] != null && com.yahoo.go.util.Util.isEqual(data[EXTERNAL_NOTIFICATION_DATA_TARGETSTATE], usi))
                     {
                         data = (object[]) globalNotifications.elementAt(i);
