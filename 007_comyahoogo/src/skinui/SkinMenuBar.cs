@@ -770,11 +770,11 @@ namespace com.yahoo.go.skinui
                     if (cc != null)
                     {
                         // The label comparison upper-cases both sides, so a command labelled like
-                        // Str.t[12] in any case counts as back. The command actually run is still
-                        // s_softCommands[0], which may be null here.
+                        // Str.t[12] in any case counts as back. The command run is the one found
+                        // here.
                         if (cc.getCommandType() == 0 || cc.getLabel().ToUpper().Equals(WMUtils.SafeToUpper(Str.t[12])))
                         {
-                            SkinManager.inst().commandAction(s_softCommands[0], SkinManager.inst());
+                            SkinManager.inst().commandAction(cc, SkinManager.inst());
                             return true;
                         }
                     }
