@@ -1667,8 +1667,8 @@ namespace com.yahoo.go.skinui {
         /// <summary>
         /// Copies a block of strings into the shared table t starting at the given offset, creating
         /// the table on first use. Every loader goes through here, so whichever loader runs first
-        /// decides when t exists. The caller must keep offset + strings.Length within
-        /// STRING_COUNT_TOTAL (1458), or arraycopy throws.
+        /// decides when t exists. Strings that would run past STRING_COUNT_TOTAL (1458) are left
+        /// out.
         /// </summary>
         private static void setStrings(string[] strings,
                                       int offset)
@@ -1683,7 +1683,7 @@ namespace com.yahoo.go.skinui {
                              0,
                              t,
                              offset,
-                             strings.Length);
+                             global::System.Math.Min(strings.Length, STRING_COUNT_TOTAL - offset));
         }
 
         /// <summary>
@@ -1892,11 +1892,11 @@ namespace com.yahoo.go.skinui {
             string[] deviceSpecific = Util.split(multiTabs,
                                                  ConfigDataParserConstants.SUB_OUTPUT_FIELD_SEPERATOR);
             // A null split result leaves the table unchanged and reports failure. Any non-null
-            // result is written, whatever its length.
+            // result is written after the normal block, as far as the table has room.
             if (deviceSpecific != null)
             {
                 setStrings(deviceSpecific,
-                           0);
+                           STRING_COUNT_FTU + STRING_COUNT_NORMAL);
                 return true;
             }
             return false;
