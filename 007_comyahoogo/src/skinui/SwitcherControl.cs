@@ -334,7 +334,7 @@ namespace com.yahoo.go.skinui
 			{
 				// A selection that is still in range is kept when the options are replaced.
 				// Otherwise it resets to the first option.
-				if (m_selectedOption >= options.Length)
+				if (m_selectedOption < 0 || m_selectedOption >= options.Length)
 				{
 					m_selectedOption = 0;
 				}
@@ -570,7 +570,7 @@ namespace com.yahoo.go.skinui
 						return true;
 					}
 				}
-				else if (m_comp2 != null)
+				if (m_comp2 != null)
 				{
 					if (pointHitsComponent(m_comp2, x, y))
 					{
