@@ -475,7 +475,7 @@ namespace com.yahoo.go.skinui
 		
 		internal virtual void  processIdle()
 		{
-			lock (this)
+			lock (typeof (UITimerThread))
 			{
 				// We keep track is any other blocking threads other than notification
 				// are working. If this remains true then we are all processed
@@ -552,6 +552,8 @@ namespace com.yahoo.go.skinui
 		}
 		public virtual void  processUpdateData()
 		{
+			lock (typeof (UITimerThread))
+			{
 			// We keep track is any other blocking threads other than notification
 			// are working. If this remains true then we are all processed
 			bool ALL_UPDATE_PROCESSED = true;
@@ -597,6 +599,7 @@ namespace com.yahoo.go.skinui
 				// The last-update time advances only after every listener has finished, so a
 				// partial round repeats without waiting a full period.
 				com.yahoo.go.app.RallaLin.s_rallalin.setLastUpdate(javaNet.lang.System.currentTimeMillis());
+			}
 			}
 		}
 		public static void  forceUpdate()
