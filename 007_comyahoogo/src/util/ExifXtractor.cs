@@ -273,8 +273,17 @@ namespace com.yahoo.go.util
             }
 
             byte[] sectionData = new byte[length];
-            count = is_Renamed.read(sectionData);
-            if (count < length)
+            int total = 0;
+            while (total < length)
+            {
+                count = is_Renamed.read(sectionData, total, length - total);
+                if (count <= 0)
+                {
+                    break;
+                }
+                total += count;
+            }
+            if (total < length)
             {
                 return null;
             }
