@@ -124,6 +124,7 @@ namespace com.yahoo.go.util
 				{
 					// enter the string that is next + the first char from next
 					// into the key dictionary
+					ensureRoom(firstFreePos + keyLength + 1);
 					java.lang.System.arraycopy(keys, startOf(pk), keys, firstFreePos, keyLength);
 					firstFreePos += keyLength;
 					keys[firstFreePos++] = keys[startOf(nextCharacter)];
@@ -140,6 +141,7 @@ namespace com.yahoo.go.util
 				{
 					// enter the string that is pk + the first char from pk
 					// into the key dictionary
+					ensureRoom(firstFreePos + keyLength + 1);
 					java.lang.System.arraycopy(keys, startOf(pk), keys, firstFreePos, keyLength);
 					firstFreePos += keyLength;
 					keys[firstFreePos++] = keys[startOf(pk)];
@@ -162,6 +164,14 @@ namespace com.yahoo.go.util
 		private int startOf(int index)
 		{
 			return ((index == 0)?0:keyEnd[index - 1]);
+		}
+		
+		private void ensureRoom(int needed)
+		{
+			if (needed > keys.Length)
+			{
+				Array.Resize(ref keys, Math.Max(needed, 2 * keys.Length));
+			}
 		}
 		
 		/// <summary>     * Closes this input stream and free resources.     </summary>
