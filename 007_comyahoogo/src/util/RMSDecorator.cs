@@ -172,9 +172,13 @@ namespace com.yahoo.go.util
 		{
 			if (com.yahoo.go.util.PhoneConstants.RMS_StoreCachedData == true)
 			{
-				// Replaces only the list root. The hashtable and m_memCacheSize keep their old
-				// contents.
-				m_memCacheRoot = new HeaderEntry("mem", 0, 0, 0);
+				// Replaces the list root and empties the hashtable and m_memCacheSize with it.
+				lock (m_memHashtable)
+				{
+					m_memCacheRoot = new HeaderEntry("mem", 0, 0, 0);
+					m_memHashtable.clear();
+					m_memCacheSize = 0;
+				}
 			}
 		}
 		
