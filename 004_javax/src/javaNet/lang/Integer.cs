@@ -330,12 +330,9 @@ namespace javaNet.lang
 			return !(a==b);
 		}
 		
-		/// <summary>
-		/// bool.ToString gives "True" or "False" with capital letters.
-		/// </summary>
 		public override string ToString()
 		{
-			return _val.ToString();
+			return _val ? "true" : "false";
 		}
 		
 		public override int GetHashCode()
