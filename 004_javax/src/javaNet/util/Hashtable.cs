@@ -128,14 +128,27 @@ namespace javaNet.util
                         return false;
                     }
 
-                    // A null stored value throws NullReferenceException on Equals.
-                    if (!get(key1).Equals(compareTo.get(key2)))
+                    // The other table is read without its lock, so no two locks are held at once.
+                    if (!object.Equals(get(key1), compareTo._ht[key2]))
                     {
                         return false;
                     }
                 }
 
                 return true;
+            }
+        }
+
+        public override int GetHashCode()
+        {
+            lock (_ht.SyncRoot)
+            {
+                int hash = 0;
+                foreach (DictionaryEntry e in _ht)
+                {
+                    hash += e.Key.GetHashCode() ^ (e.Value == null ? 0 : e.Value.GetHashCode());
+                }
+                return hash;
             }
         }
 
