@@ -361,6 +361,11 @@ namespace javaNet.util
                 && zone.Equals(cal.zone);
         }
 
+        public override int GetHashCode()
+        {
+            return getTimeInMillis().GetHashCode();
+        }
+
         /**
 		 * Returns whether this Calendar represents a time before the
 		 * time represented by the specified Object.  This method is equivalent
