@@ -39,8 +39,15 @@ namespace WinCE.Native
 				foreach (string line in lines.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
 				{
 					int colon = line.IndexOf(':');
-					if (colon > 0)
-						request.Headers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
+					if (colon <= 0)
+						continue;
+					string name = line.Substring(0, colon).Trim(), value = line.Substring(colon + 1).Trim();
+					if (String.Compare(name, "User-Agent", true) == 0)
+						request.UserAgent = value;
+					else if (String.Compare(name, "Accept", true) == 0)
+						request.Accept = value;
+					else
+						request.Headers[name] = value;
 				}
 				try
 				{
