@@ -20,6 +20,24 @@ namespace JavaXNet10.Tests
 		}
 
 		[Fact]
+		public void VectorsComparedFromTwoThreadsDoNotDeadlock()
+		{
+			Vector a = new Vector();
+			Vector b = new Vector();
+			for (int i = 0; i < 100; i++)
+			{
+				a.addElement("x" + i);
+				b.addElement("x" + i);
+			}
+			System.Threading.Thread t1 = new System.Threading.Thread(() => { for (int i = 0; i < 20000; i++) a.Equals(b); });
+			System.Threading.Thread t2 = new System.Threading.Thread(() => { for (int i = 0; i < 20000; i++) b.Equals(a); });
+			t1.IsBackground = t2.IsBackground = true;
+			t1.Start();
+			t2.Start();
+			Assert.True(t1.Join(10000) && t2.Join(10000));
+		}
+
+		[Fact]
 		public void HashtableKeysSurviveChangesToTheTable()
 		{
 			Hashtable h = new Hashtable();
