@@ -38,6 +38,20 @@ namespace JavaXNet10.Tests
 		}
 
 		[Fact]
+		public void VectorsPaddedWithNullsAreEqualAndHashAlike()
+		{
+			Vector a = new Vector();
+			Vector b = new Vector();
+			a.addElement("x");
+			b.addElement("x");
+			a.setSize(2);
+			b.setSize(2);
+			Assert.True(a.Equals(b));
+			Assert.Equal(a.GetHashCode(), b.GetHashCode());
+			Assert.Equal(0, a.lastIndexOf("x"));
+		}
+
+		[Fact]
 		public void HashtableKeysSurviveChangesToTheTable()
 		{
 			Hashtable h = new Hashtable();
