@@ -12,8 +12,8 @@ using javax.microedition.io.file;
 namespace JavaXNet10.Tests
 {
 	/// <summary>
-	/// A loopback HTTP server: /page answers a fixed page, /echo sends the request body back,
-	/// anything else is 404.
+	/// A loopback HTTP server: /page answers a fixed page, /agent the request's user agent, /echo
+	/// sends the request body back, anything else is 404.
 	/// </summary>
 	public class LoopbackServer : IDisposable
 	{
@@ -46,6 +46,10 @@ namespace JavaXNet10.Tests
 					{
 						c.Response.AddHeader("X-Test", "yes");
 						body = Encoding.UTF8.GetBytes("<html>hello</html>");
+					}
+					else if (c.Request.Url.AbsolutePath == "/agent")
+					{
+						body = Encoding.UTF8.GetBytes(c.Request.UserAgent);
 					}
 					else if (c.Request.Url.AbsolutePath == "/echo")
 					{
@@ -119,6 +123,16 @@ namespace JavaXNet10.Tests
 
 			DataInputStream page = Connector.openDataInputStream(_server.Url + "page");
 			Assert.Equal("<html>hello</html>", ReadAll(page));
+		}
+
+		[Fact]
+		public void UserAgentSetAsRequestPropertyIsSent()
+		{
+			HttpConnection c = (HttpConnection)Connector.open(_server.Url + "agent");
+			c.setRequestProperty("User-Agent", "Example/1.0");
+			InputStream s = c.openInputStream();
+			Assert.Equal("Example/1.0", ReadAll(s));
+			c.close();
 		}
 
 		[Fact]
