@@ -18,6 +18,14 @@ namespace JavaXNet10.Tests
 		}
 
 		[Fact]
+		public void BooleansAreWrittenInLowercase()
+		{
+			StringBuffer sb = new StringBuffer();
+			sb.append(true).append((object)javaNet.lang.Boolean.FALSE).insert(0, false);
+			Assert.Equal("falsetruefalse", sb.ToString());
+		}
+
+		[Fact]
 		public void NumbersParseWithSignAndRadix()
 		{
 			Assert.Equal(-255, Integer.parseInt("-ff", 16));
