@@ -238,6 +238,35 @@ namespace JavaXNet10.Tests
 			}
 		}
 
+		[Fact]
+		public void ATextBoxGivesTheTextLastSetBeforeAndAfterItIsShown()
+		{
+			Display d = Shown();
+			KeyCanvas canvas = new KeyCanvas();
+			d.setCurrent(canvas);
+			TextBox box = new TextBox("Note", "tea", 100, TextField.ANY);
+			box.setString("milk");
+			Assert.Equal("milk", box.getString());
+			box.addCommand(new Command("OK", Command.OK, 1));
+			BackListener listener = new BackListener();
+			listener.Back = canvas;
+			box.setCommandListener(listener);
+			d.BeginInvoke((MethodInvoker)delegate { d.setCurrent(box); });
+			System.Windows.Forms.Form shown = OpenForm(d, "Note");
+			Assert.NotNull(shown);
+			try
+			{
+				OnUi(d, delegate { shown.Menu.MenuItems[0].PerformClick(); return 0; });
+				Assert.True(Poll(() => OnUi(d, () => !shown.Visible), v => v), "the text box did not close");
+				box.setString("bread");
+				Assert.Equal("bread", OnUi(d, () => box.getString()));
+			}
+			finally
+			{
+				OnUi(d, delegate { shown.Close(); return 0; });
+			}
+		}
+
 		class CountTask : javaNet.util.TimerTask
 		{
 			public int Runs;
