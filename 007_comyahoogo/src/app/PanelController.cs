@@ -1312,7 +1312,8 @@ namespace com.yahoo.go.app
 			else
 			{
 				s_stateStack.pop();
-				s_currentState = (s_stateStack.empty() ? null : (System.Object[]) (System.Object) s_stateStack.peek());
+				Object newTop = s_stateStack.empty() ? null : s_stateStack.peek();
+				s_currentState = (newTop is Stack) ? (System.Object[]) (System.Object) ((Stack) newTop).peek() : (Object[]) newTop;
 			}
 			
 			
