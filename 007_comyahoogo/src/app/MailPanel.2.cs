@@ -431,7 +431,7 @@ namespace com.yahoo.go.app
                                 idxMsg = size - 1;
                             }
                             setInboxIndex();
-                            stateData[0] = new object[] { null, null, new Integer(idxMsg), null };
+                            stateData[0] = new object[] { null, mail[1], new Integer(idxMsg), null };
                             RallaLin.s_rallalin.updateContent();
                             return;
                         }
@@ -456,7 +456,7 @@ namespace com.yahoo.go.app
                                 idxMsg2 = 0;
                             }
                             setInboxIndex();
-                            removeState[0] = new object[] { null, null, new Integer(idxMsg2), null };
+                            removeState[0] = new object[] { null, mail3[1], new Integer(idxMsg2), null };
                             RallaLin.s_rallalin.updateContent();
                             return;
                         }
