@@ -3739,6 +3739,10 @@ namespace com.yahoo.go.app
 									subItemsDone = true;
 								}
 							}
+							else if (parserEvent == 1)
+							{
+								throw new System.SystemException("NewsManager2: invalid payload - unexpected END_DOCUMENT");
+							}
 						}
 						if (type == 1545)
 						{
