@@ -967,7 +967,11 @@ namespace com.yahoo.go.app
                 int thisEventType = parser.next();
                 int name = parser.getName();
 
-                if (thisEventType == WbxmlParser.START_TAG)
+                if (thisEventType == WbxmlParser.END_DOCUMENT)
+                {
+                    break;
+                }
+                else if (thisEventType == WbxmlParser.START_TAG)
                 {
                     switch (name)
                     {
