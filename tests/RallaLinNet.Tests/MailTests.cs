@@ -291,6 +291,22 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void TheFolderListStartsWithTheInboxAndSortsTheOthersByName()
+        {
+            // the panel's move-to-folder and folder choice lists (its start, which asks the mail
+            // server, is left out)
+            WithMailPanel();
+            var panel = (MailPanel)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(MailPanel));
+            var bind = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(MailPanel).GetField("m_mailMan", bind).SetValue(panel, m_mail);
+            var folders = (Vector)typeof(MailPanel).GetMethod("getSortedFolder", bind).Invoke(panel, new object[] { null });
+            var names = new string[folders.size()];
+            for (int i = 0; i < names.Length; i++)
+                names[i] = ((string[])folders.elementAt(i))[1];
+            Assert.Equal(new[] { "Inbox", "Archive", "Drafts", "Sent", "Spam", "Trash", "Travel" }, names);
+        }
+
+        [Fact]
         public void AMessageThatIsGoneFailsItsTicket()
         {
             Assert.NotEqual(0, Run(t => m_mail.getEmail(t, "nosuch", m_inbox, 100, true)));
