@@ -117,11 +117,10 @@ namespace com.yahoo.go.app
                 case 181:
                     // This is an "if", not part of the chain below, so the same command can also
                     // fall through to the later branches.
-                    if (isCmd(cmd, 66130) && m_passion_center != null)
+                    if (isCmd(cmd, 66130) && m_passion_center != null && m_passion_center.getSelectedItem() != null)
                     {
                         Component selectedItem = m_passion_center.getSelectedItem();
-                        // getSelectedItem is assumed non-null here; the item's attribute is the
-                        // key in the selected-items table.
+                        // The item's attribute is the key in the selected-items table.
                         ContactsManager.getSingleton().removeFromSelectedItems(selectedItem.getAttribute());
                         RallaLin.s_rallalin.updateContent();
                     }
