@@ -332,7 +332,7 @@ namespace com.yahoo.go.app
                 {
                     // Take the cluster and get the category... This only works for single category search results
                     object[] clusterLevel = findCluster();
-                    object[] resultArray = (object[])clusterLevel[5];
+                    object[] resultArray = clusterLevel == null ? null : (object[])clusterLevel[5];
 
                     // A selectedCategory of -1 means the first cluster. Larger values are clamped
                     // to the last index.
