@@ -915,14 +915,13 @@ namespace com.yahoo.go.app
                 else if (this.m_currentState == 3)
                 {
                     object[] array6 = this.findCluster();
-                    if (array6 != null)
+                    if (array6 != null && !Util.isEmpty((object[])array6[5]))
                     {
                         object[] array4 = (object[])array6[5];
                         int num = ((javaNet.lang.Integer)array[9]).intValue();
                         // A stored item index of -1 selects the first item, and a larger index is
                         // clamped to the cluster's last item. For example, index 7 with 5 items
-                        // gives 4. A cluster with no items gives -1 here, and the array access
-                        // after it fails.
+                        // gives 4.
                         num = ((num == -1) ? 0 : Math.Min(num, array4.Length - 1));
                         array5 = (object[])array4[num];
                         cat = this.smCurrentCategory();
