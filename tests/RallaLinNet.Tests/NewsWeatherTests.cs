@@ -225,6 +225,23 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void TheWeatherSummaryShowsTheTemperatureNotTheTime()
+        {
+            // a city list row as WeatherPanel keeps it for the carousel summary
+            object[] row = new object[WeatherManager.INDEX_WEATHER_TIME_STRING + 1];
+            row[WeatherManager.INDEX_WEATHER_TEMPERATURE_CHILL] = "29 C";
+            row[WeatherManager.INDEX_WEATHER_DATE_TIME_STRING] = "Mon 10:00";
+            // the panel in its city list, without the ticket listener and display a start gives it
+            var panel = (WeatherPanel)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(WeatherPanel));
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(WeatherPanel).GetField("m_persistSync", flags).SetValue(panel, new object());
+            WidgetManager.createInstance();
+            typeof(WeatherPanel).GetMethod("persistState", flags).Invoke(panel, new object[] { row });
+            object[] bubble = WidgetManager.getInstance().getBubbleData(WeatherPanel.WIDGET_ID);
+            Assert.EndsWith("\n29 C", (string)bubble[WidgetManager.IDX_BUBBLE_DATA_TEMPLATE_A_MODULE_BOTTOM_TEXT]);
+        }
+
+        [Fact]
         public void ACityDetailHasItsForecastDays()
         {
             WeatherManager weather = WeatherManager.getInstance(true);
