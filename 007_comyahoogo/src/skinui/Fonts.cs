@@ -1906,9 +1906,8 @@ public class Fonts
 		if (end > 0 && end < tEnd)
 		{
 			// Spaces just before the cut are excluded, so the ellipsis follows the last word
-			// directly. When end is a space right after index 0, it can reach 0 and index -1 on
-			// the next check.
-			while (fullText[end - 1] == ' ')
+			// directly.
+			while (end > 0 && fullText[end - 1] == ' ')
 			{
 				--end;
 			}
