@@ -453,7 +453,7 @@ namespace com.yahoo.go.skinui
 		// Idle processing stuff
 		internal virtual void  resetIdleStatus()
 		{
-			lock (this)
+			lock (typeof (UITimerThread))
 			{
 				// Reset idle status of all idle time listeners
 				// so LocalManager send notification
@@ -530,7 +530,7 @@ namespace com.yahoo.go.skinui
 		// Update processing stuff
 		internal virtual void  resetUpdateStatus()
 		{
-			lock (this)
+			lock (typeof (UITimerThread))
 			{
 				m_nUpdateMode = NEEDS_UPDATE_PROCESSING;
 				
