@@ -1,3 +1,4 @@
+using System.Threading;
 using com.yahoo.go.app;
 using com.yahoo.go.skinui;
 using javax.microedition.lcdui;
@@ -47,6 +48,18 @@ namespace RallaLinNet.Tests
             NavigationBar3.setActiveItem(b);
             Assert.True(bar.keyPressed(0, Canvas.RIGHT));
             Assert.Equal(0, bar.getSelectedIndex());
+        }
+
+        [Fact]
+        public void AWordWiderThanTheLineIsCutCharacterByCharacter()
+        {
+            // a button's label wrapped to a column narrower than its first letter
+            string[] lines = null;
+            Thread wrap = new Thread(() => lines = Fonts.getWordWrappedLines("Weather", 3, 0));
+            wrap.IsBackground = true;
+            wrap.Start();
+            Assert.True(wrap.Join(10000), "the word wrap did not end");
+            Assert.Equal("Weather", string.Concat(lines));
         }
     }
 }
