@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Threading;
 using com.yahoo.go.app;
 using com.yahoo.go.skinui;
@@ -60,6 +61,41 @@ namespace RallaLinNet.Tests
             wrap.Start();
             Assert.True(wrap.Join(10000), "the word wrap did not end");
             Assert.Equal("Weather", string.Concat(lines));
+        }
+
+        [Fact]
+        public void EnteringTheStateOfANotificationTakesBackThatNotificationOnly()
+        {
+            // PanelController.smPushState takes back the notification that leads to the state entered
+            FieldInfo subscribed = typeof(WidgetManager).GetField("s_subscribedWidgets", BindingFlags.NonPublic | BindingFlags.Static);
+            javaNet.util.Vector all = (javaNet.util.Vector) typeof(NavContentArea).GetField("globalNotifications", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            object saved = subscribed.GetValue(null);
+            NavContentArea savedNav = RallaLin.s_navContent;
+            javaNet.util.Hashtable widgets = new javaNet.util.Hashtable();
+            widgets.put("note-test", new object[0]);
+            subscribed.SetValue(null, widgets);
+            try
+            {
+                if (WidgetManager.getInstance() == null)
+                    WidgetManager.createInstance();
+                object[] inbox = PanelController.smCreateUSI("note-test", 1, 0);
+                object[] feed = PanelController.smCreateUSI("note-test", 2, 0);
+                NavContentArea nav = RallaLin.s_navContent = savedNav ?? new NavContentArea();
+                nav.showGlobalNotification("note-test", "Mail", new FTIControl("1 new", null, 0, -1, 0), "note-mail", 9001, null, new int[0], null, new object[] { inbox }, false, false, true);
+                nav.showGlobalNotification("note-test", "News", new FTIControl("2 new", null, 0, -1, 0), "note-news", 9002, null, new int[0], null, new object[] { feed }, false, false, true);
+                int before = all.size();
+
+                NavContentArea.removeGlobalNotification(feed);
+                Assert.Equal(before - 1, all.size());
+                Assert.Equal("note-mail", ((object[]) all.elementAt(all.size() - 1))[1]);
+            }
+            finally
+            {
+                NavContentArea.consumeGlobalNotifications("note-mail");
+                NavContentArea.consumeGlobalNotifications("note-news");
+                subscribed.SetValue(null, saved);
+                RallaLin.s_navContent = savedNav;
+            }
         }
     }
 }
