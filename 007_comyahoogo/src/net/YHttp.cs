@@ -634,7 +634,7 @@ namespace com.yahoo.go.net
 					string line = Util.readLine(stream);
 					if (line == null)
 					{
-						throw new SystemException("Login with token: Empty response for: " + url);
+						throw new SystemException("Login with token: Empty response for: " + stripQuery(url.ToString()));
 					}
 
 					if (line.Equals("0"))
