@@ -1222,9 +1222,9 @@ namespace com.yahoo.go.net
 								// we are going to start sending 
 								fis.close();
 								fis = fc.openInputStream();
-								if (offset > 0)
+								for (long skipped = 0, n = 1; skipped < offset && n > 0; skipped += n)
 								{
-									fis.skip(offset);
+									n = fis.skip(offset - skipped);
 								}
 							}
 						}
