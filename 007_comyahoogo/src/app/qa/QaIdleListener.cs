@@ -235,6 +235,9 @@ namespace com.yahoo.go.app.qa{
 						handleKey(-7);
 						waitForAWhile(false);
 					}
+					else {
+						break;
+					}
 	
 					if(!(QaAutoManager.getInstance().getSelectedObj() is com.yahoo.go.skinui.LineEditControl)){
 						com.yahoo.go.skinui.Layout currentLayout = QaAutoManager.getInstance().lastLayout;
