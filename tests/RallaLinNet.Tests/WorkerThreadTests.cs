@@ -137,9 +137,11 @@ namespace RallaLinNet.Tests
             public override void stateChanged(Ticket ticket, int status) { }
         }
 
+        static Ticket s_lastTicket;
+
         static int Send(EchoManager manager, string text)
         {
-            var ticket = Ticket.getTicket(1);
+            var ticket = s_lastTicket = Ticket.getTicket(1);
             ticket.flags &= ~Ticket.LEGACY_PROCESS;
             ticket.manager = manager;
             ticket.jobParams = new object[] { text };
@@ -189,6 +191,29 @@ namespace RallaLinNet.Tests
             Serve(r => { }, EnvelopeTags.INTERNAL_SERVER_ERROR_FIXED, EnvelopeTags.OK_FIXED, Doc(s => { }));
             Assert.Equal(Ticket.SERVER_FAILURE, Send(manager, "c"));
             Assert.Null(manager.m_reply);
+        }
+
+        [Fact]
+        public void ARoundAgainAfterRejectedCookiesKeepsTheTicketsAnswer()
+        {
+            // the first envelope is refused for its cookies, the one sent again gets a busy service
+            string token = YHttp.s_token;
+            YHttp.s_token = null;
+            var server = new Thread(() =>
+            {
+                Serve(r => { }, EnvelopeTags.AUTH_SUCCESS_FIXED, EnvelopeTags.OK_FIXED, Doc(s => { })).Join();
+                Serve(r => { }, EnvelopeTags.OK_FIXED, EnvelopeTags.SERVICE_OVERLOAD_FIXED, Doc(s => { })).Join();
+            });
+            server.Start();
+            Send(new EchoManager(), "a");
+            Assert.True(server.Join(5000));
+            for (int i = 0; i < 50 && WorkerThread.hasWorkOrIsWorking(); i++)
+            {
+                Thread.Sleep(100);
+            }
+            YHttp.s_token = token;
+            Assert.Null(m_serverError);
+            Assert.Equal(Ticket.SERVER_BUSY, s_lastTicket.resultStatus);
         }
     }
 }
