@@ -177,6 +177,14 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void AVCardNoteWithACharsetKeepsItsText()
+        {
+            var list = (ContactList)PIM.getInstance().openPIMList(PIM.CONTACT_LIST, PIM.READ_WRITE);
+            Contact c = RIMPIMTranscoder.parseVCARD(list, "BEGIN:VCARD\r\nN:Lee;Ann\r\nNOTE;CHARSET=UTF-8:Call after six\r\nEND:VCARD\r\n")[0];
+            Assert.Equal("Call after six", c.getString(Contact.NOTE, 0));
+        }
+
+        [Fact]
         public void ADateOfBirthKeepsItsDay()
         {
             long millis = (long)(new DateTime(1980, 2, 29, 0, 0, 0, DateTimeKind.Utc) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
