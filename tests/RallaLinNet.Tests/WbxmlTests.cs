@@ -160,6 +160,19 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void NewDataForAnInstanceKeepsItsAttributes()
+        {
+            // as a widget's data instance takes the data it loads
+            var instance = new SimpleXMLNode(null, "instance", null, SimpleXMLNode.TYPE_ELEMENT);
+            new SimpleXMLNode(instance, "id", "books", SimpleXMLNode.TYPE_ATTRIBUTE);
+            new SimpleXMLNode(instance, "old", null, SimpleXMLNode.TYPE_ELEMENT);
+            instance.removeAllChildrenWithType(SimpleXMLNode.TYPE_ELEMENT | SimpleXMLNode.TYPE_TEXT);
+            instance.addChild(new SimpleXMLNode(null, "new", null, SimpleXMLNode.TYPE_ELEMENT));
+            Assert.Equal("books", instance.getChildValueByName("id", SimpleXMLNode.TYPE_ATTRIBUTE));
+            Assert.Equal("new", instance.getFirstChild().getNext().m_name);
+        }
+
+        [Fact]
         public void BrokenInputAndMisuse()
         {
             var os = new javaNet.io.ByteArrayOutputStream();
