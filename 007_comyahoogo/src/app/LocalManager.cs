@@ -3947,9 +3947,11 @@ namespace com.yahoo.go.app
                     m_cachedSavedLocations = new object[savedLocationsHolder.size()];
                     savedLocationsHolder.CopyTo(m_cachedSavedLocations);
                 }
-                temp = new object[recentHolder.size()];
-                recentHolder.CopyTo(temp);
-                StorageManager.storeDataObject_NE(RMS_LRU_SERVER, temp, 0);
+                if (Boolean.TRUE.Equals(args[3])) {
+                    temp = new object[recentHolder.size()];
+                    recentHolder.CopyTo(temp);
+                    StorageManager.storeDataObject_NE(RMS_LRU_SERVER, temp, 0);
+                }
 
                 if (Boolean.TRUE.Equals(args[2])) {
                     m_lastSavedLocationsRequest = javaNet.lang.System.currentTimeMillis();
