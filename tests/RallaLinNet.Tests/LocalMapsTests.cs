@@ -144,6 +144,15 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void ANewCellWithoutConsentToCellPositioningStillAnswersTheScreen()
+        {
+            // no query goes out, and the screen's ticket comes back rather than being kept waiting
+            var ticket = Ticket.getUserTicket(LocalPanel2.TICKET_ZONETAG_QUERY, this);
+            LocalManager.setCurrentCellID("10424", "220", "410", "310", ticket, false);
+            Assert.Equal(AbstractManager.TICKET_RC_INTERNAL_ERROR, Wait(ticket));
+        }
+
+        [Fact]
         public void WithoutGpsTheDevicesCellSetsTheLocation()
         {
             // a device booked into cell 30550 of area 410 (004's GetCellID stand-in): where GPS is
