@@ -352,6 +352,40 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void AnAnswerForMyCityAloneKeepsTheSavedAndRecentPlaces()
+        {
+            YahooManager.setLogIn(true);
+            Geocode("500 castro st");   // a recent place on the server
+            var add = Ticket.getUserTicket(9);
+            m_local.addSavedLocation(Place("Home", "37.7596", "-122.4350", "500 Castro St", "San Francisco"), add, null, false);
+            Assert.Equal(Ticket.DONE, Wait(add));
+            var list = Ticket.getUserTicket(LocalPanel2.TICKET_USER_LOCATIONS);
+            m_local.getUserLocations(list, true, false, false, true);
+            Assert.Equal(Ticket.DONE, Wait(list));
+            int recent = m_local.getRecentlyUsedLocationsOnServer().Length;
+            int saved = ((object[])m_local.getUserLocations(null, false, false, false, false)).Length;
+
+            // a start with the saved places cached asks for my city alone
+            var city = Ticket.getUserTicket(LocalPanel2.TICKET_USER_LOCATIONS);
+            m_local.getUserLocations(city, false, true, false, false);
+            Assert.Equal(Ticket.DONE, Wait(city));
+            Assert.Equal(recent, m_local.getRecentlyUsedLocationsOnServer().Length);
+            var work = Ticket.getUserTicket(9);
+            m_local.addSavedLocation(Place("Work", "37.7940", "-122.3950", "1 Market St", "San Francisco"), work, null, false);
+            Assert.Equal(Ticket.DONE, Wait(work));
+            object[] now = (object[])m_local.getUserLocations(null, false, false, false, false);
+            Assert.Equal(saved + 1, now.Length);
+
+            // the server's saved places are left as other tests expect them: none
+            foreach (object[] place in now)
+            {
+                var remove = Ticket.getUserTicket(LocalPanel2.TICKET_REMOVE_LOCATION);
+                m_local.removeSavedLocation(place, remove);
+                Wait(remove);
+            }
+        }
+
+        [Fact]
         public void SavedRoutesAreKeptListedAndDeleted()
         {
             YahooManager.setLogIn(true);
