@@ -187,6 +187,22 @@ namespace RallaLinNet.Tests
             contacts.setPhoneNumberMode(false);
         }
 
+        [Fact]
+        public void MailAndPhoneModeEachKeepTheirOwnRecentContacts()
+        {
+            var contacts = ContactsManager.getSingleton();
+            contacts.cleanCache();
+            contacts.setPhoneNumberMode(false);
+            var ann = new ContactsManager.ContactItem1();
+            ann.first = "Ann";
+            ann.email = "ann.lee@mail.example";
+            contacts.addToLRU(ann);   // picked as a mail's recipient
+            contacts.setPhoneNumberMode(true);
+            Assert.Equal(0, contacts.getLRU(null).size());
+            contacts.setPhoneNumberMode(false);
+            Assert.Equal("ann.lee@mail.example", ((ContactsManager.ContactItem1)contacts.getLRU(null).elementAt(0)).email);
+        }
+
         /// <summary>
         /// Signed in to the messenger and available, on a screen with the program's commands and
         /// the skin the lists draw with.
