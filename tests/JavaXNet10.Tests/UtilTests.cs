@@ -20,6 +20,38 @@ namespace JavaXNet10.Tests
 		}
 
 		[Fact]
+		public void VectorsComparedFromTwoThreadsDoNotDeadlock()
+		{
+			Vector a = new Vector();
+			Vector b = new Vector();
+			for (int i = 0; i < 100; i++)
+			{
+				a.addElement("x" + i);
+				b.addElement("x" + i);
+			}
+			System.Threading.Thread t1 = new System.Threading.Thread(() => { for (int i = 0; i < 20000; i++) a.Equals(b); });
+			System.Threading.Thread t2 = new System.Threading.Thread(() => { for (int i = 0; i < 20000; i++) b.Equals(a); });
+			t1.IsBackground = t2.IsBackground = true;
+			t1.Start();
+			t2.Start();
+			Assert.True(t1.Join(10000) && t2.Join(10000));
+		}
+
+		[Fact]
+		public void VectorsPaddedWithNullsAreEqualAndHashAlike()
+		{
+			Vector a = new Vector();
+			Vector b = new Vector();
+			a.addElement("x");
+			b.addElement("x");
+			a.setSize(2);
+			b.setSize(2);
+			Assert.True(a.Equals(b));
+			Assert.Equal(a.GetHashCode(), b.GetHashCode());
+			Assert.Equal(0, a.lastIndexOf("x"));
+		}
+
+		[Fact]
 		public void HashtableKeysSurviveChangesToTheTable()
 		{
 			Hashtable h = new Hashtable();

@@ -431,7 +431,7 @@ namespace com.yahoo.go.app
                                 idxMsg = size - 1;
                             }
                             setInboxIndex();
-                            stateData[0] = new object[] { null, null, new Integer(idxMsg), null };
+                            stateData[0] = new object[] { null, mail[1], new Integer(idxMsg), null };
                             RallaLin.s_rallalin.updateContent();
                             return;
                         }
@@ -447,7 +447,7 @@ namespace com.yahoo.go.app
                             size2 = ((Integer)removeState[5]).intValue();
                             mail3 = (object[])removeState[0];
                             idxMsg2 = ((Integer)mail3[2]).intValue();
-                            if (idxMsg2 < size2 - 1 && idxMsg2 > 0)
+                            if (idxMsg2 > 0)
                             {
                                 idxMsg2--;
                             }
@@ -456,7 +456,7 @@ namespace com.yahoo.go.app
                                 idxMsg2 = 0;
                             }
                             setInboxIndex();
-                            removeState[0] = new object[] { null, null, new Integer(idxMsg2), null };
+                            removeState[0] = new object[] { null, mail3[1], new Integer(idxMsg2), null };
                             RallaLin.s_rallalin.updateContent();
                             return;
                         }

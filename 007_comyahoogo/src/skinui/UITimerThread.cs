@@ -453,7 +453,7 @@ namespace com.yahoo.go.skinui
 		// Idle processing stuff
 		internal virtual void  resetIdleStatus()
 		{
-			lock (this)
+			lock (typeof (UITimerThread))
 			{
 				// Reset idle status of all idle time listeners
 				// so LocalManager send notification
@@ -475,7 +475,7 @@ namespace com.yahoo.go.skinui
 		
 		internal virtual void  processIdle()
 		{
-			lock (this)
+			lock (typeof (UITimerThread))
 			{
 				// We keep track is any other blocking threads other than notification
 				// are working. If this remains true then we are all processed
@@ -530,7 +530,7 @@ namespace com.yahoo.go.skinui
 		// Update processing stuff
 		internal virtual void  resetUpdateStatus()
 		{
-			lock (this)
+			lock (typeof (UITimerThread))
 			{
 				m_nUpdateMode = NEEDS_UPDATE_PROCESSING;
 				
@@ -552,6 +552,8 @@ namespace com.yahoo.go.skinui
 		}
 		public virtual void  processUpdateData()
 		{
+			lock (typeof (UITimerThread))
+			{
 			// We keep track is any other blocking threads other than notification
 			// are working. If this remains true then we are all processed
 			bool ALL_UPDATE_PROCESSED = true;
@@ -597,6 +599,7 @@ namespace com.yahoo.go.skinui
 				// The last-update time advances only after every listener has finished, so a
 				// partial round repeats without waiting a full period.
 				com.yahoo.go.app.RallaLin.s_rallalin.setLastUpdate(javaNet.lang.System.currentTimeMillis());
+			}
 			}
 		}
 		public static void  forceUpdate()
