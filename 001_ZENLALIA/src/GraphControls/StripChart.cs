@@ -425,11 +425,9 @@ namespace ZENLALIA.GraphControls
 			// The label widths are measured only after currentYMax is final, because the text
 			// depends on it. yScaleWidth then moves the left edge used by calcX.
 			string yLabel = getLabelY(this.currentYMax);
-			int wid = (int) this.m_graphics.MeasureString(yLabel, this.labelFont).Width;
-			this.yScaleWidth = wid;
+			this.yScaleWidth = (int) this.m_graphics.MeasureString(yLabel, this.labelFont).Width;
 
-			int hgt = (int) this.m_graphics.MeasureString(xMaxLabel, this.labelFont).Height;
-			this.xScaleHeight = hgt;
+			this.xScaleHeight = (int) this.m_graphics.MeasureString(xMaxLabel, this.labelFont).Height;
 		}
 
 
