@@ -160,11 +160,11 @@ namespace SlideSound {
  		public bool SaveTextToFile(string strData, string FullPath, string ErrInfo = "")
         {
             bool bAns = false;
-            StreamWriter objReader;
+            StreamWriter objWriter;
             try {
-                objReader = new StreamWriter(FullPath);
-                objReader.Write(strData);
-                objReader.Close();
+                objWriter = new StreamWriter(FullPath);
+                objWriter.Write(strData);
+                objWriter.Close();
                 bAns = true;
             }
             catch (Exception Ex) {
