@@ -86,13 +86,11 @@ namespace SlideSound {
 		}
 
 		public static void playIn() {
-			Sound s = new Sound(slideInSound);
-			s.Play();
+			new Sound(slideInSound).Play();
 		}
 		
 		public static void playOut() {
-			Sound s = new Sound(slideOutSound);
-			s.Play();
+			new Sound(slideOutSound).Play();
 		}
 		
 		void Button1_Click(System.Object sender, EventArgs e)
