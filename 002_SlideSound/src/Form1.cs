@@ -178,8 +178,7 @@ namespace SlideSound {
 			} else {
 				// The shortcut is plain text pointing at the service executable. The checkbox
 				// state comes from whether this file exists.
-				string a = "00#\"\\Windows\\SlideSoundService.exe\"";
-				SaveTextToFile(a, @"\Windows\Startup\SlideSoundService.lnk", "Error putting SlideSoundService in startup.");
+				SaveTextToFile("00#\"\\Windows\\SlideSoundService.exe\"", @"\Windows\Startup\SlideSoundService.lnk", "Error putting SlideSoundService in startup.");
 			}
 				
 		}
