@@ -544,8 +544,8 @@ namespace HBSetup
 			// The white fill shows through the icon's transparent parts.
 			Bitmap bitmap = new Bitmap(icon.Width,icon.Height);
 			Graphics g = Graphics.FromImage(bitmap);
-			SolidBrush green = new SolidBrush(Color.White);
-			g.FillRectangle(green, 0, 0,icon.Width,icon.Height);
+			SolidBrush white = new SolidBrush(Color.White);
+			g.FillRectangle(white, 0, 0,icon.Width,icon.Height);
 			g.DrawIcon(icon,0,0);
 			g.Dispose();
 			return bitmap;
