@@ -210,7 +210,7 @@ namespace HBSetup
 							}
 							// For 10#"\Program Files\a.exe" -x the target is \Program Files\a.exe,
 							// and after stepping over the closing quote the params are -x.
-							string param = line.Substring(start, n - start);
+							string filename = line.Substring(start, n - start);
 							string pars="";
 							if (n < line.Length && line[n] == ' ' || n + 1 < line.Length && line[n] == '"' && line[n + 1] == ' ')
 							{
@@ -229,14 +229,14 @@ namespace HBSetup
 							}
 							// A shortcut to a folder expands into that folder's programs, named
 							// "Shortcut - Program".
-							DirectoryInfo dis = new DirectoryInfo(param);
+							DirectoryInfo dis = new DirectoryInfo(filename);
 							if (dis.Exists)
 							{
-								makelist(param, prefix + name + " - ");
+								makelist(filename, prefix + name + " - ");
 							}
 							else
 							{
-								App new_file=new App(prefix + name, param,pars);
+								App new_file=new App(prefix + name, filename,pars);
 								if (!apps.Contains(new_file))
 									apps.Add(new_file);
 							}
@@ -267,11 +267,11 @@ namespace HBSetup
             {
                 string name = (string)rk.GetValue("Item" + i + "_name");
                 if (name == null) name = "";
-                string param= (string)rk.GetValue("Item" + i);
-                if (param == null) param = "";
+                string filename= (string)rk.GetValue("Item" + i);
+                if (filename == null) filename = "";
                 string pars = (string)rk.GetValue("Item" + i + "_param");
                 if (pars == null) pars = "";
-                selected_apps.Add(new App(name,param,pars));
+                selected_apps.Add(new App(name,filename,pars));
             }
 
             lbApp.DataSource = selected_apps;
