@@ -100,24 +100,24 @@ namespace HBSetup
         /// </summary>
         private void staticApps()
         {
-            App str_none = new App("<None>", "","");
-            App str_back = new App("<Back>", "#b", "");
-            App str_clock = new App("<Clock>", "#c", "");
-            App str_ok = new App("<Ok/Close>", "#o", "");
-            App str_rotate_left = new App("<Rotate Left>", "#rl", "");
-            App str_rotate_right = new App("<Rotate Right>", "#rr", "");
-            App str_start = new App("<Start Menu>", "#w", "");
-            App str_today = new App("<Today>", "#t", "");
-            App str_quit = new App("<Quit>", "#q", "");
-            apps.Insert(0, str_none);
-            apps.Insert(1, str_back);
-            apps.Insert(2, str_clock);
-            apps.Insert(3, str_ok);
-            apps.Insert(4, str_rotate_left);
-            apps.Insert(5, str_rotate_right);
-            apps.Insert(6, str_start);
-            apps.Insert(7, str_today);
-            apps.Insert(8, str_quit);      
+            App app_none = new App("<None>", "","");
+            App app_back = new App("<Back>", "#b", "");
+            App app_clock = new App("<Clock>", "#c", "");
+            App app_ok = new App("<Ok/Close>", "#o", "");
+            App app_rotate_left = new App("<Rotate Left>", "#rl", "");
+            App app_rotate_right = new App("<Rotate Right>", "#rr", "");
+            App app_start = new App("<Start Menu>", "#w", "");
+            App app_today = new App("<Today>", "#t", "");
+            App app_quit = new App("<Quit>", "#q", "");
+            apps.Insert(0, app_none);
+            apps.Insert(1, app_back);
+            apps.Insert(2, app_clock);
+            apps.Insert(3, app_ok);
+            apps.Insert(4, app_rotate_left);
+            apps.Insert(5, app_rotate_right);
+            apps.Insert(6, app_start);
+            apps.Insert(7, app_today);
+            apps.Insert(8, app_quit);      
         }
 
         /// <summary>
