@@ -515,9 +515,7 @@ namespace HBSetup
 				if (readIconCount > 0 && hIconEx[0] != IntPtr.Zero)
 				{
 					// Get first icon
-					Icon extractedIcon = (Icon)Icon.FromHandle(hIconEx[0]).Clone();
-
-					return extractedIcon;
+					return (Icon)Icon.FromHandle(hIconEx[0]).Clone();
 				}
 				else // No icon found
 					return null;
