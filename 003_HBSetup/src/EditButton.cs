@@ -474,8 +474,7 @@ namespace HBSetup
 
 		private void badd_Click(object sender, EventArgs e)
 		{
-			App item = (App)cbApp.SelectedItem;
-			selected_apps.Add(item);
+			selected_apps.Add((App)cbApp.SelectedItem);
 			lbApp.DataSource = null;
 			lbApp.DataSource = selected_apps;
 			lbApp.Update();
