@@ -366,8 +366,7 @@ namespace HBSetup
 								} else {
 									// Assumes one character after the comma, e.g. "x.dll, 3" gives
 									// index 3.
-									String intstr=iconfile.Substring(idx+2);
-									int intval=Convert.ToInt32(intstr);
+									int intval=Convert.ToInt32(iconfile.Substring(idx+2));
 									iconmaybe=ExtractIconFromExe(iconfile.Substring(0,idx),false,intval);
 								}
 							}
