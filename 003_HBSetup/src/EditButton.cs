@@ -243,10 +243,10 @@ namespace HBSetup
 						}
                     }
                 }
-                DirectoryInfo[] dis2 = di.GetDirectories();
-                for (i = 0; i < dis2.Length; i++)
+                DirectoryInfo[] subfolders = di.GetDirectories();
+                for (i = 0; i < subfolders.Length; i++)
                 {
-                    makelist(dis2[i].FullName, "");
+                    makelist(subfolders[i].FullName, "");
                 }
             }
         }
