@@ -21,7 +21,7 @@ namespace OtO
 	/// </summary>
 	public class MainForm : Form
 	{
-		private string GlobalS;
+		private string EditedEventField;
 		private ResourceManager MainRM;
 		private Appointment Event;
 		private OtO.Classes.Composite.DynList DynList;
@@ -908,9 +908,9 @@ namespace OtO
 				txtbox.Text = Event.Subject;
 			}
 
-			// GlobalS keeps which field is being edited until OK is pressed, since the OK button's
-			// click carries no field name.
-			GlobalS = e.Name;
+			// EditedEventField keeps which field is being edited until OK is pressed, since the OK
+			// button's click carries no field name.
+			EditedEventField = e.Name;
 
 			this.Screen.testanim(this.CreateGraphics(), AnimationSpeed, "dwn");
 
@@ -920,11 +920,11 @@ namespace OtO
 
 		private void EventOKSbjLocation(object sender, ShortClickEventArgs e)
 		{
-			if (GlobalS == "EventLocation")
+			if (EditedEventField == "EventLocation")
 			{
 				Event.Location = txtbox.Text;
 			}
-			else if (GlobalS == "EventSubject")
+			else if (EditedEventField == "EventSubject")
 			{
 				Event.Subject = txtbox.Text;
 			}
