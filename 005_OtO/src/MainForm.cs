@@ -340,7 +340,7 @@ namespace OtO
 			DynList.Visible = true;
 			DynList.Focus = true;
 
-			DynList.MenuClick += new MenuClickEventHandler(this.tt);
+			DynList.MenuClick += new MenuClickEventHandler(this.ShowTasksMenu);
 
 			Screen.add(DynList);
 
@@ -1029,7 +1029,7 @@ namespace OtO
 
 		//Extra code
 
-		private void tt(object sender)
+		private void ShowTasksMenu(object sender)
 		{
 			this.Screen.testanim(this.CreateGraphics(), AnimationSpeed, "dwn");
 		}
