@@ -120,9 +120,7 @@ namespace OtO
 		{
 			string PathToOtOConfig = Path.Combine(AppPath, "OtO.config");
 
-			bool Exist = File.Exists(PathToOtOConfig);
-
-			if (Exist == false)
+			if (File.Exists(PathToOtOConfig) == false)
 			{
 				// When the file is missing, OtOSettings stays unset, so every settings getter
 				// depends on this file.
