@@ -1049,13 +1049,13 @@ namespace OtO
 
 		private void TransitionAnim(Image Nextfrm, int AnimSpeed, string Anim)
 		{
-			int time, endtime, elapsedtime, xcut;
+			int time, endtime, currenttime, xcut;
 
 			Graphics g = this.CreateGraphics();
 
 			time = Environment.TickCount;
 			endtime = time + AnimSpeed;
-			elapsedtime = Environment.TickCount;
+			currenttime = Environment.TickCount;
 
             // The active screen must already be drawn into imgBackBuffer, because every mode
             // paints it as the outgoing frame.
@@ -1065,30 +1065,30 @@ namespace OtO
                     // Frames are drawn until AnimSpeed milliseconds pass, so AnimationSpeed is a
                     // duration, not a frame count. Comparing the difference rather than the two
                     // tick values keeps the loop right if TickCount wraps.
-                    while (endtime - elapsedtime > 0)
+                    while (endtime - currenttime > 0)
                     {
                         // The slide offset grows with elapsed time. With AnimSpeed 300 and width
                         // 238, 150 ms in gives xcut = 150 * 238 / 300 = 119, half the screen.
-                        xcut = ((elapsedtime - time) * this.ClientSize.Width) / (AnimSpeed);
+                        xcut = ((currenttime - time) * this.ClientSize.Width) / (AnimSpeed);
 
                         g.DrawImage(imgBackBuffer, 0 - xcut, 0);
                         // The new frame enters from the right edge while the old one leaves to the
                         // left.
                         g.DrawImage(Nextfrm, this.ClientSize.Width - xcut, 0); 
-                        elapsedtime = Environment.TickCount;
+                        currenttime = Environment.TickCount;
                     }
                     break;
 
                 case "bck":
-                    while (endtime - elapsedtime > 0)
+                    while (endtime - currenttime > 0)
                     {
-                        xcut = ((elapsedtime - time) * this.ClientSize.Width) / (AnimSpeed);
+                        xcut = ((currenttime - time) * this.ClientSize.Width) / (AnimSpeed);
 
                         // This is the mirror of "fwd": the old frame moves right and the new one
                         // enters from the left.
                         g.DrawImage(imgBackBuffer, xcut, 0);
                         g.DrawImage(Nextfrm, xcut - this.ClientSize.Width, 0);
-                        elapsedtime = Environment.TickCount;
+                        currenttime = Environment.TickCount;
                     }
                     break;
 
@@ -1099,17 +1099,17 @@ namespace OtO
                         centerY = this.ClientSize.Height/2,
                         ycut;
 
-                    while (endtime - elapsedtime > 0)
+                    while (endtime - currenttime > 0)
                     {
-                        xcut = ((elapsedtime - time) * centerX) / (AnimSpeed);
-                        ycut = ((elapsedtime - time) * centerY) / (AnimSpeed);
+                        xcut = ((currenttime - time) * centerX) / (AnimSpeed);
+                        ycut = ((currenttime - time) * centerY) / (AnimSpeed);
 
                         g.DrawRectangle(new Pen(Color.Black, 10), new Rectangle(centerX - xcut, centerY - ycut, 2 * xcut, 2 * ycut));
                         // Source and destination rectangles are the same, so the new frame is
                         // revealed in place rather than scaled.
                         g.DrawImage(Nextfrm, new Rectangle(centerX - xcut, centerY - ycut, 2 * xcut, 2 * ycut), new Rectangle(centerX - xcut, centerY - ycut, 2 * xcut, 2 * ycut), GraphicsUnit.Pixel);
 
-                        elapsedtime = Environment.TickCount;
+                        currenttime = Environment.TickCount;
                     }                        
                     break;                    
             }
