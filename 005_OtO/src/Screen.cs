@@ -91,7 +91,7 @@ namespace OtO
 		/* Animation testing functionality */
 		public void testanim(Graphics g, int AnimSpeed, string Anim)
 		{
-			int stop, st, ct, f, y;
+			int stop, st, ct, elapsed, y;
 			// Containers[0] is the screen being left and Containers[1] is the one arriving, so at
 			// least two are needed.
 			if (Containers.Count>1)
@@ -109,10 +109,10 @@ namespace OtO
 					// This busy-waits on the UI thread for AnimSpeed ms. Comparing the difference
 					// stop-ct keeps working across a TickCount wrap.
 					while(stop-ct>0)
-					{f = ct - st;
+					{elapsed = ct - st;
 					// y grows linearly from 0 to Height. For example, with AnimSpeed 300 and
 					// Height 320, y is 160 after 150 ms.
-					y = (f*((LightControls.Container)Containers[1]).Height)/AnimSpeed;
+					y = (elapsed*((LightControls.Container)Containers[1]).Height)/AnimSpeed;
 					g.DrawImage(((LightControls.Container)Containers[1]).imgScreenShot, ((LightControls.Container)Containers[1]).X, y - ((LightControls.Container)Containers[1]).Height, ((LightControls.Container)Containers[1]).Position, GraphicsUnit.Pixel);
 					ct = Environment.TickCount;}
 					((LightControls.Container)Containers[1]).Focus = true;
@@ -121,8 +121,8 @@ namespace OtO
 					break;
 				case "up" :
 					while(stop-ct>0)
-					{f = ct - st;
-					y = (f*((LightControls.Container)Containers[1]).Height)/AnimSpeed;
+					{elapsed = ct - st;
+					y = (elapsed*((LightControls.Container)Containers[1]).Height)/AnimSpeed;
 					g.DrawImage(((LightControls.Container)Containers[1]).imgScreenShot, ((LightControls.Container)Containers[1]).X, 0 - y, ((LightControls.Container)Containers[1]).Position, GraphicsUnit.Pixel);
 					// As Containers[1] slides up, this uncovers the matching bottom strip of
 					// Containers[0], using Containers[1]'s geometry.
