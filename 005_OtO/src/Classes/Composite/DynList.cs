@@ -229,15 +229,15 @@ namespace OtO.Classes.Composite
 			}
 			else if(this.scrollable)
 				this.timer.Enabled = true;
-			// Movement of less than 10 px counts as a tap. count is the tap's offset into the item
-			// stack.
+			// Movement of less than 10 px counts as a tap. offset is how far down the item stack the
+			// tap lies.
 			if(!this.ForcedStop && Math.Abs(e.Y-this.MouseDwnY)<10)
 			{
 				int tHeight=0;
-				int count=e.Y-this.indexY;
+				int offset=e.Y-this.indexY;
 				foreach(Base.DynListItem dli in this.ListItems)
 				{
-					if((count>=tHeight)&&(count<tHeight+dli.Height)&&(e.Y >= 30))
+					if((offset>=tHeight)&&(offset<tHeight+dli.Height)&&(e.Y >= 30))
 					{
 						dli.OnMouseUp(e);
 					}
