@@ -500,11 +500,11 @@ public class TextBoxNoBorder : Control
                 else
                     s = "abc";
 
-                string lower = s.ToUpper();
+                string upper = s.ToUpper();
                 if ((languageMask & 0x01000000) == 0x01000000)
-                    s = lower[0] + s.Substring(1);
+                    s = upper[0] + s.Substring(1);
                 else if ((languageMask & 0x02000000) == 0x02000000)
-                    s = lower;
+                    s = upper;
             }
         }
         else if (_imeString == NO_IME || _imeString == CUSTOM_IME ||
