@@ -25,9 +25,6 @@ public class TextBoxNoBorder : Control
     private const int EM_GETINPUTMODE = 0x00DD;
     private const int EM_SETINPUTMODE = 0x00DE;
     private const int WM_CHAR = 0x0102;
-    private const int WM_SHOW = 0x0405;
-    private const int WM_IMAGE_RECIEVED = 0x040F;
-    private const int WM_IMAGE_READY = 0x0410;
 
     public Font GraphicFont = WMFonts.GetFont(false);
     public Font BoldFont = WMFonts.GetFont(true);
@@ -231,8 +228,8 @@ public class TextBoxNoBorder : Control
             // the display's message window; hiding removes this again.
             WMUtils.SubclassTray(
                 Display.getDisplay(null).MsgWindow.Hwnd,
-                WM_IMAGE_RECIEVED,
-                WM_IMAGE_READY);
+                Display.DisplayMessageWindow.WM_USER_IME_ICON_UPDATED,
+                Display.DisplayMessageWindow.WM_USER_IME_ICONS_BITMAP_RECIEVED);
 
             if (bFakeShow)
             {
@@ -639,8 +636,8 @@ public class TextBoxNoBorder : Control
         }
         set
         {
-            // Only the form thread touches the box. Other threads store the text and post WM_SHOW
-            // to the message window, which applies it later.
+            // Only the form thread touches the box. Other threads store the text and post
+            // WM_USER_RESETTBTEXT to the message window, which applies it later.
             if (Display.FormThread == Thread.CurrentThread)
             {
                 _tb.Text = value;
@@ -650,7 +647,7 @@ public class TextBoxNoBorder : Control
             {
                 _text = value;
                 Display disp = Display.getDisplay(null);
-                Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(disp.MsgWindow.Hwnd, WM_SHOW, IntPtr.Zero, IntPtr.Zero);
+                Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(disp.MsgWindow.Hwnd, Display.DisplayMessageWindow.WM_USER_RESETTBTEXT, IntPtr.Zero, IntPtr.Zero);
                 Microsoft.WindowsCE.Forms.MessageWindow.PostMessage(ref msg);
             }
         }
