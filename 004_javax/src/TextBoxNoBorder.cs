@@ -168,14 +168,14 @@ public class TextBoxNoBorder : Control
     }
 
     /// <summary>
-    /// Routes arrow keys from the inner edit to the given window as message 0x0406.
+    /// Routes arrow keys from the inner edit to the given window as WM_USER_FIREKEYDOWN.
     /// </summary>
     public void InitArrowKeys(IntPtr hwnd)
     {
         _tb.Capture = true;
         IntPtr h = Win32Interop.GetCapture();
         _tb.Capture = false;
-        MakeWindowSendArrowsToHwnd(h, hwnd, 0x0406);
+        MakeWindowSendArrowsToHwnd(h, hwnd, Display.DisplayMessageWindow.WM_USER_FIREKEYDOWN);
 
         //if screen size is 240 * 240, then look it as PDA
         if (Screen.PrimaryScreen.Bounds.Width == Screen.PrimaryScreen.Bounds.Height)
@@ -526,11 +526,12 @@ public class TextBoxNoBorder : Control
     {
         _lb.Text = GetInputModeString();
         // As the device's edit does (InitArrowKeys; the soft keys are its menu bar's), the keys
-        // that leave the box, the action key and the soft keys go to the display as message 0x0406.
+        // that leave the box, the action key and the soft keys go to the display as
+        // WM_USER_FIREKEYDOWN.
         if (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down || e.KeyCode == Keys.Return || e.KeyCode == Keys.F1 || e.KeyCode == Keys.F2)
         {
             e.Handled = e.SuppressKeyPress = true;
-            Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(Display.getDisplay(null).MsgWindow.Hwnd, 0x0406, (IntPtr)(int)e.KeyCode, IntPtr.Zero);
+            Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(Display.getDisplay(null).MsgWindow.Hwnd, Display.DisplayMessageWindow.WM_USER_FIREKEYDOWN, (IntPtr)(int)e.KeyCode, IntPtr.Zero);
             Microsoft.WindowsCE.Forms.MessageWindow.PostMessage(ref msg);
         }
         OnKeyDown(e);
