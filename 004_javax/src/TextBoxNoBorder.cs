@@ -190,7 +190,7 @@ public class TextBoxNoBorder : Control
         // backspace WM_CHAR to the edit.
         if (PlatformDetection.IsSmartphone())
         {
-            Win32Interop.SHSendBackToFocusWindowEx(0x0312, 2, 0x1B1000);
+            Win32Interop.SHSendBackToFocusWindowEx((uint)Win32Interop.WinMessage.WM_HOTKEY, 2, 0x1B1000);
             return;
         }
 
