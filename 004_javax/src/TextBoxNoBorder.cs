@@ -119,7 +119,7 @@ public class TextBoxNoBorder : Control
             _inputPanel = new Microsoft.WindowsCE.Forms.InputPanel();
 
         // The inner box starts in input mode 0.
-        SetTextMode(0);
+        SetTextMode((int)Win32Interop.EIM.SPELL);
     }
 
     public IntPtr Handle
@@ -247,15 +247,15 @@ public class TextBoxNoBorder : Control
                 // otherwise.
                 if (_bNumeric)
                 {
-                    SetTextMode(2);
+                    SetTextMode((int)Win32Interop.EIM.NUMBERS);
                 }
                 else if(IsPassword)
                 {
-                    SetTextMode(0);
+                    SetTextMode((int)Win32Interop.EIM.SPELL);
                 }
                 else 
                 {
-                    SetTextMode(3);
+                    SetTextMode((int)Win32Interop.EIM.TEXT);
                 }
             }
 
@@ -487,8 +487,8 @@ public class TextBoxNoBorder : Control
             {
                 uint res = Win32Interop.SendMessage(_hEdit, EM_GETINPUTMODE, 0, 1);
 
-                uint languageMask = res & 0xFFFF0000;
-                uint modemask = res & 0xFFFF;
+                uint languageMask = res & (uint)Win32Interop.IMMF.MASK;
+                uint modemask = res & (uint)Win32Interop.EIM.MASK;
 
                 if ((modemask & 1) == 1)
                     s = "t9";
@@ -498,9 +498,9 @@ public class TextBoxNoBorder : Control
                     s = "abc";
 
                 string upper = s.ToUpper();
-                if ((languageMask & 0x01000000) == 0x01000000)
+                if ((languageMask & (uint)Win32Interop.IMMF.SHIFT) == (uint)Win32Interop.IMMF.SHIFT)
                     s = upper[0] + s.Substring(1);
-                else if ((languageMask & 0x02000000) == 0x02000000)
+                else if ((languageMask & (uint)Win32Interop.IMMF.CAPSLOCK) == (uint)Win32Interop.IMMF.CAPSLOCK)
                     s = upper;
             }
         }
