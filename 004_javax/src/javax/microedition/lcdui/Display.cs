@@ -749,16 +749,16 @@ namespace javax.microedition.lcdui
 		{
 			if (_curDisplayable is Canvas)
 			{
-				((Canvas) _curDisplayable).keyPressed(-6);
-				((Canvas) _curDisplayable).keyReleased(-6);
+				((Canvas) _curDisplayable).keyPressed(Canvas.Softkey_1);
+				((Canvas) _curDisplayable).keyReleased(Canvas.Softkey_1);
 			}
 		}
 		private void SoftKey2_Click(object sender, EventArgs e)
 		{
 			if (_curDisplayable is Canvas)
 			{
-				((Canvas) _curDisplayable).keyPressed(-7);
-				((Canvas) _curDisplayable).keyReleased(-7);
+				((Canvas) _curDisplayable).keyPressed(Canvas.Softkey_2);
+				((Canvas) _curDisplayable).keyReleased(Canvas.Softkey_2);
 			}
 		}
 
