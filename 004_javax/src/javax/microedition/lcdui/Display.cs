@@ -481,8 +481,7 @@ namespace javax.microedition.lcdui
 				Win32Interop.ImmSetOpenStatus(hIMC, true);
 				if (PlatformDetection.IsSmartphone())
 				{
-					uint IME_ESC_QUERY_SUPPORT = 0x0800;
-					Win32Interop.ImmEscape(System.IntPtr.Zero, hIMC, IME_ESC_QUERY_SUPPORT, (IntPtr)0);
+					Win32Interop.ImmEscape(System.IntPtr.Zero, hIMC, (uint)Win32Interop.IME.IME_ESC_SET_MODE, (IntPtr)0);
 				}
 				Win32Interop.ImmReleaseContext(_hwnd, hIMC);
 
