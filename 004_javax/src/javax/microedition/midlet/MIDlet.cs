@@ -62,7 +62,7 @@ namespace javax.microedition.midlet
 				Display d = Display.getDisplay(null);
 				if (d != null)
 				{
-					Message msg = Message.Create(d.MsgWindow.Hwnd, 1028, (IntPtr)0, (IntPtr)0);
+					Message msg = Message.Create(d.MsgWindow.Hwnd, Display.DisplayMessageWindow.WM_USER_QUITAPP, (IntPtr)0, (IntPtr)0);
 					MessageWindow.PostMessage(ref msg);
 				}
 			}
