@@ -52,7 +52,7 @@ namespace javax.microedition.midlet
 		private void StopThreadProc()
 		{
 			// Manual-reset and initially unsignaled; the wait below has no timeout.
-			_exitEvent = Win32Interop.CreateEventW(IntPtr.Zero, (int)1, (int)0, "YahooGoNet_ExitEvent");
+			_exitEvent = Win32Interop.CreateEventW(IntPtr.Zero, 1, 0, "YahooGoNet_ExitEvent");
 			Win32Interop.WaitForSingleObject(_exitEvent, uint.MaxValue);
 			javaNet.util.Timer.StopTimersTracking();
 			// After notifyDestroyed the form is already being ended, so the display window is only
