@@ -74,8 +74,7 @@ namespace javax.microedition.midlet
 			// we receive events when closing the form. This is the mechanism Pocket Outlook component uses to 
 			// handle the connection to Outlook; it's a reference counting thing. The reference count is incremented
 			// when The PIM is open and that's why we need to open the PIM in all forms that use it.
-			PIM JavaPIM = PIM.getInstance();
-			JavaPIM.openPIMList(PIM.CONTACT_LIST, PIM.READ_WRITE);
+			PIM.getInstance().openPIMList(PIM.CONTACT_LIST, PIM.READ_WRITE);
 
 			Win32Interop.SHInitExtraControls();
 			Profiler.Start("All");
@@ -100,8 +99,7 @@ namespace javax.microedition.midlet
 				WMUtils.UnsubclassTray();
 			}
 			// The process is ended here instead of returning to the caller.
-			int n = Win32Interop.ExitProcess();
-			n++;
+			Win32Interop.ExitProcess();
 		}
 
 		public void Exit()
