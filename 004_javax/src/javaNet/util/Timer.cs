@@ -73,7 +73,7 @@ namespace javaNet.util
                 return;
                 
             // Windows Forms timers must be made on the UI thread, so other threads queue the
-            // request and post message 1025 to the display's message window.
+            // request and post WM_USER_SETTIMER to the display's message window.
             if (CurrentThread != Thread.CurrentThread)
             {
                 lock (Timer.s_asyncTasksQueueSyncObj)
@@ -82,7 +82,7 @@ namespace javaNet.util
                     TaskInfo taskInfo = new TaskInfo(task, delay, period);
                     s_asyncTasksQueue.Enqueue(taskInfo);
                     javax.microedition.lcdui.Display disp = javax.microedition.lcdui.Display.getDisplay(null);
-                    Microsoft.WindowsCE.Forms.Message winMsg = Microsoft.WindowsCE.Forms.Message.Create(disp.MsgWindow.Hwnd, 1025, IntPtr.Zero, IntPtr.Zero);
+                    Microsoft.WindowsCE.Forms.Message winMsg = Microsoft.WindowsCE.Forms.Message.Create(disp.MsgWindow.Hwnd, javax.microedition.lcdui.Display.DisplayMessageWindow.WM_USER_SETTIMER, IntPtr.Zero, IntPtr.Zero);
 
                     Microsoft.WindowsCE.Forms.MessageWindow.PostMessage(ref winMsg);
                     return;
