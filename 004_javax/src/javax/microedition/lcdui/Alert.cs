@@ -40,6 +40,6 @@ namespace javax.microedition.lcdui
             base.Hide();
         }
 
-        public static Command DISMISS_COMMAND = new Command("", 5, 0);
+        public static Command DISMISS_COMMAND = new Command("", Command.OK, 0);
     }
 }
