@@ -6,7 +6,7 @@ namespace javax.microedition.lcdui
 {
 	/// <summary>
 	/// A Windows form built on Show from the items array. Only two soft-key commands are kept:
-	/// command type 5 maps to the first menu item and type 2 to the second.
+	/// command type OK (5) maps to the first menu item and EXIT (2) to the second.
 	/// </summary>
 	public class Form: DisplayableImpl
 	{
@@ -40,12 +40,12 @@ namespace javax.microedition.lcdui
 		override public void addCommand(Command cmd)
 		{
 			MenuItem menu = null;
-			if ( cmd.getCommandType() == 5 )
+			if ( cmd.getCommandType() == Command.OK )
 			{
 				menu = _menuItem1;
 				_commands[0] = cmd;
 			}
-			else if ( cmd.getCommandType() == 2 )
+			else if ( cmd.getCommandType() == Command.EXIT )
 			{
 				menu = _menuItem2;
 				_commands[1] = cmd;
