@@ -22,8 +22,7 @@ namespace javax.microedition.lcdui
 		public IntPtr _hdc = IntPtr.Zero;
 		private IntPtr _hBmp = IntPtr.Zero;
 
-		// DT_NOPREFIX | DT_NOCLIP | DT_SINGLELINE
-		private const int DrawTextFormat = 0x0800 | 0x0100 | 0x0020;
+		private const int DrawTextFormat = Win32Interop.DT_NOPREFIX | Win32Interop.DT_NOCLIP | Win32Interop.DT_SINGLELINE;
 
 		[DllImport("Interop.dll", EntryPoint = "DrawRGB")]
 		private static extern bool DrawRGB(IntPtr hdc,int[] rgb,int x,int y,int width,int height);
