@@ -501,14 +501,12 @@ namespace javax.microedition.lcdui
 		/// </summary>
 		public int getClipX()
 		{
-			int _clipX = _graphicsProps.clipX - _graphicsProps.translateX;
-			return _clipX;
+			return _graphicsProps.clipX - _graphicsProps.translateX;
 		}
 
 		public int getClipY()
 		{
-			int _clipY = _graphicsProps.clipY - _graphicsProps.translateY;
-			return _clipY;
+			return _graphicsProps.clipY - _graphicsProps.translateY;
 		}
 
 		public int getClipWidth()
