@@ -190,7 +190,7 @@ namespace javax.microedition.io
                 _nativeBytesWritten = 0;
 
                 StringBuilder statusCode = new StringBuilder(50);
-                StringBuilder responseHeaders = new StringBuilder(HTTP_INTERNAL_ERROR);
+                StringBuilder responseHeaders = new StringBuilder(500);
                 int retval = GetHTTPFileSSL(_webRequest.RequestUri.ToString(), headers.ToString(), _nativeResponse, nSize,
                     out _nativeBytesWritten, statusCode, responseHeaders);
 
