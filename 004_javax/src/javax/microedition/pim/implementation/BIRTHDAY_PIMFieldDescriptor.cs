@@ -12,7 +12,7 @@ namespace javax.microedition.pim.implementation
     class BIRTHDAY_PIMFieldDescriptor : PIMFieldDescriptor
     {
         public BIRTHDAY_PIMFieldDescriptor()
-            : base(Contact.BIRTHDAY, 4, false, null, "PIM.ContactList.Birthday", 0, -1)
+            : base(Contact.BIRTHDAY, Contact.STRING, false, null, "PIM.ContactList.Birthday", 0, -1)
         {
         }
 

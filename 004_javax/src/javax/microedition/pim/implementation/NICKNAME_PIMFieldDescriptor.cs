@@ -11,7 +11,7 @@ namespace javax.microedition.pim.implementation
     class NICKNAME_PIMFieldDescriptor : PIMFieldDescriptor
     {
         public NICKNAME_PIMFieldDescriptor() :
-            base(Contact.NICKNAME, 4, false, null, "PIM.ContactList.Nickname", 0, -1)
+            base(Contact.NICKNAME, Contact.STRING, false, null, "PIM.ContactList.Nickname", 0, -1)
         {
         }
 

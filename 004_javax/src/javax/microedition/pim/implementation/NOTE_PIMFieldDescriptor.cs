@@ -11,7 +11,7 @@ namespace javax.microedition.pim.implementation
     class NOTE_PIMFieldDescriptor : PIMFieldDescriptor
     {
         public NOTE_PIMFieldDescriptor() :
-            base(Contact.NOTE, 4, false, null, "PIM.ContactList.Note", 0, -1)
+            base(Contact.NOTE, Contact.STRING, false, null, "PIM.ContactList.Note", 0, -1)
         {
         }
 

@@ -10,7 +10,7 @@ namespace javax.microedition.pim.implementation
     class ORG_PIMFieldDescriptor : PIMFieldDescriptor
     {
         public ORG_PIMFieldDescriptor() :
-            base(Contact.ORG, 4, false, null, "PIM.ContactList.Org", 0, -1)
+            base(Contact.ORG, Contact.STRING, false, null, "PIM.ContactList.Org", 0, -1)
         {
         }
 

@@ -11,7 +11,7 @@ namespace javax.microedition.pim.implementation
     class TEL_PIMFieldDescriptor : PIMFieldDescriptor
     {
         public TEL_PIMFieldDescriptor() :
-            base(Contact.TEL, 4, false, null, "PIM.ContactList.Tel", 1023, -1)
+            base(Contact.TEL, Contact.STRING, false, null, "PIM.ContactList.Tel", 1023, -1)
         {
         }
 

@@ -11,7 +11,7 @@ namespace javax.microedition.pim.implementation
     class TITLE_PIMFieldDescriptor : PIMFieldDescriptor
     {
         public TITLE_PIMFieldDescriptor()
-            : base(Contact.TITLE, 4, false, null, "PIM.ContactList.Title", 0, -1)
+            : base(Contact.TITLE, Contact.STRING, false, null, "PIM.ContactList.Title", 0, -1)
         {
         }
 

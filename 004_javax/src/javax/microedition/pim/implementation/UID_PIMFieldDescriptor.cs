@@ -10,7 +10,7 @@ namespace javax.microedition.pim.implementation
     class UID_PIMFieldDescriptor : PIMFieldDescriptor
     {
         public UID_PIMFieldDescriptor() :
-            base(Contact.UID, 4, false, null, "PIM.ContactList.UID", 0, -1)
+            base(Contact.UID, Contact.STRING, false, null, "PIM.ContactList.UID", 0, -1)
         {
         }
         

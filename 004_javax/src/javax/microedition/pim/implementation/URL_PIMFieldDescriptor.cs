@@ -12,7 +12,7 @@ namespace javax.microedition.pim.implementation
     class URL_PIMFieldDescriptor : PIMFieldDescriptor
     {
         public URL_PIMFieldDescriptor()
-            : base(Contact.URL, 4, false, null, "PIM.ContactList.URL", 0, -1)
+            : base(Contact.URL, Contact.STRING, false, null, "PIM.ContactList.URL", 0, -1)
         {
         }
 

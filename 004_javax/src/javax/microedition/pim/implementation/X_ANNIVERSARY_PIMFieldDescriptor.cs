@@ -12,7 +12,7 @@ namespace javax.microedition.pim.implementation
     class X_ANNIVERSARY_PIMFieldDescriptor : PIMFieldDescriptor
     {
         public X_ANNIVERSARY_PIMFieldDescriptor()
-            : base(119, 4, false, null, "PIM.ContactList.Anniversary", 0, -1)
+            : base(Contact.X_ANNIVERSARY, Contact.STRING, false, null, "PIM.ContactList.Anniversary", 0, -1)
         {
         }
 
