@@ -35,19 +35,19 @@ namespace javax.microedition.pim.implementation
             // An attribute not listed in this switch reads as null.
             switch (attribute)
             { 
-                case 8:
+                case Contact.ATTR_HOME:
                     o = dotNetContact.HomeTelephoneNumber;
                     break;
-                case 512:
+                case Contact.ATTR_WORK:
                     o = dotNetContact.BusinessTelephoneNumber;
                     break;
-                case 16:
+                case Contact.ATTR_MOBILE:
                     o = dotNetContact.MobileTelephoneNumber;
                     break;
-                case 4:
+                case Contact.ATTR_FAX:
                     o = dotNetContact.HomeFaxNumber;
                     break;
-                case 64:
+                case Contact.ATTR_PAGER:
                     o = dotNetContact.PagerNumber;
                     break;
             }
@@ -62,19 +62,19 @@ namespace javax.microedition.pim.implementation
             string val = v as string;
             switch (attribute)
             { 
-                case 8:
+                case Contact.ATTR_HOME:
                     contact.dotNetContact.HomeTelephoneNumber = val;
                     break;
-                case 512:
+                case Contact.ATTR_WORK:
                     contact.dotNetContact.BusinessTelephoneNumber = val;
                     break;
-                case 16:
+                case Contact.ATTR_MOBILE:
                     contact.dotNetContact.MobileTelephoneNumber = val;
                     break;
-                case 4:
+                case Contact.ATTR_FAX:
                     contact.dotNetContact.HomeFaxNumber = val;
                     break;
-                case 64:
+                case Contact.ATTR_PAGER:
                     contact.dotNetContact.PagerNumber = val;
                     break;
             }
@@ -86,11 +86,11 @@ namespace javax.microedition.pim.implementation
         /// </summary>
         public override void initContact(ContactImpl contact, Microsoft.WindowsMobile.PocketOutlook.Contact dotNetContact)
         {
-            contact.addValue(getField(), 8, readValue(dotNetContact, 8), true);
-            contact.addValue(getField(), 512, readValue(dotNetContact, 512), true);
-            contact.addValue(getField(), 16, readValue(dotNetContact, 16), true);
-            contact.addValue(getField(), 4, readValue(dotNetContact, 4), true);
-            contact.addValue(getField(), 64, readValue(dotNetContact, 64), true);
+            contact.addValue(getField(), Contact.ATTR_HOME, readValue(dotNetContact, Contact.ATTR_HOME), true);
+            contact.addValue(getField(), Contact.ATTR_WORK, readValue(dotNetContact, Contact.ATTR_WORK), true);
+            contact.addValue(getField(), Contact.ATTR_MOBILE, readValue(dotNetContact, Contact.ATTR_MOBILE), true);
+            contact.addValue(getField(), Contact.ATTR_FAX, readValue(dotNetContact, Contact.ATTR_FAX), true);
+            contact.addValue(getField(), Contact.ATTR_PAGER, readValue(dotNetContact, Contact.ATTR_PAGER), true);
         }
     }
 }
