@@ -89,9 +89,9 @@ namespace javax.microedition.pim.implementation
 				case Contact.ATTR_HOME:
 					switch (subIndex)
 					{
-						case 0:
+						case Contact.ADDR_POBOX:
 							break;
-						case 1:
+						case Contact.ADDR_EXTRA:
 							break;						
 						case Contact.ADDR_STREET:
 							ret = dotNetContact.HomeAddressStreet;
@@ -116,9 +116,9 @@ namespace javax.microedition.pim.implementation
 				case Contact.ATTR_WORK:
 					switch (subIndex)
 					{
-						case 0:
+						case Contact.ADDR_POBOX:
 							break;
-						case 1:
+						case Contact.ADDR_EXTRA:
 							break;
 						case Contact.ADDR_STREET:
 							ret = dotNetContact.BusinessAddressStreet;
@@ -151,8 +151,8 @@ namespace javax.microedition.pim.implementation
 			{
 				switch (subIndex)
 				{
-					case 0:
-					case 1:
+					case Contact.ADDR_POBOX:
+					case Contact.ADDR_EXTRA:
 						break;
 					case Contact.ADDR_STREET:
 						contact.dotNetContact.HomeAddressStreet = val;
@@ -192,8 +192,8 @@ namespace javax.microedition.pim.implementation
 					case Contact.ADDR_COUNTRY:
 						contact.dotNetContact.BusinessAddressCountry = val;
 						break;
-					case 0:
-                    case 1:
+					case Contact.ADDR_POBOX:
+                    case Contact.ADDR_EXTRA:
 						break;
 				}
 			}
