@@ -617,7 +617,7 @@ namespace javax.microedition.pim.implementation
 				// write loop, so UID is not written back in this pass.
 				if (((ContactListImpl)_pimList).addAsDotNetContact(dotNetContact))
 				{
-					addValue(117, 0, dotNetContact.ItemId.ToString(), true);
+					addValue(UID, ATTR_NONE, dotNetContact.ItemId.ToString(), true);
 				}
 				dotNetContact.Update();
 				// modified is cleared only after Update succeeds; any failure is reported as
