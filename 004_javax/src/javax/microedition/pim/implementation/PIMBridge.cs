@@ -120,8 +120,7 @@ namespace javax.microedition.pim.implementation
 
 		public static int getDefaultIntValue(int field)
 		{
-			PIMFieldDescriptor PFD = getFieldDescriptor(field);
-			return (int) PFD.getDefaultValue();
+			return (int) getFieldDescriptor(field).getDefaultValue();
 		}
 
 		public static String getDefaultStringValue(int field)
@@ -215,9 +214,7 @@ namespace javax.microedition.pim.implementation
 				result.Append(pos);
 			}
 
-			String label = result.ToString();
-
-			return label;
+			return result.ToString();
 		}
 
 		public static bool isSupportedAttribute(int field, int attribute)
