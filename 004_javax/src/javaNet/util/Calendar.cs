@@ -643,9 +643,9 @@ namespace javaNet.util
                             val = value.Hour;
                             // Hours 0 to 11 are AM (0), and 12 to 23 are PM (1).
                             if (val < 12)
-                                return 0;
+                                return AM;
                             else
-                                return 1;
+                                return PM;
 
                         default:
                             // Unknown field numbers read as 0 rather than throwing.
