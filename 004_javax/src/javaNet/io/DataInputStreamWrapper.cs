@@ -20,12 +20,12 @@ namespace javaNet.io
 		/// </summary>
 		public DataInputStreamWrapper(InputStream stream):base(stream as InputStreamWrapper)
 		{
-			InputStreamWrapper stream1=stream as InputStreamWrapper;
-			if(stream1 == null)
+			InputStreamWrapper wrapper=stream as InputStreamWrapper;
+			if(wrapper == null)
 			{
 				throw new NotSupportedException("DataInputStream stream not InputStreamWrapper");
 			}
-			_reader = new BinaryReader(stream1.NetStream);
+			_reader = new BinaryReader(wrapper.NetStream);
 		}
 		public void readFully(byte[] b)
 		{
