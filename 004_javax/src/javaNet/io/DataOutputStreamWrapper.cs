@@ -19,12 +19,12 @@ namespace javaNet.io
 		/// </summary>
 		public DataOutputStreamWrapper(OutputStream stream):base(stream as OutputStreamWrapper)
 		{
-			OutputStreamWrapper stream1 = stream as OutputStreamWrapper;
-			if(stream1 == null)
+			OutputStreamWrapper wrapper = stream as OutputStreamWrapper;
+			if(wrapper == null)
 			{
 				throw new NotSupportedException("DataOutputStream stream not OutputStreamWrapper");
 			}
-			_writer = new BinaryWriter(stream1.NetStream);
+			_writer = new BinaryWriter(wrapper.NetStream);
 		}
 
 		public void writeInt(int v)
