@@ -107,7 +107,7 @@ public class Sip
         sipInfo.cbSize = Marshal.SizeOf(typeof(SIPINFO));
         sipInfo.cbSize = Marshal.SizeOf(typeof(SIPINFO));
         bool ret = SipGetInfo(ref sipInfo);
-        bVisible = ((sipInfo.fdwFlags & 0x00000001) != 0);
+        bVisible = ((sipInfo.fdwFlags & (int)SIPStatus.SIPF_ON) != 0);
         rect = Rectangle.FromLTRB(sipInfo.rcSipRect.left,
                                   sipInfo.rcSipRect.top,
                                   sipInfo.rcSipRect.right,
@@ -125,7 +125,7 @@ public class Sip
       sipInfo.cbSize = Marshal.SizeOf(typeof(SIPINFO));
       sipInfo.cbSize = Marshal.SizeOf(typeof(SIPINFO));
       bool ret = SipGetInfo(ref sipInfo);
-      bVisible = ((sipInfo.fdwFlags & 0x00000001) != 0);
+      bVisible = ((sipInfo.fdwFlags & (int)SIPStatus.SIPF_ON) != 0);
       return ret;
     }
 
