@@ -78,14 +78,14 @@ namespace JavaXNet10
             _hwnd = Win32Interop.GetFocus();
             // _text is still empty here; SetText fills the control afterwards.
             _hEdit = Win32Interop.CreateWindowEx(
-                                (int)0, "EDIT", _text
-                                , (int)(Win32Interop.WS_CHILD | Win32Interop.WS_HSCROLL | Win32Interop.WS_VSCROLL | 
+                                0, "EDIT", _text
+                                , (Win32Interop.WS_CHILD | Win32Interop.WS_HSCROLL | Win32Interop.WS_VSCROLL | 
                                             Win32Interop.WS_VISIBLE | 
                                             Win32Interop.ES_WANTRETURN | Win32Interop.ES_MULTILINE | Win32Interop.ES_AUTOHSCROLL |Win32Interop.ES_AUTOVSCROLL )
-                                , 2, 0, (int)Width-2, (int)Height-2, _hwnd, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+                                , 2, 0, Width-2, Height-2, _hwnd, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
             // On non-smartphone devices a SIPPREF child is created for the input panel.
             if( !PlatformDetection.IsSmartphone() )
-                Win32Interop.CreateWindowEx((int)0, "SIPPREF", "", (int)Win32Interop.WS_CHILD, 0, 0,0,0, _hwnd, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+                Win32Interop.CreateWindowEx(0, "SIPPREF", "", Win32Interop.WS_CHILD, 0, 0,0,0, _hwnd, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
 
             MakeFormSupportNativeEdit( _hwnd );
         }
@@ -94,7 +94,7 @@ namespace JavaXNet10
         {
             // The native edit control is not laid out by Windows Forms, so it is resized by hand
             // with the form.
-            Win32Interop.MoveWindow( _hEdit, 2, 0, (int)Width-2, (int)Height-2, (int)0 );
+            Win32Interop.MoveWindow( _hEdit, 2, 0, Width-2, Height-2, 0 );
             base.OnResize(e);
         }
 
