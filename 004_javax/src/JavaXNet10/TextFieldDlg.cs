@@ -103,8 +103,7 @@ namespace JavaXNet10
             // Escape is passed to the shell rather than handled as a key press by the form.
             if( e.KeyChar == 27 )
             {
-                int dlg = 0x001B0000;
-                Win32Interop.SHSendBackToFocusWindow( 0x0312, 0, dlg );
+                Win32Interop.SHSendBackToFocusWindow( (uint)Win32Interop.WinMessage.WM_HOTKEY, 0, 0x001B0000 );
                 return;
             }
             base.OnKeyPress(e);
