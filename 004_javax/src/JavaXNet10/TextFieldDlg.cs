@@ -128,8 +128,7 @@ namespace JavaXNet10
             // One extra character is reserved for the terminating null.
             int len = Win32Interop.GetWindowTextLengthW( _hEdit) + 1;
             System.Text.StringBuilder s = new System.Text.StringBuilder(len);
-            System.Text.StringBuilder sb = s;
-            Win32Interop.GetWindowText( _hEdit, sb, sb.Capacity );
+            Win32Interop.GetWindowText( _hEdit, s, s.Capacity );
             _text = s.ToString();
                 return s.ToString();
         }
