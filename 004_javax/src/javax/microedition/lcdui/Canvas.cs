@@ -454,10 +454,10 @@ namespace javax.microedition.lcdui
 			// the previously down key first
 			if (!_wasKeyUp && previousKeyCode != nKey) 
 			{
-				int keyCode2 = MapKey(previousKeyCode);
-				if (keyCode2 != -1) 
+				int previousJavaKeyCode = MapKey(previousKeyCode);
+				if (previousJavaKeyCode != -1) 
 				{
-					keyReleased(keyCode2);
+					keyReleased(previousJavaKeyCode);
 				}
 				_wasKeyUp = true;
 			}
