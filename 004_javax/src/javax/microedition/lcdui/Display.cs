@@ -843,10 +843,10 @@ namespace javax.microedition.lcdui
 		/// <summary>
 		/// An alert first (its message box waits for its OK), then the next screen.
 		/// </summary>
-		public void setCurrent(Displayable o, object o1)
+		public void setCurrent(Displayable alert, object nextDisplayable)
 		{
-			o.Show();
-			setCurrent((Displayable) o1);
+			alert.Show();
+			setCurrent((Displayable) nextDisplayable);
 		}
 
 		public bool flashBacklight(int duration)
