@@ -44,21 +44,21 @@ namespace javax.microedition.pim.implementation
 		{
 			// Later matches override earlier ones: a mask with both home and work bits returns
 			// Email2Address.
-			Object pragma = null;
+			Object address = null;
 
 			if ((attribute & Contact.ATTR_HOME) != 0 ||
 			    (attribute & Contact.ATTR_PREF) != 0)
 			{
-				pragma = dotNetContact.Email1Address;
+				address = dotNetContact.Email1Address;
 			}
 
 			if ((attribute & Contact.ATTR_WORK) != 0 ||
 			    (attribute & Contact.ATTR_OTHER) != 0)
 			{
-				pragma = dotNetContact.Email2Address;
+				address = dotNetContact.Email2Address;
 			}
 
-			return pragma;
+			return address;
 		}
 
 		//
