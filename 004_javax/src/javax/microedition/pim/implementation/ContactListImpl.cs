@@ -169,8 +169,7 @@ namespace javax.microedition.pim.implementation
                 {
                     try
                     {
-                        Microsoft.WindowsMobile.PocketOutlook.Contact dNC = _session.Contacts.Items[i];
-                        vector.addElement(new ContactImpl(this, dNC));
+                        vector.addElement(new ContactImpl(this, _session.Contacts.Items[i]));
                     }
                     catch (Exception )
                     {
