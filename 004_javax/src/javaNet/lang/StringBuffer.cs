@@ -413,8 +413,7 @@ namespace javaNet.lang
 		/// </summary>
 		public String toString()
 		{
-			String s = new String(_sb.ToString());
-			return s;
+			return new String(_sb.ToString());
 		}
 	}
 }
