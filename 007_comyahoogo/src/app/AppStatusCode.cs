@@ -3,7 +3,7 @@ namespace com.yahoo.go.app
 	using com.yahoo.go.app.protocol;
 
 	/// <summary>
-	/// The results SearchManager2.6 returns its tickets with, on the AbstractManager.TICKET_RC_*
+	/// The results SearchManager2.ServiceRequests.cs returns its tickets with, on the AbstractManager.TICKET_RC_*
 	/// codes. A stored result set or preference is a success; a category that came back without
 	/// the results the panel asked for is data no longer available.
 	/// </summary>
