@@ -3,7 +3,7 @@ namespace com.yahoo.go.app
 	using com.yahoo.go.app.protocol;
 
 	/// <summary>
-	/// The search elements SearchManager2.6 reads and writes, on the codes of CodepageSearch2.
+	/// The search elements SearchManager2.ServiceRequests.cs reads and writes, on the codes of CodepageSearch2.
 	/// The result element is only a group whose children are read; a stored result set answers
 	/// with a command inside commands. getrslist, getpreferences and setpreferences are request
 	/// types (attribute values).
