@@ -4,7 +4,7 @@ namespace com.yahoo.go.app
 	using com.yahoo.go.j2me.wbxml;
 
 	/// <summary>
-	/// The names SearchManager2.6 uses for the parser events and for the query element of the
+	/// The names SearchManager2.ServiceRequests.cs uses for the parser events and for the query element of the
 	/// search codepage. A request is a query with an id, a timestamp and a type, as
 	/// SearchManager2.startQuery writes it.
 	/// </summary>
