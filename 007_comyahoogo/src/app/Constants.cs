@@ -1,7 +1,7 @@
 namespace com.yahoo.go.app
 {
 	/// <summary>
-	/// Slots of the search data SearchPanel2.11 reads: a recent item (in the order
+	/// Slots of the search data SearchPanel2.TicketsAndSetContent.cs reads: a recent item (in the order
 	/// SearchManager2.addToRecentList takes and stores its values), a result cluster, a result
 	/// item, a link (SearchPanel2.actionOpenLink: type and parameters, target) and an ad
 	/// (AdManager).
