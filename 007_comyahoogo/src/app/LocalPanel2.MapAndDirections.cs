@@ -11,9 +11,9 @@ namespace com.yahoo.go.app
 {
     public partial class LocalPanel2 : PanelController, ILayoutListener, ITicketListener, IKeyListener, IIdleTimeListener
     {
-        // The command handler (LocalPanel2.5) and the driving-directions screens here came from
+        // The command handler (LocalPanel2.Commands.cs) and the driving-directions screens here came from
         // another version, which kept these names on RallaLin and RallaLinPanel. They are pointed at
-        // this version's states (the LocalController numbers named in LocalPanel2.8), commands
+        // this version's states (the LocalController numbers named in LocalPanel2.GpsAndStates.cs), commands
         // (label ids, as this version's screens set them), action ids, tickets and popups. A name
         // whose command this version's screens never offer is -1: isCmd matches no command for it.
         private const int STATE_RESULTS = 3;                       // map of the results
