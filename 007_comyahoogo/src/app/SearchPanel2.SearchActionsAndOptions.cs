@@ -46,7 +46,7 @@ namespace com.yahoo.go.app {
 		private const int CID_OPTIONS = Str.CMD_SEARCH;
 		private const int CID_HELP = Str.YAHOO_CMD_ABOUT3;
 		private const int CID_VOICE_RECOGNITION = Str.CMD_REFRESH;
-		// the refresh entry while a page loads, as SearchPanel2.7 draws it
+		// the refresh entry while a page loads, as SearchPanel2.TableAndActionTypes.cs draws it
 		private const int SOLO_PANEL_REFRESH_QUESTION = Str.SEARCH_LOADING;
 		private const int ACTION_UPDATE = MESSAGE_BACK;
 		private const int ADDWATCH_TITLE = Str.NEWS_ADDTOWATCHLIST_HEADER;
