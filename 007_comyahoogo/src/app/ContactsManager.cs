@@ -386,15 +386,15 @@ namespace com.yahoo.go.app
 		/// </summary>
 		private Vector parseContactstList(WbxmlParser parser, bool refreshTimestamp)
 		{
-			string text = null;
+			string newTimestamp = null;
             Vector vector = new Vector();
             ContactItem1 contactItem = null;
-			int num = -1;
-			string[] array = null;
-			Vector vector2 = null;
-			object[] array2 = null;
-			bool flag = false;
-			int num2 = 0;
+			int tagId = -1;
+			string[] moreEmails = null;
+			Vector morePhones = null;
+			object[] pendingPhone = null;
+			bool hasPhone = false;
+			int emailCount = 0;
 			int eventType;
 			do
 			{
@@ -408,37 +408,37 @@ namespace com.yahoo.go.app
 							// On the end of a contact element the copies are built from the
 							// finished base item, so they carry the names and company read
 							// anywhere inside it.
-							num = parser.getName();
-							if (num == 11533)
+							tagId = parser.getName();
+							if (tagId == 11533)
 							{
-								// num2 counts the e-mails seen; the first went into the item, the
-								// rest into array. With 3 e-mails, num2 is 3 and two copies are
-								// made from array[0] and array[1].
-								if (num2 > 1)
+								// emailCount counts the e-mails seen; the first went into the item, the
+								// rest into moreEmails. With 3 e-mails, emailCount is 3 and two copies are
+								// made from moreEmails[0] and moreEmails[1].
+								if (emailCount > 1)
 								{
-									for (int i = 0; i < num2 - 1; i++)
+									for (int i = 0; i < emailCount - 1; i++)
 									{
 										ContactItem1 contactItem2 = new ContactItem1(contactItem.toArray());
-										contactItem2.email = array[i];
+										contactItem2.email = moreEmails[i];
 										vector.addElement(contactItem2);
 									}
 								}
-								if (flag)
+								if (hasPhone)
 								{
-									Enumeration enumeration = vector2.elements();
+									Enumeration enumeration = morePhones.elements();
 									while (enumeration.hasMoreElements())
 									{
-										array2 = (object[])enumeration.nextElement();
-										if (array2 != null)
+										pendingPhone = (object[])enumeration.nextElement();
+										if (pendingPhone != null)
 										{
 											ContactItem1 contactItem3 = new ContactItem1(contactItem.toArray());
-											contactItem3.phone = (string)array2[0];
-											contactItem3.phoneType = ((Integer)array2[1]).intValue();
+											contactItem3.phone = (string)pendingPhone[0];
+											contactItem3.phoneType = ((Integer)pendingPhone[1]).intValue();
 											vector.addElement(contactItem3);
 										}
 									}
-									vector2.removeAllElements();
-									vector2 = null;
+									morePhones.removeAllElements();
+									morePhones = null;
 								}
 								vector.addElement(contactItem);
 							}
@@ -446,60 +446,60 @@ namespace com.yahoo.go.app
 					}
 					else
 					{
-						string text2 = parser.getText();
-						switch (num)
+						string elementText = parser.getText();
+						switch (tagId)
 						{
 						case 11534:
-							contactItem.first = text2;
+							contactItem.first = elementText;
 							break;
 						case 11535:
-							contactItem.last = text2;
+							contactItem.last = elementText;
 							break;
 						case 11536:
-							contactItem.nick = text2;
+							contactItem.nick = elementText;
 							break;
 						case 11537:
-							contactItem.company = text2;
+							contactItem.company = elementText;
 							break;
 						case 11538:
-							if (num2 == 0)
+							if (emailCount == 0)
 							{
-								contactItem.email = text2;
+								contactItem.email = elementText;
 							}
 							else
 							{
-								// array starts with 4 slots and grows when a contact has more
+								// moreEmails starts with 4 slots and grows when a contact has more
 								// e-mails than it can hold.
-								if (num2 - 1 >= array.Length)
+								if (emailCount - 1 >= moreEmails.Length)
 								{
-									string[] bigger = new string[array.Length * 2];
-									for (int k = 0; k < array.Length; k++)
+									string[] bigger = new string[moreEmails.Length * 2];
+									for (int k = 0; k < moreEmails.Length; k++)
 									{
-										bigger[k] = array[k];
+										bigger[k] = moreEmails[k];
 									}
-									array = bigger;
+									moreEmails = bigger;
 								}
-								array[num2 - 1] = text2;
+								moreEmails[emailCount - 1] = elementText;
 							}
-							num2++;
+							emailCount++;
 							break;
 						case 11539:
 							// The first phone goes into the item itself; later phones fill the
-							// pending pair from the start tag and queue it in vector2 for a copy.
-							if (!flag)
+							// pending pair from the start tag and queue it in morePhones for a copy.
+							if (!hasPhone)
 							{
-								contactItem.phone = text2;
-								if (array2 != null)
+								contactItem.phone = elementText;
+								if (pendingPhone != null)
 								{
-									contactItem.phoneType = ((Integer)array2[1]).intValue();
+									contactItem.phoneType = ((Integer)pendingPhone[1]).intValue();
 								}
-								flag = true;
+								hasPhone = true;
 							}
-							else if (array2 != null)
+							else if (pendingPhone != null)
 							{
-								array2[0] = text2;
-								vector2.addElement(array2);
-								array2 = null;
+								pendingPhone[0] = elementText;
+								morePhones.addElement(pendingPhone);
+								pendingPhone = null;
 							}
 							break;
 						}
@@ -507,32 +507,32 @@ namespace com.yahoo.go.app
 				}
 				else
 				{
-					num = parser.getName();
-					if (num != 1)
+					tagId = parser.getName();
+					if (tagId != 1)
 					{
-						if (num != 11521)
+						if (tagId != 11521)
 						{
-							if (num != 11532)
+							if (tagId != 11532)
 							{
-								if (num != 11533)
+								if (tagId != 11533)
 								{
-									if (num == 11539)
+									if (tagId == 11539)
 									{
 										// The phone type attribute is read on the start tag and
 										// the number arrives later as text, so the pair is held in
-										// array2 until then.
-										array2 = new object[2];
-										array2[1] = new Integer(parser.findAttributeValue(2304));
+										// pendingPhone until then.
+										pendingPhone = new object[2];
+										pendingPhone[1] = new Integer(parser.findAttributeValue(2304));
 									}
 								}
 								else
 								{
 									// State is reset per contact element, so counters and pending
 									// phones never leak from one contact into the next.
-									num2 = 0;
-									array = new string[4];
-									vector2 = new Vector();
-									flag = false;
+									emailCount = 0;
+									moreEmails = new string[4];
+									morePhones = new Vector();
+									hasPhone = false;
 									contactItem = new ContactItem1();
 								}
 							}
@@ -546,7 +546,7 @@ namespace com.yahoo.go.app
 						}
 						else if (refreshTimestamp)
 						{
-                            text = parser.getAttributeValueString(2);
+                            newTimestamp = parser.getAttributeValueString(2);
 						}
 					}
 					else
@@ -558,7 +558,7 @@ namespace com.yahoo.go.app
 			while (eventType != 1);
 			// The timestamp is always overwritten, even with null when the response held no
 			// timestamp or refreshTimestamp was false.
-			timestamp = text;
+			timestamp = newTimestamp;
 			return vector;
 		}
 
