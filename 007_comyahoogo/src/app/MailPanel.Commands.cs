@@ -586,19 +586,19 @@ namespace com.yahoo.go.app
                                     return;
                                 }
                                 object[] removeState;
-                                Vector vector;
-                                Vector vector2;
-                                Vector vector3;
+                                Vector to;
+                                Vector cc;
+                                Vector bcc;
                                 removeState = (object[])PanelController.smGetStateData();
-                                vector = (Vector)removeState[0];
-                                vector2 = (Vector)removeState[1];
-                                vector3 = (Vector)removeState[13];
-                                if (Util.isEmpty(vector) && Util.isEmpty(vector2) && Util.isEmpty(vector3))
+                                to = (Vector)removeState[0];
+                                cc = (Vector)removeState[1];
+                                bcc = (Vector)removeState[13];
+                                if (Util.isEmpty(to) && Util.isEmpty(cc) && Util.isEmpty(bcc))
                                 {
                                     DialogBox.Feedback(this, Str.t[110]);
                                     return;
                                 }
-                                else if (!IsInputMailAddressValid(vector) || !IsInputMailAddressValid(vector2) || !IsInputMailAddressValid(vector3))
+                                else if (!IsInputMailAddressValid(to) || !IsInputMailAddressValid(cc) || !IsInputMailAddressValid(bcc))
                                 {
                                     DialogBox.Feedback(this, Str.t[297]);
                                     return;
@@ -607,7 +607,7 @@ namespace com.yahoo.go.app
                                 {
                                     m_sendMailInProgress = true;
                                     Ticket userTicket2 = Ticket.getUserTicket(3, this);
-                                    m_mailMan.sendEmail(userTicket2, (string)removeState[3], (ContactsManager.ContactItem1)removeState[2], vector, vector2, vector3, (string)removeState[4], (string)removeState[7], (string)removeState[6], (string)removeState[9], (string)removeState[8], null);
+                                    m_mailMan.sendEmail(userTicket2, (string)removeState[3], (ContactsManager.ContactItem1)removeState[2], to, cc, bcc, (string)removeState[4], (string)removeState[7], (string)removeState[6], (string)removeState[9], (string)removeState[8], null);
                                     setLoadingTitle(userTicket2, Str.t[1382]);
                                     m_clipboard = DialogBox.Wait(this, Str.t[1382], PanelController.id2cmd(new int[]
 						            {
