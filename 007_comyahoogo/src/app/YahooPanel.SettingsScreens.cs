@@ -125,18 +125,18 @@ namespace com.yahoo.go.app
             // Each row holds the code at [0], the display name at [1] and the language at [2]. A
             // row is kept only when it is non-null and, if the configured list from
             // loadIntlListFromJAD exists, its code is in that list.
-            string[][] array = Util.loadIntlData();
+            string[][] intlRows = Util.loadIntlData();
             System.Collections.Generic.List<FTIControl> list = new System.Collections.Generic.List<FTIControl>();
-            javaNet.util.Vector vector2 = Util.loadIntlListFromJAD();
+            javaNet.util.Vector releasedIntl = Util.loadIntlListFromJAD();
             try {
-                if (array != null) {
+                if (intlRows != null) {
                     // The flag lets only the first non-Latin row whose name starts with a
                     // non-Latin character set the font language. Once it is cleared, later
                     // non-Latin rows are no longer checked for phone font support.
                     bool flag = true;
-                    for (int i = 0; i < array.Length; i++) {
-                        if (array[i] != null && (vector2 == null || vector2.contains(array[i][0]))) {
-                            string[] r5 = array[i];
+                    for (int i = 0; i < intlRows.Length; i++) {
+                        if (intlRows[i] != null && (releasedIntl == null || releasedIntl.contains(intlRows[i][0]))) {
+                            string[] r5 = intlRows[i];
                             if (flag && Fonts.isNonLatinLanguage(r5[2])) {
                                 // Rows in a non-Latin language the phone cannot render are
                                 // dropped, but only while the flag is still set.
@@ -157,27 +157,27 @@ namespace com.yahoo.go.app
                 }
             } catch (Exception) { }
 
-            FTIControl[] array2 = null;
+            FTIControl[] countryRows = null;
             if (list.Count != 0) {
-                array2 = list.ToArray();
+                countryRows = list.ToArray();
             } else {
-                array2 = new FTIControl[1];
-                array2[0] = new FTIControl("United States", null, 0, -1, 1);
-                array2[0].setAttribute(new string[] { "us", "United States", "en", "US" });
+                countryRows = new FTIControl[1];
+                countryRows[0] = new FTIControl("United States", null, 0, -1, 1);
+                countryRows[0].setAttribute(new string[] { "us", "United States", "en", "US" });
             }
 
-            m_countryCodes = (string[])array2[0].getAttribute();
+            m_countryCodes = (string[])countryRows[0].getAttribute();
 
             int index = -1;
             string propVal = RallaLin.getRallaLinAppProperty("preselectedINTL");
             if (propVal != null) {
-                for (int i = 0; i < array2.Length; i++) {
-                    string[] a = (string[])array2[i].getAttribute();
+                for (int i = 0; i < countryRows.Length; i++) {
+                    string[] a = (string[])countryRows[i].getAttribute();
                     // The property is compared case-insensitively against the country code. On a
                     // match, the row is marked with action 1638 and becomes the current selection.
                     if (propVal.ToUpper().Equals(WMUtils.SafeToUpper(a[0]))) {
                         index = i;
-                        array2[i].setActionId(1638);
+                        countryRows[i].setActionId(1638);
                         m_countryCodes = a;
                         break;
                     }
@@ -190,29 +190,29 @@ namespace com.yahoo.go.app
             if (index == -1 && phoneLocale != null && phoneLocale.Length > 0) {
                 string textVal = RallaLin.getRallaLinAppProperty("favouriteINTL");
                 if (textVal != null) {
-                    var hashtable2 = new System.Collections.Generic.Dictionary<string, string[]>();
+                    var favourites = new System.Collections.Generic.Dictionary<string, string[]>();
                     // The property format is "code=lang" or "code=lang=region", separated by ';'.
                     // For example, "ca=fr=CA;us=en" maps ca to {fr, CA} and us to {en}. Entries
                     // with any other number of parts are ignored, and a later duplicate code
                     // overwrites an earlier one.
-                    string[] strArray4 = Util.split(textVal, ';');
-                    if (strArray4 != null) {
-                        for (int i = 0; i < strArray4.Length; i++) {
-                            string[] strArray5 = Util.split(strArray4[i], '=');
-                            if (strArray5 != null) {
-                                if (strArray5.Length == 2) {
-                                    hashtable2[strArray5[0]] = new string[] { strArray5[1] };
-                                } else if (strArray5.Length == 3) {
-                                    hashtable2[strArray5[0]] = new string[] { strArray5[1], strArray5[2] };
+                    string[] favouriteEntries = Util.split(textVal, ';');
+                    if (favouriteEntries != null) {
+                        for (int i = 0; i < favouriteEntries.Length; i++) {
+                            string[] entryParts = Util.split(favouriteEntries[i], '=');
+                            if (entryParts != null) {
+                                if (entryParts.Length == 2) {
+                                    favourites[entryParts[0]] = new string[] { entryParts[1] };
+                                } else if (entryParts.Length == 3) {
+                                    favourites[entryParts[0]] = new string[] { entryParts[1], entryParts[2] };
                                 }
                             }
                         }
 
-                        for (int i = 0; i < array2.Length; i++) {
-                            string[] a = (string[])array2[i].getAttribute();
+                        for (int i = 0; i < countryRows.Length; i++) {
+                            string[] a = (string[])countryRows[i].getAttribute();
                             string[] rightValuesArray = null;
-                            if (hashtable2.ContainsKey(a[0])) {
-                                rightValuesArray = hashtable2[a[0]];
+                            if (favourites.ContainsKey(a[0])) {
+                                rightValuesArray = favourites[a[0]];
                             }
 
                             if (rightValuesArray != null && rightValuesArray[0].ToUpper().Equals(WMUtils.SafeToUpper(phoneLocale[0]))) {
@@ -222,7 +222,7 @@ namespace com.yahoo.go.app
                                 // must also be equal.
                                 if (rightValuesArray.Length + phoneLocale.Length < 4 || (rightValuesArray.Length == 2 && phoneLocale.Length == 2 && rightValuesArray[1].ToUpper().Equals(WMUtils.SafeToUpper(phoneLocale[1])))) {
                                     index = i;
-                                    array2[i].setActionId(1638);
+                                    countryRows[i].setActionId(1638);
                                     m_countryCodes = a;
                                     break;
                                 }
@@ -238,12 +238,12 @@ namespace com.yahoo.go.app
                 // mapping table.
                 if (phoneLocale.Length > 1 && "en".ToUpper().Equals(WMUtils.SafeToUpper(phoneLocale[0]))
                     && ("us".ToUpper().Equals(WMUtils.SafeToUpper(phoneLocale[1])) || "gb".ToUpper().Equals(WMUtils.SafeToUpper(phoneLocale[1])))) {
-                    string str2 = "gb".ToUpper().Equals(WMUtils.SafeToUpper(phoneLocale[1])) ? "uk" : "us";
-                    for (int i = 0; i < array2.Length; i++) {
-                        string[] a = (string[])array2[i].getAttribute();
-                        if (str2.ToUpper().Equals(WMUtils.SafeToUpper(a[0]))) {
+                    string englishCode = "gb".ToUpper().Equals(WMUtils.SafeToUpper(phoneLocale[1])) ? "uk" : "us";
+                    for (int i = 0; i < countryRows.Length; i++) {
+                        string[] a = (string[])countryRows[i].getAttribute();
+                        if (englishCode.ToUpper().Equals(WMUtils.SafeToUpper(a[0]))) {
                             index = i;
-                            array2[i].setActionId(1638);
+                            countryRows[i].setActionId(1638);
                             m_countryCodes = a;
                             break;
                         }
@@ -252,48 +252,48 @@ namespace com.yahoo.go.app
                     // The region is trimmed and upper-cased and the language is trimmed and
                     // lower-cased before lookup. For example, " EN","ca " gives the keys "enCA",
                     // "CA" and "en", tried in that order.
-                    string str3 = (phoneLocale.Length > 1 && phoneLocale[1] != null) ? phoneLocale[1].Trim().ToUpper() : null;
+                    string localeRegion = (phoneLocale.Length > 1 && phoneLocale[1] != null) ? phoneLocale[1].Trim().ToUpper() : null;
                     string key = null;
-                    string str5 = (phoneLocale[0] != null) ? phoneLocale[0].Trim().ToLower() : null;
+                    string localeLanguage = (phoneLocale[0] != null) ? phoneLocale[0].Trim().ToLower() : null;
                     var localeMap = Util.loadLocaleIntlMappingTable();
-                    if (str3 != null && str5 != null) {
+                    if (localeRegion != null && localeLanguage != null) {
                         // The language+region key is tried first, and its result counts only if it
                         // is in the configured list (when that list exists).
-                        var vector3 = (string[])localeMap.get(str5 + str3);
-                        if (vector3 != null && vector3.Length > 0 && (vector2 == null || vector2.contains(vector3[0]))) {
-                            key = vector3[0];
+                        var langRegionCodes = (string[])localeMap.get(localeLanguage + localeRegion);
+                        if (langRegionCodes != null && langRegionCodes.Length > 0 && (releasedIntl == null || releasedIntl.contains(langRegionCodes[0]))) {
+                            key = langRegionCodes[0];
                         }
                     }
-                    if (str3 != null && key == null) {
-                        var vector4 = (string[])localeMap.get(str3);
-                        if (vector4 != null && vector4.Length > 0 && (vector2 == null || vector2.contains(vector4[0]))) {
-                            key = vector4[0];
+                    if (localeRegion != null && key == null) {
+                        var regionCodes = (string[])localeMap.get(localeRegion);
+                        if (regionCodes != null && regionCodes.Length > 0 && (releasedIntl == null || releasedIntl.contains(regionCodes[0]))) {
+                            key = regionCodes[0];
                         }
                     }
                     // The language-only entry can list several codes, and the first one in the
-                    // configured list wins. The vector2.size() check stops the loop at once when
+                    // configured list wins. The releasedIntl.size() check stops the loop at once when
                     // that list is empty.
-                    if (str5 != null && key == null) {
-                        var vector5 = (string[])localeMap.get(str5);
-                        if (vector5 != null && vector5.Length > 0) {
-                            if (vector2 != null) {
-                                for (int i = 0; vector2.size() > 0 && i < vector5.Length; i++) {
-                                    if (vector2.contains(vector5[i])) {
-                                        key = vector5[i];
+                    if (localeLanguage != null && key == null) {
+                        var languageCodes = (string[])localeMap.get(localeLanguage);
+                        if (languageCodes != null && languageCodes.Length > 0) {
+                            if (releasedIntl != null) {
+                                for (int i = 0; releasedIntl.size() > 0 && i < languageCodes.Length; i++) {
+                                    if (releasedIntl.contains(languageCodes[i])) {
+                                        key = languageCodes[i];
                                         break;
                                     }
                                 }
                             } else {
-                                key = vector5[0];
+                                key = languageCodes[0];
                             }
                         }
                     }
                     if (key != null) {
-                        for (int i = 0; i < array2.Length; i++) {
-                            string[] a = (string[])array2[i].getAttribute();
+                        for (int i = 0; i < countryRows.Length; i++) {
+                            string[] a = (string[])countryRows[i].getAttribute();
                             if (key.ToUpper().Equals(WMUtils.SafeToUpper(a[0]))) {
                                 index = i;
-                                array2[i].setActionId(1638);
+                                countryRows[i].setActionId(1638);
                                 m_countryCodes = a;
                                 break;
                             }
@@ -310,14 +310,14 @@ namespace com.yahoo.go.app
 
             // The closed dropdown shows the selected entry's text, so the index passed to
             // setCurrentSelectedIndex must be the same one.
-            FTIControl control2 = new FTIControl(array2[index].getText(), null, 2, -1, 2305);
-            DropDownControl2 control3 = new DropDownControl2(control2, array2);
-            control3.setActionId(EXT_ACTION_COUNTRY_CHOOSEN);
-            control3.setCurrentSelectedIndex(index);
+            FTIControl control2 = new FTIControl(countryRows[index].getText(), null, 2, -1, 2305);
+            DropDownControl2 countryDropDown = new DropDownControl2(control2, countryRows);
+            countryDropDown.setActionId(EXT_ACTION_COUNTRY_CHOOSEN);
+            countryDropDown.setCurrentSelectedIndex(index);
 
             FTIControl control4 = new FTIControl(Str.t[44], null, 2, -1, 2816);
             layout.addChild(control4);
-            layout.addChild(control3);
+            layout.addChild(countryDropDown);
 
             layout.addText(Str.t[45]);
 
