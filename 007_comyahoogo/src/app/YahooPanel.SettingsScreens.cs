@@ -350,48 +350,48 @@ namespace com.yahoo.go.app
         /// </summary>
         private static string buildString(string base_Renamed, string f1, object p1, string f2, object p2)
         {
-            string str = p1.ToString();
-            string str2 = "";
+            string p1Text = p1.ToString();
+            string p2Text = "";
             // The capacity is only a size estimate assuming each placeholder appears once. If it
             // goes negative, the base length is used instead.
-            int capacity = (base_Renamed.Length - (f1.Length + 2)) + str.Length;
+            int capacity = (base_Renamed.Length - (f1.Length + 2)) + p1Text.Length;
             if (f2 != null) {
                 capacity -= f2.Length + 2;
                 // A null p2 replaces "[f2]" with an empty string.
                 if (p2 != null) {
-                    str2 = p2.ToString();
-                    capacity += str2.Length;
+                    p2Text = p2.ToString();
+                    capacity += p2Text.Length;
                 }
             }
             if (capacity < 0) {
                 capacity = base_Renamed.Length;
             }
             System.Text.StringBuilder builder = new System.Text.StringBuilder(capacity);
-            int num2 = 0;
+            int copyFrom = 0;
             int index = base_Renamed.IndexOf('[');
             while (index >= 0) {
-                int num4 = base_Renamed.IndexOf(']', index + 1);
-                if (num4 < 0) {
+                int closeIndex = base_Renamed.IndexOf(']', index + 1);
+                if (closeIndex < 0) {
                     break;
                 }
-                string name = base_Renamed.Substring(index + 1, num4 - (index + 1));
-                if (index > num2) {
-                    builder.Append(base_Renamed.Substring(num2, index - num2));
+                string name = base_Renamed.Substring(index + 1, closeIndex - (index + 1));
+                if (index > copyFrom) {
+                    builder.Append(base_Renamed.Substring(copyFrom, index - copyFrom));
                 }
-                num2 = num4 + 1;
+                copyFrom = closeIndex + 1;
                 if (name.Equals(f1)) {
-                    builder.Append(str);
+                    builder.Append(p1Text);
                 } else if ((f2 != null) && name.Equals(f2)) {
-                    builder.Append(str2);
+                    builder.Append(p2Text);
                 } else {
                     // Copies the whole "[name]" including the brackets when the name does not
                     // match f1 or f2.
-                    builder.Append(base_Renamed.Substring(index, num2 - index));
+                    builder.Append(base_Renamed.Substring(index, copyFrom - index));
                 }
-                index = base_Renamed.IndexOf('[', num2);
+                index = base_Renamed.IndexOf('[', copyFrom);
             }
-            if (num2 < base_Renamed.Length) {
-                builder.Append(base_Renamed.Substring(num2, base_Renamed.Length - num2));
+            if (copyFrom < base_Renamed.Length) {
+                builder.Append(base_Renamed.Substring(copyFrom, base_Renamed.Length - copyFrom));
             }
             return builder.ToString();
         }
