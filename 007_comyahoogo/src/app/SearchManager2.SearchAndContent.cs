@@ -62,8 +62,8 @@ namespace com.yahoo.go.app
 						object[] array = (object[])vector.elementAt(num);
 						if (array != null && array.Length == 20)
 						{
-							int num2 = ((Integer)array[13]).intValue();
-							if (num2 == 3)
+							int categoryType = ((Integer)array[13]).intValue();
+							if (categoryType == 3)
 							{
 								m_categoriesExternal.addElement((object)(new string[]
 								{
@@ -77,14 +77,14 @@ namespace com.yahoo.go.app
 				m_categoriesExternal.trimToSize();
 			}
 			m_useInlineBrowser = true;
-			Vector vector2 = new Vector();
-			RallaLin.s_rallalin.appCfgMgr.getPanelData(4, vector2);
-			if (vector2.size() == 1)
+			Vector browserPanelData = new Vector();
+			RallaLin.s_rallalin.appCfgMgr.getPanelData(4, browserPanelData);
+			if (browserPanelData.size() == 1)
 			{
-				object[] array2 = (object[])vector2.elementAt(0);
-				if (array2 != null && array2.Length == 1)
+				object[] browserPanelRecord = (object[])browserPanelData.elementAt(0);
+				if (browserPanelRecord != null && browserPanelRecord.Length == 1)
 				{
-					Boolean @boolean = (Boolean)array2[0];
+					Boolean @boolean = (Boolean)browserPanelRecord[0];
 					if (@boolean != null)
 					{
 						// The panel flag turns the inline browser off when true. When the flag is
@@ -93,13 +93,13 @@ namespace com.yahoo.go.app
 					}
 				}
 			}
-			Vector vector3 = new Vector();
-			RallaLin.s_rallalin.appCfgMgr.getPanelData(2, vector3);
-			if (vector3.size() == 1)
+			Vector profilePanelData = new Vector();
+			RallaLin.s_rallalin.appCfgMgr.getPanelData(2, profilePanelData);
+			if (profilePanelData.size() == 1)
 			{
-				object[] array3 = (object[])vector3.elementAt(0);
-				m_searchProfileNeighborhoodGuide = ((string)array3[7]);
-				m_searchProfileTodayInTheCity = ((string)array3[8]);
+				object[] profilePanelRecord = (object[])profilePanelData.elementAt(0);
+				m_searchProfileNeighborhoodGuide = ((string)profilePanelRecord[7]);
+				m_searchProfileTodayInTheCity = ((string)profilePanelRecord[8]);
 			}
 		}
 
