@@ -407,7 +407,7 @@ namespace com.yahoo.go.app
 			{
 				// The cache key joins every query input with '#', so the same category at another
 				// offset or cluster is cached separately.
-				string text = Util.buildString("%1#%2#%3#%4#%5", new object[]
+				string cacheKey = Util.buildString("%1#%2#%3#%4#%5", new object[]
 				{
 					categoryId,
 					subCategoryId,
@@ -415,21 +415,21 @@ namespace com.yahoo.go.app
 					clusterTerm,
 					referenceToString(clusterReference)
 				});
-				Vector cached = (Vector)m_categorizedSearchResults.get(text);
-				object[] array = null;
-				object[] array2 = null;
+				Vector cached = (Vector)m_categorizedSearchResults.get(cacheKey);
+				object[] pageRecord = null;
+				object[] pageRows = null;
 				if (cached != null && cached.size() == 1)
 				{
-					array = (object[])cached.elementAt(0);
-					array2 = (object[])array[5];
+					pageRecord = (object[])cached.elementAt(0);
+					pageRows = (object[])pageRecord[5];
 				}
 				// An empty cached page is dropped when results are required, which forces a
 				// refetch below. Otherwise the empty page is returned as is.
-				if (array2 == null || array2.Length == 0)
+				if (pageRows == null || pageRows.Length == 0)
 				{
 					if (requireResults)
 					{
-						m_categorizedSearchResults.remove(text);
+						m_categorizedSearchResults.remove(cacheKey);
 					}
 					else
 					{
@@ -442,13 +442,13 @@ namespace com.yahoo.go.app
 					// more may exist. If fewer rows than one page came back, the rest is fetched
 					// starting right after them, e.g. offset 1 with 5 rows requests from 6. The
 					// partial page is still returned.
-					if (((Long)array[2]).longValue() >= offset + (long)array2.Length)
+					if (((Long)pageRecord[2]).longValue() >= offset + (long)pageRows.Length)
 					{
-						string text2 = (string)array[0];
+						string pageCategoryId = (string)pageRecord[0];
 						// The page size depends on the view type: 9 rows for type 1, otherwise the
 						// grid page size.
-						int num = (getCategoryViewType(text2) == 1) ? 9 : SearchPanel2.GRID_RESULTS_PER_PAGE;
-						if (array2.Length < num)
+						int pageSize = (getCategoryViewType(pageCategoryId) == 1) ? 9 : SearchPanel2.GRID_RESULTS_PER_PAGE;
+						if (pageRows.Length < pageSize)
 						{
 							ticket.flags &= -1025;
 							addJobToQueue(ticket, this, 1, new object[]
@@ -457,7 +457,7 @@ namespace com.yahoo.go.app
 								subCategoryId,
 								clusterReference,
 								clusterTerm,
-								new Long(offset + (long)array2.Length),
+								new Long(offset + (long)pageRows.Length),
 								requireResults ? Boolean.TRUE : Boolean.FALSE
 							});
 						}
@@ -485,22 +485,22 @@ namespace com.yahoo.go.app
 						// at once. The fetch job is still queued.
 						if (offset == 1L && clusterTerm == null && clusterReference == null)
 						{
-							Vector vector2 = m_clusteredSearchResults;
-							if (vector2 != null)
+							Vector clusters = m_clusteredSearchResults;
+							if (clusters != null)
 							{
-								Enumeration enumeration = vector2.elements();
+								Enumeration enumeration = clusters.elements();
 								while (enumeration.hasMoreElements())
 								{
-									array = (object[])enumeration.nextElement();
-									string resultCategoryId = (string)array[0];
-									string resultSubCategoryId = (string)array[1];
+									pageRecord = (object[])enumeration.nextElement();
+									string resultCategoryId = (string)pageRecord[0];
+									string resultSubCategoryId = (string)pageRecord[1];
 									if (Util.isEqual(categoryId, resultCategoryId) && Util.isEqual(subCategoryId, resultSubCategoryId))
 									{
-										array2 = (object[])array[5];
-										if (array2 != null && array2.Length != 0)
+										pageRows = (object[])pageRecord[5];
+										if (pageRows != null && pageRows.Length != 0)
 										{
 											vector = new Vector(1, 1);
-											vector.addElement(array);
+											vector.addElement(pageRecord);
 										}
 									}
 								}
@@ -514,7 +514,7 @@ namespace com.yahoo.go.app
 				}
 				else
 				{
-					m_categorizedSearchResults.refresh(text);
+					m_categorizedSearchResults.refresh(cacheKey);
 					ticket.flags |= 1;
 				}
 			}
