@@ -639,24 +639,24 @@ namespace com.yahoo.go.app
 			{
 				return null;
 			}
-			object[] array = null;
+			object[] location = null;
 			if (m_currentSearchParams != null)
 			{
-				array = (object[])m_currentSearchParams[3];
+				location = (object[])m_currentSearchParams[3];
 			}
 			else if (LocalManager.isEnabled())
 			{
-				array = LocalManager.getSearchLocation();
+				location = LocalManager.getSearchLocation();
 			}
-			object[] array2 = null;
-			object[] array3 = null;
+			object[] cachedEntry = null;
+			object[] jobParams = null;
 			object currentSearchSyncObject;
 			System.Threading.Monitor.Enter(currentSearchSyncObject = m_currentSearchSyncObject);
 			try
 			{
-				object[] cachedContent = getCachedContent(categoryId, subCategoryId, array, reference, formvalues, checkRMS);
-				array2 = (object[])cachedContent[0];
-				array3 = (object[])cachedContent[1];
+				object[] cachedContent = getCachedContent(categoryId, subCategoryId, location, reference, formvalues, checkRMS);
+				cachedEntry = (object[])cachedContent[0];
+				jobParams = (object[])cachedContent[1];
 			}
 			finally
 			{
@@ -664,9 +664,9 @@ namespace com.yahoo.go.app
 			}
 			// When the cache gives no revalidation job, a plain fetch is built with no stored
 			// entry. Job 3 is used when the request came via the front page, job 2 otherwise.
-			if (array3 == null)
+			if (jobParams == null)
 			{
-				array3 = new object[]
+				jobParams = new object[]
 				{
 					categoryId,
 					subCategoryId,
@@ -676,20 +676,20 @@ namespace com.yahoo.go.app
 					null
 				};
 			}
-			if (array2 == null)
+			if (cachedEntry == null)
 			{
 				ticket.flags &= -1025;
 				if (viaFrontpage)
 				{
-					addJobToQueue(ticket, this, 3, array3);
+					addJobToQueue(ticket, this, 3, jobParams);
 				}
 				else
 				{
-					addJobToQueue(ticket, this, 2, array3);
+					addJobToQueue(ticket, this, 2, jobParams);
 				}
 				return null;
 			}
-			return (Vector)array2[7];
+			return (Vector)cachedEntry[7];
 		}
 
 		public void setContent(Ticket ticket, string categoryId, string subCategoryId, Vector reference, Vector currentPageId)
@@ -809,10 +809,10 @@ namespace com.yahoo.go.app
 		/// </summary>
 		private object[] getCachedContent(string categoryId, string subCategoryId, object[] location, Vector reference, Vector formvalues, bool checkRMS)
 		{
-			string text = createRMSKeyForContent(categoryId, subCategoryId, reference, formvalues);
-			bool flag = false;
-			object[] array = null;
-			object[] array2 = null;
+			string rmsKey = createRMSKeyForContent(categoryId, subCategoryId, reference, formvalues);
+			bool fromStorage = false;
+			object[] entry = null;
+			object[] revalidateParams = null;
 			// Fast path: the page currently shown is reused without scanning the list. The
 			// category, subcategory, location, reference and form values must all match, the same
 			// test the list scan applies.
@@ -831,76 +831,76 @@ namespace com.yahoo.go.app
 			else
 			{
 				Enumeration enumeration = m_cachedContentParts.elements();
-				while (array == null && enumeration.hasMoreElements())
+				while (entry == null && enumeration.hasMoreElements())
 				{
-					object[] array3 = (object[])enumeration.nextElement();
-					if (Util.isEqual(categoryId, array3[4]) && Util.isEqual(subCategoryId, array3[5]) && Util.checkLocaleIdentical(location, (object[])array3[8], true, false) && Util.isEqual(referenceToString(reference), referenceToString((Vector)array3[6])) && Util.isEqual(referenceToString(formvalues), referenceToString((Vector)array3[9])))
+					object[] candidate = (object[])enumeration.nextElement();
+					if (Util.isEqual(categoryId, candidate[4]) && Util.isEqual(subCategoryId, candidate[5]) && Util.checkLocaleIdentical(location, (object[])candidate[8], true, false) && Util.isEqual(referenceToString(reference), referenceToString((Vector)candidate[6])) && Util.isEqual(referenceToString(formvalues), referenceToString((Vector)candidate[9])))
 					{
-						array = array3;
+						entry = candidate;
 					}
 				}
 			}
-			if (checkRMS && array == null)
+			if (checkRMS && entry == null)
 			{
-				array = (object[])StorageManager.getCacheObject_NE(text);
-				if (array != null)
+				entry = (object[])StorageManager.getCacheObject_NE(rmsKey);
+				if (entry != null)
 				{
-					if (Util.checkLocaleIdentical(location, (object[])array[8], true, false))
+					if (Util.checkLocaleIdentical(location, (object[])entry[8], true, false))
 					{
-						flag = true;
+						fromStorage = true;
 					}
 					else
 					{
-						StorageManager.deleteCacheObject_NE(text);
-						array = null;
+						StorageManager.deleteCacheObject_NE(rmsKey);
+						entry = null;
 					}
 				}
 			}
-			if (array != null)
+			if (entry != null)
 			{
-				long num = ((Long)array[0]).longValue();
-				int num2 = ((Integer)array[1]).intValue();
-				int num3 = ((Integer)array[2]).intValue();
-				string text2 = (string)array[3];
+				long storedAt = ((Long)entry[0]).longValue();
+				int entryFlags = ((Integer)entry[1]).intValue();
+				int lifetimeSeconds = ((Integer)entry[2]).intValue();
+				string etag = (string)entry[3];
 				// A flag bit in 0..1 means memory-only. An entry read back from local storage
 				// carrying such a bit is deleted rather than served, so it is never returned from
 				// storage.
-				if (flag && (num2 & 3) != 0)
+				if (fromStorage && (entryFlags & 3) != 0)
 				{
-					StorageManager.deleteCacheObject_NE(text);
-					array = null;
+					StorageManager.deleteCacheObject_NE(rmsKey);
+					entry = null;
 				}
-				else if (num + (long)(1000 * num3) < javaNet.lang.System.currentTimeMillis())
+				else if (storedAt + (long)(1000 * lifetimeSeconds) < javaNet.lang.System.currentTimeMillis())
 				{
-					if (Util.isEmpty(text2))
+					if (Util.isEmpty(etag))
 					{
-						m_cachedContentParts.removeElement(array);
-						if (flag)
+						m_cachedContentParts.removeElement(entry);
+						if (fromStorage)
 						{
-							StorageManager.deleteCacheObject_NE(text);
+							StorageManager.deleteCacheObject_NE(rmsKey);
 						}
 					}
 					else
 					{
-						array2 = new object[]
+						revalidateParams = new object[]
 						{
 							categoryId,
 							subCategoryId,
 							reference,
 							formvalues,
-							array
+							entry
 						};
 					}
-					array = null;
+					entry = null;
 				}
 			}
-			if (array != null)
+			if (entry != null)
 			{
 				// A hit moves to the front of the list, so the list is kept in most-recently-used
 				// order and the tail is trimmed to five.
-				m_currentPageData = array;
-				m_cachedContentParts.removeElement(array);
-				m_cachedContentParts.insertElementAt(array, 0);
+				m_currentPageData = entry;
+				m_cachedContentParts.removeElement(entry);
+				m_cachedContentParts.insertElementAt(entry, 0);
 				if (m_cachedContentParts.size() > 5)
 				{
 					m_cachedContentParts.setSize(5);
@@ -908,8 +908,8 @@ namespace com.yahoo.go.app
 			}
 			return new object[]
 			{
-				array,
-				array2
+				entry,
+				revalidateParams
 			};
 		}
 
