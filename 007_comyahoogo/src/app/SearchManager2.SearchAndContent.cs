@@ -770,35 +770,35 @@ namespace com.yahoo.go.app
 			// Layout of a page entry, read back by index in the lookup code: 0 time stored, 1
 			// flags, 2 lifetime in seconds, 3 ETag, 4 category, 5 subcategory, 6 reference, 7
 			// content, 8 location, 9 form values.
-			object[] array = new object[10];
-			array[1] = cache[0];
-			array[0] = new Long(javaNet.lang.System.currentTimeMillis());
-			array[2] = cache[1];
-			array[3] = cache[2];
-			array[4] = categoryID;
-			array[5] = subCategoryID;
-			array[6] = reference;
-			array[7] = content;
-			array[8] = location;
-			array[9] = formvalues;
-			m_currentPageData = array;
+			object[] entry = new object[10];
+			entry[1] = cache[0];
+			entry[0] = new Long(javaNet.lang.System.currentTimeMillis());
+			entry[2] = cache[1];
+			entry[3] = cache[2];
+			entry[4] = categoryID;
+			entry[5] = subCategoryID;
+			entry[6] = reference;
+			entry[7] = content;
+			entry[8] = location;
+			entry[9] = formvalues;
+			m_currentPageData = entry;
 			if (m_cachedContentParts == null)
 			{
 				m_cachedContentParts = new Vector(2, 2);
 			}
-			m_cachedContentParts.insertElementAt(array, 0);
+			m_cachedContentParts.insertElementAt(entry, 0);
 			if (m_cachedContentParts.size() > 5)
 			{
 				m_cachedContentParts.setSize(5);
 			}
-			int num = ((Integer)cache[0]).intValue();
+			int cacheFlags = ((Integer)cache[0]).intValue();
 			// Bits 0 and 1 of the cache flags must both be clear, and the content non-empty, for
 			// the page to be written to local storage; otherwise it lives only in the five-entry
 			// memory list.
-			if ((num & 3) == 0 && content.size() != 0)
+			if ((cacheFlags & 3) == 0 && content.size() != 0)
 			{
-				string text = createRMSKeyForContent(categoryID, subCategoryID, reference, formvalues);
-				StorageManager.storeCacheObject_NE(text, array, 1, (byte)5);
+				string rmsKey = createRMSKeyForContent(categoryID, subCategoryID, reference, formvalues);
+				StorageManager.storeCacheObject_NE(rmsKey, entry, 1, (byte)5);
 			}
 		}
 
