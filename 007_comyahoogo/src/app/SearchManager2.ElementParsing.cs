@@ -1045,7 +1045,7 @@ public sealed partial class SearchManager2 : com.yahoo.go.app.protocol.AbstractM
       field[8] = location_config;
     }
     else {
-      field[8] = com.yahoo.go.util.Util.isEmpty(image_src_name) ? (String) "" : (String) image_src_name;
+      field[8] = com.yahoo.go.util.Util.isEmpty(image_src_name) ? "" : image_src_name;
       field[5] = com.yahoo.go.util.Util.isEqual(selection, "1") ? javaNet.lang.Boolean.TRUE : javaNet.lang.Boolean.FALSE;
     }
     return field;
