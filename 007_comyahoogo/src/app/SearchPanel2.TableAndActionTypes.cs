@@ -535,7 +535,7 @@ namespace com.yahoo.go.app
 				fc = new FTIControl(tmp, linksInTextData, 0, -1, 66304);
 			}
 			// m_UserData holds the trimmed plain label, which buildCommand reads as its text.
-			fc.m_UserData = (string)(label.ToString()).Trim();
+			fc.m_UserData = label.ToString().Trim();
 
 			return fc;
 		}
