@@ -263,7 +263,7 @@ namespace com.yahoo.go.browser.j2me.protocol {
 							break;
 						}
 					} else if (nextType == WbxmlParser.TEXT) {
-						string text = (string)reader.getText();
+						string text = reader.getText();
 						switch (currentTag) {
 						case TAG_NAME:
 							item.m_Name = DataItem.parseString(item.m_Name, text);
