@@ -54,129 +54,129 @@ namespace com.yahoo.go.app.protocol
         /// From here, each code's comment gives its value in hex. The high byte is the page and the
         /// low byte is the index.
         /// </summary>
-        public const int T_ALL_REQUEST = (int)((System.Int32)(0 + 0));
+        public const int T_ALL_REQUEST = 0 + 0;
         //0x00000000
-        public const int T_ALL_RESPONSE = (int)((System.Int32)(0 + 1));
+        public const int T_ALL_RESPONSE = 0 + 1;
         //0x00000001
-        public const int T_ALL_QUERY = (int)((System.Int32)(0 + 2));
+        public const int T_ALL_QUERY = 0 + 2;
         //0x00000002
-        public const int T_ALL_RESULT = (int)((System.Int32)(0 + 3));
+        public const int T_ALL_RESULT = 0 + 3;
         //0x00000003
-        public const int T_ALL_COMMANDS = (int)((System.Int32)(0 + 4));
+        public const int T_ALL_COMMANDS = 0 + 4;
         //0x00000004
-        public const int T_ALL_COMMAND = (int)((System.Int32)(0 + 5));
+        public const int T_ALL_COMMAND = 0 + 5;
         //0x00000005
-        public const int T_ALL_ERROR = (int)((System.Int32)(0 + 6));
+        public const int T_ALL_ERROR = 0 + 6;
         //0x00000006
-        public const int T_ALL_COUNT = (int)((System.Int32)(0 + 7));
+        public const int T_ALL_COUNT = 0 + 7;
         //0x00000007
-        public const int T_ALL_FILTER = (int)((System.Int32)(0 + 8));
+        public const int T_ALL_FILTER = 0 + 8;
         //0x00000008
-        public const int T_ALL_ENVELOPE = (int)((System.Int32)(0 + 9));
+        public const int T_ALL_ENVELOPE = 0 + 9;
         //0x00000009
-        public const int T_ALL_META = (int)((System.Int32)(0 + 10));
+        public const int T_ALL_META = 0 + 10;
         //0x0000000A
-        public const int T_ALL_SERVICE = (int)((System.Int32)(0 + 11));
+        public const int T_ALL_SERVICE = 0 + 11;
         //0x0000000B
-        public const int T_ALL_SEQUENCE = (int)((System.Int32)(0 + 12));
+        public const int T_ALL_SEQUENCE = 0 + 12;
         //0x0000000C
-        public const int T_ALL_COOKIES = (int)((System.Int32)(0 + 13));
+        public const int T_ALL_COOKIES = 0 + 13;
         //0x0000000D
-        public const int T_ALL_PROVDET = (int)((System.Int32)(0 + 14));
+        public const int T_ALL_PROVDET = 0 + 14;
         //0x0000000E
-        public const int T_ALL_GOID = (int)((System.Int32)(0 + 15));
+        public const int T_ALL_GOID = 0 + 15;
         //0x0000000F
-        public const int T_ALL_REGION = (int)((System.Int32)(0 + 16));
+        public const int T_ALL_REGION = 0 + 16;
         //0x00000010
-        public const int T_ALL_CLIENTTYPE = (int)((System.Int32)(0 + 17));
+        public const int T_ALL_CLIENTTYPE = 0 + 17;
         //0x00000011
-        public const int T_ALL_CLIENTVERSION = (int)((System.Int32)(0 + 18));
+        public const int T_ALL_CLIENTVERSION = 0 + 18;
         //0x00000012
-        public const int T_ALL_LANGUAGE = (int)((System.Int32)(0 + 19));
+        public const int T_ALL_LANGUAGE = 0 + 19;
         //0x00000013
-        public const int T_ALL_CRUMB = (int)((System.Int32)(0 + 20));
+        public const int T_ALL_CRUMB = 0 + 20;
         //0x00000014
-        public const int T_ALL_PARTNERSRC = (int)((System.Int32)(0 + 21));
+        public const int T_ALL_PARTNERSRC = 0 + 21;
         //0x00000015
-        public const int T_ALL_VALUE = (int)((System.Int32)(0 + 22));
+        public const int T_ALL_VALUE = 0 + 22;
         //0x00000016
-        public const int AN_ALL_TYPE = (int)((System.Int32)(0 + 0));
+        public const int AN_ALL_TYPE = 0 + 0;
         //0x00000000
-        public const int AN_ALL_DEPLOYVER = (int)((System.Int32)(0 + 1));
+        public const int AN_ALL_DEPLOYVER = 0 + 1;
         //0x00000001
-        public const int AN_ALL_APP = (int)((System.Int32)(0 + 2));
+        public const int AN_ALL_APP = 0 + 2;
         //0x00000002
-        public const int AN_ALL_APPVER = (int)((System.Int32)(0 + 3));
+        public const int AN_ALL_APPVER = 0 + 3;
         //0x00000003
-        public const int AN_ALL_API = (int)((System.Int32)(0 + 4));
+        public const int AN_ALL_API = 0 + 4;
         //0x00000004
-        public const int AN_ALL_APIVER = (int)((System.Int32)(0 + 5));
+        public const int AN_ALL_APIVER = 0 + 5;
         //0x00000005
-        public const int AN_ALL_TIMESTAMP = (int)((System.Int32)(0 + 6));
+        public const int AN_ALL_TIMESTAMP = 0 + 6;
         //0x00000006
-        public const int AN_ALL_NOTIFICATION = (int)((System.Int32)(0 + 7));
+        public const int AN_ALL_NOTIFICATION = 0 + 7;
         //0x00000007
-        public const int AN_ALL_ACKNOTIFICATION = (int)((System.Int32)(0 + 8));
+        public const int AN_ALL_ACKNOTIFICATION = 0 + 8;
         //0x00000008
-        public const int AN_ALL_ID = (int)((System.Int32)(0 + 9));
+        public const int AN_ALL_ID = 0 + 9;
         //0x00000009
-        public const int AN_ALL_DEVTYPE = (int)((System.Int32)(0 + 10));
+        public const int AN_ALL_DEVTYPE = 0 + 10;
         //0x0000000A
-        public const int AN_ALL_CODE = (int)((System.Int32)(0 + 11));
+        public const int AN_ALL_CODE = 0 + 11;
         //0x0000000B
-        public const int AN_ALL_RETRY = (int)((System.Int32)(0 + 12));
+        public const int AN_ALL_RETRY = 0 + 12;
         //0x0000000C
-        public const int AN_ALL_MORE = (int)((System.Int32)(0 + 13));
+        public const int AN_ALL_MORE = 0 + 13;
         //0x0000000D
-        public const int AN_ALL_VERSION = (int)((System.Int32)(0 + 14));
+        public const int AN_ALL_VERSION = 0 + 14;
         //0x0000000E
-        public const int AN_ALL_PRIO = (int)((System.Int32)(0 + 15));
+        public const int AN_ALL_PRIO = 0 + 15;
         //0x0000000F
-        public const int AN_ALL_ERROR = (int)((System.Int32)(0 + 16));
+        public const int AN_ALL_ERROR = 0 + 16;
         //0x00000010
-        public const int AN_ALL_REFID = (int)((System.Int32)(0 + 17));
+        public const int AN_ALL_REFID = 0 + 17;
         //0x00000011
-        public const int AN_ALL_KEY = (int)((System.Int32)(0 + 18));
+        public const int AN_ALL_KEY = 0 + 18;
         //0x00000012
-        public const int AV_ALL_COMMANDS = (int)((System.Int32)(0 + 0));
+        public const int AV_ALL_COMMANDS = 0 + 0;
         //0x00000000
-        public const int AV_ALL_PERMANENT = (int)((System.Int32)(0 + 1));
+        public const int AV_ALL_PERMANENT = 0 + 1;
         //0x00000001
-        public const int AV_ALL_TEMPORARY = (int)((System.Int32)(0 + 2));
+        public const int AV_ALL_TEMPORARY = 0 + 2;
         //0x00000002
-        public const int AV_ALL_USAGE = (int)((System.Int32)(0 + 3));
+        public const int AV_ALL_USAGE = 0 + 3;
         //0x00000003
-        public const int AV_ALL_REFRESH = (int)((System.Int32)(0 + 4));
+        public const int AV_ALL_REFRESH = 0 + 4;
         //0x00000004
-        public const int AV_ALL_INVALID = (int)((System.Int32)(0 + 5));
+        public const int AV_ALL_INVALID = 0 + 5;
         //0x00000005
-        public const int AV_ALL_SEVERE = (int)((System.Int32)(0 + 6));
+        public const int AV_ALL_SEVERE = 0 + 6;
         //0x00000006
-        public const int AV_ALL_AUTH_FAILURE = (int)((System.Int32)(0 + 7));
+        public const int AV_ALL_AUTH_FAILURE = 0 + 7;
         //0x00000007
-        public const int AV_ALL_SERVICE_DISABLED = (int)((System.Int32)(0 + 8));
+        public const int AV_ALL_SERVICE_DISABLED = 0 + 8;
         //0x00000008
-        public const int AV_ALL_COOKIES = (int)((System.Int32)(0 + 9));
+        public const int AV_ALL_COOKIES = 0 + 9;
         //0x00000009
-        public const int AV_ALL_CRUMB = (int)((System.Int32)(0 + 10));
+        public const int AV_ALL_CRUMB = 0 + 10;
         //0x0000000A
-        public const int AV_ALL_PARTNERSRC = (int)((System.Int32)(0 + 11));
+        public const int AV_ALL_PARTNERSRC = 0 + 11;
         //0x0000000B
-        public const int AV_ALL_PROVDET = (int)((System.Int32)(0 + 12));
+        public const int AV_ALL_PROVDET = 0 + 12;
         //0x0000000C
-        public const int AV_ALL_GOID = (int)((System.Int32)(0 + 13));
+        public const int AV_ALL_GOID = 0 + 13;
         //0x0000000D
-        public const int AV_ALL_REGION = (int)((System.Int32)(0 + 14));
+        public const int AV_ALL_REGION = 0 + 14;
         //0x0000000E
-        public const int AV_ALL_LANGUAGE = (int)((System.Int32)(0 + 15));
+        public const int AV_ALL_LANGUAGE = 0 + 15;
         //0x0000000F
-        public const int AV_ALL_CLIENTTYPE = (int)((System.Int32)(0 + 16));
+        public const int AV_ALL_CLIENTTYPE = 0 + 16;
         //0x00000010
-        public const int AV_ALL_CLIENTVERSION = (int)((System.Int32)(0 + 17));
+        public const int AV_ALL_CLIENTVERSION = 0 + 17;
         //0x00000011
-        public const int AV_ALL_DETECTID = (int)((System.Int32)(0 + 18));
+        public const int AV_ALL_DETECTID = 0 + 18;
         //0x00000012
-        public const int AV_ALL_DEPLOYID = (int)((System.Int32)(0 + 19));
+        public const int AV_ALL_DEPLOYID = 0 + 19;
         //0x00000013
         public static readonly javaNet.lang.Boolean STANDALONE = null;
     } //End of class CodepageAll
