@@ -698,8 +698,8 @@ namespace com.yahoo.go.app {
 			}
 			if (meta != null) {
 				Vector metaVector = (Vector)meta[3];
-				String cacheControl = (string)getValueForKey(KEY_CACHE_CONTROL, metaVector);
-				String etag = (string)getValueForKey(KEY_ETAG, metaVector);
+				String cacheControl = getValueForKey(KEY_CACHE_CONTROL, metaVector);
+				String etag = getValueForKey(KEY_ETAG, metaVector);
 				if (!Util.isEmpty(cacheControl)) {
 					// Each comma-separated Cache-Control item is checked on its own. A "max-age=N"
 					// item replaces maxAgeOfAHour, and for other "name=value" items only the name
