@@ -396,7 +396,7 @@ namespace com.yahoo.go.app
                         // gave nothing.
                         if (header != null && Util.isEmpty(hLabel)) {
                             javaNet.util.Vector lblpd = (javaNet.util.Vector)header[6];
-                            hLabel = (string)SearchManager2.getValueForKey("label",lblpd);
+                            hLabel = SearchManager2.getValueForKey("label",lblpd);
                         }
                     }
                 }
@@ -441,7 +441,7 @@ namespace com.yahoo.go.app
 
                     if (header != null && Util.isEmpty(label)) {
                         javaNet.util.Vector lblpd = (javaNet.util.Vector)header[6];
-                        label = (string)SearchManager2.getValueForKey("label",lblpd);
+                        label = SearchManager2.getValueForKey("label",lblpd);
                     }
 
                     if (Util.isEqual(javaNet.lang.Boolean.TRUE,opt[6])) {
@@ -502,7 +502,7 @@ namespace com.yahoo.go.app
             }
             else if (lbl1 is object[]) {
                 javaNet.util.Vector lblpd = (javaNet.util.Vector)(((object[])lbl1)[6]);
-                label = (string)SearchManager2.getValueForKey("label",lblpd);
+                label = SearchManager2.getValueForKey("label",lblpd);
                 l1 = (object[])lbl1;
             }
 
@@ -512,7 +512,7 @@ namespace com.yahoo.go.app
             else if (lbl2 is object[]) {
                 l2 = (object[])lbl2;
                 javaNet.util.Vector lblpd2 = (javaNet.util.Vector)l2[6];
-                label2 = (string)SearchManager2.getValueForKey("label",lblpd2);
+                label2 = SearchManager2.getValueForKey("label",lblpd2);
 
                 // A structured next or previous entry may supply its own icon in slot 5 in place
                 // of the default triangle.
@@ -527,7 +527,7 @@ namespace com.yahoo.go.app
             else if (lbl3 is object[]) {
                 l3 = (object[])lbl3;
                 javaNet.util.Vector lblpd3 = (javaNet.util.Vector)l3[6];
-                label3 = (string)SearchManager2.getValueForKey("label",lblpd3);
+                label3 = SearchManager2.getValueForKey("label",lblpd3);
 
                 if (l3[5] != null) {
                     left_triangle = l3[5];
