@@ -504,7 +504,7 @@ namespace com.yahoo.go.app {
 				}
 				sb.append("{S0}");
 
-				FTIControl screenTitle = new FTIControl(sb.ToString(), null, 1, SkinManager.inst().getSkinColor(ResolutionSkinData.graphics_background, ResolutionSkinData.graphics_background_top), (int)(FTIControl.DEFAULT_FTI_FLAGS | FTIControl.DFTI_SKIP_HEADER));
+				FTIControl screenTitle = new FTIControl(sb.ToString(), null, 1, SkinManager.inst().getSkinColor(ResolutionSkinData.graphics_background, ResolutionSkinData.graphics_background_top), FTIControl.DEFAULT_FTI_FLAGS | FTIControl.DFTI_SKIP_HEADER);
 				screenTitle.setHorizontalAlignment(3);
 				l.addChild(screenTitle);
 
@@ -576,7 +576,7 @@ namespace com.yahoo.go.app {
 			Layout l = new Layout();
 			l.ignoreSpacingOnFirstItem(true);
 			FTIControl l_siBoxLabel;
-			l_siBoxLabel= new FTIControl(Str.t[1216], null, 5, ResolutionSkinData.panel_SearchLabel_BoxBG_color, (int)(FTIControl.DEFAULT_FTI_FLAGS | FTIControl.DFTI_SKIP_HEADER));
+			l_siBoxLabel= new FTIControl(Str.t[1216], null, 5, ResolutionSkinData.panel_SearchLabel_BoxBG_color, FTIControl.DEFAULT_FTI_FLAGS | FTIControl.DFTI_SKIP_HEADER);
 			l_siBoxLabel.setVerticalAlignment(3);
 
 
