@@ -531,7 +531,7 @@ namespace com.yahoo.go.app
 							if (fldTimestamp > biggestTextUpdateTimestamp)
 							{
 								biggestTextUpdateTimestamp = fldTimestamp;
-								textUpdateTimestamp = new Integer(AddressbookStorage.getRecentTimeFromUTCSeconds((long) biggestTextUpdateTimestamp));
+								textUpdateTimestamp = new Integer(AddressbookStorage.getRecentTimeFromUTCSeconds(biggestTextUpdateTimestamp));
 								textUpdateVitality = vitalityDesc;
 								textUpdateSource = setBit;
 							}
@@ -586,7 +586,7 @@ namespace com.yahoo.go.app
 				// Stays 0 when no alert had a numeric timestamp, so 0 is written to field 53.
 				if (timestampOfFeed > 0)
 				{
-					foo = AddressbookStorage.getRecentTimeFromUTCSeconds((long) timestampOfFeed);
+					foo = AddressbookStorage.getRecentTimeFromUTCSeconds(timestampOfFeed);
 				}
 				progFID[aFldIdx] = 53;
 				progVal[aFldIdx++] = new Integer(foo);
@@ -677,7 +677,7 @@ namespace com.yahoo.go.app
 			{
 				// With no old flags, the result is a copy of only the valid prefix of newVitality.
 				byte[] vitality = new byte[lengthOfNewVitality];
-				System.Array.Copy(newVitality, 0, vitality, 0, (int) lengthOfNewVitality);
+				System.Array.Copy(newVitality, 0, vitality, 0, lengthOfNewVitality);
 				return vitality;
 			}
 			int currentOldIndex =  getFilteredOldVitality(newVitality, lengthOfNewVitality, oldVitality);
@@ -704,8 +704,8 @@ namespace com.yahoo.go.app
 			}
 			
 			finalVitality = new byte[actualArrayLength];
-			System.Array.Copy(oldVitality, 0, finalVitality, 0, (int) currentOldIndex);
-			System.Array.Copy(newVitality, 0, finalVitality, currentOldIndex, (int) lengthOfNewVitality);
+			System.Array.Copy(oldVitality, 0, finalVitality, 0, currentOldIndex);
+			System.Array.Copy(newVitality, 0, finalVitality, currentOldIndex, lengthOfNewVitality);
 			
 			return finalVitality;
 		}
