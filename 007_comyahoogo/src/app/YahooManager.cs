@@ -1078,11 +1078,11 @@ namespace com.yahoo.go.app
 				
 				case AbstractManager.NO_MATCH_ID: 
 				case AbstractManager.METHOD_ONLY_SUPPORTS_QUERIES: 
-					share_return_code = (int) AbstractManager.SHARE_TO_ERROR;
+					share_return_code = AbstractManager.SHARE_TO_ERROR;
 					break;
 				
 				case AbstractManager.SHARE_LIMIT_EXCEEDED: 
-					share_return_code = (int) AbstractManager.SHARE_TO_LIMIT_EXCEED;
+					share_return_code = AbstractManager.SHARE_TO_LIMIT_EXCEED;
 					break;
 				}
 			
