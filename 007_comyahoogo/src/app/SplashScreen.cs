@@ -153,7 +153,7 @@ namespace com.yahoo.go.app
             // gives 6, below 100 gives 0.
             s_bar_height = s_screenHeight / 100 * 6;
             // Frame is 6 px taller than the bar, giving a 3 px margin on each side.
-            s_bar_frame_height = (int) (s_bar_height + 6);
+            s_bar_frame_height = s_bar_height + 6;
         }
 
         public virtual void blockDisplayCall(bool block)
@@ -188,34 +188,34 @@ namespace com.yahoo.go.app
             {
                 tempColor = Util.hex2int(AppCfgMgr.getInitialDataValue(6));
                 if (tempColor != -1)
-                    s_bar_frame_bg = (int) tempColor;
+                    s_bar_frame_bg = tempColor;
                 else
                     m_clientFirstStart = true;
                 tempColor = Util.hex2int(AppCfgMgr.getInitialDataValue(7));
                 if (tempColor != -1)
-                    s_bar_frame_bg_line = (int) tempColor;
+                    s_bar_frame_bg_line = tempColor;
                 tempColor = Util.hex2int(AppCfgMgr.getInitialDataValue(10));
                 if (tempColor != -1)
-                    s_bar_top = (int) tempColor;
+                    s_bar_top = tempColor;
                 tempColor = Util.hex2int(AppCfgMgr.getInitialDataValue(9));
                 if (tempColor != -1)
-                    s_bar_bottom = (int) tempColor;
+                    s_bar_bottom = tempColor;
                 tempColor = Util.hex2int(AppCfgMgr.getInitialDataValue(3));
                 if (tempColor != -1)
-                    s_endColor = (int) tempColor;
+                    s_endColor = tempColor;
                 tempColor = Util.hex2int(AppCfgMgr.getInitialDataValue(2));
                 if (tempColor != -1)
-                    s_startColor = (int) tempColor;
+                    s_startColor = tempColor;
                 tempColor = Util.hex2int(AppCfgMgr.getInitialDataValue(5));
                 if (tempColor != -1)
-                    s_font_color = (int) tempColor;
+                    s_font_color = tempColor;
                 // Bar sizes stored by an earlier run are only used when positive.
                 tempColor = Util.str2int(AppCfgMgr.getInitialDataValue(12));
                 if (tempColor > 0)
-                    s_bar_height = (int) tempColor;
+                    s_bar_height = tempColor;
                 tempColor = Util.str2int(AppCfgMgr.getInitialDataValue(13));
                 if (tempColor > 0)
-                    s_bar_frame_height = (int) tempColor;
+                    s_bar_frame_height = tempColor;
                 calculateProgressBarValues();
             }
             else
@@ -357,11 +357,11 @@ namespace com.yahoo.go.app
             int h = getHeight();
             int yPosition = h - Fonts.getHeight(Fonts.TEXT_MSUI);
             int commandID = getCenterCommandID(true);
-            Fonts.drawString(Str.t[commandID], Fonts.TEXT_MSUI, s_font_color, (int) (w >> 1) - ((int) (Fonts.getWidth(Str.t[commandID], Fonts.TEXT_MSUI) >> 1)), yPosition, graphics);
+            Fonts.drawString(Str.t[commandID], Fonts.TEXT_MSUI, s_font_color, (w >> 1) - (Fonts.getWidth(Str.t[commandID], Fonts.TEXT_MSUI) >> 1), yPosition, graphics);
             commandID = getRightCommandID();
             if (commandID != -1)
             {
-                Fonts.drawString(Str.t[commandID], Fonts.TEXT_MSUI, s_font_color, w - Fonts.getWidth(Str.t[commandID], Fonts.TEXT_MSUI) - (int) w / 100, yPosition, graphics);
+                Fonts.drawString(Str.t[commandID], Fonts.TEXT_MSUI, s_font_color, w - Fonts.getWidth(Str.t[commandID], Fonts.TEXT_MSUI) - w / 100, yPosition, graphics);
             }
         }
         private void drawErrorCommandButtons(Graphics graphics)
@@ -371,7 +371,7 @@ namespace com.yahoo.go.app
             int h = getHeight();
             int yPosition = h - Fonts.getHeight(Fonts.TEXT_MSUI);
             int commandID = getCenterCommandID(false);
-            Fonts.drawString(Str.t[commandID], Fonts.TEXT_MSUI, s_font_color, (int) (w >> 1) - ((int) (Fonts.getWidth(Str.t[commandID], Fonts.TEXT_MSUI) >> 1)), yPosition, graphics);
+            Fonts.drawString(Str.t[commandID], Fonts.TEXT_MSUI, s_font_color, (w >> 1) - (Fonts.getWidth(Str.t[commandID], Fonts.TEXT_MSUI) >> 1), yPosition, graphics);
         }
         public virtual bool paintBackground(Graphics graphics, int displayWidth, int displayHeight, Image logo, bool showEmptyScreen)
         {
@@ -386,8 +386,8 @@ namespace com.yahoo.go.app
                 SkinManager.drawGradient(graphics, s_startColor, s_endColor, 25, 25, 0, 0, displayWidth, displayHeight);
                 if (logo != null && m_mode != MODE_UPDATE_CLIENT && m_mode != MODE_FTU_SCREEN)
                 {
-                    int x = (int) displayWidth >> 1;
-                    int y = (int) displayHeight / 5;
+                    int x = displayWidth >> 1;
+                    int y = displayHeight / 5;
                     graphics.drawImage(logo, x, y, Graphics.HCENTER | Graphics.TOP);
                     logoIsVisible = true;
                 }
@@ -633,7 +633,7 @@ namespace com.yahoo.go.app
                 {
                     // Visible line count leaves room for two text lines at the bottom, where the
                     // command buttons are drawn.
-                    m_possibleTextLength = (int) ((displayHeight - ((int) yPosition) - (font.getHeight() << 1)) / font.getHeight());
+                    m_possibleTextLength = (displayHeight - yPosition - (font.getHeight() << 1)) / font.getHeight();
                 }
             }
             else
@@ -642,7 +642,7 @@ namespace com.yahoo.go.app
 
                 if (scrollable)
                 {
-                    m_possibleTextLength = (int) ((displayHeight - ((int) yPosition) - (Fonts.getHeight(fontType) << 1)) / Fonts.getHeight(fontType));
+                    m_possibleTextLength = (displayHeight - yPosition - (Fonts.getHeight(fontType) << 1)) / Fonts.getHeight(fontType);
                 }
             }
             if (scrollable)
@@ -655,7 +655,7 @@ namespace com.yahoo.go.app
             for (int i = (scrollable ? startPos : 0); i < lines.Length; i++)
             {
                 // Drawing stops two lines above the bottom so the command row is never covered.
-                if (yPosition > (int) (displayHeight - (Fonts.getHeight(fontType) << 1)))
+                if (yPosition > (displayHeight - (Fonts.getHeight(fontType) << 1)))
                 {
                     break;
                 }
@@ -663,20 +663,20 @@ namespace com.yahoo.go.app
                 {
                     if (scrollable)
                     {
-                        xPosition = (int) displayWidth / 40;
+                        xPosition = displayWidth / 40;
                     }
                     else
                     {
-                        xPosition = (int) (displayWidth - font.stringWidth(lines[i])) >> 1;
+                        xPosition = (displayWidth - font.stringWidth(lines[i])) >> 1;
                     }
                     graphics.setFont(font);
                     graphics.setColor(s_font_color);
-                    graphics.drawString(lines[i], xPosition, (int) yPosition, Graphics.TOP | Graphics.LEFT);
+                    graphics.drawString(lines[i], xPosition, yPosition, Graphics.TOP | Graphics.LEFT);
                     yPosition += font.getHeight() + 1;
                 }
                 else
                 {
-                    xPosition = (int) ((displayWidth - Fonts.getWidth(lines[i], fontType)) >> 1);
+                    xPosition = (displayWidth - Fonts.getWidth(lines[i], fontType)) >> 1;
                     Fonts.drawString(lines[i], fontType, s_font_color, xPosition, yPosition, graphics);
                     yPosition += Fonts.getHeight(fontType) + 1;
                 }
@@ -1197,7 +1197,7 @@ namespace com.yahoo.go.app
                 m_bar_margin = ((s_bar_frame_height - s_bar_height) >> 1);
                 m_bar_width = m_bar_frame_width - (m_bar_margin * 2);
                 m_bar_frame_x = (s_screenWidth - m_bar_frame_width) >> 1;
-                m_bar_frame_y = s_screenHeight - (int) (s_screenHeight >> 2);
+                m_bar_frame_y = s_screenHeight - (s_screenHeight >> 2);
             }
         }
         public static void log(string message)
