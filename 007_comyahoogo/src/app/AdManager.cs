@@ -759,7 +759,7 @@ namespace com.yahoo.go.app
                         // the counter resets when the panel's response tag closes. More ads than
                         // the advertised count would overrun the array.
                         case TAG_AD:
-                            ((object[])((object[])curAdPanel[INDEX_PANEL_AD_DATA_AD_ARRAY]))[curAdIndexInPanel++] = curAd;
+                            ((object[])curAdPanel[INDEX_PANEL_AD_DATA_AD_ARRAY])[curAdIndexInPanel++] = curAd;
                             break;
                         case TAG_AD_RESPONSE:
                             curAdIndexInPanel = 0;
@@ -947,7 +947,7 @@ namespace com.yahoo.go.app
                         // fallthrough otherwise to buildGetAnimBinaryPayload;
                         goto case METHOD_GET_ANIM_AD;
                     case METHOD_GET_ANIM_AD:
-                        return buildGetAnimBinaryPayload((object[])job.jobParams);
+                        return buildGetAnimBinaryPayload(job.jobParams);
                 }
                 return null;
             }
