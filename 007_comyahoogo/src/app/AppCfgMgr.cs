@@ -866,7 +866,7 @@ namespace com.yahoo.go.app {
 		
 		private System.Object getPersist(int element)
 		{
-			return store.elementAt((System.Int32) element);
+			return store.elementAt(element);
 		}
 		private void  setPersist(int element, System.Object o)
 		{
