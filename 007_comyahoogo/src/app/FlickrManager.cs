@@ -3621,7 +3621,7 @@ namespace com.yahoo.go.app {
 							}
 							if (imageInputStream != null)
 							{
-								image = (Image) Image.createImage(imageInputStream);
+								image = Image.createImage(imageInputStream);
 								int imageHeight = image.getHeight();
 								int imageWidth = image.getWidth();
 								int startX = 0, startY = 0;
@@ -3638,7 +3638,7 @@ namespace com.yahoo.go.app {
 									startX = (imageWidth - resX) / 2;
 									imageWidth = resX;
 								}
-								image = (Image) Image.createImage(image, startX, startY, imageWidth, imageHeight, 0);	
+								image = Image.createImage(image, startX, startY, imageWidth, imageHeight, 0);	
 							}
 						}
 						catch (System.IO.IOException)
