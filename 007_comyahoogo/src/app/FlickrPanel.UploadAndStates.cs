@@ -770,7 +770,7 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 
             bool isReEntering = ((Boolean)navigationLocation[IDX_STATE_DATA_REFRESH]).booleanValue();
 
-            object[] stateData = (object[])navigationLocation;
+            object[] stateData = navigationLocation;
             navigationLocation[IDX_STATE_DATA_REFRESH] = Boolean.FALSE;
 
             restoreSavedStateData(stateData);
