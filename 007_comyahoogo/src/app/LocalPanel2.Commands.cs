@@ -595,7 +595,7 @@ namespace com.yahoo.go.app {
                                 // into slot 4. Rows alternate with separators, so index 5 gives
                                 // (5-1)/2 = 2.
                                 state[3] = m_layoutCurrent.getSelectedItem().getText();
-                                state[4] = new javaNet.lang.Integer((int)((m_layoutCurrent.getSelectedIndex() - 1) / 2));
+                                state[4] = new javaNet.lang.Integer((m_layoutCurrent.getSelectedIndex() - 1) / 2);
                                 PanelController.smSetStateData(state);
                                 pushLocalState(MODE_INPUT_BACK_NEXT);
                                 return;
