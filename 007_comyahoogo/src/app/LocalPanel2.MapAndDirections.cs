@@ -730,7 +730,7 @@ namespace com.yahoo.go.app
                     );
                 }
             }
-            m_map.initRouteDisplay(resMap, zoomLevel, (Vector)adItems, true, YMapComponent.MODE_RESULTS_LIST,
+            m_map.initRouteDisplay(resMap, zoomLevel, adItems, true, YMapComponent.MODE_RESULTS_LIST,
                 ((object[])ddData[0])[9] != null ? ((Integer)((object[])ddData[0])[9]).intValue() : 0,
                 ddData[4] == null ? -1 : ((Integer)ddData[4]).intValue());
 
@@ -743,7 +743,7 @@ namespace com.yahoo.go.app
         {
             if (m_map != null && ddData[2] != null)
             {
-                Vector adItems = (Vector)((object[])((object[])ddData[2]))[DDINDEX_ADITEMS];
+                Vector adItems = (Vector)((object[])ddData[2])[DDINDEX_ADITEMS];
                 object[] resMap = new object[2];
                 // Elements 4 and 5 of the route data are the two route ends that the map is
                 // redrawn between.
@@ -803,7 +803,7 @@ namespace com.yahoo.go.app
 
 
 
-            m_map.initRouteDisplay(haloRes, zoomLevel, (Vector)adItems, true, YMapComponent.MODE_ROUTE_DETAILMAP,
+            m_map.initRouteDisplay(haloRes, zoomLevel, adItems, true, YMapComponent.MODE_ROUTE_DETAILMAP,
                 ((object[])ddData[0])[9] != null ? ((Integer)((object[])ddData[0])[9]).intValue() : 0, selectedIndex);
             m_map.updateDDCommands();
             m_map.Start(m_resetMapCenterToCurrentLocation);
