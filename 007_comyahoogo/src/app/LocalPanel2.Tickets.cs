@@ -803,7 +803,7 @@ namespace com.yahoo.go.app
 			{
 				// The centre and zoom are saved before the map is stopped, so the same view can be
 				// restored after hibernation; if the map is not running, nothing is saved.
-				m_hibernateSavedMapCenter = (GeoPoint) m_map.gm.getCenterMapPoint();
+				m_hibernateSavedMapCenter = m_map.gm.getCenterMapPoint();
 				m_hibernateSavedZoomLevel = GeoMap.getZoom();
 				m_map.Stop(false);
 			}
