@@ -16,7 +16,7 @@ namespace com.yahoo.go.app
         Vector v = (Vector) c[1];
         // Every case of a switch shares one Vector; slot 0 holds the shown case. Writing this case
         // there hides all its siblings, so showing a case never needs a pass over the others.
-        v.setElementAt(c[0], (System.Int32) CASE_IDX_CUR_NODE);
+        v.setElementAt(c[0], CASE_IDX_CUR_NODE);
       }
     }
     
@@ -123,7 +123,7 @@ namespace com.yahoo.go.app
           return false;
         
         System.String modelID = getElementID((SimpleXMLNode) model[MODEL_IDX]);
-        if (modelID != null && modelID.Length != (System.Int32) 0)
+        if (modelID != null && modelID.Length != 0)
           return false;
         
         return true;
@@ -515,7 +515,7 @@ namespace com.yahoo.go.app
       }
       else if (ref_Renamed is Vector && ((Vector) ref_Renamed).size() > 0)
       {
-        sizeDest = (SimpleXMLNode) ((Vector) ref_Renamed).elementAt((System.Int32) 0);
+        sizeDest = (SimpleXMLNode) ((Vector) ref_Renamed).elementAt(0);
       }
       
       if (sizeDest != null)
