@@ -2726,7 +2726,7 @@ namespace com.yahoo.go.skinui
 		{
 			int[] img_init = skinImageOffset(imgNr);
 			// Element 4 of an offset entry is the border width.
-			return (int) img_init[4];
+			return img_init[4];
 		}
 		
 		/// <summary> set or reset an overlay on position anchor</summary>
