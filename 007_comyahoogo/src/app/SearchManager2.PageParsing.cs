@@ -813,7 +813,7 @@ namespace com.yahoo.go.app {
 					}
 				}
 				else if (type == 12) { // Lookup in block
-					Object[] bodyHeader = (Object[])findSwitcherRef(id, (Vector)element[5]);
+					Object[] bodyHeader = findSwitcherRef(id, (Vector)element[5]);
 					if (bodyHeader[0] != null) {
 						header = (Object[])bodyHeader[0];
 					}
@@ -822,7 +822,7 @@ namespace com.yahoo.go.app {
 					}
 				}
 				else if (type == 11) { // Lookup in switcher groups
-					Object[] bodyHeader = (Object[])findSwitcherRef(id, (Vector)element[5]);
+					Object[] bodyHeader = findSwitcherRef(id, (Vector)element[5]);
 					if (bodyHeader[0] != null) {
 						header = (Object[])bodyHeader[0];
 					}
