@@ -227,7 +227,7 @@ try { // Caller's responsibility to count parse calls.
 
         // Sent as a shallow copy so the error-message flag can be cleared without changing the
         // ticket that was already returned early. The copy is sent even when the earlier one was.
-        Ticket copy = (Ticket)job.getShallowCopy();
+        Ticket copy = job.getShallowCopy();
         copy.flags &= ~ Ticket.TF_NO_ERRORMSG;                 /* #10230 */
         returnTicket(copy, parseStatus, null);
     }
