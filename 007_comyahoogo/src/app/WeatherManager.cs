@@ -1817,7 +1817,7 @@ namespace com.yahoo.go.app
 
             for (int i = 0; i < len; i++)
             {
-                String cityId = (String)cities[i];
+                String cityId = cities[i];
                 int j = cachedCities.Length;
                 while ((j = j - 1) > 0)
                 {
@@ -1987,10 +1987,10 @@ namespace com.yahoo.go.app
                             for (int j = 1; j < cachedCities.Length; j++)
                             {
                                 //Make sure city and cachea data matches
-                                if (city.Equals(((Object[])(((Object[])cachedCities)[j]))[INDEX_CACHED_ID]))
+                                if (city.Equals(((Object[])cachedCities[j])[INDEX_CACHED_ID]))
                                 {
                                     buff.addElement(new Object[] {
-                                        ((Object[])(((Object[])cachedCities)[j]))[INDEX_CACHED_SHORT_NAME],
+                                        ((Object[])cachedCities[j])[INDEX_CACHED_SHORT_NAME],
                                         new Integer(0),
                                         PanelController.smCreateUSI("rallalin-weather", 50, 0), 
                                         city});
