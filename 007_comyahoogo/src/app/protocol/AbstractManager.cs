@@ -510,7 +510,7 @@ namespace com.yahoo.go.app.protocol
             // The 16-bit UDP sequence number is sent low byte first. For example, 0x1234 gives the
             // bytes {0x34, 0x12}, which are then hex-encoded by NotificationManager.
             byte lb = (byte)SupportClass.Identity((long)NotificationManager.udpSeq);
-            byte hb = (byte)SupportClass.URShift((int)NotificationManager.udpSeq, 8);
+            byte hb = (byte)SupportClass.URShift(NotificationManager.udpSeq, 8);
 			
 			System.String udpSeqHex;
 			
