@@ -777,7 +777,7 @@ namespace com.yahoo.go.skinui
 			else
 			{
 				// With component selection, the column follows the component's own isSelectable.
-				return ((m_flags & FLAG_COMP_SELECTABLE) != 0) && ((Component) elementAt(idx)).isSelectable();
+				return ((m_flags & FLAG_COMP_SELECTABLE) != 0) && elementAt(idx).isSelectable();
 			}
 		}
 		
