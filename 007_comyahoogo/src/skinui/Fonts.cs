@@ -720,7 +720,7 @@ public class Fonts
 			return ;
 		}
 		
-		int baseOffset = (int) fontFace;
+		int baseOffset = fontFace;
 		baseOffset = baseOffset << 8;
 		try
 		{
