@@ -241,7 +241,7 @@ namespace com.yahoo.go.skinui
 			
 			// Native input is used only if fonts ask for it and the caller did not pass
 			// INPUT_NON_NATIVE.
-			this.m_bUseNativeInput = com.yahoo.go.skinui.Fonts.useNativeInput() && ((flags & (int) INPUT_NON_NATIVE) == 0);
+			this.m_bUseNativeInput = com.yahoo.go.skinui.Fonts.useNativeInput() && ((flags & INPUT_NON_NATIVE) == 0);
 			if (s_editCmd == null)
 				initCommands();
 			if (s_dateMask == null)
@@ -260,7 +260,7 @@ namespace com.yahoo.go.skinui
 			m_cursorPos = m_text.Length;
 			m_maxLength = size;
 			// The date mode stores only the 8 digits; mask characters are never part of the text.
-			if ((flags & (int) INPUT_DATE) > 0)
+			if ((flags & INPUT_DATE) > 0)
 				m_maxLength = 8;
 			
 			m_multitapMode = false;
@@ -272,26 +272,26 @@ namespace com.yahoo.go.skinui
 			m_possibleInputModes = flags;
 			// The field is secret if either the single secret bit is set or all four INPUT_SECRET
 			// bits are set.
-			if ((flags & (int) INPUT_SECTRET_ATTRIBUTE) > 0 || (flags & (int) INPUT_SECRET) == INPUT_SECRET)
+			if ((flags & INPUT_SECTRET_ATTRIBUTE) > 0 || (flags & INPUT_SECRET) == INPUT_SECRET)
 			{
 				m_secret = true;
 			}
 			
 			// The order sets the priority when several modes are passed: date, then lower, upper,
 			// first-upper, numbers. If none is given, lower case is used.
-			if ((flags & (int) INPUT_DATE) > 0)
+			if ((flags & INPUT_DATE) > 0)
 				m_inputMode = INPUT_DATE;
 			else
-				if ((flags & (int) INPUT_LETTERS_LC) > 0)
+				if ((flags & INPUT_LETTERS_LC) > 0)
 				m_inputMode = INPUT_LETTERS_LC;
 			else
-				if ((flags & (int) INPUT_LETTERS_UC) > 0)
+				if ((flags & INPUT_LETTERS_UC) > 0)
 				m_inputMode = INPUT_LETTERS_UC;
 			else
-				if ((flags & (int) INPUT_LETTERS_FCUC) > 0)
+				if ((flags & INPUT_LETTERS_FCUC) > 0)
 				m_inputMode = INPUT_LETTERS_FCUC;
 			else
-				if ((flags & (int) INPUT_NUMBERS) > 0)
+				if ((flags & INPUT_NUMBERS) > 0)
 				m_inputMode = INPUT_NUMBERS;
 			else
 				m_inputMode = INPUT_LETTERS_LC;
@@ -322,7 +322,7 @@ namespace com.yahoo.go.skinui
 			if (label != null)
 			{
 				int f = labelAlignment;
-				if ((inputModes & (int) (FLAG_SEARCHBUTTON)) != 0)
+				if ((inputModes & FLAG_SEARCHBUTTON) != 0)
 					f = 4;
 				this.m_label = new FTIControl(label, null, f, - 1, 0);
 			}
@@ -1100,7 +1100,7 @@ namespace com.yahoo.go.skinui
 					// When a BB key is held past the switch delay, the letter just typed becomes
 					// upper case. In multitap it is the letter at the cursor; otherwise the one
 					// before it.
-					int l = m_multitapMode?(int) (m_cursorPos):(int) (m_cursorPos - 1);
+					int l = m_multitapMode?m_cursorPos:m_cursorPos - 1;
 					if (m_lastTextKey != s_keyDelete && m_lastTextKey != com.yahoo.go.util.PhoneConstants.DelkeyNotBackspace && m_text.Length > l && l >= 0)
 					{
 						string tc = (string) javaNet.lang.String.valueOf(m_text.charAt(l)).toUpperCase();
