@@ -353,7 +353,7 @@ namespace com.yahoo.go.app
 		
 		layout.setStyle(8);
 		
-		LineEditControl text = new LineEditControl(STATEFLAG_HIDE_MENU_GLOBAL, "", LineEditControl.INPUT_STANDARD | 16);
+		LineEditControl text = new LineEditControl(STATEFLAG_HIDE_MENU_GLOBAL, "", LineEditControl.INPUT_STANDARD | LineEditControl.INPUT_NUMBERS);
 		text.setInputMode(2);
 		
 		Command[] commands = id2cmd(new int[] { 16, 13 } );
@@ -1561,7 +1561,7 @@ namespace com.yahoo.go.app
 	{
 		Layout popup = PanelController.createPopup(this);
 
-		LineEditControl yid = new LineEditControl(53, Str.t[1118], "", LineEditControl.INPUT_STANDARD | 16);
+		LineEditControl yid = new LineEditControl(53, Str.t[1118], "", LineEditControl.INPUT_STANDARD | LineEditControl.INPUT_NUMBERS);
 		Command[] c = id2cmd(new int[] { 16 | (PhoneConstants.DialogButtonsToTI ? 0 : COK), 13 } );
 		yid.setCommandHandling(c, this);
 		popup.setCommands(c);
