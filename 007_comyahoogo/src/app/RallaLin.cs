@@ -2375,7 +2375,7 @@ namespace com.yahoo.go.app
             popup.enableScrolling(false);
             popup.setStyle(1);
             // The drop-down opens on empty input so suggestions show at once.
-            m_searchddctrl = new DropDownControl2(text != null ? text : "", 1 | DropDownControl2.DIC_OPEN_ON_EMPTY_INPUT, 4, (FTIControl)null, LineEditControl.INPUT_STANDARD | 16 | 2048);
+            m_searchddctrl = new DropDownControl2(text != null ? text : "", 1 | DropDownControl2.DIC_OPEN_ON_EMPTY_INPUT, 4, (FTIControl)null, LineEditControl.INPUT_STANDARD | LineEditControl.INPUT_NUMBERS | LineEditControl.FLAG_SEARCHBUTTON);
             javax.microedition.lcdui.Command[] commands;
             if (SkinMenuBar.isCSKLabelHidden())
             {
