@@ -48,7 +48,7 @@ namespace com.yahoo.go.app
                     newValue = "";
                 }
 
-                formElement = new LineEditControl(STATEFLAG_HIDE_MENU_GLOBAL,newValue,LineEditControl.INPUT_STANDARD|16);
+                formElement = new LineEditControl(STATEFLAG_HIDE_MENU_GLOBAL,newValue,LineEditControl.INPUT_STANDARD|LineEditControl.INPUT_NUMBERS);
                 ((LineEditControl)formElement).setCommandHandling(id2cmd(new int[] {13}),this);
             }
             else if (widgetType == 2135) {
@@ -58,7 +58,7 @@ namespace com.yahoo.go.app
                     newValue = "";
                 }
 
-                formElement = new LineEditControl(STATEFLAG_HIDE_MENU_GLOBAL,newValue,LineEditControl.INPUT_SECRET|16);
+                formElement = new LineEditControl(STATEFLAG_HIDE_MENU_GLOBAL,newValue,LineEditControl.INPUT_SECRET|LineEditControl.INPUT_NUMBERS);
                 ((LineEditControl)formElement).setCommandHandling(id2cmd(new int[] {13}),this);
             }
             else
