@@ -370,7 +370,7 @@ namespace com.yahoo.go.app
 		private Layout createLayoutAddressBook()
 		{
 			Layout layout = new Layout();
-			DropDownControl2 d2 = new DropDownControl2("", 0, 2, (FTIControl) null, LineEditControl.INPUT_STANDARD | 16 | 2048);
+			DropDownControl2 d2 = new DropDownControl2("", 0, 2, (FTIControl) null, LineEditControl.INPUT_STANDARD | LineEditControl.INPUT_NUMBERS | LineEditControl.FLAG_SEARCHBUTTON);
 			
 			Command[] commandList;
 			
