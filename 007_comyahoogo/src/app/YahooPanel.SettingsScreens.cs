@@ -52,7 +52,7 @@ namespace com.yahoo.go.app
             // current text is copied back into m_contactSearchString so the contact filter uses
             // what was typed.
             if (m_editControl == null) {
-                m_editControl = new LineEditControl(STATEFLAG_HIDE_MENU_GLOBAL, (string)null, m_contactSearchString, LineEditControl.INPUT_STANDARD | 16);
+                m_editControl = new LineEditControl(STATEFLAG_HIDE_MENU_GLOBAL, (string)null, m_contactSearchString, LineEditControl.INPUT_STANDARD | LineEditControl.INPUT_NUMBERS);
                 m_editControl.enableFireTextChangedDuringMultitap(false);
                 m_editControl.setObserver(this);
                 m_editControl.setActionId(251);
