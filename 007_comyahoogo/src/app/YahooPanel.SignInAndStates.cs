@@ -137,7 +137,7 @@ namespace com.yahoo.go.app
 			layout.addChild(new SpacerControl().setVisibility(false));
 			layout.addBoldText(Str.t[1175]);
 			// Both commands are also given to the edit control, so they work while it has focus.
-			m_ProgressivRegEditControl = new LineEditControl(40, (string)null, "", 16);
+			m_ProgressivRegEditControl = new LineEditControl(40, (string)null, "", LineEditControl.INPUT_NUMBERS);
 			m_ProgressivRegEditControl.setObserver(this);
 			
 			Command[] commands = { id2cmd(66133), id2cmd(262157) };
