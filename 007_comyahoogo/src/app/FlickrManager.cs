@@ -618,7 +618,7 @@ namespace com.yahoo.go.app {
 				}
 				else
 				{
-					ticket.flags |= 1;
+					ticket.flags |= Ticket.CACHED;
 				}
 			}
 			return albums;
@@ -907,7 +907,7 @@ namespace com.yahoo.go.app {
 				}
 				else
 				{
-					ticket.flags |= 1;
+					ticket.flags |= Ticket.CACHED;
 					photoComments = (object[]) photoComments[1];
 				}
 			}
@@ -1000,7 +1000,7 @@ namespace com.yahoo.go.app {
 			}
 			else
 			{
-				ticket.flags |= 1;
+				ticket.flags |= Ticket.CACHED;
 			}
 			// Null is returned whenever a request was queued, even if cached activities were
 			// found; fresh data arrives through the ticket.
@@ -1335,7 +1335,7 @@ namespace com.yahoo.go.app {
 			}
 			else
 			{
-				ticket.flags |= 1;
+				ticket.flags |= Ticket.CACHED;
 			}
 			// On an explicit refresh, the in-memory page for this id is dropped after queueing, so
 			// the next call cannot serve it. The stale data already read is still returned below.
@@ -1464,7 +1464,7 @@ namespace com.yahoo.go.app {
 			}
 			else
 			{
-				ticket.flags |= 1;
+				ticket.flags |= Ticket.CACHED;
 			}
 			if (aRefresh && m_cachedCurrentPage != null)
 			{
@@ -1548,7 +1548,7 @@ namespace com.yahoo.go.app {
 					doRefresh = !photoContainFullMetaData(cachedPhoto);
 					if (doRefresh == false)
 					{
-						ticket.flags |= 1;
+						ticket.flags |= Ticket.CACHED;
 					}
 				}
 				else
