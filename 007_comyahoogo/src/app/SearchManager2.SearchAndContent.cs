@@ -382,8 +382,8 @@ namespace com.yahoo.go.app
 				result = m_clusteredSearchResults;
 				if (ticket != null)
 				{
-					// Bit 1 on the ticket tells the caller that the result came from the cache.
-					ticket.flags |= 1;
+					// Ticket.CACHED tells the caller that the result came from the cache.
+					ticket.flags |= Ticket.CACHED;
 				}
 			}
 			else
@@ -515,7 +515,7 @@ namespace com.yahoo.go.app
 				else
 				{
 					m_categorizedSearchResults.refresh(cacheKey);
-					ticket.flags |= 1;
+					ticket.flags |= Ticket.CACHED;
 				}
 			}
 			return vector;
