@@ -567,7 +567,7 @@ namespace com.yahoo.go.app
 
                 // Unlike the lines above, this dereferences ticket without a null check, so this
                 // path needs a non-null ticket.
-                ticket.flags |= 1;
+                ticket.flags |= Ticket.CACHED;
 
                 Vector locations = new Vector();
 
@@ -816,7 +816,7 @@ namespace com.yahoo.go.app
                         locations.addElement(data);
                         if (ticket != null)
                         {
-                            ticket.flags |= 1;
+                            ticket.flags |= Ticket.CACHED;
                         }
                     }
                 }
