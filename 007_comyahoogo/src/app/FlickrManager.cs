@@ -5528,7 +5528,7 @@ namespace com.yahoo.go.app {
 					}
 				}
 			}
-			if ((ticket.flags & 2) == 0)
+			if ((ticket.flags & Ticket.NETWORK) == 0)
 			{
 				returnTicket(ticket, 0, null);
 			}
