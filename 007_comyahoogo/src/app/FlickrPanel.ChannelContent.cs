@@ -406,9 +406,9 @@ namespace com.yahoo.go.app
                         // request off this ticket.
                         findTicket.flags &= ~1024;
                         suggestions = myFlickrManager.getUsernameSuggestions(findTicket, m_currentSignUpFlickrUsername, true);
-                        // Without suggestions, or without completion flag 2, the loading screen is
+                        // Without suggestions, or without Ticket.NETWORK, the loading screen is
                         // shown until the ticket completes.
-                        if (suggestions == null || (findTicket.flags & 2) != 2)
+                        if (suggestions == null || (findTicket.flags & Ticket.NETWORK) != Ticket.NETWORK)
                             return createAnimLoadingScreen(4, null, false, this, this);
                     }
                     break;
