@@ -131,7 +131,7 @@ namespace app
 			// 1 and 2 together (value 3).
 			int loginStatus = myFlickrManager.getUserLoginStatus(Ticket.createOfflineTicket(), false);
 			// begin favorites
-			if (ticket != null && (ticket.flags & 2) != 2 && RallaLin.loggedIn() && (loginStatus & 3) == 3)
+			if (ticket != null && (ticket.flags & Ticket.NETWORK) != Ticket.NETWORK && RallaLin.loggedIn() && (loginStatus & 3) == 3)
 			{
 				// The favourite control is hidden for the user's own photos.
 				if (!myFlickrManager.isMyOwnerId(m_statedata_oid))
@@ -174,7 +174,7 @@ namespace app
 			if (m_currentState != 3)
 			{
 				// begin new comment
-				if (RallaLin.loggedIn() && (ticket.flags & 2) != 2 && loginStatus == 3)
+				if (RallaLin.loggedIn() && (ticket.flags & Ticket.NETWORK) != Ticket.NETWORK && loginStatus == 3)
 				{
 					if (enableComment)
 					{
@@ -592,7 +592,7 @@ namespace app
 			int loginStatus = myFlickrManager.getUserLoginStatus(ticket, true);
 			// If bit 2 of the status ticket is set, the request is still pending and the loading
 			// screen is returned. startPage has already been called at this point.
-			if ((ticket.flags & 2) == 2)
+			if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 			{
 				return createAnimLoadingScreen(4, null, false, this, this);
 			}
@@ -601,7 +601,7 @@ namespace app
 			// A refresh is forced when the manager reports pending changes.
 			refresh = refresh || myFlickrManager.needForPCChanges();
 			object[] arrayAux = myFlickrManager.getWidgetCenterData(ticket3, refresh, 0, 1, com.yahoo.go.skinui.ResolutionSkinData.Width_LISQ, com.yahoo.go.skinui.ResolutionSkinData.Height_LISQ, RallaLin.s_numColors);
-			haveAccessToPC = (ticket3.flags & 2) == 2;
+			haveAccessToPC = (ticket3.flags & Ticket.NETWORK) == Ticket.NETWORK;
 			
 			// arrayAux must be non-null, but its first element may be null, and every later use
 			// checks for that.
