@@ -436,7 +436,7 @@ namespace com.yahoo.go.app
 						|| m_currentState == STATE_FAVORITE_PHOTOS
 						|| m_currentState == 24
 						|| m_currentState == 31
-						&& (ticket.flags & 2) != 2)
+						&& (ticket.flags & Ticket.NETWORK) != Ticket.NETWORK)
 					{
 						m_resultPassionTitle = description;
 						
