@@ -427,8 +427,8 @@ public partial class FlickrPanel:PanelController ,ILayoutListener ,ITicketListen
 		/// </summary>
 		private void setLoadingTitleForOutgoingTicket(Ticket ticket, string title)
 		{
-            if ((ticket.flags & 2) ==
-                2)
+            if ((ticket.flags & Ticket.NETWORK) ==
+                Ticket.NETWORK)
             {
                 m_loadingTitle = title;
                 if (isActivePanel())
