@@ -3194,8 +3194,8 @@ namespace com.yahoo.go.app
             bool getMyCity = myCity == null && !MYCITY_FETCHED;
             bool getMyDefault = !LOCATION_CHANGED && !DEFAULT_FETCHED;
             getUserLocations(ticket, getSaved || status == 1, getMyCity, getMyDefault, true);
-            // Flag 2 means the job returns the ticket itself.
-            if ((ticket.flags & 2) == 0) {
+            // With Ticket.NETWORK the job returns the ticket itself.
+            if ((ticket.flags & Ticket.NETWORK) == 0) {
                 returnTicket(ticket, 0, null);
             }
         }
