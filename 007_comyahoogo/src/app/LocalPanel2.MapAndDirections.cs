@@ -843,7 +843,7 @@ namespace com.yahoo.go.app
             object[] result = m_Manager.getGeoCoordinates(ticket, 
                 searchText, 
                 "", RallaLin.s_rallalin_intl, m_geoCoordReqLatLon, m_geoCoordReqCellID);
-            bool breakAfter = (ticket.flags & 1)>0;
+            bool breakAfter = (ticket.flags & Ticket.CACHED)>0;
             AbstractManager.endPage();
             setLoadingTitle(ticket, Str.t[1035]);
             // Both empty-result branches return null; only a non-empty result is passed on.
@@ -868,7 +868,7 @@ namespace com.yahoo.go.app
             {
                 rss = new object[0];
             }
-            bool breakAfter = (ticket.flags & 1) > 0;
+            bool breakAfter = (ticket.flags & Ticket.CACHED) > 0;
             // Start the save process
             setLoadingTitle(ticket, Str.t[1392]);
             bool done = false;
