@@ -41,7 +41,7 @@ namespace com.yahoo.go.app
 		{
 			// The title is kept only when flag bit 2 of the ticket is set. It is shown at once
 			// only if this panel is the active one, but it is always stored in s_loadingTitle.
-			if (ticket != null && title != null && ((ticket.flags & 2) == 2))
+			if (ticket != null && title != null && ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK))
 			{
 				s_loadingTitle = title;
 				if (this == smGetActiveWidgetInstance())
