@@ -171,7 +171,7 @@ namespace com.yahoo.go.app
 				{
 					// When ticket flag bit 2 is set and a header record was fetched, the loading
 					// screen shows that header's data instead of a generic spinner.
-					if ((ticket.flags & 2) == 2 && null != updateRecord)
+					if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK && null != updateRecord)
 					{
 						layout = createEmailLoadingScreen(updateRecord, idx, flen, isReadFlag);
 					}
