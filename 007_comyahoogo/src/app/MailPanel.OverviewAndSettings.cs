@@ -267,9 +267,9 @@ namespace com.yahoo.go.app
 				oa = m_mailMan.getHeaders(ticket, mailFolder, start, MAX_ON_PAGE);
 				AbstractManager.endPage();
 			}
-			// Flag 2 on the ticket means the request is still in progress; a loading screen is
+			// Ticket.NETWORK on the ticket means the request is still in progress; a loading screen is
 			// returned, and the state data is not saved on this path.
-			if ((ticket.flags & 2) == 2)
+			if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 			{
 				setLoadingTitle(ticket, Str.t[1379]); // display waiting info
 				string mailFolderFixed = null;
@@ -280,7 +280,7 @@ namespace com.yahoo.go.app
 				mailLayout = createLoadingScreen(19, new string[] { mailFolderFixed });
 				return mailLayout;
 			}
-			else if (oa != null && (ticket.flags & 1) == 1)
+			else if (oa != null && (ticket.flags & Ticket.CACHED) == Ticket.CACHED)
 			{
 				// On success the server totals replace the counts passed in through stateData.
 				count = ((Integer)oa[1]).intValue();
