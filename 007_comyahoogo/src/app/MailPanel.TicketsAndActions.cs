@@ -1014,7 +1014,7 @@ namespace com.yahoo.go.app
         {
             if (ticket != null && title != null)
             {
-                if ((ticket.flags & 2) == 2)
+                if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
                 {
                     m_loadingTitle = title;
                     if (isActivePanel())
