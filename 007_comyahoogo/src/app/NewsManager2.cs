@@ -856,7 +856,7 @@ namespace com.yahoo.go.app
 			}
 			// The ticket is answered here only when bit 2 is clear. Otherwise it is left for the
 			// queued job to return.
-			if ((ticket.flags & 2) == 0)
+			if ((ticket.flags & Ticket.NETWORK) == 0)
 			{
 				returnTicket(ticket, 0, null);
 			}
