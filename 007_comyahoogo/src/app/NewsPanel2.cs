@@ -1597,7 +1597,7 @@ namespace com.yahoo.go.app
 			AbstractManager.endPage();
 			// Bit 2 of the ticket flags means data is still loading, so empty sections show update
 			// indicators.
-			bool flag = (userTicket.flags & 2) == 2;
+			bool flag = (userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK;
 			if (overview != null && overview.Length == 5)
 			{
 				timestamp = (javaNet.lang.Long)overview[2];
@@ -1928,7 +1928,7 @@ namespace com.yahoo.go.app
 					RallaLin.setStatusBarTitle(this.ToString());
 				}
 				string text2 = null;
-				if ((ticket.flags & 2) == 2)
+				if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
 					if (num == 4)
 					{
@@ -1989,7 +1989,7 @@ namespace com.yahoo.go.app
 				{
 					SpacerControl control = new SpacerControl();
 					layout.addChild(control);
-					if (ticket != null && (ticket.flags & 2) == 2)
+					if (ticket != null && (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 					{
 						layout.addChild(FTIControl.getUpdateControl(Str.t[229]));
 					}
@@ -2084,7 +2084,7 @@ namespace com.yahoo.go.app
 				{
 					this.createErrorScreen(layout, Str.t[267]);
 				}
-				else if ((userTicket.flags & 2) == 2)
+				else if ((userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
 					if (array[4] != null)
 					{
@@ -2245,7 +2245,7 @@ namespace com.yahoo.go.app
 						layout.addChild(value6);
 					}
 				}
-				if ((userTicket.flags & 2) == 2)
+				if ((userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
 					layout.addChild(FTIControl.getUpdateControl(Str.t[1147]));
 				}
@@ -2326,7 +2326,7 @@ namespace com.yahoo.go.app
 			if (catalogueCategories == null || catalogueCategories.Length == 0)
 			{
 				PanelController.smSetStateData(null);
-				if ((userTicket.flags & 2) == 2)
+				if ((userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
 					layout.addChild(new SpacerControl().setVisibility(false));
 					layout.addChild(FTIControl.getUpdateControl(Str.t[231]));
@@ -2337,7 +2337,7 @@ namespace com.yahoo.go.app
 			{
 				for (int i = 0; i < catalogueCategories.Length; i++)
 				{
-					this.createCategoryItems(layout, (object[])catalogueCategories[i], (userTicket.flags & 2) == 2, i);
+					this.createCategoryItems(layout, (object[])catalogueCategories[i], (userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK, i);
 				}
 			}
 			SpacerControl control = new SpacerControl();
@@ -2489,7 +2489,7 @@ namespace com.yahoo.go.app
 				{
 					this.createErrorScreen(layout, Str.t[267]);
 				}
-				else if (ticket != null && (ticket.flags & 2) == 2)
+				else if (ticket != null && (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
 					string text = (string)array3[0];
 					string[] formatParams = new string[]
@@ -3811,7 +3811,7 @@ namespace com.yahoo.go.app
 		{
 			// Flag bit 2 marks a ticket still loading. Only then is the loading title shown.
 			// ticketReturned clears it.
-			if (ticket != null && title != null && (ticket.flags & 2) == 2)
+			if (ticket != null && title != null && (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 			{
 				this.m_loadingTitle = title;
 				if (this.isActivePanel())
