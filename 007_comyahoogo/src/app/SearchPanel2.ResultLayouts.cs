@@ -151,7 +151,7 @@ namespace com.yahoo.go.app
 
             // Flag 2 on the ticket means the request is still pending. Only a weak reference to
             // the ticket is kept, so this panel does not keep a finished job alive.
-            if ((ticket.flags & 2) != 0)
+            if ((ticket.flags & Ticket.NETWORK) != 0)
             {
                 m_currentJob = new RallaLinWeakReference(ticket);
             }
@@ -164,7 +164,7 @@ namespace com.yahoo.go.app
             if (m_currentPage == null)
             {
                 AbstractManager.endPage();
-                if ((ticket.flags & 2) == 2)
+                if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
                     return showLoadingAnimation(true, true);
 
                 // There is nothing in the cache, let the user know.
@@ -459,7 +459,7 @@ namespace com.yahoo.go.app
                 // which could take some time especially in an EDGE or GPRS area.
                 // So we display the please wait animation and wait for a ticket notification.
                 // The ticket is always set to pending status when we attempt to do a search request.
-                if ((ticket.flags & 2) == 2)
+                if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
                 {
                     m_currentJob = new RallaLinWeakReference(ticket);
 
@@ -580,7 +580,7 @@ namespace com.yahoo.go.app
                 }
 
                 //If we are still parsing, render the 'tap to update'
-                if ((ticket.flags & 2) == 2)
+                if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
                 {
                     l.addChild(FTIControl.getUpdateControl(Str.t[49]));
                 }
@@ -620,7 +620,7 @@ namespace com.yahoo.go.app
             l.setCommands(commands);
 
 
-            if ((ticket.flags & 2) != 0)
+            if ((ticket.flags & Ticket.NETWORK) != 0)
             {
                 m_currentJob = new RallaLinWeakReference(ticket);
             }
@@ -709,7 +709,7 @@ namespace com.yahoo.go.app
                 {
                     m_currentPage = null;
                     AbstractManager.endPage();
-                    if ((ticket.flags & 2) != 0)
+                    if ((ticket.flags & Ticket.NETWORK) != 0)
                     {
                         m_currentJob = new RallaLinWeakReference(ticket);
                     }
@@ -751,7 +751,7 @@ namespace com.yahoo.go.app
                     // Set the title to "Loading Item..." if needed
                     setLoadingTitle(ticket_landing_page, Str.t[1400]);
 
-                    if ((ticket_landing_page.flags & 2) == 2)
+                    if ((ticket_landing_page.flags & Ticket.NETWORK) == Ticket.NETWORK)
                     {
                         m_currentJob = new RallaLinWeakReference(ticket_landing_page);
                         return showLoadingAnimation(true, /*use loading title*/false);
@@ -820,7 +820,7 @@ namespace com.yahoo.go.app
             // End page analytics data collection
             Ticket pageTicket = AbstractManager.endPage();
 
-            if ((pageTicket != null) && ((pageTicket.flags & 2) != 0))
+            if ((pageTicket != null) && ((pageTicket.flags & Ticket.NETWORK) != 0))
             {
                 pageTicket.setTicketListener(this);
                 m_currentJob = new RallaLinWeakReference(pageTicket);
@@ -941,7 +941,7 @@ namespace com.yahoo.go.app
                 // Set the title to "Loading Item..." if needed
                 setLoadingTitle(ticket, Str.t[1400]);
 
-                if (ticket != null && (ticket.flags & 2) == 2)
+                if (ticket != null && (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
                 {
                     m_currentJob = new RallaLinWeakReference(ticket);
                     // The widget space ID from state 4 becomes the loading text, so it selects
@@ -968,7 +968,7 @@ namespace com.yahoo.go.app
             // End page analytics data collection
             ticket = AbstractManager.endPage();
 
-            if ((ticket != null) && ((ticket.flags & 2) != 0))
+            if ((ticket != null) && ((ticket.flags & Ticket.NETWORK) != 0))
             {
                 ticket.setTicketListener(this);
                 m_currentJob = new RallaLinWeakReference(ticket);
