@@ -849,7 +849,7 @@ namespace com.yahoo.go.app
 						renderLandingPageRecursive(l, contentCollection, itemReference, itemReferenceVector, category, subCategory);
 						return;
 					}
-					else if ((ticket.flags & 2) == 2)
+					else if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 					{
 						FTIControl refreshFTI = FTIControl.getUpdateControl(Str.t[49]);
 						refreshFTI.setActionId(-5);
