@@ -670,7 +670,7 @@ namespace com.yahoo.go.app
 				//
 				// Display wait indicator
 				//
-				if ((ticket.flags & 2) == 2)
+				if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
 					DialogBox progress_dlg = new DialogBox(this,
 						com.yahoo.go.skinui.Str.t[382], new javax.microedition.lcdui.Command[]
