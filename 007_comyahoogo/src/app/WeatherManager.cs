@@ -272,7 +272,7 @@ namespace com.yahoo.go.app
             }
 
             //it means none of the valid requests were initiated
-            if ((ticket.flags & 2) == 0)
+            if ((ticket.flags & Ticket.NETWORK) == 0)
             {
                 returnTicket(ticket, 0, null);
             }
