@@ -227,7 +227,7 @@ namespace com.yahoo.go.app
             // the list is not drawn from data that may belong to the previous login state.
             if (m_cityListData == null || m_cityListData.Length == 0 || needUserSetting)
             {
-                if (needUserSetting || (ticket.flags & 2) == 2 ||
+                if (needUserSetting || (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK ||
                     (ticket.flags & 4) == 4)
                 {
                     layout = createLoadingScreen(null);
@@ -576,7 +576,7 @@ namespace com.yahoo.go.app
 
             // Flag 2 means the data is still loading; the city name, if already known, is shown on
             // the loading screen.
-            if ((ticket.flags & 2) == 2)
+            if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
             {
                 String cityName = null;
                 
@@ -637,7 +637,7 @@ namespace com.yahoo.go.app
             Object[] cityData = m_manager.getWeatherSearchData(ticket, m_contextResultSelect[0]);
             setLoadingTitle(ticket, Str.t[1414]);
 
-            if ((ticket.flags & 2) == 2)
+            if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
             {
                 layout = createLoadingScreen(m_contextResultSelect[1]);
             }
@@ -1412,7 +1412,7 @@ namespace com.yahoo.go.app
 
             setLoadingTitle(ticket, Str.t[1414]);
 
-            if ((ticket.flags & 2) == 2)
+            if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
             {
                 layout = createLoadingScreen(null);
             }
@@ -1799,7 +1799,7 @@ namespace com.yahoo.go.app
         {
             // The title is shown only while the ticket carries flag 2, meaning still loading;
             // ticketReturned clears it.
-            if (ticket != null && title != null && (ticket.flags & 2) == 2)
+            if (ticket != null && title != null && (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
             {
                 m_loadingTitle = title;
 
