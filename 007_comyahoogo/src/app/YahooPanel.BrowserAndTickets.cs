@@ -734,7 +734,7 @@ namespace com.yahoo.go.app
 		{
 			// The loading title is set only for tickets that have flag bit 2 set. It reaches the
 			// status bar only while this panel is active.
-			if (ticket != null && title != null && (ticket.flags & 2) == 2)
+			if (ticket != null && title != null && (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 			{
 				m_loadingTitle = title;
 				if (isActivePanel())
