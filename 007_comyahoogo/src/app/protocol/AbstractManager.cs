@@ -899,7 +899,7 @@ namespace com.yahoo.go.app.protocol
 		{
 			lock (obj2Sync)
 			{
-                // Null and offline tickets are dropped rather than queued. Setting flag 2 marks
+                // Null and offline tickets are dropped rather than queued. Setting Ticket.NETWORK marks
                 // the ticket as part of a page batch; manager, jobID and jobParams are stored on
                 // the ticket so the worker can call back the right manager later.
                 if (s_queuedTickets != null && job != null && !job.isOffline())
@@ -907,7 +907,7 @@ namespace com.yahoo.go.app.protocol
                     job.manager = manager;
                     job.jobID = jobID;
                     job.jobParams = jobParameters;
-                    job.flags |= 2;
+                    job.flags |= Ticket.NETWORK;
                     s_queuedTickets.addElement(job);
                 }
             }
@@ -999,10 +999,10 @@ namespace com.yahoo.go.app.protocol
 		{
             if (job != null && !job.isOffline())
             {
-                // The value 66 sets flags 64 and 2 together. Flag 2 is the same bit that
-                // addJobToQueue sets on page jobs. The job goes to the background queue and is not
+                // The job is marked a login job and, as addJobToQueue marks page jobs,
+                // Ticket.NETWORK. It goes to the background queue and is not
                 // added to any page batch.
-                job.flags |= 66;
+                job.flags |= Ticket.JOB_TYPE_LOGIN | Ticket.NETWORK;
                 job.manager = manager;
                 job.jobID = methodId;
                 job.jobParams = jobParams;
