@@ -226,8 +226,7 @@ namespace com.yahoo.go.app.protocol
 			{
 				Ticket job = (Ticket) m_jobQueue.elementAt(i);
 				
-				// 64 is used as a raw flag value here; its meaning is not defined in this file.
-				if ((job.flags & 64) == 64)
+				if ((job.flags & Ticket.JOB_TYPE_LOGIN) == Ticket.JOB_TYPE_LOGIN)
 				{
 					m_jobQueue.removeElementAt(i);
 					return job;
@@ -1092,9 +1091,9 @@ namespace com.yahoo.go.app.protocol
 			
 			
 			
-			// Neither bit of mask 768 is set, so this is treated as a leaf with its own manager
+			// Neither group bit is set, so this is treated as a leaf with its own manager
 			// request.
-			if ((job.flags & 768) == 0)
+			if ((job.flags & (Ticket.JOB_TYPE_GROUP_SEQUENCE | Ticket.JOB_TYPE_GROUP_PARALLEL)) == 0)
 			{
 				AbstractManager manager = job.manager;
 				
@@ -1464,7 +1463,7 @@ namespace com.yahoo.go.app.protocol
 			}
 			
 			
-			if ((job.flags & 768) == 0)
+			if ((job.flags & (Ticket.JOB_TYPE_GROUP_SEQUENCE | Ticket.JOB_TYPE_GROUP_PARALLEL)) == 0)
 			{
 				int result = job.manager.process(job, job.jobID, job.jobParams, false, m_currentlyUsedHTTPInstance);
 				
