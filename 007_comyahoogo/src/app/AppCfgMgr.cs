@@ -647,8 +647,8 @@ namespace com.yahoo.go.app {
 		// begin ITicketListener implementation;
 		public virtual void  ticketReturned(Ticket ticket, int errorCode, System.String errorMessage)
 		{
-			// Flag 8192 marks a finished ticket that carries polling data.
-			if ((ticket.flags & 8192) == 8192)
+			// Ticket.RALLALIN_INITIALIZED marks a finished ticket that carries polling data.
+			if ((ticket.flags & Ticket.RALLALIN_INITIALIZED) == Ticket.RALLALIN_INITIALIZED)
 			{
 				setUDPPollingInterval();
 			}
