@@ -112,11 +112,11 @@ namespace com.yahoo.go.app
                         }
                         return;
                     }
-                    // Either of flags 8192 or 4096 on a successful reply starts a fresh
+                    // Either of Ticket.RALLALIN_INITIALIZED or Ticket.LOGGED_IN on a successful reply starts a fresh
                     // initialization. The last-update time comes from stored "mail.updatets" and
                     // falls back to the current time when nothing is stored.
-                    if ((ticket.flags & 8192) == 8192 ||
-                        (ticket.flags & 4096) == 4096)
+                    if ((ticket.flags & Ticket.RALLALIN_INITIALIZED) == Ticket.RALLALIN_INITIALIZED ||
+                        (ticket.flags & Ticket.LOGGED_IN) == Ticket.LOGGED_IN)
                     {
                         if (RallaLin.loggedIn() && !m_mailMan.m_serviceDisabled)
                         {
