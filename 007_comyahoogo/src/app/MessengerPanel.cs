@@ -1755,14 +1755,14 @@ namespace com.yahoo.go.app
 	/// </summary>
 	public virtual void ticketReturned(Ticket ticket, int errorCode, String errorMessage)
 	{
-		// An exact match, not a bit test: this flag value alone asks for the sign-in prompt.
-		if (ticket.flags == 8192) {
+		// An exact match, not a bit test: Ticket.RALLALIN_INITIALIZED alone asks for the sign-in prompt.
+		if (ticket.flags == Ticket.RALLALIN_INITIALIZED) {
 			PanelController.smPushState(PanelController.smCreateUSI(WIDGET_ID, STATE_TRANSIENT_LOGIN_RTC, 0), -1, null, STATEFLAG_HIDE_MENU_GLOBAL);
 			return;
 		}
 
-		// Bit 4096 forces the cached layout to be rebuilt on the next draw.
-		if ((ticket.flags & 4096) != 0)
+		// Ticket.LOGGED_IN forces the cached layout to be rebuilt on the next draw.
+		if ((ticket.flags & Ticket.LOGGED_IN) != 0)
 		{
 			currentLayout = null; // Clean up layout so it will be re-created
 			if (isActivePanel())
@@ -1771,8 +1771,8 @@ namespace com.yahoo.go.app
 			}
 		}
 
-		// Bit 16384 marks a status refresh; it ends handling before the per-ticket dispatch.
-		if ((ticket.flags & 16384) != 0)
+		// Ticket.RTC_LOGIN_STATUS_CHANGED marks a status refresh; it ends handling before the per-ticket dispatch.
+		if ((ticket.flags & Ticket.RTC_LOGIN_STATUS_CHANGED) != 0)
 		{
 			VirtualListRendererComponent.displayOnlineStatus(MessengerManager.isSignedInToRtc());
 			updateContentWithBookMark();
