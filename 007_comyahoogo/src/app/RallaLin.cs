@@ -504,7 +504,7 @@ namespace com.yahoo.go.app
             {
                 s_signedUpDuringSession = loginWithSignup;
                 WidgetManager.getInstance().iniNotifyManagers(1);
-                notifyPanels(Ticket.getTicket(0, 4096));
+                notifyPanels(Ticket.getTicket(0, Ticket.LOGGED_IN));
             }
         }
 
@@ -1669,7 +1669,7 @@ namespace com.yahoo.go.app
                 {
                     WidgetManager.getInstance().iniNotifyManagers(0);
                 }
-                notifyPanels(Ticket.getTicket(0, 8192));
+                notifyPanels(Ticket.getTicket(0, Ticket.RALLALIN_INITIALIZED));
                 FlickrManager.dummyStaticFunction();
             }
         }
