@@ -1569,9 +1569,9 @@ namespace com.yahoo.go.app
                     m_cityNextSelectionID = null;
                 }
                 
-                // A ticket whose flags equal exactly 4096 is answered by fetching user settings,
+                // A ticket whose flags equal exactly Ticket.LOGGED_IN is answered by fetching user settings,
                 // and only once the manager is initialized; the rest of the handling is skipped.
-                if( ticket.flags == 4096 )
+                if( ticket.flags == Ticket.LOGGED_IN )
                 {
                     if( m_manager.isInitialized() )
                     {
