@@ -245,8 +245,8 @@ namespace com.yahoo.go.app
 				{
 					// Slot 3 of the state data holds the traffic alert that is wrapped into a POI.
 					object[] sMData4 = (object[])PanelController.smGetStateData();
-					Vector vector3 = new Vector();
-					vector3.addElement(sMData4[3]);
+					Vector trafficAlerts = new Vector();
+					trafficAlerts.addElement(sMData4[3]);
 					// Records the current state so the pushed screen can return to it.
 					this.m_nPanelModeBeforePush = this.m_currentState;
 					object[] sMData5 = new object[]
@@ -256,7 +256,7 @@ namespace com.yahoo.go.app
 						null,
 						null,
 						null,
-						this.createPOIObjFromTrafficAlertObj(vector3),
+						this.createPOIObjFromTrafficAlertObj(trafficAlerts),
 						null
 					};
 					PanelController.smPushState(PanelController.smCreateUSI("rallalin-local", 25, 0), -1, sMData5, 129);
@@ -316,7 +316,7 @@ namespace com.yahoo.go.app
 					{
 						// Get Start and End Location object from route, push YMap
 						object[] currentRoute2 = this.m_Manager.getCurrentRoute();
-						object[] array2 = new object[]
+						object[] routeState = new object[]
 						{
 							(object[])currentRoute2[1],
 							(object[])currentRoute2[2],
@@ -324,7 +324,7 @@ namespace com.yahoo.go.app
 							null,
 							null
 						};
-						PanelController.smPushState(PanelController.smCreateUSI("rallalin-local", 2, 0), -1, array2);
+						PanelController.smPushState(PanelController.smCreateUSI("rallalin-local", 2, 0), -1, routeState);
 						this.fetchDrivingDirections(Ticket.getUserTicket(6, this), (object[])currentRoute2[1], (object[])currentRoute2[2], false);
 						return true;
 					}
@@ -367,10 +367,10 @@ namespace com.yahoo.go.app
 						// Saved route selection
 						object[] currentRoute3 = (object[])item.getAttribute();
 						this.m_traffic_current_page = 1;
-						object[] array3 = (object[])PanelController.smGetStateData();
+						object[] routeState = (object[])PanelController.smGetStateData();
 						if (this.m_Manager.setCurrentRoute(currentRoute3))
 						{
-							array3[5] = currentRoute3;
+							routeState[5] = currentRoute3;
 						}
 						RallaLin.s_rallalin.popComponent();
 						RallaLin.s_rallalin.updateContent();
@@ -386,13 +386,13 @@ namespace com.yahoo.go.app
 						// start and end stay swapped even if setCurrentRoute returns false, and
 						// then only slot 5 of the state data is left unchanged.
 						object[] swappedRoute = this.m_Manager.getCurrentRoute();
-						object[] array4 = (object[])swappedRoute[1];
+						object[] oldStart = (object[])swappedRoute[1];
 						swappedRoute[1] = swappedRoute[2];
-						swappedRoute[2] = array4;
-						object[] array5 = (object[])PanelController.smGetStateData();
+						swappedRoute[2] = oldStart;
+						object[] routeState = (object[])PanelController.smGetStateData();
 						if (this.m_Manager.setCurrentRoute(swappedRoute))
 						{
-							array5[5] = swappedRoute;
+							routeState[5] = swappedRoute;
 						}
 						RallaLin.s_rallalin.popComponent();
 						RallaLin.s_rallalin.updateContent();
@@ -426,7 +426,7 @@ namespace com.yahoo.go.app
 			// State 7 consumes every action, including unknown ones.
 			if (this.m_currentState == 7)
 			{
-				object[] array6 = (object[])PanelController.smGetStateData();
+				object[] trafficState = (object[])PanelController.smGetStateData();
 				switch (item.getActionId())
 				{
 					case 1:
@@ -450,7 +450,7 @@ namespace com.yahoo.go.app
 					}
 					case 4:
 					{
-						array6 = new object[]
+						trafficState = new object[]
 						{
 							(object)LocalManager.getSearchLocation(),
 							null,
@@ -458,7 +458,7 @@ namespace com.yahoo.go.app
 							null,
 							null
 						};
-						this.pushLocalState(1, array6);
+						this.pushLocalState(1, trafficState);
 						return true;
 					}
 					case 5:
@@ -482,15 +482,15 @@ namespace com.yahoo.go.app
 			{
 				if (this.m_currentState == 1 || this.m_currentState == 10)
 				{
-					object[] array7 = (object[])PanelController.smGetStateData();
+					object[] routeState = (object[])PanelController.smGetStateData();
 					// add destination Reverse
 					if (item.getActionId() == 14)
 					{
-						if (array7 != null)
+						if (routeState != null)
 						{
-							object[] start = (object[])array7[0];
-							array7[0] = array7[1];
-							array7[1] = start;
+							object[] start = (object[])routeState[0];
+							routeState[0] = routeState[1];
+							routeState[1] = start;
 						}
 						RallaLin.s_rallalin.updateContent();
 						return true;
@@ -499,7 +499,7 @@ namespace com.yahoo.go.app
 					{
 						// The start (slot 0) is checked before the destination (slot 1), so a
 						// route missing both reports only the missing start.
-						if (array7 == null || array7[0] == null)
+						if (routeState == null || routeState[0] == null)
 						{
 							this.showMessage(1, Str.t[179], new int[]
 							{
@@ -507,7 +507,7 @@ namespace com.yahoo.go.app
 							});
 							return true;
 						}
-						if (array7 == null || array7[1] == null)
+						if (routeState == null || routeState[1] == null)
 						{
 							this.showMessage(1, Str.t[178], new int[]
 							{
@@ -519,8 +519,8 @@ namespace com.yahoo.go.app
 						// The route id comes from the current time in milliseconds, e.g. "rdm"
 						// followed by the millisecond count.
 						this.m_toAddRoute[0] = "rdm" + javaNet.lang.System.currentTimeMillis();
-						this.m_toAddRoute[1] = ((array7 != null) ? array7[0] : null);
-						this.m_toAddRoute[2] = ((array7 != null) ? array7[1] : null);
+						this.m_toAddRoute[1] = ((routeState != null) ? routeState[0] : null);
+						this.m_toAddRoute[2] = ((routeState != null) ? routeState[1] : null);
 						this.m_pleaseWaitDlg = (DialogBox)DialogBox.Wait(this, Str.t[257], 1);
 						Ticket userTicket3 = Ticket.getUserTicket(19);
 						this.processAddRoute(userTicket3);
@@ -528,13 +528,13 @@ namespace com.yahoo.go.app
 					}
 					if (item.getActionId() == 12)
 					{
-						if (array7 != null)
+						if (routeState != null)
 						{
 							// Clears the directions slot, so the pushed state does not carry a
 							// result from an earlier route.
-							array7[2] = null;
+							routeState[2] = null;
 						}
-						if (array7 == null || array7[0] == null)
+						if (routeState == null || routeState[0] == null)
 						{
 							this.showMessage(1, Str.t[179], new int[]
 							{
@@ -542,7 +542,7 @@ namespace com.yahoo.go.app
 							});
 							return true;
 						}
-						if (array7 == null || array7[1] == null)
+						if (routeState == null || routeState[1] == null)
 						{
 							this.showMessage(1, Str.t[178], new int[]
 							{
@@ -551,8 +551,8 @@ namespace com.yahoo.go.app
 							return true;
 						}
 						this.clearMap(true, false);
-						PanelController.smPushState(PanelController.smCreateUSI("rallalin-local", 2, 0), -1, array7);
-						this.fetchDrivingDirections(Ticket.getUserTicket(6), (object[])array7[0], (object[])array7[1], false);
+						PanelController.smPushState(PanelController.smCreateUSI("rallalin-local", 2, 0), -1, routeState);
+						this.fetchDrivingDirections(Ticket.getUserTicket(6), (object[])routeState[0], (object[])routeState[1], false);
 						return true;
 					}
 				}
@@ -561,14 +561,14 @@ namespace com.yahoo.go.app
 					RallaLin.setStatusBarTitle(null);
 					if (layout.getSelectedIndex() != -1 && layout.getSelectedItem() != null)
 					{
-						object[] array8 = (object[])PanelController.smGetStateData();
-						array8[3] = layout.getSelectedItem().getText();
+						object[] directionsState = (object[])PanelController.smGetStateData();
+						directionsState[3] = layout.getSelectedItem().getText();
 						// Two rows per entry after two leading rows: selected index 2 or 3 gives
 						// entry 0, and 4 or 5 gives entry 1. Slot 4 of the state data stores this
 						// entry number, and slot 3 stores the row text.
-						array8[4] = new Integer((layout.getSelectedIndex() - 2) / 2);
-						PanelController.smSetStateData(array8);
-						PanelController.smPushState(PanelController.smCreateUSI("rallalin-local", 6, 0), -1, array8, 8);
+						directionsState[4] = new Integer((layout.getSelectedIndex() - 2) / 2);
+						PanelController.smSetStateData(directionsState);
+						PanelController.smPushState(PanelController.smCreateUSI("rallalin-local", 6, 0), -1, directionsState, 8);
 						RallaLin.s_rallalin.updateContent();
 						return true;
 					}
