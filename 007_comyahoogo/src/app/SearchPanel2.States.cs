@@ -48,46 +48,46 @@ namespace com.yahoo.go.app
             {
                 return;
             }
-            object[] array = (object[])smGetStateData();
-            string text = (string)array[5];
-            Vector vector = (Vector)array[6];
-            long num = ((javaNet.lang.Long)array[7]).longValue();
-            long num2 = ((javaNet.lang.Long)array[8]).longValue();
+            object[] stateData = (object[])smGetStateData();
+            string clusterFilter = (string)stateData[5];
+            Vector sortOrder = (Vector)stateData[6];
+            long resultCount = ((javaNet.lang.Long)stateData[7]).longValue();
+            long ordinalStart = ((javaNet.lang.Long)stateData[8]).longValue();
             // Results are read through an offline ticket, so only data the manager already holds
             // is used. An empty result refreshes the content and leaves the layout untouched.
-            this.m_currentPage = this.m_manager.getCategorizedSearchResults(Ticket.createOfflineTicket(), this.smCurrentCategory(), this.smCurrentSubCategory(), vector, text, num2, false);
+            this.m_currentPage = this.m_manager.getCategorizedSearchResults(Ticket.createOfflineTicket(), this.smCurrentCategory(), this.smCurrentSubCategory(), sortOrder, clusterFilter, ordinalStart, false);
             if (this.m_currentPage == null || this.m_currentPage.size() == 0)
             {
                 RallaLin.s_rallalin.updateContent();
                 return;
             }
-            object[] array2 = (object[])this.m_currentPage.elementAt(0);
-            object[] array3 = (object[])array2[5];
-            object[] array4 = (object[])array2[4];
-            string cat = (string)array2[0];
-            javaNet.lang.Long num3 = (javaNet.lang.Long)array2[2];
-            if (num3 != null)
+            object[] page = (object[])this.m_currentPage.elementAt(0);
+            object[] pageRows = (object[])page[5];
+            object[] titleData = (object[])page[4];
+            string cat = (string)page[0];
+            javaNet.lang.Long newTotal = (javaNet.lang.Long)page[2];
+            if (newTotal != null)
             {
-                array[7] = num3;
-                num = num3.longValue();
+                stateData[7] = newTotal;
+                resultCount = newTotal.longValue();
             }
-            int num4 = (array3 == null) ? 0 : array3.Length;
-            string text2 = null;
-            if (array4 != null)
+            int rowCount = (pageRows == null) ? 0 : pageRows.Length;
+            string title = null;
+            if (titleData != null)
             {
-                text2 = (string)array4[1];
+                title = (string)titleData[1];
             }
-            if (text2 == null)
+            if (title == null)
             {
-                text2 = this.m_manager.getCategoryStringByType(cat, 2);
+                title = this.m_manager.getCategoryStringByType(cat, 2);
             }
-            this.m_titleBase = text2;
+            this.m_titleBase = title;
             // The pagination title shows the range first to first+count-1 out of the total. For
             // example, a first index of 11 with 10 grid items gives 11 to 20. A total returned by
             // the fresh result replaces the stored one in slot 7 first.
-            this.m_titlePagination = Util.buildTitleString(null, SearchManager2.formatResultCount(num), num2, num2 + (long)num4 - 1L, 1L, num, true);
-            this.m_currentTrackingData = SearchPanel2.createTrackingData(this.m_manager.getCurrentSearchTrackingID(), (string)array2[8], null, null, null);
-            this.renderClusterAsGrid(layout, array2, 0, true);
+            this.m_titlePagination = Util.buildTitleString(null, SearchManager2.formatResultCount(resultCount), ordinalStart, ordinalStart + (long)rowCount - 1L, 1L, resultCount, true);
+            this.m_currentTrackingData = SearchPanel2.createTrackingData(this.m_manager.getCurrentSearchTrackingID(), (string)page[8], null, null, null);
+            this.renderClusterAsGrid(layout, page, 0, true);
             layout.enableScrolling(false);
             layout.setLayoutListener(this);
             layout.setCommandListener(this);
@@ -100,8 +100,8 @@ namespace com.yahoo.go.app
 				PanelController.s_cmdGoToEndOfPage, 
 				RallaLin.s_cmdBack
 			};
-            bool flag = false;
-            bool value = true;
+            bool showOneSearch = false;
+            bool withShortcut = true;
             // In USI mode 1 neither a new search nor refine is offered. Otherwise, refine is added
             // as an extra command on the '0' shortcut, and its presence turns the one-search menu
             // item's second flag off.
@@ -109,17 +109,17 @@ namespace com.yahoo.go.app
             {
                 if (this.m_manager.contextSupportsNewSearch())
                 {
-                    flag = true;
+                    showOneSearch = true;
                 }
                 if (this.m_manager.contextSupportsRefineSearch())
                 {
                     CommandEx commandEx = new CommandEx(Str.t[805], 4, 0, -1);
                     commandEx.setShortCut('0');
-                    value = false;
+                    withShortcut = false;
                     cmds = PanelController.addCmdToArr(cmds, commandEx);
                 }
             }
-            this.setStateFlagsForOneSearchMenuItem(flag, value);
+            this.setStateFlagsForOneSearchMenuItem(showOneSearch, withShortcut);
             layout.setCommands(cmds);
             SkinManager.inst().invalidateCommands();
             IconManager.requestQueuedIcons(true);
@@ -487,52 +487,52 @@ namespace com.yahoo.go.app
         {
             if (data is object[])
             {
-                object[] array = (object[])data;
-                if (array.Length == 8)
+                object[] searchParams = (object[])data;
+                if (searchParams.Length == 8)
                 {
-                    bool flag = true;
-                    object obj = array[0];
-                    object obj2 = array[1];
-                    object obj3 = array[2];
-                    object obj4 = array[3];
-                    object obj5 = array[5];
-                    if (!(obj is string))
+                    bool valid = true;
+                    object query = searchParams[0];
+                    object context = searchParams[1];
+                    object searchReference = searchParams[2];
+                    object location = searchParams[3];
+                    object addToHistory = searchParams[5];
+                    if (!(query is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj2 != null && !(obj2 is string))
+                    else if (context != null && !(context is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj3 != null && !(obj3 is Vector))
+                    else if (searchReference != null && !(searchReference is Vector))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj4 != null && !(obj4 is object[]))
+                    else if (location != null && !(location is object[]))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj5 != null && !(obj5 is javaNet.lang.Boolean))
+                    else if (addToHistory != null && !(addToHistory is javaNet.lang.Boolean))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    if (flag)
+                    if (valid)
                     {
                         // The query is trimmed in place, so the manager receives the trimmed text.
                         // A non-empty query joins the drop-down dictionaries unless slot 5 is
                         // explicitly FALSE.
-                        obj = ((string)obj).Trim();
-                        array[0] = obj;
-                        if (!Util.isEmpty((string)obj) && !javaNet.lang.Boolean.FALSE.Equals(obj5))
+                        query = ((string)query).Trim();
+                        searchParams[0] = query;
+                        if (!Util.isEmpty((string)query) && !javaNet.lang.Boolean.FALSE.Equals(addToHistory))
                         {
-                            DropDownControl2.addStringToDicts((string)obj, 1);
+                            DropDownControl2.addStringToDicts((string)query, 1);
                             DropDownControl2 dropDownControl = this.m_dropEdit.get() as DropDownControl2;
                             if (dropDownControl != null)
                             {
                                 dropDownControl.setText("");
                             }
                         }
-                        this.m_manager.initializeSearch(array);
+                        this.m_manager.initializeSearch(searchParams);
                         PanelController.smReplaceState(PanelController.smCreateUSI(this.m_widgetID, 1, 0), -1, new object[]
 						{
 							this.m_manager.getCurrentSearchParameters(false), 
@@ -552,55 +552,55 @@ namespace com.yahoo.go.app
         {
             if (data is object[])
             {
-                object[] array = (object[])data;
-                if (array.Length == 6)
+                object[] clusterData = (object[])data;
+                if (clusterData.Length == 6)
                 {
-                    bool flag = true;
-                    object obj = array[0];
-                    object obj2 = array[1];
-                    object obj3 = array[2];
-                    object obj4 = array[3];
-                    object obj5 = array[4];
-                    object obj6 = array[5];
-                    if (!(obj is string))
+                    bool valid = true;
+                    object categoryId = clusterData[0];
+                    object subCategoryId = clusterData[1];
+                    object sortOrder = clusterData[2];
+                    object clusterFilter = clusterData[3];
+                    object ordinalStart = clusterData[4];
+                    object resultCount = clusterData[5];
+                    if (!(categoryId is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj2 != null && !(obj2 is string))
+                    else if (subCategoryId != null && !(subCategoryId is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj3 != null && !(obj3 is Vector))
+                    else if (sortOrder != null && !(sortOrder is Vector))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj4 != null && !(obj4 is string))
+                    else if (clusterFilter != null && !(clusterFilter is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj5 != null && !(obj5 is javaNet.lang.Long))
+                    else if (ordinalStart != null && !(ordinalStart is javaNet.lang.Long))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj6 != null && !(obj6 is javaNet.lang.Long))
+                    else if (resultCount != null && !(resultCount is javaNet.lang.Long))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    if (flag)
+                    if (valid)
                     {
                         // The cluster state data is reordered into the 9-slot cluster layout. A
                         // missing total defaults to -1 and a missing start index defaults to 1.
                         PanelController.smReplaceState(PanelController.smCreateUSI(this.m_widgetID, 2, 1), -1, new object[]
 						{
 							this.m_manager.getCurrentSearchParameters(false), 
-							obj, 
-							obj2, 
+							categoryId, 
+							subCategoryId, 
 							null, 
 							null, 
-							obj4, 
-							obj3, 
-							(obj6 != null) ? obj6 : new javaNet.lang.Long(-1L), 
-							(obj5 != null) ? obj5 : new javaNet.lang.Long(1L)
+							clusterFilter, 
+							sortOrder, 
+							(resultCount != null) ? resultCount : new javaNet.lang.Long(-1L), 
+							(ordinalStart != null) ? ordinalStart : new javaNet.lang.Long(1L)
 						}, 0);
                         return;
                     }
