@@ -49,13 +49,13 @@ namespace com.yahoo.go.app
                 return;
             }
             object[] stateData = (object[])smGetStateData();
-            string clusterFilter = (string)stateData[5];
-            Vector sortOrder = (Vector)stateData[6];
-            long resultCount = ((javaNet.lang.Long)stateData[7]).longValue();
-            long ordinalStart = ((javaNet.lang.Long)stateData[8]).longValue();
+            string clusterTerm = (string)stateData[5];
+            Vector clusterReference = (Vector)stateData[6];
+            long clusterTotal = ((javaNet.lang.Long)stateData[7]).longValue();
+            long clusterOffset = ((javaNet.lang.Long)stateData[8]).longValue();
             // Results are read through an offline ticket, so only data the manager already holds
             // is used. An empty result refreshes the content and leaves the layout untouched.
-            this.m_currentPage = this.m_manager.getCategorizedSearchResults(Ticket.createOfflineTicket(), this.smCurrentCategory(), this.smCurrentSubCategory(), sortOrder, clusterFilter, ordinalStart, false);
+            this.m_currentPage = this.m_manager.getCategorizedSearchResults(Ticket.createOfflineTicket(), this.smCurrentCategory(), this.smCurrentSubCategory(), clusterReference, clusterTerm, clusterOffset, false);
             if (this.m_currentPage == null || this.m_currentPage.size() == 0)
             {
                 RallaLin.s_rallalin.updateContent();
@@ -69,7 +69,7 @@ namespace com.yahoo.go.app
             if (newTotal != null)
             {
                 stateData[7] = newTotal;
-                resultCount = newTotal.longValue();
+                clusterTotal = newTotal.longValue();
             }
             int rowCount = (pageRows == null) ? 0 : pageRows.Length;
             string title = null;
@@ -85,7 +85,7 @@ namespace com.yahoo.go.app
             // The pagination title shows the range first to first+count-1 out of the total. For
             // example, a first index of 11 with 10 grid items gives 11 to 20. A total returned by
             // the fresh result replaces the stored one in slot 7 first.
-            this.m_titlePagination = Util.buildTitleString(null, SearchManager2.formatResultCount(resultCount), ordinalStart, ordinalStart + (long)rowCount - 1L, 1L, resultCount, true);
+            this.m_titlePagination = Util.buildTitleString(null, SearchManager2.formatResultCount(clusterTotal), clusterOffset, clusterOffset + (long)rowCount - 1L, 1L, clusterTotal, true);
             this.m_currentTrackingData = SearchPanel2.createTrackingData(this.m_manager.getCurrentSearchTrackingID(), (string)page[8], null, null, null);
             this.renderClusterAsGrid(layout, page, 0, true);
             layout.enableScrolling(false);
@@ -558,10 +558,10 @@ namespace com.yahoo.go.app
                     bool valid = true;
                     object categoryId = clusterData[0];
                     object subCategoryId = clusterData[1];
-                    object sortOrder = clusterData[2];
-                    object clusterFilter = clusterData[3];
-                    object ordinalStart = clusterData[4];
-                    object resultCount = clusterData[5];
+                    object clusterReference = clusterData[2];
+                    object clusterTerm = clusterData[3];
+                    object clusterOffset = clusterData[4];
+                    object clusterTotal = clusterData[5];
                     if (!(categoryId is string))
                     {
                         valid = false;
@@ -570,19 +570,19 @@ namespace com.yahoo.go.app
                     {
                         valid = false;
                     }
-                    else if (sortOrder != null && !(sortOrder is Vector))
+                    else if (clusterReference != null && !(clusterReference is Vector))
                     {
                         valid = false;
                     }
-                    else if (clusterFilter != null && !(clusterFilter is string))
+                    else if (clusterTerm != null && !(clusterTerm is string))
                     {
                         valid = false;
                     }
-                    else if (ordinalStart != null && !(ordinalStart is javaNet.lang.Long))
+                    else if (clusterOffset != null && !(clusterOffset is javaNet.lang.Long))
                     {
                         valid = false;
                     }
-                    else if (resultCount != null && !(resultCount is javaNet.lang.Long))
+                    else if (clusterTotal != null && !(clusterTotal is javaNet.lang.Long))
                     {
                         valid = false;
                     }
@@ -597,10 +597,10 @@ namespace com.yahoo.go.app
 							subCategoryId, 
 							null, 
 							null, 
-							clusterFilter, 
-							sortOrder, 
-							(resultCount != null) ? resultCount : new javaNet.lang.Long(-1L), 
-							(ordinalStart != null) ? ordinalStart : new javaNet.lang.Long(1L)
+							clusterTerm, 
+							clusterReference, 
+							(clusterTotal != null) ? clusterTotal : new javaNet.lang.Long(-1L), 
+							(clusterOffset != null) ? clusterOffset : new javaNet.lang.Long(1L)
 						}, 0);
                         return;
                     }
