@@ -613,33 +613,33 @@ namespace com.yahoo.go.app
         {
             if (data is object[])
             {
-                object[] array = (object[])data;
+                object[] landingData = (object[])data;
                 // The landing-page checks are independent, so every slot is checked. All four
                 // slots may be null.
-                if (array.Length == 4)
+                if (landingData.Length == 4)
                 {
-                    bool flag = true;
-                    object obj = array[0];
-                    object obj2 = array[1];
-                    object obj3 = array[2];
-                    object obj4 = array[3];
-                    if (obj != null && !(obj is Vector))
+                    bool valid = true;
+                    object reference = landingData[0];
+                    object useCachedVersion = landingData[1];
+                    object loadingText = landingData[2];
+                    object viaFrontpage = landingData[3];
+                    if (reference != null && !(reference is Vector))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    if (obj2 != null && !(obj2 is javaNet.lang.Boolean))
+                    if (useCachedVersion != null && !(useCachedVersion is javaNet.lang.Boolean))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    if (obj3 != null && !(obj3 is string))
+                    if (loadingText != null && !(loadingText is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    if (obj4 != null && !(obj4 is javaNet.lang.Boolean))
+                    if (viaFrontpage != null && !(viaFrontpage is javaNet.lang.Boolean))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    if (flag)
+                    if (valid)
                     {
                         PanelController.smReplaceState(PanelController.smCreateUSI(this.m_widgetID, 4, 0), -1, new object[]
 						{
@@ -648,10 +648,10 @@ namespace com.yahoo.go.app
 							"", 
 							null, 
 							null, 
-							obj, 
-							obj2, 
-							obj3, 
-							obj4, 
+							reference, 
+							useCachedVersion, 
+							loadingText, 
+							viaFrontpage, 
 							null, 
 							null, 
 							null
@@ -667,49 +667,49 @@ namespace com.yahoo.go.app
         {
             if (data is object[])
             {
-                object[] array = (object[])data;
-                if (array.Length == 5)
+                object[] itemData = (object[])data;
+                if (itemData.Length == 5)
                 {
-                    bool flag = true;
-                    object obj = array[0];
-                    object obj2 = array[1];
-                    object obj3 = array[2];
-                    object obj4 = array[3];
-                    object obj5 = array[4];
+                    bool valid = true;
+                    object content = itemData[0];
+                    object reference = itemData[1];
+                    object category = itemData[2];
+                    object subCategory = itemData[3];
+                    object adData = itemData[4];
                     // For the item page, the Vector in slot 0 and the string in slot 2 are
                     // required. The remaining slots are optional.
-                    if (!(obj is Vector))
+                    if (!(content is Vector))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (!(obj3 is string))
+                    else if (!(category is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj4 != null && !(obj4 is string))
+                    else if (subCategory != null && !(subCategory is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj2 != null && !(obj2 is Vector))
+                    else if (reference != null && !(reference is Vector))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj5 != null && !(obj5 is object[]))
+                    else if (adData != null && !(adData is object[]))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    if (flag)
+                    if (valid)
                     {
                         PanelController.smReplaceState(PanelController.smCreateUSI(this.m_widgetID, 5, 0), -1, new object[]
 						{
 							this.m_manager.getCurrentSearchParameters(false), 
-							obj3, 
-							obj4, 
+							category, 
+							subCategory, 
 							null, 
 							null, 
-							obj, 
-							obj2, 
-							obj5
+							content, 
+							reference, 
+							adData
 						}, 0);
                         return;
                     }
