@@ -270,32 +270,32 @@ namespace com.yahoo.go.app
             {
                 WidgetDescriptor widgetDescriptor = WidgetManager.getInstance().getWidgetDescriptor(this.m_widgetID);
                 object[] entryPoints = widgetDescriptor.getEntryPoints();
-                object[] array = null;
+                object[] entryPoint = null;
                 if (!Util.isEmpty(entryPoints))
                 {
                     for (int i = 0; i < entryPoints.Length; i++)
                     {
-                        object[] array2 = (object[])entryPoints[i];
-                        if (array2 != null && array2.Length > 0)
+                        object[] candidate = (object[])entryPoints[i];
+                        if (candidate != null && candidate.Length > 0)
                         {
-                            javaNet.lang.Integer num = (javaNet.lang.Integer)array2[1];
-                            if (num != null && (num.intValue() & 2) == 2)
+                            javaNet.lang.Integer entryFlags = (javaNet.lang.Integer)candidate[1];
+                            if (entryFlags != null && (entryFlags.intValue() & 2) == 2)
                             {
-                                array = array2;
+                                entryPoint = candidate;
                                 break;
                             }
                         }
                     }
-                    if (array == null)
+                    if (entryPoint == null)
                     {
-                        array = (object[])entryPoints[0];
+                        entryPoint = (object[])entryPoints[0];
                     }
                 }
-                if (array != null)
+                if (entryPoint != null)
                 {
-                    object[] array3 = (object[])array[2];
-                    object data2 = array[3];
-                    PanelController.smReplaceState(array3, -1, data2, 0);
+                    object[] entryUsi = (object[])entryPoint[2];
+                    object entryData = entryPoint[3];
+                    PanelController.smReplaceState(entryUsi, -1, entryData, 0);
                 }
                 else
                 {
@@ -360,8 +360,8 @@ namespace com.yahoo.go.app
                         // location.
                         if (returnValue == 2)
                         {
-                            object[] array = (object[])returnData;
-                            if (Util.isLocationValid(array, true))
+                            object[] location = (object[])returnData;
+                            if (Util.isLocationValid(location, true))
                             {
                                 if (PanelController.smGetUSIStateId(currentUsi) == 1 || PanelController.smGetUSIStateId(currentUsi) == 2)
                                 {
@@ -371,25 +371,25 @@ namespace com.yahoo.go.app
                                     {
                                         item = (Vector)locations[3];
                                     }
-                                    this.actionChooseLocation(array, item);
+                                    this.actionChooseLocation(location, item);
                                     return;
                                 }
-                                object[] array2 = (object[])PanelController.smGetStateData();
-                                Hashtable hashtable = (Hashtable)array2[3];
-                                string text = (string)array2[4];
-                                if (hashtable != null && text != null)
+                                object[] stateData = (object[])PanelController.smGetStateData();
+                                Hashtable hashtable = (Hashtable)stateData[3];
+                                string locationKey = (string)stateData[4];
+                                if (hashtable != null && locationKey != null)
                                 {
-                                    hashtable.put(text, array);
+                                    hashtable.put(locationKey, location);
                                     return;
                                 }
-                                LocalManager.setSearchLocation(array);
+                                LocalManager.setSearchLocation(location);
                                 return;
                             }
                         }
                         else if (returnValue == 3)
                         {
-                            object[] array3 = (object[])returnData;
-                            ColumnCtrl columnCtrl = (ColumnCtrl)array3[1];
+                            object[] returnedData = (object[])returnData;
+                            ColumnCtrl columnCtrl = (ColumnCtrl)returnedData[1];
                             if (columnCtrl != null)
                             {
                                 this.componentAction(null, columnCtrl);
