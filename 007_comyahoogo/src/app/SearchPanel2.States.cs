@@ -741,46 +741,46 @@ namespace com.yahoo.go.app
             {
                 if (PanelController.smGetUSIStateId(usi) == 1)
                 {
-                    object[] array = (object[])data;
-                    object[] array2 = (object[])array[0];
-                    this.m_manager.restoreCachedData((object[])array2[0], (object[])array[1], null, null, null, null, -1L);
+                    object[] saved = (object[])data;
+                    object[] overviewState = (object[])saved[0];
+                    this.m_manager.restoreCachedData((object[])overviewState[0], (object[])saved[1], null, null, null, null, -1L);
                     // Only an explicit FALSE triggers the extra push. Null or TRUE restores the
                     // single state.
-                    if (javaNet.lang.Boolean.FALSE.Equals(array[2]))
+                    if (javaNet.lang.Boolean.FALSE.Equals(saved[2]))
                     {
                         PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 0, 0), -1, null, 0);
                     }
-                    PanelController.smPushState(usi, -1, array2, noUpdate ? 0 : 1);
+                    PanelController.smPushState(usi, -1, overviewState, noUpdate ? 0 : 1);
                     return true;
                 }
                 if (PanelController.smGetUSIStateId(usi) == 2)
                 {
-                    object[] array3 = (object[])data;
-                    object[] array4 = (object[])array3[0];
-                    object[] array5 = new object[]
+                    object[] saved = (object[])data;
+                    object[] clusterState = (object[])saved[0];
+                    object[] overviewState = new object[]
 					{
-						array4[0], 
+						clusterState[0], 
 						null, 
 						null, 
 						null, 
 						null
 					};
-                    this.m_manager.restoreCachedData((object[])array4[0], (object[])array3[1], (string)array4[1], (string)array4[2], (string)array4[5], (Vector)array4[6], ((javaNet.lang.Long)array4[8]).longValue());
-                    if (javaNet.lang.Boolean.FALSE.Equals(array3[2]))
+                    this.m_manager.restoreCachedData((object[])clusterState[0], (object[])saved[1], (string)clusterState[1], (string)clusterState[2], (string)clusterState[5], (Vector)clusterState[6], ((javaNet.lang.Long)clusterState[8]).longValue());
+                    if (javaNet.lang.Boolean.FALSE.Equals(saved[2]))
                     {
                         PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 0, 0), -1, null, 0);
-                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 1, 0), -1, array5, 0);
+                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 1, 0), -1, overviewState, 0);
                     }
-                    PanelController.smPushState(usi, -1, array4, (noUpdate ? 0 : 1) | 8);
+                    PanelController.smPushState(usi, -1, clusterState, (noUpdate ? 0 : 1) | 8);
                     return true;
                 }
                 if (PanelController.smGetUSIStateId(usi) == 3)
                 {
-                    object[] array6 = (object[])data;
-                    object[] array7 = (object[])array6[0];
-                    object[] array8 = new object[]
+                    object[] saved = (object[])data;
+                    object[] itemState = (object[])saved[0];
+                    object[] overviewState = new object[]
 					{
-						array7[0], 
+						itemState[0], 
 						null, 
 						null, 
 						null, 
@@ -788,45 +788,45 @@ namespace com.yahoo.go.app
 					};
                     // Cluster data for the item's parent is rebuilt from the item's own slots. The
                     // two ranges share the same slot meanings for 0 to 2 and 5 to 8.
-                    object[] array9 = new object[]
+                    object[] clusterState = new object[]
 					{
-						array7[0], 
-						array7[1], 
-						array7[2], 
+						itemState[0], 
+						itemState[1], 
+						itemState[2], 
 						null, 
 						null, 
-						array7[5], 
-						array7[6], 
-						array7[7], 
-						array7[8]
+						itemState[5], 
+						itemState[6], 
+						itemState[7], 
+						itemState[8]
 					};
-                    this.m_manager.restoreCachedData((object[])array8[0], (object[])array6[1], (string)array9[1], (string)array9[2], (string)array9[5], (Vector)array9[6], ((javaNet.lang.Long)array9[8]).longValue());
-                    if (javaNet.lang.Boolean.FALSE.Equals(array6[2]))
+                    this.m_manager.restoreCachedData((object[])overviewState[0], (object[])saved[1], (string)clusterState[1], (string)clusterState[2], (string)clusterState[5], (Vector)clusterState[6], ((javaNet.lang.Long)clusterState[8]).longValue());
+                    if (javaNet.lang.Boolean.FALSE.Equals(saved[2]))
                     {
                         PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 0, 0), -1, null, 0);
-                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 1, 0), -1, array8, 0);
-                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 2, 0), -1, array9, 0);
+                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 1, 0), -1, overviewState, 0);
+                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 2, 0), -1, clusterState, 0);
                     }
-                    PanelController.smPushState(usi, -1, array7, (noUpdate ? 0 : 1) | 8);
+                    PanelController.smPushState(usi, -1, itemState, (noUpdate ? 0 : 1) | 8);
                     return true;
                 }
                 if (PanelController.smGetUSIStateId(usi) == 4)
                 {
-                    object[] array10 = (object[])data;
-                    object[] array11 = (object[])array10[1];
-                    object[] data2 = (object[])array10[2];
+                    object[] saved = (object[])data;
+                    object[] landingState = (object[])saved[1];
+                    object[] cachedData = (object[])saved[2];
                     // TRUE means the landing page was saved from the frontpage itself. In that
                     // case the cached search is restored and state 0 goes underneath.
-                    if (javaNet.lang.Boolean.TRUE.Equals(array10[0]))
+                    if (javaNet.lang.Boolean.TRUE.Equals(saved[0]))
                     {
-                        this.m_manager.restoreCachedDataLP((object[])array11[0], data2);
+                        this.m_manager.restoreCachedDataLP((object[])landingState[0], cachedData);
                         PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 0, 0), -1, null, 0);
-                        PanelController.smPushState(usi, -1, array11, (noUpdate ? 0 : 1) | 8);
+                        PanelController.smPushState(usi, -1, landingState, (noUpdate ? 0 : 1) | 8);
                     }
                     else
                     {
-                        this.m_manager.restoreCachedDataLP(null, data2);
-                        PanelController.smPushState(usi, -1, array11, (noUpdate ? 0 : 1) | 8);
+                        this.m_manager.restoreCachedDataLP(null, cachedData);
+                        PanelController.smPushState(usi, -1, landingState, (noUpdate ? 0 : 1) | 8);
                     }
                     return true;
                 }
