@@ -856,8 +856,8 @@ namespace com.yahoo.go.app
             {
                 return;
             }
-            string text = PanelController.smGetUSIPanelId(PanelController.smGetPreviousStackedUSI());
-            object[] array = (object[])PanelController.smGetStateData();
+            string previousPanelId = PanelController.smGetUSIPanelId(PanelController.smGetPreviousStackedUSI());
+            object[] stateData = (object[])PanelController.smGetStateData();
             if (this.m_currentState == 0)
             {
                 instance.setPersistentState("rallalin-frontpage", PanelController.smGetUSI(), null, null);
@@ -865,125 +865,125 @@ namespace com.yahoo.go.app
             }
             if (this.m_currentState == 4)
             {
-                Vector vector = (Vector)array[5];
-                object[] array2 = this.m_manager.createCachedDataStructureLP(this.smCurrentCategory(), this.smCurrentSubCategory(), vector);
-                if (Util.isEmpty(array2) || Util.isEmpty(this.m_titleBase))
+                Vector landingReference = (Vector)stateData[5];
+                object[] cachedData = this.m_manager.createCachedDataStructureLP(this.smCurrentCategory(), this.smCurrentSubCategory(), landingReference);
+                if (Util.isEmpty(cachedData) || Util.isEmpty(this.m_titleBase))
                 {
                     return;
                 }
-                object[] bubbleDataFromPageData = this.getBubbleDataFromPageData(array2);
-                object[] array3 = new object[3];
-                array3[2] = array2;
+                object[] bubbleDataFromPageData = this.getBubbleDataFromPageData(cachedData);
+                object[] saved = new object[3];
+                saved[2] = cachedData;
                 // A landing page reached from another panel is saved into that panel's state with
                 // slots 5 to 7 and FALSE. One reached directly from the frontpage saves its full
                 // data with TRUE.
-                if (!object.ReferenceEquals(text, "rallalin-frontpage"))
+                if (!object.ReferenceEquals(previousPanelId, "rallalin-frontpage"))
                 {
                     object[] data = new object[]
 					{
-						array[5], 
-						array[6], 
-						array[7], 
+						stateData[5], 
+						stateData[6], 
+						stateData[7], 
 						null
 					};
-                    array3[0] = javaNet.lang.Boolean.FALSE;
-                    array3[1] = data;
-                    instance.extendPersistentState(text, PanelController.smGetUSI(), array3, bubbleDataFromPageData);
+                    saved[0] = javaNet.lang.Boolean.FALSE;
+                    saved[1] = data;
+                    instance.extendPersistentState(previousPanelId, PanelController.smGetUSI(), saved, bubbleDataFromPageData);
                     return;
                 }
                 if (object.ReferenceEquals(usipanelId, "rallalin-frontpage"))
                 {
-                    array3[0] = javaNet.lang.Boolean.TRUE;
-                    array3[1] = array;
-                    instance.setPersistentState("rallalin-frontpage", PanelController.smGetUSI(), array3, bubbleDataFromPageData);
+                    saved[0] = javaNet.lang.Boolean.TRUE;
+                    saved[1] = stateData;
+                    instance.setPersistentState("rallalin-frontpage", PanelController.smGetUSI(), saved, bubbleDataFromPageData);
                     return;
                 }
             }
             else
             {
-                object[] array5 = null;
+                object[] previewItem = null;
                 string cat = null;
-                bool flag = false;
+                bool previewFirstItem = false;
                 if (this.m_currentState == 1)
                 {
-                    flag = true;
+                    previewFirstItem = true;
                 }
                 else if (this.m_currentState == 2)
                 {
-                    flag = true;
+                    previewFirstItem = true;
                 }
                 else if (this.m_currentState == 3)
                 {
-                    object[] array6 = this.findCluster();
-                    if (array6 != null && !Util.isEmpty((object[])array6[5]))
+                    object[] cluster = this.findCluster();
+                    if (cluster != null && !Util.isEmpty((object[])cluster[5]))
                     {
-                        object[] array4 = (object[])array6[5];
-                        int num = ((javaNet.lang.Integer)array[9]).intValue();
+                        object[] items = (object[])cluster[5];
+                        int itemIndex = ((javaNet.lang.Integer)stateData[9]).intValue();
                         // A stored item index of -1 selects the first item, and a larger index is
                         // clamped to the cluster's last item. For example, index 7 with 5 items
                         // gives 4.
-                        num = ((num == -1) ? 0 : Math.Min(num, array4.Length - 1));
-                        array5 = (object[])array4[num];
+                        itemIndex = ((itemIndex == -1) ? 0 : Math.Min(itemIndex, items.Length - 1));
+                        previewItem = (object[])items[itemIndex];
                         cat = this.smCurrentCategory();
                     }
                 }
-                object[] array7 = null;
+                object[] bubbleData = null;
                 // Overview and cluster previews use the first item of the first non-advertisement
                 // category that has items.
-                if (flag && !Util.isEmpty(this.m_currentPage))
+                if (previewFirstItem && !Util.isEmpty(this.m_currentPage))
                 {
                     for (int i = 0; i < this.m_currentPage.size(); i++)
                     {
-                        object[] array8 = (object[])this.m_currentPage.elementAt(i);
-                        cat = (string)array8[0];
+                        object[] pageCluster = (object[])this.m_currentPage.elementAt(i);
+                        cat = (string)pageCluster[0];
                         if (!this.m_manager.getCategoryIsAdvertisement(cat))
                         {
-                            object[] array9 = (object[])array8[5];
-                            if (!Util.isEmpty(array9))
+                            object[] clusterItems = (object[])pageCluster[5];
+                            if (!Util.isEmpty(clusterItems))
                             {
-                                array5 = (object[])array9[0];
+                                previewItem = (object[])clusterItems[0];
                                 break;
                             }
                         }
                     }
                 }
-                if (array5 != null)
+                if (previewItem != null)
                 {
-                    object[] array10 = (object[])array5[4];
-                    if (array10 != null)
+                    object[] itemDetails = (object[])previewItem[4];
+                    if (itemDetails != null)
                     {
-                        string text2 = (string)array10[0];
-                        string text3 = (string)array10[4];
+                        string title = (string)itemDetails[0];
+                        string summary = (string)itemDetails[4];
                         // For special categories the item's own category supplies the fallback
                         // title and icon size.
                         if (this.m_manager.getCategoryIsSpecial(cat))
                         {
-                            cat = (string)array5[0];
+                            cat = (string)previewItem[0];
                         }
-                        if (Util.isEmpty(text2))
+                        if (Util.isEmpty(title))
                         {
-                            text2 = this.m_manager.getCategoryStringByType(cat, 2);
+                            title = this.m_manager.getCategoryStringByType(cat, 2);
                         }
                         int categoryIconWidth = this.m_manager.getCategoryIconWidth(cat);
                         int categoryIconHeight = this.m_manager.getCategoryIconHeight(cat);
-                        object[] array11 = (object[])array10[6];
-                        byte[] data2 = null;
-                        if (array11 != null)
+                        object[] iconData = (object[])itemDetails[6];
+                        byte[] iconBytes = null;
+                        if (iconData != null)
                         {
-                            object obj = array11[4];
-                            string key = (string)array11[13];
+                            object icon = iconData[4];
+                            string key = (string)iconData[13];
                             // Icon data may already be bytes. Otherwise it is looked up in the
                             // image cache, and a miss leaves the preview without an icon.
-                            if (obj is byte[])
+                            if (icon is byte[])
                             {
-                                data2 = (byte[])obj;
+                                iconBytes = (byte[])icon;
                             }
                             else
                             {
-                                obj = IconManager.checkForCachedImageData((string)obj, key, true, null, categoryIconWidth, categoryIconHeight, false);
-                                if (obj is byte[])
+                                icon = IconManager.checkForCachedImageData((string)icon, key, true, null, categoryIconWidth, categoryIconHeight, false);
+                                if (icon is byte[])
                                 {
-                                    data2 = (byte[])obj;
+                                    iconBytes = (byte[])icon;
                                 }
                             }
                         }
@@ -991,45 +991,45 @@ namespace com.yahoo.go.app
                         // 6-slot array holds the icon at 1 and the title at 4. With it, an 8-slot
                         // array holds the icon at 2, the title at 3 and the text at 7.
                         // getBubbleDataFromPageData builds the same two shapes.
-                        if (Util.isEmpty(text3))
+                        if (Util.isEmpty(summary))
                         {
-                            array7 = new object[6];
-                            array7[1] = data2;
-                            array7[4] = text2;
+                            bubbleData = new object[6];
+                            bubbleData[1] = iconBytes;
+                            bubbleData[4] = title;
                         }
                         else
                         {
-                            array7 = new object[8];
-                            array7[2] = data2;
-                            array7[3] = text2;
-                            array7[7] = text3;
+                            bubbleData = new object[8];
+                            bubbleData[2] = iconBytes;
+                            bubbleData[3] = title;
+                            bubbleData[7] = summary;
                         }
                     }
                 }
-                if (array7 != null)
+                if (bubbleData != null)
                 {
                     if (object.ReferenceEquals(usipanelId, "rallalin-frontpage"))
                     {
-                        object[] data3 = new object[]
+                        object[] saved = new object[]
 						{
-							array, 
+							stateData, 
 							this.m_manager.createCachedDataStructure(this.m_currentPage), 
 							javaNet.lang.Boolean.FALSE
 						};
-                        instance.setPersistentState("rallalin-frontpage", PanelController.smGetUSI(), data3, array7);
+                        instance.setPersistentState("rallalin-frontpage", PanelController.smGetUSI(), saved, bubbleData);
                         return;
                     }
-                    if (!object.ReferenceEquals(text, "rallalin-frontpage"))
+                    if (!object.ReferenceEquals(previousPanelId, "rallalin-frontpage"))
                     {
-                        object[] data4 = new object[]
+                        object[] saved = new object[]
 						{
-							array, 
+							stateData, 
 							this.m_manager.createCachedDataStructure(this.m_currentPage), 
 							javaNet.lang.Boolean.TRUE
 						};
                         // When the previous panel is not the frontpage, the save goes under that
                         // panel with mode 2.
-                        instance.extendPersistentState(text, PanelController.smSetModeId(PanelController.smGetUSI(), 2), data4, array7);
+                        instance.extendPersistentState(previousPanelId, PanelController.smSetModeId(PanelController.smGetUSI(), 2), saved, bubbleData);
                         return;
                     }
                 }
