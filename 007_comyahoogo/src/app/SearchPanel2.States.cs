@@ -138,10 +138,10 @@ namespace com.yahoo.go.app
                 int num = this.m_currentPage.size();
                 while (num-- > 0)
                 {
-                    object[] array = (object[])this.m_currentPage.elementAt(num);
-                    if (Util.isEqual(a, array[0]) && Util.isEqual(b, array[1]))
+                    object[] cluster = (object[])this.m_currentPage.elementAt(num);
+                    if (Util.isEqual(a, cluster[0]) && Util.isEqual(b, cluster[1]))
                     {
-                        return array;
+                        return cluster;
                     }
                 }
             }
@@ -175,22 +175,22 @@ namespace com.yahoo.go.app
             // different search, so the layout builders below see matching data.
             if (usistateId == 1 || usistateId == 2 || usistateId == 3)
             {
-                object[] array = this.smCurrentSearchParams();
-                if (array == null)
+                object[] searchParams = this.smCurrentSearchParams();
+                if (searchParams == null)
                 {
                     layout = this.createLayoutError();
                 }
                 else if (!this.m_manager.isCurrentSearch(this.smCurrentSearchParams()))
                 {
-                    this.m_manager.reinitializeSearch(array);
+                    this.m_manager.reinitializeSearch(searchParams);
                 }
             }
             else if (usistateId == 4 || usistateId == 5)
             {
-                object[] array2 = this.smCurrentSearchParams();
+                object[] searchParams = this.smCurrentSearchParams();
                 if (!this.m_manager.isCurrentSearch(this.smCurrentSearchParams()))
                 {
-                    this.m_manager.reinitializeSearch(array2);
+                    this.m_manager.reinitializeSearch(searchParams);
                 }
             }
             if (layout == null)
