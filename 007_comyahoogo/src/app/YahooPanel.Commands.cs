@@ -180,10 +180,10 @@ namespace com.yahoo.go.app
                             {
                                 // isValidEmailAddress returns an error message, or null when the
                                 // address is valid.
-                                string str2 = Util.isValidEmailAddress(text);
-                                if (str2 != null)
+                                string emailError = Util.isValidEmailAddress(text);
+                                if (emailError != null)
                                 {
-                                    DialogBox.Wait(this, str2, 0x40);
+                                    DialogBox.Wait(this, emailError, 0x40);
                                 }
                                 else if (m_enableMultiselection)
                                 {
@@ -265,8 +265,8 @@ namespace com.yahoo.go.app
                     if (isCmd(cmd, Util.getCSKStringID() | COK))
                     {
                         string strResult = ((javax.microedition.lcdui.TextBox) disp).getString();
-                        string str4 = Util.isValidEmailAddress(strResult);
-                        if (str4 == null)
+                        string emailError = Util.isValidEmailAddress(strResult);
+                        if (emailError == null)
                         {
                             // The skin screen is restored before the result is handed back,
                             // because the TextBox is still current.
@@ -282,7 +282,7 @@ namespace com.yahoo.go.app
                         }
                         else
                         {
-                            javax.microedition.lcdui.Alert alert8 = new javax.microedition.lcdui.Alert(Str.t[0x561], str4, null, javax.microedition.lcdui.AlertType.INFO);
+                            javax.microedition.lcdui.Alert alert8 = new javax.microedition.lcdui.Alert(Str.t[0x561], emailError, null, javax.microedition.lcdui.AlertType.INFO);
                             // Passing disp as the next screen brings the TextBox back after the
                             // alert, so the user can correct the address.
                             RallaLin.s_display.setCurrent(alert8, disp);
@@ -491,19 +491,19 @@ namespace com.yahoo.go.app
                 case 152:
                 {
                     // True only when the picked number or address was actually added.
-                    bool flag3 = false;
+                    bool contactAdded = false;
                     if (isCmd(cmd, 21) && ((m_ContAddPopup != null) && (m_ContAddPopup.getSelectedItem() != null)))
                     {
                         if (ContactsManager.s_PhoneNumberMode)
                         {
-                            flag3 = this.addPhoneNumber(m_ContAddPopup.getSelectedItem().getText());
+                            contactAdded = this.addPhoneNumber(m_ContAddPopup.getSelectedItem().getText());
                         }
                         else
                         {
-                            flag3 = this.addMailAddress(m_ContAddPopup.getSelectedItem().getText());
+                            contactAdded = this.addMailAddress(m_ContAddPopup.getSelectedItem().getText());
                         }
                     }
-                    if (flag3)
+                    if (contactAdded)
                     {
                         if (m_editControl != null)
                         {
@@ -515,7 +515,7 @@ namespace com.yahoo.go.app
                     }
                     // Cancel is matched by comparing the label reference with Str.t[13], which
                     // only works when the CommandEx label is that same string instance.
-                    if (((cmd is CommandEx) && object.ReferenceEquals(cmd.getLabel(), Str.t[13])) || isCmd(cmd, 12) || isCmd(cmd, 13) || flag3)
+                    if (((cmd is CommandEx) && object.ReferenceEquals(cmd.getLabel(), Str.t[13])) || isCmd(cmd, 12) || isCmd(cmd, 13) || contactAdded)
                     {
                         // The popup is removed by its handle before the state is popped, in every
                         // path that leaves.
@@ -604,12 +604,12 @@ namespace com.yahoo.go.app
                     }
                     else if (isCmd(cmd, 26))
                     {
-                        bool flag2 = RallaLin.checkBoxValue(m_passion_center, ACTION_GENERAL_CELSIUS);
+                        bool useMetric = RallaLin.checkBoxValue(m_passion_center, ACTION_GENERAL_CELSIUS);
                         // The unit system is only changed when the checkbox differs from the
                         // current setting.
-                        if (flag2 != RallaLin.s_rallalin.usingMetricSystem())
+                        if (useMetric != RallaLin.s_rallalin.usingMetricSystem())
                         {
-                            RallaLin.s_rallalin.useMetricSystem(flag2, true);
+                            RallaLin.s_rallalin.useMetricSystem(useMetric, true);
                         }
                         DialogBox.Feedback(this, Str.t[309]);
                         goBackInSettings();
