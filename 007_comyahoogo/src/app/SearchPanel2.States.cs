@@ -1038,29 +1038,29 @@ namespace com.yahoo.go.app
 
         private object[] getBubbleDataFromPageData(object[] pageData)
         {
-            string text = this.m_manager.findFirstText(pageData, this.m_titleBase);
-            byte[] array = this.m_manager.findFirstIcon(pageData);
-            object[] array2 = null;
-            if (!Util.isEmpty(text))
+            string summary = this.m_manager.findFirstText(pageData, this.m_titleBase);
+            byte[] iconBytes = this.m_manager.findFirstIcon(pageData);
+            object[] bubbleData = null;
+            if (!Util.isEmpty(summary))
             {
                 // Bubble text is cut to its first 100 characters and then trimmed, so the stored
                 // preview may be shorter than 100.
-                if (text.Length > 100)
+                if (summary.Length > 100)
                 {
-                    text = text.Substring(0, 100).Trim();
+                    summary = summary.Substring(0, 100).Trim();
                 }
-                array2 = new object[8];
-                array2[2] = array;
-                array2[3] = this.m_titleBase;
-                array2[7] = text;
+                bubbleData = new object[8];
+                bubbleData[2] = iconBytes;
+                bubbleData[3] = this.m_titleBase;
+                bubbleData[7] = summary;
             }
             else
             {
-                array2 = new object[6];
-                array2[1] = array;
-                array2[4] = this.m_titleBase;
+                bubbleData = new object[6];
+                bubbleData[1] = iconBytes;
+                bubbleData[4] = this.m_titleBase;
             }
-            return array2;
+            return bubbleData;
         }
 
         private void actionOpenRecentItem(object[] item)
