@@ -3824,53 +3824,53 @@ namespace com.yahoo.go.app
 		
 		public static object[] getFormattedHeadline(object[] feed, object[] headline, Hashtable styles, bool forTicker, int iconIndex)
 		{
-			string text = (string)headline[7];
-			string text2 = (string)headline[1];
-			string text3 = Util.formatTimestamp((javaNet.lang.Long)headline[3]);
-			if (text3 == null)
+			string styleKey = (string)headline[7];
+			string title = (string)headline[1];
+			string date = Util.formatTimestamp((javaNet.lang.Long)headline[3]);
+			if (date == null)
 			{
-				text3 = Util.formatTimestampAbsolute(((javaNet.lang.Long)headline[3]).longValue());
+				date = Util.formatTimestampAbsolute(((javaNet.lang.Long)headline[3]).longValue());
 			}
-			string text4 = (string)headline[2];
-			string text5 = (string)feed[1];
-			object value = headline[6];
+			string summary = (string)headline[2];
+			string feedTitle = (string)feed[1];
+			object headlineImage = headline[6];
 			object feedImage = feed[3];
-			object[] array = (object[])styles.get("news/article");
-			if (text != null && styles.containsKey(text))
+			object[] style = (object[])styles.get("news/article");
+			if (styleKey != null && styles.containsKey(styleKey))
 			{
-				array = (object[])styles.get(text);
+				style = (object[])styles.get(styleKey);
 			}
-			if (array != null)
+			if (style != null)
 			{
-				string text6 = null;
-				string text7 = null;
+				string styleSpec = null;
+				string styleImage = null;
 				if (forTicker)
 				{
-					text6 = (string)array[1];
-					text7 = (string)array[2];
+					styleSpec = (string)style[1];
+					styleImage = (string)style[2];
 				}
 				else
 				{
-					text6 = (string)array[3];
-					text7 = (string)array[4];
+					styleSpec = (string)style[3];
+					styleImage = (string)style[4];
 				}
 				javaNet.lang.StringBuffer stringBuilder = new javaNet.lang.StringBuffer();
 				AbstractManager.ImageItem1 imageItem = null;
-				int i = text6.Length;
-				if (i > 0)
+				int specLength = styleSpec.Length;
+				if (specLength > 0)
 				{
-					switch (char.ToUpper(text6[0]))
+					switch (char.ToUpper(styleSpec[0]))
 					{
 					case 'I':
-						if (value != null)
+						if (headlineImage != null)
 						{
-							if (value is byte[])
+							if (headlineImage is byte[])
 							{
-								imageItem = new AbstractManager.ImageItem1((byte[])value);
+								imageItem = new AbstractManager.ImageItem1((byte[])headlineImage);
 							}
 							else
 							{
-								imageItem = (AbstractManager.ImageItem1)((object[])value)[0];
+								imageItem = (AbstractManager.ImageItem1)((object[])headlineImage)[0];
 							}
 						}
 						else if (feedImage != null)
@@ -3884,27 +3884,27 @@ namespace com.yahoo.go.app
 								imageItem = (AbstractManager.ImageItem1)((object[])feedImage)[0];
 							}
 						}
-						else if (text7 != null)
+						else if (styleImage != null)
 						{
-							imageItem = new AbstractManager.ImageItem1(text7);
+							imageItem = new AbstractManager.ImageItem1(styleImage);
 						}
 						break;
 					case 'X':
-						imageItem = new AbstractManager.ImageItem1(text7);
+						imageItem = new AbstractManager.ImageItem1(styleImage);
 						break;
 					case 'L':
 						stringBuilder.append("\u001Bi:0\u001B");
 						break;
 					case 'O':
-						if (value != null)
+						if (headlineImage != null)
 						{
-							if (value is byte[])
+							if (headlineImage is byte[])
 							{
-								imageItem = new AbstractManager.ImageItem1((byte[])value);
+								imageItem = new AbstractManager.ImageItem1((byte[])headlineImage);
 							}
 							else
 							{
-								imageItem = (AbstractManager.ImageItem1)((object[])value)[0];
+								imageItem = (AbstractManager.ImageItem1)((object[])headlineImage)[0];
 							}
 						}
 						break;
@@ -3922,54 +3922,54 @@ namespace com.yahoo.go.app
 				// image from the headline, then the feed title in colour 3 at size 1, then the
 				// bold title. Unknown field letters are skipped. Empty fields add nothing and no
 				// line break.
-				int num = 1;
-				bool flag = true;
-				while (num + 1 < i)
+				int pos = 1;
+				bool firstField = true;
+				while (pos + 1 < specLength)
 				{
-					char c = char.ToUpper(text6[num++]);
-					char c2 = char.ToUpper(text6[num++]);
-					char c3 = '\0';
-					if (num < i)
+					char fieldLetter = char.ToUpper(styleSpec[pos++]);
+					char colourLetter = char.ToUpper(styleSpec[pos++]);
+					char sizeDigit = '\0';
+					if (pos < specLength)
 					{
-						c3 = char.ToUpper(text6[num]);
-						if (char.IsDigit(c3))
+						sizeDigit = char.ToUpper(styleSpec[pos]);
+						if (char.IsDigit(sizeDigit))
 						{
-							num++;
+							pos++;
 						}
 					}
-					string text8 = null;
-					if (c == 'F')
+					string fieldText = null;
+					if (fieldLetter == 'F')
 					{
-						text8 = text5;
+						fieldText = feedTitle;
 					}
-					else if (c == 'T')
+					else if (fieldLetter == 'T')
 					{
-						text8 = text2;
+						fieldText = title;
 					}
-					else if (c == 'S')
+					else if (fieldLetter == 'S')
 					{
-						text8 = text4;
+						fieldText = summary;
 					}
 					else
 					{
-						if (c != 'D')
+						if (fieldLetter != 'D')
 						{
 							continue;
 						}
-						text8 = text3;
+						fieldText = date;
 					}
-					if (text8 != null && text8.Length != 0)
+					if (fieldText != null && fieldText.Length != 0)
 					{
-						if (!flag)
+						if (!firstField)
 						{
 							stringBuilder.append('\n');
 						}
-						if (c2 == 'G')
+						if (colourLetter == 'G')
 						{
 							stringBuilder.append("\u001BF:0\u001B");
 							stringBuilder.append("\u001BFC:").append(javaNet.lang.Integer.toHexString(Fonts.getSkinColor(3))).append("\u001B");
 						}
-						else if (c2 == 'B')
+						else if (colourLetter == 'B')
 						{
 							stringBuilder.append("\u001BF:2\u001B");
 							stringBuilder.append("\u001BFC:").append(javaNet.lang.Integer.toHexString(Fonts.getSkinColor(0))).append("\u001B");
@@ -3979,28 +3979,28 @@ namespace com.yahoo.go.app
 							stringBuilder.append("\u001BF:0\u001B");
 							stringBuilder.append("\u001BFC:").append(javaNet.lang.Integer.toHexString(Fonts.getSkinColor(0))).append("\u001B");
 						}
-						if (char.IsDigit(c3))
+						if (char.IsDigit(sizeDigit))
 						{
-							stringBuilder.append("\u001BS:" + c3 + "\u001B");
+							stringBuilder.append("\u001BS:" + sizeDigit + "\u001B");
 						}
-						stringBuilder.append(text8);
-						if (char.IsDigit(c3))
+						stringBuilder.append(fieldText);
+						if (char.IsDigit(sizeDigit))
 						{
 							stringBuilder.append("\u001BS0\u001B");
 						}
-						flag = false;
+						firstField = false;
 					}
 				}
 				// When no field produced text, append a single space so the control never gets an
 				// empty string.
-				if (flag)
+				if (firstField)
 				{
 					stringBuilder.append(' ');
 				}
-				object[] array5 = new object[2];
-				array5[0] = stringBuilder.ToString();
-				array5[1] = imageItem;
-				return array5;
+				object[] formatted = new object[2];
+				formatted[0] = stringBuilder.ToString();
+				formatted[1] = imageItem;
+				return formatted;
 			}
 			return null;
 		}
