@@ -1889,9 +1889,9 @@ namespace com.yahoo.go.app
 			layout.setCommandListener(this);
 			layout.setLayoutListener(this);
 			layout.setStyle(2);
-			object[] array = (object[])PanelController.smGetStateData();
-			string text = (string)array[0];
-			if (text == null || text.Length == 0)
+			object[] feedState = (object[])PanelController.smGetStateData();
+			string feedUrl = (string)feedState[0];
+			if (feedUrl == null || feedUrl.Length == 0)
 			{
 				layout.addChild(new FTIControl(Str.t[228], null, 0, -1, STATEFLAG_HIDE_ONESEARCH));
 				layout.setCommands(PanelController.id2cmd(new int[]
@@ -1900,11 +1900,11 @@ namespace com.yahoo.go.app
 					}));
 				return layout;
 			}
-			int num = PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI());
-			int num2 = ((javaNet.lang.Integer)array[2]).intValue();
+			int previousState = PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI());
+			int offset = ((javaNet.lang.Integer)feedState[2]).intValue();
 			object[] feedData = null;
 			Ticket ticket = null;
-			if (num == 4)
+			if (previousState == 4)
 			{
 				ticket = Ticket.getUserTicket(44, this);
 			}
@@ -1913,7 +1913,7 @@ namespace com.yahoo.go.app
 				ticket = Ticket.getUserTicket(this.m_currentState, (ITicketListener)this);
 			}
 			AbstractManager.startPage(this.m_manager);
-			feedData = this.m_manager.getFeedData(ticket, this.m_widgetId, text, num2, num == 0);
+			feedData = this.m_manager.getFeedData(ticket, this.m_widgetId, feedUrl, offset, previousState == 0);
 			AbstractManager.endPage();
 			if (feedData != null && this.m_manager.getFeedIsEditableWatchlist(feedData))
 			{
@@ -1922,35 +1922,35 @@ namespace com.yahoo.go.app
 			if (feedData == null || feedData.Length != 11)
 			{
 				this.m_title = null;
-				array[4] = null;
+				feedState[4] = null;
 				if (this.isActivePanel())
 				{
 					RallaLin.setStatusBarTitle(this.ToString());
 				}
-				string text2 = null;
+				string feedTitle = null;
 				if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
-					if (num == 4)
+					if (previousState == 4)
 					{
 						string[] formatParams = new string[]
 							{
-								text
+								feedUrl
 							};
 						layout = PanelController.createAnimLoadingScreen(12, formatParams, false, this, this);
 					}
 					else
 					{
-						int num3 = 7;
-						text2 = (string)array[1];
-						if (text2 != null)
+						int loadingType = 7;
+						feedTitle = (string)feedState[1];
+						if (feedTitle != null)
 						{
-							num3 = (num == 6) ? 13 : 12;
+							loadingType = (previousState == 6) ? 13 : 12;
 						}
 						string[] formatParams2 = new string[]
 							{
-								text2
+								feedTitle
 							};
-						layout = PanelController.createAnimLoadingScreen(num3, formatParams2, false, this, this);
+						layout = PanelController.createAnimLoadingScreen(loadingType, formatParams2, false, this, this);
 					}
 					this.setLoadingTitle(ticket, Str.t[1398]);
 				}
@@ -1965,27 +1965,27 @@ namespace com.yahoo.go.app
 			}
 			else
 			{
-				int num4 = 0;
-				javaNet.lang.Integer num5 = (javaNet.lang.Integer)feedData[7];
-				object[] array4 = (object[])array[3];
+				int headlineCount = 0;
+				javaNet.lang.Integer total = (javaNet.lang.Integer)feedData[7];
+				object[] category = (object[])feedState[3];
 				if (feedData[4] is object[])
 				{
-					num4 = ((object[])feedData[4]).Length;
+					headlineCount = ((object[])feedData[4]).Length;
 				}
 				this.m_title = (string)feedData[1];
-				if (this.m_title != null && num5 != null && num4 > 0)
+				if (this.m_title != null && total != null && headlineCount > 0)
 				{
 					// The title shows the visible range, capped at the total. For example, offset
 					// 30 with 30 items and a total of 45 shows items 31 to 45.
-					int num6 = (num2 + num4 > num5.intValue()) ? num5.intValue() : (num2 + num4);
-					this.m_title = Util.buildTitleString(this.m_title, num5.ToString(), (long)(num2 + 1), (long)num6, 1L, (long)num5.intValue(), true);
+					int lastShown = (offset + headlineCount > total.intValue()) ? total.intValue() : (offset + headlineCount);
+					this.m_title = Util.buildTitleString(this.m_title, total.ToString(), (long)(offset + 1), (long)lastShown, 1L, (long)total.intValue(), true);
 				}
 				if (this.isActivePanel())
 				{
 					RallaLin.setStatusBarTitle(this.ToString());
 				}
-				this.createFeedItems(layout, feedData, array4, false, true, false, -1);
-				if (num5 != null)
+				this.createFeedItems(layout, feedData, category, false, true, false, -1);
+				if (total != null)
 				{
 					SpacerControl control = new SpacerControl();
 					layout.addChild(control);
@@ -1993,7 +1993,7 @@ namespace com.yahoo.go.app
 					{
 						layout.addChild(FTIControl.getUpdateControl(Str.t[229]));
 					}
-					else if (num2 + 30 < num5.intValue())
+					else if (offset + 30 < total.intValue())
 					{
 						javaNet.lang.StringBuffer stringBuilder = new javaNet.lang.StringBuffer();
 						stringBuilder.append(Str.t[678]);
@@ -2003,29 +2003,29 @@ namespace com.yahoo.go.app
 						}
 						FTIControl ftiControl = new FTIControl(stringBuilder.ToString(), NewsPanel2.s_icons, 3, -1, 1025);
 						ftiControl.setActionId(7);
-						ftiControl.setAttribute(num5);
+						ftiControl.setAttribute(total);
 						ftiControl.setHorizontalAlignment(2);
 						layout.addChild(ftiControl);
 						control = new SpacerControl();
 						layout.addChild(control);
 					}
 				}
-				if (array[4] is object[])
+				if (feedState[4] is object[])
 				{
-					layout.setBookmark((object[])array[4]);
+					layout.setBookmark((object[])feedState[4]);
 				}
-				else if (array[4] is string)
+				else if (feedState[4] is string)
 				{
-					string a = (string)array[4];
+					string a = (string)feedState[4];
 					int count = layout.size();
 					while (count-- > 0)
 					{
 						Component component = layout.elementAt(count);
 						if (component.getActionId() == 8)
 						{
-							object[] array5 = (object[])component.getAttribute();
-							string text3 = (string)array5[2];
-							if (Util.isEqual(a, text3))
+							object[] headlineData = (object[])component.getAttribute();
+							string headlineKey = (string)headlineData[2];
+							if (Util.isEqual(a, headlineKey))
 							{
 								object[] stateData = new object[3];
 								stateData[0] = new javaNet.lang.Integer(-1);
@@ -2039,8 +2039,8 @@ namespace com.yahoo.go.app
 				Vector vector = new Vector(5, 5);
 				if (this.m_manager.getFeedIsEditableWatchlist(feedData))
 				{
-					object[] array6 = (object[])feedData[4];
-					if (!Util.isEmpty(array6))
+					object[] headlines = (object[])feedData[4];
+					if (!Util.isEmpty(headlines))
 					{
 						vector.addElement(PanelController.id2cmd(795));
 					}
@@ -2048,14 +2048,14 @@ namespace com.yahoo.go.app
 				}
 				vector.addElement(PanelController.id2cmd(734));
 				vector.addElement(PanelController.id2cmd(12));
-				int count2 = vector.size();
-				javax.microedition.lcdui.Command[] array7 = new javax.microedition.lcdui.Command[count2 + 4];
-				vector.CopyTo(array7);
-				array7[count2] = PanelController.s_cmdGoToNextInPage;
-				array7[count2 + 1] = PanelController.s_cmdGoToPreviousInPage;
-				array7[count2 + 2] = PanelController.s_cmdGoToTopOfPage;
-				array7[count2 + 3] = PanelController.s_cmdGoToEndOfPage;
-				layout.setCommands(array7);
+				int commandCount = vector.size();
+				javax.microedition.lcdui.Command[] commands = new javax.microedition.lcdui.Command[commandCount + 4];
+				vector.CopyTo(commands);
+				commands[commandCount] = PanelController.s_cmdGoToNextInPage;
+				commands[commandCount + 1] = PanelController.s_cmdGoToPreviousInPage;
+				commands[commandCount + 2] = PanelController.s_cmdGoToTopOfPage;
+				commands[commandCount + 3] = PanelController.s_cmdGoToEndOfPage;
+				layout.setCommands(commands);
 				this.persistState(feedData, -1);
 			}
 			return layout;
