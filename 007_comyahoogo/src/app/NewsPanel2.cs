@@ -4208,29 +4208,29 @@ namespace com.yahoo.go.app
 			{
 				if (data is object[])
 				{
-					object[] array3 = (object[])data;
-					string text = (string)array3[2];
-					string text2 = (string)array3[1];
-					string text3 = (string)array3[0];
+					object[] articleState = (object[])data;
+					string articleId = (string)articleState[2];
+					string feedUrl = (string)articleState[1];
+					string feedTitle = (string)articleState[0];
 					// An offline ticket reads only cached article data. Without a cached copy,
 					// restore stops at the feed view.
-					object[] articleData = this.m_manager.getArticleData(Ticket.createOfflineTicket(), this.m_widgetId, text2, text);
-					object[] array4 = new object[7];
-					array4[0] = text2;
-					array4[1] = text3;
-					array4[2] = new javaNet.lang.Integer(0);
+					object[] articleData = this.m_manager.getArticleData(Ticket.createOfflineTicket(), this.m_widgetId, feedUrl, articleId);
+					object[] feedState = new object[7];
+					feedState[0] = feedUrl;
+					feedState[1] = feedTitle;
+					feedState[2] = new javaNet.lang.Integer(0);
 					object[] usi4 = PanelController.smCreateUSI(this.m_panelId, 0, 0);
 					PanelController.smPushState(usi4, -1, null, 0);
 					if (articleData == null)
 					{
 						object[] usi5 = PanelController.smCreateUSI(this.m_panelId, 2, 0);
-						PanelController.smPushState(usi5, -1, array4, noUpdate ? 0 : 1);
+						PanelController.smPushState(usi5, -1, feedState, noUpdate ? 0 : 1);
 					}
 					else
 					{
 						object[] usi6 = PanelController.smCreateUSI(this.m_panelId, 2, 0);
-						PanelController.smPushState(usi6, -1, array4, 0);
-						PanelController.smPushState(usi, -1, array3, (noUpdate ? 0 : 1) | 8);
+						PanelController.smPushState(usi6, -1, feedState, 0);
+						PanelController.smPushState(usi, -1, articleState, (noUpdate ? 0 : 1) | 8);
 					}
 					return true;
 				}
@@ -4246,19 +4246,19 @@ namespace com.yahoo.go.app
 				}
 				if (stateId == 20 && data is object[])
 				{
-					object[] array5 = (object[])data;
-					object[] array6 = new object[7];
-					array6[0] = array5[1];
-					array6[1] = array5[0];
-					array6[2] = new javaNet.lang.Integer(0);
-					object[] array7 = (object[])array5[5];
+					object[] linkState = (object[])data;
+					object[] feedState = new object[7];
+					feedState[0] = linkState[1];
+					feedState[1] = linkState[0];
+					feedState[2] = new javaNet.lang.Integer(0);
+					object[] link = (object[])linkState[5];
 					object[] usi8 = PanelController.smCreateUSI(this.m_panelId, 0, 0);
 					PanelController.smPushState(usi8, -1, null, 0);
 					// The link is reopened in the browser over a feed view, which is rebuilt from
 					// the persisted article data.
-					this.actionOpenURL((string)array7[1], (string)array7[2], (string)array5[4]);
+					this.actionOpenURL((string)link[1], (string)link[2], (string)linkState[4]);
 					object[] usi9 = PanelController.smCreateUSI(this.m_panelId, 2, 0);
-					PanelController.smPushState(usi9, -1, array6, noUpdate ? 0 : 1);
+					PanelController.smPushState(usi9, -1, feedState, noUpdate ? 0 : 1);
 					return true;
 				}
 			}
@@ -4273,88 +4273,88 @@ namespace com.yahoo.go.app
 				// Nothing is persisted while the add-sources state is on the stack.
 				if (PanelController.smStackContains(PanelController.smCreateUSI(this.m_panelId, 5, 0), -1) == -1)
 				{
-					string text = (string)data[4];
-					string text2 = (string)((object[])data[5])[1];
-					object[] stateData2 = new object[8];
-					stateData2[3] = text;
-					stateData2[7] = text2;
-					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smCreateUSI(this.m_panelId, overrideState, 0), data, stateData2);
+					string loadingTitle = (string)data[4];
+					string url = (string)((object[])data[5])[1];
+					object[] bubbleData = new object[8];
+					bubbleData[3] = loadingTitle;
+					bubbleData[7] = url;
+					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smCreateUSI(this.m_panelId, overrideState, 0), data, bubbleData);
 				}
 			}
 			else if (this.m_currentState == 0)
 			{
 				object[] array = (object[])data[0];
-				string text3 = (string)data[1];
-				string text4 = (string)array[1];
-				if (!Util.isEmpty(text4))
+				string dateString = (string)data[1];
+				string title = (string)array[1];
+				if (!Util.isEmpty(title))
 				{
-					object[] stateData3;
-					if (Util.isEmpty(text3))
+					object[] bubbleData;
+					if (Util.isEmpty(dateString))
 					{
-						stateData3 = new object[6];
-						stateData3[4] = text4;
+						bubbleData = new object[6];
+						bubbleData[4] = title;
 					}
 					else
 					{
-						stateData3 = new object[8];
-						stateData3[3] = text4;
-						stateData3[7] = text3;
+						bubbleData = new object[8];
+						bubbleData[3] = title;
+						bubbleData[7] = dateString;
 					}
-					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), null, stateData3);
+					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), null, bubbleData);
 				}
 			}
 			else if (this.m_currentState == 3)
 			{
 				if (PanelController.smStackContains(PanelController.smCreateUSI(this.m_panelId, 5, 0), -1) == -1)
 				{
-					string text5 = (string)data[1];
-					string text6 = (string)data[3];
+					string title = (string)data[1];
+					string summary = (string)data[3];
 					this.m_manager.persistArticle(this.m_widgetId, (string)((object[])stateData)[1], data);
 					// The persisted summary is cut to 100 characters and trimmed.
-					if (text6 != null && text6.Length > 100)
+					if (summary != null && summary.Length > 100)
 					{
-						text6 = text6.Substring(0, 100).Trim();
+						summary = summary.Substring(0, 100).Trim();
 					}
-					object value = data[2];
-					byte[] array4 = null;
-					if (value is object[])
+					object image = data[2];
+					byte[] iconBytes = null;
+					if (image is object[])
 					{
-						AbstractManager.ImageItem1 imageItem = (AbstractManager.ImageItem1)((object[])value)[0];
-						array4 = IconManager.checkForCachedImageData(imageItem.url, true, null, ResolutionSkinData.Width_LISQ, ResolutionSkinData.Height_LISQ, true);
+						AbstractManager.ImageItem1 imageItem = (AbstractManager.ImageItem1)((object[])image)[0];
+						iconBytes = IconManager.checkForCachedImageData(imageItem.url, true, null, ResolutionSkinData.Width_LISQ, ResolutionSkinData.Height_LISQ, true);
 					}
-					object[] stateData4;
-					if (Util.isEmpty(text6))
+					object[] bubbleData;
+					if (Util.isEmpty(summary))
 					{
-						stateData4 = new object[6];
-						stateData4[1] = array4;
-						stateData4[4] = text5;
+						bubbleData = new object[6];
+						bubbleData[1] = iconBytes;
+						bubbleData[4] = title;
 					}
 					else
 					{
-						stateData4 = new object[8];
-						stateData4[2] = array4;
-						stateData4[3] = text5;
-						stateData4[7] = text6;
+						bubbleData = new object[8];
+						bubbleData[2] = iconBytes;
+						bubbleData[3] = title;
+						bubbleData[7] = summary;
 					}
-					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), stateData, stateData4);
+					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), stateData, bubbleData);
 				}
 			}
 			else if (this.m_currentState == 2 && PanelController.smStackContains(PanelController.smCreateUSI(this.m_panelId, 5, 0), -1) == -1)
 			{
-				string text7 = (string)data[1];
-				string text8 = (string)data[2];
-				if (Util.isEmpty(text8))
+				string title = (string)data[1];
+				string summary = (string)data[2];
+				if (Util.isEmpty(summary))
 				{
-					object[] stateData5 = new object[6];
-					stateData5[4] = text7;
-					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), stateData, stateData5);
+					object[] bubbleData = new object[6];
+					bubbleData[4] = title;
+					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), stateData, bubbleData);
 				}
 				else
 				{
-					object[] stateData6 = new object[8];
-					stateData6[3] = text7;
-					stateData6[7] = text8;
-					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), stateData, stateData6);
+					object[] bubbleData = new object[8];
+					bubbleData[3] = title;
+					bubbleData[7] = summary;
+					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), stateData, bubbleData);
 				}
 			}
 		}
