@@ -3109,13 +3109,13 @@ namespace com.yahoo.go.app
 		{
 			NewsPanel2.initializeIcons();
 			Hashtable styles = NewsManager2.getStyles();
-			ImageHolder[] array = new ImageHolder[2];
-			array[0] = NewsPanel2.s_icons[8];
+			ImageHolder[] icons = new ImageHolder[2];
+			icons[0] = NewsPanel2.s_icons[8];
 			NewsPanel2.s_icons[8].requestImageAndTestChanges();
-			string text = null;
+			string markup = null;
 			ImageHolder imageHolder = null;
-			string text2 = (string)headline[7];
-			if (Util.isEqual("group/header", text2))
+			string styleKey = (string)headline[7];
+			if (Util.isEqual("group/header", styleKey))
 			{
 				layout.addHeadingText((string)headline[1]);
 				return;
@@ -3126,53 +3126,53 @@ namespace com.yahoo.go.app
 				imageHolder = this.getImageHolder(formattedHeadline[1], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, -1);
 				if (imageHolder != null)
 				{
-					array[1] = imageHolder;
+					icons[1] = imageHolder;
 				}
-				text = (string)formattedHeadline[0];
+				markup = (string)formattedHeadline[0];
 			}
-			if (text == null)
+			if (markup == null)
 			{
 				return;
 			}
 			if (headlineIndex > 0)
 			{
-				SpacerControl value = new SpacerControl();
-				layout.addChild(value);
+				SpacerControl spacer = new SpacerControl();
+				layout.addChild(spacer);
 			}
-			object[] array2 = (object[])headline[5];
-			string a = (string)headline[0];
-			string b = (array2 == null) ? null : ((string)array2[0]);
-			string text3 = (string)headline[1];
-			int num = 1025;
-			if (a == null || a.Length == 0)
+			object[] link = (object[])headline[5];
+			string articleId = (string)headline[0];
+			string linkType = (link == null) ? null : ((string)link[0]);
+			string headlineTitle = (string)headline[1];
+			int controlFlags = 1025;
+			if (articleId == null || articleId.Length == 0)
 			{
-				if (array2 == null)
+				if (link == null)
 				{
-					num |= STATEFLAG_HIDE_ONESEARCH;
+					controlFlags |= STATEFLAG_HIDE_ONESEARCH;
 				}
 			}
-			FTIControl ftiControl = new FTIControl(text, array, 0, -1, num);
+			FTIControl ftiControl = new FTIControl(markup, icons, 0, -1, controlFlags);
 			ftiControl.setImageMargins(0, 2, 2, 2);
-			if ("search".Equals(b))
+			if ("search".Equals(linkType))
 			{
 				ftiControl.setActionId(11);
 				object attribute = new object[]
 					{
 						"search",
-						array2,
-						text3
+						link,
+						headlineTitle
 					};
 				ftiControl.setAttribute(attribute);
 				ftiControl.setLinkCommand(PanelController.id2cmd(65558));
 			}
-			else if ("content".Equals(b))
+			else if ("content".Equals(linkType))
 			{
 				ftiControl.setActionId(11);
 				object attribute = new object[]
 					{
 						"search.landingpage",
-						array2,
-						text3
+						link,
+						headlineTitle
 					};
 				ftiControl.setAttribute(attribute);
 				ftiControl.setLinkCommand(PanelController.id2cmd(65558));
@@ -3180,12 +3180,12 @@ namespace com.yahoo.go.app
 			else
 			{
 				string feedUrl = (string)feed[0];
-				string text4 = (string)feed[1];
+				string feedTitle = (string)feed[1];
 				ftiControl.setActionId(8);
 				object[] attribute = new object[8];
-				attribute[0] = text4;
+				attribute[0] = feedTitle;
 				attribute[1] = feedUrl;
-				attribute[2] = a;
+				attribute[2] = articleId;
 				attribute[3] = new javaNet.lang.Integer(this.m_manager.getFeedArticleViewType(feed));
 				attribute[4] = headline[1];
 				attribute[5] = headline[5];
@@ -3222,39 +3222,39 @@ namespace com.yahoo.go.app
 		{
 			if (this.m_layoutCurrent != null)
 			{
-				int num = this.m_currentState;
-				if (num == 0)
+				int state = this.m_currentState;
+				if (state == 0)
 				{
 					PanelController.smSetStateData(this.m_layoutCurrent.getBookmarkFromState());
 				}
-				else if ((num == 2 || num == 8) && PanelController.smGetStateData() is object[])
+				else if ((state == 2 || state == 8) && PanelController.smGetStateData() is object[])
 				{
-					object[] array = (object[])PanelController.smGetStateData();
-					array[4] = this.m_layoutCurrent.getBookmarkFromState();
+					object[] feedState = (object[])PanelController.smGetStateData();
+					feedState[4] = this.m_layoutCurrent.getBookmarkFromState();
 				}
 			}
-			int num2 = ((javaNet.lang.Integer)data[3]).intValue();
+			int viewType = ((javaNet.lang.Integer)data[3]).intValue();
 			// View type 2 with a link opens the link directly in the browser and persists it under
 			// the pseudo state 20.
-			if (num2 == 2)
+			if (viewType == 2)
 			{
-				object[] array3 = (object[])data[5];
-				if (array3 != null && array3.Length == 3)
+				object[] link = (object[])data[5];
+				if (link != null && link.Length == 3)
 				{
 					this.persistState(data, 20);
-					this.actionOpenURL((string)array3[1], (string)array3[2], (string)data[4]);
+					this.actionOpenURL((string)link[1], (string)link[2], (string)data[4]);
 					return;
 				}
 			}
 			// Article view state data: feed title (falling back to the URL), feed URL, article id,
 			// view type and headline title. Slots 5 to 7 are filled when the article loads.
-			object[] array4 = new object[8];
-			array4[0] = ((data[0] == null) ? data[1] : data[0]);
-			array4[1] = data[1];
-			array4[2] = data[2];
-			array4[3] = data[3];
-			array4[4] = data[4];
-			this.gotoState(3, array4);
+			object[] articleState = new object[8];
+			articleState[0] = ((data[0] == null) ? data[1] : data[0]);
+			articleState[1] = data[1];
+			articleState[2] = data[2];
+			articleState[3] = data[3];
+			articleState[4] = data[4];
+			this.gotoState(3, articleState);
 		}
 		
 		private void actionOpenEditSources(object[] category, string title)
