@@ -2066,16 +2066,16 @@ namespace com.yahoo.go.app
 			Layout layout = new Layout();
 			layout.setCommandListener(this);
 			layout.setLayoutListener(this);
-			object[] array = (object[])PanelController.smGetStateData();
-			this.m_title = (string)array[0];
-			if (array[1] == null || array[2] == null)
+			object[] articleState = (object[])PanelController.smGetStateData();
+			this.m_title = (string)articleState[0];
+			if (articleState[1] == null || articleState[2] == null)
 			{
 				this.createErrorScreen(layout, Str.t[223]);
 				return layout;
 			}
 			AbstractManager.startPage(this.m_manager);
 			Ticket userTicket = Ticket.getUserTicket(this.m_currentState, (ITicketListener)this);
-			object[] articleData = this.m_manager.getArticleData(userTicket, this.getWidgetID(), (string)array[1], (string)array[2]);
+			object[] articleData = this.m_manager.getArticleData(userTicket, this.getWidgetID(), (string)articleState[1], (string)articleState[2]);
 			this.setLoadingTitle(userTicket, Str.t[1398]);
 			AbstractManager.endPage();
 			if (articleData == null)
@@ -2086,11 +2086,11 @@ namespace com.yahoo.go.app
 				}
 				else if ((userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
-					if (array[4] != null)
+					if (articleState[4] != null)
 					{
 						string[] formatParams = new string[]
 							{
-								(string)array[4]
+								(string)articleState[4]
 							};
 						layout = PanelController.createAnimLoadingScreen(0, formatParams, false, this, this);
 					}
@@ -2113,15 +2113,15 @@ namespace com.yahoo.go.app
 				Vector vector = new Vector(5, 5);
 				if (this.m_currentState == 3)
 				{
-					array[6] = articleData[6];
-					array[7] = articleData[7];
-					if (array[6] != null)
+					articleState[6] = articleData[6];
+					articleState[7] = articleData[7];
+					if (articleState[6] != null)
 					{
 						CommandEx value = new CommandEx(Str.t[793], 4, 0, -1);
 						value.setShortCut(51);
 						vector.addElement(value);
 					}
-					if (array[7] != null)
+					if (articleState[7] != null)
 					{
 						CommandEx value2 = new CommandEx(Str.t[794], 4, 0, -1);
 						value2.setShortCut(49);
@@ -2135,97 +2135,97 @@ namespace com.yahoo.go.app
 				vector.addElement(PanelController.id2cmd(CID_BACK));
 				vector.addElement(PanelController.s_cmdGoToTopOfPage);
 				vector.addElement(PanelController.s_cmdGoToEndOfPage);
-				javax.microedition.lcdui.Command[] array3 = new javax.microedition.lcdui.Command[vector.size()];
-				vector.CopyTo(array3);
-				layout.setCommands(array3);
+				javax.microedition.lcdui.Command[] commands = new javax.microedition.lcdui.Command[vector.size()];
+				vector.CopyTo(commands);
+				layout.setCommands(commands);
 				layout.enableTextMarker(true);
-				javaNet.lang.Long value3 = (javaNet.lang.Long)articleData[4];
-				string text = (string)articleData[3];
-				string text2 = (string)articleData[1];
-				string text3 = Util.formatTimestamp(value3);
-				if (text3 == null)
+				javaNet.lang.Long timestamp = (javaNet.lang.Long)articleData[4];
+				string body = (string)articleData[3];
+				string headlineTitle = (string)articleData[1];
+				string date = Util.formatTimestamp(timestamp);
+				if (date == null)
 				{
-					text3 = Util.formatTimestampAbsolute(value3.longValue());
+					date = Util.formatTimestampAbsolute(timestamp.longValue());
 				}
-				if (text3 != null && text3.Length > 0)
+				if (date != null && date.Length > 0)
 				{
-					layout.addText(text3);
+					layout.addText(date);
 				}
-				if (text2 != null && text2.Length > 0)
+				if (headlineTitle != null && headlineTitle.Length > 0)
 				{
 					layout.addChild(new SpacerControl().setVisibility(false));
-					layout.addBoldText(text2);
+					layout.addBoldText(headlineTitle);
 					layout.addChild(new SpacerControl().setVisibility(false));
 				}
 				if (articleData[2] != null)
 				{
-					int num = this.m_maxDisplayHeight;
-					int num2 = this.m_maxDisplayWidth;
-					object obj = articleData[2];
+					int imageHeight = this.m_maxDisplayHeight;
+					int imageWidth = this.m_maxDisplayWidth;
+					object image = articleData[2];
 					ImageHolder imageHolder = null;
-					if (obj is byte[])
+					if (image is byte[])
 					{
-						imageHolder = new ImageHolder((byte[])obj);
+						imageHolder = new ImageHolder((byte[])image);
 					}
-					else if (obj is object[] && ((object[])obj).Length == 3)
+					else if (image is object[] && ((object[])image).Length == 3)
 					{
-						object[] array5 = (object[])obj;
-						javaNet.lang.Integer num3 = (javaNet.lang.Integer)array5[2];
-						javaNet.lang.Integer num4 = (javaNet.lang.Integer)array5[1];
-						AbstractManager.ImageItem1 imageItem = (AbstractManager.ImageItem1)array5[0];
-						if (num3 != null && num4 != null)
+						object[] imageData = (object[])image;
+						javaNet.lang.Integer height = (javaNet.lang.Integer)imageData[2];
+						javaNet.lang.Integer width = (javaNet.lang.Integer)imageData[1];
+						AbstractManager.ImageItem1 imageItem = (AbstractManager.ImageItem1)imageData[0];
+						if (height != null && width != null)
 						{
-							num = num3.intValue();
-							num2 = num4.intValue();
+							imageHeight = height.intValue();
+							imageWidth = width.intValue();
 						}
 						// Scale by the longer side so the image fits the display box and keeps its
 						// aspect ratio. For example, with m_maxDisplayWidth 204 and an image 400
 						// wide by 300 high, the ratio is 400*100/204 = 196 percent, so the height
 						// becomes 300*100/196 = 153 and the width 204.
-						if (num2 >= num)
+						if (imageWidth >= imageHeight)
 						{
-							if (num2 > this.m_maxDisplayWidth)
+							if (imageWidth > this.m_maxDisplayWidth)
 							{
-								int num5 = num2 * 100 / this.m_maxDisplayWidth;
-								num = num * 100 / num5;
-								num2 = this.m_maxDisplayWidth;
+								int scalePercent = imageWidth * 100 / this.m_maxDisplayWidth;
+								imageHeight = imageHeight * 100 / scalePercent;
+								imageWidth = this.m_maxDisplayWidth;
 							}
 						}
-						else if (num > this.m_maxDisplayHeight)
+						else if (imageHeight > this.m_maxDisplayHeight)
 						{
 							// A portrait image is capped by height instead. For example, with
 							// m_maxDisplayHeight 176 and an image 100 wide by 352 high, the ratio
 							// is 200 percent, so it becomes 50 by 176. Integer division truncates,
 							// so the result can be a pixel short.
-							int num6 = num * 100 / this.m_maxDisplayHeight;
-							num = this.m_maxDisplayHeight;
-							num2 = num2 * 100 / num6;
+							int scalePercent = imageHeight * 100 / this.m_maxDisplayHeight;
+							imageHeight = this.m_maxDisplayHeight;
+							imageWidth = imageWidth * 100 / scalePercent;
 						}
-						imageHolder = IconManager.getImageHolder(imageItem.url, imageItem.sig, null, num2, num, false, false);
+						imageHolder = IconManager.getImageHolder(imageItem.url, imageItem.sig, null, imageWidth, imageHeight, false, false);
 						imageHolder.setAutoResizeAfterLoading(true);
-						imageHolder.setHeight(num);
-						imageHolder.setWidth(num2);
+						imageHolder.setHeight(imageHeight);
+						imageHolder.setWidth(imageWidth);
 						imageHolder.getImage();
 						layout.addChild(new IconControl(imageHolder, 1));
 						IconManager.loadImage_func(imageItem, true, ResolutionSkinData.Width_LISQ, ResolutionSkinData.Height_LISQ, true);
 					}
 				}
-				if (text != null && text.Length > 0)
+				if (body != null && body.Length > 0)
 				{
 					layout.addChild(new SpacerControl().setVisibility(false));
-					layout.addText(text);
+					layout.addText(body);
 				}
-				object[] array6 = (object[])articleData[5];
-				if (array6 != null && array6[1] is string && ((string)array6[1]).Length > 0)
+				object[] link = (object[])articleData[5];
+				if (link != null && link[1] is string && ((string)link[1]).Length > 0)
 				{
-					array[5] = array6;
-					int num7 = ((javaNet.lang.Integer)array[3]).intValue();
-					if (num7 != 1)
+					articleState[5] = link;
+					int viewType = ((javaNet.lang.Integer)articleState[3]).intValue();
+					if (viewType != 1)
 					{
 						AbstractManager.ImageItem1 imageItem2 = new AbstractManager.ImageItem1("yicon://action/url", (string)null);
 						ImageHolder icon = this.getImageHolder(imageItem2, ResolutionSkinData.Icon_Width_1_Line, ResolutionSkinData.Icon_Height_1_Line, -1);
 						javaNet.lang.StringBuffer stringBuilder = new javaNet.lang.StringBuffer((javaNet.lang.String)"\u001Bi:0\u001B");
-						if (num7 == 0)
+						if (viewType == 0)
 						{
 							stringBuilder.append(Str.t[684]);
 						}
@@ -2233,16 +2233,16 @@ namespace com.yahoo.go.app
 						{
 							stringBuilder.append(Str.t[686]);
 						}
-						object[] value5 = new object[]
+						object[] linkIcons = new object[]
 							{
 								icon
 							};
-						FTIControl value6 = new FTIControl(stringBuilder.ToString(), value5, 0, -1, 1025);
-						value6.setActionId(10);
-						value6.setAttribute(array6);
-						value6.setImageMargins(0, 2, 2, 2);
-						value6.setVerticalAlignment(3);
-						layout.addChild(value6);
+						FTIControl linkControl = new FTIControl(stringBuilder.ToString(), linkIcons, 0, -1, 1025);
+						linkControl.setActionId(10);
+						linkControl.setAttribute(link);
+						linkControl.setImageMargins(0, 2, 2, 2);
+						linkControl.setVerticalAlignment(3);
+						layout.addChild(linkControl);
 					}
 				}
 				if ((userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK)
