@@ -3404,43 +3404,43 @@ namespace com.yahoo.go.app
 		
 		private void actionCollectSources(object[] stateData, object[] category)
 		{
-			bool flag = false;
-			Vector vector = (Vector)stateData[3];
-			Vector vector2 = (Vector)stateData[2];
+			bool firstCall = false;
+			Vector originalSelection = (Vector)stateData[3];
+			Vector currentSelection = (Vector)stateData[2];
 			// On the first call both lists are created. The original selection (index 3) is
 			// recorded only then, so later calls extend the current selection (index 2) without
 			// touching the baseline.
-			if (vector2 == null)
+			if (currentSelection == null)
 			{
-				flag = true;
-				vector2 = new Vector();
-				vector = new Vector();
+				firstCall = true;
+				currentSelection = new Vector();
+				originalSelection = new Vector();
 			}
 			if (category != null && category.Length == 8)
 			{
-				object[] array = (object[])category[4];
-				if (array != null)
+				object[] feeds = (object[])category[4];
+				if (feeds != null)
 				{
-					int num = array.Length;
+					int num = feeds.Length;
 					while (--num >= 0)
 					{
-						object[] array2 = (object[])array[num];
-						if (array2 != null && array2.Length == 11 && array2[0] is string && this.m_manager.isSubscribedToWidget(this.m_widgetId, array2))
+						object[] feed = (object[])feeds[num];
+						if (feed != null && feed.Length == 11 && feed[0] is string && this.m_manager.isSubscribedToWidget(this.m_widgetId, feed))
 						{
-							if (!vector2.contains(array2[0]))
+							if (!currentSelection.contains(feed[0]))
 							{
-								vector2.addElement(array2[0]);
+								currentSelection.addElement(feed[0]);
 							}
-							if (flag && !vector.contains(array2[0]))
+							if (firstCall && !originalSelection.contains(feed[0]))
 							{
-								vector.addElement(array2[0]);
+								originalSelection.addElement(feed[0]);
 							}
 						}
 					}
-					if (flag)
+					if (firstCall)
 					{
-						stateData[2] = vector2;
-						stateData[3] = vector;
+						stateData[2] = currentSelection;
+						stateData[3] = originalSelection;
 					}
 				}
 			}
@@ -3610,8 +3610,8 @@ namespace com.yahoo.go.app
 		
 		private bool actionUpdateFeeds(Layout layout, object[] subscribedFeeds)
 		{
-			Vector vector = new Vector(2, 2);
-			Vector vector2 = new Vector(2, 2);
+			Vector checkedFeeds = new Vector(2, 2);
+			Vector uncheckedFeeds = new Vector(2, 2);
 			if (layout != null)
 			{
 				for (int i = 0; i < layout.size(); i++)
@@ -3619,62 +3619,62 @@ namespace com.yahoo.go.app
 					Component component = layout.elementAt(i);
 					if (component.getActionId() == 9)
 					{
-						object[] array = (object[])component.getAttribute();
-						if (array != null && array.Length == 2)
+						object[] feedToggle = (object[])component.getAttribute();
+						if (feedToggle != null && feedToggle.Length == 2)
 						{
-							bool flag = ((javaNet.lang.Boolean)array[0]).booleanValue();
-							object[] item = (object[])array[1];
-							if (flag)
+							bool isChecked = ((javaNet.lang.Boolean)feedToggle[0]).booleanValue();
+							object[] item = (object[])feedToggle[1];
+							if (isChecked)
 							{
-								vector.addElement(item);
+								checkedFeeds.addElement(item);
 							}
 							else
 							{
-								vector2.addElement(item);
+								uncheckedFeeds.addElement(item);
 							}
 						}
 					}
 				}
 			}
-			if (vector.size() != 0 || vector2.size() != 0)
+			if (checkedFeeds.size() != 0 || uncheckedFeeds.size() != 0)
 			{
 				// With no list passed in, the user category is being edited directly, so only the
 				// checked feeds are kept, in layout order.
-				Vector vector3 = null;
+				Vector newFeeds = null;
 				if (subscribedFeeds == null)
 				{
-					vector3 = vector;
+					newFeeds = checkedFeeds;
 				}
 				else
 				{
-					vector3 = new Vector(subscribedFeeds.Length, 2);
+					newFeeds = new Vector(subscribedFeeds.Length, 2);
 					for (int i = 0; i < subscribedFeeds.Length; i++)
 					{
-						vector3.addElement(subscribedFeeds[i]);
+						newFeeds.addElement(subscribedFeeds[i]);
 					}
 					// Removals are applied before additions, and both are matched by the URL at
 					// index 0, so a feed unticked and then re-ticked ends up present once.
-					for (int j = 0; j < vector2.size(); j++)
+					for (int j = 0; j < uncheckedFeeds.size(); j++)
 					{
-						this.removeFeedFromVector((object[])vector2.elementAt(j), vector3);
+						this.removeFeedFromVector((object[])uncheckedFeeds.elementAt(j), newFeeds);
 					}
-					for (int j = 0; j < vector.size(); j++)
+					for (int j = 0; j < checkedFeeds.size(); j++)
 					{
-						this.addFeedToVector((object[])vector.elementAt(j), vector3);
+						this.addFeedToVector((object[])checkedFeeds.elementAt(j), newFeeds);
 					}
 				}
 				// Saving is refused when no feed would remain subscribed.
-				if (vector3.size() == 0)
+				if (newFeeds.size() == 0)
 				{
 					DialogBox.Show(this, Str.t[221], 64);
 					return false;
 				}
-				this.m_editSourcesCurrentSources = vector3.size();
-				object[] array2 = new object[vector3.size()];
-				vector3.CopyTo(array2);
+				this.m_editSourcesCurrentSources = newFeeds.size();
+				object[] feedArray = new object[newFeeds.size()];
+				newFeeds.CopyTo(feedArray);
 				AbstractManager.startPage(this.m_manager);
 				Ticket userTicket = Ticket.getUserTicket(49, (ITicketListener)this);
-				this.m_manager.updateFeeds(userTicket, this.m_widgetId, array2);
+				this.m_manager.updateFeeds(userTicket, this.m_widgetId, feedArray);
 				this.setLoadingTitle(userTicket, Str.t[1366]);
 				AbstractManager.endPage();
 			}
