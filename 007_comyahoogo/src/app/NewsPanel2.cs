@@ -3287,15 +3287,15 @@ namespace com.yahoo.go.app
 		{
 			if (attributes != null && attributes.Length >= 2)
 			{
-				object[] array = (object[])attributes[0];
-				object[] array2 = (object[])attributes[1];
+				object[] category = (object[])attributes[0];
+				object[] feed = (object[])attributes[1];
 				if (this.m_currentState == 0 && this.m_layoutCurrent != null)
 				{
 					PanelController.smSetStateData(this.m_layoutCurrent.getBookmarkFromState());
 				}
-				if (array2 != null && array2.Length == 11 && array2[0] is string)
+				if (feed != null && feed.Length == 11 && feed[0] is string)
 				{
-					this.actionOpenFeedView(array, (string)array2[1], (string)array2[0], null);
+					this.actionOpenFeedView(category, (string)feed[1], (string)feed[0], null);
 				}
 				else
 				{
@@ -3351,9 +3351,9 @@ namespace com.yahoo.go.app
 		{
 			if (layout != null && PanelController.smGetStateData() is object[])
 			{
-				object[] array = (object[])PanelController.smGetStateData();
-				object[] array2 = (object[])array[1];
-				if (array2 != null && "user".Equals(array2[2]))
+				object[] stateData = (object[])PanelController.smGetStateData();
+				object[] editedCategory = (object[])stateData[1];
+				if (editedCategory != null && "user".Equals(editedCategory[2]))
 				{
 					if (this.actionUpdateFeeds(layout, null))
 					{
@@ -3474,21 +3474,21 @@ namespace com.yahoo.go.app
 							{
 								if (PanelController.smGetUSIModeId(PanelController.smGetUSI()) == 0)
 								{
-									object[] array = (object[])ftiControl.getAttribute();
-									if (array != null && array.Length >= 2)
+									object[] feedToggle = (object[])ftiControl.getAttribute();
+									if (feedToggle != null && feedToggle.Length >= 2)
 									{
-										bool flag = ((javaNet.lang.Boolean)array[0]).booleanValue();
+										bool isChecked = ((javaNet.lang.Boolean)feedToggle[0]).booleanValue();
 										ImageHolder imageHolder = NewsPanel2.s_icons[7];
-										if (array[1] is object[])
+										if (feedToggle[1] is object[])
 										{
-											object[] array3 = (object[])array[1];
-											if (array3 != null && array3.Length == 11)
+											object[] feed = (object[])feedToggle[1];
+											if (feed != null && feed.Length == 11)
 											{
-												imageHolder = this.getImageHolder(array3[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, 7);
+												imageHolder = this.getImageHolder(feed[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, 7);
 											}
 										}
 										object[] images;
-										if (!flag)
+										if (!isChecked)
 										{
 											images = new object[]
 												{
@@ -3503,7 +3503,7 @@ namespace com.yahoo.go.app
 												};
 										}
 										ftiControl.setImages(images);
-										ftiControl.setLinkCommand(flag ? PanelController.id2cmd(66207) : PanelController.id2cmd(66204));
+										ftiControl.setLinkCommand(isChecked ? PanelController.id2cmd(66207) : PanelController.id2cmd(66204));
 									}
 								}
 								else if (PanelController.smGetUSIModeId(PanelController.smGetUSI()) == 1)
@@ -3784,25 +3784,25 @@ namespace com.yahoo.go.app
 			}
 			else
 			{
-				int num = 0;
-				int num2 = feeds.Length;
+				int validCount = 0;
+				int index = feeds.Length;
 				while (true)
 				{
-					num2--;
-					if (num2 < 0)
+					index--;
+					if (index < 0)
 					{
 						break;
 					}
-					if (feeds[num2] is object[])
+					if (feeds[index] is object[])
 					{
-						object[] array = (object[])feeds[num2];
-						if (array.Length == 11 && array[0] is string && array[0].ToString().Length > 0)
+						object[] feed = (object[])feeds[index];
+						if (feed.Length == 11 && feed[0] is string && feed[0].ToString().Length > 0)
 						{
-							num++;
+							validCount++;
 						}
 					}
 				}
-				result = num;
+				result = validCount;
 			}
 			return result;
 		}
