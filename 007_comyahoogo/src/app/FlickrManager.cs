@@ -5504,7 +5504,7 @@ namespace com.yahoo.go.app {
 
 		/// <summary>
 		/// On status 0, or status 1 while logged in, rechecks the login state and writes entry
-		/// points only if none are stored yet. The ticket is answered unless bit 2 of its flags is
+		/// points only if none are stored yet. The ticket is answered unless Ticket.NETWORK is
 		/// set.
 		/// </summary>
 		public override void stateChanged(Ticket ticket, int status)
