@@ -33,7 +33,7 @@ namespace app
 			bool enableComment = true;
 			bool favorited = false;
 			
-			// The ticket tracks the outgoing request; its flags are read later (bit 2) to decide
+			// The ticket tracks the outgoing request; its flags are read later (Ticket.NETWORK) to decide
 			// whether the favourite and comment actions are offered.
 			Ticket ticket = Ticket.getUserTicket(7);
 			
@@ -590,7 +590,7 @@ namespace app
 			ticket.flags &= ~ 1024;
 			
 			int loginStatus = myFlickrManager.getUserLoginStatus(ticket, true);
-			// If bit 2 of the status ticket is set, the request is still pending and the loading
+			// If Ticket.NETWORK is set on the status ticket, the request is still pending and the loading
 			// screen is returned. startPage has already been called at this point.
 			if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 			{
