@@ -39,7 +39,7 @@ namespace com.yahoo.go.app
 		}
 		private void  setLoadingTitle(Ticket ticket, System.String title)
 		{
-			// The title is kept only when flag bit 2 of the ticket is set. It is shown at once
+			// The title is kept only when Ticket.NETWORK is set on the ticket. It is shown at once
 			// only if this panel is the active one, but it is always stored in s_loadingTitle.
 			if (ticket != null && title != null && ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK))
 			{
