@@ -1007,7 +1007,7 @@ namespace com.yahoo.go.app
         }
 
         /// <summary>
-        /// The loading title is only set for tickets that carry flag 2. Other tickets load without
+        /// The loading title is only set for tickets that carry Ticket.NETWORK. Other tickets load without
         /// changing the title.
         /// </summary>
         private void setLoadingTitle(Ticket ticket, string title)
