@@ -854,7 +854,7 @@ namespace com.yahoo.go.app
 					addNonCancelableJob(this, ticket, METHOD_GET_INITIAL_DATA, new object[] { panels, watchlists });
 				}
 			}
-			// The ticket is answered here only when bit 2 is clear. Otherwise it is left for the
+			// The ticket is answered here only when Ticket.NETWORK is clear. Otherwise it is left for the
 			// queued job to return.
 			if ((ticket.flags & Ticket.NETWORK) == 0)
 			{
