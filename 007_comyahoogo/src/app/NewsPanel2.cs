@@ -1595,7 +1595,7 @@ namespace com.yahoo.go.app
 			object[] overview = this.m_manager.getOverview(userTicket, this.m_widgetId, PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI()) == 0);
 			this.setLoadingTitle(userTicket, Str.t[1398]);
 			AbstractManager.endPage();
-			// Bit 2 of the ticket flags means data is still loading, so empty sections show update
+			// Ticket.NETWORK on the ticket means data is still loading, so empty sections show update
 			// indicators.
 			bool flag = (userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK;
 			if (overview != null && overview.Length == 5)
@@ -3809,7 +3809,7 @@ namespace com.yahoo.go.app
 		
 		private void setLoadingTitle(Ticket ticket, string title)
 		{
-			// Flag bit 2 marks a ticket still loading. Only then is the loading title shown.
+			// Ticket.NETWORK marks a ticket still loading. Only then is the loading title shown.
 			// ticketReturned clears it.
 			if (ticket != null && title != null && (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 			{
