@@ -149,7 +149,7 @@ namespace com.yahoo.go.app
             AbstractManager.startPage(m_manager);
             m_currentPage = m_manager.getClusteredSearchResults(ticket);
 
-            // Flag 2 on the ticket means the request is still pending. Only a weak reference to
+            // Ticket.NETWORK on the ticket means the request is still pending. Only a weak reference to
             // the ticket is kept, so this panel does not keep a finished job alive.
             if ((ticket.flags & Ticket.NETWORK) != 0)
             {
