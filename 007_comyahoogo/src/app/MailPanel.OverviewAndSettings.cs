@@ -299,7 +299,7 @@ namespace com.yahoo.go.app
 					createErrorScreen(mailLayout, Str.t[569]);
 					return mailLayout;
 				}
-				else if ((ticket.flags & 4) == 4)
+				else if ((ticket.flags & Ticket.OFFLINE) == Ticket.OFFLINE)
 				{
 					createErrorScreen(mailLayout, Str.t[267]);
 					return mailLayout;
@@ -532,7 +532,7 @@ namespace com.yahoo.go.app
 				{
 					createErrorScreen(mailLayout, Str.t[569]);
 				}
-				else if (ticket != null && ((ticket.flags & 4) == 4))
+				else if (ticket != null && ((ticket.flags & Ticket.OFFLINE) == Ticket.OFFLINE))
 				{
 					createErrorScreen(mailLayout, Str.t[267]);
 				}
