@@ -2080,7 +2080,7 @@ namespace com.yahoo.go.app
 			AbstractManager.endPage();
 			if (articleData == null)
 			{
-				if ((userTicket.flags & 4) == 4)
+				if ((userTicket.flags & Ticket.OFFLINE) == Ticket.OFFLINE)
 				{
 					this.createErrorScreen(layout, Str.t[267]);
 				}
@@ -2485,7 +2485,7 @@ namespace com.yahoo.go.app
 					}
 					return layout;
 				}
-				if (ticket != null && (ticket.flags & 4) == 4)
+				if (ticket != null && (ticket.flags & Ticket.OFFLINE) == Ticket.OFFLINE)
 				{
 					this.createErrorScreen(layout, Str.t[267]);
 				}
