@@ -228,7 +228,7 @@ namespace com.yahoo.go.app
             if (m_cityListData == null || m_cityListData.Length == 0 || needUserSetting)
             {
                 if (needUserSetting || (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK ||
-                    (ticket.flags & 4) == 4)
+                    (ticket.flags & Ticket.OFFLINE) == Ticket.OFFLINE)
                 {
                     layout = createLoadingScreen(null);
                 }
@@ -587,7 +587,7 @@ namespace com.yahoo.go.app
 
                 layout = createLoadingScreen(cityName);
             }
-            else if ((cityData == null || cityData.Length == 0) && (ticket.flags & 4) == 4)
+            else if ((cityData == null || cityData.Length == 0) && (ticket.flags & Ticket.OFFLINE) == Ticket.OFFLINE)
             {
                 layout = createLoadingScreen(null);
             }
@@ -643,7 +643,7 @@ namespace com.yahoo.go.app
             }
             else if (cityData == null || cityData.Length == 0)
             {
-                if ((ticket.flags & 4) == 4)
+                if ((ticket.flags & Ticket.OFFLINE) == Ticket.OFFLINE)
                 {
                     layout = createLoadingScreen(m_contextResultSelect[1]);
                 }
@@ -1416,7 +1416,7 @@ namespace com.yahoo.go.app
             {
                 layout = createLoadingScreen(null);
             }
-            else if ((ticket.flags & 4) == 4)
+            else if ((ticket.flags & Ticket.OFFLINE) == Ticket.OFFLINE)
             {
                 layout = createLoadingScreen(null);
             }
