@@ -2756,38 +2756,38 @@ namespace com.yahoo.go.app
 					return;
 				}
 				NewsPanel2.initializeIcons();
-				int num = 0;
-				FTIControl value;
-				object[] array = (object[])feed[4];
-				string text = (string)feed[2];
-				string text2 = (string)feed[1];
-				string text3 = (string)feed[0];
+				int headlineCount = 0;
+				FTIControl control;
+				object[] headlines = (object[])feed[4];
+				string description = (string)feed[2];
+				string feedTitle = (string)feed[1];
+				string feedUrl = (string)feed[0];
 				javaNet.lang.StringBuffer stringBuilder = new javaNet.lang.StringBuffer();
-				if (text3 == null || text3.Length == 0)
+				if (feedUrl == null || feedUrl.Length == 0)
 				{
 					return;
 				}
-				if (text2 == null || text2.Length == 0)
+				if (feedTitle == null || feedTitle.Length == 0)
 				{
-					text2 = text3;
+					feedTitle = feedUrl;
 				}
 				switch (this.m_currentState)
 				{
 				case 6:
 				{
-					object[] array2 = (object[])PanelController.smGetStateData();
-					Vector vector = (array2 == null) ? null : ((Vector)array2[2]);
-					bool flag;
-					if (vector == null)
+					object[] stateData = (object[])PanelController.smGetStateData();
+					Vector currentSelection = (stateData == null) ? null : ((Vector)stateData[2]);
+					bool subscribed;
+					if (currentSelection == null)
 					{
-						flag = this.m_manager.isSubscribedToWidget(this.m_widgetId, feed);
+						subscribed = this.m_manager.isSubscribedToWidget(this.m_widgetId, feed);
 					}
 					else
 					{
-						flag = vector.contains(text3);
+						subscribed = currentSelection.contains(feedUrl);
 					}
 					ImageHolder imageHolder;
-					if (flag)
+					if (subscribed)
 					{
 						imageHolder = NewsPanel2.s_icons[1];
 					}
@@ -2799,12 +2799,12 @@ namespace com.yahoo.go.app
 					{
 						stringBuilder.append("\u001Bi:0\u001B");
 					}
-					stringBuilder.append(text2);
-					if (text != null && text.Length > 0)
+					stringBuilder.append(feedTitle);
+					if (description != null && description.Length > 0)
 					{
 						stringBuilder.append("\n\u001BS:1\u001B");
 						stringBuilder.append("\u001BF:0\u001B");
-						stringBuilder.append(text);
+						stringBuilder.append(description);
 						stringBuilder.append("\u001BS0\u001B");
 					}
 					if (feedIndex > 0)
@@ -2812,19 +2812,19 @@ namespace com.yahoo.go.app
 						layout.addChild(new SpacerControl());
 					}
 					object[] images = (imageHolder != null) ? new object[] { imageHolder } : null;
-					value = new FTIControl(stringBuilder.ToString(), images, 2, -1, 1025);
-					value.setActionId(9);
-					value.setAttribute(new object[]
+					control = new FTIControl(stringBuilder.ToString(), images, 2, -1, 1025);
+					control.setActionId(9);
+					control.setAttribute(new object[]
 						{
-							flag ? javaNet.lang.Boolean.TRUE : javaNet.lang.Boolean.FALSE,
+							subscribed ? javaNet.lang.Boolean.TRUE : javaNet.lang.Boolean.FALSE,
 							feed
 						});
 					if (imageHolder != null)
 					{
-						value.setImageMargins(0, 2, 2, 2);
+						control.setImageMargins(0, 2, 2, 2);
 					}
-					value.setLinkCommand(flag ? PanelController.id2cmd(66207) : PanelController.id2cmd(66204));
-					layout.addChild(value);
+					control.setLinkCommand(subscribed ? PanelController.id2cmd(66207) : PanelController.id2cmd(66204));
+					layout.addChild(control);
 					break;
 				}
 				case 2:
@@ -2832,25 +2832,25 @@ namespace com.yahoo.go.app
 				{
 					// The feed view shows at most 30 headlines per page, matching
 					// HEADLINES_PER_FEED.
-					num = Math.Min(30, (array == null) ? 0 : array.Length);
-					bool flag2 = false;
+					headlineCount = Math.Min(30, (headlines == null) ? 0 : headlines.Length);
+					bool showHeader = false;
 					if (this.m_currentState == 8)
 					{
 						if (this.m_manager.getFeedIsSubscribable(feed))
 						{
-							flag2 = true;
+							showHeader = true;
 						}
 					}
 					else if (1 == this.m_manager.getCategoryType(this.m_widgetId, category))
 					{
-						flag2 = true;
+						showHeader = true;
 					}
 					else
 					{
-						int num3 = PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI());
-						flag2 = (num3 != 0 && num3 != 0);
+						int previousState = PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI());
+						showHeader = (previousState != 0 && previousState != 0);
 					}
-					if (flag2)
+					if (showHeader)
 					{
 						ImageHolder imageHolder2 = this.getImageHolder(feed[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, 6);
 						if (imageHolder2 != null)
@@ -2858,39 +2858,39 @@ namespace com.yahoo.go.app
 							stringBuilder.append("\u001Bi:0\u001B");
 						}
 						stringBuilder.append("\u001BS:2\u001B");
-						stringBuilder.append(text2);
+						stringBuilder.append(feedTitle);
 						stringBuilder.append("\u001BS0\u001B");
-						if (text != null && text.Length > 0)
+						if (description != null && description.Length > 0)
 						{
 							stringBuilder.append("\n\u001BF:0\u001B");
 							stringBuilder.append("\u001BS:3\u001B");
-							stringBuilder.append(text);
+							stringBuilder.append(description);
 							stringBuilder.append("\u001BS0\u001B");
 						}
 						object[] images2 = (imageHolder2 != null) ? new object[] { imageHolder2 } : null;
-						value = new FTIControl(stringBuilder.ToString(), images2, 2, -1, 1536);
+						control = new FTIControl(stringBuilder.ToString(), images2, 2, -1, 1536);
 						if (imageHolder2 != null)
 						{
-							value.setImageMargins(0, 2, 2, 2);
+							control.setImageMargins(0, 2, 2, 2);
 						}
-						layout.addChild(value);
-						bool flag3;
-						bool flag4;
+						layout.addChild(control);
+						bool subscribed;
+						bool offerSubscribe;
 						if (this.m_currentState == 8)
 						{
-							flag3 = false;
-							flag4 = false;
+							subscribed = false;
+							offerSubscribe = false;
 							if (this.m_manager.getFeedIsSubscribable(feed))
 							{
 								string[] widgetIds = NewsManager2.getWidgetIds();
 								if (widgetIds != null)
 								{
-									int num5 = widgetIds.Length;
-									while (num5-- > 0)
+									int widgetIndex = widgetIds.Length;
+									while (widgetIndex-- > 0)
 									{
-										if (!this.m_manager.isSubscribedToWidget(widgetIds[num5], feed))
+										if (!this.m_manager.isSubscribedToWidget(widgetIds[widgetIndex], feed))
 										{
-											flag4 = true;
+											offerSubscribe = true;
 										}
 									}
 								}
@@ -2898,19 +2898,19 @@ namespace com.yahoo.go.app
 						}
 						else
 						{
-							object[] array3 = (object[])PanelController.smGetStateData();
-							Vector vector2 = (array3 == null) ? null : ((Vector)array3[6]);
-							if (vector2 == null)
+							object[] stateData = (object[])PanelController.smGetStateData();
+							Vector subscribedFeeds = (stateData == null) ? null : ((Vector)stateData[6]);
+							if (subscribedFeeds == null)
 							{
-								flag3 = this.m_manager.isSubscribedToWidget(this.m_widgetId, feed);
+								subscribed = this.m_manager.isSubscribedToWidget(this.m_widgetId, feed);
 							}
 							else
 							{
-								flag3 = vector2.contains(text3);
+								subscribed = subscribedFeeds.contains(feedUrl);
 							}
-							flag4 = (flag3 || this.m_manager.getFeedIsSubscribable(feed));
+							offerSubscribe = (subscribed || this.m_manager.getFeedIsSubscribable(feed));
 						}
-						if (flag4)
+						if (offerSubscribe)
 						{
 							AbstractManager.ImageItem1 imageItem = new AbstractManager.ImageItem1("yicon://action/add", (string)null);
 							ImageHolder icon = this.getImageHolder(imageItem, ResolutionSkinData.Icon_Width_1_Line, ResolutionSkinData.Icon_Height_1_Line, -1);
@@ -2919,44 +2919,44 @@ namespace com.yahoo.go.app
 							{
 								stringBuilder.append("\u001Bi:0\u001B");
 							}
-							stringBuilder.append(flag3 ? Str.t[685] : Str.t[672]);
+							stringBuilder.append(subscribed ? Str.t[685] : Str.t[672]);
 							object[] images3 = (icon != null) ? new object[] { icon } : null;
-							value = new FTIControl(stringBuilder.ToString(), images3, 2, -1, 1025);
-							value.setActionId(flag3 ? 6 : 5);
-							value.setAttribute(feed);
+							control = new FTIControl(stringBuilder.ToString(), images3, 2, -1, 1025);
+							control.setActionId(subscribed ? 6 : 5);
+							control.setAttribute(feed);
 							if (icon != null)
 							{
-								value.setImageMargins(0, 2, 2, 2);
-								value.setVerticalAlignment(3);
+								control.setImageMargins(0, 2, 2, 2);
+								control.setVerticalAlignment(3);
 							}
 							layout.addChild(new SpacerControl());
-							layout.addChild(value);
+							layout.addChild(control);
 						}
 						layout.addChild(new SpacerControl());
 					}
 					else if ("catalog".Equals(feed[9]))
 					{
-						if (text2.Length > 0)
+						if (feedTitle.Length > 0)
 						{
-							stringBuilder.append("{M}" + text2 + "{m}");
+							stringBuilder.append("{M}" + feedTitle + "{m}");
 						}
-						if (text != null && text.Length > 0)
+						if (description != null && description.Length > 0)
 						{
-							stringBuilder.append("\n" + text);
+							stringBuilder.append("\n" + description);
 						}
-						value = new FTIControl(stringBuilder.ToString(), null, 0, -1, 768);
-						layout.addChild(value);
+						control = new FTIControl(stringBuilder.ToString(), null, 0, -1, 768);
+						layout.addChild(control);
 					}
 					else if (feed[5] is javaNet.lang.Long)
 					{
-						long value7 = (((javaNet.lang.Long)feed[5]).longValue() == 0L) ? (javaNet.lang.System.currentTimeMillis() / 1000L) : ((javaNet.lang.Long)feed[5]).longValue();
-						string text6 = Util.formatTimestamp(new javaNet.lang.Long(value7));
-						if (text6 == null)
+						long timestamp = (((javaNet.lang.Long)feed[5]).longValue() == 0L) ? (javaNet.lang.System.currentTimeMillis() / 1000L) : ((javaNet.lang.Long)feed[5]).longValue();
+						string date = Util.formatTimestamp(new javaNet.lang.Long(timestamp));
+						if (date == null)
 						{
-							text6 = Util.formatTimestampAbsolute(value7);
+							date = Util.formatTimestampAbsolute(timestamp);
 						}
-						value = new FTIControl(text6, null, 0, ResolutionSkinData.panel_all_header_background_color, STATEFLAG_HIDE_ONESEARCH);
-						layout.addChild(value);
+						control = new FTIControl(date, null, 0, ResolutionSkinData.panel_all_header_background_color, STATEFLAG_HIDE_ONESEARCH);
+						layout.addChild(control);
 					}
 					break;
 				}
@@ -2964,7 +2964,7 @@ namespace com.yahoo.go.app
 				{
 					// The overview shows at most 2 headlines per feed, matching
 					// HEADLINES_ON_OVERVIEW.
-					num = Math.Min(2, (array == null) ? 0 : array.Length);
+					headlineCount = Math.Min(2, (headlines == null) ? 0 : headlines.Length);
 					if (showArticles)
 					{
 						ImageHolder imageHolder3 = this.getImageHolder(feed[3], ResolutionSkinData.Icon_Width_1_Line, ResolutionSkinData.Icon_Height_1_Line, 6);
@@ -2973,19 +2973,19 @@ namespace com.yahoo.go.app
 							stringBuilder.append("\u001Bi:0\u001B");
 						}
 						stringBuilder.append("\u001BS:2\u001B");
-						stringBuilder.append(text2);
+						stringBuilder.append(feedTitle);
 						stringBuilder.append("\u001BS0\u001B");
 						object[] images4 = (imageHolder3 != null) ? new object[] { imageHolder3 } : null;
-						value = new FTIControl(stringBuilder.ToString(), images4, 2, -1, 1536);
-						value.setVerticalAlignment(3);
+						control = new FTIControl(stringBuilder.ToString(), images4, 2, -1, 1536);
+						control.setVerticalAlignment(3);
 						if (addClusteredHeadMarker)
 						{
 							layout.addChildClusteredHeadMarker();
 						}
-						layout.addChild(value);
+						layout.addChild(control);
 						if (imageHolder3 != null)
 						{
-							value.setImageMargins(0, ResolutionSkinData.WP_ImgMargin_R, ResolutionSkinData.WP_ImgMargin_LTB, ResolutionSkinData.WP_ImgMargin_LTB);
+							control.setImageMargins(0, ResolutionSkinData.WP_ImgMargin_R, ResolutionSkinData.WP_ImgMargin_LTB, ResolutionSkinData.WP_ImgMargin_LTB);
 						}
 						layout.addChild(new SpacerControl());
 					}
@@ -2998,14 +2998,14 @@ namespace com.yahoo.go.app
 						int categoryType2 = this.m_manager.getCategoryType(this.m_widgetId, category);
 						if (categoryType2 == 1)
 						{
-							text = null;
+							description = null;
 						}
 						ImageHolder imageHolder4 = this.getImageHolder(feed[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, -1);
 						if (imageHolder4 == null && categoryType2 != 2 && NewsPanel2.s_icons != null)
 						{
 							imageHolder4 = NewsPanel2.s_icons[6];
 						}
-						if (text == null || text.Length == 0)
+						if (description == null || description.Length == 0)
 						{
 							stringBuilder.append("\u001BF:0\u001B");
 						}
@@ -3014,34 +3014,34 @@ namespace com.yahoo.go.app
 							stringBuilder.append("\u001Bi:0\u001B");
 						}
 						stringBuilder.append("\u001BS:1\u001B");
-						stringBuilder.append(text2);
+						stringBuilder.append(feedTitle);
 						stringBuilder.append("\u001BS0\u001B");
-						if (text != null && text.Length > 0)
+						if (description != null && description.Length > 0)
 						{
 							stringBuilder.append("\n\u001BF:0\u001B");
 							stringBuilder.append("\u001BS:1\u001B");
-							stringBuilder.append(text);
+							stringBuilder.append(description);
 							stringBuilder.append("\u001BS0\u001B");
 						}
 						object[] images5 = (imageHolder4 != null) ? new object[] { imageHolder4 } : null;
-						value = new FTIControl(stringBuilder.ToString(), images5, 2, -1, 1025);
-						value.setVerticalAlignment(3);
-						value.setActionId(4);
-						value.setAttribute(new object[]
+						control = new FTIControl(stringBuilder.ToString(), images5, 2, -1, 1025);
+						control.setVerticalAlignment(3);
+						control.setActionId(4);
+						control.setAttribute(new object[]
 							{
 								category,
 								feed
 							});
-						value.setLinkCommand(PanelController.id2cmd(65558));
+						control.setLinkCommand(PanelController.id2cmd(65558));
 						if (imageHolder4 != null)
 						{
-							value.setImageMargins(0, ResolutionSkinData.WP_ImgMargin_R, ResolutionSkinData.WP_ImgMargin_LTB, ResolutionSkinData.WP_ImgMargin_LTB);
+							control.setImageMargins(0, ResolutionSkinData.WP_ImgMargin_R, ResolutionSkinData.WP_ImgMargin_LTB, ResolutionSkinData.WP_ImgMargin_LTB);
 						}
 						if (addClusteredHeadMarker)
 						{
 							layout.addChildClusteredHeadMarker();
 						}
-						layout.addChild(value);
+						layout.addChild(control);
 					}
 					break;
 				}
@@ -3054,7 +3054,7 @@ namespace com.yahoo.go.app
 				{
 					return;
 				}
-				if (array == null || array.Length == 0)
+				if (headlines == null || headlines.Length == 0)
 				{
 					if (loadingContent)
 					{
@@ -3062,38 +3062,38 @@ namespace com.yahoo.go.app
 					}
 					else
 					{
-						string text5 = null;
+						string emptyText = null;
 						if (this.m_manager.getFeedIsEditableWatchlist(feed))
 						{
-							text5 = Str.t[236];
+							emptyText = Str.t[236];
 						}
 						else
 						{
-							text5 = Str.t[233];
+							emptyText = Str.t[233];
 						}
-						layout.addChild(new FTIControl(text5, null, 0, -1, STATEFLAG_HIDE_ONESEARCH));
+						layout.addChild(new FTIControl(emptyText, null, 0, -1, STATEFLAG_HIDE_ONESEARCH));
 					}
 					return;
 				}
-				for (int j = 0; j < num; j++)
+				for (int j = 0; j < headlineCount; j++)
 				{
-					this.createHeadlineItem(layout, (object[])array[j], feed, j);
+					this.createHeadlineItem(layout, (object[])headlines[j], feed, j);
 				}
-				if (this.m_currentState == 0 && num > 0)
+				if (this.m_currentState == 0 && headlineCount > 0)
 				{
 					layout.addChild(new SpacerControl());
 					stringBuilder = new javaNet.lang.StringBuffer();
 					stringBuilder.append(Str.t[677]);
 					stringBuilder.append("\u001BI:3\u001B");
-					value = new FTIControl(stringBuilder.ToString(), NewsPanel2.s_icons, 3, -1, 1025);
-					value.setActionId(4);
-					value.setAttribute(new object[]
+					control = new FTIControl(stringBuilder.ToString(), NewsPanel2.s_icons, 3, -1, 1025);
+					control.setActionId(4);
+					control.setAttribute(new object[]
 						{
 							category,
 							feed
 						});
-					value.setHorizontalAlignment(2);
-					layout.addChild(value);
+					control.setHorizontalAlignment(2);
+					layout.addChild(control);
 					if (ResolutionSkinData.Display_Width > 128)
 					{
 						layout.addChild(new SpacerControl().setVisibility(false));
