@@ -2401,10 +2401,10 @@ namespace com.yahoo.go.app
 				this.createErrorScreen(layout, Str.t[224]);
 				return layout;
 			}
-			object[] array = (object[])PanelController.smGetStateData();
-			if (!(array[1] is object[]) || ((object[])array[1]).Length != 8)
+			object[] stateData = (object[])PanelController.smGetStateData();
+			if (!(stateData[1] is object[]) || ((object[])stateData[1]).Length != 8)
 			{
-				array[4] = null;
+				stateData[4] = null;
 				this.m_title = null;
 				if (this.isActivePanel())
 				{
@@ -2419,49 +2419,49 @@ namespace com.yahoo.go.app
 			}
 			if (this.isActivePanel())
 			{
-				RallaLin.setStatusBarTitle((string)array[0]);
+				RallaLin.setStatusBarTitle((string)stateData[0]);
 			}
-			object[] array3 = (object[])array[1];
-			object[] array4 = null;
+			object[] category = (object[])stateData[1];
+			object[] feeds = null;
 			Ticket ticket = null;
-			if ("user".Equals(array3[2]))
+			if ("user".Equals(category[2]))
 			{
 				this.m_blockEditSourcesContentUpdate = true;
-				array4 = (object[])array3[4];
+				feeds = (object[])category[4];
 				// The subscribed and original lists are collected only once per edit session,
 				// while slot 2 is still null.
-				if (array4 != null && array[2] == null)
+				if (feeds != null && stateData[2] == null)
 				{
-					object[] array5 = new object[8];
-					array5[4] = array4;
-					this.actionCollectSources(array, array5);
+					object[] feedsCategory = new object[8];
+					feedsCategory[4] = feeds;
+					this.actionCollectSources(stateData, feedsCategory);
 				}
 			}
 			else
 			{
 				AbstractManager.startPage(this.m_manager);
 				ticket = Ticket.getUserTicket(this.m_currentState, (ITicketListener)this);
-				array4 = this.m_manager.getCatalogueFeeds(ticket, this.getWidgetID(), array3, this.m_refreshCatalog);
+				feeds = this.m_manager.getCatalogueFeeds(ticket, this.getWidgetID(), category, this.m_refreshCatalog);
 				this.m_refreshCatalog = false;
 				this.setLoadingTitle(ticket, Str.t[1398]);
-				if (array4 != null && array[2] == null)
+				if (feeds != null && stateData[2] == null)
 				{
-					object[] array6 = new object[8];
-					array6[4] = array4;
-					this.actionCollectSources(array, array6);
+					object[] feedsCategory = new object[8];
+					feedsCategory[4] = feeds;
+					this.actionCollectSources(stateData, feedsCategory);
 				}
 				AbstractManager.endPage();
 			}
-			if (array4 != null && array4.Length > 0)
+			if (feeds != null && feeds.Length > 0)
 			{
-				for (int i = 0; i < array4.Length; i++)
+				for (int i = 0; i < feeds.Length; i++)
 				{
-					this.createFeedItems(layout, (object[])array4[i], array3, false, false, false, i);
+					this.createFeedItems(layout, (object[])feeds[i], category, false, false, false, i);
 				}
 			}
 			else
 			{
-				if (array4 != null && array4.Length == 0 && "myyahoo".Equals(array3[2]))
+				if (feeds != null && feeds.Length == 0 && "myyahoo".Equals(category[2]))
 				{
 					if (YHttp.isLoggedIn())
 					{
@@ -2491,10 +2491,10 @@ namespace com.yahoo.go.app
 				}
 				else if (ticket != null && (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
-					string text = (string)array3[0];
+					string categoryTitle = (string)category[0];
 					string[] formatParams = new string[]
 						{
-							text
+							categoryTitle
 						};
 					layout = PanelController.createAnimLoadingScreen(12, formatParams, false, this, this);
 				}
@@ -2508,7 +2508,7 @@ namespace com.yahoo.go.app
 				}
 				return layout;
 			}
-			if ("user".Equals(array3[2]))
+			if ("user".Equals(category[2]))
 			{
 				layout.setCommands(PanelController.id2cmd(new int[]
 					{
@@ -2527,9 +2527,9 @@ namespace com.yahoo.go.app
 						PhoneConstants.BBMenuStyle ? CID_BACK : 13
 					}));
 			}
-			if (array[4] is object[])
+			if (stateData[4] is object[])
 			{
-				layout.setBookmark((object[])array[4]);
+				layout.setBookmark((object[])stateData[4]);
 			}
 			return layout;
 		}
