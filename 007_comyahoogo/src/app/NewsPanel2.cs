@@ -2642,12 +2642,12 @@ namespace com.yahoo.go.app
 					return;
 				}
 				NewsPanel2.initializeIcons();
-				string text = (string)category[0];
-				if (text == null || text.Length <= 0)
+				string categoryTitle = (string)category[0];
+				if (categoryTitle == null || categoryTitle.Length <= 0)
 				{
 					return;
 				}
-				object[] array = (object[])category[4];
+				object[] feeds = (object[])category[4];
 				if (this.m_currentState != 0)
 				{
 					if (this.m_currentState == 5)
@@ -2662,7 +2662,7 @@ namespace com.yahoo.go.app
 						{
 							stringBuilder.append("\u001Bi:0\u001B");
 						}
-						stringBuilder.append(text);
+						stringBuilder.append(categoryTitle);
 						string desc = (string)category[6];
 						if (desc != null && desc.Length > 0)
 						{
@@ -2678,7 +2678,7 @@ namespace com.yahoo.go.app
 							{
 								(string)category[1],
 								(string)category[2],
-								text
+								categoryTitle
 							});
 						value.setLinkCommand(PanelController.id2cmd(65558));
 						if (imageHolder != null)
@@ -2692,21 +2692,21 @@ namespace com.yahoo.go.app
 				{
 					int categoryType = this.m_manager.getCategoryType(this.m_widgetId, category);
 					string a = (string)category[2];
-					if (!loadingContent && array != null && array.Length > 0 && this.getNumOfValidFeeds(array) == 0)
+					if (!loadingContent && feeds != null && feeds.Length > 0 && this.getNumOfValidFeeds(feeds) == 0)
 					{
 						return;
 					}
-					if ("user".Equals(a) && array != null)
+					if ("user".Equals(a) && feeds != null)
 					{
-						this.m_editSourcesCurrentSources = array.Length;
+						this.m_editSourcesCurrentSources = feeds.Length;
 					}
-					if (categoryType == 1 && array != null && array.Length > 0 && this.m_manager.isSubscribedToWidget(this.m_widgetId, (object[])array[0]))
+					if (categoryType == 1 && feeds != null && feeds.Length > 0 && this.m_manager.isSubscribedToWidget(this.m_widgetId, (object[])feeds[0]))
 					{
 						return;
 					}
 					layout.addChildClusteredHeadMarker();
-					layout.addHeadingText(text);
-					if (array == null || array.Length == 0)
+					layout.addHeadingText(categoryTitle);
+					if (feeds == null || feeds.Length == 0)
 					{
 						if (loadingContent)
 						{
@@ -2718,22 +2718,22 @@ namespace com.yahoo.go.app
 						}
 						return;
 					}
-					bool flag = categoryType == 0;
-					bool flag2 = false;
-					int val = 0;
-					for (int i = 0; i < array.Length; i++)
+					bool showArticles = categoryType == 0;
+					bool addClusteredHeadMarker = false;
+					int sizeBefore = 0;
+					for (int i = 0; i < feeds.Length; i++)
 					{
 						// Layout size is sampled until the first feed actually adds rows. After
 						// that, later feeds get a clustered head marker, except in category type
 						// 2.
-						if (!flag2)
+						if (!addClusteredHeadMarker)
 						{
-							val = layout.size();
+							sizeBefore = layout.size();
 						}
-						this.createFeedItems(layout, (object[])array[i], category, flag2, flag, loadingContent, i);
-						if (!flag2 && val < layout.size())
+						this.createFeedItems(layout, (object[])feeds[i], category, addClusteredHeadMarker, showArticles, loadingContent, i);
+						if (!addClusteredHeadMarker && sizeBefore < layout.size())
 						{
-							flag2 = categoryType != 2;
+							addClusteredHeadMarker = categoryType != 2;
 						}
 					}
 					if (categoryType == 2)
