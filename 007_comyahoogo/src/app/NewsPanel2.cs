@@ -1581,12 +1581,12 @@ namespace com.yahoo.go.app
 				RallaLin.setStatusBarTitle(this.ToString());
 			}
 			javaNet.lang.Long timestamp = null;
-			object[] array = null;
-			object[] array2 = null;
+			object[] watchlist = null;
+			object[] userCategory = null;
 			javaNet.lang.Boolean catalogueFlag = null;
-			int num = -1;
+			int adIndex = -1;
 			Layout layout = new Layout();
-			num = layout.addChild(AdManager.getInstance().getAdItem(this.getWidgetId()));
+			adIndex = layout.addChild(AdManager.getInstance().getAdItem(this.getWidgetId()));
 			layout.setLayoutListener(this);
 			layout.setCommandListener(this);
 			layout.setStyle(2);
@@ -1597,85 +1597,85 @@ namespace com.yahoo.go.app
 			AbstractManager.endPage();
 			// Ticket.NETWORK on the ticket means data is still loading, so empty sections show update
 			// indicators.
-			bool flag = (userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK;
+			bool loading = (userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK;
 			if (overview != null && overview.Length == 5)
 			{
 				timestamp = (javaNet.lang.Long)overview[2];
-				array = (object[])overview[1];
-				array2 = (object[])overview[3];
+				watchlist = (object[])overview[1];
+				userCategory = (object[])overview[3];
 				catalogueFlag = (javaNet.lang.Boolean)overview[4];
 			}
 			NewsPanel2.initializeIcons();
-			string text = null;
-			long num2;
+			string timeText = null;
+			long timestampSeconds;
 			if (timestamp != null)
 			{
 				// A timestamp of 0 means "now". Otherwise it is in milliseconds and is converted
 				// to seconds. For example, 1500000000000 becomes 1500000000.
-				num2 = (timestamp.longValue() == 0L) ? (javaNet.lang.System.currentTimeMillis() / 1000L) : (timestamp.longValue() / 1000L);
+				timestampSeconds = (timestamp.longValue() == 0L) ? (javaNet.lang.System.currentTimeMillis() / 1000L) : (timestamp.longValue() / 1000L);
 			}
 			else
 			{
-				num2 = 0L;
+				timestampSeconds = 0L;
 			}
 			if (timestamp != null)
 			{
-				text = Util.formatTimestamp(new javaNet.lang.Long(num2));
-				if (text == null)
+				timeText = Util.formatTimestamp(new javaNet.lang.Long(timestampSeconds));
+				if (timeText == null)
 				{
-					text = Util.buildString(Str.t[676], new object[]
+					timeText = Util.buildString(Str.t[676], new object[]
 						{
-							Util.formatTimestampAbsolute(num2)
+							Util.formatTimestampAbsolute(timestampSeconds)
 						});
 				}
-				if (text != null)
+				if (timeText != null)
 				{
-					FTIControl value = new FTIControl(text, null, 3, -1, STATEFLAG_HIDE_ONESEARCH);
-					layout.addChild(value);
+					FTIControl timeControl = new FTIControl(timeText, null, 3, -1, STATEFLAG_HIDE_ONESEARCH);
+					layout.addChild(timeControl);
 				}
 			}
-			if (array != null && array.Length == 8)
+			if (watchlist != null && watchlist.Length == 8)
 			{
-				string text3 = (string)array[0];
-				object[] array3 = (object[])array[4];
-				if (text3 != null && text3.Length != 0)
+				string categoryTitle = (string)watchlist[0];
+				object[] watchlistItems = (object[])watchlist[4];
+				if (categoryTitle != null && categoryTitle.Length != 0)
 				{
 					layout.addChildClusteredHeadMarker();
-					layout.addHeadingText(text3);
-					if (array3 == null || array3.Length == 0)
+					layout.addHeadingText(categoryTitle);
+					if (watchlistItems == null || watchlistItems.Length == 0)
 					{
 						layout.addText(Str.t[234]);
 					}
 					else
 					{
-						for (int num3 = 0; num3 < array3.Length; num3++)
+						for (int itemIndex = 0; itemIndex < watchlistItems.Length; itemIndex++)
 						{
-							if (num3 > 0)
+							if (itemIndex > 0)
 							{
 								layout.addChild(new SpacerControl());
 							}
-							object[] array4 = (object[])array3[num3];
-							string text4 = (string)array4[1];
+							object[] item = (object[])watchlistItems[itemIndex];
+							string itemTitle = (string)item[1];
 							javaNet.lang.StringBuffer stringBuilder = new javaNet.lang.StringBuffer();
-							ImageHolder imageHolder = this.getImageHolder(array4[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, -1);
+							ImageHolder imageHolder = this.getImageHolder(item[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, -1);
 							if (imageHolder != null)
 							{
 								stringBuilder.append("\u001Bi:0\u001B");
 							}
 							stringBuilder.append("\u001BS:1\u001B");
-							stringBuilder.append(text4);
+							stringBuilder.append(itemTitle);
 							stringBuilder.append("\u001BS0\u001B");
-							object[] value2 = new object[]
+							object[] itemIcons = new object[]
 								{
 									imageHolder
 								};
-							FTIControl ftiControl = new FTIControl(stringBuilder.ToString(), value2, 0, -1, 1025);
+							FTIControl ftiControl = new FTIControl(stringBuilder.ToString(), itemIcons, 0, -1, 1025);
 							ftiControl.setVerticalAlignment(3);
 							ftiControl.setActionId(4);
 							object attribute = new object[]
 								{
-									array,
-									array4
+									watchlist,
+									item
 								};
 							ftiControl.setAttribute(attribute);
 							ftiControl.setLinkCommand(PanelController.id2cmd(65558));
@@ -1686,18 +1686,18 @@ namespace com.yahoo.go.app
 					layout.addChild(new SpacerControl());
 				}
 			}
-			object[] array5 = null;
-			if (array2 != null && array2.Length == 8)
+			object[] firstHeadline = null;
+			if (userCategory != null && userCategory.Length == 8)
 			{
-				string text3 = (string)array2[0];
-				object[] array6 = (object[])array2[4];
-				if (text3 != null && text3.Length != 0)
+				string categoryTitle = (string)userCategory[0];
+				object[] userFeeds = (object[])userCategory[4];
+				if (categoryTitle != null && categoryTitle.Length != 0)
 				{
 					layout.addChildClusteredHeadMarker();
-					layout.addHeadingText(text3);
-					if (array6 == null || array6.Length == 0)
+					layout.addHeadingText(categoryTitle);
+					if (userFeeds == null || userFeeds.Length == 0)
 					{
-						if (flag)
+						if (loading)
 						{
 							layout.addChild(FTIControl.getUpdateControl(Str.t[1292]));
 						}
@@ -1708,40 +1708,40 @@ namespace com.yahoo.go.app
 					}
 					else
 					{
-						this.m_editSourcesCurrentSources = array6.Length;
-						int num4 = -1;
-						for (int i = 0; i < array6.Length; i++)
+						this.m_editSourcesCurrentSources = userFeeds.Length;
+						int updateControlIndex = -1;
+						for (int i = 0; i < userFeeds.Length; i++)
 						{
 							if (i > 0)
 							{
 								layout.addChildClusteredHeadMarker();
 							}
-							object[] array7 = (object[])array6[i];
-							string text5 = (string)array7[1];
+							object[] feed = (object[])userFeeds[i];
+							string feedTitle = (string)feed[1];
 							javaNet.lang.StringBuffer stringBuilder2 = new javaNet.lang.StringBuffer();
-							ImageHolder imageHolder2 = this.getImageHolder(array7[3], ResolutionSkinData.Icon_Width_1_Line, ResolutionSkinData.Icon_Height_1_Line, 6);
+							ImageHolder imageHolder2 = this.getImageHolder(feed[3], ResolutionSkinData.Icon_Width_1_Line, ResolutionSkinData.Icon_Height_1_Line, 6);
 							if (imageHolder2 != null)
 							{
 								stringBuilder2.append("\u001Bi:0\u001B");
 							}
 							stringBuilder2.append("\u001BS:2\u001B");
-							stringBuilder2.append(text5);
+							stringBuilder2.append(feedTitle);
 							stringBuilder2.append("\u001BS0\u001B");
-							object[] value3 = new object[]
+							object[] feedIcons = new object[]
 								{
 									imageHolder2
 								};
-							FTIControl ftiControl2 = new FTIControl(stringBuilder2.ToString(), value3, 2, -1, 1536);
+							FTIControl ftiControl2 = new FTIControl(stringBuilder2.ToString(), feedIcons, 2, -1, 1536);
 							ftiControl2.setVerticalAlignment(3);
 							ftiControl2.setImageMargins(0, ResolutionSkinData.WP_ImgMargin_R, ResolutionSkinData.WP_ImgMargin_LTB, ResolutionSkinData.WP_ImgMargin_LTB);
 							layout.addChild(ftiControl2);
 							layout.addChild(new SpacerControl());
-							object[] array8 = (object[])array7[4];
-							if (array8 == null || array8.Length == 0)
+							object[] headlines = (object[])feed[4];
+							if (headlines == null || headlines.Length == 0)
 							{
-								if (flag)
+								if (loading)
 								{
-									num4 = layout.addChild(FTIControl.getUpdateControl(Str.t[229]));
+									updateControlIndex = layout.addChild(FTIControl.getUpdateControl(Str.t[229]));
 								}
 								else
 								{
@@ -1750,15 +1750,15 @@ namespace com.yahoo.go.app
 							}
 							else
 							{
-								for (int j = 0; j < array8.Length; j++)
+								for (int j = 0; j < headlines.Length; j++)
 								{
-									this.createHeadlineItem(layout, (object[])array8[j], array7, j);
-									if (array5 == null)
+									this.createHeadlineItem(layout, (object[])headlines[j], feed, j);
+									if (firstHeadline == null)
 									{
-										array5 = (object[])array8[j];
+										firstHeadline = (object[])headlines[j];
 									}
 								}
-								if (array8.Length > 0)
+								if (headlines.Length > 0)
 								{
 									layout.addChild(new SpacerControl());
 									stringBuilder2 = new javaNet.lang.StringBuffer();
@@ -1769,12 +1769,12 @@ namespace com.yahoo.go.app
 									ftiControl3.setActionId(4);
 									object attribute2 = new object[]
 										{
-											array2,
-											array7
+											userCategory,
+											feed
 										};
 									ftiControl3.setAttribute(attribute2);
 									layout.addChild(ftiControl3);
-									if (i < array6.Length - 1 || javaNet.lang.Boolean.TRUE.Equals(catalogueFlag))
+									if (i < userFeeds.Length - 1 || javaNet.lang.Boolean.TRUE.Equals(catalogueFlag))
 									{
 										if (ResolutionSkinData.Display_Width > 128)
 										{
@@ -1786,7 +1786,7 @@ namespace com.yahoo.go.app
 						}
 						// Add a trailing update indicator while loading, unless the last child
 						// added is already one.
-						if (flag && num4 != layout.size() - 1)
+						if (loading && updateControlIndex != layout.size() - 1)
 						{
 							layout.addChild(FTIControl.getUpdateControl(Str.t[1292]));
 						}
@@ -1801,11 +1801,11 @@ namespace com.yahoo.go.app
 				javaNet.lang.StringBuffer stringBuilder3 = new javaNet.lang.StringBuffer();
 				stringBuilder3.append("\u001Bi:0\u001B");
 				stringBuilder3.append(Str.t[791]);
-				object[] value4 = new object[]
+				object[] addIcons = new object[]
 					{
 						imageHolder3
 					};
-				FTIControl ftiControl4 = new FTIControl(stringBuilder3.ToString(), value4, 2, -1, 1025);
+				FTIControl ftiControl4 = new FTIControl(stringBuilder3.ToString(), addIcons, 2, -1, 1025);
 				ftiControl4.setActionId(0);
 				ftiControl4.setImageMargins(0, 2, 2, 2);
 				ftiControl4.setVerticalAlignment(3);
@@ -1823,20 +1823,20 @@ namespace com.yahoo.go.app
 			vector.addElement(PanelController.id2cmd(12));
 			int count = vector.size();
 			// Four in-page navigation commands are always appended after the state-specific ones.
-			javax.microedition.lcdui.Command[] array9 = new javax.microedition.lcdui.Command[count + 4];
-			vector.CopyTo(array9);
-			array9[count] = PanelController.s_cmdGoToNextInPage;
-			array9[count + 1] = PanelController.s_cmdGoToPreviousInPage;
-			array9[count + 2] = PanelController.s_cmdGoToTopOfPage;
-			array9[count + 3] = PanelController.s_cmdGoToEndOfPage;
-			layout.setCommands(array9);
+			javax.microedition.lcdui.Command[] commands = new javax.microedition.lcdui.Command[count + 4];
+			vector.CopyTo(commands);
+			commands[count] = PanelController.s_cmdGoToNextInPage;
+			commands[count + 1] = PanelController.s_cmdGoToPreviousInPage;
+			commands[count + 2] = PanelController.s_cmdGoToTopOfPage;
+			commands[count + 3] = PanelController.s_cmdGoToEndOfPage;
+			layout.setCommands(commands);
 			if (PanelController.smGetStateData() is object[])
 			{
 				layout.setBookmark((object[])PanelController.smGetStateData());
 			}
 			else if (PanelController.smGetStateData() is string)
 			{
-				string text6 = (string)PanelController.smGetStateData();
+				string bookmarkKey = (string)PanelController.smGetStateData();
 				// A saved string bookmark is a URL or an article id. The last matching row becomes
 				// the selection.
 				int index = layout.size();
@@ -1846,16 +1846,16 @@ namespace com.yahoo.go.app
 					string strB = null;
 					if (component.getActionId() == 8)
 					{
-						object[] array10 = (object[])component.getAttribute();
-						strB = (string)array10[2];
+						object[] headlineData = (object[])component.getAttribute();
+						strB = (string)headlineData[2];
 					}
 					else if (component.getActionId() == 4)
 					{
-						object[] array12 = (object[])component.getAttribute();
-						object[] array13 = (object[])array12[1];
-						strB = (string)array13[0];
+						object[] categoryAndFeed = (object[])component.getAttribute();
+						object[] bookmarkedFeed = (object[])categoryAndFeed[1];
+						strB = (string)bookmarkedFeed[0];
 					}
-					if (Util.isEqual(text6, strB))
+					if (Util.isEqual(bookmarkKey, strB))
 					{
 						object[] stateData = new object[3];
 						stateData[0] = new javaNet.lang.Integer(-1);
@@ -1865,17 +1865,17 @@ namespace com.yahoo.go.app
 					}
 				}
 			}
-			if (array5 != null)
+			if (firstHeadline != null)
 			{
-				Date localTime = Util.getLocalTime(num2 * 1000L);
+				Date localTime = Util.getLocalTime(timestampSeconds * 1000L);
 				string dateString = Util.createDateString(localTime, true);
 				this.persistState(new object[]
 					{
-						array5,
+						firstHeadline,
 						dateString
 					}, -1);
 			}
-			object[] bookmark = this.excludeAdsFromBookmark(num, layout);
+			object[] bookmark = this.excludeAdsFromBookmark(adIndex, layout);
 			if (bookmark != null)
 			{
 				PanelController.smSetStateData(bookmark);
