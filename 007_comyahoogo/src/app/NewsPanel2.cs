@@ -4283,9 +4283,9 @@ namespace com.yahoo.go.app
 			}
 			else if (this.m_currentState == 0)
 			{
-				object[] array = (object[])data[0];
+				object[] headline = (object[])data[0];
 				string dateString = (string)data[1];
-				string title = (string)array[1];
+				string title = (string)headline[1];
 				if (!Util.isEmpty(title))
 				{
 					object[] bubbleData;
