@@ -275,19 +275,19 @@ namespace com.yahoo.go.app
 					if (content is Layout)
 					{
 						Layout layout = (Layout)content;
-						int num = layout.getSelectedIndex();
-						int num2 = layout.size();
+						int index = layout.getSelectedIndex();
+						int itemCount = layout.size();
 						if (command == PanelController.s_cmdGoToNextInPage)
 						{
 							// Next-in-page jumps only to selectable articles (action 8) or search
 							// links (action 11).
-							while (++num < num2)
+							while (++index < itemCount)
 							{
-								Component component = layout.elementAt(num);
+								Component component = layout.elementAt(index);
 								int actionId = component.getActionId();
 								if (component.isSelectable() && (actionId == 8 || actionId == 11))
 								{
-									layout.selectItem(num);
+									layout.selectItem(index);
 									break;
 								}
 							}
@@ -295,13 +295,13 @@ namespace com.yahoo.go.app
 						}
 						if (command == PanelController.s_cmdGoToPreviousInPage)
 						{
-							while (--num > 0)
+							while (--index > 0)
 							{
-								Component component2 = layout.elementAt(num);
+								Component component2 = layout.elementAt(index);
 								int actionId2 = component2.getActionId();
 								if (component2.isSelectable() && (actionId2 == 8 || actionId2 == 11))
 								{
-									layout.selectItem(num);
+									layout.selectItem(index);
 									break;
 								}
 							}
@@ -340,29 +340,29 @@ namespace com.yahoo.go.app
 				{
 					if (PanelController.smGetStateData() is object[])
 					{
-						object[] array7 = (object[])PanelController.smGetStateData();
-						int num3 = ((javaNet.lang.Integer)array7[2]).intValue();
+						object[] feedState = (object[])PanelController.smGetStateData();
+						int offset = ((javaNet.lang.Integer)feedState[2]).intValue();
 						if (command == RallaLin.s_cmdBack)
 						{
-							array7[4] = null;
+							feedState[4] = null;
 							if (this.m_currentState != 2 || !this.goToWidgetPanel(false))
 							{
-								if (num3 > 0)
+								if (offset > 0)
 								{
 									// Back pages the feed view back by one page of 30 and clamps
 									// at zero. For example, offset 45 becomes 15 and offset 20
 									// becomes 0. Only at offset 0 does back leave the feed.
-									num3 = num3 - 30;
-									if (num3 < 0)
+									offset = offset - 30;
+									if (offset < 0)
 									{
-										num3 = 0;
+										offset = 0;
 									}
-									array7[2] = new javaNet.lang.Integer(num3);
+									feedState[2] = new javaNet.lang.Integer(offset);
 									RallaLin.s_rallalin.updateContent();
 								}
 								else
 								{
-									PanelController.smPopState(1, array7[0], 1);
+									PanelController.smPopState(1, feedState[0], 1);
 								}
 							}
 						}
@@ -370,13 +370,13 @@ namespace com.yahoo.go.app
 						{
 							Ticket userTicket2 = Ticket.getUserTicket(this.m_currentState, (ITicketListener)this);
 							DataTracking.newFunction(13, 1, null);
-							array7[2] = new javaNet.lang.Integer(0);
-							this.m_manager.refreshHeadlines(userTicket2, this.m_widgetId, (string)array7[0]);
+							feedState[2] = new javaNet.lang.Integer(0);
+							this.m_manager.refreshHeadlines(userTicket2, this.m_widgetId, (string)feedState[0]);
 							this.setLoadingTitle(userTicket2, Str.t[1398]);
 						}
 						else if (PanelController.isCmd(command, 13))
 						{
-							array7[4] = null;
+							feedState[4] = null;
 							if (this.m_currentState == 8 && this.m_layoutDialog != null)
 							{
 								if (RallaLin.s_rallalin.peekComponent() == this.m_layoutDialog)
@@ -388,7 +388,7 @@ namespace com.yahoo.go.app
 							}
 							else
 							{
-								PanelController.smPopState(1, array7[0], 1);
+								PanelController.smPopState(1, feedState[0], 1);
 							}
 						}
 						else if (PanelController.isCmd(command, 1348))
@@ -402,18 +402,18 @@ namespace com.yahoo.go.app
 								Component selectedItem2 = this.m_layoutCurrent.getSelectedItem();
 								if (selectedItem2 != null && selectedItem2.getActionId() == 11)
 								{
-									object[] array8 = (object[])selectedItem2.getAttribute();
-									object[] array9 = (object[])array8[1];
+									object[] searchAttribute = (object[])selectedItem2.getAttribute();
+									object[] link = (object[])searchAttribute[1];
 									Ticket userTicket3 = Ticket.getUserTicket(this.m_currentState, (ITicketListener)this);
-									if (array9 != null && array9.Length > 1 && array9[1] is string && ((string)array9[1]).Length > 0)
+									if (link != null && link.Length > 1 && link[1] is string && ((string)link[1]).Length > 0)
 									{
 										if (this.m_currentState == 2)
 										{
-											this.m_manager.removeTopic(userTicket3, this.m_widgetId, (string)array9[1], (string)array9[0]);
+											this.m_manager.removeTopic(userTicket3, this.m_widgetId, (string)link[1], (string)link[0]);
 										}
 										else
 										{
-											this.m_manager.removeTopic(userTicket3, this.m_widgetId, (string)array9[1], (string)array9[0]);
+											this.m_manager.removeTopic(userTicket3, this.m_widgetId, (string)link[1], (string)link[0]);
 										}
 										this.setLoadingTitle(userTicket3, Str.t[1365]);
 										break;
@@ -446,67 +446,67 @@ namespace com.yahoo.go.app
 						}
 						if (!this.goToWidgetPanel(false))
 						{
-							object[] array10 = (object[])PanelController.smGetStateData();
-							PanelController.smPopState(1, array10[2], 1);
+							object[] articleState = (object[])PanelController.smGetStateData();
+							PanelController.smPopState(1, articleState[2], 1);
 						}
 					}
 					else if (PanelController.isCmd(command, 811))
 					{
 						if (PanelController.smGetStateData() is object[])
 						{
-							object[] array11 = (object[])PanelController.smGetStateData();
-							object[] array12 = new object[5];
-							array12[0] = "news";
-							Vector vector3 = new Vector();
-							array12[1] = vector3;
-							string[] value = new string[]
+							object[] articleState = (object[])PanelController.smGetStateData();
+							object[] invitationData = new object[5];
+							invitationData[0] = "news";
+							Vector invitationParams = new Vector();
+							invitationData[1] = invitationParams;
+							string[] feedParam = new string[]
 								{
 									"feed",
-									(string)array11[1]
+									(string)articleState[1]
 								};
-							vector3.addElement(value);
-							string[] value2 = new string[]
+							invitationParams.addElement(feedParam);
+							string[] itemParam = new string[]
 								{
 									"item",
-									(string)array11[2]
+									(string)articleState[2]
 								};
-							vector3.addElement(value2);
-							object[] array13 = (object[])array11[5];
-							if (array13 != null && array13[1] != null && array13[1] is string)
+							invitationParams.addElement(itemParam);
+							object[] link = (object[])articleState[5];
+							if (link != null && link[1] != null && link[1] is string)
 							{
-								string[] value3 = new string[]
+								string[] linkParam = new string[]
 									{
 										"link",
-										(string)array13[1]
+										(string)link[1]
 									};
-								vector3.addElement(value3);
+								invitationParams.addElement(linkParam);
 							}
-							object[] array14 = PanelController.smCreateUSI("rallalin-yahoo", 181, 0);
-							PanelController.smPushState(array14, -1, array12, 257);
+							object[] invitationUsi = PanelController.smCreateUSI("rallalin-yahoo", 181, 0);
+							PanelController.smPushState(invitationUsi, -1, invitationData, 257);
 						}
 					}
 					else if (PanelController.isCmd(command, 793))
 					{
 						if (PanelController.smGetStateData() is object[])
 						{
-							object[] array15 = (object[])PanelController.smGetStateData();
-							if (array15[6] is object[])
+							object[] articleState = (object[])PanelController.smGetStateData();
+							if (articleState[6] is object[])
 							{
-								object[] array16 = (object[])array15[6];
-								array15[2] = array16[0];
-								array15[4] = array16[1];
+								object[] otherArticle = (object[])articleState[6];
+								articleState[2] = otherArticle[0];
+								articleState[4] = otherArticle[1];
 								RallaLin.s_rallalin.updateContent();
 							}
 						}
 					}
 					else if (PanelController.isCmd(command, 794) && PanelController.smGetStateData() is object[])
 					{
-						object[] array17 = (object[])PanelController.smGetStateData();
-						if (array17[7] is object[])
+						object[] articleState = (object[])PanelController.smGetStateData();
+						if (articleState[7] is object[])
 						{
-							object[] array18 = (object[])array17[7];
-							array17[2] = array18[0];
-							array17[4] = array18[1];
+							object[] otherArticle = (object[])articleState[7];
+							articleState[2] = otherArticle[0];
+							articleState[4] = otherArticle[1];
 							RallaLin.s_rallalin.updateContent();
 						}
 					}
@@ -531,8 +531,8 @@ namespace com.yahoo.go.app
 					{
 						string searchText = this.m_searchDropDown.getText();
 						this.m_searchDropDown = null;
-						object[] array = PanelController.smCreateUSI("rallalin-frontpage", 1, 0);
-						PanelController.smPushState(array, -1, this.createSearchData(searchText, this.m_manager.getSearchProfileAddSources(this.m_widgetId), null, null));
+						object[] searchUsi = PanelController.smCreateUSI("rallalin-frontpage", 1, 0);
+						PanelController.smPushState(searchUsi, -1, this.createSearchData(searchText, this.m_manager.getSearchProfileAddSources(this.m_widgetId), null, null));
 					}
 					break;
 				}
@@ -549,10 +549,10 @@ namespace com.yahoo.go.app
 							// Leaving the edit state with toggled or reordered feeds asks for
 							// confirmation first. The answer is handled in componentAction under
 							// action 15.
-							object[] array2 = (PanelController.smGetStateData() is object[]) ? ((object[])PanelController.smGetStateData()) : null;
-							Vector vector = (array2 != null && array2[2] is Vector) ? ((Vector)array2[2]) : null;
-							Vector vector2 = (array2 != null && array2[3] is Vector) ? ((Vector)array2[3]) : null;
-							if (this.m_bFeedPositionsChanged || this.isUserSelectionChanged(vector, vector2))
+							object[] editState = (PanelController.smGetStateData() is object[]) ? ((object[])PanelController.smGetStateData()) : null;
+							Vector currentSelection = (editState != null && editState[2] is Vector) ? ((Vector)editState[2]) : null;
+							Vector originalSelection = (editState != null && editState[3] is Vector) ? ((Vector)editState[3]) : null;
+							if (this.m_bFeedPositionsChanged || this.isUserSelectionChanged(currentSelection, originalSelection))
 							{
 								this.m_layoutDialog = DialogBox.Show(this, Str.t[220], 12);
 								this.m_layoutDialog.setActionId(15);
@@ -577,18 +577,18 @@ namespace com.yahoo.go.app
 							Component selectedItem = this.m_layoutCurrent.getSelectedItem();
 							if (selectedItem != null && selectedItem.getActionId() == 9 && selectedItem.getAttribute() is object[])
 							{
-								object[] array3 = (object[])selectedItem.getAttribute();
-								if (array3 != null && array3.Length == 2)
+								object[] feedEntry = (object[])selectedItem.getAttribute();
+								if (feedEntry != null && feedEntry.Length == 2)
 								{
-									array3 = (object[])array3[1];
-									if (array3 != null && array3.Length == 11 && PanelController.smGetStateData() is object[])
+									feedEntry = (object[])feedEntry[1];
+									if (feedEntry != null && feedEntry.Length == 11 && PanelController.smGetStateData() is object[])
 									{
-										object[] array4 = (object[])PanelController.smGetStateData();
+										object[] editState = (object[])PanelController.smGetStateData();
 										if (this.m_layoutCurrent != null)
 										{
-											array4[4] = this.m_layoutCurrent.getBookmarkFromState();
+											editState[4] = this.m_layoutCurrent.getBookmarkFromState();
 										}
-										this.actionOpenFeedView((object[])array4[1], (string)array3[1], (string)array3[0], (Vector)array4[2]);
+										this.actionOpenFeedView((object[])editState[1], (string)feedEntry[1], (string)feedEntry[0], (Vector)editState[2]);
 										break;
 									}
 								}
@@ -616,26 +616,26 @@ namespace com.yahoo.go.app
 					{
 						if (displayable is javax.microedition.lcdui.TextBox)
 						{
-							string text = ((javax.microedition.lcdui.TextBox)displayable).getString();
+							string url = ((javax.microedition.lcdui.TextBox)displayable).getString();
 							// Confirming empty input simply leaves the address-entry state.
-							if (Util.isEmpty(text))
+							if (Util.isEmpty(url))
 							{
 								PanelController.smPopState();
 							}
 							else
 							{
-								if (!text.StartsWith("http://"))
+								if (!url.StartsWith("http://"))
 								{
-									text = "http://" + text;
+									url = "http://" + url;
 								}
-								PanelController.smSetStateData(text);
-								object[] array5 = new object[7];
-								array5[0] = text;
-								array5[1] = text;
-								array5[2] = new javaNet.lang.Integer(0);
-								array5[3] = this.m_manager.getCategory(this.m_widgetId, this.m_widgetId, "user");
-								object[] array6 = array5;
-								PanelController.smPushState(PanelController.smCreateUSI(this.m_panelId, 2, 0), -1, array6);
+								PanelController.smSetStateData(url);
+								object[] feedState = new object[7];
+								feedState[0] = url;
+								feedState[1] = url;
+								feedState[2] = new javaNet.lang.Integer(0);
+								feedState[3] = this.m_manager.getCategory(this.m_widgetId, this.m_widgetId, "user");
+								object[] pushedState = feedState;
+								PanelController.smPushState(PanelController.smCreateUSI(this.m_panelId, 2, 0), -1, pushedState);
 							}
 							javax.microedition.lcdui.Display.getDisplay(RallaLin.s_rallalin).setCurrent(SkinManager.inst());
 						}
