@@ -634,8 +634,7 @@ namespace com.yahoo.go.app
 								feedState[1] = url;
 								feedState[2] = new javaNet.lang.Integer(0);
 								feedState[3] = this.m_manager.getCategory(this.m_widgetId, this.m_widgetId, "user");
-								object[] pushedState = feedState;
-								PanelController.smPushState(PanelController.smCreateUSI(this.m_panelId, 2, 0), -1, pushedState);
+								PanelController.smPushState(PanelController.smCreateUSI(this.m_panelId, 2, 0), -1, feedState);
 							}
 							javax.microedition.lcdui.Display.getDisplay(RallaLin.s_rallalin).setCurrent(SkinManager.inst());
 						}
