@@ -481,7 +481,7 @@ namespace com.yahoo.go.app
 									};
 								invitationParams.addElement(linkParam);
 							}
-							object[] invitationUsi = PanelController.smCreateUSI("rallalin-yahoo", 181, 0);
+							object[] invitationUsi = PanelController.smCreateUSI("rallalin-yahoo", YahooPanel.EXT_STATE_CONTACT_SEND_INVITATION_VIEW, 0);
 							PanelController.smPushState(invitationUsi, -1, invitationData, 257);
 						}
 					}
