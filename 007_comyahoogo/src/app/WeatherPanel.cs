@@ -1970,7 +1970,7 @@ namespace com.yahoo.go.app
                     Object[] userData = new Object[5];
                     userData[0] = "weather";
                     userData[1] = buildShareParamsForOverview;
-                    Object[] usi = smCreateUSI("rallalin-yahoo", 181, 0);
+                    Object[] usi = smCreateUSI("rallalin-yahoo", YahooPanel.EXT_STATE_CONTACT_SEND_INVITATION_VIEW, 0);
                     smPushState(usi, -1, userData, 257);
                 }
             }
