@@ -689,8 +689,8 @@ namespace com.yahoo.go.app
 				{
 					if (this.m_layoutDialog.getAttribute() is javaNet.lang.Integer)
 					{
-						int num = ((javaNet.lang.Integer)this.m_layoutDialog.getAttribute()).intValue();
-						if (num == this.m_currentState)
+						int returnState = ((javaNet.lang.Integer)this.m_layoutDialog.getAttribute()).intValue();
+						if (returnState == this.m_currentState)
 						{
 							RallaLin.s_rallalin.updateContent();
 						}
@@ -698,11 +698,11 @@ namespace com.yahoo.go.app
 						{
 							// A dialog that asks to return to the address-entry state with action
 							// 12 goes to the add-sources state instead.
-							if (num == 4 && this.m_layoutDialog.getActionId() == 12)
+							if (returnState == 4 && this.m_layoutDialog.getActionId() == 12)
 							{
-								num = 5;
+								returnState = 5;
 							}
-							PanelController.smResetState(PanelController.smCreateUSI(this.m_panelId, num, 0), -1);
+							PanelController.smResetState(PanelController.smCreateUSI(this.m_panelId, returnState, 0), -1);
 						}
 						this.m_layoutDialog = null;
 						this.m_layoutDialogHandle = -1;
@@ -789,15 +789,15 @@ namespace com.yahoo.go.app
 				{
 					if (PanelController.smGetStateData() is object[] && item.getAttribute() != null && item.getAttribute() is javaNet.lang.Integer)
 					{
-						javaNet.lang.Integer num2 = (javaNet.lang.Integer)item.getAttribute();
-						object[] array8 = (object[])PanelController.smGetStateData();
-						int num3 = ((javaNet.lang.Integer)array8[2]).intValue();
+						javaNet.lang.Integer total = (javaNet.lang.Integer)item.getAttribute();
+						object[] feedState = (object[])PanelController.smGetStateData();
+						int offset = ((javaNet.lang.Integer)feedState[2]).intValue();
 						// Advance the offset only while another page exists. With 75 items,
 						// offsets go 0, 30, 60, and 90 is refused because it is not below 75.
-						if (num3 + 30 < num2.intValue())
+						if (offset + 30 < total.intValue())
 						{
-							num3 = num3 + 30;
-							array8[2] = new javaNet.lang.Integer(num3);
+							offset = offset + 30;
+							feedState[2] = new javaNet.lang.Integer(offset);
 						}
 					}
 					RallaLin.s_rallalin.updateContent();
@@ -812,11 +812,11 @@ namespace com.yahoo.go.app
 					{
 						PanelController.smSetStateData(this.m_layoutCurrent.getBookmarkFromState());
 					}
-					string[] array = (string[])item.getAttribute();
-					if (array != null && array.Length == 3 && array[0] != null && array[0].Length > 0 && array[1] != null && array[1].Length > 0)
+					string[] categoryKey = (string[])item.getAttribute();
+					if (categoryKey != null && categoryKey.Length == 3 && categoryKey[0] != null && categoryKey[0].Length > 0 && categoryKey[1] != null && categoryKey[1].Length > 0)
 					{
-						object[] category = this.m_manager.getCategory(this.m_widgetId, array[0], array[1]);
-						this.actionOpenEditSources(category, array[2]);
+						object[] category = this.m_manager.getCategory(this.m_widgetId, categoryKey[0], categoryKey[1]);
+						this.actionOpenEditSources(category, categoryKey[2]);
 						return true;
 					}
 					this.showMessage(1, Str.t[296], new int[]
@@ -831,18 +831,18 @@ namespace com.yahoo.go.app
 					{
 						PanelController.smSetStateData(this.m_layoutCurrent.getBookmarkFromState());
 					}
-					object[] array2 = (object[])item.getAttribute();
-					string text = Str.t[1396];
-					if (array2 != null && array2.Length == 8)
+					object[] category = (object[])item.getAttribute();
+					string title = Str.t[1396];
+					if (category != null && category.Length == 8)
 					{
-						if (2 == this.m_manager.getCategoryType(this.m_widgetId, array2) && array2[0] != null)
+						if (2 == this.m_manager.getCategoryType(this.m_widgetId, category) && category[0] != null)
 						{
-							text = Util.buildString(Str.t[1397], new object[]
+							title = Util.buildString(Str.t[1397], new object[]
 								{
-									array2[0]
+									category[0]
 								});
 						}
-						this.actionOpenEditSources(array2, text);
+						this.actionOpenEditSources(category, title);
 						return true;
 					}
 					this.showMessage(1, Str.t[296], new int[]
@@ -862,35 +862,35 @@ namespace com.yahoo.go.app
 				{
 					if (PanelController.smGetStateData() is object[])
 					{
-						object[] array3 = (object[])item.getAttribute();
-						object[] array4 = (object[])PanelController.smGetStateData();
-						if (array3[1] != null)
+						object[] selectedFeed = (object[])item.getAttribute();
+						object[] feedState = (object[])PanelController.smGetStateData();
+						if (selectedFeed[1] != null)
 						{
-							array4[1] = array3[1];
+							feedState[1] = selectedFeed[1];
 						}
-						else if (array3[0] != null)
+						else if (selectedFeed[0] != null)
 						{
-							array4[1] = array3[0];
+							feedState[1] = selectedFeed[0];
 						}
 						if (this.m_currentState == 8)
 						{
 							object[] feed = new object[11];
-							feed[0] = array4[0];
-							feed[1] = array4[1];
+							feed[0] = feedState[0];
+							feed[1] = feedState[1];
 							this.m_layoutDialog = this.createDialogAddSource(feed);
 							this.m_layoutDialogHandle = RallaLin.s_rallalin.pushComponent(this.m_layoutDialog, 1);
 							return true;
 						}
-						Vector vector = (Vector)array4[6];
+						Vector subscribedFeeds = (Vector)feedState[6];
 						// Without a working subscription list the feed is added on the server at
 						// once. Otherwise it is only marked in the list and saved later.
-						if (vector == null)
+						if (subscribedFeeds == null)
 						{
 							this.actionAddSource(this.m_widgetId);
 						}
-						else if (!vector.contains(array3[0]))
+						else if (!subscribedFeeds.contains(selectedFeed[0]))
 						{
-							vector.addElement(array3[0]);
+							subscribedFeeds.addElement(selectedFeed[0]);
 							PanelController.smPopState();
 						}
 					}
@@ -900,24 +900,24 @@ namespace com.yahoo.go.app
 				{
 					if (PanelController.smGetStateData() is object[])
 					{
-						object[] array5 = (object[])PanelController.smGetStateData();
-						Vector vector2 = (Vector)array5[6];
+						object[] feedState = (object[])PanelController.smGetStateData();
+						Vector subscribedFeeds = (Vector)feedState[6];
 						// Without a list the feed is removed on the server. Otherwise it is only
 						// unmarked.
-						if (vector2 == null)
+						if (subscribedFeeds == null)
 						{
 							Ticket userTicket = Ticket.getUserTicket(this.m_currentState, (ITicketListener)this);
-							this.m_manager.removeFeed(userTicket, this.m_widgetId, (string)array5[0]);
+							this.m_manager.removeFeed(userTicket, this.m_widgetId, (string)feedState[0]);
 							this.setLoadingTitle(userTicket, Str.t[1364]);
 							PanelController.smPopState();
 							return true;
 						}
 						if (item.getAttribute() != null)
 						{
-							object[] array7 = (object[])item.getAttribute();
-							if (array7 != null && array7.Length == 11)
+							object[] selectedFeed = (object[])item.getAttribute();
+							if (selectedFeed != null && selectedFeed.Length == 11)
 							{
-								vector2.removeElement(array7[0]);
+								subscribedFeeds.removeElement(selectedFeed[0]);
 								PanelController.smPopState();
 								return true;
 							}
@@ -933,31 +933,31 @@ namespace com.yahoo.go.app
 				{
 					if (PanelController.smGetUSIModeId(PanelController.smGetUSI()) == 0)
 					{
-						object[] array9 = (object[])item.getAttribute();
-						object[] array10 = (object[])PanelController.smGetStateData();
-						Vector vector3 = (array10 != null) ? ((Vector)array10[2]) : null;
-						if (array9 != null && array9.Length == 2)
+						object[] feedToggle = (object[])item.getAttribute();
+						object[] editState = (object[])PanelController.smGetStateData();
+						Vector currentSelection = (editState != null) ? ((Vector)editState[2]) : null;
+						if (feedToggle != null && feedToggle.Length == 2)
 						{
 							NewsPanel2.initializeIcons();
 							// The checkmark state is toggled in the row attribute and mirrored
 							// into the subscribed-URL list.
-							bool flag = !((javaNet.lang.Boolean)array9[0]).booleanValue();
+							bool isChecked = !((javaNet.lang.Boolean)feedToggle[0]).booleanValue();
 							ImageHolder imageHolder = NewsPanel2.s_icons[7];
-							array9[0] = flag ? javaNet.lang.Boolean.TRUE : javaNet.lang.Boolean.FALSE;
-							if (vector3 != null)
+							feedToggle[0] = isChecked ? javaNet.lang.Boolean.TRUE : javaNet.lang.Boolean.FALSE;
+							if (currentSelection != null)
 							{
-								object[] array12 = (object[])array9[1];
-								if (array12 != null && array12.Length == 11)
+								object[] toggledFeed = (object[])feedToggle[1];
+								if (toggledFeed != null && toggledFeed.Length == 11)
 								{
-									if (flag && !vector3.contains(array12[0]))
+									if (isChecked && !currentSelection.contains(toggledFeed[0]))
 									{
-										vector3.addElement(array12[0]);
+										currentSelection.addElement(toggledFeed[0]);
 									}
 									else
 									{
-										vector3.removeElement(array12[0]);
+										currentSelection.removeElement(toggledFeed[0]);
 									}
-									imageHolder = this.getImageHolder(array12[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, 7);
+									imageHolder = this.getImageHolder(toggledFeed[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, 7);
 								}
 								else
 								{
@@ -967,10 +967,10 @@ namespace com.yahoo.go.app
 										});
 								}
 							}
-							((FTIControl)item).setLinkCommand(flag ? PanelController.id2cmd(66207) : PanelController.id2cmd(66204));
+							((FTIControl)item).setLinkCommand(isChecked ? PanelController.id2cmd(66207) : PanelController.id2cmd(66204));
 							((FTIControl)item).setImages(new object[]
 								{
-									flag ? NewsPanel2.s_icons[1] : imageHolder
+									isChecked ? NewsPanel2.s_icons[1] : imageHolder
 								});
 							SkinManager.inst().invalidateCommands();
 							RallaLin.s_navContent.redrawModifiedContent();
