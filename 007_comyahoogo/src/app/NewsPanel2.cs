@@ -1104,24 +1104,24 @@ namespace com.yahoo.go.app
 			{
 				if (PanelController.smGetStateData() is object[])
 				{
-					object[] array = (object[])PanelController.smGetStateData();
+					object[] articleState = (object[])PanelController.smGetStateData();
 					int idxFromKey = Util.getIdxFromKey(keyCode);
 					if (idxFromKey == 0)
 					{
-						if (array[7] is object[])
+						if (articleState[7] is object[])
 						{
-							object[] array2 = (object[])array[7];
-							array[2] = array2[0];
-							array[4] = array2[1];
+							object[] otherArticle = (object[])articleState[7];
+							articleState[2] = otherArticle[0];
+							articleState[4] = otherArticle[1];
 							RallaLin.s_rallalin.updateContent();
 							return true;
 						}
 					}
-					else if (idxFromKey == 2 && array[6] is object[])
+					else if (idxFromKey == 2 && articleState[6] is object[])
 					{
-						object[] array3 = (object[])array[6];
-						array[2] = array3[0];
-						array[4] = array3[1];
+						object[] otherArticle = (object[])articleState[6];
+						articleState[2] = otherArticle[0];
+						articleState[4] = otherArticle[1];
 						RallaLin.s_rallalin.updateContent();
 						return true;
 					}
@@ -1266,7 +1266,7 @@ namespace com.yahoo.go.app
 		{
 			// This is the state beneath the current one on the stack. Some results return there
 			// instead of to the current state.
-			int num = PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI());
+			int previousState = PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI());
 			int ticketStateID = Ticket.getTicketStateID(ticket);
 			if (this.m_loadingTitle != null)
 			{
@@ -1287,7 +1287,7 @@ namespace com.yahoo.go.app
 			if (errorCode != 0)
 			{
 				int state = 0;
-				string text = null;
+				string message = null;
 				if (this.m_currentState == 7)
 				{
 					state = 7;
@@ -1313,7 +1313,7 @@ namespace com.yahoo.go.app
 						}
 						else
 						{
-							state = num;
+							state = previousState;
 						}
 					}
 					this.m_layoutDialog = null;
@@ -1334,16 +1334,16 @@ namespace com.yahoo.go.app
 				// Error 12 ends the panel. Error 2 is silent, and 16 just leaves the state.
 				case 12:
 					state = -1;
-					text = Str.t[296];
+					message = Str.t[296];
 					break;
 				case 16:
 					PanelController.smPopState();
 					return;
 				case 17:
-					text = Str.t[52];
+					message = Str.t[52];
 					break;
 				case 7:
-					text = Str.t[530];
+					message = Str.t[530];
 					break;
 				case 1:
 				case 3:
@@ -1352,16 +1352,16 @@ namespace com.yahoo.go.app
 				case 10:
 				case 11:
 				case 13:
-					text = Str.t[50];
+					message = Str.t[50];
 					break;
 				case 18:
-					text = Str.t[51];
+					message = Str.t[51];
 					break;
 				case 4:
 				{
 					// The external feed view stays where it is. Other states return to the state
 					// beneath.
-					int nextState = (this.m_currentState == 8) ? this.m_currentState : num;
+					int nextState = (this.m_currentState == 8) ? this.m_currentState : previousState;
 					if (this.m_currentState == 2 && ticketStateID == 44)
 					{
 						this.m_layoutDialog = this.createResultDialog(false, nextState);
@@ -1369,20 +1369,20 @@ namespace com.yahoo.go.app
 					}
 					if (this.m_currentState == 2 || this.m_currentState == 8)
 					{
-						text = Str.t[491];
+						message = Str.t[491];
 					}
 					else
 					{
-						text = Str.t[575];
+						message = Str.t[575];
 					}
 					state = nextState;
 					break;
 				}
 				default:
-					text = Str.t[296];
+					message = Str.t[296];
 					break;
 				}
-				this.showMessage(1, text, errorMessage, new int[]
+				this.showMessage(1, message, errorMessage, new int[]
 					{
 						state
 					});
@@ -1390,29 +1390,29 @@ namespace com.yahoo.go.app
 			}
 			if (ticketStateID == 45)
 			{
-				string text3 = Util.buildString(Str.t[305], new object[]
+				string eventText = Util.buildString(Str.t[305], new object[]
 					{
 						this.m_widgetTitle
 					});
-				YahooManager.addCustomizeEvent(text3, this);
+				YahooManager.addCustomizeEvent(eventText, this);
 				if (this.m_layoutDialog != null)
 				{
 					RallaLin.s_rallalin.popComponent(this.m_layoutDialogHandle);
 					this.m_layoutDialogHandle = -1;
 					this.m_layoutDialog = null;
 				}
-				int num2 = (this.m_currentState == 8) ? this.m_currentState : num;
-				this.m_layoutDialog = this.createResultDialog(true, num2);
+				int nextState = (this.m_currentState == 8) ? this.m_currentState : previousState;
+				this.m_layoutDialog = this.createResultDialog(true, nextState);
 				this.m_destinationWidget = null;
 				this.m_addFeedTitle = null;
 			}
 			if (ticketStateID == 49)
 			{
-				string text5 = Util.buildString(Str.t[305], new object[]
+				string eventText = Util.buildString(Str.t[305], new object[]
 					{
 						this.m_widgetTitle
 					});
-				YahooManager.addCustomizeEvent(text5, this);
+				YahooManager.addCustomizeEvent(eventText, this);
 				if (this.m_layoutDialog != null)
 				{
 					RallaLin.s_rallalin.popComponent(this.m_layoutDialogHandle);
@@ -1433,8 +1433,8 @@ namespace com.yahoo.go.app
 			}
 			if (this.m_currentState == 2 && this.m_layoutCurrent != null && PanelController.smGetStateData() is object[])
 			{
-				object[] array = (object[])PanelController.smGetStateData();
-				array[4] = this.m_layoutCurrent.getBookmarkFromState();
+				object[] feedState = (object[])PanelController.smGetStateData();
+				feedState[4] = this.m_layoutCurrent.getBookmarkFromState();
 			}
 			RallaLin.s_rallalin.updateContent();
 		}
