@@ -1217,24 +1217,24 @@ namespace com.yahoo.go.app
 		{
 			if (panel == this.m_browserPanel)
 			{
-				bool flag = false;
+				bool handled = false;
 				if (type != null)
 				{
 					if ("NNS".Equals(type))
 					{
-						flag = true;
+						handled = true;
 						this.closeBrowser();
 						RallaLin.s_rallalin.updateContent();
 						RallaLin.s_rallalin.showOneSearchPopUp((string)this.m_manager.getSearchProfileContextualSearch(this.m_widgetId), this.m_currentState);
 					}
 					else if ("CSL".Equals(type))
 					{
-						flag = true;
+						handled = true;
 						this.closeBrowser();
 						RallaLin.backToCarousel();
 					}
 				}
-				if (!flag && !this.handleBrowserCall(panel, type, params_Renamed))
+				if (!handled && !this.handleBrowserCall(panel, type, params_Renamed))
 				{
 					this.closeBrowser();
 					RallaLin.s_rallalin.updateContent();
