@@ -201,7 +201,7 @@ namespace com.yahoo.go.app
 			{
 				try
 				{
-					ImageHolder[] array = new ImageHolder[]
+					NewsPanel2.s_icons = new ImageHolder[]
 						{
 							new ImageHolder((string)null),
 							IconManager.getImageHolder("yicon://misc/selected", ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height),
@@ -213,7 +213,6 @@ namespace com.yahoo.go.app
 							IconManager.getImageHolder("yicon://rss/rss", ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height),
 							IconManager.getImageHolder("yicon://symbols/bullet", ResolutionSkinData.Width_SIWI, ResolutionSkinData.Height_SIWI)
 						};
-					NewsPanel2.s_icons = array;
 					// Index 0 is a blank placeholder with no image.
 					NewsPanel2.s_icons[0].setNotAvailableNoImage();
 					// The first three icons are forced to the standard icon size, whatever size
