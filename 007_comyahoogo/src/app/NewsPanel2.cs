@@ -3574,9 +3574,9 @@ namespace com.yahoo.go.app
 					else
 					{
 						this.m_editSourcesCurrentItem = -1;
-						object[] array6 = (PanelController.smGetStateData() is object[]) ? ((object[])PanelController.smGetStateData()) : null;
-						object[] array7 = (array6 != null) ? ((object[])array6[1]) : null;
-						if (array7 != null && "user".Equals(array7[2]))
+						object[] editState = (PanelController.smGetStateData() is object[]) ? ((object[])PanelController.smGetStateData()) : null;
+						object[] category = (editState != null) ? ((object[])editState[1]) : null;
+						if (category != null && "user".Equals(category[2]))
 						{
 							this.m_layoutCurrent.setCommands(PanelController.id2cmd(new int[]
 								{
@@ -3739,10 +3739,10 @@ namespace com.yahoo.go.app
 					}
 					else if (data is object[])
 					{
-						object[] array2 = (object[])data;
-						if (array2.Length == 3 && array2[0] is AbstractManager.ImageItem1)
+						object[] imageData = (object[])data;
+						if (imageData.Length == 3 && imageData[0] is AbstractManager.ImageItem1)
 						{
-							AbstractManager.ImageItem1 imageItem = (AbstractManager.ImageItem1)array2[0];
+							AbstractManager.ImageItem1 imageItem = (AbstractManager.ImageItem1)imageData[0];
 							imageHolder = IconManager.getImageHolder(imageItem.url, width, height);
 						}
 					}
@@ -4110,11 +4110,11 @@ namespace com.yahoo.go.app
 					string editableWatchlistFeedURL = this.m_manager.getEditableWatchlistFeedURL(this.m_widgetId);
 					string editableWatchlistFeedTitle = this.m_manager.getEditableWatchlistFeedTitle(this.m_widgetId);
 					object[] usi = PanelController.smCreateUSI(this.m_panelId, 2, 0);
-					object[] array2 = new object[7];
-					array2[0] = editableWatchlistFeedURL;
-					array2[1] = editableWatchlistFeedTitle;
-					array2[2] = new javaNet.lang.Integer(0);
-					object[] stateData = array2;
+					object[] feedState = new object[7];
+					feedState[0] = editableWatchlistFeedURL;
+					feedState[1] = editableWatchlistFeedTitle;
+					feedState[2] = new javaNet.lang.Integer(0);
+					object[] stateData = feedState;
 					PanelController.smReplaceState(usi, -1, stateData, 0);
 				}
 			}
