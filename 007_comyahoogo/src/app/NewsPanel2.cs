@@ -4114,8 +4114,7 @@ namespace com.yahoo.go.app
 					feedState[0] = editableWatchlistFeedURL;
 					feedState[1] = editableWatchlistFeedTitle;
 					feedState[2] = new javaNet.lang.Integer(0);
-					object[] stateData = feedState;
-					PanelController.smReplaceState(usi, -1, stateData, 0);
+					PanelController.smReplaceState(usi, -1, feedState, 0);
 				}
 			}
 		}
