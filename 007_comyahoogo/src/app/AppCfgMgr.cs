@@ -954,7 +954,7 @@ namespace com.yahoo.go.app {
 			widgetLoadTicket.jobID = 15;
 			widgetLoadTicket.manager = YahooManager.getInstance(true);
 			
-			Ticket jobs = Ticket.getTicket(0, 514);
+			Ticket jobs = Ticket.getTicket(0, Ticket.JOB_TYPE_GROUP_PARALLEL | Ticket.NETWORK);
 			jobs.childs = new Ticket[]{jobInit, jobConfig, widgetLoadTicket};
 			
 			// A weak reference, so a finished batch can be collected.
