@@ -743,7 +743,7 @@ namespace com.yahoo.go.app
 					null,
 					null
 				};
-				ticket.flags |= 256;
+				ticket.flags |= Ticket.JOB_TYPE_GROUP_SEQUENCE;
 				ticket.flags &= -1025;
 				ticket.childs = new Ticket[]
 				{
