@@ -939,7 +939,7 @@ namespace com.yahoo.go.app.protocol
 				else
 				{
 					// multi-page
-					Ticket mpTicket = Ticket.getTicket(0, 514);
+					Ticket mpTicket = Ticket.getTicket(0, Ticket.JOB_TYPE_GROUP_PARALLEL | Ticket.NETWORK);
 					mpTicket.childs = new Ticket[s_queuedTickets.size()];
 					
 					// determine if all panels uninterested in job completion
