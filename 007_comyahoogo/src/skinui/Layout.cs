@@ -1816,7 +1816,7 @@ namespace com.yahoo.go.skinui
 					}
 					if (fTIControl.m_linkCommands == null)
 					{
-						if ((fTIControl.m_flags & 16384) == 0)
+						if ((fTIControl.m_flags & FTIControl.NO_CSK_COMMAND) == 0)
 						{
 							linkList.addElement(new Command(Str.t[Util.getCSKStringID()], 5, 0));
 						}
