@@ -251,7 +251,7 @@ namespace com.yahoo.go.skinui
                     else
                     {
                         itemX = anchor.m_x + frame_border_width;
-                        // An edit control with flag bit 2048 uses only its pure input width, so
+                        // An edit control with a search button uses only its pure input width, so
                         // the popup lines up with the input area instead of the whole control.
                         if (anchor is LineEditControl && (((LineEditControl) anchor).getFlags() & LineEditControl.FLAG_SEARCHBUTTON) == LineEditControl.FLAG_SEARCHBUTTON)
                             itemWidth = ((LineEditControl) anchor).getPureInputWidth() - (2 * frame_border_width);
