@@ -169,7 +169,7 @@ namespace com.yahoo.go.app
 				}
 				else if (null != ticket)
 				{
-					// When ticket flag bit 2 is set and a header record was fetched, the loading
+					// When Ticket.NETWORK is set and a header record was fetched, the loading
 					// screen shows that header's data instead of a generic spinner.
 					if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK && null != updateRecord)
 					{
