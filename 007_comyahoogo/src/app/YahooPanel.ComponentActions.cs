@@ -704,10 +704,10 @@ namespace com.yahoo.go.app
 
 				com.yahoo.go.app.protocol.WorkerThread.queueBackgroundJob(tick);
 				
-				// Flag bit 2 is checked after queueing. When it is set, a cancellable wait popup
+				// Ticket.NETWORK is checked after queueing. When it is set, a cancellable wait popup
 				// is shown. The popup carries the ticket, and componentAction uses it through
 				// AI_CANCEL_JOB.
-				if ((tick.flags & 2) == 2)
+				if ((tick.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
 					YahooPanel dl = this;
 
