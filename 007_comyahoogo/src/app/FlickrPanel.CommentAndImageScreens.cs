@@ -37,7 +37,7 @@ namespace com.yahoo.go.app
 			// Flag bit 2 marks a ticket whose response is still outstanding. Without photo details
 			// the screen cannot be built, so the loading screen is returned. The page opened above
 			// is already closed at this point.
-			if ((tk.flags & 2) == 2)
+			if ((tk.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				return createAnimLoadingScreen(7, null, false, this, this);
 
 			Ticket tk1 = Ticket.getUserTicket(28);
@@ -87,7 +87,7 @@ namespace com.yahoo.go.app
 			}
 
 			String statusMsg = null;
-			if ((tk1.flags & 2) == 2)
+			if ((tk1.flags & Ticket.NETWORK) == Ticket.NETWORK)
 			{
 				// still waiting for a response
 				statusMsg = Str.t[984];
@@ -161,7 +161,7 @@ namespace com.yahoo.go.app
 			// the photo allows comments. The matching command further down checks only the photo's
 			// permission.
 			if (enableNewCommentLink
-				&& (tk1.flags & 2) != 2)
+				&& (tk1.flags & Ticket.NETWORK) != Ticket.NETWORK)
 			{
 				ImageHolder iconAddComment = IconManager.getImageHolder("yicon://action/add_comment",
 					ResolutionSkinData.Icon_Width_1_Line,
@@ -610,7 +610,7 @@ namespace com.yahoo.go.app
 			String albumSize = null;
 			// While the album list is missing and the ticket is still pending, an updating message
 			// is shown in place of the sets.
-			if (albumObjList == null && (tk0.flags & 2) == 2)
+			if (albumObjList == null && (tk0.flags & Ticket.NETWORK) == Ticket.NETWORK)
 			{
 				innerLayout.addChild(new SpacerControl().setVisibility(false));
 				innerLayout.addHeadingText(Str.t[995]);
@@ -670,7 +670,7 @@ namespace com.yahoo.go.app
 			}
 			// State is persisted only after the ticket has finished, so a half-loaded screen is
 			// not saved.
-			if ((tk0.flags & 2) != 2)
+			if ((tk0.flags & Ticket.NETWORK) != Ticket.NETWORK)
 			{
 				Object tmpStateData = smGetStateData();
 				// A contact item is not usable as panel state data, so the current panel state is
