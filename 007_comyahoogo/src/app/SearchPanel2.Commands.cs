@@ -164,7 +164,7 @@ public partial class SearchPanel2 : PanelController, IKeyListener, ITicketListen
 					// Flag bit 2 on the ticket is taken to mean the job runs asynchronously, so a
 					// cancellable progress dialog is shown. Its ticket is then handled by the
 					// ACTION_CANCEL_JOB branch.
-					if((t.flags & 2) == 2) {
+					if((t.flags & Ticket.NETWORK) == Ticket.NETWORK) {
 						string msg = Util.buildString(Str.t[483], new object[]{contentsite});
 						DialogBox box = new DialogBox(this, Str.t[1138], 
 											msg, new Command[]{DialogBox.COMMAND_CANCEL}, 0);
@@ -189,7 +189,7 @@ public partial class SearchPanel2 : PanelController, IKeyListener, ITicketListen
 					t.userdata = new object[]{StoreLabel, args[2]};
 					YahooManager.getInstance(true).subscribeWidget(t, DisplayLabel, true);
 
-					if((t.flags & 2) == 2) {
+					if((t.flags & Ticket.NETWORK) == Ticket.NETWORK) {
 						string msg = null;
 						if(Util.isEmpty(StoreLabel))
 							msg = Str.t[387];
