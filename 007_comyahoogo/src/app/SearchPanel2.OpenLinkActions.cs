@@ -660,7 +660,7 @@ namespace com.yahoo.go.app
 			
             // Flag bit 2 appears to mean the job is still pending, so a cancellable progress
             // dialog holding the ticket is shown.
-            if ((t.flags & 2) == 2)
+            if ((t.flags & Ticket.NETWORK) == Ticket.NETWORK)
             {
                 System.String message = Util.buildString(Str.t[386], new System.Object[]{wname});
                 DialogBox db = new DialogBox(this, Str.t[1008], message, new Command[]{DialogBox.COMMAND_CANCEL}, 0);
@@ -1023,7 +1023,7 @@ namespace com.yahoo.go.app
 			
 			// The params and label are kept on the ticket only while it is pending, presumably for
 			// the completion handler.
-			if ((t.flags & 2) == 2)
+			if ((t.flags & Ticket.NETWORK) == Ticket.NETWORK)
 			{
 				t.userdata = new System.Object[]{params_Renamed, chosenLabel};
 			}
