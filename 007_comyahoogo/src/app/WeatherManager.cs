@@ -1322,7 +1322,7 @@ namespace com.yahoo.go.app
                                                    false,
                                                    (object[])StorageManager.getCacheObject_NE(RMS_WEATHER_DATA));
 
-                        if ((freeSpaceJob.flags & 2) == 0)
+                        if ((freeSpaceJob.flags & Ticket.NETWORK) == 0)
                         {
                             returnTicket(ticket, 0, null);
                         }
