@@ -34,7 +34,7 @@ namespace com.yahoo.go.app
 				false); /* do not force refresh*/
 			com.yahoo.go.app.protocol.AbstractManager.endPage();
 
-			// Flag bit 2 marks a ticket whose response is still outstanding. Without photo details
+			// Ticket.NETWORK marks a ticket whose response is still outstanding. Without photo details
 			// the screen cannot be built, so the loading screen is returned. The page opened above
 			// is already closed at this point.
 			if ((tk.flags & Ticket.NETWORK) == Ticket.NETWORK)
