@@ -161,7 +161,7 @@ public partial class SearchPanel2 : PanelController, IKeyListener, ITicketListen
 					Ticket t = Ticket.getUserTicket(TICKET_UNSUBSCRIBE_WIDGET, this);
 					t.userdata = contentsite;
 					YahooManager.getInstance(true).unsubscribeWidget(t, contentID);
-					// Flag bit 2 on the ticket is taken to mean the job runs asynchronously, so a
+					// Ticket.NETWORK on the ticket is taken to mean the job runs asynchronously, so a
 					// cancellable progress dialog is shown. Its ticket is then handled by the
 					// ACTION_CANCEL_JOB branch.
 					if((t.flags & Ticket.NETWORK) == Ticket.NETWORK) {
