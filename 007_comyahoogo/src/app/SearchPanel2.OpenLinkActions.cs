@@ -658,7 +658,7 @@ namespace com.yahoo.go.app
 			t.userdata = new System.Object[]{wname, null};
 			YahooManager.getInstance(true).subscribeWidget(t, id, !Util.isEqual(show_on_carousel, "false"));
 			
-            // Flag bit 2 appears to mean the job is still pending, so a cancellable progress
+            // Ticket.NETWORK appears to mean the job is still pending, so a cancellable progress
             // dialog holding the ticket is shown.
             if ((t.flags & Ticket.NETWORK) == Ticket.NETWORK)
             {
