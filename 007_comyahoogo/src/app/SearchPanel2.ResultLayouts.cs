@@ -641,11 +641,11 @@ namespace com.yahoo.go.app
             {
                 if (withShortcut)
                 {
-                    smSetCurrentFlags(flags & -1537);
+                    smSetCurrentFlags(flags & ~(PanelController.STATEFLAG_HIDE_ONESEARCH | PanelController.STATEFLAG_SHOW_ONESEARCH_WITHOUT_SHORTCUT));
                 }
                 else
                 {
-                    smSetCurrentFlags((flags & -513) | PanelController.STATEFLAG_SHOW_ONESEARCH_WITHOUT_SHORTCUT);
+                    smSetCurrentFlags((flags & ~PanelController.STATEFLAG_HIDE_ONESEARCH) | PanelController.STATEFLAG_SHOW_ONESEARCH_WITHOUT_SHORTCUT);
                 }
             }
             else
