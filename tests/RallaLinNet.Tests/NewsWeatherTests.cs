@@ -12,7 +12,7 @@ using Xunit;
 
 namespace RallaLinNet.Tests
 {
-    // Issue 22: the news widgets (NewsManager2) and the weather widget (WeatherManager) against the
+    // The news widgets (NewsManager2) and the weather widget (WeatherManager) against the
     // server stand-in (stubs/PortalServer: news2 and weather over data/news_*.txt, weather_*.txt),
     // started in-process on a free port. Each job goes through the manager as its panel calls it:
     // a page of jobs (startPage .. endPage) or a background job, then the cached result.

@@ -15,7 +15,7 @@ using Browser = RallaLinNet.Tests.SettingsLoginBrowserTests;
 
 namespace RallaLinNet.Tests
 {
-    // Issue 48: what the stand-in's pages and data now hold for the client's jobs that never ran:
+    // What the stand-in's pages and data now hold for the client's jobs that never ran:
     // the browser's check box, list and panel calls, a banner ad with its landing page, the news
     // feeds' article hints and content links, a photo that takes no comments, a mail's document
     // attachment, and a widget's form elements. Each through the client's manager (or browser,

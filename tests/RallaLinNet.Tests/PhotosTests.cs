@@ -11,7 +11,7 @@ using Xunit;
 
 namespace RallaLinNet.Tests
 {
-    // Issue 24, the photo screens: FlickrManager against the server stand-in (api flickr, the file
+    // The photo screens: FlickrManager against the server stand-in (api flickr, the file
     // store, the image forwarder) on a free port, signed in as the stand-in's first member (m100).
     // The stand-in keeps what the tests change while it runs, so each test undoes its changes
     // through the client (a comment is removed, an uploaded photo deleted) where the client can.
@@ -134,7 +134,7 @@ namespace RallaLinNet.Tests
         [Fact]
         public void DetailsOfAPhotoLeaveItsIdInTheGrid()
         {
-            // issue 51: the details' record takes the photo's place in the grid, whose Return
+            // The details' record takes the photo's place in the grid, whose Return
             // opens the photo by the id the record holds
             string album = FlickrManager.DYNAMIC_ALBUM_CONTACT_PHOTOSTREAM_ID;
             int i = Array.IndexOf((string[])Page(album, "m201")[0], "p2003");

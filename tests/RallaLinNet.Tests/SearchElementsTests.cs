@@ -11,7 +11,7 @@ using static RallaLinNet.Tests.SearchWidgetsTests;
 
 namespace RallaLinNet.Tests
 {
-    // Issue 46: the elements of the search pages a user acts on (switchers, options, paginate,
+    // The elements of the search pages a user acts on (switchers, options, paginate,
     // maps, search box, form, linked pictures and rows, page id, "Did you mean") against the server
     // stand-in (stubs/PortalServer/Search2Service.cs), through SearchManager2 as its panel asks for
     // the pages, after SearchWidgetsTests' start.

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace RallaLinNet.Tests
 {
-    // Issue 21: search, the portal home, the gallery and the widgets against the server stand-in
+    // Search, the portal home, the gallery and the widgets against the server stand-in
     // (stubs/PortalServer: Search2Service over data/search-*.txt and widgets.txt, WidgetsService over
     // data/widgets-*), started in-process on a free port. Each job goes through the client's manager
     // as its panel calls it (a page of jobs, then the cached result), or through WidgetEngine.
