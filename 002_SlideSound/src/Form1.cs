@@ -86,13 +86,11 @@ namespace SlideSound {
 		}
 
 		public static void playIn() {
-			Sound s = new Sound(slideInSound);
-			s.Play();
+			new Sound(slideInSound).Play();
 		}
 		
 		public static void playOut() {
-			Sound s = new Sound(slideOutSound);
-			s.Play();
+			new Sound(slideOutSound).Play();
 		}
 		
 		void Button1_Click(System.Object sender, EventArgs e)
@@ -160,11 +158,11 @@ namespace SlideSound {
  		public bool SaveTextToFile(string strData, string FullPath, string ErrInfo = "")
         {
             bool bAns = false;
-            StreamWriter objReader;
+            StreamWriter objWriter;
             try {
-                objReader = new StreamWriter(FullPath);
-                objReader.Write(strData);
-                objReader.Close();
+                objWriter = new StreamWriter(FullPath);
+                objWriter.Write(strData);
+                objWriter.Close();
                 bAns = true;
             }
             catch (Exception Ex) {
@@ -180,8 +178,7 @@ namespace SlideSound {
 			} else {
 				// The shortcut is plain text pointing at the service executable. The checkbox
 				// state comes from whether this file exists.
-				string a = "00#\"\\Windows\\SlideSoundService.exe\"";
-				SaveTextToFile(a, @"\Windows\Startup\SlideSoundService.lnk", "Error putting SlideSoundService in startup.");
+				SaveTextToFile("00#\"\\Windows\\SlideSoundService.exe\"", @"\Windows\Startup\SlideSoundService.lnk", "Error putting SlideSoundService in startup.");
 			}
 				
 		}

@@ -100,24 +100,24 @@ namespace HBSetup
         /// </summary>
         private void staticApps()
         {
-            App str_none = new App("<None>", "","");
-            App str_back = new App("<Back>", "#b", "");
-            App str_clock = new App("<Clock>", "#c", "");
-            App str_ok = new App("<Ok/Close>", "#o", "");
-            App str_rotate_left = new App("<Rotate Left>", "#rl", "");
-            App str_rotate_right = new App("<Rotate Right>", "#rr", "");
-            App str_start = new App("<Start Menu>", "#w", "");
-            App str_today = new App("<Today>", "#t", "");
-            App str_quit = new App("<Quit>", "#q", "");
-            apps.Insert(0, str_none);
-            apps.Insert(1, str_back);
-            apps.Insert(2, str_clock);
-            apps.Insert(3, str_ok);
-            apps.Insert(4, str_rotate_left);
-            apps.Insert(5, str_rotate_right);
-            apps.Insert(6, str_start);
-            apps.Insert(7, str_today);
-            apps.Insert(8, str_quit);      
+            App app_none = new App("<None>", "","");
+            App app_back = new App("<Back>", "#b", "");
+            App app_clock = new App("<Clock>", "#c", "");
+            App app_ok = new App("<Ok/Close>", "#o", "");
+            App app_rotate_left = new App("<Rotate Left>", "#rl", "");
+            App app_rotate_right = new App("<Rotate Right>", "#rr", "");
+            App app_start = new App("<Start Menu>", "#w", "");
+            App app_today = new App("<Today>", "#t", "");
+            App app_quit = new App("<Quit>", "#q", "");
+            apps.Insert(0, app_none);
+            apps.Insert(1, app_back);
+            apps.Insert(2, app_clock);
+            apps.Insert(3, app_ok);
+            apps.Insert(4, app_rotate_left);
+            apps.Insert(5, app_rotate_right);
+            apps.Insert(6, app_start);
+            apps.Insert(7, app_today);
+            apps.Insert(8, app_quit);      
         }
 
         /// <summary>
@@ -210,7 +210,7 @@ namespace HBSetup
 							}
 							// For 10#"\Program Files\a.exe" -x the target is \Program Files\a.exe,
 							// and after stepping over the closing quote the params are -x.
-							string param = line.Substring(start, n - start);
+							string filename = line.Substring(start, n - start);
 							string pars="";
 							if (n < line.Length && line[n] == ' ' || n + 1 < line.Length && line[n] == '"' && line[n + 1] == ' ')
 							{
@@ -229,24 +229,24 @@ namespace HBSetup
 							}
 							// A shortcut to a folder expands into that folder's programs, named
 							// "Shortcut - Program".
-							DirectoryInfo dis = new DirectoryInfo(param);
+							DirectoryInfo dis = new DirectoryInfo(filename);
 							if (dis.Exists)
 							{
-								makelist(param, prefix + name + " - ");
+								makelist(filename, prefix + name + " - ");
 							}
 							else
 							{
-								App new_file=new App(prefix + name, param,pars);
+								App new_file=new App(prefix + name, filename,pars);
 								if (!apps.Contains(new_file))
 									apps.Add(new_file);
 							}
 						}
                     }
                 }
-                DirectoryInfo[] dis2 = di.GetDirectories();
-                for (i = 0; i < dis2.Length; i++)
+                DirectoryInfo[] subfolders = di.GetDirectories();
+                for (i = 0; i < subfolders.Length; i++)
                 {
-                    makelist(dis2[i].FullName, "");
+                    makelist(subfolders[i].FullName, "");
                 }
             }
         }
@@ -267,11 +267,11 @@ namespace HBSetup
             {
                 string name = (string)rk.GetValue("Item" + i + "_name");
                 if (name == null) name = "";
-                string param= (string)rk.GetValue("Item" + i);
-                if (param == null) param = "";
+                string filename= (string)rk.GetValue("Item" + i);
+                if (filename == null) filename = "";
                 string pars = (string)rk.GetValue("Item" + i + "_param");
                 if (pars == null) pars = "";
-                selected_apps.Add(new App(name,param,pars));
+                selected_apps.Add(new App(name,filename,pars));
             }
 
             lbApp.DataSource = selected_apps;
@@ -366,8 +366,7 @@ namespace HBSetup
 								} else {
 									// Assumes one character after the comma, e.g. "x.dll, 3" gives
 									// index 3.
-									String intstr=iconfile.Substring(idx+2);
-									int intval=Convert.ToInt32(intstr);
+									int intval=Convert.ToInt32(iconfile.Substring(idx+2));
 									iconmaybe=ExtractIconFromExe(iconfile.Substring(0,idx),false,intval);
 								}
 							}
@@ -474,8 +473,7 @@ namespace HBSetup
 
 		private void badd_Click(object sender, EventArgs e)
 		{
-			App item = (App)cbApp.SelectedItem;
-			selected_apps.Add(item);
+			selected_apps.Add((App)cbApp.SelectedItem);
 			lbApp.DataSource = null;
 			lbApp.DataSource = selected_apps;
 			lbApp.Update();
@@ -515,9 +513,7 @@ namespace HBSetup
 				if (readIconCount > 0 && hIconEx[0] != IntPtr.Zero)
 				{
 					// Get first icon
-					Icon extractedIcon = (Icon)Icon.FromHandle(hIconEx[0]).Clone();
-
-					return extractedIcon;
+					return (Icon)Icon.FromHandle(hIconEx[0]).Clone();
 				}
 				else // No icon found
 					return null;
@@ -544,8 +540,8 @@ namespace HBSetup
 			// The white fill shows through the icon's transparent parts.
 			Bitmap bitmap = new Bitmap(icon.Width,icon.Height);
 			Graphics g = Graphics.FromImage(bitmap);
-			SolidBrush green = new SolidBrush(Color.White);
-			g.FillRectangle(green, 0, 0,icon.Width,icon.Height);
+			SolidBrush white = new SolidBrush(Color.White);
+			g.FillRectangle(white, 0, 0,icon.Width,icon.Height);
 			g.DrawIcon(icon,0,0);
 			g.Dispose();
 			return bitmap;

@@ -25,9 +25,6 @@ public class TextBoxNoBorder : Control
     private const int EM_GETINPUTMODE = 0x00DD;
     private const int EM_SETINPUTMODE = 0x00DE;
     private const int WM_CHAR = 0x0102;
-    private const int WM_SHOW = 0x0405;
-    private const int WM_IMAGE_RECIEVED = 0x040F;
-    private const int WM_IMAGE_READY = 0x0410;
 
     public Font GraphicFont = WMFonts.GetFont(false);
     public Font BoldFont = WMFonts.GetFont(true);
@@ -122,7 +119,7 @@ public class TextBoxNoBorder : Control
             _inputPanel = new Microsoft.WindowsCE.Forms.InputPanel();
 
         // The inner box starts in input mode 0.
-        SetTextMode(0);
+        SetTextMode((int)Win32Interop.EIM.SPELL);
     }
 
     public IntPtr Handle
@@ -171,14 +168,14 @@ public class TextBoxNoBorder : Control
     }
 
     /// <summary>
-    /// Routes arrow keys from the inner edit to the given window as message 0x0406.
+    /// Routes arrow keys from the inner edit to the given window as WM_USER_FIREKEYDOWN.
     /// </summary>
     public void InitArrowKeys(IntPtr hwnd)
     {
         _tb.Capture = true;
         IntPtr h = Win32Interop.GetCapture();
         _tb.Capture = false;
-        MakeWindowSendArrowsToHwnd(h, hwnd, 0x0406);
+        MakeWindowSendArrowsToHwnd(h, hwnd, Display.DisplayMessageWindow.WM_USER_FIREKEYDOWN);
 
         //if screen size is 240 * 240, then look it as PDA
         if (Screen.PrimaryScreen.Bounds.Width == Screen.PrimaryScreen.Bounds.Height)
@@ -193,7 +190,7 @@ public class TextBoxNoBorder : Control
         // backspace WM_CHAR to the edit.
         if (PlatformDetection.IsSmartphone())
         {
-            Win32Interop.SHSendBackToFocusWindowEx(0x0312, 2, 0x1B1000);
+            Win32Interop.SHSendBackToFocusWindowEx((uint)Win32Interop.WinMessage.WM_HOTKEY, 2, 0x1B1000);
             return;
         }
 
@@ -231,8 +228,8 @@ public class TextBoxNoBorder : Control
             // the display's message window; hiding removes this again.
             WMUtils.SubclassTray(
                 Display.getDisplay(null).MsgWindow.Hwnd,
-                WM_IMAGE_RECIEVED,
-                WM_IMAGE_READY);
+                Display.DisplayMessageWindow.WM_USER_IME_ICON_UPDATED,
+                Display.DisplayMessageWindow.WM_USER_IME_ICONS_BITMAP_RECIEVED);
 
             if (bFakeShow)
             {
@@ -250,15 +247,15 @@ public class TextBoxNoBorder : Control
                 // otherwise.
                 if (_bNumeric)
                 {
-                    SetTextMode(2);
+                    SetTextMode((int)Win32Interop.EIM.NUMBERS);
                 }
                 else if(IsPassword)
                 {
-                    SetTextMode(0);
+                    SetTextMode((int)Win32Interop.EIM.SPELL);
                 }
                 else 
                 {
-                    SetTextMode(3);
+                    SetTextMode((int)Win32Interop.EIM.TEXT);
                 }
             }
 
@@ -490,8 +487,8 @@ public class TextBoxNoBorder : Control
             {
                 uint res = Win32Interop.SendMessage(_hEdit, EM_GETINPUTMODE, 0, 1);
 
-                uint languageMask = res & 0xFFFF0000;
-                uint modemask = res & 0xFFFF;
+                uint languageMask = res & (uint)Win32Interop.IMMF.MASK;
+                uint modemask = res & (uint)Win32Interop.EIM.MASK;
 
                 if ((modemask & 1) == 1)
                     s = "t9";
@@ -500,11 +497,11 @@ public class TextBoxNoBorder : Control
                 else
                     s = "abc";
 
-                string lower = s.ToUpper();
-                if ((languageMask & 0x01000000) == 0x01000000)
-                    s = lower[0] + s.Substring(1);
-                else if ((languageMask & 0x02000000) == 0x02000000)
-                    s = lower;
+                string upper = s.ToUpper();
+                if ((languageMask & (uint)Win32Interop.IMMF.SHIFT) == (uint)Win32Interop.IMMF.SHIFT)
+                    s = upper[0] + s.Substring(1);
+                else if ((languageMask & (uint)Win32Interop.IMMF.CAPSLOCK) == (uint)Win32Interop.IMMF.CAPSLOCK)
+                    s = upper;
             }
         }
         else if (_imeString == NO_IME || _imeString == CUSTOM_IME ||
@@ -529,11 +526,12 @@ public class TextBoxNoBorder : Control
     {
         _lb.Text = GetInputModeString();
         // As the device's edit does (InitArrowKeys; the soft keys are its menu bar's), the keys
-        // that leave the box, the action key and the soft keys go to the display as message 0x0406.
+        // that leave the box, the action key and the soft keys go to the display as
+        // WM_USER_FIREKEYDOWN.
         if (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down || e.KeyCode == Keys.Return || e.KeyCode == Keys.F1 || e.KeyCode == Keys.F2)
         {
             e.Handled = e.SuppressKeyPress = true;
-            Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(Display.getDisplay(null).MsgWindow.Hwnd, 0x0406, (IntPtr)(int)e.KeyCode, IntPtr.Zero);
+            Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(Display.getDisplay(null).MsgWindow.Hwnd, Display.DisplayMessageWindow.WM_USER_FIREKEYDOWN, (IntPtr)(int)e.KeyCode, IntPtr.Zero);
             Microsoft.WindowsCE.Forms.MessageWindow.PostMessage(ref msg);
         }
         OnKeyDown(e);
@@ -639,8 +637,8 @@ public class TextBoxNoBorder : Control
         }
         set
         {
-            // Only the form thread touches the box. Other threads store the text and post WM_SHOW
-            // to the message window, which applies it later.
+            // Only the form thread touches the box. Other threads store the text and post
+            // WM_USER_RESETTBTEXT to the message window, which applies it later.
             if (Display.FormThread == Thread.CurrentThread)
             {
                 _tb.Text = value;
@@ -650,7 +648,7 @@ public class TextBoxNoBorder : Control
             {
                 _text = value;
                 Display disp = Display.getDisplay(null);
-                Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(disp.MsgWindow.Hwnd, WM_SHOW, IntPtr.Zero, IntPtr.Zero);
+                Microsoft.WindowsCE.Forms.Message msg = Microsoft.WindowsCE.Forms.Message.Create(disp.MsgWindow.Hwnd, Display.DisplayMessageWindow.WM_USER_RESETTBTEXT, IntPtr.Zero, IntPtr.Zero);
                 Microsoft.WindowsCE.Forms.MessageWindow.PostMessage(ref msg);
             }
         }

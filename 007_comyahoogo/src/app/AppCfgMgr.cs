@@ -647,8 +647,8 @@ namespace com.yahoo.go.app {
 		// begin ITicketListener implementation;
 		public virtual void  ticketReturned(Ticket ticket, int errorCode, System.String errorMessage)
 		{
-			// Flag 8192 marks a finished ticket that carries polling data.
-			if ((ticket.flags & 8192) == 8192)
+			// Ticket.RALLALIN_INITIALIZED marks a finished ticket that carries polling data.
+			if ((ticket.flags & Ticket.RALLALIN_INITIALIZED) == Ticket.RALLALIN_INITIALIZED)
 			{
 				setUDPPollingInterval();
 			}
@@ -866,7 +866,7 @@ namespace com.yahoo.go.app {
 		
 		private System.Object getPersist(int element)
 		{
-			return store.elementAt((System.Int32) element);
+			return store.elementAt(element);
 		}
 		private void  setPersist(int element, System.Object o)
 		{
@@ -954,7 +954,7 @@ namespace com.yahoo.go.app {
 			widgetLoadTicket.jobID = 15;
 			widgetLoadTicket.manager = YahooManager.getInstance(true);
 			
-			Ticket jobs = Ticket.getTicket(0, 514);
+			Ticket jobs = Ticket.getTicket(0, Ticket.JOB_TYPE_GROUP_PARALLEL | Ticket.NETWORK);
 			jobs.childs = new Ticket[]{jobInit, jobConfig, widgetLoadTicket};
 			
 			// A weak reference, so a finished batch can be collected.

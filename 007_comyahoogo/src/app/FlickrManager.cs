@@ -618,7 +618,7 @@ namespace com.yahoo.go.app {
 				}
 				else
 				{
-					ticket.flags |= 1;
+					ticket.flags |= Ticket.CACHED;
 				}
 			}
 			return albums;
@@ -907,7 +907,7 @@ namespace com.yahoo.go.app {
 				}
 				else
 				{
-					ticket.flags |= 1;
+					ticket.flags |= Ticket.CACHED;
 					photoComments = (object[]) photoComments[1];
 				}
 			}
@@ -1000,7 +1000,7 @@ namespace com.yahoo.go.app {
 			}
 			else
 			{
-				ticket.flags |= 1;
+				ticket.flags |= Ticket.CACHED;
 			}
 			// Null is returned whenever a request was queued, even if cached activities were
 			// found; fresh data arrives through the ticket.
@@ -1335,7 +1335,7 @@ namespace com.yahoo.go.app {
 			}
 			else
 			{
-				ticket.flags |= 1;
+				ticket.flags |= Ticket.CACHED;
 			}
 			// On an explicit refresh, the in-memory page for this id is dropped after queueing, so
 			// the next call cannot serve it. The stale data already read is still returned below.
@@ -1464,7 +1464,7 @@ namespace com.yahoo.go.app {
 			}
 			else
 			{
-				ticket.flags |= 1;
+				ticket.flags |= Ticket.CACHED;
 			}
 			if (aRefresh && m_cachedCurrentPage != null)
 			{
@@ -1548,7 +1548,7 @@ namespace com.yahoo.go.app {
 					doRefresh = !photoContainFullMetaData(cachedPhoto);
 					if (doRefresh == false)
 					{
-						ticket.flags |= 1;
+						ticket.flags |= Ticket.CACHED;
 					}
 				}
 				else
@@ -3621,7 +3621,7 @@ namespace com.yahoo.go.app {
 							}
 							if (imageInputStream != null)
 							{
-								image = (Image) Image.createImage(imageInputStream);
+								image = Image.createImage(imageInputStream);
 								int imageHeight = image.getHeight();
 								int imageWidth = image.getWidth();
 								int startX = 0, startY = 0;
@@ -3638,7 +3638,7 @@ namespace com.yahoo.go.app {
 									startX = (imageWidth - resX) / 2;
 									imageWidth = resX;
 								}
-								image = (Image) Image.createImage(image, startX, startY, imageWidth, imageHeight, 0);	
+								image = Image.createImage(image, startX, startY, imageWidth, imageHeight, 0);	
 							}
 						}
 						catch (System.IO.IOException)
@@ -5504,7 +5504,7 @@ namespace com.yahoo.go.app {
 
 		/// <summary>
 		/// On status 0, or status 1 while logged in, rechecks the login state and writes entry
-		/// points only if none are stored yet. The ticket is answered unless bit 2 of its flags is
+		/// points only if none are stored yet. The ticket is answered unless Ticket.NETWORK is
 		/// set.
 		/// </summary>
 		public override void stateChanged(Ticket ticket, int status)
@@ -5528,7 +5528,7 @@ namespace com.yahoo.go.app {
 					}
 				}
 			}
-			if ((ticket.flags & 2) == 0)
+			if ((ticket.flags & Ticket.NETWORK) == 0)
 			{
 				returnTicket(ticket, 0, null);
 			}

@@ -353,7 +353,7 @@ namespace com.yahoo.go.app
 		
 		layout.setStyle(8);
 		
-		LineEditControl text = new LineEditControl(STATEFLAG_HIDE_MENU_GLOBAL, "", LineEditControl.INPUT_STANDARD | 16);
+		LineEditControl text = new LineEditControl(STATEFLAG_HIDE_MENU_GLOBAL, "", LineEditControl.INPUT_STANDARD | LineEditControl.INPUT_NUMBERS);
 		text.setInputMode(2);
 		
 		Command[] commands = id2cmd(new int[] { 16, 13 } );
@@ -1561,7 +1561,7 @@ namespace com.yahoo.go.app
 	{
 		Layout popup = PanelController.createPopup(this);
 
-		LineEditControl yid = new LineEditControl(53, Str.t[1118], "", LineEditControl.INPUT_STANDARD | 16);
+		LineEditControl yid = new LineEditControl(53, Str.t[1118], "", LineEditControl.INPUT_STANDARD | LineEditControl.INPUT_NUMBERS);
 		Command[] c = id2cmd(new int[] { 16 | (PhoneConstants.DialogButtonsToTI ? 0 : COK), 13 } );
 		yid.setCommandHandling(c, this);
 		popup.setCommands(c);
@@ -1755,14 +1755,14 @@ namespace com.yahoo.go.app
 	/// </summary>
 	public virtual void ticketReturned(Ticket ticket, int errorCode, String errorMessage)
 	{
-		// An exact match, not a bit test: this flag value alone asks for the sign-in prompt.
-		if (ticket.flags == 8192) {
+		// An exact match, not a bit test: Ticket.RALLALIN_INITIALIZED alone asks for the sign-in prompt.
+		if (ticket.flags == Ticket.RALLALIN_INITIALIZED) {
 			PanelController.smPushState(PanelController.smCreateUSI(WIDGET_ID, STATE_TRANSIENT_LOGIN_RTC, 0), -1, null, STATEFLAG_HIDE_MENU_GLOBAL);
 			return;
 		}
 
-		// Bit 4096 forces the cached layout to be rebuilt on the next draw.
-		if ((ticket.flags & 4096) != 0)
+		// Ticket.LOGGED_IN forces the cached layout to be rebuilt on the next draw.
+		if ((ticket.flags & Ticket.LOGGED_IN) != 0)
 		{
 			currentLayout = null; // Clean up layout so it will be re-created
 			if (isActivePanel())
@@ -1771,8 +1771,8 @@ namespace com.yahoo.go.app
 			}
 		}
 
-		// Bit 16384 marks a status refresh; it ends handling before the per-ticket dispatch.
-		if ((ticket.flags & 16384) != 0)
+		// Ticket.RTC_LOGIN_STATUS_CHANGED marks a status refresh; it ends handling before the per-ticket dispatch.
+		if ((ticket.flags & Ticket.RTC_LOGIN_STATUS_CHANGED) != 0)
 		{
 			VirtualListRendererComponent.displayOnlineStatus(MessengerManager.isSignedInToRtc());
 			updateContentWithBookMark();

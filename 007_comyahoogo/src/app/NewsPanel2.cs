@@ -201,7 +201,7 @@ namespace com.yahoo.go.app
 			{
 				try
 				{
-					ImageHolder[] array = new ImageHolder[]
+					NewsPanel2.s_icons = new ImageHolder[]
 						{
 							new ImageHolder((string)null),
 							IconManager.getImageHolder("yicon://misc/selected", ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height),
@@ -213,7 +213,6 @@ namespace com.yahoo.go.app
 							IconManager.getImageHolder("yicon://rss/rss", ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height),
 							IconManager.getImageHolder("yicon://symbols/bullet", ResolutionSkinData.Width_SIWI, ResolutionSkinData.Height_SIWI)
 						};
-					NewsPanel2.s_icons = array;
 					// Index 0 is a blank placeholder with no image.
 					NewsPanel2.s_icons[0].setNotAvailableNoImage();
 					// The first three icons are forced to the standard icon size, whatever size
@@ -275,19 +274,19 @@ namespace com.yahoo.go.app
 					if (content is Layout)
 					{
 						Layout layout = (Layout)content;
-						int num = layout.getSelectedIndex();
-						int num2 = layout.size();
+						int index = layout.getSelectedIndex();
+						int itemCount = layout.size();
 						if (command == PanelController.s_cmdGoToNextInPage)
 						{
 							// Next-in-page jumps only to selectable articles (action 8) or search
 							// links (action 11).
-							while (++num < num2)
+							while (++index < itemCount)
 							{
-								Component component = layout.elementAt(num);
+								Component component = layout.elementAt(index);
 								int actionId = component.getActionId();
 								if (component.isSelectable() && (actionId == 8 || actionId == 11))
 								{
-									layout.selectItem(num);
+									layout.selectItem(index);
 									break;
 								}
 							}
@@ -295,13 +294,13 @@ namespace com.yahoo.go.app
 						}
 						if (command == PanelController.s_cmdGoToPreviousInPage)
 						{
-							while (--num > 0)
+							while (--index > 0)
 							{
-								Component component2 = layout.elementAt(num);
+								Component component2 = layout.elementAt(index);
 								int actionId2 = component2.getActionId();
 								if (component2.isSelectable() && (actionId2 == 8 || actionId2 == 11))
 								{
-									layout.selectItem(num);
+									layout.selectItem(index);
 									break;
 								}
 							}
@@ -340,29 +339,29 @@ namespace com.yahoo.go.app
 				{
 					if (PanelController.smGetStateData() is object[])
 					{
-						object[] array7 = (object[])PanelController.smGetStateData();
-						int num3 = ((javaNet.lang.Integer)array7[2]).intValue();
+						object[] feedState = (object[])PanelController.smGetStateData();
+						int offset = ((javaNet.lang.Integer)feedState[2]).intValue();
 						if (command == RallaLin.s_cmdBack)
 						{
-							array7[4] = null;
+							feedState[4] = null;
 							if (this.m_currentState != 2 || !this.goToWidgetPanel(false))
 							{
-								if (num3 > 0)
+								if (offset > 0)
 								{
 									// Back pages the feed view back by one page of 30 and clamps
 									// at zero. For example, offset 45 becomes 15 and offset 20
 									// becomes 0. Only at offset 0 does back leave the feed.
-									num3 = num3 - 30;
-									if (num3 < 0)
+									offset = offset - 30;
+									if (offset < 0)
 									{
-										num3 = 0;
+										offset = 0;
 									}
-									array7[2] = new javaNet.lang.Integer(num3);
+									feedState[2] = new javaNet.lang.Integer(offset);
 									RallaLin.s_rallalin.updateContent();
 								}
 								else
 								{
-									PanelController.smPopState(1, array7[0], 1);
+									PanelController.smPopState(1, feedState[0], 1);
 								}
 							}
 						}
@@ -370,13 +369,13 @@ namespace com.yahoo.go.app
 						{
 							Ticket userTicket2 = Ticket.getUserTicket(this.m_currentState, (ITicketListener)this);
 							DataTracking.newFunction(13, 1, null);
-							array7[2] = new javaNet.lang.Integer(0);
-							this.m_manager.refreshHeadlines(userTicket2, this.m_widgetId, (string)array7[0]);
+							feedState[2] = new javaNet.lang.Integer(0);
+							this.m_manager.refreshHeadlines(userTicket2, this.m_widgetId, (string)feedState[0]);
 							this.setLoadingTitle(userTicket2, Str.t[1398]);
 						}
 						else if (PanelController.isCmd(command, 13))
 						{
-							array7[4] = null;
+							feedState[4] = null;
 							if (this.m_currentState == 8 && this.m_layoutDialog != null)
 							{
 								if (RallaLin.s_rallalin.peekComponent() == this.m_layoutDialog)
@@ -388,7 +387,7 @@ namespace com.yahoo.go.app
 							}
 							else
 							{
-								PanelController.smPopState(1, array7[0], 1);
+								PanelController.smPopState(1, feedState[0], 1);
 							}
 						}
 						else if (PanelController.isCmd(command, 1348))
@@ -402,18 +401,18 @@ namespace com.yahoo.go.app
 								Component selectedItem2 = this.m_layoutCurrent.getSelectedItem();
 								if (selectedItem2 != null && selectedItem2.getActionId() == 11)
 								{
-									object[] array8 = (object[])selectedItem2.getAttribute();
-									object[] array9 = (object[])array8[1];
+									object[] searchAttribute = (object[])selectedItem2.getAttribute();
+									object[] link = (object[])searchAttribute[1];
 									Ticket userTicket3 = Ticket.getUserTicket(this.m_currentState, (ITicketListener)this);
-									if (array9 != null && array9.Length > 1 && array9[1] is string && ((string)array9[1]).Length > 0)
+									if (link != null && link.Length > 1 && link[1] is string && ((string)link[1]).Length > 0)
 									{
 										if (this.m_currentState == 2)
 										{
-											this.m_manager.removeTopic(userTicket3, this.m_widgetId, (string)array9[1], (string)array9[0]);
+											this.m_manager.removeTopic(userTicket3, this.m_widgetId, (string)link[1], (string)link[0]);
 										}
 										else
 										{
-											this.m_manager.removeTopic(userTicket3, this.m_widgetId, (string)array9[1], (string)array9[0]);
+											this.m_manager.removeTopic(userTicket3, this.m_widgetId, (string)link[1], (string)link[0]);
 										}
 										this.setLoadingTitle(userTicket3, Str.t[1365]);
 										break;
@@ -446,67 +445,67 @@ namespace com.yahoo.go.app
 						}
 						if (!this.goToWidgetPanel(false))
 						{
-							object[] array10 = (object[])PanelController.smGetStateData();
-							PanelController.smPopState(1, array10[2], 1);
+							object[] articleState = (object[])PanelController.smGetStateData();
+							PanelController.smPopState(1, articleState[2], 1);
 						}
 					}
 					else if (PanelController.isCmd(command, 811))
 					{
 						if (PanelController.smGetStateData() is object[])
 						{
-							object[] array11 = (object[])PanelController.smGetStateData();
-							object[] array12 = new object[5];
-							array12[0] = "news";
-							Vector vector3 = new Vector();
-							array12[1] = vector3;
-							string[] value = new string[]
+							object[] articleState = (object[])PanelController.smGetStateData();
+							object[] invitationData = new object[5];
+							invitationData[0] = "news";
+							Vector invitationParams = new Vector();
+							invitationData[1] = invitationParams;
+							string[] feedParam = new string[]
 								{
 									"feed",
-									(string)array11[1]
+									(string)articleState[1]
 								};
-							vector3.addElement(value);
-							string[] value2 = new string[]
+							invitationParams.addElement(feedParam);
+							string[] itemParam = new string[]
 								{
 									"item",
-									(string)array11[2]
+									(string)articleState[2]
 								};
-							vector3.addElement(value2);
-							object[] array13 = (object[])array11[5];
-							if (array13 != null && array13[1] != null && array13[1] is string)
+							invitationParams.addElement(itemParam);
+							object[] link = (object[])articleState[5];
+							if (link != null && link[1] != null && link[1] is string)
 							{
-								string[] value3 = new string[]
+								string[] linkParam = new string[]
 									{
 										"link",
-										(string)array13[1]
+										(string)link[1]
 									};
-								vector3.addElement(value3);
+								invitationParams.addElement(linkParam);
 							}
-							object[] array14 = PanelController.smCreateUSI("rallalin-yahoo", 181, 0);
-							PanelController.smPushState(array14, -1, array12, 257);
+							object[] invitationUsi = PanelController.smCreateUSI("rallalin-yahoo", YahooPanel.EXT_STATE_CONTACT_SEND_INVITATION_VIEW, 0);
+							PanelController.smPushState(invitationUsi, -1, invitationData, 257);
 						}
 					}
 					else if (PanelController.isCmd(command, 793))
 					{
 						if (PanelController.smGetStateData() is object[])
 						{
-							object[] array15 = (object[])PanelController.smGetStateData();
-							if (array15[6] is object[])
+							object[] articleState = (object[])PanelController.smGetStateData();
+							if (articleState[6] is object[])
 							{
-								object[] array16 = (object[])array15[6];
-								array15[2] = array16[0];
-								array15[4] = array16[1];
+								object[] otherArticle = (object[])articleState[6];
+								articleState[2] = otherArticle[0];
+								articleState[4] = otherArticle[1];
 								RallaLin.s_rallalin.updateContent();
 							}
 						}
 					}
 					else if (PanelController.isCmd(command, 794) && PanelController.smGetStateData() is object[])
 					{
-						object[] array17 = (object[])PanelController.smGetStateData();
-						if (array17[7] is object[])
+						object[] articleState = (object[])PanelController.smGetStateData();
+						if (articleState[7] is object[])
 						{
-							object[] array18 = (object[])array17[7];
-							array17[2] = array18[0];
-							array17[4] = array18[1];
+							object[] otherArticle = (object[])articleState[7];
+							articleState[2] = otherArticle[0];
+							articleState[4] = otherArticle[1];
 							RallaLin.s_rallalin.updateContent();
 						}
 					}
@@ -531,8 +530,8 @@ namespace com.yahoo.go.app
 					{
 						string searchText = this.m_searchDropDown.getText();
 						this.m_searchDropDown = null;
-						object[] array = PanelController.smCreateUSI("rallalin-frontpage", 1, 0);
-						PanelController.smPushState(array, -1, this.createSearchData(searchText, this.m_manager.getSearchProfileAddSources(this.m_widgetId), null, null));
+						object[] searchUsi = PanelController.smCreateUSI("rallalin-frontpage", 1, 0);
+						PanelController.smPushState(searchUsi, -1, this.createSearchData(searchText, this.m_manager.getSearchProfileAddSources(this.m_widgetId), null, null));
 					}
 					break;
 				}
@@ -549,10 +548,10 @@ namespace com.yahoo.go.app
 							// Leaving the edit state with toggled or reordered feeds asks for
 							// confirmation first. The answer is handled in componentAction under
 							// action 15.
-							object[] array2 = (PanelController.smGetStateData() is object[]) ? ((object[])PanelController.smGetStateData()) : null;
-							Vector vector = (array2 != null && array2[2] is Vector) ? ((Vector)array2[2]) : null;
-							Vector vector2 = (array2 != null && array2[3] is Vector) ? ((Vector)array2[3]) : null;
-							if (this.m_bFeedPositionsChanged || this.isUserSelectionChanged(vector, vector2))
+							object[] editState = (PanelController.smGetStateData() is object[]) ? ((object[])PanelController.smGetStateData()) : null;
+							Vector currentSelection = (editState != null && editState[2] is Vector) ? ((Vector)editState[2]) : null;
+							Vector originalSelection = (editState != null && editState[3] is Vector) ? ((Vector)editState[3]) : null;
+							if (this.m_bFeedPositionsChanged || this.isUserSelectionChanged(currentSelection, originalSelection))
 							{
 								this.m_layoutDialog = DialogBox.Show(this, Str.t[220], 12);
 								this.m_layoutDialog.setActionId(15);
@@ -577,18 +576,18 @@ namespace com.yahoo.go.app
 							Component selectedItem = this.m_layoutCurrent.getSelectedItem();
 							if (selectedItem != null && selectedItem.getActionId() == 9 && selectedItem.getAttribute() is object[])
 							{
-								object[] array3 = (object[])selectedItem.getAttribute();
-								if (array3 != null && array3.Length == 2)
+								object[] feedEntry = (object[])selectedItem.getAttribute();
+								if (feedEntry != null && feedEntry.Length == 2)
 								{
-									array3 = (object[])array3[1];
-									if (array3 != null && array3.Length == 11 && PanelController.smGetStateData() is object[])
+									feedEntry = (object[])feedEntry[1];
+									if (feedEntry != null && feedEntry.Length == 11 && PanelController.smGetStateData() is object[])
 									{
-										object[] array4 = (object[])PanelController.smGetStateData();
+										object[] editState = (object[])PanelController.smGetStateData();
 										if (this.m_layoutCurrent != null)
 										{
-											array4[4] = this.m_layoutCurrent.getBookmarkFromState();
+											editState[4] = this.m_layoutCurrent.getBookmarkFromState();
 										}
-										this.actionOpenFeedView((object[])array4[1], (string)array3[1], (string)array3[0], (Vector)array4[2]);
+										this.actionOpenFeedView((object[])editState[1], (string)feedEntry[1], (string)feedEntry[0], (Vector)editState[2]);
 										break;
 									}
 								}
@@ -616,26 +615,25 @@ namespace com.yahoo.go.app
 					{
 						if (displayable is javax.microedition.lcdui.TextBox)
 						{
-							string text = ((javax.microedition.lcdui.TextBox)displayable).getString();
+							string url = ((javax.microedition.lcdui.TextBox)displayable).getString();
 							// Confirming empty input simply leaves the address-entry state.
-							if (Util.isEmpty(text))
+							if (Util.isEmpty(url))
 							{
 								PanelController.smPopState();
 							}
 							else
 							{
-								if (!text.StartsWith("http://"))
+								if (!url.StartsWith("http://"))
 								{
-									text = "http://" + text;
+									url = "http://" + url;
 								}
-								PanelController.smSetStateData(text);
-								object[] array5 = new object[7];
-								array5[0] = text;
-								array5[1] = text;
-								array5[2] = new javaNet.lang.Integer(0);
-								array5[3] = this.m_manager.getCategory(this.m_widgetId, this.m_widgetId, "user");
-								object[] array6 = array5;
-								PanelController.smPushState(PanelController.smCreateUSI(this.m_panelId, 2, 0), -1, array6);
+								PanelController.smSetStateData(url);
+								object[] feedState = new object[7];
+								feedState[0] = url;
+								feedState[1] = url;
+								feedState[2] = new javaNet.lang.Integer(0);
+								feedState[3] = this.m_manager.getCategory(this.m_widgetId, this.m_widgetId, "user");
+								PanelController.smPushState(PanelController.smCreateUSI(this.m_panelId, 2, 0), -1, feedState);
 							}
 							javax.microedition.lcdui.Display.getDisplay(RallaLin.s_rallalin).setCurrent(SkinManager.inst());
 						}
@@ -690,8 +688,8 @@ namespace com.yahoo.go.app
 				{
 					if (this.m_layoutDialog.getAttribute() is javaNet.lang.Integer)
 					{
-						int num = ((javaNet.lang.Integer)this.m_layoutDialog.getAttribute()).intValue();
-						if (num == this.m_currentState)
+						int returnState = ((javaNet.lang.Integer)this.m_layoutDialog.getAttribute()).intValue();
+						if (returnState == this.m_currentState)
 						{
 							RallaLin.s_rallalin.updateContent();
 						}
@@ -699,11 +697,11 @@ namespace com.yahoo.go.app
 						{
 							// A dialog that asks to return to the address-entry state with action
 							// 12 goes to the add-sources state instead.
-							if (num == 4 && this.m_layoutDialog.getActionId() == 12)
+							if (returnState == 4 && this.m_layoutDialog.getActionId() == 12)
 							{
-								num = 5;
+								returnState = 5;
 							}
-							PanelController.smResetState(PanelController.smCreateUSI(this.m_panelId, num, 0), -1);
+							PanelController.smResetState(PanelController.smCreateUSI(this.m_panelId, returnState, 0), -1);
 						}
 						this.m_layoutDialog = null;
 						this.m_layoutDialogHandle = -1;
@@ -790,15 +788,15 @@ namespace com.yahoo.go.app
 				{
 					if (PanelController.smGetStateData() is object[] && item.getAttribute() != null && item.getAttribute() is javaNet.lang.Integer)
 					{
-						javaNet.lang.Integer num2 = (javaNet.lang.Integer)item.getAttribute();
-						object[] array8 = (object[])PanelController.smGetStateData();
-						int num3 = ((javaNet.lang.Integer)array8[2]).intValue();
+						javaNet.lang.Integer total = (javaNet.lang.Integer)item.getAttribute();
+						object[] feedState = (object[])PanelController.smGetStateData();
+						int offset = ((javaNet.lang.Integer)feedState[2]).intValue();
 						// Advance the offset only while another page exists. With 75 items,
 						// offsets go 0, 30, 60, and 90 is refused because it is not below 75.
-						if (num3 + 30 < num2.intValue())
+						if (offset + 30 < total.intValue())
 						{
-							num3 = num3 + 30;
-							array8[2] = new javaNet.lang.Integer(num3);
+							offset = offset + 30;
+							feedState[2] = new javaNet.lang.Integer(offset);
 						}
 					}
 					RallaLin.s_rallalin.updateContent();
@@ -813,11 +811,11 @@ namespace com.yahoo.go.app
 					{
 						PanelController.smSetStateData(this.m_layoutCurrent.getBookmarkFromState());
 					}
-					string[] array = (string[])item.getAttribute();
-					if (array != null && array.Length == 3 && array[0] != null && array[0].Length > 0 && array[1] != null && array[1].Length > 0)
+					string[] categoryKey = (string[])item.getAttribute();
+					if (categoryKey != null && categoryKey.Length == 3 && categoryKey[0] != null && categoryKey[0].Length > 0 && categoryKey[1] != null && categoryKey[1].Length > 0)
 					{
-						object[] category = this.m_manager.getCategory(this.m_widgetId, array[0], array[1]);
-						this.actionOpenEditSources(category, array[2]);
+						object[] category = this.m_manager.getCategory(this.m_widgetId, categoryKey[0], categoryKey[1]);
+						this.actionOpenEditSources(category, categoryKey[2]);
 						return true;
 					}
 					this.showMessage(1, Str.t[296], new int[]
@@ -832,18 +830,18 @@ namespace com.yahoo.go.app
 					{
 						PanelController.smSetStateData(this.m_layoutCurrent.getBookmarkFromState());
 					}
-					object[] array2 = (object[])item.getAttribute();
-					string text = Str.t[1396];
-					if (array2 != null && array2.Length == 8)
+					object[] category = (object[])item.getAttribute();
+					string title = Str.t[1396];
+					if (category != null && category.Length == 8)
 					{
-						if (2 == this.m_manager.getCategoryType(this.m_widgetId, array2) && array2[0] != null)
+						if (2 == this.m_manager.getCategoryType(this.m_widgetId, category) && category[0] != null)
 						{
-							text = Util.buildString(Str.t[1397], new object[]
+							title = Util.buildString(Str.t[1397], new object[]
 								{
-									array2[0]
+									category[0]
 								});
 						}
-						this.actionOpenEditSources(array2, text);
+						this.actionOpenEditSources(category, title);
 						return true;
 					}
 					this.showMessage(1, Str.t[296], new int[]
@@ -863,35 +861,35 @@ namespace com.yahoo.go.app
 				{
 					if (PanelController.smGetStateData() is object[])
 					{
-						object[] array3 = (object[])item.getAttribute();
-						object[] array4 = (object[])PanelController.smGetStateData();
-						if (array3[1] != null)
+						object[] selectedFeed = (object[])item.getAttribute();
+						object[] feedState = (object[])PanelController.smGetStateData();
+						if (selectedFeed[1] != null)
 						{
-							array4[1] = array3[1];
+							feedState[1] = selectedFeed[1];
 						}
-						else if (array3[0] != null)
+						else if (selectedFeed[0] != null)
 						{
-							array4[1] = array3[0];
+							feedState[1] = selectedFeed[0];
 						}
 						if (this.m_currentState == 8)
 						{
 							object[] feed = new object[11];
-							feed[0] = array4[0];
-							feed[1] = array4[1];
+							feed[0] = feedState[0];
+							feed[1] = feedState[1];
 							this.m_layoutDialog = this.createDialogAddSource(feed);
 							this.m_layoutDialogHandle = RallaLin.s_rallalin.pushComponent(this.m_layoutDialog, 1);
 							return true;
 						}
-						Vector vector = (Vector)array4[6];
+						Vector subscribedFeeds = (Vector)feedState[6];
 						// Without a working subscription list the feed is added on the server at
 						// once. Otherwise it is only marked in the list and saved later.
-						if (vector == null)
+						if (subscribedFeeds == null)
 						{
 							this.actionAddSource(this.m_widgetId);
 						}
-						else if (!vector.contains(array3[0]))
+						else if (!subscribedFeeds.contains(selectedFeed[0]))
 						{
-							vector.addElement(array3[0]);
+							subscribedFeeds.addElement(selectedFeed[0]);
 							PanelController.smPopState();
 						}
 					}
@@ -901,24 +899,24 @@ namespace com.yahoo.go.app
 				{
 					if (PanelController.smGetStateData() is object[])
 					{
-						object[] array5 = (object[])PanelController.smGetStateData();
-						Vector vector2 = (Vector)array5[6];
+						object[] feedState = (object[])PanelController.smGetStateData();
+						Vector subscribedFeeds = (Vector)feedState[6];
 						// Without a list the feed is removed on the server. Otherwise it is only
 						// unmarked.
-						if (vector2 == null)
+						if (subscribedFeeds == null)
 						{
 							Ticket userTicket = Ticket.getUserTicket(this.m_currentState, (ITicketListener)this);
-							this.m_manager.removeFeed(userTicket, this.m_widgetId, (string)array5[0]);
+							this.m_manager.removeFeed(userTicket, this.m_widgetId, (string)feedState[0]);
 							this.setLoadingTitle(userTicket, Str.t[1364]);
 							PanelController.smPopState();
 							return true;
 						}
 						if (item.getAttribute() != null)
 						{
-							object[] array7 = (object[])item.getAttribute();
-							if (array7 != null && array7.Length == 11)
+							object[] selectedFeed = (object[])item.getAttribute();
+							if (selectedFeed != null && selectedFeed.Length == 11)
 							{
-								vector2.removeElement(array7[0]);
+								subscribedFeeds.removeElement(selectedFeed[0]);
 								PanelController.smPopState();
 								return true;
 							}
@@ -934,31 +932,31 @@ namespace com.yahoo.go.app
 				{
 					if (PanelController.smGetUSIModeId(PanelController.smGetUSI()) == 0)
 					{
-						object[] array9 = (object[])item.getAttribute();
-						object[] array10 = (object[])PanelController.smGetStateData();
-						Vector vector3 = (array10 != null) ? ((Vector)array10[2]) : null;
-						if (array9 != null && array9.Length == 2)
+						object[] feedToggle = (object[])item.getAttribute();
+						object[] editState = (object[])PanelController.smGetStateData();
+						Vector currentSelection = (editState != null) ? ((Vector)editState[2]) : null;
+						if (feedToggle != null && feedToggle.Length == 2)
 						{
 							NewsPanel2.initializeIcons();
 							// The checkmark state is toggled in the row attribute and mirrored
 							// into the subscribed-URL list.
-							bool flag = !((javaNet.lang.Boolean)array9[0]).booleanValue();
+							bool isChecked = !((javaNet.lang.Boolean)feedToggle[0]).booleanValue();
 							ImageHolder imageHolder = NewsPanel2.s_icons[7];
-							array9[0] = flag ? javaNet.lang.Boolean.TRUE : javaNet.lang.Boolean.FALSE;
-							if (vector3 != null)
+							feedToggle[0] = isChecked ? javaNet.lang.Boolean.TRUE : javaNet.lang.Boolean.FALSE;
+							if (currentSelection != null)
 							{
-								object[] array12 = (object[])array9[1];
-								if (array12 != null && array12.Length == 11)
+								object[] toggledFeed = (object[])feedToggle[1];
+								if (toggledFeed != null && toggledFeed.Length == 11)
 								{
-									if (flag && !vector3.contains(array12[0]))
+									if (isChecked && !currentSelection.contains(toggledFeed[0]))
 									{
-										vector3.addElement(array12[0]);
+										currentSelection.addElement(toggledFeed[0]);
 									}
 									else
 									{
-										vector3.removeElement(array12[0]);
+										currentSelection.removeElement(toggledFeed[0]);
 									}
-									imageHolder = this.getImageHolder(array12[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, 7);
+									imageHolder = this.getImageHolder(toggledFeed[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, 7);
 								}
 								else
 								{
@@ -968,10 +966,10 @@ namespace com.yahoo.go.app
 										});
 								}
 							}
-							((FTIControl)item).setLinkCommand(flag ? PanelController.id2cmd(66207) : PanelController.id2cmd(66204));
+							((FTIControl)item).setLinkCommand(isChecked ? PanelController.id2cmd(66207) : PanelController.id2cmd(66204));
 							((FTIControl)item).setImages(new object[]
 								{
-									flag ? NewsPanel2.s_icons[1] : imageHolder
+									isChecked ? NewsPanel2.s_icons[1] : imageHolder
 								});
 							SkinManager.inst().invalidateCommands();
 							RallaLin.s_navContent.redrawModifiedContent();
@@ -1105,24 +1103,24 @@ namespace com.yahoo.go.app
 			{
 				if (PanelController.smGetStateData() is object[])
 				{
-					object[] array = (object[])PanelController.smGetStateData();
+					object[] articleState = (object[])PanelController.smGetStateData();
 					int idxFromKey = Util.getIdxFromKey(keyCode);
 					if (idxFromKey == 0)
 					{
-						if (array[7] is object[])
+						if (articleState[7] is object[])
 						{
-							object[] array2 = (object[])array[7];
-							array[2] = array2[0];
-							array[4] = array2[1];
+							object[] otherArticle = (object[])articleState[7];
+							articleState[2] = otherArticle[0];
+							articleState[4] = otherArticle[1];
 							RallaLin.s_rallalin.updateContent();
 							return true;
 						}
 					}
-					else if (idxFromKey == 2 && array[6] is object[])
+					else if (idxFromKey == 2 && articleState[6] is object[])
 					{
-						object[] array3 = (object[])array[6];
-						array[2] = array3[0];
-						array[4] = array3[1];
+						object[] otherArticle = (object[])articleState[6];
+						articleState[2] = otherArticle[0];
+						articleState[4] = otherArticle[1];
 						RallaLin.s_rallalin.updateContent();
 						return true;
 					}
@@ -1218,24 +1216,24 @@ namespace com.yahoo.go.app
 		{
 			if (panel == this.m_browserPanel)
 			{
-				bool flag = false;
+				bool handled = false;
 				if (type != null)
 				{
 					if ("NNS".Equals(type))
 					{
-						flag = true;
+						handled = true;
 						this.closeBrowser();
 						RallaLin.s_rallalin.updateContent();
 						RallaLin.s_rallalin.showOneSearchPopUp((string)this.m_manager.getSearchProfileContextualSearch(this.m_widgetId), this.m_currentState);
 					}
 					else if ("CSL".Equals(type))
 					{
-						flag = true;
+						handled = true;
 						this.closeBrowser();
 						RallaLin.backToCarousel();
 					}
 				}
-				if (!flag && !this.handleBrowserCall(panel, type, params_Renamed))
+				if (!handled && !this.handleBrowserCall(panel, type, params_Renamed))
 				{
 					this.closeBrowser();
 					RallaLin.s_rallalin.updateContent();
@@ -1267,7 +1265,7 @@ namespace com.yahoo.go.app
 		{
 			// This is the state beneath the current one on the stack. Some results return there
 			// instead of to the current state.
-			int num = PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI());
+			int previousState = PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI());
 			int ticketStateID = Ticket.getTicketStateID(ticket);
 			if (this.m_loadingTitle != null)
 			{
@@ -1288,7 +1286,7 @@ namespace com.yahoo.go.app
 			if (errorCode != 0)
 			{
 				int state = 0;
-				string text = null;
+				string message = null;
 				if (this.m_currentState == 7)
 				{
 					state = 7;
@@ -1314,7 +1312,7 @@ namespace com.yahoo.go.app
 						}
 						else
 						{
-							state = num;
+							state = previousState;
 						}
 					}
 					this.m_layoutDialog = null;
@@ -1335,16 +1333,16 @@ namespace com.yahoo.go.app
 				// Error 12 ends the panel. Error 2 is silent, and 16 just leaves the state.
 				case 12:
 					state = -1;
-					text = Str.t[296];
+					message = Str.t[296];
 					break;
 				case 16:
 					PanelController.smPopState();
 					return;
 				case 17:
-					text = Str.t[52];
+					message = Str.t[52];
 					break;
 				case 7:
-					text = Str.t[530];
+					message = Str.t[530];
 					break;
 				case 1:
 				case 3:
@@ -1353,16 +1351,16 @@ namespace com.yahoo.go.app
 				case 10:
 				case 11:
 				case 13:
-					text = Str.t[50];
+					message = Str.t[50];
 					break;
 				case 18:
-					text = Str.t[51];
+					message = Str.t[51];
 					break;
 				case 4:
 				{
 					// The external feed view stays where it is. Other states return to the state
 					// beneath.
-					int nextState = (this.m_currentState == 8) ? this.m_currentState : num;
+					int nextState = (this.m_currentState == 8) ? this.m_currentState : previousState;
 					if (this.m_currentState == 2 && ticketStateID == 44)
 					{
 						this.m_layoutDialog = this.createResultDialog(false, nextState);
@@ -1370,20 +1368,20 @@ namespace com.yahoo.go.app
 					}
 					if (this.m_currentState == 2 || this.m_currentState == 8)
 					{
-						text = Str.t[491];
+						message = Str.t[491];
 					}
 					else
 					{
-						text = Str.t[575];
+						message = Str.t[575];
 					}
 					state = nextState;
 					break;
 				}
 				default:
-					text = Str.t[296];
+					message = Str.t[296];
 					break;
 				}
-				this.showMessage(1, text, errorMessage, new int[]
+				this.showMessage(1, message, errorMessage, new int[]
 					{
 						state
 					});
@@ -1391,29 +1389,29 @@ namespace com.yahoo.go.app
 			}
 			if (ticketStateID == 45)
 			{
-				string text3 = Util.buildString(Str.t[305], new object[]
+				string eventText = Util.buildString(Str.t[305], new object[]
 					{
 						this.m_widgetTitle
 					});
-				YahooManager.addCustomizeEvent(text3, this);
+				YahooManager.addCustomizeEvent(eventText, this);
 				if (this.m_layoutDialog != null)
 				{
 					RallaLin.s_rallalin.popComponent(this.m_layoutDialogHandle);
 					this.m_layoutDialogHandle = -1;
 					this.m_layoutDialog = null;
 				}
-				int num2 = (this.m_currentState == 8) ? this.m_currentState : num;
-				this.m_layoutDialog = this.createResultDialog(true, num2);
+				int nextState = (this.m_currentState == 8) ? this.m_currentState : previousState;
+				this.m_layoutDialog = this.createResultDialog(true, nextState);
 				this.m_destinationWidget = null;
 				this.m_addFeedTitle = null;
 			}
 			if (ticketStateID == 49)
 			{
-				string text5 = Util.buildString(Str.t[305], new object[]
+				string eventText = Util.buildString(Str.t[305], new object[]
 					{
 						this.m_widgetTitle
 					});
-				YahooManager.addCustomizeEvent(text5, this);
+				YahooManager.addCustomizeEvent(eventText, this);
 				if (this.m_layoutDialog != null)
 				{
 					RallaLin.s_rallalin.popComponent(this.m_layoutDialogHandle);
@@ -1434,8 +1432,8 @@ namespace com.yahoo.go.app
 			}
 			if (this.m_currentState == 2 && this.m_layoutCurrent != null && PanelController.smGetStateData() is object[])
 			{
-				object[] array = (object[])PanelController.smGetStateData();
-				array[4] = this.m_layoutCurrent.getBookmarkFromState();
+				object[] feedState = (object[])PanelController.smGetStateData();
+				feedState[4] = this.m_layoutCurrent.getBookmarkFromState();
 			}
 			RallaLin.s_rallalin.updateContent();
 		}
@@ -1581,12 +1579,12 @@ namespace com.yahoo.go.app
 				RallaLin.setStatusBarTitle(this.ToString());
 			}
 			javaNet.lang.Long timestamp = null;
-			object[] array = null;
-			object[] array2 = null;
+			object[] watchlist = null;
+			object[] userCategory = null;
 			javaNet.lang.Boolean catalogueFlag = null;
-			int num = -1;
+			int adIndex = -1;
 			Layout layout = new Layout();
-			num = layout.addChild(AdManager.getInstance().getAdItem(this.getWidgetId()));
+			adIndex = layout.addChild(AdManager.getInstance().getAdItem(this.getWidgetId()));
 			layout.setLayoutListener(this);
 			layout.setCommandListener(this);
 			layout.setStyle(2);
@@ -1595,87 +1593,87 @@ namespace com.yahoo.go.app
 			object[] overview = this.m_manager.getOverview(userTicket, this.m_widgetId, PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI()) == 0);
 			this.setLoadingTitle(userTicket, Str.t[1398]);
 			AbstractManager.endPage();
-			// Bit 2 of the ticket flags means data is still loading, so empty sections show update
+			// Ticket.NETWORK on the ticket means data is still loading, so empty sections show update
 			// indicators.
-			bool flag = (userTicket.flags & 2) == 2;
+			bool loading = (userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK;
 			if (overview != null && overview.Length == 5)
 			{
 				timestamp = (javaNet.lang.Long)overview[2];
-				array = (object[])overview[1];
-				array2 = (object[])overview[3];
+				watchlist = (object[])overview[1];
+				userCategory = (object[])overview[3];
 				catalogueFlag = (javaNet.lang.Boolean)overview[4];
 			}
 			NewsPanel2.initializeIcons();
-			string text = null;
-			long num2;
+			string timeText = null;
+			long timestampSeconds;
 			if (timestamp != null)
 			{
 				// A timestamp of 0 means "now". Otherwise it is in milliseconds and is converted
 				// to seconds. For example, 1500000000000 becomes 1500000000.
-				num2 = (timestamp.longValue() == 0L) ? (javaNet.lang.System.currentTimeMillis() / 1000L) : (timestamp.longValue() / 1000L);
+				timestampSeconds = (timestamp.longValue() == 0L) ? (javaNet.lang.System.currentTimeMillis() / 1000L) : (timestamp.longValue() / 1000L);
 			}
 			else
 			{
-				num2 = 0L;
+				timestampSeconds = 0L;
 			}
 			if (timestamp != null)
 			{
-				text = Util.formatTimestamp(new javaNet.lang.Long(num2));
-				if (text == null)
+				timeText = Util.formatTimestamp(new javaNet.lang.Long(timestampSeconds));
+				if (timeText == null)
 				{
-					text = Util.buildString(Str.t[676], new object[]
+					timeText = Util.buildString(Str.t[676], new object[]
 						{
-							Util.formatTimestampAbsolute(num2)
+							Util.formatTimestampAbsolute(timestampSeconds)
 						});
 				}
-				if (text != null)
+				if (timeText != null)
 				{
-					FTIControl value = new FTIControl(text, null, 3, -1, STATEFLAG_HIDE_ONESEARCH);
-					layout.addChild(value);
+					FTIControl timeControl = new FTIControl(timeText, null, 3, -1, STATEFLAG_HIDE_ONESEARCH);
+					layout.addChild(timeControl);
 				}
 			}
-			if (array != null && array.Length == 8)
+			if (watchlist != null && watchlist.Length == 8)
 			{
-				string text3 = (string)array[0];
-				object[] array3 = (object[])array[4];
-				if (text3 != null && text3.Length != 0)
+				string categoryTitle = (string)watchlist[0];
+				object[] watchlistItems = (object[])watchlist[4];
+				if (categoryTitle != null && categoryTitle.Length != 0)
 				{
 					layout.addChildClusteredHeadMarker();
-					layout.addHeadingText(text3);
-					if (array3 == null || array3.Length == 0)
+					layout.addHeadingText(categoryTitle);
+					if (watchlistItems == null || watchlistItems.Length == 0)
 					{
 						layout.addText(Str.t[234]);
 					}
 					else
 					{
-						for (int num3 = 0; num3 < array3.Length; num3++)
+						for (int itemIndex = 0; itemIndex < watchlistItems.Length; itemIndex++)
 						{
-							if (num3 > 0)
+							if (itemIndex > 0)
 							{
 								layout.addChild(new SpacerControl());
 							}
-							object[] array4 = (object[])array3[num3];
-							string text4 = (string)array4[1];
+							object[] item = (object[])watchlistItems[itemIndex];
+							string itemTitle = (string)item[1];
 							javaNet.lang.StringBuffer stringBuilder = new javaNet.lang.StringBuffer();
-							ImageHolder imageHolder = this.getImageHolder(array4[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, -1);
+							ImageHolder imageHolder = this.getImageHolder(item[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, -1);
 							if (imageHolder != null)
 							{
 								stringBuilder.append("\u001Bi:0\u001B");
 							}
 							stringBuilder.append("\u001BS:1\u001B");
-							stringBuilder.append(text4);
+							stringBuilder.append(itemTitle);
 							stringBuilder.append("\u001BS0\u001B");
-							object[] value2 = new object[]
+							object[] itemIcons = new object[]
 								{
 									imageHolder
 								};
-							FTIControl ftiControl = new FTIControl(stringBuilder.ToString(), value2, 0, -1, 1025);
+							FTIControl ftiControl = new FTIControl(stringBuilder.ToString(), itemIcons, 0, -1, 1025);
 							ftiControl.setVerticalAlignment(3);
 							ftiControl.setActionId(4);
 							object attribute = new object[]
 								{
-									array,
-									array4
+									watchlist,
+									item
 								};
 							ftiControl.setAttribute(attribute);
 							ftiControl.setLinkCommand(PanelController.id2cmd(65558));
@@ -1686,18 +1684,18 @@ namespace com.yahoo.go.app
 					layout.addChild(new SpacerControl());
 				}
 			}
-			object[] array5 = null;
-			if (array2 != null && array2.Length == 8)
+			object[] firstHeadline = null;
+			if (userCategory != null && userCategory.Length == 8)
 			{
-				string text3 = (string)array2[0];
-				object[] array6 = (object[])array2[4];
-				if (text3 != null && text3.Length != 0)
+				string categoryTitle = (string)userCategory[0];
+				object[] userFeeds = (object[])userCategory[4];
+				if (categoryTitle != null && categoryTitle.Length != 0)
 				{
 					layout.addChildClusteredHeadMarker();
-					layout.addHeadingText(text3);
-					if (array6 == null || array6.Length == 0)
+					layout.addHeadingText(categoryTitle);
+					if (userFeeds == null || userFeeds.Length == 0)
 					{
-						if (flag)
+						if (loading)
 						{
 							layout.addChild(FTIControl.getUpdateControl(Str.t[1292]));
 						}
@@ -1708,40 +1706,40 @@ namespace com.yahoo.go.app
 					}
 					else
 					{
-						this.m_editSourcesCurrentSources = array6.Length;
-						int num4 = -1;
-						for (int i = 0; i < array6.Length; i++)
+						this.m_editSourcesCurrentSources = userFeeds.Length;
+						int updateControlIndex = -1;
+						for (int i = 0; i < userFeeds.Length; i++)
 						{
 							if (i > 0)
 							{
 								layout.addChildClusteredHeadMarker();
 							}
-							object[] array7 = (object[])array6[i];
-							string text5 = (string)array7[1];
+							object[] feed = (object[])userFeeds[i];
+							string feedTitle = (string)feed[1];
 							javaNet.lang.StringBuffer stringBuilder2 = new javaNet.lang.StringBuffer();
-							ImageHolder imageHolder2 = this.getImageHolder(array7[3], ResolutionSkinData.Icon_Width_1_Line, ResolutionSkinData.Icon_Height_1_Line, 6);
+							ImageHolder imageHolder2 = this.getImageHolder(feed[3], ResolutionSkinData.Icon_Width_1_Line, ResolutionSkinData.Icon_Height_1_Line, 6);
 							if (imageHolder2 != null)
 							{
 								stringBuilder2.append("\u001Bi:0\u001B");
 							}
 							stringBuilder2.append("\u001BS:2\u001B");
-							stringBuilder2.append(text5);
+							stringBuilder2.append(feedTitle);
 							stringBuilder2.append("\u001BS0\u001B");
-							object[] value3 = new object[]
+							object[] feedIcons = new object[]
 								{
 									imageHolder2
 								};
-							FTIControl ftiControl2 = new FTIControl(stringBuilder2.ToString(), value3, 2, -1, 1536);
+							FTIControl ftiControl2 = new FTIControl(stringBuilder2.ToString(), feedIcons, 2, -1, 1536);
 							ftiControl2.setVerticalAlignment(3);
 							ftiControl2.setImageMargins(0, ResolutionSkinData.WP_ImgMargin_R, ResolutionSkinData.WP_ImgMargin_LTB, ResolutionSkinData.WP_ImgMargin_LTB);
 							layout.addChild(ftiControl2);
 							layout.addChild(new SpacerControl());
-							object[] array8 = (object[])array7[4];
-							if (array8 == null || array8.Length == 0)
+							object[] headlines = (object[])feed[4];
+							if (headlines == null || headlines.Length == 0)
 							{
-								if (flag)
+								if (loading)
 								{
-									num4 = layout.addChild(FTIControl.getUpdateControl(Str.t[229]));
+									updateControlIndex = layout.addChild(FTIControl.getUpdateControl(Str.t[229]));
 								}
 								else
 								{
@@ -1750,15 +1748,15 @@ namespace com.yahoo.go.app
 							}
 							else
 							{
-								for (int j = 0; j < array8.Length; j++)
+								for (int j = 0; j < headlines.Length; j++)
 								{
-									this.createHeadlineItem(layout, (object[])array8[j], array7, j);
-									if (array5 == null)
+									this.createHeadlineItem(layout, (object[])headlines[j], feed, j);
+									if (firstHeadline == null)
 									{
-										array5 = (object[])array8[j];
+										firstHeadline = (object[])headlines[j];
 									}
 								}
-								if (array8.Length > 0)
+								if (headlines.Length > 0)
 								{
 									layout.addChild(new SpacerControl());
 									stringBuilder2 = new javaNet.lang.StringBuffer();
@@ -1769,12 +1767,12 @@ namespace com.yahoo.go.app
 									ftiControl3.setActionId(4);
 									object attribute2 = new object[]
 										{
-											array2,
-											array7
+											userCategory,
+											feed
 										};
 									ftiControl3.setAttribute(attribute2);
 									layout.addChild(ftiControl3);
-									if (i < array6.Length - 1 || javaNet.lang.Boolean.TRUE.Equals(catalogueFlag))
+									if (i < userFeeds.Length - 1 || javaNet.lang.Boolean.TRUE.Equals(catalogueFlag))
 									{
 										if (ResolutionSkinData.Display_Width > 128)
 										{
@@ -1786,7 +1784,7 @@ namespace com.yahoo.go.app
 						}
 						// Add a trailing update indicator while loading, unless the last child
 						// added is already one.
-						if (flag && num4 != layout.size() - 1)
+						if (loading && updateControlIndex != layout.size() - 1)
 						{
 							layout.addChild(FTIControl.getUpdateControl(Str.t[1292]));
 						}
@@ -1801,11 +1799,11 @@ namespace com.yahoo.go.app
 				javaNet.lang.StringBuffer stringBuilder3 = new javaNet.lang.StringBuffer();
 				stringBuilder3.append("\u001Bi:0\u001B");
 				stringBuilder3.append(Str.t[791]);
-				object[] value4 = new object[]
+				object[] addIcons = new object[]
 					{
 						imageHolder3
 					};
-				FTIControl ftiControl4 = new FTIControl(stringBuilder3.ToString(), value4, 2, -1, 1025);
+				FTIControl ftiControl4 = new FTIControl(stringBuilder3.ToString(), addIcons, 2, -1, 1025);
 				ftiControl4.setActionId(0);
 				ftiControl4.setImageMargins(0, 2, 2, 2);
 				ftiControl4.setVerticalAlignment(3);
@@ -1823,20 +1821,20 @@ namespace com.yahoo.go.app
 			vector.addElement(PanelController.id2cmd(12));
 			int count = vector.size();
 			// Four in-page navigation commands are always appended after the state-specific ones.
-			javax.microedition.lcdui.Command[] array9 = new javax.microedition.lcdui.Command[count + 4];
-			vector.CopyTo(array9);
-			array9[count] = PanelController.s_cmdGoToNextInPage;
-			array9[count + 1] = PanelController.s_cmdGoToPreviousInPage;
-			array9[count + 2] = PanelController.s_cmdGoToTopOfPage;
-			array9[count + 3] = PanelController.s_cmdGoToEndOfPage;
-			layout.setCommands(array9);
+			javax.microedition.lcdui.Command[] commands = new javax.microedition.lcdui.Command[count + 4];
+			vector.CopyTo(commands);
+			commands[count] = PanelController.s_cmdGoToNextInPage;
+			commands[count + 1] = PanelController.s_cmdGoToPreviousInPage;
+			commands[count + 2] = PanelController.s_cmdGoToTopOfPage;
+			commands[count + 3] = PanelController.s_cmdGoToEndOfPage;
+			layout.setCommands(commands);
 			if (PanelController.smGetStateData() is object[])
 			{
 				layout.setBookmark((object[])PanelController.smGetStateData());
 			}
 			else if (PanelController.smGetStateData() is string)
 			{
-				string text6 = (string)PanelController.smGetStateData();
+				string bookmarkKey = (string)PanelController.smGetStateData();
 				// A saved string bookmark is a URL or an article id. The last matching row becomes
 				// the selection.
 				int index = layout.size();
@@ -1846,16 +1844,16 @@ namespace com.yahoo.go.app
 					string strB = null;
 					if (component.getActionId() == 8)
 					{
-						object[] array10 = (object[])component.getAttribute();
-						strB = (string)array10[2];
+						object[] headlineData = (object[])component.getAttribute();
+						strB = (string)headlineData[2];
 					}
 					else if (component.getActionId() == 4)
 					{
-						object[] array12 = (object[])component.getAttribute();
-						object[] array13 = (object[])array12[1];
-						strB = (string)array13[0];
+						object[] categoryAndFeed = (object[])component.getAttribute();
+						object[] bookmarkedFeed = (object[])categoryAndFeed[1];
+						strB = (string)bookmarkedFeed[0];
 					}
-					if (Util.isEqual(text6, strB))
+					if (Util.isEqual(bookmarkKey, strB))
 					{
 						object[] stateData = new object[3];
 						stateData[0] = new javaNet.lang.Integer(-1);
@@ -1865,17 +1863,17 @@ namespace com.yahoo.go.app
 					}
 				}
 			}
-			if (array5 != null)
+			if (firstHeadline != null)
 			{
-				Date localTime = Util.getLocalTime(num2 * 1000L);
+				Date localTime = Util.getLocalTime(timestampSeconds * 1000L);
 				string dateString = Util.createDateString(localTime, true);
 				this.persistState(new object[]
 					{
-						array5,
+						firstHeadline,
 						dateString
 					}, -1);
 			}
-			object[] bookmark = this.excludeAdsFromBookmark(num, layout);
+			object[] bookmark = this.excludeAdsFromBookmark(adIndex, layout);
 			if (bookmark != null)
 			{
 				PanelController.smSetStateData(bookmark);
@@ -1889,9 +1887,9 @@ namespace com.yahoo.go.app
 			layout.setCommandListener(this);
 			layout.setLayoutListener(this);
 			layout.setStyle(2);
-			object[] array = (object[])PanelController.smGetStateData();
-			string text = (string)array[0];
-			if (text == null || text.Length == 0)
+			object[] feedState = (object[])PanelController.smGetStateData();
+			string feedUrl = (string)feedState[0];
+			if (feedUrl == null || feedUrl.Length == 0)
 			{
 				layout.addChild(new FTIControl(Str.t[228], null, 0, -1, STATEFLAG_HIDE_ONESEARCH));
 				layout.setCommands(PanelController.id2cmd(new int[]
@@ -1900,11 +1898,11 @@ namespace com.yahoo.go.app
 					}));
 				return layout;
 			}
-			int num = PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI());
-			int num2 = ((javaNet.lang.Integer)array[2]).intValue();
+			int previousState = PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI());
+			int offset = ((javaNet.lang.Integer)feedState[2]).intValue();
 			object[] feedData = null;
 			Ticket ticket = null;
-			if (num == 4)
+			if (previousState == 4)
 			{
 				ticket = Ticket.getUserTicket(44, this);
 			}
@@ -1913,7 +1911,7 @@ namespace com.yahoo.go.app
 				ticket = Ticket.getUserTicket(this.m_currentState, (ITicketListener)this);
 			}
 			AbstractManager.startPage(this.m_manager);
-			feedData = this.m_manager.getFeedData(ticket, this.m_widgetId, text, num2, num == 0);
+			feedData = this.m_manager.getFeedData(ticket, this.m_widgetId, feedUrl, offset, previousState == 0);
 			AbstractManager.endPage();
 			if (feedData != null && this.m_manager.getFeedIsEditableWatchlist(feedData))
 			{
@@ -1922,35 +1920,35 @@ namespace com.yahoo.go.app
 			if (feedData == null || feedData.Length != 11)
 			{
 				this.m_title = null;
-				array[4] = null;
+				feedState[4] = null;
 				if (this.isActivePanel())
 				{
 					RallaLin.setStatusBarTitle(this.ToString());
 				}
-				string text2 = null;
-				if ((ticket.flags & 2) == 2)
+				string feedTitle = null;
+				if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
-					if (num == 4)
+					if (previousState == 4)
 					{
 						string[] formatParams = new string[]
 							{
-								text
+								feedUrl
 							};
 						layout = PanelController.createAnimLoadingScreen(12, formatParams, false, this, this);
 					}
 					else
 					{
-						int num3 = 7;
-						text2 = (string)array[1];
-						if (text2 != null)
+						int loadingType = 7;
+						feedTitle = (string)feedState[1];
+						if (feedTitle != null)
 						{
-							num3 = (num == 6) ? 13 : 12;
+							loadingType = (previousState == 6) ? 13 : 12;
 						}
 						string[] formatParams2 = new string[]
 							{
-								text2
+								feedTitle
 							};
-						layout = PanelController.createAnimLoadingScreen(num3, formatParams2, false, this, this);
+						layout = PanelController.createAnimLoadingScreen(loadingType, formatParams2, false, this, this);
 					}
 					this.setLoadingTitle(ticket, Str.t[1398]);
 				}
@@ -1965,35 +1963,35 @@ namespace com.yahoo.go.app
 			}
 			else
 			{
-				int num4 = 0;
-				javaNet.lang.Integer num5 = (javaNet.lang.Integer)feedData[7];
-				object[] array4 = (object[])array[3];
+				int headlineCount = 0;
+				javaNet.lang.Integer total = (javaNet.lang.Integer)feedData[7];
+				object[] category = (object[])feedState[3];
 				if (feedData[4] is object[])
 				{
-					num4 = ((object[])feedData[4]).Length;
+					headlineCount = ((object[])feedData[4]).Length;
 				}
 				this.m_title = (string)feedData[1];
-				if (this.m_title != null && num5 != null && num4 > 0)
+				if (this.m_title != null && total != null && headlineCount > 0)
 				{
 					// The title shows the visible range, capped at the total. For example, offset
 					// 30 with 30 items and a total of 45 shows items 31 to 45.
-					int num6 = (num2 + num4 > num5.intValue()) ? num5.intValue() : (num2 + num4);
-					this.m_title = Util.buildTitleString(this.m_title, num5.ToString(), (long)(num2 + 1), (long)num6, 1L, (long)num5.intValue(), true);
+					int lastShown = (offset + headlineCount > total.intValue()) ? total.intValue() : (offset + headlineCount);
+					this.m_title = Util.buildTitleString(this.m_title, total.ToString(), (long)(offset + 1), (long)lastShown, 1L, (long)total.intValue(), true);
 				}
 				if (this.isActivePanel())
 				{
 					RallaLin.setStatusBarTitle(this.ToString());
 				}
-				this.createFeedItems(layout, feedData, array4, false, true, false, -1);
-				if (num5 != null)
+				this.createFeedItems(layout, feedData, category, false, true, false, -1);
+				if (total != null)
 				{
 					SpacerControl control = new SpacerControl();
 					layout.addChild(control);
-					if (ticket != null && (ticket.flags & 2) == 2)
+					if (ticket != null && (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 					{
 						layout.addChild(FTIControl.getUpdateControl(Str.t[229]));
 					}
-					else if (num2 + 30 < num5.intValue())
+					else if (offset + 30 < total.intValue())
 					{
 						javaNet.lang.StringBuffer stringBuilder = new javaNet.lang.StringBuffer();
 						stringBuilder.append(Str.t[678]);
@@ -2003,29 +2001,29 @@ namespace com.yahoo.go.app
 						}
 						FTIControl ftiControl = new FTIControl(stringBuilder.ToString(), NewsPanel2.s_icons, 3, -1, 1025);
 						ftiControl.setActionId(7);
-						ftiControl.setAttribute(num5);
+						ftiControl.setAttribute(total);
 						ftiControl.setHorizontalAlignment(2);
 						layout.addChild(ftiControl);
 						control = new SpacerControl();
 						layout.addChild(control);
 					}
 				}
-				if (array[4] is object[])
+				if (feedState[4] is object[])
 				{
-					layout.setBookmark((object[])array[4]);
+					layout.setBookmark((object[])feedState[4]);
 				}
-				else if (array[4] is string)
+				else if (feedState[4] is string)
 				{
-					string a = (string)array[4];
+					string a = (string)feedState[4];
 					int count = layout.size();
 					while (count-- > 0)
 					{
 						Component component = layout.elementAt(count);
 						if (component.getActionId() == 8)
 						{
-							object[] array5 = (object[])component.getAttribute();
-							string text3 = (string)array5[2];
-							if (Util.isEqual(a, text3))
+							object[] headlineData = (object[])component.getAttribute();
+							string headlineKey = (string)headlineData[2];
+							if (Util.isEqual(a, headlineKey))
 							{
 								object[] stateData = new object[3];
 								stateData[0] = new javaNet.lang.Integer(-1);
@@ -2039,8 +2037,8 @@ namespace com.yahoo.go.app
 				Vector vector = new Vector(5, 5);
 				if (this.m_manager.getFeedIsEditableWatchlist(feedData))
 				{
-					object[] array6 = (object[])feedData[4];
-					if (!Util.isEmpty(array6))
+					object[] headlines = (object[])feedData[4];
+					if (!Util.isEmpty(headlines))
 					{
 						vector.addElement(PanelController.id2cmd(795));
 					}
@@ -2048,14 +2046,14 @@ namespace com.yahoo.go.app
 				}
 				vector.addElement(PanelController.id2cmd(734));
 				vector.addElement(PanelController.id2cmd(12));
-				int count2 = vector.size();
-				javax.microedition.lcdui.Command[] array7 = new javax.microedition.lcdui.Command[count2 + 4];
-				vector.CopyTo(array7);
-				array7[count2] = PanelController.s_cmdGoToNextInPage;
-				array7[count2 + 1] = PanelController.s_cmdGoToPreviousInPage;
-				array7[count2 + 2] = PanelController.s_cmdGoToTopOfPage;
-				array7[count2 + 3] = PanelController.s_cmdGoToEndOfPage;
-				layout.setCommands(array7);
+				int commandCount = vector.size();
+				javax.microedition.lcdui.Command[] commands = new javax.microedition.lcdui.Command[commandCount + 4];
+				vector.CopyTo(commands);
+				commands[commandCount] = PanelController.s_cmdGoToNextInPage;
+				commands[commandCount + 1] = PanelController.s_cmdGoToPreviousInPage;
+				commands[commandCount + 2] = PanelController.s_cmdGoToTopOfPage;
+				commands[commandCount + 3] = PanelController.s_cmdGoToEndOfPage;
+				layout.setCommands(commands);
 				this.persistState(feedData, -1);
 			}
 			return layout;
@@ -2066,31 +2064,31 @@ namespace com.yahoo.go.app
 			Layout layout = new Layout();
 			layout.setCommandListener(this);
 			layout.setLayoutListener(this);
-			object[] array = (object[])PanelController.smGetStateData();
-			this.m_title = (string)array[0];
-			if (array[1] == null || array[2] == null)
+			object[] articleState = (object[])PanelController.smGetStateData();
+			this.m_title = (string)articleState[0];
+			if (articleState[1] == null || articleState[2] == null)
 			{
 				this.createErrorScreen(layout, Str.t[223]);
 				return layout;
 			}
 			AbstractManager.startPage(this.m_manager);
 			Ticket userTicket = Ticket.getUserTicket(this.m_currentState, (ITicketListener)this);
-			object[] articleData = this.m_manager.getArticleData(userTicket, this.getWidgetID(), (string)array[1], (string)array[2]);
+			object[] articleData = this.m_manager.getArticleData(userTicket, this.getWidgetID(), (string)articleState[1], (string)articleState[2]);
 			this.setLoadingTitle(userTicket, Str.t[1398]);
 			AbstractManager.endPage();
 			if (articleData == null)
 			{
-				if ((userTicket.flags & 4) == 4)
+				if ((userTicket.flags & Ticket.OFFLINE) == Ticket.OFFLINE)
 				{
 					this.createErrorScreen(layout, Str.t[267]);
 				}
-				else if ((userTicket.flags & 2) == 2)
+				else if ((userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
-					if (array[4] != null)
+					if (articleState[4] != null)
 					{
 						string[] formatParams = new string[]
 							{
-								(string)array[4]
+								(string)articleState[4]
 							};
 						layout = PanelController.createAnimLoadingScreen(0, formatParams, false, this, this);
 					}
@@ -2113,15 +2111,15 @@ namespace com.yahoo.go.app
 				Vector vector = new Vector(5, 5);
 				if (this.m_currentState == 3)
 				{
-					array[6] = articleData[6];
-					array[7] = articleData[7];
-					if (array[6] != null)
+					articleState[6] = articleData[6];
+					articleState[7] = articleData[7];
+					if (articleState[6] != null)
 					{
 						CommandEx value = new CommandEx(Str.t[793], 4, 0, -1);
 						value.setShortCut(51);
 						vector.addElement(value);
 					}
-					if (array[7] != null)
+					if (articleState[7] != null)
 					{
 						CommandEx value2 = new CommandEx(Str.t[794], 4, 0, -1);
 						value2.setShortCut(49);
@@ -2135,97 +2133,97 @@ namespace com.yahoo.go.app
 				vector.addElement(PanelController.id2cmd(CID_BACK));
 				vector.addElement(PanelController.s_cmdGoToTopOfPage);
 				vector.addElement(PanelController.s_cmdGoToEndOfPage);
-				javax.microedition.lcdui.Command[] array3 = new javax.microedition.lcdui.Command[vector.size()];
-				vector.CopyTo(array3);
-				layout.setCommands(array3);
+				javax.microedition.lcdui.Command[] commands = new javax.microedition.lcdui.Command[vector.size()];
+				vector.CopyTo(commands);
+				layout.setCommands(commands);
 				layout.enableTextMarker(true);
-				javaNet.lang.Long value3 = (javaNet.lang.Long)articleData[4];
-				string text = (string)articleData[3];
-				string text2 = (string)articleData[1];
-				string text3 = Util.formatTimestamp(value3);
-				if (text3 == null)
+				javaNet.lang.Long timestamp = (javaNet.lang.Long)articleData[4];
+				string body = (string)articleData[3];
+				string headlineTitle = (string)articleData[1];
+				string date = Util.formatTimestamp(timestamp);
+				if (date == null)
 				{
-					text3 = Util.formatTimestampAbsolute(value3.longValue());
+					date = Util.formatTimestampAbsolute(timestamp.longValue());
 				}
-				if (text3 != null && text3.Length > 0)
+				if (date != null && date.Length > 0)
 				{
-					layout.addText(text3);
+					layout.addText(date);
 				}
-				if (text2 != null && text2.Length > 0)
+				if (headlineTitle != null && headlineTitle.Length > 0)
 				{
 					layout.addChild(new SpacerControl().setVisibility(false));
-					layout.addBoldText(text2);
+					layout.addBoldText(headlineTitle);
 					layout.addChild(new SpacerControl().setVisibility(false));
 				}
 				if (articleData[2] != null)
 				{
-					int num = this.m_maxDisplayHeight;
-					int num2 = this.m_maxDisplayWidth;
-					object obj = articleData[2];
+					int imageHeight = this.m_maxDisplayHeight;
+					int imageWidth = this.m_maxDisplayWidth;
+					object image = articleData[2];
 					ImageHolder imageHolder = null;
-					if (obj is byte[])
+					if (image is byte[])
 					{
-						imageHolder = new ImageHolder((byte[])obj);
+						imageHolder = new ImageHolder((byte[])image);
 					}
-					else if (obj is object[] && ((object[])obj).Length == 3)
+					else if (image is object[] && ((object[])image).Length == 3)
 					{
-						object[] array5 = (object[])obj;
-						javaNet.lang.Integer num3 = (javaNet.lang.Integer)array5[2];
-						javaNet.lang.Integer num4 = (javaNet.lang.Integer)array5[1];
-						AbstractManager.ImageItem1 imageItem = (AbstractManager.ImageItem1)array5[0];
-						if (num3 != null && num4 != null)
+						object[] imageData = (object[])image;
+						javaNet.lang.Integer height = (javaNet.lang.Integer)imageData[2];
+						javaNet.lang.Integer width = (javaNet.lang.Integer)imageData[1];
+						AbstractManager.ImageItem1 imageItem = (AbstractManager.ImageItem1)imageData[0];
+						if (height != null && width != null)
 						{
-							num = num3.intValue();
-							num2 = num4.intValue();
+							imageHeight = height.intValue();
+							imageWidth = width.intValue();
 						}
 						// Scale by the longer side so the image fits the display box and keeps its
 						// aspect ratio. For example, with m_maxDisplayWidth 204 and an image 400
 						// wide by 300 high, the ratio is 400*100/204 = 196 percent, so the height
 						// becomes 300*100/196 = 153 and the width 204.
-						if (num2 >= num)
+						if (imageWidth >= imageHeight)
 						{
-							if (num2 > this.m_maxDisplayWidth)
+							if (imageWidth > this.m_maxDisplayWidth)
 							{
-								int num5 = num2 * 100 / this.m_maxDisplayWidth;
-								num = num * 100 / num5;
-								num2 = this.m_maxDisplayWidth;
+								int scalePercent = imageWidth * 100 / this.m_maxDisplayWidth;
+								imageHeight = imageHeight * 100 / scalePercent;
+								imageWidth = this.m_maxDisplayWidth;
 							}
 						}
-						else if (num > this.m_maxDisplayHeight)
+						else if (imageHeight > this.m_maxDisplayHeight)
 						{
 							// A portrait image is capped by height instead. For example, with
 							// m_maxDisplayHeight 176 and an image 100 wide by 352 high, the ratio
 							// is 200 percent, so it becomes 50 by 176. Integer division truncates,
 							// so the result can be a pixel short.
-							int num6 = num * 100 / this.m_maxDisplayHeight;
-							num = this.m_maxDisplayHeight;
-							num2 = num2 * 100 / num6;
+							int scalePercent = imageHeight * 100 / this.m_maxDisplayHeight;
+							imageHeight = this.m_maxDisplayHeight;
+							imageWidth = imageWidth * 100 / scalePercent;
 						}
-						imageHolder = IconManager.getImageHolder(imageItem.url, imageItem.sig, null, num2, num, false, false);
+						imageHolder = IconManager.getImageHolder(imageItem.url, imageItem.sig, null, imageWidth, imageHeight, false, false);
 						imageHolder.setAutoResizeAfterLoading(true);
-						imageHolder.setHeight(num);
-						imageHolder.setWidth(num2);
+						imageHolder.setHeight(imageHeight);
+						imageHolder.setWidth(imageWidth);
 						imageHolder.getImage();
 						layout.addChild(new IconControl(imageHolder, 1));
 						IconManager.loadImage_func(imageItem, true, ResolutionSkinData.Width_LISQ, ResolutionSkinData.Height_LISQ, true);
 					}
 				}
-				if (text != null && text.Length > 0)
+				if (body != null && body.Length > 0)
 				{
 					layout.addChild(new SpacerControl().setVisibility(false));
-					layout.addText(text);
+					layout.addText(body);
 				}
-				object[] array6 = (object[])articleData[5];
-				if (array6 != null && array6[1] is string && ((string)array6[1]).Length > 0)
+				object[] link = (object[])articleData[5];
+				if (link != null && link[1] is string && ((string)link[1]).Length > 0)
 				{
-					array[5] = array6;
-					int num7 = ((javaNet.lang.Integer)array[3]).intValue();
-					if (num7 != 1)
+					articleState[5] = link;
+					int viewType = ((javaNet.lang.Integer)articleState[3]).intValue();
+					if (viewType != 1)
 					{
 						AbstractManager.ImageItem1 imageItem2 = new AbstractManager.ImageItem1("yicon://action/url", (string)null);
 						ImageHolder icon = this.getImageHolder(imageItem2, ResolutionSkinData.Icon_Width_1_Line, ResolutionSkinData.Icon_Height_1_Line, -1);
 						javaNet.lang.StringBuffer stringBuilder = new javaNet.lang.StringBuffer((javaNet.lang.String)"\u001Bi:0\u001B");
-						if (num7 == 0)
+						if (viewType == 0)
 						{
 							stringBuilder.append(Str.t[684]);
 						}
@@ -2233,19 +2231,19 @@ namespace com.yahoo.go.app
 						{
 							stringBuilder.append(Str.t[686]);
 						}
-						object[] value5 = new object[]
+						object[] linkIcons = new object[]
 							{
 								icon
 							};
-						FTIControl value6 = new FTIControl(stringBuilder.ToString(), value5, 0, -1, 1025);
-						value6.setActionId(10);
-						value6.setAttribute(array6);
-						value6.setImageMargins(0, 2, 2, 2);
-						value6.setVerticalAlignment(3);
-						layout.addChild(value6);
+						FTIControl linkControl = new FTIControl(stringBuilder.ToString(), linkIcons, 0, -1, 1025);
+						linkControl.setActionId(10);
+						linkControl.setAttribute(link);
+						linkControl.setImageMargins(0, 2, 2, 2);
+						linkControl.setVerticalAlignment(3);
+						layout.addChild(linkControl);
 					}
 				}
-				if ((userTicket.flags & 2) == 2)
+				if ((userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
 					layout.addChild(FTIControl.getUpdateControl(Str.t[1147]));
 				}
@@ -2326,7 +2324,7 @@ namespace com.yahoo.go.app
 			if (catalogueCategories == null || catalogueCategories.Length == 0)
 			{
 				PanelController.smSetStateData(null);
-				if ((userTicket.flags & 2) == 2)
+				if ((userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
 					layout.addChild(new SpacerControl().setVisibility(false));
 					layout.addChild(FTIControl.getUpdateControl(Str.t[231]));
@@ -2337,7 +2335,7 @@ namespace com.yahoo.go.app
 			{
 				for (int i = 0; i < catalogueCategories.Length; i++)
 				{
-					this.createCategoryItems(layout, (object[])catalogueCategories[i], (userTicket.flags & 2) == 2, i);
+					this.createCategoryItems(layout, (object[])catalogueCategories[i], (userTicket.flags & Ticket.NETWORK) == Ticket.NETWORK, i);
 				}
 			}
 			SpacerControl control = new SpacerControl();
@@ -2401,10 +2399,10 @@ namespace com.yahoo.go.app
 				this.createErrorScreen(layout, Str.t[224]);
 				return layout;
 			}
-			object[] array = (object[])PanelController.smGetStateData();
-			if (!(array[1] is object[]) || ((object[])array[1]).Length != 8)
+			object[] stateData = (object[])PanelController.smGetStateData();
+			if (!(stateData[1] is object[]) || ((object[])stateData[1]).Length != 8)
 			{
-				array[4] = null;
+				stateData[4] = null;
 				this.m_title = null;
 				if (this.isActivePanel())
 				{
@@ -2419,49 +2417,49 @@ namespace com.yahoo.go.app
 			}
 			if (this.isActivePanel())
 			{
-				RallaLin.setStatusBarTitle((string)array[0]);
+				RallaLin.setStatusBarTitle((string)stateData[0]);
 			}
-			object[] array3 = (object[])array[1];
-			object[] array4 = null;
+			object[] category = (object[])stateData[1];
+			object[] feeds = null;
 			Ticket ticket = null;
-			if ("user".Equals(array3[2]))
+			if ("user".Equals(category[2]))
 			{
 				this.m_blockEditSourcesContentUpdate = true;
-				array4 = (object[])array3[4];
+				feeds = (object[])category[4];
 				// The subscribed and original lists are collected only once per edit session,
 				// while slot 2 is still null.
-				if (array4 != null && array[2] == null)
+				if (feeds != null && stateData[2] == null)
 				{
-					object[] array5 = new object[8];
-					array5[4] = array4;
-					this.actionCollectSources(array, array5);
+					object[] feedsCategory = new object[8];
+					feedsCategory[4] = feeds;
+					this.actionCollectSources(stateData, feedsCategory);
 				}
 			}
 			else
 			{
 				AbstractManager.startPage(this.m_manager);
 				ticket = Ticket.getUserTicket(this.m_currentState, (ITicketListener)this);
-				array4 = this.m_manager.getCatalogueFeeds(ticket, this.getWidgetID(), array3, this.m_refreshCatalog);
+				feeds = this.m_manager.getCatalogueFeeds(ticket, this.getWidgetID(), category, this.m_refreshCatalog);
 				this.m_refreshCatalog = false;
 				this.setLoadingTitle(ticket, Str.t[1398]);
-				if (array4 != null && array[2] == null)
+				if (feeds != null && stateData[2] == null)
 				{
-					object[] array6 = new object[8];
-					array6[4] = array4;
-					this.actionCollectSources(array, array6);
+					object[] feedsCategory = new object[8];
+					feedsCategory[4] = feeds;
+					this.actionCollectSources(stateData, feedsCategory);
 				}
 				AbstractManager.endPage();
 			}
-			if (array4 != null && array4.Length > 0)
+			if (feeds != null && feeds.Length > 0)
 			{
-				for (int i = 0; i < array4.Length; i++)
+				for (int i = 0; i < feeds.Length; i++)
 				{
-					this.createFeedItems(layout, (object[])array4[i], array3, false, false, false, i);
+					this.createFeedItems(layout, (object[])feeds[i], category, false, false, false, i);
 				}
 			}
 			else
 			{
-				if (array4 != null && array4.Length == 0 && "myyahoo".Equals(array3[2]))
+				if (feeds != null && feeds.Length == 0 && "myyahoo".Equals(category[2]))
 				{
 					if (YHttp.isLoggedIn())
 					{
@@ -2485,16 +2483,16 @@ namespace com.yahoo.go.app
 					}
 					return layout;
 				}
-				if (ticket != null && (ticket.flags & 4) == 4)
+				if (ticket != null && (ticket.flags & Ticket.OFFLINE) == Ticket.OFFLINE)
 				{
 					this.createErrorScreen(layout, Str.t[267]);
 				}
-				else if (ticket != null && (ticket.flags & 2) == 2)
+				else if (ticket != null && (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 				{
-					string text = (string)array3[0];
+					string categoryTitle = (string)category[0];
 					string[] formatParams = new string[]
 						{
-							text
+							categoryTitle
 						};
 					layout = PanelController.createAnimLoadingScreen(12, formatParams, false, this, this);
 				}
@@ -2508,7 +2506,7 @@ namespace com.yahoo.go.app
 				}
 				return layout;
 			}
-			if ("user".Equals(array3[2]))
+			if ("user".Equals(category[2]))
 			{
 				layout.setCommands(PanelController.id2cmd(new int[]
 					{
@@ -2527,9 +2525,9 @@ namespace com.yahoo.go.app
 						PhoneConstants.BBMenuStyle ? CID_BACK : 13
 					}));
 			}
-			if (array[4] is object[])
+			if (stateData[4] is object[])
 			{
-				layout.setBookmark((object[])array[4]);
+				layout.setBookmark((object[])stateData[4]);
 			}
 			return layout;
 		}
@@ -2642,12 +2640,12 @@ namespace com.yahoo.go.app
 					return;
 				}
 				NewsPanel2.initializeIcons();
-				string text = (string)category[0];
-				if (text == null || text.Length <= 0)
+				string categoryTitle = (string)category[0];
+				if (categoryTitle == null || categoryTitle.Length <= 0)
 				{
 					return;
 				}
-				object[] array = (object[])category[4];
+				object[] feeds = (object[])category[4];
 				if (this.m_currentState != 0)
 				{
 					if (this.m_currentState == 5)
@@ -2662,7 +2660,7 @@ namespace com.yahoo.go.app
 						{
 							stringBuilder.append("\u001Bi:0\u001B");
 						}
-						stringBuilder.append(text);
+						stringBuilder.append(categoryTitle);
 						string desc = (string)category[6];
 						if (desc != null && desc.Length > 0)
 						{
@@ -2678,7 +2676,7 @@ namespace com.yahoo.go.app
 							{
 								(string)category[1],
 								(string)category[2],
-								text
+								categoryTitle
 							});
 						value.setLinkCommand(PanelController.id2cmd(65558));
 						if (imageHolder != null)
@@ -2692,21 +2690,21 @@ namespace com.yahoo.go.app
 				{
 					int categoryType = this.m_manager.getCategoryType(this.m_widgetId, category);
 					string a = (string)category[2];
-					if (!loadingContent && array != null && array.Length > 0 && this.getNumOfValidFeeds(array) == 0)
+					if (!loadingContent && feeds != null && feeds.Length > 0 && this.getNumOfValidFeeds(feeds) == 0)
 					{
 						return;
 					}
-					if ("user".Equals(a) && array != null)
+					if ("user".Equals(a) && feeds != null)
 					{
-						this.m_editSourcesCurrentSources = array.Length;
+						this.m_editSourcesCurrentSources = feeds.Length;
 					}
-					if (categoryType == 1 && array != null && array.Length > 0 && this.m_manager.isSubscribedToWidget(this.m_widgetId, (object[])array[0]))
+					if (categoryType == 1 && feeds != null && feeds.Length > 0 && this.m_manager.isSubscribedToWidget(this.m_widgetId, (object[])feeds[0]))
 					{
 						return;
 					}
 					layout.addChildClusteredHeadMarker();
-					layout.addHeadingText(text);
-					if (array == null || array.Length == 0)
+					layout.addHeadingText(categoryTitle);
+					if (feeds == null || feeds.Length == 0)
 					{
 						if (loadingContent)
 						{
@@ -2718,22 +2716,22 @@ namespace com.yahoo.go.app
 						}
 						return;
 					}
-					bool flag = categoryType == 0;
-					bool flag2 = false;
-					int val = 0;
-					for (int i = 0; i < array.Length; i++)
+					bool showArticles = categoryType == 0;
+					bool addClusteredHeadMarker = false;
+					int sizeBefore = 0;
+					for (int i = 0; i < feeds.Length; i++)
 					{
 						// Layout size is sampled until the first feed actually adds rows. After
 						// that, later feeds get a clustered head marker, except in category type
 						// 2.
-						if (!flag2)
+						if (!addClusteredHeadMarker)
 						{
-							val = layout.size();
+							sizeBefore = layout.size();
 						}
-						this.createFeedItems(layout, (object[])array[i], category, flag2, flag, loadingContent, i);
-						if (!flag2 && val < layout.size())
+						this.createFeedItems(layout, (object[])feeds[i], category, addClusteredHeadMarker, showArticles, loadingContent, i);
+						if (!addClusteredHeadMarker && sizeBefore < layout.size())
 						{
-							flag2 = categoryType != 2;
+							addClusteredHeadMarker = categoryType != 2;
 						}
 					}
 					if (categoryType == 2)
@@ -2756,38 +2754,38 @@ namespace com.yahoo.go.app
 					return;
 				}
 				NewsPanel2.initializeIcons();
-				int num = 0;
-				FTIControl value;
-				object[] array = (object[])feed[4];
-				string text = (string)feed[2];
-				string text2 = (string)feed[1];
-				string text3 = (string)feed[0];
+				int headlineCount = 0;
+				FTIControl control;
+				object[] headlines = (object[])feed[4];
+				string description = (string)feed[2];
+				string feedTitle = (string)feed[1];
+				string feedUrl = (string)feed[0];
 				javaNet.lang.StringBuffer stringBuilder = new javaNet.lang.StringBuffer();
-				if (text3 == null || text3.Length == 0)
+				if (feedUrl == null || feedUrl.Length == 0)
 				{
 					return;
 				}
-				if (text2 == null || text2.Length == 0)
+				if (feedTitle == null || feedTitle.Length == 0)
 				{
-					text2 = text3;
+					feedTitle = feedUrl;
 				}
 				switch (this.m_currentState)
 				{
 				case 6:
 				{
-					object[] array2 = (object[])PanelController.smGetStateData();
-					Vector vector = (array2 == null) ? null : ((Vector)array2[2]);
-					bool flag;
-					if (vector == null)
+					object[] stateData = (object[])PanelController.smGetStateData();
+					Vector currentSelection = (stateData == null) ? null : ((Vector)stateData[2]);
+					bool subscribed;
+					if (currentSelection == null)
 					{
-						flag = this.m_manager.isSubscribedToWidget(this.m_widgetId, feed);
+						subscribed = this.m_manager.isSubscribedToWidget(this.m_widgetId, feed);
 					}
 					else
 					{
-						flag = vector.contains(text3);
+						subscribed = currentSelection.contains(feedUrl);
 					}
 					ImageHolder imageHolder;
-					if (flag)
+					if (subscribed)
 					{
 						imageHolder = NewsPanel2.s_icons[1];
 					}
@@ -2799,12 +2797,12 @@ namespace com.yahoo.go.app
 					{
 						stringBuilder.append("\u001Bi:0\u001B");
 					}
-					stringBuilder.append(text2);
-					if (text != null && text.Length > 0)
+					stringBuilder.append(feedTitle);
+					if (description != null && description.Length > 0)
 					{
 						stringBuilder.append("\n\u001BS:1\u001B");
 						stringBuilder.append("\u001BF:0\u001B");
-						stringBuilder.append(text);
+						stringBuilder.append(description);
 						stringBuilder.append("\u001BS0\u001B");
 					}
 					if (feedIndex > 0)
@@ -2812,19 +2810,19 @@ namespace com.yahoo.go.app
 						layout.addChild(new SpacerControl());
 					}
 					object[] images = (imageHolder != null) ? new object[] { imageHolder } : null;
-					value = new FTIControl(stringBuilder.ToString(), images, 2, -1, 1025);
-					value.setActionId(9);
-					value.setAttribute(new object[]
+					control = new FTIControl(stringBuilder.ToString(), images, 2, -1, 1025);
+					control.setActionId(9);
+					control.setAttribute(new object[]
 						{
-							flag ? javaNet.lang.Boolean.TRUE : javaNet.lang.Boolean.FALSE,
+							subscribed ? javaNet.lang.Boolean.TRUE : javaNet.lang.Boolean.FALSE,
 							feed
 						});
 					if (imageHolder != null)
 					{
-						value.setImageMargins(0, 2, 2, 2);
+						control.setImageMargins(0, 2, 2, 2);
 					}
-					value.setLinkCommand(flag ? PanelController.id2cmd(66207) : PanelController.id2cmd(66204));
-					layout.addChild(value);
+					control.setLinkCommand(subscribed ? PanelController.id2cmd(66207) : PanelController.id2cmd(66204));
+					layout.addChild(control);
 					break;
 				}
 				case 2:
@@ -2832,25 +2830,25 @@ namespace com.yahoo.go.app
 				{
 					// The feed view shows at most 30 headlines per page, matching
 					// HEADLINES_PER_FEED.
-					num = Math.Min(30, (array == null) ? 0 : array.Length);
-					bool flag2 = false;
+					headlineCount = Math.Min(30, (headlines == null) ? 0 : headlines.Length);
+					bool showHeader = false;
 					if (this.m_currentState == 8)
 					{
 						if (this.m_manager.getFeedIsSubscribable(feed))
 						{
-							flag2 = true;
+							showHeader = true;
 						}
 					}
 					else if (1 == this.m_manager.getCategoryType(this.m_widgetId, category))
 					{
-						flag2 = true;
+						showHeader = true;
 					}
 					else
 					{
-						int num3 = PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI());
-						flag2 = (num3 != 0 && num3 != 0);
+						int previousState = PanelController.smGetUSIStateId(PanelController.smGetPreviousStackedUSI());
+						showHeader = (previousState != 0 && previousState != 0);
 					}
-					if (flag2)
+					if (showHeader)
 					{
 						ImageHolder imageHolder2 = this.getImageHolder(feed[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, 6);
 						if (imageHolder2 != null)
@@ -2858,39 +2856,39 @@ namespace com.yahoo.go.app
 							stringBuilder.append("\u001Bi:0\u001B");
 						}
 						stringBuilder.append("\u001BS:2\u001B");
-						stringBuilder.append(text2);
+						stringBuilder.append(feedTitle);
 						stringBuilder.append("\u001BS0\u001B");
-						if (text != null && text.Length > 0)
+						if (description != null && description.Length > 0)
 						{
 							stringBuilder.append("\n\u001BF:0\u001B");
 							stringBuilder.append("\u001BS:3\u001B");
-							stringBuilder.append(text);
+							stringBuilder.append(description);
 							stringBuilder.append("\u001BS0\u001B");
 						}
 						object[] images2 = (imageHolder2 != null) ? new object[] { imageHolder2 } : null;
-						value = new FTIControl(stringBuilder.ToString(), images2, 2, -1, 1536);
+						control = new FTIControl(stringBuilder.ToString(), images2, 2, -1, 1536);
 						if (imageHolder2 != null)
 						{
-							value.setImageMargins(0, 2, 2, 2);
+							control.setImageMargins(0, 2, 2, 2);
 						}
-						layout.addChild(value);
-						bool flag3;
-						bool flag4;
+						layout.addChild(control);
+						bool subscribed;
+						bool offerSubscribe;
 						if (this.m_currentState == 8)
 						{
-							flag3 = false;
-							flag4 = false;
+							subscribed = false;
+							offerSubscribe = false;
 							if (this.m_manager.getFeedIsSubscribable(feed))
 							{
 								string[] widgetIds = NewsManager2.getWidgetIds();
 								if (widgetIds != null)
 								{
-									int num5 = widgetIds.Length;
-									while (num5-- > 0)
+									int widgetIndex = widgetIds.Length;
+									while (widgetIndex-- > 0)
 									{
-										if (!this.m_manager.isSubscribedToWidget(widgetIds[num5], feed))
+										if (!this.m_manager.isSubscribedToWidget(widgetIds[widgetIndex], feed))
 										{
-											flag4 = true;
+											offerSubscribe = true;
 										}
 									}
 								}
@@ -2898,19 +2896,19 @@ namespace com.yahoo.go.app
 						}
 						else
 						{
-							object[] array3 = (object[])PanelController.smGetStateData();
-							Vector vector2 = (array3 == null) ? null : ((Vector)array3[6]);
-							if (vector2 == null)
+							object[] stateData = (object[])PanelController.smGetStateData();
+							Vector subscribedFeeds = (stateData == null) ? null : ((Vector)stateData[6]);
+							if (subscribedFeeds == null)
 							{
-								flag3 = this.m_manager.isSubscribedToWidget(this.m_widgetId, feed);
+								subscribed = this.m_manager.isSubscribedToWidget(this.m_widgetId, feed);
 							}
 							else
 							{
-								flag3 = vector2.contains(text3);
+								subscribed = subscribedFeeds.contains(feedUrl);
 							}
-							flag4 = (flag3 || this.m_manager.getFeedIsSubscribable(feed));
+							offerSubscribe = (subscribed || this.m_manager.getFeedIsSubscribable(feed));
 						}
-						if (flag4)
+						if (offerSubscribe)
 						{
 							AbstractManager.ImageItem1 imageItem = new AbstractManager.ImageItem1("yicon://action/add", (string)null);
 							ImageHolder icon = this.getImageHolder(imageItem, ResolutionSkinData.Icon_Width_1_Line, ResolutionSkinData.Icon_Height_1_Line, -1);
@@ -2919,44 +2917,44 @@ namespace com.yahoo.go.app
 							{
 								stringBuilder.append("\u001Bi:0\u001B");
 							}
-							stringBuilder.append(flag3 ? Str.t[685] : Str.t[672]);
+							stringBuilder.append(subscribed ? Str.t[685] : Str.t[672]);
 							object[] images3 = (icon != null) ? new object[] { icon } : null;
-							value = new FTIControl(stringBuilder.ToString(), images3, 2, -1, 1025);
-							value.setActionId(flag3 ? 6 : 5);
-							value.setAttribute(feed);
+							control = new FTIControl(stringBuilder.ToString(), images3, 2, -1, 1025);
+							control.setActionId(subscribed ? 6 : 5);
+							control.setAttribute(feed);
 							if (icon != null)
 							{
-								value.setImageMargins(0, 2, 2, 2);
-								value.setVerticalAlignment(3);
+								control.setImageMargins(0, 2, 2, 2);
+								control.setVerticalAlignment(3);
 							}
 							layout.addChild(new SpacerControl());
-							layout.addChild(value);
+							layout.addChild(control);
 						}
 						layout.addChild(new SpacerControl());
 					}
 					else if ("catalog".Equals(feed[9]))
 					{
-						if (text2.Length > 0)
+						if (feedTitle.Length > 0)
 						{
-							stringBuilder.append("{M}" + text2 + "{m}");
+							stringBuilder.append("{M}" + feedTitle + "{m}");
 						}
-						if (text != null && text.Length > 0)
+						if (description != null && description.Length > 0)
 						{
-							stringBuilder.append("\n" + text);
+							stringBuilder.append("\n" + description);
 						}
-						value = new FTIControl(stringBuilder.ToString(), null, 0, -1, 768);
-						layout.addChild(value);
+						control = new FTIControl(stringBuilder.ToString(), null, 0, -1, 768);
+						layout.addChild(control);
 					}
 					else if (feed[5] is javaNet.lang.Long)
 					{
-						long value7 = (((javaNet.lang.Long)feed[5]).longValue() == 0L) ? (javaNet.lang.System.currentTimeMillis() / 1000L) : ((javaNet.lang.Long)feed[5]).longValue();
-						string text6 = Util.formatTimestamp(new javaNet.lang.Long(value7));
-						if (text6 == null)
+						long timestamp = (((javaNet.lang.Long)feed[5]).longValue() == 0L) ? (javaNet.lang.System.currentTimeMillis() / 1000L) : ((javaNet.lang.Long)feed[5]).longValue();
+						string date = Util.formatTimestamp(new javaNet.lang.Long(timestamp));
+						if (date == null)
 						{
-							text6 = Util.formatTimestampAbsolute(value7);
+							date = Util.formatTimestampAbsolute(timestamp);
 						}
-						value = new FTIControl(text6, null, 0, ResolutionSkinData.panel_all_header_background_color, STATEFLAG_HIDE_ONESEARCH);
-						layout.addChild(value);
+						control = new FTIControl(date, null, 0, ResolutionSkinData.panel_all_header_background_color, STATEFLAG_HIDE_ONESEARCH);
+						layout.addChild(control);
 					}
 					break;
 				}
@@ -2964,7 +2962,7 @@ namespace com.yahoo.go.app
 				{
 					// The overview shows at most 2 headlines per feed, matching
 					// HEADLINES_ON_OVERVIEW.
-					num = Math.Min(2, (array == null) ? 0 : array.Length);
+					headlineCount = Math.Min(2, (headlines == null) ? 0 : headlines.Length);
 					if (showArticles)
 					{
 						ImageHolder imageHolder3 = this.getImageHolder(feed[3], ResolutionSkinData.Icon_Width_1_Line, ResolutionSkinData.Icon_Height_1_Line, 6);
@@ -2973,19 +2971,19 @@ namespace com.yahoo.go.app
 							stringBuilder.append("\u001Bi:0\u001B");
 						}
 						stringBuilder.append("\u001BS:2\u001B");
-						stringBuilder.append(text2);
+						stringBuilder.append(feedTitle);
 						stringBuilder.append("\u001BS0\u001B");
 						object[] images4 = (imageHolder3 != null) ? new object[] { imageHolder3 } : null;
-						value = new FTIControl(stringBuilder.ToString(), images4, 2, -1, 1536);
-						value.setVerticalAlignment(3);
+						control = new FTIControl(stringBuilder.ToString(), images4, 2, -1, 1536);
+						control.setVerticalAlignment(3);
 						if (addClusteredHeadMarker)
 						{
 							layout.addChildClusteredHeadMarker();
 						}
-						layout.addChild(value);
+						layout.addChild(control);
 						if (imageHolder3 != null)
 						{
-							value.setImageMargins(0, ResolutionSkinData.WP_ImgMargin_R, ResolutionSkinData.WP_ImgMargin_LTB, ResolutionSkinData.WP_ImgMargin_LTB);
+							control.setImageMargins(0, ResolutionSkinData.WP_ImgMargin_R, ResolutionSkinData.WP_ImgMargin_LTB, ResolutionSkinData.WP_ImgMargin_LTB);
 						}
 						layout.addChild(new SpacerControl());
 					}
@@ -2998,14 +2996,14 @@ namespace com.yahoo.go.app
 						int categoryType2 = this.m_manager.getCategoryType(this.m_widgetId, category);
 						if (categoryType2 == 1)
 						{
-							text = null;
+							description = null;
 						}
 						ImageHolder imageHolder4 = this.getImageHolder(feed[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, -1);
 						if (imageHolder4 == null && categoryType2 != 2 && NewsPanel2.s_icons != null)
 						{
 							imageHolder4 = NewsPanel2.s_icons[6];
 						}
-						if (text == null || text.Length == 0)
+						if (description == null || description.Length == 0)
 						{
 							stringBuilder.append("\u001BF:0\u001B");
 						}
@@ -3014,34 +3012,34 @@ namespace com.yahoo.go.app
 							stringBuilder.append("\u001Bi:0\u001B");
 						}
 						stringBuilder.append("\u001BS:1\u001B");
-						stringBuilder.append(text2);
+						stringBuilder.append(feedTitle);
 						stringBuilder.append("\u001BS0\u001B");
-						if (text != null && text.Length > 0)
+						if (description != null && description.Length > 0)
 						{
 							stringBuilder.append("\n\u001BF:0\u001B");
 							stringBuilder.append("\u001BS:1\u001B");
-							stringBuilder.append(text);
+							stringBuilder.append(description);
 							stringBuilder.append("\u001BS0\u001B");
 						}
 						object[] images5 = (imageHolder4 != null) ? new object[] { imageHolder4 } : null;
-						value = new FTIControl(stringBuilder.ToString(), images5, 2, -1, 1025);
-						value.setVerticalAlignment(3);
-						value.setActionId(4);
-						value.setAttribute(new object[]
+						control = new FTIControl(stringBuilder.ToString(), images5, 2, -1, 1025);
+						control.setVerticalAlignment(3);
+						control.setActionId(4);
+						control.setAttribute(new object[]
 							{
 								category,
 								feed
 							});
-						value.setLinkCommand(PanelController.id2cmd(65558));
+						control.setLinkCommand(PanelController.id2cmd(65558));
 						if (imageHolder4 != null)
 						{
-							value.setImageMargins(0, ResolutionSkinData.WP_ImgMargin_R, ResolutionSkinData.WP_ImgMargin_LTB, ResolutionSkinData.WP_ImgMargin_LTB);
+							control.setImageMargins(0, ResolutionSkinData.WP_ImgMargin_R, ResolutionSkinData.WP_ImgMargin_LTB, ResolutionSkinData.WP_ImgMargin_LTB);
 						}
 						if (addClusteredHeadMarker)
 						{
 							layout.addChildClusteredHeadMarker();
 						}
-						layout.addChild(value);
+						layout.addChild(control);
 					}
 					break;
 				}
@@ -3054,7 +3052,7 @@ namespace com.yahoo.go.app
 				{
 					return;
 				}
-				if (array == null || array.Length == 0)
+				if (headlines == null || headlines.Length == 0)
 				{
 					if (loadingContent)
 					{
@@ -3062,38 +3060,38 @@ namespace com.yahoo.go.app
 					}
 					else
 					{
-						string text5 = null;
+						string emptyText = null;
 						if (this.m_manager.getFeedIsEditableWatchlist(feed))
 						{
-							text5 = Str.t[236];
+							emptyText = Str.t[236];
 						}
 						else
 						{
-							text5 = Str.t[233];
+							emptyText = Str.t[233];
 						}
-						layout.addChild(new FTIControl(text5, null, 0, -1, STATEFLAG_HIDE_ONESEARCH));
+						layout.addChild(new FTIControl(emptyText, null, 0, -1, STATEFLAG_HIDE_ONESEARCH));
 					}
 					return;
 				}
-				for (int j = 0; j < num; j++)
+				for (int j = 0; j < headlineCount; j++)
 				{
-					this.createHeadlineItem(layout, (object[])array[j], feed, j);
+					this.createHeadlineItem(layout, (object[])headlines[j], feed, j);
 				}
-				if (this.m_currentState == 0 && num > 0)
+				if (this.m_currentState == 0 && headlineCount > 0)
 				{
 					layout.addChild(new SpacerControl());
 					stringBuilder = new javaNet.lang.StringBuffer();
 					stringBuilder.append(Str.t[677]);
 					stringBuilder.append("\u001BI:3\u001B");
-					value = new FTIControl(stringBuilder.ToString(), NewsPanel2.s_icons, 3, -1, 1025);
-					value.setActionId(4);
-					value.setAttribute(new object[]
+					control = new FTIControl(stringBuilder.ToString(), NewsPanel2.s_icons, 3, -1, 1025);
+					control.setActionId(4);
+					control.setAttribute(new object[]
 						{
 							category,
 							feed
 						});
-					value.setHorizontalAlignment(2);
-					layout.addChild(value);
+					control.setHorizontalAlignment(2);
+					layout.addChild(control);
 					if (ResolutionSkinData.Display_Width > 128)
 					{
 						layout.addChild(new SpacerControl().setVisibility(false));
@@ -3109,13 +3107,13 @@ namespace com.yahoo.go.app
 		{
 			NewsPanel2.initializeIcons();
 			Hashtable styles = NewsManager2.getStyles();
-			ImageHolder[] array = new ImageHolder[2];
-			array[0] = NewsPanel2.s_icons[8];
+			ImageHolder[] icons = new ImageHolder[2];
+			icons[0] = NewsPanel2.s_icons[8];
 			NewsPanel2.s_icons[8].requestImageAndTestChanges();
-			string text = null;
+			string markup = null;
 			ImageHolder imageHolder = null;
-			string text2 = (string)headline[7];
-			if (Util.isEqual("group/header", text2))
+			string styleKey = (string)headline[7];
+			if (Util.isEqual("group/header", styleKey))
 			{
 				layout.addHeadingText((string)headline[1]);
 				return;
@@ -3126,53 +3124,53 @@ namespace com.yahoo.go.app
 				imageHolder = this.getImageHolder(formattedHeadline[1], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, -1);
 				if (imageHolder != null)
 				{
-					array[1] = imageHolder;
+					icons[1] = imageHolder;
 				}
-				text = (string)formattedHeadline[0];
+				markup = (string)formattedHeadline[0];
 			}
-			if (text == null)
+			if (markup == null)
 			{
 				return;
 			}
 			if (headlineIndex > 0)
 			{
-				SpacerControl value = new SpacerControl();
-				layout.addChild(value);
+				SpacerControl spacer = new SpacerControl();
+				layout.addChild(spacer);
 			}
-			object[] array2 = (object[])headline[5];
-			string a = (string)headline[0];
-			string b = (array2 == null) ? null : ((string)array2[0]);
-			string text3 = (string)headline[1];
-			int num = 1025;
-			if (a == null || a.Length == 0)
+			object[] link = (object[])headline[5];
+			string articleId = (string)headline[0];
+			string linkType = (link == null) ? null : ((string)link[0]);
+			string headlineTitle = (string)headline[1];
+			int controlFlags = 1025;
+			if (articleId == null || articleId.Length == 0)
 			{
-				if (array2 == null)
+				if (link == null)
 				{
-					num |= STATEFLAG_HIDE_ONESEARCH;
+					controlFlags |= STATEFLAG_HIDE_ONESEARCH;
 				}
 			}
-			FTIControl ftiControl = new FTIControl(text, array, 0, -1, num);
+			FTIControl ftiControl = new FTIControl(markup, icons, 0, -1, controlFlags);
 			ftiControl.setImageMargins(0, 2, 2, 2);
-			if ("search".Equals(b))
+			if ("search".Equals(linkType))
 			{
 				ftiControl.setActionId(11);
 				object attribute = new object[]
 					{
 						"search",
-						array2,
-						text3
+						link,
+						headlineTitle
 					};
 				ftiControl.setAttribute(attribute);
 				ftiControl.setLinkCommand(PanelController.id2cmd(65558));
 			}
-			else if ("content".Equals(b))
+			else if ("content".Equals(linkType))
 			{
 				ftiControl.setActionId(11);
 				object attribute = new object[]
 					{
 						"search.landingpage",
-						array2,
-						text3
+						link,
+						headlineTitle
 					};
 				ftiControl.setAttribute(attribute);
 				ftiControl.setLinkCommand(PanelController.id2cmd(65558));
@@ -3180,12 +3178,12 @@ namespace com.yahoo.go.app
 			else
 			{
 				string feedUrl = (string)feed[0];
-				string text4 = (string)feed[1];
+				string feedTitle = (string)feed[1];
 				ftiControl.setActionId(8);
 				object[] attribute = new object[8];
-				attribute[0] = text4;
+				attribute[0] = feedTitle;
 				attribute[1] = feedUrl;
-				attribute[2] = a;
+				attribute[2] = articleId;
 				attribute[3] = new javaNet.lang.Integer(this.m_manager.getFeedArticleViewType(feed));
 				attribute[4] = headline[1];
 				attribute[5] = headline[5];
@@ -3222,39 +3220,39 @@ namespace com.yahoo.go.app
 		{
 			if (this.m_layoutCurrent != null)
 			{
-				int num = this.m_currentState;
-				if (num == 0)
+				int state = this.m_currentState;
+				if (state == 0)
 				{
 					PanelController.smSetStateData(this.m_layoutCurrent.getBookmarkFromState());
 				}
-				else if ((num == 2 || num == 8) && PanelController.smGetStateData() is object[])
+				else if ((state == 2 || state == 8) && PanelController.smGetStateData() is object[])
 				{
-					object[] array = (object[])PanelController.smGetStateData();
-					array[4] = this.m_layoutCurrent.getBookmarkFromState();
+					object[] feedState = (object[])PanelController.smGetStateData();
+					feedState[4] = this.m_layoutCurrent.getBookmarkFromState();
 				}
 			}
-			int num2 = ((javaNet.lang.Integer)data[3]).intValue();
+			int viewType = ((javaNet.lang.Integer)data[3]).intValue();
 			// View type 2 with a link opens the link directly in the browser and persists it under
 			// the pseudo state 20.
-			if (num2 == 2)
+			if (viewType == 2)
 			{
-				object[] array3 = (object[])data[5];
-				if (array3 != null && array3.Length == 3)
+				object[] link = (object[])data[5];
+				if (link != null && link.Length == 3)
 				{
 					this.persistState(data, 20);
-					this.actionOpenURL((string)array3[1], (string)array3[2], (string)data[4]);
+					this.actionOpenURL((string)link[1], (string)link[2], (string)data[4]);
 					return;
 				}
 			}
 			// Article view state data: feed title (falling back to the URL), feed URL, article id,
 			// view type and headline title. Slots 5 to 7 are filled when the article loads.
-			object[] array4 = new object[8];
-			array4[0] = ((data[0] == null) ? data[1] : data[0]);
-			array4[1] = data[1];
-			array4[2] = data[2];
-			array4[3] = data[3];
-			array4[4] = data[4];
-			this.gotoState(3, array4);
+			object[] articleState = new object[8];
+			articleState[0] = ((data[0] == null) ? data[1] : data[0]);
+			articleState[1] = data[1];
+			articleState[2] = data[2];
+			articleState[3] = data[3];
+			articleState[4] = data[4];
+			this.gotoState(3, articleState);
 		}
 		
 		private void actionOpenEditSources(object[] category, string title)
@@ -3287,15 +3285,15 @@ namespace com.yahoo.go.app
 		{
 			if (attributes != null && attributes.Length >= 2)
 			{
-				object[] array = (object[])attributes[0];
-				object[] array2 = (object[])attributes[1];
+				object[] category = (object[])attributes[0];
+				object[] feed = (object[])attributes[1];
 				if (this.m_currentState == 0 && this.m_layoutCurrent != null)
 				{
 					PanelController.smSetStateData(this.m_layoutCurrent.getBookmarkFromState());
 				}
-				if (array2 != null && array2.Length == 11 && array2[0] is string)
+				if (feed != null && feed.Length == 11 && feed[0] is string)
 				{
-					this.actionOpenFeedView(array, (string)array2[1], (string)array2[0], null);
+					this.actionOpenFeedView(category, (string)feed[1], (string)feed[0], null);
 				}
 				else
 				{
@@ -3351,9 +3349,9 @@ namespace com.yahoo.go.app
 		{
 			if (layout != null && PanelController.smGetStateData() is object[])
 			{
-				object[] array = (object[])PanelController.smGetStateData();
-				object[] array2 = (object[])array[1];
-				if (array2 != null && "user".Equals(array2[2]))
+				object[] stateData = (object[])PanelController.smGetStateData();
+				object[] editedCategory = (object[])stateData[1];
+				if (editedCategory != null && "user".Equals(editedCategory[2]))
 				{
 					if (this.actionUpdateFeeds(layout, null))
 					{
@@ -3404,43 +3402,43 @@ namespace com.yahoo.go.app
 		
 		private void actionCollectSources(object[] stateData, object[] category)
 		{
-			bool flag = false;
-			Vector vector = (Vector)stateData[3];
-			Vector vector2 = (Vector)stateData[2];
+			bool firstCall = false;
+			Vector originalSelection = (Vector)stateData[3];
+			Vector currentSelection = (Vector)stateData[2];
 			// On the first call both lists are created. The original selection (index 3) is
 			// recorded only then, so later calls extend the current selection (index 2) without
 			// touching the baseline.
-			if (vector2 == null)
+			if (currentSelection == null)
 			{
-				flag = true;
-				vector2 = new Vector();
-				vector = new Vector();
+				firstCall = true;
+				currentSelection = new Vector();
+				originalSelection = new Vector();
 			}
 			if (category != null && category.Length == 8)
 			{
-				object[] array = (object[])category[4];
-				if (array != null)
+				object[] feeds = (object[])category[4];
+				if (feeds != null)
 				{
-					int num = array.Length;
+					int num = feeds.Length;
 					while (--num >= 0)
 					{
-						object[] array2 = (object[])array[num];
-						if (array2 != null && array2.Length == 11 && array2[0] is string && this.m_manager.isSubscribedToWidget(this.m_widgetId, array2))
+						object[] feed = (object[])feeds[num];
+						if (feed != null && feed.Length == 11 && feed[0] is string && this.m_manager.isSubscribedToWidget(this.m_widgetId, feed))
 						{
-							if (!vector2.contains(array2[0]))
+							if (!currentSelection.contains(feed[0]))
 							{
-								vector2.addElement(array2[0]);
+								currentSelection.addElement(feed[0]);
 							}
-							if (flag && !vector.contains(array2[0]))
+							if (firstCall && !originalSelection.contains(feed[0]))
 							{
-								vector.addElement(array2[0]);
+								originalSelection.addElement(feed[0]);
 							}
 						}
 					}
-					if (flag)
+					if (firstCall)
 					{
-						stateData[2] = vector2;
-						stateData[3] = vector;
+						stateData[2] = currentSelection;
+						stateData[3] = originalSelection;
 					}
 				}
 			}
@@ -3474,21 +3472,21 @@ namespace com.yahoo.go.app
 							{
 								if (PanelController.smGetUSIModeId(PanelController.smGetUSI()) == 0)
 								{
-									object[] array = (object[])ftiControl.getAttribute();
-									if (array != null && array.Length >= 2)
+									object[] feedToggle = (object[])ftiControl.getAttribute();
+									if (feedToggle != null && feedToggle.Length >= 2)
 									{
-										bool flag = ((javaNet.lang.Boolean)array[0]).booleanValue();
+										bool isChecked = ((javaNet.lang.Boolean)feedToggle[0]).booleanValue();
 										ImageHolder imageHolder = NewsPanel2.s_icons[7];
-										if (array[1] is object[])
+										if (feedToggle[1] is object[])
 										{
-											object[] array3 = (object[])array[1];
-											if (array3 != null && array3.Length == 11)
+											object[] feed = (object[])feedToggle[1];
+											if (feed != null && feed.Length == 11)
 											{
-												imageHolder = this.getImageHolder(array3[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, 7);
+												imageHolder = this.getImageHolder(feed[3], ResolutionSkinData.Icon_Width, ResolutionSkinData.Icon_Height, 7);
 											}
 										}
 										object[] images;
-										if (!flag)
+										if (!isChecked)
 										{
 											images = new object[]
 												{
@@ -3503,7 +3501,7 @@ namespace com.yahoo.go.app
 												};
 										}
 										ftiControl.setImages(images);
-										ftiControl.setLinkCommand(flag ? PanelController.id2cmd(66207) : PanelController.id2cmd(66204));
+										ftiControl.setLinkCommand(isChecked ? PanelController.id2cmd(66207) : PanelController.id2cmd(66204));
 									}
 								}
 								else if (PanelController.smGetUSIModeId(PanelController.smGetUSI()) == 1)
@@ -3576,9 +3574,9 @@ namespace com.yahoo.go.app
 					else
 					{
 						this.m_editSourcesCurrentItem = -1;
-						object[] array6 = (PanelController.smGetStateData() is object[]) ? ((object[])PanelController.smGetStateData()) : null;
-						object[] array7 = (array6 != null) ? ((object[])array6[1]) : null;
-						if (array7 != null && "user".Equals(array7[2]))
+						object[] editState = (PanelController.smGetStateData() is object[]) ? ((object[])PanelController.smGetStateData()) : null;
+						object[] category = (editState != null) ? ((object[])editState[1]) : null;
+						if (category != null && "user".Equals(category[2]))
 						{
 							this.m_layoutCurrent.setCommands(PanelController.id2cmd(new int[]
 								{
@@ -3610,8 +3608,8 @@ namespace com.yahoo.go.app
 		
 		private bool actionUpdateFeeds(Layout layout, object[] subscribedFeeds)
 		{
-			Vector vector = new Vector(2, 2);
-			Vector vector2 = new Vector(2, 2);
+			Vector checkedFeeds = new Vector(2, 2);
+			Vector uncheckedFeeds = new Vector(2, 2);
 			if (layout != null)
 			{
 				for (int i = 0; i < layout.size(); i++)
@@ -3619,62 +3617,62 @@ namespace com.yahoo.go.app
 					Component component = layout.elementAt(i);
 					if (component.getActionId() == 9)
 					{
-						object[] array = (object[])component.getAttribute();
-						if (array != null && array.Length == 2)
+						object[] feedToggle = (object[])component.getAttribute();
+						if (feedToggle != null && feedToggle.Length == 2)
 						{
-							bool flag = ((javaNet.lang.Boolean)array[0]).booleanValue();
-							object[] item = (object[])array[1];
-							if (flag)
+							bool isChecked = ((javaNet.lang.Boolean)feedToggle[0]).booleanValue();
+							object[] item = (object[])feedToggle[1];
+							if (isChecked)
 							{
-								vector.addElement(item);
+								checkedFeeds.addElement(item);
 							}
 							else
 							{
-								vector2.addElement(item);
+								uncheckedFeeds.addElement(item);
 							}
 						}
 					}
 				}
 			}
-			if (vector.size() != 0 || vector2.size() != 0)
+			if (checkedFeeds.size() != 0 || uncheckedFeeds.size() != 0)
 			{
 				// With no list passed in, the user category is being edited directly, so only the
 				// checked feeds are kept, in layout order.
-				Vector vector3 = null;
+				Vector newFeeds = null;
 				if (subscribedFeeds == null)
 				{
-					vector3 = vector;
+					newFeeds = checkedFeeds;
 				}
 				else
 				{
-					vector3 = new Vector(subscribedFeeds.Length, 2);
+					newFeeds = new Vector(subscribedFeeds.Length, 2);
 					for (int i = 0; i < subscribedFeeds.Length; i++)
 					{
-						vector3.addElement(subscribedFeeds[i]);
+						newFeeds.addElement(subscribedFeeds[i]);
 					}
 					// Removals are applied before additions, and both are matched by the URL at
 					// index 0, so a feed unticked and then re-ticked ends up present once.
-					for (int j = 0; j < vector2.size(); j++)
+					for (int j = 0; j < uncheckedFeeds.size(); j++)
 					{
-						this.removeFeedFromVector((object[])vector2.elementAt(j), vector3);
+						this.removeFeedFromVector((object[])uncheckedFeeds.elementAt(j), newFeeds);
 					}
-					for (int j = 0; j < vector.size(); j++)
+					for (int j = 0; j < checkedFeeds.size(); j++)
 					{
-						this.addFeedToVector((object[])vector.elementAt(j), vector3);
+						this.addFeedToVector((object[])checkedFeeds.elementAt(j), newFeeds);
 					}
 				}
 				// Saving is refused when no feed would remain subscribed.
-				if (vector3.size() == 0)
+				if (newFeeds.size() == 0)
 				{
 					DialogBox.Show(this, Str.t[221], 64);
 					return false;
 				}
-				this.m_editSourcesCurrentSources = vector3.size();
-				object[] array2 = new object[vector3.size()];
-				vector3.CopyTo(array2);
+				this.m_editSourcesCurrentSources = newFeeds.size();
+				object[] feedArray = new object[newFeeds.size()];
+				newFeeds.CopyTo(feedArray);
 				AbstractManager.startPage(this.m_manager);
 				Ticket userTicket = Ticket.getUserTicket(49, (ITicketListener)this);
-				this.m_manager.updateFeeds(userTicket, this.m_widgetId, array2);
+				this.m_manager.updateFeeds(userTicket, this.m_widgetId, feedArray);
 				this.setLoadingTitle(userTicket, Str.t[1366]);
 				AbstractManager.endPage();
 			}
@@ -3741,10 +3739,10 @@ namespace com.yahoo.go.app
 					}
 					else if (data is object[])
 					{
-						object[] array2 = (object[])data;
-						if (array2.Length == 3 && array2[0] is AbstractManager.ImageItem1)
+						object[] imageData = (object[])data;
+						if (imageData.Length == 3 && imageData[0] is AbstractManager.ImageItem1)
 						{
-							AbstractManager.ImageItem1 imageItem = (AbstractManager.ImageItem1)array2[0];
+							AbstractManager.ImageItem1 imageItem = (AbstractManager.ImageItem1)imageData[0];
 							imageHolder = IconManager.getImageHolder(imageItem.url, width, height);
 						}
 					}
@@ -3784,34 +3782,34 @@ namespace com.yahoo.go.app
 			}
 			else
 			{
-				int num = 0;
-				int num2 = feeds.Length;
+				int validCount = 0;
+				int index = feeds.Length;
 				while (true)
 				{
-					num2--;
-					if (num2 < 0)
+					index--;
+					if (index < 0)
 					{
 						break;
 					}
-					if (feeds[num2] is object[])
+					if (feeds[index] is object[])
 					{
-						object[] array = (object[])feeds[num2];
-						if (array.Length == 11 && array[0] is string && array[0].ToString().Length > 0)
+						object[] feed = (object[])feeds[index];
+						if (feed.Length == 11 && feed[0] is string && feed[0].ToString().Length > 0)
 						{
-							num++;
+							validCount++;
 						}
 					}
 				}
-				result = num;
+				result = validCount;
 			}
 			return result;
 		}
 		
 		private void setLoadingTitle(Ticket ticket, string title)
 		{
-			// Flag bit 2 marks a ticket still loading. Only then is the loading title shown.
+			// Ticket.NETWORK marks a ticket still loading. Only then is the loading title shown.
 			// ticketReturned clears it.
-			if (ticket != null && title != null && (ticket.flags & 2) == 2)
+			if (ticket != null && title != null && (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
 			{
 				this.m_loadingTitle = title;
 				if (this.isActivePanel())
@@ -3824,53 +3822,53 @@ namespace com.yahoo.go.app
 		
 		public static object[] getFormattedHeadline(object[] feed, object[] headline, Hashtable styles, bool forTicker, int iconIndex)
 		{
-			string text = (string)headline[7];
-			string text2 = (string)headline[1];
-			string text3 = Util.formatTimestamp((javaNet.lang.Long)headline[3]);
-			if (text3 == null)
+			string styleKey = (string)headline[7];
+			string title = (string)headline[1];
+			string date = Util.formatTimestamp((javaNet.lang.Long)headline[3]);
+			if (date == null)
 			{
-				text3 = Util.formatTimestampAbsolute(((javaNet.lang.Long)headline[3]).longValue());
+				date = Util.formatTimestampAbsolute(((javaNet.lang.Long)headline[3]).longValue());
 			}
-			string text4 = (string)headline[2];
-			string text5 = (string)feed[1];
-			object value = headline[6];
+			string summary = (string)headline[2];
+			string feedTitle = (string)feed[1];
+			object headlineImage = headline[6];
 			object feedImage = feed[3];
-			object[] array = (object[])styles.get("news/article");
-			if (text != null && styles.containsKey(text))
+			object[] style = (object[])styles.get("news/article");
+			if (styleKey != null && styles.containsKey(styleKey))
 			{
-				array = (object[])styles.get(text);
+				style = (object[])styles.get(styleKey);
 			}
-			if (array != null)
+			if (style != null)
 			{
-				string text6 = null;
-				string text7 = null;
+				string styleSpec = null;
+				string styleImage = null;
 				if (forTicker)
 				{
-					text6 = (string)array[1];
-					text7 = (string)array[2];
+					styleSpec = (string)style[1];
+					styleImage = (string)style[2];
 				}
 				else
 				{
-					text6 = (string)array[3];
-					text7 = (string)array[4];
+					styleSpec = (string)style[3];
+					styleImage = (string)style[4];
 				}
 				javaNet.lang.StringBuffer stringBuilder = new javaNet.lang.StringBuffer();
 				AbstractManager.ImageItem1 imageItem = null;
-				int i = text6.Length;
-				if (i > 0)
+				int specLength = styleSpec.Length;
+				if (specLength > 0)
 				{
-					switch (char.ToUpper(text6[0]))
+					switch (char.ToUpper(styleSpec[0]))
 					{
 					case 'I':
-						if (value != null)
+						if (headlineImage != null)
 						{
-							if (value is byte[])
+							if (headlineImage is byte[])
 							{
-								imageItem = new AbstractManager.ImageItem1((byte[])value);
+								imageItem = new AbstractManager.ImageItem1((byte[])headlineImage);
 							}
 							else
 							{
-								imageItem = (AbstractManager.ImageItem1)((object[])value)[0];
+								imageItem = (AbstractManager.ImageItem1)((object[])headlineImage)[0];
 							}
 						}
 						else if (feedImage != null)
@@ -3884,27 +3882,27 @@ namespace com.yahoo.go.app
 								imageItem = (AbstractManager.ImageItem1)((object[])feedImage)[0];
 							}
 						}
-						else if (text7 != null)
+						else if (styleImage != null)
 						{
-							imageItem = new AbstractManager.ImageItem1(text7);
+							imageItem = new AbstractManager.ImageItem1(styleImage);
 						}
 						break;
 					case 'X':
-						imageItem = new AbstractManager.ImageItem1(text7);
+						imageItem = new AbstractManager.ImageItem1(styleImage);
 						break;
 					case 'L':
 						stringBuilder.append("\u001Bi:0\u001B");
 						break;
 					case 'O':
-						if (value != null)
+						if (headlineImage != null)
 						{
-							if (value is byte[])
+							if (headlineImage is byte[])
 							{
-								imageItem = new AbstractManager.ImageItem1((byte[])value);
+								imageItem = new AbstractManager.ImageItem1((byte[])headlineImage);
 							}
 							else
 							{
-								imageItem = (AbstractManager.ImageItem1)((object[])value)[0];
+								imageItem = (AbstractManager.ImageItem1)((object[])headlineImage)[0];
 							}
 						}
 						break;
@@ -3922,54 +3920,54 @@ namespace com.yahoo.go.app
 				// image from the headline, then the feed title in colour 3 at size 1, then the
 				// bold title. Unknown field letters are skipped. Empty fields add nothing and no
 				// line break.
-				int num = 1;
-				bool flag = true;
-				while (num + 1 < i)
+				int pos = 1;
+				bool firstField = true;
+				while (pos + 1 < specLength)
 				{
-					char c = char.ToUpper(text6[num++]);
-					char c2 = char.ToUpper(text6[num++]);
-					char c3 = '\0';
-					if (num < i)
+					char fieldLetter = char.ToUpper(styleSpec[pos++]);
+					char colourLetter = char.ToUpper(styleSpec[pos++]);
+					char sizeDigit = '\0';
+					if (pos < specLength)
 					{
-						c3 = char.ToUpper(text6[num]);
-						if (char.IsDigit(c3))
+						sizeDigit = char.ToUpper(styleSpec[pos]);
+						if (char.IsDigit(sizeDigit))
 						{
-							num++;
+							pos++;
 						}
 					}
-					string text8 = null;
-					if (c == 'F')
+					string fieldText = null;
+					if (fieldLetter == 'F')
 					{
-						text8 = text5;
+						fieldText = feedTitle;
 					}
-					else if (c == 'T')
+					else if (fieldLetter == 'T')
 					{
-						text8 = text2;
+						fieldText = title;
 					}
-					else if (c == 'S')
+					else if (fieldLetter == 'S')
 					{
-						text8 = text4;
+						fieldText = summary;
 					}
 					else
 					{
-						if (c != 'D')
+						if (fieldLetter != 'D')
 						{
 							continue;
 						}
-						text8 = text3;
+						fieldText = date;
 					}
-					if (text8 != null && text8.Length != 0)
+					if (fieldText != null && fieldText.Length != 0)
 					{
-						if (!flag)
+						if (!firstField)
 						{
 							stringBuilder.append('\n');
 						}
-						if (c2 == 'G')
+						if (colourLetter == 'G')
 						{
 							stringBuilder.append("\u001BF:0\u001B");
 							stringBuilder.append("\u001BFC:").append(javaNet.lang.Integer.toHexString(Fonts.getSkinColor(3))).append("\u001B");
 						}
-						else if (c2 == 'B')
+						else if (colourLetter == 'B')
 						{
 							stringBuilder.append("\u001BF:2\u001B");
 							stringBuilder.append("\u001BFC:").append(javaNet.lang.Integer.toHexString(Fonts.getSkinColor(0))).append("\u001B");
@@ -3979,28 +3977,28 @@ namespace com.yahoo.go.app
 							stringBuilder.append("\u001BF:0\u001B");
 							stringBuilder.append("\u001BFC:").append(javaNet.lang.Integer.toHexString(Fonts.getSkinColor(0))).append("\u001B");
 						}
-						if (char.IsDigit(c3))
+						if (char.IsDigit(sizeDigit))
 						{
-							stringBuilder.append("\u001BS:" + c3 + "\u001B");
+							stringBuilder.append("\u001BS:" + sizeDigit + "\u001B");
 						}
-						stringBuilder.append(text8);
-						if (char.IsDigit(c3))
+						stringBuilder.append(fieldText);
+						if (char.IsDigit(sizeDigit))
 						{
 							stringBuilder.append("\u001BS0\u001B");
 						}
-						flag = false;
+						firstField = false;
 					}
 				}
 				// When no field produced text, append a single space so the control never gets an
 				// empty string.
-				if (flag)
+				if (firstField)
 				{
 					stringBuilder.append(' ');
 				}
-				object[] array5 = new object[2];
-				array5[0] = stringBuilder.ToString();
-				array5[1] = imageItem;
-				return array5;
+				object[] formatted = new object[2];
+				formatted[0] = stringBuilder.ToString();
+				formatted[1] = imageItem;
+				return formatted;
 			}
 			return null;
 		}
@@ -4112,12 +4110,11 @@ namespace com.yahoo.go.app
 					string editableWatchlistFeedURL = this.m_manager.getEditableWatchlistFeedURL(this.m_widgetId);
 					string editableWatchlistFeedTitle = this.m_manager.getEditableWatchlistFeedTitle(this.m_widgetId);
 					object[] usi = PanelController.smCreateUSI(this.m_panelId, 2, 0);
-					object[] array2 = new object[7];
-					array2[0] = editableWatchlistFeedURL;
-					array2[1] = editableWatchlistFeedTitle;
-					array2[2] = new javaNet.lang.Integer(0);
-					object[] stateData = array2;
-					PanelController.smReplaceState(usi, -1, stateData, 0);
+					object[] feedState = new object[7];
+					feedState[0] = editableWatchlistFeedURL;
+					feedState[1] = editableWatchlistFeedTitle;
+					feedState[2] = new javaNet.lang.Integer(0);
+					PanelController.smReplaceState(usi, -1, feedState, 0);
 				}
 			}
 		}
@@ -4208,29 +4205,29 @@ namespace com.yahoo.go.app
 			{
 				if (data is object[])
 				{
-					object[] array3 = (object[])data;
-					string text = (string)array3[2];
-					string text2 = (string)array3[1];
-					string text3 = (string)array3[0];
+					object[] articleState = (object[])data;
+					string articleId = (string)articleState[2];
+					string feedUrl = (string)articleState[1];
+					string feedTitle = (string)articleState[0];
 					// An offline ticket reads only cached article data. Without a cached copy,
 					// restore stops at the feed view.
-					object[] articleData = this.m_manager.getArticleData(Ticket.createOfflineTicket(), this.m_widgetId, text2, text);
-					object[] array4 = new object[7];
-					array4[0] = text2;
-					array4[1] = text3;
-					array4[2] = new javaNet.lang.Integer(0);
+					object[] articleData = this.m_manager.getArticleData(Ticket.createOfflineTicket(), this.m_widgetId, feedUrl, articleId);
+					object[] feedState = new object[7];
+					feedState[0] = feedUrl;
+					feedState[1] = feedTitle;
+					feedState[2] = new javaNet.lang.Integer(0);
 					object[] usi4 = PanelController.smCreateUSI(this.m_panelId, 0, 0);
 					PanelController.smPushState(usi4, -1, null, 0);
 					if (articleData == null)
 					{
 						object[] usi5 = PanelController.smCreateUSI(this.m_panelId, 2, 0);
-						PanelController.smPushState(usi5, -1, array4, noUpdate ? 0 : 1);
+						PanelController.smPushState(usi5, -1, feedState, noUpdate ? 0 : 1);
 					}
 					else
 					{
 						object[] usi6 = PanelController.smCreateUSI(this.m_panelId, 2, 0);
-						PanelController.smPushState(usi6, -1, array4, 0);
-						PanelController.smPushState(usi, -1, array3, (noUpdate ? 0 : 1) | 8);
+						PanelController.smPushState(usi6, -1, feedState, 0);
+						PanelController.smPushState(usi, -1, articleState, (noUpdate ? 0 : 1) | 8);
 					}
 					return true;
 				}
@@ -4246,19 +4243,19 @@ namespace com.yahoo.go.app
 				}
 				if (stateId == 20 && data is object[])
 				{
-					object[] array5 = (object[])data;
-					object[] array6 = new object[7];
-					array6[0] = array5[1];
-					array6[1] = array5[0];
-					array6[2] = new javaNet.lang.Integer(0);
-					object[] array7 = (object[])array5[5];
+					object[] linkState = (object[])data;
+					object[] feedState = new object[7];
+					feedState[0] = linkState[1];
+					feedState[1] = linkState[0];
+					feedState[2] = new javaNet.lang.Integer(0);
+					object[] link = (object[])linkState[5];
 					object[] usi8 = PanelController.smCreateUSI(this.m_panelId, 0, 0);
 					PanelController.smPushState(usi8, -1, null, 0);
 					// The link is reopened in the browser over a feed view, which is rebuilt from
 					// the persisted article data.
-					this.actionOpenURL((string)array7[1], (string)array7[2], (string)array5[4]);
+					this.actionOpenURL((string)link[1], (string)link[2], (string)linkState[4]);
 					object[] usi9 = PanelController.smCreateUSI(this.m_panelId, 2, 0);
-					PanelController.smPushState(usi9, -1, array6, noUpdate ? 0 : 1);
+					PanelController.smPushState(usi9, -1, feedState, noUpdate ? 0 : 1);
 					return true;
 				}
 			}
@@ -4273,88 +4270,88 @@ namespace com.yahoo.go.app
 				// Nothing is persisted while the add-sources state is on the stack.
 				if (PanelController.smStackContains(PanelController.smCreateUSI(this.m_panelId, 5, 0), -1) == -1)
 				{
-					string text = (string)data[4];
-					string text2 = (string)((object[])data[5])[1];
-					object[] stateData2 = new object[8];
-					stateData2[3] = text;
-					stateData2[7] = text2;
-					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smCreateUSI(this.m_panelId, overrideState, 0), data, stateData2);
+					string loadingTitle = (string)data[4];
+					string url = (string)((object[])data[5])[1];
+					object[] bubbleData = new object[8];
+					bubbleData[3] = loadingTitle;
+					bubbleData[7] = url;
+					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smCreateUSI(this.m_panelId, overrideState, 0), data, bubbleData);
 				}
 			}
 			else if (this.m_currentState == 0)
 			{
-				object[] array = (object[])data[0];
-				string text3 = (string)data[1];
-				string text4 = (string)array[1];
-				if (!Util.isEmpty(text4))
+				object[] headline = (object[])data[0];
+				string dateString = (string)data[1];
+				string title = (string)headline[1];
+				if (!Util.isEmpty(title))
 				{
-					object[] stateData3;
-					if (Util.isEmpty(text3))
+					object[] bubbleData;
+					if (Util.isEmpty(dateString))
 					{
-						stateData3 = new object[6];
-						stateData3[4] = text4;
+						bubbleData = new object[6];
+						bubbleData[4] = title;
 					}
 					else
 					{
-						stateData3 = new object[8];
-						stateData3[3] = text4;
-						stateData3[7] = text3;
+						bubbleData = new object[8];
+						bubbleData[3] = title;
+						bubbleData[7] = dateString;
 					}
-					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), null, stateData3);
+					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), null, bubbleData);
 				}
 			}
 			else if (this.m_currentState == 3)
 			{
 				if (PanelController.smStackContains(PanelController.smCreateUSI(this.m_panelId, 5, 0), -1) == -1)
 				{
-					string text5 = (string)data[1];
-					string text6 = (string)data[3];
+					string title = (string)data[1];
+					string summary = (string)data[3];
 					this.m_manager.persistArticle(this.m_widgetId, (string)((object[])stateData)[1], data);
 					// The persisted summary is cut to 100 characters and trimmed.
-					if (text6 != null && text6.Length > 100)
+					if (summary != null && summary.Length > 100)
 					{
-						text6 = text6.Substring(0, 100).Trim();
+						summary = summary.Substring(0, 100).Trim();
 					}
-					object value = data[2];
-					byte[] array4 = null;
-					if (value is object[])
+					object image = data[2];
+					byte[] iconBytes = null;
+					if (image is object[])
 					{
-						AbstractManager.ImageItem1 imageItem = (AbstractManager.ImageItem1)((object[])value)[0];
-						array4 = IconManager.checkForCachedImageData(imageItem.url, true, null, ResolutionSkinData.Width_LISQ, ResolutionSkinData.Height_LISQ, true);
+						AbstractManager.ImageItem1 imageItem = (AbstractManager.ImageItem1)((object[])image)[0];
+						iconBytes = IconManager.checkForCachedImageData(imageItem.url, true, null, ResolutionSkinData.Width_LISQ, ResolutionSkinData.Height_LISQ, true);
 					}
-					object[] stateData4;
-					if (Util.isEmpty(text6))
+					object[] bubbleData;
+					if (Util.isEmpty(summary))
 					{
-						stateData4 = new object[6];
-						stateData4[1] = array4;
-						stateData4[4] = text5;
+						bubbleData = new object[6];
+						bubbleData[1] = iconBytes;
+						bubbleData[4] = title;
 					}
 					else
 					{
-						stateData4 = new object[8];
-						stateData4[2] = array4;
-						stateData4[3] = text5;
-						stateData4[7] = text6;
+						bubbleData = new object[8];
+						bubbleData[2] = iconBytes;
+						bubbleData[3] = title;
+						bubbleData[7] = summary;
 					}
-					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), stateData, stateData4);
+					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), stateData, bubbleData);
 				}
 			}
 			else if (this.m_currentState == 2 && PanelController.smStackContains(PanelController.smCreateUSI(this.m_panelId, 5, 0), -1) == -1)
 			{
-				string text7 = (string)data[1];
-				string text8 = (string)data[2];
-				if (Util.isEmpty(text8))
+				string title = (string)data[1];
+				string summary = (string)data[2];
+				if (Util.isEmpty(summary))
 				{
-					object[] stateData5 = new object[6];
-					stateData5[4] = text7;
-					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), stateData, stateData5);
+					object[] bubbleData = new object[6];
+					bubbleData[4] = title;
+					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), stateData, bubbleData);
 				}
 				else
 				{
-					object[] stateData6 = new object[8];
-					stateData6[3] = text7;
-					stateData6[7] = text8;
-					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), stateData, stateData6);
+					object[] bubbleData = new object[8];
+					bubbleData[3] = title;
+					bubbleData[7] = summary;
+					WidgetManager.getInstance().setPersistentState(this.m_panelId, PanelController.smGetUSI(), stateData, bubbleData);
 				}
 			}
 		}

@@ -504,7 +504,7 @@ namespace com.yahoo.go.app
             {
                 s_signedUpDuringSession = loginWithSignup;
                 WidgetManager.getInstance().iniNotifyManagers(1);
-                notifyPanels(Ticket.getTicket(0, 4096));
+                notifyPanels(Ticket.getTicket(0, Ticket.LOGGED_IN));
             }
         }
 
@@ -1669,7 +1669,7 @@ namespace com.yahoo.go.app
                 {
                     WidgetManager.getInstance().iniNotifyManagers(0);
                 }
-                notifyPanels(Ticket.getTicket(0, 8192));
+                notifyPanels(Ticket.getTicket(0, Ticket.RALLALIN_INITIALIZED));
                 FlickrManager.dummyStaticFunction();
             }
         }
@@ -2375,7 +2375,7 @@ namespace com.yahoo.go.app
             popup.enableScrolling(false);
             popup.setStyle(1);
             // The drop-down opens on empty input so suggestions show at once.
-            m_searchddctrl = new DropDownControl2(text != null ? text : "", 1 | DropDownControl2.DIC_OPEN_ON_EMPTY_INPUT, 4, (FTIControl)null, LineEditControl.INPUT_STANDARD | 16 | 2048);
+            m_searchddctrl = new DropDownControl2(text != null ? text : "", 1 | DropDownControl2.DIC_OPEN_ON_EMPTY_INPUT, 4, (FTIControl)null, LineEditControl.INPUT_STANDARD | LineEditControl.INPUT_NUMBERS | LineEditControl.FLAG_SEARCHBUTTON);
             javax.microedition.lcdui.Command[] commands;
             if (SkinMenuBar.isCSKLabelHidden())
             {

@@ -272,7 +272,7 @@ namespace com.yahoo.go.app
             }
 
             //it means none of the valid requests were initiated
-            if ((ticket.flags & 2) == 0)
+            if ((ticket.flags & Ticket.NETWORK) == 0)
             {
                 returnTicket(ticket, 0, null);
             }
@@ -567,7 +567,7 @@ namespace com.yahoo.go.app
 
                 // Unlike the lines above, this dereferences ticket without a null check, so this
                 // path needs a non-null ticket.
-                ticket.flags |= 1;
+                ticket.flags |= Ticket.CACHED;
 
                 Vector locations = new Vector();
 
@@ -816,7 +816,7 @@ namespace com.yahoo.go.app
                         locations.addElement(data);
                         if (ticket != null)
                         {
-                            ticket.flags |= 1;
+                            ticket.flags |= Ticket.CACHED;
                         }
                     }
                 }
@@ -1322,7 +1322,7 @@ namespace com.yahoo.go.app
                                                    false,
                                                    (object[])StorageManager.getCacheObject_NE(RMS_WEATHER_DATA));
 
-                        if ((freeSpaceJob.flags & 2) == 0)
+                        if ((freeSpaceJob.flags & Ticket.NETWORK) == 0)
                         {
                             returnTicket(ticket, 0, null);
                         }
@@ -1817,7 +1817,7 @@ namespace com.yahoo.go.app
 
             for (int i = 0; i < len; i++)
             {
-                String cityId = (String)cities[i];
+                String cityId = cities[i];
                 int j = cachedCities.Length;
                 while ((j = j - 1) > 0)
                 {
@@ -1987,10 +1987,10 @@ namespace com.yahoo.go.app
                             for (int j = 1; j < cachedCities.Length; j++)
                             {
                                 //Make sure city and cachea data matches
-                                if (city.Equals(((Object[])(((Object[])cachedCities)[j]))[INDEX_CACHED_ID]))
+                                if (city.Equals(((Object[])cachedCities[j])[INDEX_CACHED_ID]))
                                 {
                                     buff.addElement(new Object[] {
-                                        ((Object[])(((Object[])cachedCities)[j]))[INDEX_CACHED_SHORT_NAME],
+                                        ((Object[])cachedCities[j])[INDEX_CACHED_SHORT_NAME],
                                         new Integer(0),
                                         PanelController.smCreateUSI("rallalin-weather", 50, 0), 
                                         city});

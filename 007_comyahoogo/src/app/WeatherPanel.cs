@@ -227,8 +227,8 @@ namespace com.yahoo.go.app
             // the list is not drawn from data that may belong to the previous login state.
             if (m_cityListData == null || m_cityListData.Length == 0 || needUserSetting)
             {
-                if (needUserSetting || (ticket.flags & 2) == 2 ||
-                    (ticket.flags & 4) == 4)
+                if (needUserSetting || (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK ||
+                    (ticket.flags & Ticket.OFFLINE) == Ticket.OFFLINE)
                 {
                     layout = createLoadingScreen(null);
                 }
@@ -576,7 +576,7 @@ namespace com.yahoo.go.app
 
             // Flag 2 means the data is still loading; the city name, if already known, is shown on
             // the loading screen.
-            if ((ticket.flags & 2) == 2)
+            if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
             {
                 String cityName = null;
                 
@@ -587,7 +587,7 @@ namespace com.yahoo.go.app
 
                 layout = createLoadingScreen(cityName);
             }
-            else if ((cityData == null || cityData.Length == 0) && (ticket.flags & 4) == 4)
+            else if ((cityData == null || cityData.Length == 0) && (ticket.flags & Ticket.OFFLINE) == Ticket.OFFLINE)
             {
                 layout = createLoadingScreen(null);
             }
@@ -637,13 +637,13 @@ namespace com.yahoo.go.app
             Object[] cityData = m_manager.getWeatherSearchData(ticket, m_contextResultSelect[0]);
             setLoadingTitle(ticket, Str.t[1414]);
 
-            if ((ticket.flags & 2) == 2)
+            if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
             {
                 layout = createLoadingScreen(m_contextResultSelect[1]);
             }
             else if (cityData == null || cityData.Length == 0)
             {
-                if ((ticket.flags & 4) == 4)
+                if ((ticket.flags & Ticket.OFFLINE) == Ticket.OFFLINE)
                 {
                     layout = createLoadingScreen(m_contextResultSelect[1]);
                 }
@@ -1412,11 +1412,11 @@ namespace com.yahoo.go.app
 
             setLoadingTitle(ticket, Str.t[1414]);
 
-            if ((ticket.flags & 2) == 2)
+            if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
             {
                 layout = createLoadingScreen(null);
             }
-            else if ((ticket.flags & 4) == 4)
+            else if ((ticket.flags & Ticket.OFFLINE) == Ticket.OFFLINE)
             {
                 layout = createLoadingScreen(null);
             }
@@ -1569,9 +1569,9 @@ namespace com.yahoo.go.app
                     m_cityNextSelectionID = null;
                 }
                 
-                // A ticket whose flags equal exactly 4096 is answered by fetching user settings,
+                // A ticket whose flags equal exactly Ticket.LOGGED_IN is answered by fetching user settings,
                 // and only once the manager is initialized; the rest of the handling is skipped.
-                if( ticket.flags == 4096 )
+                if( ticket.flags == Ticket.LOGGED_IN )
                 {
                     if( m_manager.isInitialized() )
                     {
@@ -1799,7 +1799,7 @@ namespace com.yahoo.go.app
         {
             // The title is shown only while the ticket carries flag 2, meaning still loading;
             // ticketReturned clears it.
-            if (ticket != null && title != null && (ticket.flags & 2) == 2)
+            if (ticket != null && title != null && (ticket.flags & Ticket.NETWORK) == Ticket.NETWORK)
             {
                 m_loadingTitle = title;
 
@@ -1970,7 +1970,7 @@ namespace com.yahoo.go.app
                     Object[] userData = new Object[5];
                     userData[0] = "weather";
                     userData[1] = buildShareParamsForOverview;
-                    Object[] usi = smCreateUSI("rallalin-yahoo", 181, 0);
+                    Object[] usi = smCreateUSI("rallalin-yahoo", YahooPanel.EXT_STATE_CONTACT_SEND_INVITATION_VIEW, 0);
                     smPushState(usi, -1, userData, 257);
                 }
             }

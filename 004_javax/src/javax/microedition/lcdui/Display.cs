@@ -481,8 +481,7 @@ namespace javax.microedition.lcdui
 				Win32Interop.ImmSetOpenStatus(hIMC, true);
 				if (PlatformDetection.IsSmartphone())
 				{
-					uint IME_ESC_QUERY_SUPPORT = 0x0800;
-					Win32Interop.ImmEscape(System.IntPtr.Zero, hIMC, IME_ESC_QUERY_SUPPORT, (IntPtr)0);
+					Win32Interop.ImmEscape(System.IntPtr.Zero, hIMC, (uint)Win32Interop.IME.IME_ESC_SET_MODE, (IntPtr)0);
 				}
 				Win32Interop.ImmReleaseContext(_hwnd, hIMC);
 
@@ -749,16 +748,16 @@ namespace javax.microedition.lcdui
 		{
 			if (_curDisplayable is Canvas)
 			{
-				((Canvas) _curDisplayable).keyPressed(-6);
-				((Canvas) _curDisplayable).keyReleased(-6);
+				((Canvas) _curDisplayable).keyPressed(Canvas.Softkey_1);
+				((Canvas) _curDisplayable).keyReleased(Canvas.Softkey_1);
 			}
 		}
 		private void SoftKey2_Click(object sender, EventArgs e)
 		{
 			if (_curDisplayable is Canvas)
 			{
-				((Canvas) _curDisplayable).keyPressed(-7);
-				((Canvas) _curDisplayable).keyReleased(-7);
+				((Canvas) _curDisplayable).keyPressed(Canvas.Softkey_2);
+				((Canvas) _curDisplayable).keyReleased(Canvas.Softkey_2);
 			}
 		}
 
@@ -844,10 +843,10 @@ namespace javax.microedition.lcdui
 		/// <summary>
 		/// An alert first (its message box waits for its OK), then the next screen.
 		/// </summary>
-		public void setCurrent(Displayable o, object o1)
+		public void setCurrent(Displayable alert, object nextDisplayable)
 		{
-			o.Show();
-			setCurrent((Displayable) o1);
+			alert.Show();
+			setCurrent((Displayable) nextDisplayable);
 		}
 
 		public bool flashBacklight(int duration)

@@ -52,7 +52,7 @@ namespace javax.microedition.midlet
 		private void StopThreadProc()
 		{
 			// Manual-reset and initially unsignaled; the wait below has no timeout.
-			_exitEvent = Win32Interop.CreateEventW(IntPtr.Zero, (int)1, (int)0, "YahooGoNet_ExitEvent");
+			_exitEvent = Win32Interop.CreateEventW(IntPtr.Zero, 1, 0, "YahooGoNet_ExitEvent");
 			Win32Interop.WaitForSingleObject(_exitEvent, uint.MaxValue);
 			javaNet.util.Timer.StopTimersTracking();
 			// After notifyDestroyed the form is already being ended, so the display window is only
@@ -62,7 +62,7 @@ namespace javax.microedition.midlet
 				Display d = Display.getDisplay(null);
 				if (d != null)
 				{
-					Message msg = Message.Create(d.MsgWindow.Hwnd, 1028, (IntPtr)0, (IntPtr)0);
+					Message msg = Message.Create(d.MsgWindow.Hwnd, Display.DisplayMessageWindow.WM_USER_QUITAPP, (IntPtr)0, (IntPtr)0);
 					MessageWindow.PostMessage(ref msg);
 				}
 			}
@@ -74,8 +74,7 @@ namespace javax.microedition.midlet
 			// we receive events when closing the form. This is the mechanism Pocket Outlook component uses to 
 			// handle the connection to Outlook; it's a reference counting thing. The reference count is incremented
 			// when The PIM is open and that's why we need to open the PIM in all forms that use it.
-			PIM JavaPIM = PIM.getInstance();
-			JavaPIM.openPIMList(PIM.CONTACT_LIST, PIM.READ_WRITE);
+			PIM.getInstance().openPIMList(PIM.CONTACT_LIST, PIM.READ_WRITE);
 
 			Win32Interop.SHInitExtraControls();
 			Profiler.Start("All");
@@ -100,8 +99,7 @@ namespace javax.microedition.midlet
 				WMUtils.UnsubclassTray();
 			}
 			// The process is ended here instead of returning to the caller.
-			int n = Win32Interop.ExitProcess();
-			n++;
+			Win32Interop.ExitProcess();
 		}
 
 		public void Exit()

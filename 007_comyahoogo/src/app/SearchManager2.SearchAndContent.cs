@@ -62,8 +62,8 @@ namespace com.yahoo.go.app
 						object[] array = (object[])vector.elementAt(num);
 						if (array != null && array.Length == 20)
 						{
-							int num2 = ((Integer)array[13]).intValue();
-							if (num2 == 3)
+							int categoryType = ((Integer)array[13]).intValue();
+							if (categoryType == 3)
 							{
 								m_categoriesExternal.addElement((object)(new string[]
 								{
@@ -77,14 +77,14 @@ namespace com.yahoo.go.app
 				m_categoriesExternal.trimToSize();
 			}
 			m_useInlineBrowser = true;
-			Vector vector2 = new Vector();
-			RallaLin.s_rallalin.appCfgMgr.getPanelData(4, vector2);
-			if (vector2.size() == 1)
+			Vector browserPanelData = new Vector();
+			RallaLin.s_rallalin.appCfgMgr.getPanelData(4, browserPanelData);
+			if (browserPanelData.size() == 1)
 			{
-				object[] array2 = (object[])vector2.elementAt(0);
-				if (array2 != null && array2.Length == 1)
+				object[] browserPanelRecord = (object[])browserPanelData.elementAt(0);
+				if (browserPanelRecord != null && browserPanelRecord.Length == 1)
 				{
-					Boolean @boolean = (Boolean)array2[0];
+					Boolean @boolean = (Boolean)browserPanelRecord[0];
 					if (@boolean != null)
 					{
 						// The panel flag turns the inline browser off when true. When the flag is
@@ -93,13 +93,13 @@ namespace com.yahoo.go.app
 					}
 				}
 			}
-			Vector vector3 = new Vector();
-			RallaLin.s_rallalin.appCfgMgr.getPanelData(2, vector3);
-			if (vector3.size() == 1)
+			Vector profilePanelData = new Vector();
+			RallaLin.s_rallalin.appCfgMgr.getPanelData(2, profilePanelData);
+			if (profilePanelData.size() == 1)
 			{
-				object[] array3 = (object[])vector3.elementAt(0);
-				m_searchProfileNeighborhoodGuide = ((string)array3[7]);
-				m_searchProfileTodayInTheCity = ((string)array3[8]);
+				object[] profilePanelRecord = (object[])profilePanelData.elementAt(0);
+				m_searchProfileNeighborhoodGuide = ((string)profilePanelRecord[7]);
+				m_searchProfileTodayInTheCity = ((string)profilePanelRecord[8]);
 			}
 		}
 
@@ -382,8 +382,8 @@ namespace com.yahoo.go.app
 				result = m_clusteredSearchResults;
 				if (ticket != null)
 				{
-					// Bit 1 on the ticket tells the caller that the result came from the cache.
-					ticket.flags |= 1;
+					// Ticket.CACHED tells the caller that the result came from the cache.
+					ticket.flags |= Ticket.CACHED;
 				}
 			}
 			else
@@ -407,7 +407,7 @@ namespace com.yahoo.go.app
 			{
 				// The cache key joins every query input with '#', so the same category at another
 				// offset or cluster is cached separately.
-				string text = Util.buildString("%1#%2#%3#%4#%5", new object[]
+				string cacheKey = Util.buildString("%1#%2#%3#%4#%5", new object[]
 				{
 					categoryId,
 					subCategoryId,
@@ -415,21 +415,21 @@ namespace com.yahoo.go.app
 					clusterTerm,
 					referenceToString(clusterReference)
 				});
-				Vector cached = (Vector)m_categorizedSearchResults.get(text);
-				object[] array = null;
-				object[] array2 = null;
+				Vector cached = (Vector)m_categorizedSearchResults.get(cacheKey);
+				object[] pageRecord = null;
+				object[] pageRows = null;
 				if (cached != null && cached.size() == 1)
 				{
-					array = (object[])cached.elementAt(0);
-					array2 = (object[])array[5];
+					pageRecord = (object[])cached.elementAt(0);
+					pageRows = (object[])pageRecord[5];
 				}
 				// An empty cached page is dropped when results are required, which forces a
 				// refetch below. Otherwise the empty page is returned as is.
-				if (array2 == null || array2.Length == 0)
+				if (pageRows == null || pageRows.Length == 0)
 				{
 					if (requireResults)
 					{
-						m_categorizedSearchResults.remove(text);
+						m_categorizedSearchResults.remove(cacheKey);
 					}
 					else
 					{
@@ -442,13 +442,13 @@ namespace com.yahoo.go.app
 					// more may exist. If fewer rows than one page came back, the rest is fetched
 					// starting right after them, e.g. offset 1 with 5 rows requests from 6. The
 					// partial page is still returned.
-					if (((Long)array[2]).longValue() >= offset + (long)array2.Length)
+					if (((Long)pageRecord[2]).longValue() >= offset + (long)pageRows.Length)
 					{
-						string text2 = (string)array[0];
+						string pageCategoryId = (string)pageRecord[0];
 						// The page size depends on the view type: 9 rows for type 1, otherwise the
 						// grid page size.
-						int num = (getCategoryViewType(text2) == 1) ? 9 : SearchPanel2.GRID_RESULTS_PER_PAGE;
-						if (array2.Length < num)
+						int pageSize = (getCategoryViewType(pageCategoryId) == 1) ? 9 : SearchPanel2.GRID_RESULTS_PER_PAGE;
+						if (pageRows.Length < pageSize)
 						{
 							ticket.flags &= -1025;
 							addJobToQueue(ticket, this, 1, new object[]
@@ -457,7 +457,7 @@ namespace com.yahoo.go.app
 								subCategoryId,
 								clusterReference,
 								clusterTerm,
-								new Long(offset + (long)array2.Length),
+								new Long(offset + (long)pageRows.Length),
 								requireResults ? Boolean.TRUE : Boolean.FALSE
 							});
 						}
@@ -485,22 +485,22 @@ namespace com.yahoo.go.app
 						// at once. The fetch job is still queued.
 						if (offset == 1L && clusterTerm == null && clusterReference == null)
 						{
-							Vector vector2 = m_clusteredSearchResults;
-							if (vector2 != null)
+							Vector clusters = m_clusteredSearchResults;
+							if (clusters != null)
 							{
-								Enumeration enumeration = vector2.elements();
+								Enumeration enumeration = clusters.elements();
 								while (enumeration.hasMoreElements())
 								{
-									array = (object[])enumeration.nextElement();
-									string resultCategoryId = (string)array[0];
-									string resultSubCategoryId = (string)array[1];
+									pageRecord = (object[])enumeration.nextElement();
+									string resultCategoryId = (string)pageRecord[0];
+									string resultSubCategoryId = (string)pageRecord[1];
 									if (Util.isEqual(categoryId, resultCategoryId) && Util.isEqual(subCategoryId, resultSubCategoryId))
 									{
-										array2 = (object[])array[5];
-										if (array2 != null && array2.Length != 0)
+										pageRows = (object[])pageRecord[5];
+										if (pageRows != null && pageRows.Length != 0)
 										{
 											vector = new Vector(1, 1);
-											vector.addElement(array);
+											vector.addElement(pageRecord);
 										}
 									}
 								}
@@ -514,8 +514,8 @@ namespace com.yahoo.go.app
 				}
 				else
 				{
-					m_categorizedSearchResults.refresh(text);
-					ticket.flags |= 1;
+					m_categorizedSearchResults.refresh(cacheKey);
+					ticket.flags |= Ticket.CACHED;
 				}
 			}
 			return vector;
@@ -639,24 +639,24 @@ namespace com.yahoo.go.app
 			{
 				return null;
 			}
-			object[] array = null;
+			object[] location = null;
 			if (m_currentSearchParams != null)
 			{
-				array = (object[])m_currentSearchParams[3];
+				location = (object[])m_currentSearchParams[3];
 			}
 			else if (LocalManager.isEnabled())
 			{
-				array = LocalManager.getSearchLocation();
+				location = LocalManager.getSearchLocation();
 			}
-			object[] array2 = null;
-			object[] array3 = null;
+			object[] cachedEntry = null;
+			object[] jobParams = null;
 			object currentSearchSyncObject;
 			System.Threading.Monitor.Enter(currentSearchSyncObject = m_currentSearchSyncObject);
 			try
 			{
-				object[] cachedContent = getCachedContent(categoryId, subCategoryId, array, reference, formvalues, checkRMS);
-				array2 = (object[])cachedContent[0];
-				array3 = (object[])cachedContent[1];
+				object[] cachedContent = getCachedContent(categoryId, subCategoryId, location, reference, formvalues, checkRMS);
+				cachedEntry = (object[])cachedContent[0];
+				jobParams = (object[])cachedContent[1];
 			}
 			finally
 			{
@@ -664,9 +664,9 @@ namespace com.yahoo.go.app
 			}
 			// When the cache gives no revalidation job, a plain fetch is built with no stored
 			// entry. Job 3 is used when the request came via the front page, job 2 otherwise.
-			if (array3 == null)
+			if (jobParams == null)
 			{
-				array3 = new object[]
+				jobParams = new object[]
 				{
 					categoryId,
 					subCategoryId,
@@ -676,20 +676,20 @@ namespace com.yahoo.go.app
 					null
 				};
 			}
-			if (array2 == null)
+			if (cachedEntry == null)
 			{
 				ticket.flags &= -1025;
 				if (viaFrontpage)
 				{
-					addJobToQueue(ticket, this, 3, array3);
+					addJobToQueue(ticket, this, 3, jobParams);
 				}
 				else
 				{
-					addJobToQueue(ticket, this, 2, array3);
+					addJobToQueue(ticket, this, 2, jobParams);
 				}
 				return null;
 			}
-			return (Vector)array2[7];
+			return (Vector)cachedEntry[7];
 		}
 
 		public void setContent(Ticket ticket, string categoryId, string subCategoryId, Vector reference, Vector currentPageId)
@@ -743,7 +743,7 @@ namespace com.yahoo.go.app
 					null,
 					null
 				};
-				ticket.flags |= 256;
+				ticket.flags |= Ticket.JOB_TYPE_GROUP_SEQUENCE;
 				ticket.flags &= -1025;
 				ticket.childs = new Ticket[]
 				{
@@ -770,35 +770,35 @@ namespace com.yahoo.go.app
 			// Layout of a page entry, read back by index in the lookup code: 0 time stored, 1
 			// flags, 2 lifetime in seconds, 3 ETag, 4 category, 5 subcategory, 6 reference, 7
 			// content, 8 location, 9 form values.
-			object[] array = new object[10];
-			array[1] = cache[0];
-			array[0] = new Long(javaNet.lang.System.currentTimeMillis());
-			array[2] = cache[1];
-			array[3] = cache[2];
-			array[4] = categoryID;
-			array[5] = subCategoryID;
-			array[6] = reference;
-			array[7] = content;
-			array[8] = location;
-			array[9] = formvalues;
-			m_currentPageData = array;
+			object[] entry = new object[10];
+			entry[1] = cache[0];
+			entry[0] = new Long(javaNet.lang.System.currentTimeMillis());
+			entry[2] = cache[1];
+			entry[3] = cache[2];
+			entry[4] = categoryID;
+			entry[5] = subCategoryID;
+			entry[6] = reference;
+			entry[7] = content;
+			entry[8] = location;
+			entry[9] = formvalues;
+			m_currentPageData = entry;
 			if (m_cachedContentParts == null)
 			{
 				m_cachedContentParts = new Vector(2, 2);
 			}
-			m_cachedContentParts.insertElementAt(array, 0);
+			m_cachedContentParts.insertElementAt(entry, 0);
 			if (m_cachedContentParts.size() > 5)
 			{
 				m_cachedContentParts.setSize(5);
 			}
-			int num = ((Integer)cache[0]).intValue();
+			int cacheFlags = ((Integer)cache[0]).intValue();
 			// Bits 0 and 1 of the cache flags must both be clear, and the content non-empty, for
 			// the page to be written to local storage; otherwise it lives only in the five-entry
 			// memory list.
-			if ((num & 3) == 0 && content.size() != 0)
+			if ((cacheFlags & 3) == 0 && content.size() != 0)
 			{
-				string text = createRMSKeyForContent(categoryID, subCategoryID, reference, formvalues);
-				StorageManager.storeCacheObject_NE(text, array, 1, (byte)5);
+				string rmsKey = createRMSKeyForContent(categoryID, subCategoryID, reference, formvalues);
+				StorageManager.storeCacheObject_NE(rmsKey, entry, 1, (byte)5);
 			}
 		}
 
@@ -809,10 +809,10 @@ namespace com.yahoo.go.app
 		/// </summary>
 		private object[] getCachedContent(string categoryId, string subCategoryId, object[] location, Vector reference, Vector formvalues, bool checkRMS)
 		{
-			string text = createRMSKeyForContent(categoryId, subCategoryId, reference, formvalues);
-			bool flag = false;
-			object[] array = null;
-			object[] array2 = null;
+			string rmsKey = createRMSKeyForContent(categoryId, subCategoryId, reference, formvalues);
+			bool fromStorage = false;
+			object[] entry = null;
+			object[] revalidateParams = null;
 			// Fast path: the page currently shown is reused without scanning the list. The
 			// category, subcategory, location, reference and form values must all match, the same
 			// test the list scan applies.
@@ -831,76 +831,76 @@ namespace com.yahoo.go.app
 			else
 			{
 				Enumeration enumeration = m_cachedContentParts.elements();
-				while (array == null && enumeration.hasMoreElements())
+				while (entry == null && enumeration.hasMoreElements())
 				{
-					object[] array3 = (object[])enumeration.nextElement();
-					if (Util.isEqual(categoryId, array3[4]) && Util.isEqual(subCategoryId, array3[5]) && Util.checkLocaleIdentical(location, (object[])array3[8], true, false) && Util.isEqual(referenceToString(reference), referenceToString((Vector)array3[6])) && Util.isEqual(referenceToString(formvalues), referenceToString((Vector)array3[9])))
+					object[] candidate = (object[])enumeration.nextElement();
+					if (Util.isEqual(categoryId, candidate[4]) && Util.isEqual(subCategoryId, candidate[5]) && Util.checkLocaleIdentical(location, (object[])candidate[8], true, false) && Util.isEqual(referenceToString(reference), referenceToString((Vector)candidate[6])) && Util.isEqual(referenceToString(formvalues), referenceToString((Vector)candidate[9])))
 					{
-						array = array3;
+						entry = candidate;
 					}
 				}
 			}
-			if (checkRMS && array == null)
+			if (checkRMS && entry == null)
 			{
-				array = (object[])StorageManager.getCacheObject_NE(text);
-				if (array != null)
+				entry = (object[])StorageManager.getCacheObject_NE(rmsKey);
+				if (entry != null)
 				{
-					if (Util.checkLocaleIdentical(location, (object[])array[8], true, false))
+					if (Util.checkLocaleIdentical(location, (object[])entry[8], true, false))
 					{
-						flag = true;
+						fromStorage = true;
 					}
 					else
 					{
-						StorageManager.deleteCacheObject_NE(text);
-						array = null;
+						StorageManager.deleteCacheObject_NE(rmsKey);
+						entry = null;
 					}
 				}
 			}
-			if (array != null)
+			if (entry != null)
 			{
-				long num = ((Long)array[0]).longValue();
-				int num2 = ((Integer)array[1]).intValue();
-				int num3 = ((Integer)array[2]).intValue();
-				string text2 = (string)array[3];
+				long storedAt = ((Long)entry[0]).longValue();
+				int entryFlags = ((Integer)entry[1]).intValue();
+				int lifetimeSeconds = ((Integer)entry[2]).intValue();
+				string etag = (string)entry[3];
 				// A flag bit in 0..1 means memory-only. An entry read back from local storage
 				// carrying such a bit is deleted rather than served, so it is never returned from
 				// storage.
-				if (flag && (num2 & 3) != 0)
+				if (fromStorage && (entryFlags & 3) != 0)
 				{
-					StorageManager.deleteCacheObject_NE(text);
-					array = null;
+					StorageManager.deleteCacheObject_NE(rmsKey);
+					entry = null;
 				}
-				else if (num + (long)(1000 * num3) < javaNet.lang.System.currentTimeMillis())
+				else if (storedAt + (long)(1000 * lifetimeSeconds) < javaNet.lang.System.currentTimeMillis())
 				{
-					if (Util.isEmpty(text2))
+					if (Util.isEmpty(etag))
 					{
-						m_cachedContentParts.removeElement(array);
-						if (flag)
+						m_cachedContentParts.removeElement(entry);
+						if (fromStorage)
 						{
-							StorageManager.deleteCacheObject_NE(text);
+							StorageManager.deleteCacheObject_NE(rmsKey);
 						}
 					}
 					else
 					{
-						array2 = new object[]
+						revalidateParams = new object[]
 						{
 							categoryId,
 							subCategoryId,
 							reference,
 							formvalues,
-							array
+							entry
 						};
 					}
-					array = null;
+					entry = null;
 				}
 			}
-			if (array != null)
+			if (entry != null)
 			{
 				// A hit moves to the front of the list, so the list is kept in most-recently-used
 				// order and the tail is trimmed to five.
-				m_currentPageData = array;
-				m_cachedContentParts.removeElement(array);
-				m_cachedContentParts.insertElementAt(array, 0);
+				m_currentPageData = entry;
+				m_cachedContentParts.removeElement(entry);
+				m_cachedContentParts.insertElementAt(entry, 0);
 				if (m_cachedContentParts.size() > 5)
 				{
 					m_cachedContentParts.setSize(5);
@@ -908,8 +908,8 @@ namespace com.yahoo.go.app
 			}
 			return new object[]
 			{
-				array,
-				array2
+				entry,
+				revalidateParams
 			};
 		}
 

@@ -48,46 +48,46 @@ namespace com.yahoo.go.app
             {
                 return;
             }
-            object[] array = (object[])smGetStateData();
-            string text = (string)array[5];
-            Vector vector = (Vector)array[6];
-            long num = ((javaNet.lang.Long)array[7]).longValue();
-            long num2 = ((javaNet.lang.Long)array[8]).longValue();
+            object[] stateData = (object[])smGetStateData();
+            string clusterTerm = (string)stateData[5];
+            Vector clusterReference = (Vector)stateData[6];
+            long clusterTotal = ((javaNet.lang.Long)stateData[7]).longValue();
+            long clusterOffset = ((javaNet.lang.Long)stateData[8]).longValue();
             // Results are read through an offline ticket, so only data the manager already holds
             // is used. An empty result refreshes the content and leaves the layout untouched.
-            this.m_currentPage = this.m_manager.getCategorizedSearchResults(Ticket.createOfflineTicket(), this.smCurrentCategory(), this.smCurrentSubCategory(), vector, text, num2, false);
+            this.m_currentPage = this.m_manager.getCategorizedSearchResults(Ticket.createOfflineTicket(), this.smCurrentCategory(), this.smCurrentSubCategory(), clusterReference, clusterTerm, clusterOffset, false);
             if (this.m_currentPage == null || this.m_currentPage.size() == 0)
             {
                 RallaLin.s_rallalin.updateContent();
                 return;
             }
-            object[] array2 = (object[])this.m_currentPage.elementAt(0);
-            object[] array3 = (object[])array2[5];
-            object[] array4 = (object[])array2[4];
-            string cat = (string)array2[0];
-            javaNet.lang.Long num3 = (javaNet.lang.Long)array2[2];
-            if (num3 != null)
+            object[] page = (object[])this.m_currentPage.elementAt(0);
+            object[] pageRows = (object[])page[5];
+            object[] titleData = (object[])page[4];
+            string cat = (string)page[0];
+            javaNet.lang.Long newTotal = (javaNet.lang.Long)page[2];
+            if (newTotal != null)
             {
-                array[7] = num3;
-                num = num3.longValue();
+                stateData[7] = newTotal;
+                clusterTotal = newTotal.longValue();
             }
-            int num4 = (array3 == null) ? 0 : array3.Length;
-            string text2 = null;
-            if (array4 != null)
+            int rowCount = (pageRows == null) ? 0 : pageRows.Length;
+            string title = null;
+            if (titleData != null)
             {
-                text2 = (string)array4[1];
+                title = (string)titleData[1];
             }
-            if (text2 == null)
+            if (title == null)
             {
-                text2 = this.m_manager.getCategoryStringByType(cat, 2);
+                title = this.m_manager.getCategoryStringByType(cat, 2);
             }
-            this.m_titleBase = text2;
+            this.m_titleBase = title;
             // The pagination title shows the range first to first+count-1 out of the total. For
             // example, a first index of 11 with 10 grid items gives 11 to 20. A total returned by
             // the fresh result replaces the stored one in slot 7 first.
-            this.m_titlePagination = Util.buildTitleString(null, SearchManager2.formatResultCount(num), num2, num2 + (long)num4 - 1L, 1L, num, true);
-            this.m_currentTrackingData = SearchPanel2.createTrackingData(this.m_manager.getCurrentSearchTrackingID(), (string)array2[8], null, null, null);
-            this.renderClusterAsGrid(layout, array2, 0, true);
+            this.m_titlePagination = Util.buildTitleString(null, SearchManager2.formatResultCount(clusterTotal), clusterOffset, clusterOffset + (long)rowCount - 1L, 1L, clusterTotal, true);
+            this.m_currentTrackingData = SearchPanel2.createTrackingData(this.m_manager.getCurrentSearchTrackingID(), (string)page[8], null, null, null);
+            this.renderClusterAsGrid(layout, page, 0, true);
             layout.enableScrolling(false);
             layout.setLayoutListener(this);
             layout.setCommandListener(this);
@@ -100,8 +100,8 @@ namespace com.yahoo.go.app
 				PanelController.s_cmdGoToEndOfPage, 
 				RallaLin.s_cmdBack
 			};
-            bool flag = false;
-            bool value = true;
+            bool showOneSearch = false;
+            bool withShortcut = true;
             // In USI mode 1 neither a new search nor refine is offered. Otherwise, refine is added
             // as an extra command on the '0' shortcut, and its presence turns the one-search menu
             // item's second flag off.
@@ -109,17 +109,17 @@ namespace com.yahoo.go.app
             {
                 if (this.m_manager.contextSupportsNewSearch())
                 {
-                    flag = true;
+                    showOneSearch = true;
                 }
                 if (this.m_manager.contextSupportsRefineSearch())
                 {
                     CommandEx commandEx = new CommandEx(Str.t[805], 4, 0, -1);
                     commandEx.setShortCut('0');
-                    value = false;
+                    withShortcut = false;
                     cmds = PanelController.addCmdToArr(cmds, commandEx);
                 }
             }
-            this.setStateFlagsForOneSearchMenuItem(flag, value);
+            this.setStateFlagsForOneSearchMenuItem(showOneSearch, withShortcut);
             layout.setCommands(cmds);
             SkinManager.inst().invalidateCommands();
             IconManager.requestQueuedIcons(true);
@@ -138,10 +138,10 @@ namespace com.yahoo.go.app
                 int num = this.m_currentPage.size();
                 while (num-- > 0)
                 {
-                    object[] array = (object[])this.m_currentPage.elementAt(num);
-                    if (Util.isEqual(a, array[0]) && Util.isEqual(b, array[1]))
+                    object[] cluster = (object[])this.m_currentPage.elementAt(num);
+                    if (Util.isEqual(a, cluster[0]) && Util.isEqual(b, cluster[1]))
                     {
-                        return array;
+                        return cluster;
                     }
                 }
             }
@@ -175,22 +175,22 @@ namespace com.yahoo.go.app
             // different search, so the layout builders below see matching data.
             if (usistateId == 1 || usistateId == 2 || usistateId == 3)
             {
-                object[] array = this.smCurrentSearchParams();
-                if (array == null)
+                object[] searchParams = this.smCurrentSearchParams();
+                if (searchParams == null)
                 {
                     layout = this.createLayoutError();
                 }
                 else if (!this.m_manager.isCurrentSearch(this.smCurrentSearchParams()))
                 {
-                    this.m_manager.reinitializeSearch(array);
+                    this.m_manager.reinitializeSearch(searchParams);
                 }
             }
             else if (usistateId == 4 || usistateId == 5)
             {
-                object[] array2 = this.smCurrentSearchParams();
+                object[] searchParams = this.smCurrentSearchParams();
                 if (!this.m_manager.isCurrentSearch(this.smCurrentSearchParams()))
                 {
-                    this.m_manager.reinitializeSearch(array2);
+                    this.m_manager.reinitializeSearch(searchParams);
                 }
             }
             if (layout == null)
@@ -270,32 +270,32 @@ namespace com.yahoo.go.app
             {
                 WidgetDescriptor widgetDescriptor = WidgetManager.getInstance().getWidgetDescriptor(this.m_widgetID);
                 object[] entryPoints = widgetDescriptor.getEntryPoints();
-                object[] array = null;
+                object[] entryPoint = null;
                 if (!Util.isEmpty(entryPoints))
                 {
                     for (int i = 0; i < entryPoints.Length; i++)
                     {
-                        object[] array2 = (object[])entryPoints[i];
-                        if (array2 != null && array2.Length > 0)
+                        object[] candidate = (object[])entryPoints[i];
+                        if (candidate != null && candidate.Length > 0)
                         {
-                            javaNet.lang.Integer num = (javaNet.lang.Integer)array2[1];
-                            if (num != null && (num.intValue() & 2) == 2)
+                            javaNet.lang.Integer entryFlags = (javaNet.lang.Integer)candidate[1];
+                            if (entryFlags != null && (entryFlags.intValue() & 2) == 2)
                             {
-                                array = array2;
+                                entryPoint = candidate;
                                 break;
                             }
                         }
                     }
-                    if (array == null)
+                    if (entryPoint == null)
                     {
-                        array = (object[])entryPoints[0];
+                        entryPoint = (object[])entryPoints[0];
                     }
                 }
-                if (array != null)
+                if (entryPoint != null)
                 {
-                    object[] array3 = (object[])array[2];
-                    object data2 = array[3];
-                    PanelController.smReplaceState(array3, -1, data2, 0);
+                    object[] entryUsi = (object[])entryPoint[2];
+                    object entryData = entryPoint[3];
+                    PanelController.smReplaceState(entryUsi, -1, entryData, 0);
                 }
                 else
                 {
@@ -360,8 +360,8 @@ namespace com.yahoo.go.app
                         // location.
                         if (returnValue == 2)
                         {
-                            object[] array = (object[])returnData;
-                            if (Util.isLocationValid(array, true))
+                            object[] location = (object[])returnData;
+                            if (Util.isLocationValid(location, true))
                             {
                                 if (PanelController.smGetUSIStateId(currentUsi) == 1 || PanelController.smGetUSIStateId(currentUsi) == 2)
                                 {
@@ -371,25 +371,25 @@ namespace com.yahoo.go.app
                                     {
                                         item = (Vector)locations[3];
                                     }
-                                    this.actionChooseLocation(array, item);
+                                    this.actionChooseLocation(location, item);
                                     return;
                                 }
-                                object[] array2 = (object[])PanelController.smGetStateData();
-                                Hashtable hashtable = (Hashtable)array2[3];
-                                string text = (string)array2[4];
-                                if (hashtable != null && text != null)
+                                object[] stateData = (object[])PanelController.smGetStateData();
+                                Hashtable hashtable = (Hashtable)stateData[3];
+                                string locationKey = (string)stateData[4];
+                                if (hashtable != null && locationKey != null)
                                 {
-                                    hashtable.put(text, array);
+                                    hashtable.put(locationKey, location);
                                     return;
                                 }
-                                LocalManager.setSearchLocation(array);
+                                LocalManager.setSearchLocation(location);
                                 return;
                             }
                         }
                         else if (returnValue == 3)
                         {
-                            object[] array3 = (object[])returnData;
-                            ColumnCtrl columnCtrl = (ColumnCtrl)array3[1];
+                            object[] returnedData = (object[])returnData;
+                            ColumnCtrl columnCtrl = (ColumnCtrl)returnedData[1];
                             if (columnCtrl != null)
                             {
                                 this.componentAction(null, columnCtrl);
@@ -487,52 +487,52 @@ namespace com.yahoo.go.app
         {
             if (data is object[])
             {
-                object[] array = (object[])data;
-                if (array.Length == 8)
+                object[] searchParams = (object[])data;
+                if (searchParams.Length == 8)
                 {
-                    bool flag = true;
-                    object obj = array[0];
-                    object obj2 = array[1];
-                    object obj3 = array[2];
-                    object obj4 = array[3];
-                    object obj5 = array[5];
-                    if (!(obj is string))
+                    bool valid = true;
+                    object query = searchParams[0];
+                    object context = searchParams[1];
+                    object searchReference = searchParams[2];
+                    object location = searchParams[3];
+                    object addToHistory = searchParams[5];
+                    if (!(query is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj2 != null && !(obj2 is string))
+                    else if (context != null && !(context is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj3 != null && !(obj3 is Vector))
+                    else if (searchReference != null && !(searchReference is Vector))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj4 != null && !(obj4 is object[]))
+                    else if (location != null && !(location is object[]))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj5 != null && !(obj5 is javaNet.lang.Boolean))
+                    else if (addToHistory != null && !(addToHistory is javaNet.lang.Boolean))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    if (flag)
+                    if (valid)
                     {
                         // The query is trimmed in place, so the manager receives the trimmed text.
                         // A non-empty query joins the drop-down dictionaries unless slot 5 is
                         // explicitly FALSE.
-                        obj = ((string)obj).Trim();
-                        array[0] = obj;
-                        if (!Util.isEmpty((string)obj) && !javaNet.lang.Boolean.FALSE.Equals(obj5))
+                        query = ((string)query).Trim();
+                        searchParams[0] = query;
+                        if (!Util.isEmpty((string)query) && !javaNet.lang.Boolean.FALSE.Equals(addToHistory))
                         {
-                            DropDownControl2.addStringToDicts((string)obj, 1);
+                            DropDownControl2.addStringToDicts((string)query, 1);
                             DropDownControl2 dropDownControl = this.m_dropEdit.get() as DropDownControl2;
                             if (dropDownControl != null)
                             {
                                 dropDownControl.setText("");
                             }
                         }
-                        this.m_manager.initializeSearch(array);
+                        this.m_manager.initializeSearch(searchParams);
                         PanelController.smReplaceState(PanelController.smCreateUSI(this.m_widgetID, 1, 0), -1, new object[]
 						{
 							this.m_manager.getCurrentSearchParameters(false), 
@@ -552,55 +552,55 @@ namespace com.yahoo.go.app
         {
             if (data is object[])
             {
-                object[] array = (object[])data;
-                if (array.Length == 6)
+                object[] clusterData = (object[])data;
+                if (clusterData.Length == 6)
                 {
-                    bool flag = true;
-                    object obj = array[0];
-                    object obj2 = array[1];
-                    object obj3 = array[2];
-                    object obj4 = array[3];
-                    object obj5 = array[4];
-                    object obj6 = array[5];
-                    if (!(obj is string))
+                    bool valid = true;
+                    object categoryId = clusterData[0];
+                    object subCategoryId = clusterData[1];
+                    object clusterReference = clusterData[2];
+                    object clusterTerm = clusterData[3];
+                    object clusterOffset = clusterData[4];
+                    object clusterTotal = clusterData[5];
+                    if (!(categoryId is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj2 != null && !(obj2 is string))
+                    else if (subCategoryId != null && !(subCategoryId is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj3 != null && !(obj3 is Vector))
+                    else if (clusterReference != null && !(clusterReference is Vector))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj4 != null && !(obj4 is string))
+                    else if (clusterTerm != null && !(clusterTerm is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj5 != null && !(obj5 is javaNet.lang.Long))
+                    else if (clusterOffset != null && !(clusterOffset is javaNet.lang.Long))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj6 != null && !(obj6 is javaNet.lang.Long))
+                    else if (clusterTotal != null && !(clusterTotal is javaNet.lang.Long))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    if (flag)
+                    if (valid)
                     {
                         // The cluster state data is reordered into the 9-slot cluster layout. A
                         // missing total defaults to -1 and a missing start index defaults to 1.
                         PanelController.smReplaceState(PanelController.smCreateUSI(this.m_widgetID, 2, 1), -1, new object[]
 						{
 							this.m_manager.getCurrentSearchParameters(false), 
-							obj, 
-							obj2, 
+							categoryId, 
+							subCategoryId, 
 							null, 
 							null, 
-							obj4, 
-							obj3, 
-							(obj6 != null) ? obj6 : new javaNet.lang.Long(-1L), 
-							(obj5 != null) ? obj5 : new javaNet.lang.Long(1L)
+							clusterTerm, 
+							clusterReference, 
+							(clusterTotal != null) ? clusterTotal : new javaNet.lang.Long(-1L), 
+							(clusterOffset != null) ? clusterOffset : new javaNet.lang.Long(1L)
 						}, 0);
                         return;
                     }
@@ -613,33 +613,33 @@ namespace com.yahoo.go.app
         {
             if (data is object[])
             {
-                object[] array = (object[])data;
+                object[] landingData = (object[])data;
                 // The landing-page checks are independent, so every slot is checked. All four
                 // slots may be null.
-                if (array.Length == 4)
+                if (landingData.Length == 4)
                 {
-                    bool flag = true;
-                    object obj = array[0];
-                    object obj2 = array[1];
-                    object obj3 = array[2];
-                    object obj4 = array[3];
-                    if (obj != null && !(obj is Vector))
+                    bool valid = true;
+                    object reference = landingData[0];
+                    object useCachedVersion = landingData[1];
+                    object loadingText = landingData[2];
+                    object viaFrontpage = landingData[3];
+                    if (reference != null && !(reference is Vector))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    if (obj2 != null && !(obj2 is javaNet.lang.Boolean))
+                    if (useCachedVersion != null && !(useCachedVersion is javaNet.lang.Boolean))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    if (obj3 != null && !(obj3 is string))
+                    if (loadingText != null && !(loadingText is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    if (obj4 != null && !(obj4 is javaNet.lang.Boolean))
+                    if (viaFrontpage != null && !(viaFrontpage is javaNet.lang.Boolean))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    if (flag)
+                    if (valid)
                     {
                         PanelController.smReplaceState(PanelController.smCreateUSI(this.m_widgetID, 4, 0), -1, new object[]
 						{
@@ -648,10 +648,10 @@ namespace com.yahoo.go.app
 							"", 
 							null, 
 							null, 
-							obj, 
-							obj2, 
-							obj3, 
-							obj4, 
+							reference, 
+							useCachedVersion, 
+							loadingText, 
+							viaFrontpage, 
 							null, 
 							null, 
 							null
@@ -667,49 +667,49 @@ namespace com.yahoo.go.app
         {
             if (data is object[])
             {
-                object[] array = (object[])data;
-                if (array.Length == 5)
+                object[] itemData = (object[])data;
+                if (itemData.Length == 5)
                 {
-                    bool flag = true;
-                    object obj = array[0];
-                    object obj2 = array[1];
-                    object obj3 = array[2];
-                    object obj4 = array[3];
-                    object obj5 = array[4];
+                    bool valid = true;
+                    object content = itemData[0];
+                    object reference = itemData[1];
+                    object category = itemData[2];
+                    object subCategory = itemData[3];
+                    object adData = itemData[4];
                     // For the item page, the Vector in slot 0 and the string in slot 2 are
                     // required. The remaining slots are optional.
-                    if (!(obj is Vector))
+                    if (!(content is Vector))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (!(obj3 is string))
+                    else if (!(category is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj4 != null && !(obj4 is string))
+                    else if (subCategory != null && !(subCategory is string))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj2 != null && !(obj2 is Vector))
+                    else if (reference != null && !(reference is Vector))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    else if (obj5 != null && !(obj5 is object[]))
+                    else if (adData != null && !(adData is object[]))
                     {
-                        flag = false;
+                        valid = false;
                     }
-                    if (flag)
+                    if (valid)
                     {
                         PanelController.smReplaceState(PanelController.smCreateUSI(this.m_widgetID, 5, 0), -1, new object[]
 						{
 							this.m_manager.getCurrentSearchParameters(false), 
-							obj3, 
-							obj4, 
+							category, 
+							subCategory, 
 							null, 
 							null, 
-							obj, 
-							obj2, 
-							obj5
+							content, 
+							reference, 
+							adData
 						}, 0);
                         return;
                     }
@@ -741,46 +741,46 @@ namespace com.yahoo.go.app
             {
                 if (PanelController.smGetUSIStateId(usi) == 1)
                 {
-                    object[] array = (object[])data;
-                    object[] array2 = (object[])array[0];
-                    this.m_manager.restoreCachedData((object[])array2[0], (object[])array[1], null, null, null, null, -1L);
+                    object[] saved = (object[])data;
+                    object[] overviewState = (object[])saved[0];
+                    this.m_manager.restoreCachedData((object[])overviewState[0], (object[])saved[1], null, null, null, null, -1L);
                     // Only an explicit FALSE triggers the extra push. Null or TRUE restores the
                     // single state.
-                    if (javaNet.lang.Boolean.FALSE.Equals(array[2]))
+                    if (javaNet.lang.Boolean.FALSE.Equals(saved[2]))
                     {
                         PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 0, 0), -1, null, 0);
                     }
-                    PanelController.smPushState(usi, -1, array2, noUpdate ? 0 : 1);
+                    PanelController.smPushState(usi, -1, overviewState, noUpdate ? 0 : 1);
                     return true;
                 }
                 if (PanelController.smGetUSIStateId(usi) == 2)
                 {
-                    object[] array3 = (object[])data;
-                    object[] array4 = (object[])array3[0];
-                    object[] array5 = new object[]
+                    object[] saved = (object[])data;
+                    object[] clusterState = (object[])saved[0];
+                    object[] overviewState = new object[]
 					{
-						array4[0], 
+						clusterState[0], 
 						null, 
 						null, 
 						null, 
 						null
 					};
-                    this.m_manager.restoreCachedData((object[])array4[0], (object[])array3[1], (string)array4[1], (string)array4[2], (string)array4[5], (Vector)array4[6], ((javaNet.lang.Long)array4[8]).longValue());
-                    if (javaNet.lang.Boolean.FALSE.Equals(array3[2]))
+                    this.m_manager.restoreCachedData((object[])clusterState[0], (object[])saved[1], (string)clusterState[1], (string)clusterState[2], (string)clusterState[5], (Vector)clusterState[6], ((javaNet.lang.Long)clusterState[8]).longValue());
+                    if (javaNet.lang.Boolean.FALSE.Equals(saved[2]))
                     {
                         PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 0, 0), -1, null, 0);
-                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 1, 0), -1, array5, 0);
+                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 1, 0), -1, overviewState, 0);
                     }
-                    PanelController.smPushState(usi, -1, array4, (noUpdate ? 0 : 1) | 8);
+                    PanelController.smPushState(usi, -1, clusterState, (noUpdate ? 0 : 1) | 8);
                     return true;
                 }
                 if (PanelController.smGetUSIStateId(usi) == 3)
                 {
-                    object[] array6 = (object[])data;
-                    object[] array7 = (object[])array6[0];
-                    object[] array8 = new object[]
+                    object[] saved = (object[])data;
+                    object[] itemState = (object[])saved[0];
+                    object[] overviewState = new object[]
 					{
-						array7[0], 
+						itemState[0], 
 						null, 
 						null, 
 						null, 
@@ -788,45 +788,45 @@ namespace com.yahoo.go.app
 					};
                     // Cluster data for the item's parent is rebuilt from the item's own slots. The
                     // two ranges share the same slot meanings for 0 to 2 and 5 to 8.
-                    object[] array9 = new object[]
+                    object[] clusterState = new object[]
 					{
-						array7[0], 
-						array7[1], 
-						array7[2], 
+						itemState[0], 
+						itemState[1], 
+						itemState[2], 
 						null, 
 						null, 
-						array7[5], 
-						array7[6], 
-						array7[7], 
-						array7[8]
+						itemState[5], 
+						itemState[6], 
+						itemState[7], 
+						itemState[8]
 					};
-                    this.m_manager.restoreCachedData((object[])array8[0], (object[])array6[1], (string)array9[1], (string)array9[2], (string)array9[5], (Vector)array9[6], ((javaNet.lang.Long)array9[8]).longValue());
-                    if (javaNet.lang.Boolean.FALSE.Equals(array6[2]))
+                    this.m_manager.restoreCachedData((object[])overviewState[0], (object[])saved[1], (string)clusterState[1], (string)clusterState[2], (string)clusterState[5], (Vector)clusterState[6], ((javaNet.lang.Long)clusterState[8]).longValue());
+                    if (javaNet.lang.Boolean.FALSE.Equals(saved[2]))
                     {
                         PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 0, 0), -1, null, 0);
-                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 1, 0), -1, array8, 0);
-                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 2, 0), -1, array9, 0);
+                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 1, 0), -1, overviewState, 0);
+                        PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 2, 0), -1, clusterState, 0);
                     }
-                    PanelController.smPushState(usi, -1, array7, (noUpdate ? 0 : 1) | 8);
+                    PanelController.smPushState(usi, -1, itemState, (noUpdate ? 0 : 1) | 8);
                     return true;
                 }
                 if (PanelController.smGetUSIStateId(usi) == 4)
                 {
-                    object[] array10 = (object[])data;
-                    object[] array11 = (object[])array10[1];
-                    object[] data2 = (object[])array10[2];
+                    object[] saved = (object[])data;
+                    object[] landingState = (object[])saved[1];
+                    object[] cachedData = (object[])saved[2];
                     // TRUE means the landing page was saved from the frontpage itself. In that
                     // case the cached search is restored and state 0 goes underneath.
-                    if (javaNet.lang.Boolean.TRUE.Equals(array10[0]))
+                    if (javaNet.lang.Boolean.TRUE.Equals(saved[0]))
                     {
-                        this.m_manager.restoreCachedDataLP((object[])array11[0], data2);
+                        this.m_manager.restoreCachedDataLP((object[])landingState[0], cachedData);
                         PanelController.smPushState(PanelController.smCreateUSI(this.m_widgetID, 0, 0), -1, null, 0);
-                        PanelController.smPushState(usi, -1, array11, (noUpdate ? 0 : 1) | 8);
+                        PanelController.smPushState(usi, -1, landingState, (noUpdate ? 0 : 1) | 8);
                     }
                     else
                     {
-                        this.m_manager.restoreCachedDataLP(null, data2);
-                        PanelController.smPushState(usi, -1, array11, (noUpdate ? 0 : 1) | 8);
+                        this.m_manager.restoreCachedDataLP(null, cachedData);
+                        PanelController.smPushState(usi, -1, landingState, (noUpdate ? 0 : 1) | 8);
                     }
                     return true;
                 }
@@ -856,8 +856,8 @@ namespace com.yahoo.go.app
             {
                 return;
             }
-            string text = PanelController.smGetUSIPanelId(PanelController.smGetPreviousStackedUSI());
-            object[] array = (object[])PanelController.smGetStateData();
+            string previousPanelId = PanelController.smGetUSIPanelId(PanelController.smGetPreviousStackedUSI());
+            object[] stateData = (object[])PanelController.smGetStateData();
             if (this.m_currentState == 0)
             {
                 instance.setPersistentState("rallalin-frontpage", PanelController.smGetUSI(), null, null);
@@ -865,125 +865,125 @@ namespace com.yahoo.go.app
             }
             if (this.m_currentState == 4)
             {
-                Vector vector = (Vector)array[5];
-                object[] array2 = this.m_manager.createCachedDataStructureLP(this.smCurrentCategory(), this.smCurrentSubCategory(), vector);
-                if (Util.isEmpty(array2) || Util.isEmpty(this.m_titleBase))
+                Vector landingReference = (Vector)stateData[5];
+                object[] cachedData = this.m_manager.createCachedDataStructureLP(this.smCurrentCategory(), this.smCurrentSubCategory(), landingReference);
+                if (Util.isEmpty(cachedData) || Util.isEmpty(this.m_titleBase))
                 {
                     return;
                 }
-                object[] bubbleDataFromPageData = this.getBubbleDataFromPageData(array2);
-                object[] array3 = new object[3];
-                array3[2] = array2;
+                object[] bubbleDataFromPageData = this.getBubbleDataFromPageData(cachedData);
+                object[] saved = new object[3];
+                saved[2] = cachedData;
                 // A landing page reached from another panel is saved into that panel's state with
                 // slots 5 to 7 and FALSE. One reached directly from the frontpage saves its full
                 // data with TRUE.
-                if (!object.ReferenceEquals(text, "rallalin-frontpage"))
+                if (!object.ReferenceEquals(previousPanelId, "rallalin-frontpage"))
                 {
                     object[] data = new object[]
 					{
-						array[5], 
-						array[6], 
-						array[7], 
+						stateData[5], 
+						stateData[6], 
+						stateData[7], 
 						null
 					};
-                    array3[0] = javaNet.lang.Boolean.FALSE;
-                    array3[1] = data;
-                    instance.extendPersistentState(text, PanelController.smGetUSI(), array3, bubbleDataFromPageData);
+                    saved[0] = javaNet.lang.Boolean.FALSE;
+                    saved[1] = data;
+                    instance.extendPersistentState(previousPanelId, PanelController.smGetUSI(), saved, bubbleDataFromPageData);
                     return;
                 }
                 if (object.ReferenceEquals(usipanelId, "rallalin-frontpage"))
                 {
-                    array3[0] = javaNet.lang.Boolean.TRUE;
-                    array3[1] = array;
-                    instance.setPersistentState("rallalin-frontpage", PanelController.smGetUSI(), array3, bubbleDataFromPageData);
+                    saved[0] = javaNet.lang.Boolean.TRUE;
+                    saved[1] = stateData;
+                    instance.setPersistentState("rallalin-frontpage", PanelController.smGetUSI(), saved, bubbleDataFromPageData);
                     return;
                 }
             }
             else
             {
-                object[] array5 = null;
+                object[] previewItem = null;
                 string cat = null;
-                bool flag = false;
+                bool previewFirstItem = false;
                 if (this.m_currentState == 1)
                 {
-                    flag = true;
+                    previewFirstItem = true;
                 }
                 else if (this.m_currentState == 2)
                 {
-                    flag = true;
+                    previewFirstItem = true;
                 }
                 else if (this.m_currentState == 3)
                 {
-                    object[] array6 = this.findCluster();
-                    if (array6 != null && !Util.isEmpty((object[])array6[5]))
+                    object[] cluster = this.findCluster();
+                    if (cluster != null && !Util.isEmpty((object[])cluster[5]))
                     {
-                        object[] array4 = (object[])array6[5];
-                        int num = ((javaNet.lang.Integer)array[9]).intValue();
+                        object[] items = (object[])cluster[5];
+                        int itemIndex = ((javaNet.lang.Integer)stateData[9]).intValue();
                         // A stored item index of -1 selects the first item, and a larger index is
                         // clamped to the cluster's last item. For example, index 7 with 5 items
                         // gives 4.
-                        num = ((num == -1) ? 0 : Math.Min(num, array4.Length - 1));
-                        array5 = (object[])array4[num];
+                        itemIndex = ((itemIndex == -1) ? 0 : Math.Min(itemIndex, items.Length - 1));
+                        previewItem = (object[])items[itemIndex];
                         cat = this.smCurrentCategory();
                     }
                 }
-                object[] array7 = null;
+                object[] bubbleData = null;
                 // Overview and cluster previews use the first item of the first non-advertisement
                 // category that has items.
-                if (flag && !Util.isEmpty(this.m_currentPage))
+                if (previewFirstItem && !Util.isEmpty(this.m_currentPage))
                 {
                     for (int i = 0; i < this.m_currentPage.size(); i++)
                     {
-                        object[] array8 = (object[])this.m_currentPage.elementAt(i);
-                        cat = (string)array8[0];
+                        object[] pageCluster = (object[])this.m_currentPage.elementAt(i);
+                        cat = (string)pageCluster[0];
                         if (!this.m_manager.getCategoryIsAdvertisement(cat))
                         {
-                            object[] array9 = (object[])array8[5];
-                            if (!Util.isEmpty(array9))
+                            object[] clusterItems = (object[])pageCluster[5];
+                            if (!Util.isEmpty(clusterItems))
                             {
-                                array5 = (object[])array9[0];
+                                previewItem = (object[])clusterItems[0];
                                 break;
                             }
                         }
                     }
                 }
-                if (array5 != null)
+                if (previewItem != null)
                 {
-                    object[] array10 = (object[])array5[4];
-                    if (array10 != null)
+                    object[] itemDetails = (object[])previewItem[4];
+                    if (itemDetails != null)
                     {
-                        string text2 = (string)array10[0];
-                        string text3 = (string)array10[4];
+                        string title = (string)itemDetails[0];
+                        string summary = (string)itemDetails[4];
                         // For special categories the item's own category supplies the fallback
                         // title and icon size.
                         if (this.m_manager.getCategoryIsSpecial(cat))
                         {
-                            cat = (string)array5[0];
+                            cat = (string)previewItem[0];
                         }
-                        if (Util.isEmpty(text2))
+                        if (Util.isEmpty(title))
                         {
-                            text2 = this.m_manager.getCategoryStringByType(cat, 2);
+                            title = this.m_manager.getCategoryStringByType(cat, 2);
                         }
                         int categoryIconWidth = this.m_manager.getCategoryIconWidth(cat);
                         int categoryIconHeight = this.m_manager.getCategoryIconHeight(cat);
-                        object[] array11 = (object[])array10[6];
-                        byte[] data2 = null;
-                        if (array11 != null)
+                        object[] iconData = (object[])itemDetails[6];
+                        byte[] iconBytes = null;
+                        if (iconData != null)
                         {
-                            object obj = array11[4];
-                            string key = (string)array11[13];
+                            object icon = iconData[4];
+                            string key = (string)iconData[13];
                             // Icon data may already be bytes. Otherwise it is looked up in the
                             // image cache, and a miss leaves the preview without an icon.
-                            if (obj is byte[])
+                            if (icon is byte[])
                             {
-                                data2 = (byte[])obj;
+                                iconBytes = (byte[])icon;
                             }
                             else
                             {
-                                obj = IconManager.checkForCachedImageData((string)obj, key, true, null, categoryIconWidth, categoryIconHeight, false);
-                                if (obj is byte[])
+                                icon = IconManager.checkForCachedImageData((string)icon, key, true, null, categoryIconWidth, categoryIconHeight, false);
+                                if (icon is byte[])
                                 {
-                                    data2 = (byte[])obj;
+                                    iconBytes = (byte[])icon;
                                 }
                             }
                         }
@@ -991,45 +991,45 @@ namespace com.yahoo.go.app
                         // 6-slot array holds the icon at 1 and the title at 4. With it, an 8-slot
                         // array holds the icon at 2, the title at 3 and the text at 7.
                         // getBubbleDataFromPageData builds the same two shapes.
-                        if (Util.isEmpty(text3))
+                        if (Util.isEmpty(summary))
                         {
-                            array7 = new object[6];
-                            array7[1] = data2;
-                            array7[4] = text2;
+                            bubbleData = new object[6];
+                            bubbleData[1] = iconBytes;
+                            bubbleData[4] = title;
                         }
                         else
                         {
-                            array7 = new object[8];
-                            array7[2] = data2;
-                            array7[3] = text2;
-                            array7[7] = text3;
+                            bubbleData = new object[8];
+                            bubbleData[2] = iconBytes;
+                            bubbleData[3] = title;
+                            bubbleData[7] = summary;
                         }
                     }
                 }
-                if (array7 != null)
+                if (bubbleData != null)
                 {
                     if (object.ReferenceEquals(usipanelId, "rallalin-frontpage"))
                     {
-                        object[] data3 = new object[]
+                        object[] saved = new object[]
 						{
-							array, 
+							stateData, 
 							this.m_manager.createCachedDataStructure(this.m_currentPage), 
 							javaNet.lang.Boolean.FALSE
 						};
-                        instance.setPersistentState("rallalin-frontpage", PanelController.smGetUSI(), data3, array7);
+                        instance.setPersistentState("rallalin-frontpage", PanelController.smGetUSI(), saved, bubbleData);
                         return;
                     }
-                    if (!object.ReferenceEquals(text, "rallalin-frontpage"))
+                    if (!object.ReferenceEquals(previousPanelId, "rallalin-frontpage"))
                     {
-                        object[] data4 = new object[]
+                        object[] saved = new object[]
 						{
-							array, 
+							stateData, 
 							this.m_manager.createCachedDataStructure(this.m_currentPage), 
 							javaNet.lang.Boolean.TRUE
 						};
                         // When the previous panel is not the frontpage, the save goes under that
                         // panel with mode 2.
-                        instance.extendPersistentState(text, PanelController.smSetModeId(PanelController.smGetUSI(), 2), data4, array7);
+                        instance.extendPersistentState(previousPanelId, PanelController.smSetModeId(PanelController.smGetUSI(), 2), saved, bubbleData);
                         return;
                     }
                 }
@@ -1038,29 +1038,29 @@ namespace com.yahoo.go.app
 
         private object[] getBubbleDataFromPageData(object[] pageData)
         {
-            string text = this.m_manager.findFirstText(pageData, this.m_titleBase);
-            byte[] array = this.m_manager.findFirstIcon(pageData);
-            object[] array2 = null;
-            if (!Util.isEmpty(text))
+            string summary = this.m_manager.findFirstText(pageData, this.m_titleBase);
+            byte[] iconBytes = this.m_manager.findFirstIcon(pageData);
+            object[] bubbleData = null;
+            if (!Util.isEmpty(summary))
             {
                 // Bubble text is cut to its first 100 characters and then trimmed, so the stored
                 // preview may be shorter than 100.
-                if (text.Length > 100)
+                if (summary.Length > 100)
                 {
-                    text = text.Substring(0, 100).Trim();
+                    summary = summary.Substring(0, 100).Trim();
                 }
-                array2 = new object[8];
-                array2[2] = array;
-                array2[3] = this.m_titleBase;
-                array2[7] = text;
+                bubbleData = new object[8];
+                bubbleData[2] = iconBytes;
+                bubbleData[3] = this.m_titleBase;
+                bubbleData[7] = summary;
             }
             else
             {
-                array2 = new object[6];
-                array2[1] = array;
-                array2[4] = this.m_titleBase;
+                bubbleData = new object[6];
+                bubbleData[1] = iconBytes;
+                bubbleData[4] = this.m_titleBase;
             }
-            return array2;
+            return bubbleData;
         }
 
         private void actionOpenRecentItem(object[] item)

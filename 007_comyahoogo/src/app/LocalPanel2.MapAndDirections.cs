@@ -11,9 +11,9 @@ namespace com.yahoo.go.app
 {
     public partial class LocalPanel2 : PanelController, ILayoutListener, ITicketListener, IKeyListener, IIdleTimeListener
     {
-        // The command handler (LocalPanel2.5) and the driving-directions screens here came from
+        // The command handler (LocalPanel2.Commands.cs) and the driving-directions screens here came from
         // another version, which kept these names on RallaLin and RallaLinPanel. They are pointed at
-        // this version's states (the LocalController numbers named in LocalPanel2.8), commands
+        // this version's states (the LocalController numbers named in LocalPanel2.GpsAndStates.cs), commands
         // (label ids, as this version's screens set them), action ids, tickets and popups. A name
         // whose command this version's screens never offer is -1: isCmd matches no command for it.
         private const int STATE_RESULTS = 3;                       // map of the results
@@ -730,7 +730,7 @@ namespace com.yahoo.go.app
                     );
                 }
             }
-            m_map.initRouteDisplay(resMap, zoomLevel, (Vector)adItems, true, YMapComponent.MODE_RESULTS_LIST,
+            m_map.initRouteDisplay(resMap, zoomLevel, adItems, true, YMapComponent.MODE_RESULTS_LIST,
                 ((object[])ddData[0])[9] != null ? ((Integer)((object[])ddData[0])[9]).intValue() : 0,
                 ddData[4] == null ? -1 : ((Integer)ddData[4]).intValue());
 
@@ -743,7 +743,7 @@ namespace com.yahoo.go.app
         {
             if (m_map != null && ddData[2] != null)
             {
-                Vector adItems = (Vector)((object[])((object[])ddData[2]))[DDINDEX_ADITEMS];
+                Vector adItems = (Vector)((object[])ddData[2])[DDINDEX_ADITEMS];
                 object[] resMap = new object[2];
                 // Elements 4 and 5 of the route data are the two route ends that the map is
                 // redrawn between.
@@ -803,7 +803,7 @@ namespace com.yahoo.go.app
 
 
 
-            m_map.initRouteDisplay(haloRes, zoomLevel, (Vector)adItems, true, YMapComponent.MODE_ROUTE_DETAILMAP,
+            m_map.initRouteDisplay(haloRes, zoomLevel, adItems, true, YMapComponent.MODE_ROUTE_DETAILMAP,
                 ((object[])ddData[0])[9] != null ? ((Integer)((object[])ddData[0])[9]).intValue() : 0, selectedIndex);
             m_map.updateDDCommands();
             m_map.Start(m_resetMapCenterToCurrentLocation);
@@ -843,7 +843,7 @@ namespace com.yahoo.go.app
             object[] result = m_Manager.getGeoCoordinates(ticket, 
                 searchText, 
                 "", RallaLin.s_rallalin_intl, m_geoCoordReqLatLon, m_geoCoordReqCellID);
-            bool breakAfter = (ticket.flags & 1)>0;
+            bool breakAfter = (ticket.flags & Ticket.CACHED)>0;
             AbstractManager.endPage();
             setLoadingTitle(ticket, Str.t[1035]);
             // Both empty-result branches return null; only a non-empty result is passed on.
@@ -868,7 +868,7 @@ namespace com.yahoo.go.app
             {
                 rss = new object[0];
             }
-            bool breakAfter = (ticket.flags & 1) > 0;
+            bool breakAfter = (ticket.flags & Ticket.CACHED) > 0;
             // Start the save process
             setLoadingTitle(ticket, Str.t[1392]);
             bool done = false;

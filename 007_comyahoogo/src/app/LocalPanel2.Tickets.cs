@@ -39,9 +39,9 @@ namespace com.yahoo.go.app
 		}
 		private void  setLoadingTitle(Ticket ticket, System.String title)
 		{
-			// The title is kept only when flag bit 2 of the ticket is set. It is shown at once
+			// The title is kept only when Ticket.NETWORK is set on the ticket. It is shown at once
 			// only if this panel is the active one, but it is always stored in s_loadingTitle.
-			if (ticket != null && title != null && ((ticket.flags & 2) == 2))
+			if (ticket != null && title != null && ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK))
 			{
 				s_loadingTitle = title;
 				if (this == smGetActiveWidgetInstance())
@@ -803,7 +803,7 @@ namespace com.yahoo.go.app
 			{
 				// The centre and zoom are saved before the map is stopped, so the same view can be
 				// restored after hibernation; if the map is not running, nothing is saved.
-				m_hibernateSavedMapCenter = (GeoPoint) m_map.gm.getCenterMapPoint();
+				m_hibernateSavedMapCenter = m_map.gm.getCenterMapPoint();
 				m_hibernateSavedZoomLevel = GeoMap.getZoom();
 				m_map.Stop(false);
 			}

@@ -698,8 +698,8 @@ namespace com.yahoo.go.app {
 			}
 			if (meta != null) {
 				Vector metaVector = (Vector)meta[3];
-				String cacheControl = (string)getValueForKey(KEY_CACHE_CONTROL, metaVector);
-				String etag = (string)getValueForKey(KEY_ETAG, metaVector);
+				String cacheControl = getValueForKey(KEY_CACHE_CONTROL, metaVector);
+				String etag = getValueForKey(KEY_ETAG, metaVector);
 				if (!Util.isEmpty(cacheControl)) {
 					// Each comma-separated Cache-Control item is checked on its own. A "max-age=N"
 					// item replaces maxAgeOfAHour, and for other "name=value" items only the name
@@ -813,7 +813,7 @@ namespace com.yahoo.go.app {
 					}
 				}
 				else if (type == 12) { // Lookup in block
-					Object[] bodyHeader = (Object[])findSwitcherRef(id, (Vector)element[5]);
+					Object[] bodyHeader = findSwitcherRef(id, (Vector)element[5]);
 					if (bodyHeader[0] != null) {
 						header = (Object[])bodyHeader[0];
 					}
@@ -822,7 +822,7 @@ namespace com.yahoo.go.app {
 					}
 				}
 				else if (type == 11) { // Lookup in switcher groups
-					Object[] bodyHeader = (Object[])findSwitcherRef(id, (Vector)element[5]);
+					Object[] bodyHeader = findSwitcherRef(id, (Vector)element[5]);
 					if (bodyHeader[0] != null) {
 						header = (Object[])bodyHeader[0];
 					}

@@ -46,7 +46,7 @@ namespace com.yahoo.go.app {
 		private const int CID_OPTIONS = Str.CMD_SEARCH;
 		private const int CID_HELP = Str.YAHOO_CMD_ABOUT3;
 		private const int CID_VOICE_RECOGNITION = Str.CMD_REFRESH;
-		// the refresh entry while a page loads, as SearchPanel2.7 draws it
+		// the refresh entry while a page loads, as SearchPanel2.TableAndActionTypes.cs draws it
 		private const int SOLO_PANEL_REFRESH_QUESTION = Str.SEARCH_LOADING;
 		private const int ACTION_UPDATE = MESSAGE_BACK;
 		private const int ADDWATCH_TITLE = Str.NEWS_ADDTOWATCHLIST_HEADER;
@@ -504,7 +504,7 @@ namespace com.yahoo.go.app {
 				}
 				sb.append("{S0}");
 
-				FTIControl screenTitle = new FTIControl(sb.ToString(), null, 1, SkinManager.inst().getSkinColor(ResolutionSkinData.graphics_background, ResolutionSkinData.graphics_background_top), (int)(FTIControl.DEFAULT_FTI_FLAGS | FTIControl.DFTI_SKIP_HEADER));
+				FTIControl screenTitle = new FTIControl(sb.ToString(), null, 1, SkinManager.inst().getSkinColor(ResolutionSkinData.graphics_background, ResolutionSkinData.graphics_background_top), FTIControl.DEFAULT_FTI_FLAGS | FTIControl.DFTI_SKIP_HEADER);
 				screenTitle.setHorizontalAlignment(3);
 				l.addChild(screenTitle);
 
@@ -576,7 +576,7 @@ namespace com.yahoo.go.app {
 			Layout l = new Layout();
 			l.ignoreSpacingOnFirstItem(true);
 			FTIControl l_siBoxLabel;
-			l_siBoxLabel= new FTIControl(Str.t[1216], null, 5, ResolutionSkinData.panel_SearchLabel_BoxBG_color, (int)(FTIControl.DEFAULT_FTI_FLAGS | FTIControl.DFTI_SKIP_HEADER));
+			l_siBoxLabel= new FTIControl(Str.t[1216], null, 5, ResolutionSkinData.panel_SearchLabel_BoxBG_color, FTIControl.DEFAULT_FTI_FLAGS | FTIControl.DFTI_SKIP_HEADER);
 			l_siBoxLabel.setVerticalAlignment(3);
 
 

@@ -169,9 +169,9 @@ namespace com.yahoo.go.app
 				}
 				else if (null != ticket)
 				{
-					// When ticket flag bit 2 is set and a header record was fetched, the loading
+					// When Ticket.NETWORK is set and a header record was fetched, the loading
 					// screen shows that header's data instead of a generic spinner.
-					if ((ticket.flags & 2) == 2 && null != updateRecord)
+					if ((ticket.flags & Ticket.NETWORK) == Ticket.NETWORK && null != updateRecord)
 					{
 						layout = createEmailLoadingScreen(updateRecord, idx, flen, isReadFlag);
 					}
