@@ -1136,17 +1136,7 @@ namespace com.yahoo.go.net
 				fis = fc.openInputStream();
 				if (offset > 0L)
 				{
-					long lengthSkipped = fis.skip(offset);
-					while (lengthSkipped < offset)
-					{
-						long n = fis.skip(offset - lengthSkipped);
-						if (n <= 0)
-						{
-							break;
-						}
-						lengthSkipped += n;
-					}
-					if (lengthSkipped != offset)
+					if (skipFully(fis, offset) != offset)
 					{
 						ERROR_PRINT("Not able to skip to the offset", null);
 						// start the upload again from the beginning of the file
@@ -1222,10 +1212,7 @@ namespace com.yahoo.go.net
 								// we are going to start sending 
 								fis.close();
 								fis = fc.openInputStream();
-								for (long skipped = 0, n = 1; skipped < offset && n > 0; skipped += n)
-								{
-									n = fis.skip(offset - skipped);
-								}
+								skipFully(fis, offset);
 							}
 						}
 					}
@@ -1480,6 +1467,25 @@ namespace com.yahoo.go.net
 		}
 
 		// keeps credentials in the query out of the error log
+		/// <summary>
+		/// Skips count bytes of the stream, as far as it has them, and returns how many it skipped:
+		/// one skip may stop short.
+		/// </summary>
+		private static long skipFully(InputStream stream, long count)
+		{
+			long skipped = 0;
+			while (skipped < count)
+			{
+				long n = stream.skip(count - skipped);
+				if (n <= 0)
+				{
+					break;
+				}
+				skipped += n;
+			}
+			return skipped;
+		}
+
 		private static string stripQuery(string url)
 		{
 			if (url == null)
