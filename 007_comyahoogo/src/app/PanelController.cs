@@ -1283,6 +1283,16 @@ namespace com.yahoo.go.app
 		}
 		
 		/// <summary>
+		/// The state on top of the stack: the top of a sub-stack when one is on top, or null when
+		/// the stack is empty.
+		/// </summary>
+		private static Object[] smStateOnTop()
+		{
+			Object top = s_stateStack.empty() ? null : s_stateStack.peek();
+			return (top is Stack) ? (System.Object[]) (System.Object) ((Stack) top).peek() : (Object[]) top;
+		}
+		
+		/// <summary>
 		/// Pops one state, taking it from the top sub-stack when there is one. A sub-stack that
 		/// becomes empty is removed. When the stack empties, the current USI, stack top and handler
 		/// all become null.
@@ -1301,8 +1311,7 @@ namespace com.yahoo.go.app
 					s_stateStack.pop();
 					// After an emptied sub-stack is removed, the new top is read; when it is a
 					// sub-stack, its own top is used.
-					Object newTop = s_stateStack.empty() ? null : s_stateStack.peek();
-					s_currentState = (newTop is Stack) ? (System.Object[]) (System.Object) ((Stack) newTop).peek() : (Object[]) newTop;
+					s_currentState = smStateOnTop();
 				}
 				else
 				{
@@ -1312,8 +1321,7 @@ namespace com.yahoo.go.app
 			else
 			{
 				s_stateStack.pop();
-				Object newTop = s_stateStack.empty() ? null : s_stateStack.peek();
-				s_currentState = (newTop is Stack) ? (System.Object[]) (System.Object) ((Stack) newTop).peek() : (Object[]) newTop;
+				s_currentState = smStateOnTop();
 			}
 			
 			
