@@ -473,10 +473,7 @@ namespace com.yahoo.go.app
 								if (emailCount - 1 >= moreEmails.Length)
 								{
 									string[] bigger = new string[moreEmails.Length * 2];
-									for (int k = 0; k < moreEmails.Length; k++)
-									{
-										bigger[k] = moreEmails[k];
-									}
+									javaNet.lang.System.arraycopy(moreEmails, 0, bigger, 0, moreEmails.Length);
 									moreEmails = bigger;
 								}
 								moreEmails[emailCount - 1] = elementText;
