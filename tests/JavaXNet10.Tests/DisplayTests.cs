@@ -174,6 +174,33 @@ namespace JavaXNet10.Tests
 			}
 		}
 
+		[Fact]
+		public void AFormIsShownWhileItsDialogIsOpenAndNotAfterItCloses()
+		{
+			Display d = Shown();
+			KeyCanvas canvas = new KeyCanvas();
+			d.setCurrent(canvas);
+			Form form = new Form("Shown", new Item[0]);
+			form.addCommand(new Command("Done", Command.OK, 1));
+			BackListener listener = new BackListener();
+			listener.Back = canvas;
+			form.setCommandListener(listener);
+			d.BeginInvoke((MethodInvoker)delegate { d.setCurrent(form); });
+			System.Windows.Forms.Form shown = OpenForm(d, "");
+			Assert.NotNull(shown);
+			try
+			{
+				Assert.True(form.isShown());
+				OnUi(d, delegate { shown.Menu.MenuItems[0].PerformClick(); return 0; });
+				Assert.True(Poll(() => OnUi(d, () => !shown.Visible), v => v), "the form did not close");
+				Assert.False(Poll(() => form.isShown(), v => !v));
+			}
+			finally
+			{
+				OnUi(d, delegate { shown.Close(); return 0; });
+			}
+		}
+
 		// As 007's address box does with an invalid address: an alert, then the text box again.
 		class AlertListener : CommandListener
 		{

@@ -151,10 +151,9 @@ namespace javax.microedition.lcdui
 					}
 				}
 			}
-			// ShowDialog blocks until the form closes, so base.Show() runs only after that.
-			_form.ShowDialog();
-
+			// ShowDialog blocks until the form closes, so the form counts as shown before it.
 			base.Show();
+			_form.ShowDialog();
 		}
 
 		public override void Hide()
