@@ -111,6 +111,22 @@ namespace JavaXNet10.Tests
 		}
 
 		[Fact]
+		public void FillArcFillsOnlyTheSectorOfItsAngles()
+		{
+			Image img = Image.createImage(40, 40);
+			Graphics g = img.getGraphics();
+			g.setColor(0xFF0000);
+			// from three o'clock a quarter counter-clockwise: the upper right quarter
+			g.fillArc(0, 0, 40, 40, 0, 90);
+			int[] p = Pixels(img);
+
+			Assert.Equal(Red, p[10 * 40 + 30]);
+			Assert.Equal(White, p[10 * 40 + 10]);
+			Assert.Equal(White, p[30 * 40 + 10]);
+			Assert.Equal(White, p[30 * 40 + 30]);
+		}
+
+		[Fact]
 		public void RgbDataIsBlendedAndCopied()
 		{
 			Image img = Image.createImage(10, 10);

@@ -520,8 +520,9 @@ namespace javax.microedition.lcdui
 		}
 
 		/// <summary>
-		/// Fills the ellipse inside the translated box from (x,y) to (x+width,y+height), outlined
-		/// with the current pen.
+		/// Fills the sector of the ellipse inside the translated box from (x,y) to
+		/// (x+width,y+height), outlined with the current pen. Angles are in degrees, 0 at three
+		/// o'clock and counter-clockwise; an arc of 360 or more fills the whole ellipse.
 		/// </summary>
 		public void fillArc(
 			int x,
@@ -536,7 +537,21 @@ namespace javax.microedition.lcdui
 			{
 				IntPtr tempBrush = Win32Interop.SelectObject(tempHdc, _graphicsProps.Brush);
 				IntPtr tempPen = Win32Interop.SelectObject(tempHdc, _graphicsProps.Pen);
-				Win32Interop.Ellipse(tempHdc, x, y, x + width, y + height);
+				if (Math.Abs(arcAngle) >= 360)
+					Win32Interop.Ellipse(tempHdc, x, y, x + width, y + height);
+				else
+				{
+					// The device has no Pie: the sector is a polygon of the centre and a point for
+					// each degree of the arc.
+					Win32Interop.POINT[] points = new Win32Interop.POINT[Math.Abs(arcAngle) + 2];
+					points[0] = new Win32Interop.POINT(x + width / 2, y + height / 2);
+					for (int i = 1; i < points.Length; i++)
+					{
+						double angle = (startAngle + Math.Sign(arcAngle) * (i - 1)) * Math.PI / 180;
+						points[i] = new Win32Interop.POINT(x + (int)Math.Round(width * (1 + Math.Cos(angle)) / 2), y + (int)Math.Round(height * (1 - Math.Sin(angle)) / 2));
+					}
+					Win32Interop.Polygon(tempHdc, points, points.Length);
+				}
 				Win32Interop.SelectObject(tempHdc, tempBrush);
 				Win32Interop.SelectObject(tempHdc, tempPen);
 			}
