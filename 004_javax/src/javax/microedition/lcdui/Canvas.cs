@@ -219,8 +219,9 @@ namespace javax.microedition.lcdui
 			{
 				if ( _sizeBackBuffer.Width != w || _sizeBackBuffer.Height != h )
 				{
-					Win32Interop.DeleteObject(_bmpBackBuffer);
+					// The DC goes first: a bitmap still selected into a DC is not deleted.
 					Win32Interop.DeleteDC(_hdcBackBuffer);
+					Win32Interop.DeleteObject(_bmpBackBuffer);
 					_hdcBackBuffer = IntPtr.Zero;
 					_bmpBackBuffer = IntPtr.Zero;
 				}
