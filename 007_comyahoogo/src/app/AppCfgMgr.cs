@@ -888,14 +888,14 @@ namespace com.yahoo.go.app {
 		
 		private void  setPersistConfigData(System.String name, byte[] data)
 		{
-			// Written to storage before the cache is touched. The cache is only updated when it
-			// held a different name.
+			// Written to storage before the cache is touched. The cache is updated when it holds
+			// that name, so a later read gets the new data.
 			com.yahoo.go.util.StorageManager.storeDataObject_NE(name, data, 20);
 
 			// LOCK FOR TO PROTECT THREADS
 			lock (syncObject)
 			{
-				if (name.Equals(curAppConfigDataName) == false)
+				if (name.Equals(curAppConfigDataName))
 				{
 					curAppConfigData = data;
 					curAppConfigDataName = name;
