@@ -267,7 +267,7 @@ namespace com.yahoo.go.app.protocol
         public const int AV_PHOTO_ALBUMREARRANGED = 21;
         
         /// <summary>value photo albumchanged</summary>
-        public const int AV_PHOTO_ALBUMCHANGED = 21;
+        public const int AV_PHOTO_ALBUMCHANGED = 26;
         
         /// <summary>value photo albumidchanged</summary>
         public const int AV_PHOTO_ALBUMIDCHANGED = 22;
