@@ -388,11 +388,11 @@ namespace com.yahoo.go.util {
                 id = sb.ToString();
                 sb = null;
 
-                // An entry is appended only when a new block is being started, when the id repeats
-                // the previous one, or when the content appeared, vanished or changed since the
+                // An entry is appended only when a new block is being started, when the id differs
+                // from the last one, or when the content appeared, vanished or changed since the
                 // previous metric. s_LastId and s_LastContent are updated even when nothing is
                 // written.
-                if (!addNew && id.Equals(s_LastId))
+                if (!addNew && !id.Equals(s_LastId))
                 {
                     addNew = true;
                 }
