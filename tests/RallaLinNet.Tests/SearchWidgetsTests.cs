@@ -246,6 +246,40 @@ namespace RallaLinNet.Tests
             Assert.Equal(new[] { "Decaffeinated coffee", "Coffee storage tips", "Pour-over coffee guide" }, Titles(list));
         }
 
+        // A result opened from the overview, its page's last item: the next item is the next page's
+        // first, and Back from it goes to the list's page that holds it.
+        [Fact]
+        public void TheNextItemAfterAPageOpenedFromTheOverviewGoesBackToItsListPage()
+        {
+            SearchManager2 m = Search("coffee");
+            Assert.Equal(0, Page(m, t => m.getCategorizedSearchResults(t, "web", null, null, null, 1, true)));
+            SearchPanel2 panel = new SearchPanel2(SearchPanel2.WIDGET_ID);
+            PanelController._getStateHandlerRegistry().put(SearchPanel2.WIDGET_ID, new RallaLinWeakReference(panel));
+            object[] search = new object[] { "coffee", null, null, null, null, null, null, null };
+            // the overview (state 1), then its web list's ninth result (state 3: start 1, index 8)
+            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 0, 0), -1, null, 0);
+            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 1, 0), -1, new object[] { search, null, null, null, null }, 0);
+            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 3, 0), -1,
+                new object[] { search, "web", null, null, null, null, null, new javaNet.lang.Long(-1), new javaNet.lang.Long(1), new javaNet.lang.Integer(8) }, 0);
+            typeof(SearchPanel2).GetField("m_currentPage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(panel, m.getCategorizedSearchResults(Ticket.getTicket(1), "web", null, null, null, 1, true));
+            // no screen here to build the next item's page on
+            var handler = typeof(PanelController).GetField("s_currentStateHandler", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object before = handler.GetValue(null);
+            handler.SetValue(null, null);
+            try
+            {
+                panel.commandAction(PanelController.id2cmd(803), null);
+                Assert.Equal(10L, ((javaNet.lang.Long)((object[])PanelController.smGetStateData())[8]).longValue());
+                Assert.Equal(2, PanelController.smGetUSIStateId(PanelController.smGetBackStateUSI()));
+            }
+            finally
+            {
+                handler.SetValue(null, before);
+                PanelController.smUnregisterStateHandler(panel);
+            }
+        }
+
         [Fact]
         public void AResultOpensItsContentPage()
         {

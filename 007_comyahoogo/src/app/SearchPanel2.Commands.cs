@@ -357,7 +357,7 @@ public partial class SearchPanel2 : PanelController, IKeyListener, ITicketListen
 												9 : 
 												GRID_RESULTS_PER_PAGE;
 
-						if(PanelController.smGetBackStateUSI() == PanelController.smCreateUSI(m_widgetID, 1, 0)) {
+						if(PanelController.smUsiEqual(PanelController.smGetBackStateUSI(), PanelController.smCreateUSI(m_widgetID, 1, 0))) {
 							// Integer division floors to a page boundary before adding 1, so page
 							// starts are 1-based. Example: with 9 per page and index 9 this gives
 							// 9/9*9+1 = 10; with index 13 it gives 1*9+1 = 10.
