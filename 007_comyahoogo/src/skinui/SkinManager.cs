@@ -35,7 +35,7 @@ namespace com.yahoo.go.skinui
 		public const int FRM_BUTTON_INACTIVE = 1011;
 		public const int FRM_BUTTON_SWITCHER = 1012;
 		public const int FRM_LAYOUT_SELECTION = 1111;
-		public const int ANCHOR_TOP = 2;
+		public const int ANCHOR_TOP = 1;
 		public const int ANCHOR_BOTTOM = 2;
 		private const int KEY_REPEAT_BASE_RATE = 100;
 		private const System.String SKIN_DEF_FILE = "skin.dat";
