@@ -215,5 +215,38 @@ namespace RallaLinNet.Tests
             Assert.Null(m_serverError);
             Assert.Equal(Ticket.SERVER_BUSY, s_lastTicket.resultStatus);
         }
+
+        [Fact]
+        public void AnAnsweredTrackingBatchLetsTheNextOneGoOut()
+        {
+            // the stand-in answers every service of the envelope, the tracking batch with OK
+            var portal = PortalServer.Portal.start(0);
+            YHttp.setRallaLinHost("127.0.0.1:" + portal.Port);
+            RallaLin.s_fullyStarted = true;
+            // results reach their listeners through the queue run below; no key was pressed lately
+            PhoneConstants.CallSeriallyWorkaround = true;
+            com.yahoo.go.skinui.UITimerThread.s_lastActivity = 0;
+            DataTracking.startup();
+            new DataTracking().ticketReturned(null, 0, null);
+            try
+            {
+                for (int page = 1; page <= 2; page++)
+                {
+                    DataTracking.newWidget("wt-test");
+                    DataTracking.newPage("wt-test", page, null);
+                    Send(new EchoManager(), "a");
+                    for (int i = 0; i < 50 && WorkerThread.hasWorkOrIsWorking(); i++)
+                        Thread.Sleep(100);
+                    RallaLin.doCallSerially();
+                }
+            }
+            finally
+            {
+                RallaLin.s_fullyStarted = false;
+                PhoneConstants.CallSeriallyWorkaround = false;
+                portal.stop();
+            }
+            Assert.Equal(2, portal.Log.FindAll(l => l == "api data_tracking").Count);
+        }
     }
 }

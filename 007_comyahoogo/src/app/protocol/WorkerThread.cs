@@ -779,6 +779,11 @@ namespace com.yahoo.go.app.protocol
 				{
 					com.yahoo.go.net.NotificationManager.processServiceResponse(envelopeParser.getBinaryInputStream());
 				}
+				else if (ticket != null)
+				{
+					// A ticket without a manager (data tracking) is done once answered.
+					returnTicket(ticket, Ticket.DONE, null, false);
+				}
 			}
 			catch (System.Exception t)
 			{
