@@ -435,6 +435,54 @@ namespace RallaLinNet.Tests
             Assert.Null(WidgetManager.getInstance().getWidgetDescriptor("nosuch"));
         }
 
+        // A widget whose only page is the XML given, stored as an installed widget's pages are,
+        // and opened on it.
+        static WidgetRenderer Opened(string wuid, string xml)
+        {
+            var fromXml = typeof(WidgetsService).GetMethod("fromXml", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var os = new javaNet.io.ByteArrayOutputStream();
+            ((SimpleXMLNode)fromXml.Invoke(null, new object[] { xml })).serializeDocument(os, null);
+            StorageManager.storeDataObject(WidgetEngine.STORAGE_WIDGETS_PAGES_PRFX + wuid + "/index.xml", os.toByteArray(), 0);
+            WidgetRenderer widget = new WidgetRenderer(false, wuid);
+            WidgetEngine we = widget.getWidgetEngine();
+            Ticket load = Ticket.getTicket(1);
+            AbstractManager.startPage(we);
+            we.loadNewPage(load, we.getCurrentPage());
+            AbstractManager.endPage();
+            Assert.Equal(0, Wait(load));
+            return widget;
+        }
+
+        // Return on the page's trigger of that label.
+        static void Activate(WidgetRenderer widget, string label)
+        {
+            WidgetEngine we = widget.getWidgetEngine();
+            Layout l = we._renderPage(null, widget);
+            object[] hint = (object[])Enumerable.Range(0, l.size()).Select(i => l.elementAt(i)).OfType<FTIControl>().First(c => c.getText() == label).getAttribute();
+            Ticket action = Ticket.getTicket(1);
+            AbstractManager.startPage(we);
+            we.performAction(action, (SimpleXMLNode)hint[4], WidgetEngine.DOMActivate, (object[])hint[1]);
+            AbstractManager.endPage();
+            Assert.Equal(0, Wait(action));
+        }
+
+        const string Send = "<trigger><label>Send</label><send ev:event='DOMActivate' submission='s'/></trigger>";
+
+        [Fact]
+        public void AWidgetsSubmissionToASecureAddressGoesToTheGatewayOverTls()
+        {
+            var gateway = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            gateway.Start();
+            var first = new System.Collections.Concurrent.ConcurrentQueue<int>();
+            new Thread(() => { try { while (true) using (var c = gateway.AcceptTcpClient()) first.Enqueue(c.GetStream().ReadByte()); } catch (Exception) { } }) { IsBackground = true }.Start();
+            YHttp.setRallaLinHost("127.0.0.1:" + ((System.Net.IPEndPoint)gateway.LocalEndpoint).Port);
+            WidgetRenderer widget = Opened("bank", "<html xmlns:ev='e'><head><model><instance><pin>4711</pin></instance>"
+                + "<submission id='s' action='https://bank.portal.example/login' method='get'/></model></head><body>" + Send + "</body></html>");
+            Activate(widget, "Send");
+            gateway.Stop();
+            Assert.Equal(new[] { 0x16 }, first.Distinct()); // a TLS handshake, not "GET /dgw/submit?url=..." in the clear
+        }
+
         [Fact]
         public void AResultsGreyAddressEndsItsColour()
         {

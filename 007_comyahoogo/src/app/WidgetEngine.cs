@@ -92,7 +92,7 @@ namespace com.yahoo.go.app
         private void InitBlock()
         {
             m_ProxyHost = "http://" + YHttp.getRallaLinHost() + "/dgw/submit?url=";
-            m_ProxyHostSSL = m_ProxyHost;
+            m_ProxyHostSSL = "https://" + YHttp.getRallaLinHost() + "/dgw/submit?url=";
         }
 
         private WidgetState m_WidgetSate = new WidgetState();
