@@ -484,6 +484,28 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void TheSDKReloadCommandOpensTheWidgetAgain()
+        {
+            // on a screen of its own: the content updates and their dialogs (also the gallery
+            // list's, which comes later) stay there
+            NavContentArea nav = RallaLin.s_navContent;
+            RallaLin.s_navContent = new NavContentArea();
+            try
+            {
+                PanelController.smPushState(PanelController.smCreateUSI("Gallery", 2, 0), -1, null, PanelController.STATEFLAG_NO_CONTENT_UPDATE);
+                WidgetEngine engine = new WidgetRenderer(true, "Gallery").getWidgetEngine();
+                Assert.Equal("OK", engine.processSDKCommand("reload", "Gallery"));
+                Assert.Equal(0, PanelController.smGetUSIStateId(PanelController.smGetUSI()));
+            }
+            finally
+            {
+                for (int i = 0; i < 20; i++)
+                    Pump();
+                RallaLin.s_navContent = nav;
+            }
+        }
+
+        [Fact]
         public void AResultsGreyAddressEndsItsColour()
         {
             // SearchManager2's item markup closes the grey address with F0

@@ -2422,8 +2422,8 @@ namespace com.yahoo.go.app
                 while (keys.hasMoreElements())
                 {
                     string k = (string)keys.nextElement();
-                    string val = (string)elements.nextElement();
-                    if (wuid.Equals(val))
+                    Integer val = (Integer)elements.nextElement();
+                    if (wuid.Equals(k))
                     {
                         key = k;
                     }
