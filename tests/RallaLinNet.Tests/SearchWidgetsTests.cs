@@ -484,6 +484,19 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void ASubmissionWithAHeaderPerNodeStillResolvesItsResource()
+        {
+            WidgetRenderer widget = Opened("tagged", "<html xmlns:ev='e'><head><model>"
+                + "<instance id='tags'><tags><tag>a</tag><tag>b</tag></tags></instance><instance id='answer'><words/></instance>"
+                + "<submission id='s' method='get' replace='instance' instance='answer' serialize='false'>"
+                + "<header nodeset=\"instance('tags')/tag\"><name>X-Tag</name><value value='.'/></header>"
+                + "<resource value=\"concat('http://dictionary.portal.example/words?page=', 2)\"/></submission>"
+                + "</model></head><body>" + Send + "<output ref=\"instance('answer')/word/term\"/></body></html>");
+            Activate(widget, "Send");
+            Assert.Equal("sonder", Rendered(widget.getWidgetEngine(), widget).Last());
+        }
+
+        [Fact]
         public void TheSDKReloadCommandOpensTheWidgetAgain()
         {
             // on a screen of its own: the content updates and their dialogs (also the gallery

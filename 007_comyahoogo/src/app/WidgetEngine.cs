@@ -1475,6 +1475,8 @@ namespace com.yahoo.go.app
                     refModelRootStack.removeElementAt(prevPOS);
                     refrModelRepeatPos.removeElementAt(prevPOS1);
                 }
+                refrModelRepeat.removeElementAt(refrModelRepeat.size() - 1);
+                refModelNameStack.removeElementAt(refModelNameStack.size() - 1);
                 return;
             }
             addHeader(v, name, value, ctx);
