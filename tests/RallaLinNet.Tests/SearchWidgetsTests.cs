@@ -497,6 +497,17 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void AControlAfterARepeatOfAnotherModelResolvesInItsOwnModel()
+        {
+            WidgetRenderer widget = Opened("shelf", "<html><head>"
+                + "<model id='people'><instance id='person'><person><name>Ann</name></person></instance></model>"
+                + "<model id='shelf'><instance id='books'><books><book>Dune</book><book>Emma</book></books></instance></model>"
+                + "</head><body><repeat model='shelf' nodeset='book'><output ref='.'/></repeat>"
+                + "<output ref=\"instance('person')/name\"/></body></html>");
+            Assert.Equal(new[] { "Dune", "Emma", "Ann" }, Rendered(widget.getWidgetEngine(), widget).Where(t => t.Length > 0));
+        }
+
+        [Fact]
         public void TheSDKReloadCommandOpensTheWidgetAgain()
         {
             // on a screen of its own: the content updates and their dialogs (also the gallery

@@ -1123,8 +1123,8 @@ namespace com.yahoo.go.app
 			Vector posVec = (Vector) ctx[3];
 			Vector conditionVec = (Vector) ctx[0];
 			Vector idxVec = (Vector) ctx[1];
-			// The repeat id is pushed before the loop and popped in the outer finally, so the id
-			// stack stays balanced even when rendering an item throws.
+			// The repeat id is pushed before the loop and popped, with the model name, in the outer
+			// finally, so both stacks stay balanced even when rendering an item throws.
 			conditionVec.addElement(rId);
 			try
 			{
@@ -1177,8 +1177,9 @@ namespace com.yahoo.go.app
 			}
 			finally
 			{
-				// remove the id from the context
+				// remove the id and the model name from the context
 				conditionVec.removeElementAt(conditionVec.size() - 1);
+				contLst.removeElementAt(contLst.size() - 1);
 			}
 		}
 		
