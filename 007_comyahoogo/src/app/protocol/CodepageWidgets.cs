@@ -128,10 +128,9 @@ public class CodepageWidgets
 	public const int AV_WIDGETS_GETPACKAGE = (ATTR_WIDGET_OFFSET << 8) + 0x06;
 	public const int AV_WIDGETS_GETPACKAGERES = (ATTR_WIDGET_OFFSET << 8) + 0x07;
 	/// <summary>
-	/// This carries the same code as AV_WIDGETS_GETPACKAGERES, 0x1007, so a lookup by code cannot
-	/// tell the two apart.
+	/// The page's own value; it follows the package commands, at 0x1008.
 	/// </summary>
-	public const int AV_WIDGETS_WIDGETS = (ATTR_WIDGET_OFFSET << 8) + 0x07;
+	public const int AV_WIDGETS_WIDGETS = (ATTR_WIDGET_OFFSET << 8) + 0x08;
 	//
 	// Pseudo boolean codes:
 	//
