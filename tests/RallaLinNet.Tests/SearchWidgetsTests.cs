@@ -280,6 +280,40 @@ namespace RallaLinNet.Tests
             }
         }
 
+        // The overview's third web result opened: it is shown from the overview's list, so the next
+        // item is the list's fourth, and Back from it goes to the list's first page.
+        [Fact]
+        public void TheNextItemPastTheOverviewsResultsGoesBackToTheListPage()
+        {
+            SearchManager2 m = Search("coffee");
+            SearchPanel2 panel = new SearchPanel2(SearchPanel2.WIDGET_ID);
+            PanelController._getStateHandlerRegistry().put(SearchPanel2.WIDGET_ID, new RallaLinWeakReference(panel));
+            object[] search = m.getCurrentSearchParameters(false);
+            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 0, 0), -1, null, 0);
+            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 1, 0), -1, new object[] { search, null, null, null, null }, 0);
+            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 3, 0), -1,
+                new object[] { search, "web", null, null, null, null, null, new javaNet.lang.Long(-1), new javaNet.lang.Long(1), new javaNet.lang.Integer(2) }, 0);
+            var handler = typeof(PanelController).GetField("s_currentStateHandler", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object before = handler.GetValue(null);
+            handler.SetValue(null, null);
+            try
+            {
+                // the item's page, built again when the requests it made have come back
+                panel.getStateContent(PanelController.smGetUSI(), PanelController.smGetStateData());
+                for (int i = 0; i < 20; i++)
+                    Pump();
+                panel.getStateContent(PanelController.smGetUSI(), PanelController.smGetStateData());
+                panel.commandAction(PanelController.id2cmd(803), null);
+                Assert.Equal(3, ((javaNet.lang.Integer)((object[])PanelController.smGetStateData())[9]).intValue());
+                Assert.Equal(2, PanelController.smGetUSIStateId(PanelController.smGetBackStateUSI()));
+            }
+            finally
+            {
+                handler.SetValue(null, before);
+                PanelController.smUnregisterStateHandler(panel);
+            }
+        }
+
         [Fact]
         public void AResultOpensItsContentPage()
         {

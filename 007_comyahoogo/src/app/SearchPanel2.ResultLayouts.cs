@@ -676,7 +676,7 @@ namespace com.yahoo.go.app
                 Ticket ticket = Ticket.getUserTicket(m_currentState, this);
                 // Coming back from the overview state means the clustered results are fetched
                 // again. Any other entry fetches the categorized results.
-                if (PanelController.smGetBackStateUSI() == PanelController.smCreateUSI(m_widgetID, 1, 0))
+                if (PanelController.smUsiEqual(PanelController.smGetBackStateUSI(), PanelController.smCreateUSI(m_widgetID, 1, 0)))
                 {
                     m_currentPage = m_manager.getClusteredSearchResults(ticket);
                 }
