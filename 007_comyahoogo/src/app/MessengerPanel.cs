@@ -2868,7 +2868,7 @@ namespace com.yahoo.go.app
 
 	public override bool restoreState(object[] usi, object data, bool noUpdate)
 	{
-		if (usi == PanelController.smCreateUSI(WIDGET_ID, 0, 0)) {
+		if (PanelController.smUsiEqual(usi, PanelController.smCreateUSI(WIDGET_ID, 0, 0))) {
 			PanelController.smPushState(usi, -1);
 			return true;
 		}
