@@ -246,6 +246,74 @@ namespace RallaLinNet.Tests
             Assert.Equal(new[] { "Decaffeinated coffee", "Coffee storage tips", "Pour-over coffee guide" }, Titles(list));
         }
 
+        // A result opened from the overview, its page's last item: the next item is the next page's
+        // first, and Back from it goes to the list's page that holds it.
+        [Fact]
+        public void TheNextItemAfterAPageOpenedFromTheOverviewGoesBackToItsListPage()
+        {
+            SearchManager2 m = Search("coffee");
+            Assert.Equal(0, Page(m, t => m.getCategorizedSearchResults(t, "web", null, null, null, 1, true)));
+            SearchPanel2 panel = new SearchPanel2(SearchPanel2.WIDGET_ID);
+            PanelController._getStateHandlerRegistry().put(SearchPanel2.WIDGET_ID, new RallaLinWeakReference(panel));
+            object[] search = new object[] { "coffee", null, null, null, null, null, null, null };
+            // the overview (state 1), then its web list's ninth result (state 3: start 1, index 8)
+            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 0, 0), -1, null, 0);
+            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 1, 0), -1, new object[] { search, null, null, null, null }, 0);
+            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 3, 0), -1,
+                new object[] { search, "web", null, null, null, null, null, new javaNet.lang.Long(-1), new javaNet.lang.Long(1), new javaNet.lang.Integer(8) }, 0);
+            typeof(SearchPanel2).GetField("m_currentPage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(panel, m.getCategorizedSearchResults(Ticket.getTicket(1), "web", null, null, null, 1, true));
+            // no screen here to build the next item's page on
+            var handler = typeof(PanelController).GetField("s_currentStateHandler", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object before = handler.GetValue(null);
+            handler.SetValue(null, null);
+            try
+            {
+                panel.commandAction(PanelController.id2cmd(803), null);
+                Assert.Equal(10L, ((javaNet.lang.Long)((object[])PanelController.smGetStateData())[8]).longValue());
+                Assert.Equal(2, PanelController.smGetUSIStateId(PanelController.smGetBackStateUSI()));
+            }
+            finally
+            {
+                handler.SetValue(null, before);
+                PanelController.smUnregisterStateHandler(panel);
+            }
+        }
+
+        // The overview's third web result opened: it is shown from the overview's list, so the next
+        // item is the list's fourth, and Back from it goes to the list's first page.
+        [Fact]
+        public void TheNextItemPastTheOverviewsResultsGoesBackToTheListPage()
+        {
+            SearchManager2 m = Search("coffee");
+            SearchPanel2 panel = new SearchPanel2(SearchPanel2.WIDGET_ID);
+            PanelController._getStateHandlerRegistry().put(SearchPanel2.WIDGET_ID, new RallaLinWeakReference(panel));
+            object[] search = m.getCurrentSearchParameters(false);
+            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 0, 0), -1, null, 0);
+            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 1, 0), -1, new object[] { search, null, null, null, null }, 0);
+            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 3, 0), -1,
+                new object[] { search, "web", null, null, null, null, null, new javaNet.lang.Long(-1), new javaNet.lang.Long(1), new javaNet.lang.Integer(2) }, 0);
+            var handler = typeof(PanelController).GetField("s_currentStateHandler", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object before = handler.GetValue(null);
+            handler.SetValue(null, null);
+            try
+            {
+                // the item's page, built again when the requests it made have come back
+                panel.getStateContent(PanelController.smGetUSI(), PanelController.smGetStateData());
+                for (int i = 0; i < 20; i++)
+                    Pump();
+                panel.getStateContent(PanelController.smGetUSI(), PanelController.smGetStateData());
+                panel.commandAction(PanelController.id2cmd(803), null);
+                Assert.Equal(3, ((javaNet.lang.Integer)((object[])PanelController.smGetStateData())[9]).intValue());
+                Assert.Equal(2, PanelController.smGetUSIStateId(PanelController.smGetBackStateUSI()));
+            }
+            finally
+            {
+                handler.SetValue(null, before);
+                PanelController.smUnregisterStateHandler(panel);
+            }
+        }
+
         [Fact]
         public void AResultOpensItsContentPage()
         {
@@ -399,6 +467,100 @@ namespace RallaLinNet.Tests
             engine.installPackage(install, meta);
             Assert.Equal(AbstractManager.TICKET_RC_SERVER_ERROR_PERMANENT, Wait(install));
             Assert.Null(WidgetManager.getInstance().getWidgetDescriptor("nosuch"));
+        }
+
+        // A widget whose only page is the XML given, stored as an installed widget's pages are,
+        // and opened on it.
+        static WidgetRenderer Opened(string wuid, string xml)
+        {
+            var fromXml = typeof(WidgetsService).GetMethod("fromXml", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var os = new javaNet.io.ByteArrayOutputStream();
+            ((SimpleXMLNode)fromXml.Invoke(null, new object[] { xml })).serializeDocument(os, null);
+            StorageManager.storeDataObject(WidgetEngine.STORAGE_WIDGETS_PAGES_PRFX + wuid + "/index.xml", os.toByteArray(), 0);
+            WidgetRenderer widget = new WidgetRenderer(false, wuid);
+            WidgetEngine we = widget.getWidgetEngine();
+            Ticket load = Ticket.getTicket(1);
+            AbstractManager.startPage(we);
+            we.loadNewPage(load, we.getCurrentPage());
+            AbstractManager.endPage();
+            Assert.Equal(0, Wait(load));
+            return widget;
+        }
+
+        // Return on the page's trigger of that label.
+        static void Activate(WidgetRenderer widget, string label)
+        {
+            WidgetEngine we = widget.getWidgetEngine();
+            Layout l = we._renderPage(null, widget);
+            object[] hint = (object[])Enumerable.Range(0, l.size()).Select(i => l.elementAt(i)).OfType<FTIControl>().First(c => c.getText() == label).getAttribute();
+            Ticket action = Ticket.getTicket(1);
+            AbstractManager.startPage(we);
+            we.performAction(action, (SimpleXMLNode)hint[4], WidgetEngine.DOMActivate, (object[])hint[1]);
+            AbstractManager.endPage();
+            Assert.Equal(0, Wait(action));
+        }
+
+        const string Send = "<trigger><label>Send</label><send ev:event='DOMActivate' submission='s'/></trigger>";
+
+        [Fact]
+        public void AWidgetsSubmissionToASecureAddressGoesToTheGatewayOverTls()
+        {
+            var gateway = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            gateway.Start();
+            var first = new System.Collections.Concurrent.ConcurrentQueue<int>();
+            new Thread(() => { try { while (true) using (var c = gateway.AcceptTcpClient()) first.Enqueue(c.GetStream().ReadByte()); } catch (Exception) { } }) { IsBackground = true }.Start();
+            YHttp.setRallaLinHost("127.0.0.1:" + ((System.Net.IPEndPoint)gateway.LocalEndpoint).Port);
+            WidgetRenderer widget = Opened("bank", "<html xmlns:ev='e'><head><model><instance><pin>4711</pin></instance>"
+                + "<submission id='s' action='https://bank.portal.example/login' method='get'/></model></head><body>" + Send + "</body></html>");
+            Activate(widget, "Send");
+            gateway.Stop();
+            Assert.Equal(new[] { 0x16 }, first.Distinct()); // a TLS handshake, not "GET /dgw/submit?url=..." in the clear
+        }
+
+        [Fact]
+        public void ASubmissionWithAHeaderPerNodeStillResolvesItsResource()
+        {
+            WidgetRenderer widget = Opened("tagged", "<html xmlns:ev='e'><head><model>"
+                + "<instance id='tags'><tags><tag>a</tag><tag>b</tag></tags></instance><instance id='answer'><words/></instance>"
+                + "<submission id='s' method='get' replace='instance' instance='answer' serialize='false'>"
+                + "<header nodeset=\"instance('tags')/tag\"><name>X-Tag</name><value value='.'/></header>"
+                + "<resource value=\"concat('http://dictionary.portal.example/words?page=', 2)\"/></submission>"
+                + "</model></head><body>" + Send + "<output ref=\"instance('answer')/word/term\"/></body></html>");
+            Activate(widget, "Send");
+            Assert.Equal("sonder", Rendered(widget.getWidgetEngine(), widget).Last());
+        }
+
+        [Fact]
+        public void AControlAfterARepeatOfAnotherModelResolvesInItsOwnModel()
+        {
+            WidgetRenderer widget = Opened("shelf", "<html><head>"
+                + "<model id='people'><instance id='person'><person><name>Ann</name></person></instance></model>"
+                + "<model id='shelf'><instance id='books'><books><book>Dune</book><book>Emma</book></books></instance></model>"
+                + "</head><body><repeat model='shelf' nodeset='book'><output ref='.'/></repeat>"
+                + "<output ref=\"instance('person')/name\"/></body></html>");
+            Assert.Equal(new[] { "Dune", "Emma", "Ann" }, Rendered(widget.getWidgetEngine(), widget).Where(t => t.Length > 0));
+        }
+
+        [Fact]
+        public void TheSDKReloadCommandOpensTheWidgetAgain()
+        {
+            // on a screen of its own: the content updates and their dialogs (also the gallery
+            // list's, which comes later) stay there
+            NavContentArea nav = RallaLin.s_navContent;
+            RallaLin.s_navContent = new NavContentArea();
+            try
+            {
+                PanelController.smPushState(PanelController.smCreateUSI("Gallery", 2, 0), -1, null, PanelController.STATEFLAG_NO_CONTENT_UPDATE);
+                WidgetEngine engine = new WidgetRenderer(true, "Gallery").getWidgetEngine();
+                Assert.Equal("OK", engine.processSDKCommand("reload", "Gallery"));
+                Assert.Equal(0, PanelController.smGetUSIStateId(PanelController.smGetUSI()));
+            }
+            finally
+            {
+                for (int i = 0; i < 20; i++)
+                    Pump();
+                RallaLin.s_navContent = nav;
+            }
         }
 
         [Fact]

@@ -92,7 +92,7 @@ namespace com.yahoo.go.app
         private void InitBlock()
         {
             m_ProxyHost = "http://" + YHttp.getRallaLinHost() + "/dgw/submit?url=";
-            m_ProxyHostSSL = m_ProxyHost;
+            m_ProxyHostSSL = "https://" + YHttp.getRallaLinHost() + "/dgw/submit?url=";
         }
 
         private WidgetState m_WidgetSate = new WidgetState();
@@ -1475,6 +1475,8 @@ namespace com.yahoo.go.app
                     refModelRootStack.removeElementAt(prevPOS);
                     refrModelRepeatPos.removeElementAt(prevPOS1);
                 }
+                refrModelRepeat.removeElementAt(refrModelRepeat.size() - 1);
+                refModelNameStack.removeElementAt(refModelNameStack.size() - 1);
                 return;
             }
             addHeader(v, name, value, ctx);
@@ -2422,8 +2424,8 @@ namespace com.yahoo.go.app
                 while (keys.hasMoreElements())
                 {
                     string k = (string)keys.nextElement();
-                    string val = (string)elements.nextElement();
-                    if (wuid.Equals(val))
+                    Integer val = (Integer)elements.nextElement();
+                    if (wuid.Equals(k))
                     {
                         key = k;
                     }
