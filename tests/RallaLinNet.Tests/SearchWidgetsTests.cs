@@ -246,32 +246,22 @@ namespace RallaLinNet.Tests
             Assert.Equal(new[] { "Decaffeinated coffee", "Coffee storage tips", "Pour-over coffee guide" }, Titles(list));
         }
 
-        // A result opened from the overview, its page's last item: the next item is the next page's
-        // first, and Back from it goes to the list's page that holds it.
-        [Fact]
-        public void TheNextItemAfterAPageOpenedFromTheOverviewGoesBackToItsListPage()
+        // The search panel on the overview's web list's result at that index (state 3), with no
+        // screen to build its pages on: act runs there, and the state handler comes back after.
+        static void OnOverviewResult(object[] search, int index, Action<SearchPanel2> act)
         {
-            SearchManager2 m = Search("coffee");
-            Assert.Equal(0, Page(m, t => m.getCategorizedSearchResults(t, "web", null, null, null, 1, true)));
             SearchPanel2 panel = new SearchPanel2(SearchPanel2.WIDGET_ID);
             PanelController._getStateHandlerRegistry().put(SearchPanel2.WIDGET_ID, new RallaLinWeakReference(panel));
-            object[] search = new object[] { "coffee", null, null, null, null, null, null, null };
-            // the overview (state 1), then its web list's ninth result (state 3: start 1, index 8)
             PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 0, 0), -1, null, 0);
             PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 1, 0), -1, new object[] { search, null, null, null, null }, 0);
             PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 3, 0), -1,
-                new object[] { search, "web", null, null, null, null, null, new javaNet.lang.Long(-1), new javaNet.lang.Long(1), new javaNet.lang.Integer(8) }, 0);
-            typeof(SearchPanel2).GetField("m_currentPage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .SetValue(panel, m.getCategorizedSearchResults(Ticket.getTicket(1), "web", null, null, null, 1, true));
-            // no screen here to build the next item's page on
+                new object[] { search, "web", null, null, null, null, null, new javaNet.lang.Long(-1), new javaNet.lang.Long(1), new javaNet.lang.Integer(index) }, 0);
             var handler = typeof(PanelController).GetField("s_currentStateHandler", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
             object before = handler.GetValue(null);
             handler.SetValue(null, null);
             try
             {
-                panel.commandAction(PanelController.id2cmd(803), null);
-                Assert.Equal(10L, ((javaNet.lang.Long)((object[])PanelController.smGetStateData())[8]).longValue());
-                Assert.Equal(2, PanelController.smGetUSIStateId(PanelController.smGetBackStateUSI()));
+                act(panel);
             }
             finally
             {
@@ -280,23 +270,31 @@ namespace RallaLinNet.Tests
             }
         }
 
+        // A result opened from the overview, its page's last item: the next item is the next page's
+        // first, and Back from it goes to the list's page that holds it.
+        [Fact]
+        public void TheNextItemAfterAPageOpenedFromTheOverviewGoesBackToItsListPage()
+        {
+            SearchManager2 m = Search("coffee");
+            Assert.Equal(0, Page(m, t => m.getCategorizedSearchResults(t, "web", null, null, null, 1, true)));
+            // the web list's ninth result
+            OnOverviewResult(new object[] { "coffee", null, null, null, null, null, null, null }, 8, panel =>
+            {
+                typeof(SearchPanel2).GetField("m_currentPage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .SetValue(panel, m.getCategorizedSearchResults(Ticket.getTicket(1), "web", null, null, null, 1, true));
+                panel.commandAction(PanelController.id2cmd(803), null);
+                Assert.Equal(10L, ((javaNet.lang.Long)((object[])PanelController.smGetStateData())[8]).longValue());
+                Assert.Equal(2, PanelController.smGetUSIStateId(PanelController.smGetBackStateUSI()));
+            });
+        }
+
         // The overview's third web result opened: it is shown from the overview's list, so the next
         // item is the list's fourth, and Back from it goes to the list's first page.
         [Fact]
         public void TheNextItemPastTheOverviewsResultsGoesBackToTheListPage()
         {
             SearchManager2 m = Search("coffee");
-            SearchPanel2 panel = new SearchPanel2(SearchPanel2.WIDGET_ID);
-            PanelController._getStateHandlerRegistry().put(SearchPanel2.WIDGET_ID, new RallaLinWeakReference(panel));
-            object[] search = m.getCurrentSearchParameters(false);
-            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 0, 0), -1, null, 0);
-            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 1, 0), -1, new object[] { search, null, null, null, null }, 0);
-            PanelController.smPushState(PanelController.smCreateUSI(SearchPanel2.WIDGET_ID, 3, 0), -1,
-                new object[] { search, "web", null, null, null, null, null, new javaNet.lang.Long(-1), new javaNet.lang.Long(1), new javaNet.lang.Integer(2) }, 0);
-            var handler = typeof(PanelController).GetField("s_currentStateHandler", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-            object before = handler.GetValue(null);
-            handler.SetValue(null, null);
-            try
+            OnOverviewResult(m.getCurrentSearchParameters(false), 2, panel =>
             {
                 // the item's page, built again when the requests it made have come back
                 panel.getStateContent(PanelController.smGetUSI(), PanelController.smGetStateData());
@@ -306,12 +304,7 @@ namespace RallaLinNet.Tests
                 panel.commandAction(PanelController.id2cmd(803), null);
                 Assert.Equal(3, ((javaNet.lang.Integer)((object[])PanelController.smGetStateData())[9]).intValue());
                 Assert.Equal(2, PanelController.smGetUSIStateId(PanelController.smGetBackStateUSI()));
-            }
-            finally
-            {
-                handler.SetValue(null, before);
-                PanelController.smUnregisterStateHandler(panel);
-            }
+            });
         }
 
         [Fact]
