@@ -2419,12 +2419,10 @@ namespace com.yahoo.go.app
                 }
                 Hashtable ids = s_WidgetIds;
                 Enumeration keys = ids.keys();
-                Enumeration elements = ids.elements();
                 string key = null;
                 while (keys.hasMoreElements())
                 {
                     string k = (string)keys.nextElement();
-                    Integer val = (Integer)elements.nextElement();
                     if (wuid.Equals(k))
                     {
                         key = k;
