@@ -3,6 +3,10 @@ using System.Collections;
 
 namespace javax.microedition.pim.implementation
 {
+	/// <summary>
+	/// A contact field that may hold several values, each with its own attributes, addressed by
+	/// index.
+	/// </summary>
 	internal interface PIMField
 	{
 		/// <summary>
@@ -23,6 +27,9 @@ namespace javax.microedition.pim.implementation
 
 		void removeValue(int index);
 
+		/// <summary>
+		/// True when the field holds a single value rather than a list.
+		/// </summary>
 		bool isScalar();
 
 		PIMField clone();
