@@ -64,6 +64,31 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void ALandscapeSkinWithoutATopImagePaintsItsBackgroundUnderTheStatusBar()
+        {
+            // the skin gave the command bar's image but not the top one
+            if (Str.t == null)
+                Str.t = new string[1458];
+            SkinManager skin = (SkinManager) System.Activator.CreateInstance(typeof(SkinManager), true);
+            skin.setStatus(new FTIControl("status", null, 0, -1, 0));
+            Image top = SkinManager.s_backgroundImageTop, bottom = SkinManager.s_imageCommandBar;
+            bool landscape = ResolutionSkinData.Display_Landscape;
+            SkinManager.s_backgroundImageTop = null;
+            SkinManager.s_imageCommandBar = Image.createImage(8, 8);
+            ResolutionSkinData.Display_Landscape = true;
+            try
+            {
+                skin.restoreBackground(Image.createImage(32, 24).getGraphics(), 0, 0, 32, 24);
+            }
+            finally
+            {
+                SkinManager.s_backgroundImageTop = top;
+                SkinManager.s_imageCommandBar = bottom;
+                ResolutionSkinData.Display_Landscape = landscape;
+            }
+        }
+
+        [Fact]
         public void EnteringTheStateOfANotificationTakesBackThatNotificationOnly()
         {
             // PanelController.smPushState takes back the notification that leads to the state entered

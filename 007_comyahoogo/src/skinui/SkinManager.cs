@@ -1806,7 +1806,7 @@ namespace com.yahoo.go.skinui
 				// helper variables
 				int opening, offset, i;
 
-				if (getStatus() != null)
+				if (getStatus() != null && s_backgroundImageTop != null)
 				{
 					// topImage implementation
 					opening = ResolutionSkinData.Display_Width;
