@@ -64,6 +64,20 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void CommandsReloadedOutsideFullScreenModeStandOnce()
+        {
+            // a skin screen before the start puts it in full-screen mode loads its one command twice
+            SkinManager skin = (SkinManager) System.Activator.CreateInstance(typeof(SkinManager), true);
+            Command open = new Command("Open", Command.ITEM, 1);
+            for (int i = 0; i < 2; i++)
+            {
+                skin.removeAllCommands();
+                skin.addCommandWithoutUpdate(open);
+            }
+            Assert.Equal(1, skin.getCurrentCommandSet().size());
+        }
+
+        [Fact]
         public void ALandscapeSkinWithoutATopImagePaintsItsBackgroundUnderTheStatusBar()
         {
             // the skin gave the command bar's image but not the top one

@@ -434,6 +434,7 @@ namespace com.yahoo.go.skinui
 					}
 					base.removeCommand(command);
 				}
+				m_commands.removeAllElements();
 			}
 			else
 			{
