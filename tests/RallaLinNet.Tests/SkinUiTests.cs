@@ -64,6 +64,14 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void AnAnimationReachingIntoTheNoDrawBandKeepsOnlyThePartAboveIt()
+        {
+            // an animation at y 40, 60 high, over a band from y 70: the 30 rows above the band are left
+            int[] left = SkinManager.inst().subtractRegionsByY(new int[] { 10, 40, 100, 60 }, new int[] { 0, 70, 240, 50 });
+            Assert.Equal(new int[] { 10, 40, 100, 30 }, left);
+        }
+
+        [Fact]
         public void CommandsReloadedOutsideFullScreenModeStandOnce()
         {
             // a skin screen before the start puts it in full-screen mode loads its one command twice

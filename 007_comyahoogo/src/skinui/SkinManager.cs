@@ -2364,7 +2364,7 @@ namespace com.yahoo.go.skinui
 			if (reg1[1] < reg2[1])
 			{
 				y = reg1[1];
-				height = reg1[1] + System.Math.Abs(reg1[1] - reg2[1]);
+				height = System.Math.Abs(reg1[1] - reg2[1]);
 			}
 			else
 			{
