@@ -260,6 +260,26 @@ namespace RallaLinNet.Tests
             PanelController.smUnregisterStateHandler(panel);
         }
 
+        [Fact]
+        public void DirectionsFromTheMapStartAtTheMapsCentre()
+        {
+            // a map of places (state 3) centred on Market St; its driving directions open the
+            // directions form (state 1) with the centre as the start
+            var panel = new LocalPanel2();
+            PanelController._getStateHandlerRegistry().put(LocalPanel2.WIDGET_ID, new RallaLinWeakReference(panel));
+            PanelController.smPushState(PanelController.smCreateUSI(LocalPanel2.WIDGET_ID, 3, 0), -1, null, PanelController.STATEFLAG_NO_CONTENT_UPDATE);
+            var map = new YMapComponent(panel);
+            map.resize(0, 0, 240, 260);
+            map.gm.init(new GeoPoint(37.7940, -122.3950, 0f, 0));
+            typeof(LocalPanel2).GetField("m_map", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(panel, map);
+            panel.commandAction(PanelController.id2cmd(774), null);
+            Assert.Equal(1, PanelController.smGetUSIStateId(PanelController.smGetUSI()));
+            string[] start = (string[])((object[])((object[])PanelController.smGetStateData())[0])[Util.LOC_LATLON];
+            Assert.InRange(double.Parse(start[0]), 37.7935, 37.7945);
+            Assert.InRange(double.Parse(start[1]), -122.3955, -122.3945);
+            PanelController.smUnregisterStateHandler(panel);
+        }
+
         static int[] RouteEnd(YMapComponent map, RoadSegmentInfo seg, bool first)
         {
             var proj = new MercatorProjection(GeoMap.getZoom(), GeoMap.TILE_SIZE, GeoMap.TILE_SIZE);

@@ -622,8 +622,8 @@ namespace com.yahoo.go.app {
 
         /// <summary>
         /// Builds a route array of 17 slots. Slot 0 holds the map centre's latitude and longitude
-        /// as strings, and slot 5 the current-location type. Only local state 1 is pushed and the
-        /// map cleared afterwards.
+        /// as strings, and slot 5 the current-location type. Local state 1 is pushed with the route
+        /// as its origin (slot 0) and the map cleared afterwards.
         /// </summary>
         private void actionStartDrivingDirections() {
             // route from here to the current item
@@ -639,7 +639,7 @@ namespace com.yahoo.go.app {
             route[index] = route1573;
             routeSidd[(5)] = Str.t[Str.LOCATION_TYPE_CUR];
 
-            pushLocalState(1);
+            pushLocalState(1, new object[] { route, null, null, null, null });
             clearMap(true, false);
             RallaLin.s_rallalin.updateContent();
         }
