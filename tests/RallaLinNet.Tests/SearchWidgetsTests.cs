@@ -524,6 +524,16 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void ASubmissionWithoutTargetOrInstanceFillsTheDefaultInstance()
+        {
+            WidgetRenderer widget = Opened("plain", "<html xmlns:ev='e'><head><model><instance id='answer'><words/></instance>"
+                + "<submission id='s' action='http://dictionary.portal.example/words?page=2' method='get' serialize='false'/>"
+                + "</model></head><body>" + Send + "<output ref=\"instance('answer')/word/term\"/></body></html>");
+            Activate(widget, "Send");
+            Assert.Equal("sonder", Rendered(widget.getWidgetEngine(), widget).Last());
+        }
+
+        [Fact]
         public void AControlAfterARepeatOfAnotherModelResolvesInItsOwnModel()
         {
             WidgetRenderer widget = Opened("shelf", "<html><head>"

@@ -1358,7 +1358,7 @@ namespace com.yahoo.go.app
             {
                 targetResult = nodeOrNull(m_WidgetSate.evaluateRef((object[])null, model, WidgetState.getInstanceRootElement(m_WidgetSate.getDefaultInstance(model)), 1, 1, target));
             }
-            if (targetResult == null && instance != null)
+            if (targetResult == null)
             {
                 SimpleXMLNode inst = null;
                 if (instance != null)
