@@ -180,6 +180,42 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void AnAdWhoseImpressionCountFollowsItsImageIsShownWithItsAltText()
+        {
+            typeof(AdManager).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            AdManager ads = AdManager.getInstance();
+            Assert.Null(ads.getAdItem("rallalin-news"));
+            Ticket batch = ads.getRequiredServiceRequests(true)[0];
+            // a server's batch (the stand-in sends no count): the count tag after the image tag
+            ads.processServiceResponse(batch, "1.0", new javaNet.io.ByteArrayInputStream(Wbxml.document(s =>
+            {
+                s.startTag(CodepageDisplayAds.T_DISPLAYADS_RESULT);
+                s.startTag(CodepageDisplayAds.T_DISPLAYADS_ADS);
+                s.attribute(CodepageDisplayAds.AN_DISPLAYADS_COUNT, "1");
+                s.attribute(CodepageDisplayAds.AN_DISPLAYADS_PANELID, "rallalin-news");
+                s.attribute(CodepageDisplayAds.AN_DISPLAYADS_ADROTATIONPERIOD, "30");
+                s.attribute(CodepageDisplayAds.AN_DISPLAYADS_ADNEXTFETCHPERIOD, "3600");
+                s.startTag(CodepageDisplayAds.T_DISPLAYADS_ADDETAILS);
+                s.stringTag(CodepageDisplayAds.T_DISPLAYADS_ID, "a2");
+                s.stringTag(CodepageDisplayAds.T_DISPLAYADS_IMPSTRING, "a2.t");
+                s.stringTag(CodepageDisplayAds.T_DISPLAYADS_LPID, "1");
+                s.startTag(CodepageDisplayAds.T_DISPLAYADS_IMAGEURL);
+                s.attribute(CodepageDisplayAds.AN_DISPLAYADS_ALTTEXT, "Ferry tickets");
+                s.attribute(CodepageDisplayAds.AN_DISPLAYADS_WIDTH, "240");
+                s.attribute(CodepageDisplayAds.AN_DISPLAYADS_HEIGHT, "40");
+                s.text("http://ads.portal.example/a2.png");
+                s.endTag();
+                s.stringTag(CodepageDisplayAds.T_DISPLAYADS_SPACEID, "3");   // AdManager's TAG_AD_IMPRESSIONS
+                s.endTag();
+                s.endTag();
+                s.endTag();
+            })));
+            Component banner = ads.getAdItem("rallalin-news");
+            Assert.NotNull(banner);
+            Assert.Equal("Ferry tickets", ((object[])banner.m_UserData)[AdManager.INDEX_AD_ALT_TEXT]);
+        }
+
+        [Fact]
         public void NewsFeedsHintHowTheirArticlesOpenAndAHeadlineLinksToALandingPage()
         {
             NewsManager2 news = NewsManager2.getInstance(true);

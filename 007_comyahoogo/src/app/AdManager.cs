@@ -69,7 +69,8 @@ namespace com.yahoo.go.app
         public const int INDEX_AD_LANDING_PAGE_ID = 8;
         public const int INDEX_AD_DIRECT_URL = 9;
         public const int INDEX_AD_PANEL_ID = 10;
-        public const int INDEX_AD_NUM = 11;
+        public const int INDEX_AD_IMPRESSIONS = 11;
+        public const int INDEX_AD_NUM = 12;
 
         /// <summary>
         /// Slots of one panel record, an object array of length INDEX_PANEL_AD_DATA_NUM, kept in
@@ -721,7 +722,7 @@ namespace com.yahoo.go.app
                         }
                         case TAG_AD_IMPRESSIONS:
                         {
-                            curAd[INDEX_AD_ALT_TEXT] = Integer.valueOf(content);
+                            curAd[INDEX_AD_IMPRESSIONS] = Integer.valueOf(content);
                             break;
                         }
                         case TAG_AD_LPID:
