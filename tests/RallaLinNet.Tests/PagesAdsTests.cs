@@ -206,6 +206,7 @@ namespace RallaLinNet.Tests
                 s.text("http://ads.portal.example/a2.png");
                 s.endTag();
                 s.stringTag(CodepageDisplayAds.T_DISPLAYADS_SPACEID, "3");   // AdManager's TAG_AD_IMPRESSIONS
+                s.stringTag(CodepageDisplayAds.T_DISPLAYADS_EXPIRATION, (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 3600000).ToString());   // good for an hour more
                 s.endTag();
                 s.endTag();
                 s.endTag();

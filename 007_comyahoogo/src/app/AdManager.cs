@@ -501,7 +501,7 @@ namespace com.yahoo.go.app
         private bool adExpired(object[] ad, long currentTime)
         {
             if (ad[INDEX_AD_EXPIRES] == null) return false;
-            return (((Long)ad[INDEX_AD_EXPIRES]).longValue() > currentTime);
+            return (((Long)ad[INDEX_AD_EXPIRES]).longValue() <= currentTime);
         }
 
 
