@@ -215,6 +215,33 @@ namespace RallaLinNet.Tests
         }
 
         [Fact]
+        public void ContactsPhotosBackAfterAnEmptyPageGiveTheCentreTileItsFirstPhoto()
+        {
+            Func<string[]> page = () =>
+            {
+                Assert.Equal(Ticket.DONE, Run(t => m_flickr.getPhotos(t, FlickrManager.DYNAMIC_ALBUM_RECENT_CONTACTS_ID, FlickrManager.DYNAMIC_ALBUM_RECENT_CONTACTS_ID, "", "", 1, 9, 40, 40, 65536, true, FlickrManager.METHOD_GET_RECENT_CONTACTS_PHOTOS, true, true, false), false));
+                return (string[])m_flickr.getPhotos(Ticket.getUserTicket(1), FlickrManager.DYNAMIC_ALBUM_RECENT_CONTACTS_ID, FlickrManager.DYNAMIC_ALBUM_RECENT_CONTACTS_ID, "", "", 1, 9, 40, 40, 65536, false, FlickrManager.METHOD_GET_RECENT_CONTACTS_PHOTOS, true, true, false)[0];
+            };
+            // a first centre (all channels and the contacts) and a panel's grid of 9, whose first
+            // page is the tile's; every contact switched off in the settings: an empty page clears it
+            m_flickr.m_cachePCChannelData = null;
+            FlickrPanel.MAX_PICS_ON_GRID = 9;
+            Assert.Equal(Ticket.DONE, Run(t => m_flickr.getWidgetCenterData(t, true, 0, 1, 40, 40, 65536)));
+            Assert.NotNull(m_flickr.getContacts(Ticket.getUserTicket(1), false));
+            m_flickr.updateMyContacts(new string[0]);
+            Assert.Empty(page());
+
+            // switched on again: the first page's first photo is the tile's, and the channel is seen
+            m_flickr.updateMyContacts(new[] { "m201", "m202", "m203" });
+            Assert.Equal("p2001", page()[0]);
+            var channel = (object[])m_flickr.m_cachePCChannelData[FlickrManager.IDX_PC_CHANNELS_CONTACTSPHOTOS];
+            Assert.Equal(new[] { "p2001" }, (string[])channel[FlickrManager.FIRST_PIDS]);
+            Assert.False(m_flickr.m_cachePCChannelStates[FlickrManager.IDX_PC_CHANNELS_CONTACTSPHOTOS]);
+            m_flickr.m_cachePCChannelData = null;   // the next centre is a first one again
+            FlickrPanel.MAX_PICS_ON_GRID = 0;
+        }
+
+        [Fact]
         public void ActivityOnMyPhotos()
         {
             object[] month = Activity("30d");

@@ -3326,7 +3326,7 @@ namespace com.yahoo.go.app {
 						((object[])((object[])m_cachePCChannelData[pc_idx])[FIRST_DATA])[0] = bin;
 						if(((object[])m_cachePCChannelData[pc_idx])[FIRST_PIDS] == null)
 						{
-							((object[])m_cachePCChannelData[pc_idx])[FIRST_PIDS] = new object[1];
+							((object[])m_cachePCChannelData[pc_idx])[FIRST_PIDS] = new string[1];
 						}
 						((string[])((object[])m_cachePCChannelData[pc_idx])[FIRST_PIDS])[0] = pids[0];
 						// The fetched page already holds this photo, so the channel is no longer
