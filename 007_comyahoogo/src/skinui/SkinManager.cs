@@ -434,6 +434,7 @@ namespace com.yahoo.go.skinui
 					}
 					base.removeCommand(command);
 				}
+				m_commands.removeAllElements();
 			}
 			else
 			{
@@ -1806,7 +1807,7 @@ namespace com.yahoo.go.skinui
 				// helper variables
 				int opening, offset, i;
 
-				if (getStatus() != null)
+				if (getStatus() != null && s_backgroundImageTop != null)
 				{
 					// topImage implementation
 					opening = ResolutionSkinData.Display_Width;
@@ -2363,7 +2364,7 @@ namespace com.yahoo.go.skinui
 			if (reg1[1] < reg2[1])
 			{
 				y = reg1[1];
-				height = reg1[1] + System.Math.Abs(reg1[1] - reg2[1]);
+				height = System.Math.Abs(reg1[1] - reg2[1]);
 			}
 			else
 			{
